@@ -118,8 +118,11 @@ namespace JalnovoAccModel.FinancialReporting
         public string ProfileCode { get; set; }
         public int VersionNo { get; set; }
         public string ProfileNameFa { get; set; }
+        public string ProfileNameEn { get; set; }
         public byte StatusCode { get; set; }
         public bool IsDefault { get; set; }
+        public string Description { get; set; }
+        public byte[] RowVer { get; set; }
     }
 
     /// <summary>

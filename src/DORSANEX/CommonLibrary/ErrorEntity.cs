@@ -1,0 +1,9 @@
+namespace DORSANEX.CommonLibrary
+{
+    /// <summary>
+    /// The same error row as DPA.CommonLibrary.ErrorEntity, reached under this namespace.
+    /// </summary>
+    public class ErrorEntity : DPA.CommonLibrary.ErrorEntity
+    {
+    }
+}

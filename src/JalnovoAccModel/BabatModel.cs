@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+
+namespace JalnovoAccModel
+{
+    public class BabatModel
+    {
+        public Guid GBabatID { get; set; }
+        public Guid GBabatGroupID { get; set; }
+        public string BabatGroupName { get; set; }
+        public string BabatCode { get; set; }
+        public string BabatName { get; set; }
+        public bool IsActiv { get; set; }
+        public System.Guid CreatedBy { get; set; }
+        public string CreatedByName { get; set; }
+        public string CreatedDate { get; set; }
+        public System.Guid LastUpdatedBy { get; set; }
+        public string LastUpdatedByName { get; set; }
+        public string LastUpdatedDate { get; set; }
+    }
+}

@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+
+namespace JalnovoAccModel
+{
+    public class BankTransDetailModel
+    {
+        public int BankTransDetailID { get; set; }
+        public Guid GBankTransDetailID { get; set; }
+        public Guid GBankTransID { get; set; }
+        public string BankTransDate { get; set; }
+        public Guid GAccID { get; set; }
+        public string Description { get; set; }
+        public byte ArticleTypeCode { get; set; }
+        public Guid GSubDetailID { get; set; }
+        public Guid GSubDetailID5 { get; set; }
+        public Guid GSubDetailID6 { get; set; }
+        public decimal Debit { get; set; }
+        public decimal Credit { get; set; }
+        public string AccCode { get; set; }
+        public string AccName { get; set; }
+        public string SubDetailCode { get; set; }
+        public string SubDetailCode5 { get; set; }
+        public string SubDetailCode6 { get; set; }
+        public string SubDetailName { get; set; }
+        public string SubDetailName5 { get; set; }
+        public string SubDetailName6 { get; set; }
+    }
+}

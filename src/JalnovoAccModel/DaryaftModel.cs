@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+
+namespace JalnovoAccModel
+{
+    public class DaryaftModel
+    {
+        public int DaryaftID { get; set; }
+        public Guid GDaryaftID { get; set; }
+        public string RegDate { get; set; }
+        public string DaryaftNo { get; set; }
+        public string DaryaftDate { get; set; }
+        public int FinancialYear { get; set; }
+        public decimal TotPrice { get; set; }
+        public decimal TotalPrice { get; set; }
+        public decimal CashPrice { get; set; }
+        public Guid GCashID { get; set; }
+        public string Description { get; set; }
+        public Guid GBankID { get; set; }
+        public decimal FishPrice { get; set; }
+        public string FishNo { get; set; }
+        public string DaryaftKind { get; set; }
+        public Guid GCurrencyTypeIDNaghd { get; set; }
+        public string CurrencyTypeNameNaghd { get; set; }
+        public decimal CurrencyPriceNaghd { get; set; }
+        public decimal CurrencyRateNaghd { get; set; }
+        public Guid GCurrencyTypeIDBank { get; set; }
+        public string CurrencyTypeNameBank { get; set; }
+        public decimal CurrencyPriceBank { get; set; }
+        public decimal CurrencyRateBank { get; set; }
+        public string AtfNo { get; set; }
+        public Guid GSanadID { get; set; }
+        public string SanadNo { get; set; }
+        public Guid GCompanyID { get; set; }
+        public System.Guid CreatedBy { get; set; }
+        public string CreatedByName { get; set; }
+        public string CreatedDate { get; set; }
+        public System.Guid LastUpdatedBy { get; set; }
+        public string LastUpdatedByName { get; set; }
+        public string LastUpdatedDate { get; set; }
+        public string AccName { get; set; }
+        public string SubDetailCode { get; set; }
+        public string SubDetailName { get; set; }
+        public string SubDetailCode5 { get; set; }
+        public string SubDetailName5 { get; set; }
+        public string SubDetailCode6 { get; set; }
+        public string SubDetailName6 { get; set; }
+        public System.Guid OtherGAccID { get; set; }
+        public System.Guid OtherGTafzilID { get; set; }
+        public System.Guid OtherGTafzilID5 { get; set; }
+        public System.Guid OtherGTafzilID6 { get; set; }
+        public Guid GCurrencyTypeIDOther { get; set; }
+        public string CurrencyTypeNameOther { get; set; }
+        public decimal CurrencyRateOther { get; set; }
+        public bool CanChangePrice { get; set; }
+        public Guid GPreFactorMasterId { get; set; }
+        public string PreFactorNo { get; set; }
+        public string OtherAccName { get; set; }
+        public string OtherTafzilName { get; set; }
+        public string OtherTafzilCode5 { get; set; }
+        public string OtherTafzilCode6 { get; set; }
+        public bool IsOffline { get; set; }
+        public int ZamimeCount { get; set; }
+        public decimal RemainPrice { get; set; }
+        public decimal PaidPrice { get; set; }
+    }
+}

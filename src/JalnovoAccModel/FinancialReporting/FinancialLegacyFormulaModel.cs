@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+
+namespace JalnovoAccModel.FinancialReporting
+{
+    public class FinancialLegacyFormulaModel
+    {
+        public string LegacyCode { get; set; }
+        public string LegacyTitle { get; set; }
+        public string FormulaEng { get; set; }
+        public System.Guid TaxonomyLineID { get; set; }
+        public string LineCode { get; set; }
+        public string LineTitleFa { get; set; }
+    }
+}

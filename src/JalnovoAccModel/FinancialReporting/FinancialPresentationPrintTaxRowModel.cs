@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+
+namespace JalnovoAccModel.FinancialReporting
+{
+    public class FinancialPresentationPrintTaxRowModel
+    {
+        public int SortOrder { get; set; }
+        public string SectionCode { get; set; }
+        public string SectionTitleFa { get; set; }
+        public string RowCode { get; set; }
+        public string RowTitleFa { get; set; }
+        public bool IsPercent { get; set; }
+        public bool IsAuto { get; set; }
+        public decimal CurrentAmount { get; set; }
+        public decimal? ComparativeAmount { get; set; }
+        public string Notes { get; set; }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Collections.Generic;
+
+namespace JalnovoAccModel.FinancialReporting
+{
+    public class FinancialReportingRunLineModel
+    {
+        public long ReportingRunLineID { get; set; }
+        public System.Guid ReportingRunID { get; set; }
+        public System.Guid TaxonomyLineID { get; set; }
+        public string LineCode { get; set; }
+        public string TitleFa { get; set; }
+        public decimal BookAmount { get; set; }
+        public decimal AdjustmentAmount { get; set; }
+        public decimal FormulaAmount { get; set; }
+        public decimal FinalAmount { get; set; }
+        public long MatchedArticleCount { get; set; }
+        public byte CalculationStatusCode { get; set; }
+        public byte[] TraceHash { get; set; }
+        public System.DateTime CalculatedAt { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+
+namespace JalnovoAccModel
+{
+    public class SharhModel
+    {
+        public int sharhID { get; set; }
+        public System.Guid GsharhID { get; set; }
+        public string sharh { get; set; }
+        public Guid GCompanyID { get; set; }
+    }
+}
