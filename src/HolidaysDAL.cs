@@ -207,7 +207,7 @@ namespace CaldaNia
         public static List<HolidaysModel> SelectByStatus(string HoliDate, int HoliStatusCode, Guid GuCode, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
         {
             SqlCommand cmd = DpaConnectionManager.ConfigureCommand(sqlcon, sqlTran);
-            cmd.CommandText = "SELECT hd.HolidaysID, hd.FinancialYear, hd.HoliDate, hd.IsHoliday, hd.HoliDesc, hd.GCreatedBy, hd.CreatedDate, hd.GCompanyID, hd.HoliCode, \r\n     hd.FromTime, hd.ToTime, hd.GuCode, hd.HoliStatusCode, hd.HoliRespond, tu.uName AS CreatedByName, hs.HoliStatusTitle, tuK.uName\r\nFROM dbo.Holidays AS hd INNER JOIN dbo.HoliStatus AS hs ON hd.HoliStatusCode = hs.HoliStatusCode INNER JOIN dbo.TUA_User AS tu ON hd.GCreatedBy = tu.GuCode \r\n        INNER JOIN dbo.TUA_User AS tuK ON hd.GuCode = tuK.GuCode\r\nWHERE HoliDate = @HoliDate AND HoliStatusCode = @HoliStatusCode AND hd.GuCode = @GuCode";
+            cmd.CommandText = "SELECT hd.HolidaysID, hd.FinancialYear, hd.HoliDate, hd.IsHoliday, hd.HoliDesc, hd.GCreatedBy, hd.CreatedDate, hd.GCompanyID, hd.HoliCode, \r\n     hd.FromTime, hd.ToTime, hd.GuCode, hd.HoliStatusCode, hd.HoliRespond, tu.uName AS CreatedByName, hs.HoliStatusTitle, tuK.uName\r\nFROM dbo.Holidays AS hd INNER JOIN dbo.HoliStatus AS hs ON hd.HoliStatusCode = hs.HoliStatusCode INNER JOIN dbo.TUA_User AS tu ON hd.GCreatedBy = tu.GuCode \r\n        INNER JOIN dbo.TUA_User AS tuK ON hd.GuCode = tuK.GuCode\r\nWHERE HoliDate = @HoliDate AND hd.HoliStatusCode = @HoliStatusCode AND hd.GuCode = @GuCode";
             cmd.Parameters.AddWithValue("@HoliDate", HoliDate);
             cmd.Parameters.AddWithValue("@HoliStatusCode", HoliStatusCode);
             cmd.Parameters.AddWithValue("@GuCode", GuCode);

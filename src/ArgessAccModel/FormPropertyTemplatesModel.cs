@@ -5,7 +5,7 @@ namespace ArgessAccModel
 {
     public class FormPropertyTemplatesModel : FormGridExPropertiesModel
     {
-        public System.Guid TemplateID { get; set; }
+        public Guid TemplateID { get; set; }
         public string TemplateName { get; set; }
         public string GuCode { get; set; }
         public string NameSpaceName { get; set; }

@@ -6,7 +6,7 @@ namespace ArgessAccModel
     public class TblConstantModel
     {
         public int cID { get; set; }
-        public System.Guid GcID { get; set; }
+        public Guid GcID { get; set; }
         public string genno { get; set; }
         public string workno { get; set; }
         public string workname { get; set; }

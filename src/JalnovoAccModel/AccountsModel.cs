@@ -5,7 +5,7 @@ namespace JalnovoAccModel
 {
     public class AccountsModel
     {
-        public System.Guid AccountsId { get; set; }
+        public Guid AccountsId { get; set; }
         public Guid GSubDetailId { get; set; }
         public string SubDetailCode { get; set; }
         public string SubDetailName { get; set; }

@@ -11,10 +11,10 @@ namespace JalnovoAccModel
         public string BabatCode { get; set; }
         public string BabatName { get; set; }
         public bool IsActiv { get; set; }
-        public System.Guid CreatedBy { get; set; }
+        public Guid CreatedBy { get; set; }
         public string CreatedByName { get; set; }
         public string CreatedDate { get; set; }
-        public System.Guid LastUpdatedBy { get; set; }
+        public Guid LastUpdatedBy { get; set; }
         public string LastUpdatedByName { get; set; }
         public string LastUpdatedDate { get; set; }
     }

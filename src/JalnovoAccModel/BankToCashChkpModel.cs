@@ -25,9 +25,9 @@ namespace JalnovoAccModel
         public Guid GBankSubDetailID5 { get; set; }
         public Guid GBankSubDetailID6 { get; set; }
         public Guid GCompanyID { get; set; }
-        public System.Guid CreatedBy { get; set; }
+        public Guid CreatedBy { get; set; }
         public string CreatedDate { get; set; }
-        public System.Guid LastUpdatedBy { get; set; }
+        public Guid LastUpdatedBy { get; set; }
         public string LastUpdatedDate { get; set; }
     }
 }

@@ -13,9 +13,9 @@ namespace JalnovoAccModel
         public string AtfNo { get; set; }
         public string BankTransDate { get; set; }
         public string BankTransCreatedDate { get; set; }
-        public System.Guid BankTransCreatedBy { get; set; }
+        public Guid BankTransCreatedBy { get; set; }
         public string BankTransCreatedByName { get; set; }
-        public System.Guid BankTransUpdatedBy { get; set; }
+        public Guid BankTransUpdatedBy { get; set; }
         public string BankTransUpdatedByName { get; set; }
         public string BankTransUpdatedDate { get; set; }
         public int FinancialYear { get; set; }

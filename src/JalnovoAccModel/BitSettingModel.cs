@@ -5,7 +5,7 @@ namespace JalnovoAccModel
 {
     public class BitSettingModel
     {
-        public System.Guid BitSettingId { get; set; }
+        public Guid BitSettingId { get; set; }
         public Guid CashGAccID { get; set; }
         public string CashAccCode { get; set; }
         public string CashAccName { get; set; }

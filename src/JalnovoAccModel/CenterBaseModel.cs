@@ -6,7 +6,7 @@ namespace JalnovoAccModel
     public class CenterBaseModel
     {
         public int cbID { get; set; }
-        public System.Guid GcbID { get; set; }
+        public Guid GcbID { get; set; }
         public string cbCode { get; set; }
         public string cbName { get; set; }
         public string cbDesc { get; set; }

@@ -29,16 +29,16 @@ namespace JalnovoAccModel
         public Guid GCompanyID { get; set; }
         public Guid GAccID { get; set; }
         public byte PardakhtTypeCode { get; set; }
-        public System.Guid Par_GAccID { get; set; }
+        public Guid Par_GAccID { get; set; }
         public string Par_AccCode { get; set; }
         public string Par_AccName { get; set; }
-        public System.Guid Par_GSubDetailID { get; set; }
+        public Guid Par_GSubDetailID { get; set; }
         public string Par_SubDetailCode { get; set; }
         public string Par_SubDetailName { get; set; }
-        public System.Guid Par_GSubDetailID5 { get; set; }
+        public Guid Par_GSubDetailID5 { get; set; }
         public string Par_SubDetailCode5 { get; set; }
         public string Par_SubDetailName5 { get; set; }
-        public System.Guid Par_GSubDetailID6 { get; set; }
+        public Guid Par_GSubDetailID6 { get; set; }
         public string Par_SubDetailCode6 { get; set; }
         public string Par_SubDetailName6 { get; set; }
         public Guid GSubDetailID { get; set; }

@@ -7,12 +7,12 @@ namespace JalnovoAccModel
     {
         public Guid GCustomerID { get; set; }
         public Guid GCCreditID { get; set; }
-        public System.Guid CreatedBy { get; set; }
+        public Guid CreatedBy { get; set; }
         public decimal CashCredit { get; set; }
         public decimal ChkdCredit { get; set; }
-        public System.DateTime CreditDate { get; set; }
+        public DateTime CreditDate { get; set; }
         public string ShamsiCreditDate { get; set; }
-        public System.DateTime CreatedDate { get; set; }
+        public DateTime CreatedDate { get; set; }
         public string ShamsiCreatedDate { get; set; }
         public string CreatedByName { get; set; }
         public string CreditDesc { get; set; }

@@ -5,7 +5,7 @@ namespace JalnovoAccModel
 {
     public class DaryaftKartKhanModel
     {
-        public System.Guid DaryaftKartKhanId { get; set; }
+        public Guid DaryaftKartKhanId { get; set; }
         public Guid GDaryaftId { get; set; }
         public Guid GKartKhanID { get; set; }
         public string KartKhanName { get; set; }

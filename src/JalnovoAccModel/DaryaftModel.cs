@@ -32,10 +32,10 @@ namespace JalnovoAccModel
         public Guid GSanadID { get; set; }
         public string SanadNo { get; set; }
         public Guid GCompanyID { get; set; }
-        public System.Guid CreatedBy { get; set; }
+        public Guid CreatedBy { get; set; }
         public string CreatedByName { get; set; }
         public string CreatedDate { get; set; }
-        public System.Guid LastUpdatedBy { get; set; }
+        public Guid LastUpdatedBy { get; set; }
         public string LastUpdatedByName { get; set; }
         public string LastUpdatedDate { get; set; }
         public string AccName { get; set; }
@@ -45,10 +45,10 @@ namespace JalnovoAccModel
         public string SubDetailName5 { get; set; }
         public string SubDetailCode6 { get; set; }
         public string SubDetailName6 { get; set; }
-        public System.Guid OtherGAccID { get; set; }
-        public System.Guid OtherGTafzilID { get; set; }
-        public System.Guid OtherGTafzilID5 { get; set; }
-        public System.Guid OtherGTafzilID6 { get; set; }
+        public Guid OtherGAccID { get; set; }
+        public Guid OtherGTafzilID { get; set; }
+        public Guid OtherGTafzilID5 { get; set; }
+        public Guid OtherGTafzilID6 { get; set; }
         public Guid GCurrencyTypeIDOther { get; set; }
         public string CurrencyTypeNameOther { get; set; }
         public decimal CurrencyRateOther { get; set; }

@@ -5,7 +5,7 @@ namespace JalnovoAccModel
 {
     public class HolidaysModel
     {
-        public System.Guid HolidaysID { get; set; }
+        public Guid HolidaysID { get; set; }
         public int FinancialYear { get; set; }
         public string HoliDate { get; set; }
         public string HoliDesc { get; set; }
@@ -17,7 +17,7 @@ namespace JalnovoAccModel
         public Guid GCompanyID { get; set; }
         public string FromTime { get; set; }
         public string ToTime { get; set; }
-        public System.Guid GuCode { get; set; }
+        public Guid GuCode { get; set; }
         public string uName { get; set; }
         public int HoliStatusCode { get; set; }
         public string HoliStatusTitle { get; set; }

@@ -7,7 +7,7 @@ namespace JalnovoAccModel
     {
         public int LoyalKardexID { get; set; }
         public Guid GLoyalKardexID { get; set; }
-        public System.Guid CustomerLoyalCardID { get; set; }
+        public Guid CustomerLoyalCardID { get; set; }
         public Guid GEshterakTypeId { get; set; }
         public string EshterakTypeCode { get; set; }
         public string EshterakTypeName { get; set; }

@@ -8,9 +8,9 @@ namespace JalnovoAccModel
         public Guid GID { get; set; }
         public Guid GSanadRadID { get; set; }
         public Guid GMoghayeratDetailID { get; set; }
-        public System.DateTime RegDate { get; set; }
+        public DateTime RegDate { get; set; }
         public string Description { get; set; }
-        public System.Guid GuCode { get; set; }
+        public Guid GuCode { get; set; }
         public bool isSystem { get; set; }
         public Guid GResolveID { get; set; }
     }

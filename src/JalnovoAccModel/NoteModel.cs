@@ -9,13 +9,13 @@ namespace JalnovoAccModel
         public string NoteDesc { get; set; }
         public string NoteDate { get; set; }
         public string NoteTitle { get; set; }
-        public System.Guid CreatedBy { get; set; }
+        public Guid CreatedBy { get; set; }
         public string CreatedByName { get; set; }
         public string CreatedDate { get; set; }
-        public System.Guid LastUpdatedBy { get; set; }
+        public Guid LastUpdatedBy { get; set; }
         public string LastUpdatedByName { get; set; }
         public string LastUpdatedDate { get; set; }
-        public System.Guid OKBy { get; set; }
+        public Guid OKBy { get; set; }
         public string OKByName { get; set; }
         public string OKDate { get; set; }
     }

@@ -34,8 +34,8 @@ namespace JalnovoAccModel
         public string CityName { get; set; }
         public string PostCode { get; set; }
         public bool SanadInject { get; set; }
-        public System.Guid InternalControlSaleId { get; set; }
-        public System.Guid InternalControlBuyId { get; set; }
+        public Guid InternalControlSaleId { get; set; }
+        public Guid InternalControlBuyId { get; set; }
         public string DetailName { get; set; }
         public string EntezamCode { get; set; }
         public string BenefitCode { get; set; }

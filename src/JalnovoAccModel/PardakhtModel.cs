@@ -38,10 +38,10 @@ namespace JalnovoAccModel
         public decimal CurrencyRateOther { get; set; }
         public string AtfNo { get; set; }
         public Guid GSanadID { get; set; }
-        public System.Guid CreatedBy { get; set; }
+        public Guid CreatedBy { get; set; }
         public string CreatedByName { get; set; }
         public string CreatedDate { get; set; }
-        public System.Guid LastUpdatedBy { get; set; }
+        public Guid LastUpdatedBy { get; set; }
         public string LastUpdatedByName { get; set; }
         public string LastUpdatedDate { get; set; }
         public Guid GCompanyID { get; set; }
@@ -53,10 +53,10 @@ namespace JalnovoAccModel
         public string SubDetailName5 { get; set; }
         public string SubDetailCode6 { get; set; }
         public string SubDetailName6 { get; set; }
-        public System.Guid OtherGAccID { get; set; }
-        public System.Guid OtherGTafzilID { get; set; }
-        public System.Guid OtherGTafzilID5 { get; set; }
-        public System.Guid OtherGTafzilID6 { get; set; }
+        public Guid OtherGAccID { get; set; }
+        public Guid OtherGTafzilID { get; set; }
+        public Guid OtherGTafzilID5 { get; set; }
+        public Guid OtherGTafzilID6 { get; set; }
         public string OtherAccName { get; set; }
         public string OtherTafzilName { get; set; }
         public string OtherTafzilCode5 { get; set; }

@@ -5,9 +5,9 @@ namespace JalnovoAccModel
 {
     public class PardakhtToRequestModel
     {
-        public System.Guid PardakhtToRequestId { get; set; }
-        public System.Guid RequestPardakhtId { get; set; }
-        public System.Guid RequestPardakhtDetailId { get; set; }
+        public Guid PardakhtToRequestId { get; set; }
+        public Guid RequestPardakhtId { get; set; }
+        public Guid RequestPardakhtDetailId { get; set; }
         public string RequestPardakhtNo { get; set; }
         public string RequestPardakhtDate { get; set; }
         public string RequestPardakhtTime { get; set; }

@@ -5,7 +5,7 @@ namespace JalnovoAccModel
 {
     public class RequestPardakhtDetailModel
     {
-        public System.Guid RequestPardakhtDetailId { get; set; }
+        public Guid RequestPardakhtDetailId { get; set; }
         public Guid RequestPardakhtId { get; set; }
         public string RequestPardakhtNo { get; set; }
         public string RequestPardakhtDate { get; set; }

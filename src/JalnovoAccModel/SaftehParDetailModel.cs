@@ -37,10 +37,10 @@ namespace JalnovoAccModel
         public Guid GCreditTafzilID6 { get; set; }
         public string CreditTafzilCode6 { get; set; }
         public string CreditTafzilName6 { get; set; }
-        public System.Guid CreatedBy { get; set; }
+        public Guid CreatedBy { get; set; }
         public string CreatedByName { get; set; }
         public string CreatedDate { get; set; }
-        public System.Guid LastUpdatedBy { get; set; }
+        public Guid LastUpdatedBy { get; set; }
         public string LastUpdatedByName { get; set; }
         public string LastUpdatedDate { get; set; }
     }

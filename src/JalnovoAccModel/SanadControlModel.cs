@@ -5,16 +5,16 @@ namespace JalnovoAccModel
 {
     public class SanadControlModel
     {
-        public System.Guid CreatedBy { get; set; }
+        public Guid CreatedBy { get; set; }
         public string CreatedByName { get; set; }
         public string CreatedDate { get; set; }
         public decimal Credit { get; set; }
         public decimal Debit { get; set; }
         public int FinancialYear { get; set; }
-        public System.Guid LastUpdatedBy { get; set; }
+        public Guid LastUpdatedBy { get; set; }
         public string LastUpdatedByName { get; set; }
         public string LastUpdatedDate { get; set; }
-        public System.Guid OkBy { get; set; }
+        public Guid OkBy { get; set; }
         public string OkDate { get; set; }
         public string OkName { get; set; }
         public byte OperKind { get; set; }

@@ -7,7 +7,7 @@ namespace JalnovoAccModel
     {
         public Guid GSanadID { get; set; }
         public DateTime CreatedDate { get; set; }
-        public System.Guid CreatedBy { get; set; }
+        public Guid CreatedBy { get; set; }
         public Guid GSerialID { get; set; }
         public decimal Debit { get; set; }
         public decimal Credit { get; set; }
@@ -43,7 +43,7 @@ namespace JalnovoAccModel
         public int ArticleTypeCode { get; set; }
         public string ArticleTypeName { get; set; }
         public string TaxId { get; set; }
-        public System.Guid TaxIdUserId { get; set; }
+        public Guid TaxIdUserId { get; set; }
         public DateTime TaxIdDateTime { get; set; }
         public string SanadNo { get; set; }
         public Guid GOperID { get; set; }

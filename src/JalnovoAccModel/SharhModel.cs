@@ -6,7 +6,7 @@ namespace JalnovoAccModel
     public class SharhModel
     {
         public int sharhID { get; set; }
-        public System.Guid GsharhID { get; set; }
+        public Guid GsharhID { get; set; }
         public string sharh { get; set; }
         public Guid GCompanyID { get; set; }
     }

@@ -22,7 +22,7 @@ namespace JalnovoAccModel
         public Guid GSanadradId { get; set; }
         public byte OperKind { get; set; }
         public string SanadNo { get; set; }
-        public System.Guid GuCode { get; set; }
+        public Guid GuCode { get; set; }
         public string uName { get; set; }
         public bool CreateByUser { get; set; }
         public decimal CreditCurrencyPrice { get; set; }

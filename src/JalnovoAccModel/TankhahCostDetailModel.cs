@@ -49,8 +49,8 @@ namespace JalnovoAccModel
         public Guid GCustSubDetailId6 { get; set; }
         public string CustSubDetailCode6 { get; set; }
         public string CustSubDetailName6 { get; set; }
-        public System.DateTime CreatedDate { get; set; }
-        public System.Guid CreatedBy { get; set; }
+        public DateTime CreatedDate { get; set; }
+        public Guid CreatedBy { get; set; }
         public bool ModirOk { get; set; }
         public string OperDate { get; set; }
         public string TarafHesabName { get; set; }

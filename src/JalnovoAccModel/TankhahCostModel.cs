@@ -15,13 +15,13 @@ namespace JalnovoAccModel
         public string ToDate { get; set; }
         public string CreateDate { get; set; }
         public int Atf { get; set; }
-        public System.Guid CreatedBy { get; set; }
+        public Guid CreatedBy { get; set; }
         public string CreatedByName { get; set; }
         public string CreatedDate { get; set; }
-        public System.Guid LastUpdatedBy { get; set; }
+        public Guid LastUpdatedBy { get; set; }
         public string LastUpdatedByName { get; set; }
         public string LastUpdatedDate { get; set; }
-        public System.Guid OkBy { get; set; }
+        public Guid OkBy { get; set; }
         public string OkName { get; set; }
         public string OkDate { get; set; }
         public int FinancialYear { get; set; }

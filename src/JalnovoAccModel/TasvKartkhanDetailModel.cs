@@ -7,7 +7,7 @@ namespace JalnovoAccModel
     {
         public int TasvKartkhanDetailID { get; set; }
         public Guid GTasvKartkhanDetailID { get; set; }
-        public System.Guid TasvKartkhanID { get; set; }
+        public Guid TasvKartkhanID { get; set; }
         public Guid GAccID { get; set; }
         public string Description { get; set; }
         public Guid GSubDetailID { get; set; }

@@ -14,9 +14,9 @@ namespace JalnovoAccModel
         public string TasvDate { get; set; }
         public decimal TasvPrice { get; set; }
         public string TasvCreatedDate { get; set; }
-        public System.Guid TasvCreatedBy { get; set; }
+        public Guid TasvCreatedBy { get; set; }
         public string TasvCreatedByName { get; set; }
-        public System.Guid TasvUpdatedBy { get; set; }
+        public Guid TasvUpdatedBy { get; set; }
         public string TasvUpdatedByName { get; set; }
         public string TasvUpdatedDate { get; set; }
         public int FinancialYear { get; set; }

@@ -28,7 +28,7 @@ namespace JalnovoAccModel
         public string FaxNo { get; set; }
         public Guid GSubDetailID { get; set; }
         public Guid GDetailID { get; set; }
-        public System.DateTime RegisterDate { get; set; }
+        public DateTime RegisterDate { get; set; }
         public string Status { get; set; }
         public byte SaleStatus { get; set; }
         public string EshterakNo { get; set; }

@@ -7,7 +7,7 @@ namespace JalnovoAccModel
     {
         public Guid GUserToBabatID { get; set; }
         public Guid GBabatID { get; set; }
-        public System.Guid GuCode { get; set; }
+        public Guid GuCode { get; set; }
         public string uName { get; set; }
         public string uTitle { get; set; }
     }

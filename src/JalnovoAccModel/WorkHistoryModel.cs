@@ -5,12 +5,12 @@ namespace JalnovoAccModel
 {
     public class WorkHistoryModel
     {
-        public System.Guid WorkId { get; set; }
+        public Guid WorkId { get; set; }
         public string FormTag { get; set; }
         public string FormTitle { get; set; }
-        public System.Guid GuCode { get; set; }
+        public Guid GuCode { get; set; }
         public string UserName { get; set; }
-        public System.DateTime WorkDate { get; set; }
+        public DateTime WorkDate { get; set; }
         public string WorkDesc { get; set; }
     }
 }

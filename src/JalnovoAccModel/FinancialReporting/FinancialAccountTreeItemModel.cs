@@ -6,7 +6,7 @@ namespace JalnovoAccModel.FinancialReporting
     public class FinancialAccountTreeItemModel
     {
         public Guid GAccID { get; set; }
-        public System.Guid? GParentID { get; set; }
+        public Guid? GParentID { get; set; }
         public string AccCode { get; set; }
         public string AccName { get; set; }
         public int AccLevel { get; set; }

@@ -5,8 +5,8 @@ namespace JalnovoAccModel.FinancialReporting
 {
     public class FinancialBorrowingManualRowModel
     {
-        public System.Guid BorrowingRowID { get; set; }
-        public System.Guid ReportingRunID { get; set; }
+        public Guid BorrowingRowID { get; set; }
+        public Guid ReportingRunID { get; set; }
         public int SortOrder { get; set; }
         public string LenderName { get; set; }
         public string FacilityTypeTitle { get; set; }

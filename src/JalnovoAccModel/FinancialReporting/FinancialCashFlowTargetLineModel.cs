@@ -5,7 +5,7 @@ namespace JalnovoAccModel.FinancialReporting
 {
     public class FinancialCashFlowTargetLineModel
     {
-        public System.Guid TaxonomyLineID { get; set; }
+        public Guid TaxonomyLineID { get; set; }
         public string LineCode { get; set; }
         public string TitleFa { get; set; }
         public int DisplayOrder { get; set; }

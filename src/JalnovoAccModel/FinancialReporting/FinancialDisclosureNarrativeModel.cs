@@ -5,7 +5,7 @@ namespace JalnovoAccModel.FinancialReporting
 {
     public class FinancialDisclosureNarrativeModel
     {
-        public System.Guid DisclosurePackageNoteID { get; set; }
+        public Guid DisclosurePackageNoteID { get; set; }
         public string DisclosureCode { get; set; }
         public int NoteNo { get; set; }
         public string TitleFa { get; set; }
@@ -13,7 +13,7 @@ namespace JalnovoAccModel.FinancialReporting
         public byte SourceModeCode { get; set; }
         public byte ContentStatusCode { get; set; }
         public string NarrativeText { get; set; }
-        public System.DateTime LastUpdatedAt { get; set; }
-        public System.Guid LastUpdatedBy { get; set; }
+        public DateTime LastUpdatedAt { get; set; }
+        public Guid LastUpdatedBy { get; set; }
     }
 }

@@ -5,9 +5,9 @@ namespace JalnovoAccModel.FinancialReporting
 {
     public class FinancialDisclosureNoteModel
     {
-        public System.Guid DisclosurePackageNoteID { get; set; }
-        public System.Guid DisclosurePackageID { get; set; }
-        public System.Guid DisclosureDefinitionID { get; set; }
+        public Guid DisclosurePackageNoteID { get; set; }
+        public Guid DisclosurePackageID { get; set; }
+        public Guid DisclosureDefinitionID { get; set; }
         public int NoteNo { get; set; }
         public string DisclosureCode { get; set; }
         public string TitleFa { get; set; }

@@ -5,10 +5,10 @@ namespace JalnovoAccModel.FinancialReporting
 {
     public class FinancialDisclosurePackageModel
     {
-        public System.Guid DisclosurePackageID { get; set; }
-        public System.Guid ReportingRunID { get; set; }
-        public System.Guid? ComparativeRunID { get; set; }
-        public System.Guid PresentationProfileID { get; set; }
+        public Guid DisclosurePackageID { get; set; }
+        public Guid ReportingRunID { get; set; }
+        public Guid? ComparativeRunID { get; set; }
+        public Guid PresentationProfileID { get; set; }
         public int VersionNo { get; set; }
         public byte StatusCode { get; set; }
         public bool IsLocked { get; set; }
@@ -17,6 +17,6 @@ namespace JalnovoAccModel.FinancialReporting
         public int ComparativeFinancialYear { get; set; }
         public int ComparativeRevisionNo { get; set; }
         public int NoteCount { get; set; }
-        public System.DateTime CreatedAt { get; set; }
+        public DateTime CreatedAt { get; set; }
     }
 }

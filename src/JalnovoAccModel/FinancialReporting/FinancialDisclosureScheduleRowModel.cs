@@ -6,7 +6,7 @@ namespace JalnovoAccModel.FinancialReporting
     public class FinancialDisclosureScheduleRowModel
     {
         public string RowKey { get; set; }
-        public System.Guid? GAccID { get; set; }
+        public Guid? GAccID { get; set; }
         public string AccCode { get; set; }
         public string RowTitleFa { get; set; }
         public int SortOrder { get; set; }

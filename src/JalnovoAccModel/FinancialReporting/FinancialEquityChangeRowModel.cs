@@ -5,10 +5,10 @@ namespace JalnovoAccModel.FinancialReporting
 {
     public class FinancialEquityChangeRowModel
     {
-        public System.Guid ReportingRunID { get; set; }
+        public Guid ReportingRunID { get; set; }
         public int FinancialYear { get; set; }
         public int RevisionNo { get; set; }
-        public System.Guid RowTaxonomyLineID { get; set; }
+        public Guid RowTaxonomyLineID { get; set; }
         public string RowCode { get; set; }
         public string RowTitleFa { get; set; }
         public int DisplayOrder { get; set; }

@@ -6,8 +6,8 @@ namespace JalnovoAccModel.FinancialReporting
     public class FinancialEquityChangeTraceModel
     {
         public long EquityChangeTraceID { get; set; }
-        public System.Guid ReportingRunID { get; set; }
-        public System.Guid RowTaxonomyLineID { get; set; }
+        public Guid ReportingRunID { get; set; }
+        public Guid RowTaxonomyLineID { get; set; }
         public string ColumnCode { get; set; }
         public string ColumnTitleFa { get; set; }
         public byte TraceTypeCode { get; set; }

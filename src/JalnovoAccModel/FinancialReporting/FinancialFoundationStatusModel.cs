@@ -9,7 +9,7 @@ namespace JalnovoAccModel.FinancialReporting
         public string Message { get; set; }
         public string FamilyCode { get; set; }
         public string VersionCode { get; set; }
-        public System.Guid? TaxonomyVersionID { get; set; }
+        public Guid? TaxonomyVersionID { get; set; }
         public int TaxonomyLineCount { get; set; }
         public int FormulaCount { get; set; }
         public int ValidationRuleCount { get; set; }

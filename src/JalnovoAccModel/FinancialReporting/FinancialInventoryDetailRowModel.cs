@@ -9,10 +9,10 @@ namespace JalnovoAccModel.FinancialReporting
         public string PeriodTitle { get; set; }
         public int InvKalaTypeID { get; set; }
         public string InvKalaTypeName { get; set; }
-        public System.Guid? GInvID { get; set; }
+        public Guid? GInvID { get; set; }
         public string InvCode { get; set; }
         public string InvName { get; set; }
-        public System.Guid? GKalaID { get; set; }
+        public Guid? GKalaID { get; set; }
         public string KalaNo { get; set; }
         public string KalaName { get; set; }
         public string UnitName { get; set; }

@@ -8,7 +8,7 @@ namespace JalnovoAccModel.FinancialReporting
         public string LegacyCode { get; set; }
         public string LegacyTitle { get; set; }
         public string FormulaEng { get; set; }
-        public System.Guid TaxonomyLineID { get; set; }
+        public Guid TaxonomyLineID { get; set; }
         public string LineCode { get; set; }
         public string LineTitleFa { get; set; }
     }

@@ -6,9 +6,9 @@ namespace JalnovoAccModel.FinancialReporting
     public class FinancialMappingAssignmentModel
     {
         public int FinancialYear { get; set; }
-        public System.Guid MappingSetID { get; set; }
-        public System.Guid? PresentationProfileID { get; set; }
-        public System.Guid? ChangedBy { get; set; }
-        public System.DateTime ChangedAt { get; set; }
+        public Guid MappingSetID { get; set; }
+        public Guid? PresentationProfileID { get; set; }
+        public Guid? ChangedBy { get; set; }
+        public DateTime ChangedAt { get; set; }
     }
 }

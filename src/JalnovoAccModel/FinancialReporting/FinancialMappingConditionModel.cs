@@ -6,7 +6,7 @@ namespace JalnovoAccModel.FinancialReporting
     public class FinancialMappingConditionModel
     {
         public long MappingConditionID { get; set; }
-        public System.Guid MappingRuleID { get; set; }
+        public Guid MappingRuleID { get; set; }
         public short ConditionGroupNo { get; set; }
         public short ConditionOrder { get; set; }
         public string FieldCode { get; set; }

@@ -8,7 +8,7 @@ namespace JalnovoAccModel.FinancialReporting
         public long MappingConditionValueID { get; set; }
         public long MappingConditionID { get; set; }
         public short ValueOrder { get; set; }
-        public System.Guid? GuidValue { get; set; }
+        public Guid? GuidValue { get; set; }
         public int? IntValue { get; set; }
         public decimal? DecimalValue { get; set; }
         public string StringValue { get; set; }

@@ -5,10 +5,10 @@ namespace JalnovoAccModel.FinancialReporting
 {
     public class FinancialMappingRuleModel
     {
-        public System.Guid MappingRuleID { get; set; }
+        public Guid MappingRuleID { get; set; }
         public List<FinancialMappingConditionModel> Conditions { get; set; }
-        public System.Guid MappingSetID { get; set; }
-        public System.Guid TaxonomyLineID { get; set; }
+        public Guid MappingSetID { get; set; }
+        public Guid TaxonomyLineID { get; set; }
         public string LineCode { get; set; }
         public string LineTitleFa { get; set; }
         public string RuleCode { get; set; }

@@ -5,9 +5,9 @@ namespace JalnovoAccModel.FinancialReporting
 {
     public class FinancialMappingSetModel
     {
-        public System.Guid MappingSetID { get; set; }
-        public System.Guid TaxonomyVersionID { get; set; }
-        public System.Guid? BasedOnMappingSetID { get; set; }
+        public Guid MappingSetID { get; set; }
+        public Guid TaxonomyVersionID { get; set; }
+        public Guid? BasedOnMappingSetID { get; set; }
         public string SetCode { get; set; }
         public int VersionNo { get; set; }
         public string SetNameFa { get; set; }

@@ -8,7 +8,7 @@ namespace JalnovoAccModel.FinancialReporting
         public byte PeriodRoleCode { get; set; }
         public string PeriodTitle { get; set; }
         public Guid GChattelsID { get; set; }
-        public System.Guid? GChattelsKindID { get; set; }
+        public Guid? GChattelsKindID { get; set; }
         public string ChattelsKindName { get; set; }
         public string ChattelsNo { get; set; }
         public string PlaqueNo { get; set; }

@@ -6,7 +6,7 @@ namespace JalnovoAccModel.FinancialReporting
     public class FinancialPresentationPrintBorrowingRowModel
     {
         public int SortOrder { get; set; }
-        public System.Guid BorrowingRowID { get; set; }
+        public Guid BorrowingRowID { get; set; }
         public string LenderName { get; set; }
         public string FacilityTypeTitle { get; set; }
         public string ContractNo { get; set; }

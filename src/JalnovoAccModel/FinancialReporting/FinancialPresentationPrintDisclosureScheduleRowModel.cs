@@ -10,7 +10,7 @@ namespace JalnovoAccModel.FinancialReporting
         public string NoteTitleFa { get; set; }
         public byte ContentStatusCode { get; set; }
         public string RowKey { get; set; }
-        public System.Guid? GAccID { get; set; }
+        public Guid? GAccID { get; set; }
         public string AccCode { get; set; }
         public string RowTitleFa { get; set; }
         public int SortOrder { get; set; }

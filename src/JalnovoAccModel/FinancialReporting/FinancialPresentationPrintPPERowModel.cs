@@ -6,7 +6,7 @@ namespace JalnovoAccModel.FinancialReporting
     public class FinancialPresentationPrintPPERowModel
     {
         public string RowKey { get; set; }
-        public System.Guid? GChattelsKindID { get; set; }
+        public Guid? GChattelsKindID { get; set; }
         public string RowTitleFa { get; set; }
         public int SortOrder { get; set; }
         public decimal CurrentOpeningNet { get; set; }

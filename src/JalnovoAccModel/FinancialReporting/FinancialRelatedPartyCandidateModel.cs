@@ -5,7 +5,7 @@ namespace JalnovoAccModel.FinancialReporting
 {
     public class FinancialRelatedPartyCandidateModel
     {
-        public System.Guid? RelatedPartyID { get; set; }
+        public Guid? RelatedPartyID { get; set; }
         public Guid GSubDetailID { get; set; }
         public string SubDetailCode { get; set; }
         public string SubDetailName { get; set; }

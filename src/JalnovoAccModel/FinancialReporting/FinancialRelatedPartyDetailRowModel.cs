@@ -7,14 +7,14 @@ namespace JalnovoAccModel.FinancialReporting
     {
         public byte PeriodRoleCode { get; set; }
         public string PeriodTitle { get; set; }
-        public System.Guid RelatedPartyID { get; set; }
+        public Guid RelatedPartyID { get; set; }
         public string RelationTitleFa { get; set; }
         public Guid GSubDetailID { get; set; }
         public string SubDetailCode { get; set; }
         public string PartyName { get; set; }
         public string SanadNo { get; set; }
         public string SanadDate { get; set; }
-        public System.Guid? GAccID { get; set; }
+        public Guid? GAccID { get; set; }
         public string AccCode { get; set; }
         public string AccName { get; set; }
         public string ArticleDescription { get; set; }

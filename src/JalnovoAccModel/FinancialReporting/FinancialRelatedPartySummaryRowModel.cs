@@ -6,8 +6,8 @@ namespace JalnovoAccModel.FinancialReporting
     public class FinancialRelatedPartySummaryRowModel
     {
         public string RowKey { get; set; }
-        public System.Guid? RelatedPartyID { get; set; }
-        public System.Guid? GSubDetailID { get; set; }
+        public Guid? RelatedPartyID { get; set; }
+        public Guid? GSubDetailID { get; set; }
         public string RelationTitleFa { get; set; }
         public string PartyName { get; set; }
         public string SubDetailCode { get; set; }

@@ -6,8 +6,8 @@ namespace JalnovoAccModel.FinancialReporting
     public class FinancialReportingRunLineModel
     {
         public long ReportingRunLineID { get; set; }
-        public System.Guid ReportingRunID { get; set; }
-        public System.Guid TaxonomyLineID { get; set; }
+        public Guid ReportingRunID { get; set; }
+        public Guid TaxonomyLineID { get; set; }
         public string LineCode { get; set; }
         public string TitleFa { get; set; }
         public decimal BookAmount { get; set; }
@@ -17,6 +17,6 @@ namespace JalnovoAccModel.FinancialReporting
         public long MatchedArticleCount { get; set; }
         public byte CalculationStatusCode { get; set; }
         public byte[] TraceHash { get; set; }
-        public System.DateTime CalculatedAt { get; set; }
+        public DateTime CalculatedAt { get; set; }
     }
 }

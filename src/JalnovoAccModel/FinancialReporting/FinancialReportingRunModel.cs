@@ -5,14 +5,14 @@ namespace JalnovoAccModel.FinancialReporting
 {
     public class FinancialReportingRunModel
     {
-        public System.Guid ReportingRunID { get; set; }
+        public Guid ReportingRunID { get; set; }
         public int FinancialYear { get; set; }
         public string PeriodStart { get; set; }
         public string PeriodEnd { get; set; }
-        public System.Guid TaxonomyVersionID { get; set; }
-        public System.Guid MappingSetID { get; set; }
-        public System.Guid? PresentationProfileID { get; set; }
-        public System.Guid? ComparativeRunID { get; set; }
+        public Guid TaxonomyVersionID { get; set; }
+        public Guid MappingSetID { get; set; }
+        public Guid? PresentationProfileID { get; set; }
+        public Guid? ComparativeRunID { get; set; }
         public int RevisionNo { get; set; }
         public byte StatusCode { get; set; }
         public byte CalculationModeCode { get; set; }
@@ -23,12 +23,12 @@ namespace JalnovoAccModel.FinancialReporting
         public byte[] BookSourceHash { get; set; }
         public byte[] ResultHash { get; set; }
         public string Description { get; set; }
-        public System.Guid? CreatedBy { get; set; }
-        public System.DateTime CreatedAt { get; set; }
-        public System.DateTime? CalculatedAt { get; set; }
-        public System.DateTime? SubmittedAt { get; set; }
-        public System.DateTime? ApprovedAt { get; set; }
-        public System.DateTime? LockedAt { get; set; }
+        public Guid? CreatedBy { get; set; }
+        public DateTime CreatedAt { get; set; }
+        public DateTime? CalculatedAt { get; set; }
+        public DateTime? SubmittedAt { get; set; }
+        public DateTime? ApprovedAt { get; set; }
+        public DateTime? LockedAt { get; set; }
         public byte[] RowVer { get; set; }
     }
 }

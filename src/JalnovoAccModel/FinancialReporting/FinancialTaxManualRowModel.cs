@@ -5,8 +5,8 @@ namespace JalnovoAccModel.FinancialReporting
 {
     public class FinancialTaxManualRowModel
     {
-        public System.Guid TaxManualRowID { get; set; }
-        public System.Guid ReportingRunID { get; set; }
+        public Guid TaxManualRowID { get; set; }
+        public Guid ReportingRunID { get; set; }
         public string SectionCode { get; set; }
         public string SectionTitleFa { get; set; }
         public string RowCode { get; set; }

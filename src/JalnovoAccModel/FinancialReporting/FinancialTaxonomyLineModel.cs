@@ -5,10 +5,10 @@ namespace JalnovoAccModel.FinancialReporting
 {
     public class FinancialTaxonomyLineModel
     {
-        public System.Guid TaxonomyLineID { get; set; }
-        public System.Guid? ParentTaxonomyLineID { get; set; }
+        public Guid TaxonomyLineID { get; set; }
+        public Guid? ParentTaxonomyLineID { get; set; }
         public List<FinancialTaxonomyLineModel> Children { get; set; }
-        public System.Guid TaxonomyVersionID { get; set; }
+        public Guid TaxonomyVersionID { get; set; }
         public string LineCode { get; set; }
         public string StatementCode { get; set; }
         public int DisplayOrder { get; set; }

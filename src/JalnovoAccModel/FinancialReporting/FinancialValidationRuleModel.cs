@@ -5,8 +5,8 @@ namespace JalnovoAccModel.FinancialReporting
 {
     public class FinancialValidationRuleModel
     {
-        public System.Guid ValidationRuleID { get; set; }
-        public System.Guid? TaxonomyVersionID { get; set; }
+        public Guid ValidationRuleID { get; set; }
+        public Guid? TaxonomyVersionID { get; set; }
         public string RuleCode { get; set; }
         public string RuleTitleFa { get; set; }
         public byte RuleTypeCode { get; set; }
