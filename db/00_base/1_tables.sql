@@ -1,0 +1,239 @@
+-- Area 0 (base data): the tables that the area-0 DAL classes name, with only the columns
+-- their SQL and mappers use. Tables that other areas own (TUA_User, TUA_ChildUser, Tua_Menu,
+-- tblAccountNo, tblCoding, tblDetailGroup, tblCustomer, tblGlobalValue, Company) are written
+-- here minimally and extended in place by those areas.
+
+CREATE TABLE Bank (
+    BankId int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    GBankId uniqueidentifier NOT NULL DEFAULT NEWID(),
+    BankName nvarchar(100) NULL,
+    ChequeImage varbinary(max) NULL,
+    ReportFileName nvarchar(200) NULL
+)
+GO
+CREATE TABLE tblAccountNo (
+    AccountId int IDENTITY(1,1) NOT NULL,
+    GAccountId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    BankTypeId int NULL
+)
+GO
+CREATE TABLE Country (
+    CountryId int NOT NULL PRIMARY KEY,
+    GCountryID uniqueidentifier NOT NULL DEFAULT NEWID()
+)
+GO
+CREATE TABLE Province (
+    ProvinceID int IDENTITY(1,1) NOT NULL,
+    GProvinceID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    ProvinceName nvarchar(100) NULL,
+    ProvinceNameLatin nvarchar(100) NULL,
+    GCompanyID uniqueidentifier NULL
+)
+GO
+CREATE TABLE Cities (
+    CitiesID int IDENTITY(1,1) NOT NULL,
+    GCitiesID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GProvinceID uniqueidentifier NOT NULL,
+    CityNameFarsi nvarchar(100) NULL,
+    CityNameLatin nvarchar(100) NULL,
+    CityTelCode nvarchar(10) NULL,
+    CountryId int NULL,
+    GCompanyID uniqueidentifier NULL
+)
+GO
+CREATE TABLE Language (
+    LanguageID int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    GLanguageID uniqueidentifier NOT NULL DEFAULT NEWID(),
+    LanguageName nvarchar(50) NULL,
+    LanguageDirection nvarchar(10) NULL
+)
+GO
+CREATE TABLE TUA_User (
+    GuCode uniqueidentifier NOT NULL PRIMARY KEY,
+    uName nvarchar(100) NULL
+)
+GO
+CREATE TABLE TUA_ChildUser (
+    ParentGuCode uniqueidentifier NOT NULL,
+    GuCode uniqueidentifier NOT NULL,
+    CanView bit NULL,
+    PRIMARY KEY (ParentGuCode, GuCode)
+)
+GO
+CREATE TABLE Tua_Menu (
+    mCode nvarchar(100) NOT NULL PRIMARY KEY,
+    mTitle nvarchar(200) NULL
+)
+GO
+CREATE TABLE HoliStatus (
+    HoliStatusCode int NOT NULL PRIMARY KEY,
+    HoliStatusTitle nvarchar(50) NULL
+)
+GO
+CREATE TABLE Holidays (
+    HolidaysID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    FinancialYear int NOT NULL,
+    HoliDate nvarchar(10) NULL,
+    HoliDesc nvarchar(500) NULL,
+    HoliCode nvarchar(50) NULL,
+    IsHoliday bit NULL,
+    GCreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(20) NULL,
+    GCompanyID uniqueidentifier NULL,
+    FromTime nvarchar(10) NULL,
+    ToTime nvarchar(10) NULL,
+    GuCode uniqueidentifier NULL,
+    HoliStatusCode int NULL,
+    HoliRespond nvarchar(500) NULL
+)
+GO
+CREATE TABLE CalendarEvents (
+    CalendarEventsId int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    CDay int NOT NULL,
+    CMonthCode int NOT NULL,
+    EventTypeCode int NOT NULL,
+    IsHoliday bit NOT NULL,
+    EventDesc nvarchar(200) NULL
+)
+GO
+CREATE TABLE ContactUs (
+    GContactusID uniqueidentifier NOT NULL PRIMARY KEY,
+    CompanyName nvarchar(200) NULL,
+    ManagerName nvarchar(100) NULL,
+    ManagerMobile nvarchar(20) NULL,
+    CompanyPhone nvarchar(20) NULL,
+    Registerby nvarchar(100) NULL,
+    RegisterDate nvarchar(20) NULL
+)
+GO
+CREATE TABLE WorkHistory (
+    WorkId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    FormTag nvarchar(100) NULL,
+    GuCode uniqueidentifier NULL,
+    WorkDate datetime NULL,
+    WorkDesc nvarchar(max) NULL
+)
+GO
+CREATE TABLE tblCoding (
+    GAccID uniqueidentifier NOT NULL PRIMARY KEY,
+    AccCode nvarchar(50) NULL
+)
+GO
+CREATE TABLE tblDetailGroup (
+    GDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    DetailName nvarchar(100) NULL
+)
+GO
+CREATE TABLE tblCustomer (
+    GCustomerId uniqueidentifier NOT NULL PRIMARY KEY,
+    CustNo nvarchar(50) NULL,
+    CustName nvarchar(200) NULL
+)
+GO
+CREATE TABLE tblOrganDesc (
+    OrganID int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    GOrganID uniqueidentifier NULL DEFAULT NEWID(),
+    LenGroup int NULL,
+    LenKol int NULL,
+    LenMoein int NULL,
+    LenJoz int NULL,
+    OrganName nvarchar(200) NULL,
+    Phone nvarchar(50) NULL,
+    Fax nvarchar(50) NULL,
+    Address nvarchar(500) NULL,
+    DaryaftAccId int NULL,
+    PardakhtAccId int NULL,
+    GYearMonthDetailID uniqueidentifier NULL,
+    GCompanyID uniqueidentifier NULL,
+    CompStaf nvarchar(200) NULL,
+    GEntezamAccID uniqueidentifier NULL,
+    GBenefitAccID uniqueidentifier NULL,
+    GResponseAccID uniqueidentifier NULL,
+    PrintWaterMark bit NULL,
+    DesignOnlyAdmin bit NULL,
+    GTaxID uniqueidentifier NULL,
+    GAvarezID uniqueidentifier NULL,
+    EconomNo nvarchar(50) NULL,
+    MeliNo nvarchar(50) NULL,
+    RegisterNo nvarchar(50) NULL,
+    ProvinceName nvarchar(100) NULL,
+    CityName nvarchar(100) NULL,
+    PostCode nvarchar(20) NULL,
+    SanadInject bit NULL,
+    InternalControlSaleId uniqueidentifier NULL,
+    InternalControlBuyId uniqueidentifier NULL,
+    UserMenuStatus int NULL,
+    CustomerMobile bit NULL,
+    ForceDaryaftPrice bit NULL,
+    GCustomerID uniqueidentifier NULL,
+    ReportYear bit NULL
+)
+GO
+CREATE TABLE Company (
+    GCompanyID uniqueidentifier NOT NULL PRIMARY KEY,
+    CompName nvarchar(200) NULL,
+    CompTel nvarchar(50) NULL,
+    CompAddress nvarchar(500) NULL,
+    CompFax nvarchar(50) NULL,
+    CompStaf nvarchar(200) NULL
+)
+GO
+CREATE TABLE tblGlobalValue (
+    FinancialYear int NULL,
+    AccYear int NULL,
+    GFirstSanadID uniqueidentifier NULL,
+    CheckMahiat bit NULL
+)
+GO
+CREATE TABLE ArticleType (
+    ArticleTypeCode int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    ArticleTypeName nvarchar(100) NULL
+)
+GO
+CREATE TABLE PersonType (
+    PersonTypeID int NOT NULL PRIMARY KEY,
+    PersonTypeTitle nvarchar(50) NULL
+)
+GO
+CREATE TABLE CostKind (
+    CostKindID int NOT NULL PRIMARY KEY,
+    CostKindTitle nvarchar(50) NULL
+)
+GO
+CREATE TABLE KalaBonusType (
+    KalaBonusTypeCode tinyint NOT NULL PRIMARY KEY,
+    KalaBonusTypeName nvarchar(50) NULL
+)
+GO
+CREATE TABLE LoyalKardexStatus (
+    LoyalKardexStatusCode int NOT NULL PRIMARY KEY,
+    LoyalKardexStatusName nvarchar(50) NULL
+)
+GO
+CREATE TABLE TreasuryAutoType (
+    TreasuryAutoTypeCode tinyint NOT NULL PRIMARY KEY,
+    TreasuryAutoTypeName nvarchar(50) NULL
+)
+GO
+CREATE TABLE CenterBaseType (
+    CenterBaseTypeCode tinyint NOT NULL PRIMARY KEY,
+    CenterBaseTypeTitle nvarchar(50) NOT NULL
+)
+GO
+CREATE TABLE RequestPardakhtStatus (
+    RequestPardakhtStatusCode tinyint NOT NULL PRIMARY KEY,
+    RequestPardakhtStatusName nvarchar(50) NULL
+)
+GO
+CREATE TABLE SharingBase (
+    SharingBaseCode tinyint NOT NULL PRIMARY KEY,
+    SharingBaseTitle nvarchar(50) NULL,
+    GCompanyID uniqueidentifier NULL
+)
+GO
+CREATE TABLE GroupType (
+    GroupTypeCode int NOT NULL PRIMARY KEY,
+    GroupTypeName nvarchar(50) NULL,
+    SystemTypeCode int NULL
+)
+GO

@@ -1,0 +1,52 @@
+using System;
+using System.Configuration;
+using System.Data.SqlClient;
+using System.IO;
+using System.Text.Json;
+using SqlServerStandIn;
+using SqlServerStandIn.Engine;
+using Xunit;
+
+namespace CaldaNia.Tests
+{
+    /// <summary>
+    /// Starts the SQL Server stand-in on the port that App.config's SQLCOM names, over a fresh
+    /// database loaded from db/, so the DAL runs as in a program: SQLCOM -> DpaConnectionManager ->
+    /// stand-in -> PostgreSQL.
+    /// </summary>
+    public sealed class StandInFixture : IDisposable
+    {
+        private readonly IDisposable server;
+
+        public StandInFixture()
+        {
+            Settings settings = JsonSerializer.Deserialize<Settings>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "settings.json")));
+            string source = new SqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString).DataSource;
+            settings.Port = int.Parse(source.Substring(source.IndexOf(',') + 1));
+            settings.Scripts = Path.Combine(AppContext.BaseDirectory, "db");
+            server = StandIn.Start(settings, new PgEngine(settings));
+        }
+
+        /// <summary>Test data that no DAL method writes, sent through the stand-in as parameterized SQL.</summary>
+        public static void Execute(string sql, params (string Name, object Value)[] parameters)
+        {
+            using (SqlConnection connection = DpaConnectionManager.GetConnection())
+            using (SqlCommand command = new SqlCommand(sql, connection))
+            {
+                foreach ((string name, object value) in parameters)
+                    command.Parameters.AddWithValue(name, value);
+                command.ExecuteNonQuery();
+            }
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+        }
+    }
+
+    [CollectionDefinition("db")]
+    public sealed class DbCollection : ICollectionFixture<StandInFixture>
+    {
+    }
+}
