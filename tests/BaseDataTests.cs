@@ -164,6 +164,7 @@ INSERT INTO Tua_Menu (mCode, mTitle) VALUES (@Form, N'Vouchers')", ("@Parent", p
             Guid firstSanad = Guid.NewGuid();
             StandInFixture.Execute("INSERT INTO tblGlobalValue (FinancialYear, AccYear) VALUES (1390, 1390)");
             OrganDescDAL.UpdateGlobalFirstSanad(firstSanad, 1390, true);
+            Assert.Equal(firstSanad, StandInFixture.Execute("SELECT GFirstSanadID FROM tblGlobalValue WHERE AccYear = @Year AND CheckMahiat = 1", ("@Year", 1390)));
         }
 
         [Fact]
@@ -179,17 +180,62 @@ INSERT INTO Tua_Menu (mCode, mTitle) VALUES (@Form, N'Vouchers')", ("@Parent", p
         }
 
         [Fact]
-        public void Lookup_lists_read_the_base_data()
+        public void Calendar_events_are_listed()
         {
-            Assert.Equal(3, CalendarEventsDAL.SelectAll().Count);
+            Assert.Contains(CalendarEventsDAL.SelectAll(), e => e.CMonthCode == 1 && e.CDay == 1 && e.IsHoliday);
+        }
+
+        [Fact]
+        public void Person_types_are_listed()
+        {
             Assert.Equal(new[] { 1, 2 }, PersonTypeDAL.SelectAll().Select(p => p.PersonTypeID).OrderBy(i => i));
+        }
+
+        [Fact]
+        public void Cost_kinds_are_listed()
+        {
             Assert.Equal(2, CostKindDAL.SelectAll().Count);
+        }
+
+        [Fact]
+        public void Kala_bonus_types_are_listed()
+        {
             Assert.Equal(new byte[] { 1, 2 }, KalaBonusTypeDAL.SelectAll().Select(k => k.KalaBonusTypeCode));
+        }
+
+        [Fact]
+        public void Loyal_kardex_states_are_listed()
+        {
             Assert.Equal(3, LoyalKardexStatusDAL.SelectAll().Count);
+        }
+
+        [Fact]
+        public void Treasury_auto_types_are_listed()
+        {
             Assert.Equal(2, TreasuryAutoTypeDAL.SelectAll().Count);
+        }
+
+        [Fact]
+        public void Center_base_types_are_listed()
+        {
             Assert.Equal(3, CenterBaseTypeDAL.SelectAll().Count);
+        }
+
+        [Fact]
+        public void Payment_request_states_are_listed()
+        {
             Assert.Equal(3, RequestPardakhtStatusDAL.SelectAll().Count);
+        }
+
+        [Fact]
+        public void Sharing_bases_are_listed()
+        {
             Assert.Equal(4, SharingBaseDAL.SelectAll().Count);
+        }
+
+        [Fact]
+        public void Group_types_are_listed_for_their_system()
+        {
             Assert.Equal(2, GroupTypeDAL.SelectAll(1).Count);
             Assert.Empty(GroupTypeDAL.SelectAll(9));
         }

@@ -27,15 +27,18 @@ namespace CaldaNia.Tests
             server = StandIn.Start(settings, new PgEngine(settings));
         }
 
-        /// <summary>Test data that no DAL method writes, sent through the stand-in as parameterized SQL.</summary>
-        public static void Execute(string sql, params (string Name, object Value)[] parameters)
+        /// <summary>
+        /// Test data that no DAL method writes, or a check that no DAL method reads, sent through
+        /// the stand-in as parameterized SQL; returns the first value of the first row.
+        /// </summary>
+        public static object Execute(string sql, params (string Name, object Value)[] parameters)
         {
             using (SqlConnection connection = DpaConnectionManager.GetConnection())
             using (SqlCommand command = new SqlCommand(sql, connection))
             {
                 foreach ((string name, object value) in parameters)
                     command.Parameters.AddWithValue(name, value);
-                command.ExecuteNonQuery();
+                return command.ExecuteScalar();
             }
         }
 
