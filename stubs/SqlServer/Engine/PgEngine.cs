@@ -71,6 +71,7 @@ namespace SqlServerStandIn.Engine
             var db = new Db { Name = name == "" ? "master" : name, ConnectionString = Cs(pg) };
             using var s = new PgSession(db);
             s.Raw(Prelude());
+            s.ReloadTypes();   // citext came with the prelude
             if (settings.Scripts != null && Directory.Exists(settings.Scripts))
             {
                 var files = Directory.GetFiles(settings.Scripts, "*.sql", SearchOption.AllDirectories)

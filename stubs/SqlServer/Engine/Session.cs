@@ -122,6 +122,8 @@ namespace SqlServerStandIn.Engine
 
         public void Dispose() => C.Dispose();
 
+        internal void ReloadTypes() => C.ReloadTypes();
+
         ErrorResult Error(Exception x)
         {
             var e = x as SqlError ?? new SqlError(50000, x.Message);
@@ -849,6 +851,7 @@ namespace SqlServerStandIn.Engine
                     }
                 case "23502":
                     return new SqlError(515, $"Cannot insert the value NULL into column '{Info(e.TableName ?? "")?.Col(e.ColumnName)?.Name ?? e.ColumnName}', table '{Database}.dbo.{table}'; column does not allow nulls. {verb} fails.");
+                case "23514" when cons?.StartsWith("tsql_len_") == true: return new SqlError(8152, "String or binary data would be truncated.");
                 case "23514":
                     return new SqlError(547, $"The {verb} statement conflicted with the CHECK constraint \"{declared}\". The conflict occurred in database \"{Database}\", table \"dbo.{table}\".");
                 case "22012": return new SqlError(8134, "Divide by zero error encountered.");

@@ -28,6 +28,8 @@ namespace SqlServerStandIn.Engine
         public List<Column> RetCols;              // columns of a multi-statement table-valued function
         bool returning;
 
+        static int lenChecks;                     // names of the CHECKs that stand for nvarchar(n)'s length
+
         public Tr(PgSession s) { S = s; }
 
         public static string Q(string n) => "\"" + n.ToLowerInvariant().Replace("\"", "\"\"") + "\"";
@@ -465,7 +467,7 @@ namespace SqlServerStandIn.Engine
                 case SqlType.TinyInt: case SqlType.SmallInt: case SqlType.Int: return "tsql_int(" + v + ")::" + Types.Pg(c);
                 case SqlType.BigInt: return "trunc((" + v + ")::numeric)::bigint";
                 case SqlType.NVarChar: case SqlType.VarChar: case SqlType.NChar: case SqlType.Char: case SqlType.NText: case SqlType.Text:
-                    return (style != null ? "tsql_fmt(" + v + ", " + E(style) + ")" : "(" + v + ")") + "::" + Types.Pg(c);
+                    return (style != null ? "tsql_fmt(" + v + ", " + E(style) + ")" : "(" + v + ")") + (c.Length > 0 && c.Type is SqlType.NVarChar or SqlType.VarChar ? $"::varchar({c.Length})" : "") + "::" + Types.Pg(c);
                 default: return "(" + v + ")::" + Types.Pg(c);
             }
         }
@@ -677,6 +679,7 @@ namespace SqlServerStandIn.Engine
             if (cd.ComputedColumnExpression != null)
                 return Q(col.Name) + " " + Types.Pg(col) + " GENERATED ALWAYS AS ((" + E(cd.ComputedColumnExpression) + ")::" + Types.Pg(col) + ") STORED";
             string sql = Q(col.Name) + " " + Types.Pg(col);
+            if (col.Length > 0 && col.Type is SqlType.NVarChar or SqlType.VarChar) sql += " CONSTRAINT " + Q("tsql_len_" + System.Threading.Interlocked.Increment(ref lenChecks)) + " CHECK (char_length(" + Q(col.Name) + ") <= " + col.Length + ")";
             if (cd.IdentityOptions != null)
             {
                 ti.Identity = col.Name;

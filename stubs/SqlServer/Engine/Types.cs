@@ -64,7 +64,8 @@ namespace SqlServerStandIn.Engine
             }
         }
 
-        /// <summary>The PostgreSQL type that stores a T-SQL type (bit and tinyint as smallint).</summary>
+        /// <summary>The PostgreSQL type that stores a T-SQL type (bit and tinyint as smallint; text as citext, which
+        /// compares, sorts and matches case-insensitively as SQL Server's default collation does).</summary>
         public static string Pg(Column c) => c.Type switch
         {
             SqlType.Bit or SqlType.TinyInt or SqlType.SmallInt => "smallint",
@@ -74,7 +75,7 @@ namespace SqlServerStandIn.Engine
             SqlType.Money => "numeric(19,4)",
             SqlType.Float => "double precision",
             SqlType.Real => "real",
-            SqlType.NVarChar or SqlType.VarChar => c.Length < 0 ? "text" : $"varchar({c.Length})",
+            SqlType.NVarChar or SqlType.VarChar or SqlType.NText or SqlType.Text => "citext",
             SqlType.NChar or SqlType.Char => $"char({Math.Max(c.Length, 1)})",
             SqlType.UniqueIdentifier => "uuid",
             SqlType.DateTime => "timestamp(3)",
