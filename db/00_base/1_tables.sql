@@ -116,7 +116,8 @@ CREATE TABLE WorkHistory (
 GO
 CREATE TABLE tblCoding (
     GAccID uniqueidentifier NOT NULL PRIMARY KEY,
-    AccCode nvarchar(50) NULL
+    AccCode nvarchar(50) NULL,
+    AccName nvarchar(200) NULL
 )
 GO
 CREATE TABLE tblDetailGroup (
