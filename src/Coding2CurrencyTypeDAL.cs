@@ -68,8 +68,8 @@ namespace CaldaNia
             sqlcmd.Parameters.AddWithValue("@GCurrencyTypeID", GcurrencyTypeID);
             sqlcmd.Parameters.AddWithValue("@GCompanyID", gCompanyID);
 
-            // The return value is built from the text of the count of affected rows.
-            Guid result = new Guid(sqlcmd.ExecuteNonQuery().ToString());
+            // The return value is the key that the procedure selects.
+            Guid result = new Guid(sqlcmd.ExecuteScalar().ToString());
 
             // The connection is closed only after the command has run. The sqlTran argument is
             // passed along so ConfigureCommand's owner can decide whether to keep it open.
