@@ -597,7 +597,8 @@ namespace SqlServerStandIn.Engine
             {
                 case ValuesInsertSource v:
                     sql += v.IsDefaultValues ? " DEFAULT VALUES"
-                        : " VALUES " + string.Join(", ", v.RowValues.Select(r => "(" + string.Join(", ", r.ColumnValues.Select(E)) + ")"));
+                        : " VALUES " + string.Join(", ", v.RowValues.Select(r => "(" + string.Join(", ", r.ColumnValues.Select((e, i) =>
+                            ToCol(e, ti?.Col(i < s.Columns.Count ? Last(s.Columns[i].MultiPartIdentifier) : "")))) + ")"));
                     break;
                 case SelectInsertSource q: sql += " " + Query(q.Select, false); break;
             }
@@ -606,6 +607,10 @@ namespace SqlServerStandIn.Engine
             if (ti?.Identity != null) { IdentityReturn = true; sql += " RETURNING " + Q(ti.Identity); }
             return sql;
         }
+
+        /// <summary>A value stored into a column: a string variable goes into a bit column as SQL Server converts it ('True', 'False', '1').</summary>
+        string ToCol(ScalarExpression e, Column dc) =>
+            dc?.Type == SqlType.Bit && e is VariableReference v && inl == null && !Plpg && S.FindVar(v.Name)?.Value is string ? "tsql_bit((" + E(e) + ")::text)" : E(e);
 
         public string Update(UpdateStatement st)
         {
@@ -618,7 +623,7 @@ namespace SqlServerStandIn.Engine
                 if (sc is not AssignmentSetClause a || a.Column == null) throw new SqlError(50000, "The stand-in cannot translate this SET clause of UPDATE.");
                 string cn = Last(a.Column.MultiPartIdentifier);
                 var dc = (ti ?? S.InfoByPg(table))?.Col(cn);
-                sets.Add((Q(cn), Compound(a.Column, a.AssignmentKind, a.NewValue), dc == null ? "" : "::" + Types.Pg(dc)));
+                sets.Add((Q(cn), a.AssignmentKind == AssignmentKind.Equals ? ToCol(a.NewValue, dc) : Compound(a.Column, a.AssignmentKind, a.NewValue), dc == null ? "" : "::" + Types.Pg(dc)));
             }
             string with = With(st.WithCtesAndXmlNamespaces), where = u.WhereClause != null ? " WHERE " + B(u.WhereClause.SearchCondition) : "";
             string sql;
