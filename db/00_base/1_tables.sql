@@ -50,13 +50,27 @@ CREATE TABLE Language (
 GO
 CREATE TABLE TUA_User (
     GuCode uniqueidentifier NOT NULL PRIMARY KEY,
-    uName nvarchar(100) NULL
+    uName nvarchar(100) NULL,
+    uID int NULL,
+    uPW nvarchar(100) NULL,
+    uTitle nvarchar(100) NULL,
+    uActive bit NULL,
+    uDate nvarchar(10) NULL,
+    isAdmin bit NULL,
+    PerSheet nvarchar(50) NULL,
+    HasMessage bit NULL,
+    MessageKind nvarchar(50) NULL,
+    AlarmTypeCode nvarchar(50) NULL,
+    EmailAddress nvarchar(200) NULL,
+    EmailPass nvarchar(100) NULL
 )
 GO
 CREATE TABLE TUA_ChildUser (
     ParentGuCode uniqueidentifier NOT NULL,
     GuCode uniqueidentifier NOT NULL,
     CanView bit NULL,
+    CanEdit bit NULL,
+    CanDelete bit NULL,
     PRIMARY KEY (ParentGuCode, GuCode)
 )
 GO
@@ -116,12 +130,31 @@ CREATE TABLE WorkHistory (
 GO
 CREATE TABLE tblCoding (
     GAccID uniqueidentifier NOT NULL PRIMARY KEY,
-    AccCode nvarchar(50) NULL
+    AccCode nvarchar(50) NULL,
+    AccID int IDENTITY(1,1) NOT NULL,
+    AccName nvarchar(200) NULL,
+    Credit decimal(18, 0) NULL,
+    TempKind nvarchar(1) NULL,
+    CredKind nvarchar(1) NULL,
+    AccKind tinyint NULL,
+    GParentID uniqueidentifier NULL,
+    AccLevel nvarchar(1) NULL,
+    Status nvarchar(1) NULL,
+    GCompanyID uniqueidentifier NULL,
+    TaraznameId int NULL,
+    UseBabat bit NULL,
+    UseMaliat bit NULL,
+    IsOffline bit NOT NULL DEFAULT 0,
+    ParentID int NULL,
+    DetailID int NULL,
+    GDetailID uniqueidentifier NULL,
+    FormsID tinyint NULL
 )
 GO
 CREATE TABLE tblDetailGroup (
     GDetailID uniqueidentifier NOT NULL PRIMARY KEY,
-    DetailName nvarchar(100) NULL
+    DetailName nvarchar(100) NULL,
+    GroupTypeCode int NULL
 )
 GO
 CREATE TABLE tblCustomer (
@@ -182,7 +215,11 @@ CREATE TABLE tblGlobalValue (
     FinancialYear int NULL,
     AccYear int NULL,
     GFirstSanadID uniqueidentifier NULL,
-    CheckMahiat bit NULL
+    CheckMahiat bit NULL,
+    GVATAccID uniqueidentifier NULL,
+    GVATSubDetailID4 uniqueidentifier NULL,
+    GAvarezAccID uniqueidentifier NULL,
+    GAvarezSubDetailID4 uniqueidentifier NULL
 )
 GO
 CREATE TABLE ArticleType (
