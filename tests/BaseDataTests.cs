@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data.SqlClient;
 using System.Linq;
 using JalnovoAccModel;
+using UserAccessModel;
 using Xunit;
 
 namespace CaldaNia.Tests
@@ -14,6 +16,22 @@ namespace CaldaNia.Tests
         private static string Unique(string prefix)
         {
             return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
+        /// <summary>The program's own database, as the user-copy jobs name their destination.</summary>
+        private static string DatabaseConnectionString()
+        {
+            return new SqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString) { InitialCatalog = "" }.ConnectionString;
+        }
+
+        /// <summary>Users as AccountCodeData copies them into a database.</summary>
+        private static void AddUsers(params (Guid GuCode, string Name)[] users)
+        {
+            AccountCodeData.InsertToOtherDB_TUA_User(users.Select(u => new TUA_UserModel
+            {
+                uID = 0, uPW = "", uName = u.Name, uTitle = u.Name, uActive = "True", uDate = "", isAdmin = "False", PerSheet = "",
+                HasMessage = false, MessageKind = "", AlarmTypeCode = "", GuCode = u.GuCode.ToString(), uEmailAdrs = "", uEmailPass = ""
+            }).ToList(), DatabaseConnectionString());
         }
 
         [Fact]
@@ -83,7 +101,7 @@ namespace CaldaNia.Tests
         public void Holiday_request_is_answered_and_found_by_date_time_and_status()
         {
             Guid owner = Guid.NewGuid(), creator = Guid.NewGuid();
-            StandInFixture.Execute("INSERT INTO TUA_User (GuCode, uName) VALUES (@Owner, N'Owner'), (@Creator, N'Creator')", ("@Owner", owner), ("@Creator", creator));
+            AddUsers((owner, "Owner"), (creator, "Creator"));
 
             HolidaysModel request = new HolidaysModel
             {
@@ -130,9 +148,12 @@ namespace CaldaNia.Tests
         {
             Guid parent = Guid.NewGuid(), child = Guid.NewGuid();
             string form = Unique("frm");
-            StandInFixture.Execute(@"INSERT INTO TUA_User (GuCode, uName) VALUES (@Child, N'Child')
-INSERT INTO TUA_ChildUser (ParentGuCode, GuCode, CanView) VALUES (@Parent, @Child, 1)
-INSERT INTO Tua_Menu (mCode, mTitle) VALUES (@Form, N'Vouchers')", ("@Parent", parent), ("@Child", child), ("@Form", form));
+            AddUsers((child, "Child"));
+            AccountCodeData.InsertToOtherDB_TUA_ChildUser(new List<TUA_ChildUserModel>
+            {
+                new TUA_ChildUserModel { ParentGuCode = parent.ToString(), GuCode = child.ToString(), CanView = "True", CanEdit = "False", CanDelete = "False" }
+            }, DatabaseConnectionString());
+            StandInFixture.Execute("INSERT INTO Tua_Menu (mCode, mTitle) VALUES (@Form, N'Vouchers')", ("@Form", form));
 
             WorkHistoryDAL.Insert(new WorkHistoryModel { FormTag = form, GuCode = child, WorkDesc = "saved" });
             WorkHistoryDAL.Insert(new WorkHistoryModel { FormTag = form, GuCode = parent, WorkDesc = "own" });

@@ -385,37 +385,17 @@ namespace CaldaNia.Tests
         }
 
         [Fact]
-        public void Users_copied_into_the_database_make_holiday_requests_visible()
-        {
-            Guid owner = Guid.NewGuid(), creator = Guid.NewGuid();
-            AccountCodeData.InsertToOtherDB_TUA_User(new List<TUA_UserModel> { User(owner, "Owner"), User(creator, "Creator") }, Catalog(""));
-            // A user who already exists is left as it is.
-            AccountCodeData.InsertToOtherDB_TUA_User(new List<TUA_UserModel> { User(owner, "Renamed") }, Catalog(""));
-
-            HolidaysModel request = new HolidaysModel
-            {
-                FinancialYear = 1404, HoliDate = "1404/02/10", HoliCode = "2", HoliDesc = "Leave", IsHoliday = false,
-                GCompanyID = Guid.Empty, CreatedDate = "1404/02/01", GCreatedBy = creator, GuCode = owner, FromTime = "08:00", ToTime = "10:00"
-            };
-            request.HolidaysID = HolidaysDAL.Insert(request);
-            HolidaysModel stored = HolidaysDAL.Select(request.HolidaysID);
-            Assert.Equal(("Owner", "Creator"), (stored.uName, stored.CreatedByName));
-            Assert.Single(HolidaysDAL.SelectAllByDate("1404/02/01", "1404/02/31", creator));
-            Assert.Single(HolidaysDAL.SelectByStatus("1404/02/10", 1, owner));
-        }
-
-        [Fact]
-        public void Child_users_copied_into_the_database_decide_whose_work_history_is_listed()
+        public void User_copy_keeps_existing_users_and_child_copy_updates_permissions()
         {
             Guid parent = Guid.NewGuid(), seen = Guid.NewGuid(), hidden = Guid.NewGuid();
             AccountCodeData.InsertToOtherDB_TUA_User(new List<TUA_UserModel> { User(seen, "Seen"), User(hidden, "Hidden") }, Catalog(""));
+            AccountCodeData.InsertToOtherDB_TUA_User(new List<TUA_UserModel> { User(seen, "Renamed") }, Catalog(""));
             List<TUA_ChildUserModel> children = new List<TUA_ChildUserModel>
             {
                 new TUA_ChildUserModel { ParentGuCode = parent.ToString(), GuCode = seen.ToString(), CanView = "True", CanEdit = "False", CanDelete = "False" },
-                new TUA_ChildUserModel { ParentGuCode = parent.ToString(), GuCode = hidden.ToString(), CanView = "True", CanEdit = "False", CanDelete = "False" }
+                new TUA_ChildUserModel { ParentGuCode = parent.ToString(), GuCode = hidden.ToString(), CanView = "True", CanEdit = "True", CanDelete = "False" }
             };
             AccountCodeData.InsertToOtherDB_TUA_ChildUser(children, Catalog(""));
-            // An existing pair gets its permissions updated.
             children[1].CanView = "False";
             AccountCodeData.InsertToOtherDB_TUA_ChildUser(children.Skip(1).ToList(), Catalog(""));
 
@@ -424,6 +404,18 @@ namespace CaldaNia.Tests
 
             WorkHistoryModel work = WorkHistoryDAL.SelectAll(parent, "frmSanad").Single();
             Assert.Equal(("seen " + parent, "Seen", "سند حسابداری"), (work.WorkDesc, work.UserName, work.FormTitle));
+        }
+
+        [Fact]
+        public void Next_root_code_follows_the_largest_root()
+        {
+            // A catalog of its own, so that no other test's root accounts count.
+            const string database = "AccRoots";
+            Assert.Equal("1", AccountCodeData.GetNextAccCode(null, null, null, database));
+            Account("1", null, "1", 1, "1", database);
+            Guid parent = Account("3", null, "1", 1, "1", database);
+            Account("37", parent, "2", 1, "1", database);
+            Assert.Equal("4", AccountCodeData.GetNextAccCode(null, null, null, database));
         }
 
         [Fact]
