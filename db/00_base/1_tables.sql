@@ -14,7 +14,16 @@ GO
 CREATE TABLE tblAccountNo (
     AccountId int IDENTITY(1,1) NOT NULL,
     GAccountId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    BankTypeId int NULL
+    BankTypeId int NULL,
+    GAccSubDetailID4 uniqueidentifier NULL,
+    GAccSubDetailID5 uniqueidentifier NULL,
+    GAccSubDetailID6 uniqueidentifier NULL,
+    GDarjSubDetailID4 uniqueidentifier NULL,
+    GDarjSubDetailID5 uniqueidentifier NULL,
+    GDarjSubDetailID6 uniqueidentifier NULL,
+    GBankSubDetailID4 uniqueidentifier NULL,
+    GBankSubDetailID5 uniqueidentifier NULL,
+    GBankSubDetailID6 uniqueidentifier NULL
 )
 GO
 CREATE TABLE Country (
@@ -50,7 +59,8 @@ CREATE TABLE Language (
 GO
 CREATE TABLE TUA_User (
     GuCode uniqueidentifier NOT NULL PRIMARY KEY,
-    uName nvarchar(100) NULL
+    uName nvarchar(100) NULL,
+    isAdmin bit NULL
 )
 GO
 CREATE TABLE TUA_ChildUser (
@@ -121,13 +131,20 @@ CREATE TABLE tblCoding (
 GO
 CREATE TABLE tblDetailGroup (
     GDetailID uniqueidentifier NOT NULL PRIMARY KEY,
-    DetailName nvarchar(100) NULL
+    DetailName nvarchar(100) NULL,
+    DetailID int IDENTITY(1,1) NOT NULL,
+    MinSubDetailCode nvarchar(20) NULL,
+    MaxSubDetailCode nvarchar(20) NULL,
+    Description nvarchar(500) NULL,
+    GroupTypeCode int NULL,
+    GCompanyID uniqueidentifier NULL
 )
 GO
 CREATE TABLE tblCustomer (
     GCustomerId uniqueidentifier NOT NULL PRIMARY KEY,
     CustNo nvarchar(50) NULL,
-    CustName nvarchar(200) NULL
+    CustName nvarchar(200) NULL,
+    GSubDetailID uniqueidentifier NULL
 )
 GO
 CREATE TABLE tblOrganDesc (
