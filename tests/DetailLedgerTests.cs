@@ -140,5 +140,212 @@ namespace CaldaNia.Tests
             Assert.Contains(DetailGroupData.SelectAllByGroupType(admin, 2), g => g.GDetailID == other.GDetailID);
             Assert.Empty(DetailGroupData.SelectAll(Guid.NewGuid()));
         }
+
+        [Fact]
+        public void Sub_details_of_the_groups_a_user_sees_reach_every_access_function()
+        {
+            DetailGroupModel granted = NewGroup(), other = NewGroup();
+            Guid user = NewUser(false);
+            Grant(user, granted.GDetailID);
+            Guid seen = SubDetailGroupDAL.Insert(granted.GDetailID, Unique("Seen "), "", "1", granted.MinSubDetailCode, 0, Guid.Empty);
+            Guid unseen = SubDetailGroupDAL.Insert(other.GDetailID, Unique("Unseen "), "", "1", other.MinSubDetailCode, 0, Guid.Empty);
+
+            Assert.Single(SubDetailGroupDAL.SelectByDetailID(granted.GDetailID, user), s => s.GSubDetailID == seen);
+            Assert.Empty(SubDetailGroupDAL.SelectByDetailID(other.GDetailID, user));
+            Assert.Single(SubDetailGroupDAL.SelectByDetailID(other.GDetailID, Guid.Empty), s => s.GSubDetailID == unseen);
+
+            List<SubDetailGroupModel> all = SubDetailGroupDAL.SelectAll(user);
+            SubDetailGroupModel listed = Assert.Single(all, s => s.GSubDetailID == seen);
+            Assert.Equal(granted.DetailName, listed.DetailName);
+            Assert.Equal(2, listed.GroupTypeCode);
+            Assert.DoesNotContain(all, s => s.GSubDetailID == unseen);
+
+            // The #Sdtl prelude that batches of other areas start with.
+            Assert.Equal(1, Convert.ToInt32(StandInFixture.Execute(AHelper.SdtlCond + "SELECT COUNT(*) FROM #Sdtl WHERE GSubDetailID = @S AND GDetailID = @D AND SubDetailCode = @C",
+                ("@GuCode", user), ("@S", seen), ("@D", granted.GDetailID), ("@C", granted.MinSubDetailCode))));
+            Assert.Equal(0, Convert.ToInt32(StandInFixture.Execute(AHelper.SdtlCond + "SELECT COUNT(*) FROM #Sdtl WHERE GSubDetailID = @S",
+                ("@GuCode", user), ("@S", unseen))));
+        }
+
+        // ---------- SubDetailGroupDAL ----------
+
+        [Fact]
+        public void SubDetail_insert_select_update_delete()
+        {
+            DetailGroupModel group = NewGroup();
+            string name = Unique("Sub ");
+            Guid id = SubDetailGroupDAL.Insert(group.GDetailID, name, "d", "1", group.MinSubDetailCode, 2, Guid.Empty);
+            SubDetailGroupModel sub = SubDetailGroupDAL.Select(id);
+            Assert.Equal(name, sub.SubDetailName);
+            Assert.Equal(group.DetailName, sub.DetailName);
+            Assert.Equal(2, sub.GroupTypeCode);
+            Assert.Equal(2, sub.CostKindID);
+            Assert.True(sub.SubDetailID > 0);
+            Assert.Equal(group.GDetailID, DetailGroupData.SelectBySubDetailId(id).GDetailID);
+            Assert.Equal(id, DetailGroupData.SelectGSubDetailIdByCode(group.MinSubDetailCode));
+            Assert.Equal(id, SubDetailGroupDAL.SelectByCodeRecord(group.MinSubDetailCode).GSubDetailID);
+            Assert.Equal(id, SubDetailGroupDAL.SelectByDetailID_SubDetailCode(group.GDetailID, group.MinSubDetailCode));
+
+            SubDetailGroupDAL.Update(group.GDetailID, id, name + "x", "d2", "0", group.MaxSubDetailCode, 1);
+            sub = SubDetailGroupDAL.Select(id);
+            Assert.Equal(name + "x", sub.SubDetailName);
+            Assert.Equal("0", sub.Status);
+            Assert.Equal(group.MaxSubDetailCode, sub.SubDetailCode);
+
+            SubDetailGroupDAL.UpdateTic(id);
+            Assert.NotNull(StandInFixture.Execute("SELECT LastTicDate FROM tblSubDetailGroup WHERE GSubDetailID = @G AND LastTicDate IS NOT NULL", ("@G", id)));
+
+            SubDetailGroupDAL.Delete(id);
+            Assert.Equal(Guid.Empty, SubDetailGroupDAL.Select(id).GSubDetailID);
+            Assert.Null(DetailGroupData.SelectBySubDetailId(id));
+            Assert.Equal(Guid.Empty, DetailGroupData.SelectGSubDetailIdByCode(group.MaxSubDetailCode));
+            Assert.Equal(Guid.Empty, SubDetailGroupDAL.SelectByDetailID_SubDetailCode(group.GDetailID, group.MaxSubDetailCode));
+        }
+
+        [Fact]
+        public void SubDetail_code_repeats_only_for_another_row_and_moves_between_groups()
+        {
+            DetailGroupModel group = NewGroup(), target = NewGroup();
+            Guid first = SubDetailGroupDAL.Insert(group.GDetailID, Unique("A "), "", "1", group.MinSubDetailCode, 0, Guid.Empty);
+            Guid second = SubDetailGroupDAL.Insert(group.GDetailID, Unique("B "), "", "1", group.MaxSubDetailCode, 0, Guid.Empty);
+
+            Assert.False(SubDetailGroupDAL.SelectTekrarCode(group.MinSubDetailCode, first));
+            Assert.True(SubDetailGroupDAL.SelectTekrarCode(group.MinSubDetailCode, second));
+            Assert.False(SubDetailGroupDAL.SelectBySubDetailID(new SubDetailGroupModel { SubDetailCode = group.MaxSubDetailCode, GSubDetailID = second }));
+            Assert.True(SubDetailGroupDAL.SelectBySubDetailID(new SubDetailGroupModel { SubDetailCode = group.MaxSubDetailCode, GSubDetailID = Guid.Empty }));
+
+            SubDetailGroupDAL.ChangeDetailGroupID(target.GDetailID, "'" + first + "', '" + second + "', 'x'");
+            Assert.Equal(2, SubDetailGroupDAL.SelectByDetailID(target.GDetailID, Guid.Empty).Count);
+            SubDetailGroupDAL.ChangeDetailGroupID(group.GDetailID, "nothing");
+            Assert.Empty(SubDetailGroupDAL.SelectByDetailID(group.GDetailID, Guid.Empty));
+        }
+
+        [Fact]
+        public void SubDetail_next_code_starts_at_the_minimum_and_stops_at_the_maximum()
+        {
+            long min = NewRangeStart();
+            Guid gDetail = DetailGroupData.Insert(Unique("Small "), min.ToString("0000000000"), (min + 1).ToString("0000000000"), "", 2, Guid.Empty);
+            DetailGroupModel group = DetailGroupData.Select(gDetail);
+
+            Assert.Equal(group.MinSubDetailCode, SubDetailGroupDAL.MaxSubDetailCode(group));
+            SubDetailGroupDAL.Insert(gDetail, Unique("S "), "", "1", group.MinSubDetailCode, 0, Guid.Empty);
+            Assert.Equal(group.MaxSubDetailCode, SubDetailGroupDAL.MaxSubDetailCode(group));
+            SubDetailGroupDAL.Insert(gDetail, Unique("S "), "", "1", group.MaxSubDetailCode, 0, Guid.Empty);
+            Assert.Equal("", SubDetailGroupDAL.MaxSubDetailCode(group));
+        }
+
+        [Fact]
+        public void SubDetail_update_or_insert_and_insert_update()
+        {
+            DetailGroupModel group = NewGroup();
+            Guid asked = Guid.NewGuid();
+            Guid created = SubDetailGroupDAL.UpdateOrInsert(group.GDetailID, asked, group.MinSubDetailCode, Unique("U "), "d", Guid.Empty, "0");
+            Assert.NotEqual(asked, created);
+            Assert.Equal("0", SubDetailGroupDAL.Select(created).Status);
+            Assert.Equal(created, SubDetailGroupDAL.UpdateOrInsert(group.GDetailID, created, group.MinSubDetailCode, "renamed", "d", Guid.Empty));
+            SubDetailGroupModel updated = SubDetailGroupDAL.Select(created);
+            Assert.Equal("renamed", updated.SubDetailName);
+            Assert.Equal("1", updated.Status);
+
+            SubDetailGroupModel given = new SubDetailGroupModel { GSubDetailID = Guid.NewGuid(), GDetailID = group.GDetailID, SubDetailName = Unique("I "), Description = "d", Status = "0", SubDetailCode = group.MaxSubDetailCode };
+            SubDetailGroupDAL.InsertUpdate(given);
+            Assert.Equal("1", SubDetailGroupDAL.Select(given.GSubDetailID).Status);
+            given.SubDetailName = "second";
+            given.Description = "not kept";
+            SubDetailGroupDAL.InsertUpdate(given);
+            SubDetailGroupModel again = SubDetailGroupDAL.Select(given.GSubDetailID);
+            Assert.Equal("second", again.SubDetailName);
+            Assert.Equal("d", again.Description);
+        }
+
+        [Fact]
+        public void SubDetail_in_use_is_reported_by_kind_of_document()
+        {
+            DetailGroupModel group = NewGroup();
+            Guid id = SubDetailGroupDAL.Insert(group.GDetailID, Unique("Used "), "", "1", group.MinSubDetailCode, 0, Guid.Empty);
+            Assert.Empty(SubDetailGroupDAL.DarayeGardesh(id));
+            Assert.Equal("", SubDetailGroupDAL.HaveRecOrd(id));
+
+            StandInFixture.Execute("INSERT INTO tblSanadRad (GSubDetailID5) VALUES (@G)", ("@G", id));
+            StandInFixture.Execute("INSERT INTO Cash (GDarTafzilID) VALUES (@G)", ("@G", id));
+            StandInFixture.Execute("INSERT INTO Cash (GTafzilID6) VALUES (@G)", ("@G", id));
+            StandInFixture.Execute("INSERT INTO tblAccountNo (GBankSubDetailID4) VALUES (@G)", ("@G", id));
+            StandInFixture.Execute("INSERT INTO tblChkd (GSubDetailId_Par) VALUES (@G)", ("@G", id));
+            List<string> kinds = SubDetailGroupDAL.DarayeGardesh(id).Select(e => e.EName).OrderBy(n => n).ToList();
+            Assert.Equal(new[] { "چک دریافتی", "حساب بانکی", "سند حسابداری", "صندوق" }.OrderBy(n => n), kinds);
+
+            StandInFixture.Execute("INSERT INTO tblReceiptStock (GCustID) VALUES (@G), (@G)", ("@G", id));
+            StandInFixture.Execute("INSERT INTO FOKalaOrder (GSubDetailID) VALUES (@G)", ("@G", id));
+            Assert.Equal("رسید انبار: 2\r\nحواله انبار: 0\r\nسفارشات خارجی: 1", SubDetailGroupDAL.HaveRecOrd(id));
+        }
+
+        [Fact]
+        public void SubDetail_lookup_filters_and_the_access_side_of_each_system()
+        {
+            DetailGroupModel group = NewGroup(5), excluded = NewGroup(5);
+            Guid acc = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO Coding2DetailGroup (LevelCode, GAccID, GDetailID) VALUES (4, @A, @D)", ("@A", acc), ("@D", group.GDetailID));
+            Guid active = SubDetailGroupDAL.Insert(group.GDetailID, Unique("L "), "", "1", group.MinSubDetailCode, 0, Guid.Empty);
+            Guid inactive = SubDetailGroupDAL.Insert(group.GDetailID, Unique("L "), "", "0", group.MaxSubDetailCode, 0, Guid.Empty);
+            Guid other = SubDetailGroupDAL.Insert(excluded.GDetailID, Unique("L "), "", "1", excluded.MinSubDetailCode, 0, Guid.Empty);
+
+            List<SubDetailGroupModel> all = SubDetailGroupDAL.SelectAllForLookup(GroupTypeCode: 5);
+            Assert.Equal(group.DetailName, Assert.Single(all, s => s.GSubDetailID == active).DetailName);
+            Assert.DoesNotContain(all, s => s.GSubDetailID == inactive);
+            Assert.Contains(all, s => s.GSubDetailID == other);
+            Assert.DoesNotContain(SubDetailGroupDAL.SelectAllForLookup(GroupTypeCode: 6), s => s.GSubDetailID == active);
+            Assert.DoesNotContain(SubDetailGroupDAL.SelectAllForLookup(GDetailID: group.GDetailID), s => s.GSubDetailID == active);
+            Assert.Single(SubDetailGroupDAL.SelectAllForLookup(GAccID: acc, LevelCode: 4), s => s.GSubDetailID == active);
+            Assert.Empty(SubDetailGroupDAL.SelectAllForLookup(GAccID: acc, LevelCode: 5));
+
+            Guid user = NewUser(false);
+            Grant(user, group.GDetailID);
+            foreach (Aplus system in new[] { Aplus.Forosh, Aplus.Kharid })
+            {
+                List<SubDetailGroupModel> seen = SubDetailGroupDAL.SelectAllForLookup(user, system, GroupTypeCode: 5);
+                Assert.Equal(group.DetailName, Assert.Single(seen, s => s.GSubDetailID == active).DetailName);
+                Assert.DoesNotContain(seen, s => s.GSubDetailID == other);
+            }
+
+            // By code within an account's groups: active sub-details the user sees only.
+            Assert.Equal(active, SubDetailGroupDAL.SelectByCodeRecord(group.MinSubDetailCode, acc, user).GSubDetailID);
+            Assert.Equal(Guid.Empty, SubDetailGroupDAL.SelectByCodeRecord(group.MaxSubDetailCode, acc, user).GSubDetailID);
+            Assert.Equal(Guid.Empty, SubDetailGroupDAL.SelectByCodeRecord(group.MinSubDetailCode, acc, NewUser(false)).GSubDetailID);
+        }
+
+        [Fact]
+        public void SubDetail_sync_pages_changes_nature_list_and_copy()
+        {
+            DetailGroupModel group = NewGroup();
+            Guid changed = SubDetailGroupDAL.Insert(group.GDetailID, Unique("P "), "", "1", group.MinSubDetailCode, 0, Guid.Empty);
+            StandInFixture.Execute("INSERT INTO SyncLastUpdate (GOperId, LastUpdatedDate) VALUES (@G, @D)", ("@G", changed), ("@D", new DateTime(2031, 1, 1)));
+            List<SubDetailGroupModel> page = new List<SubDetailGroupModel>();
+            for (int i = 0; i < 100; i++)
+            {
+                List<SubDetailGroupModel> next = SubDetailGroupDAL.SelectByPartition(i, "2031-01-01");
+                if (next.Count == 0) break;
+                page.AddRange(next);
+            }
+            Assert.Single(page, s => s.GSubDetailID == changed);
+
+            StandInFixture.Execute("INSERT INTO tblChange (GSubDetailID5) VALUES (@G)", ("@G", changed));
+            Assert.Contains(SubDetailGroupDAL.SelectAllByTblChange(), s => s.GSubDetailID == changed);
+
+            SubDetailGroupModel sub = SubDetailGroupDAL.Select(changed);
+            SubDetailGroupDAL.Insert_Mahiat(new List<SubDetailGroupModel> { sub });
+            SubDetailGroupDAL.Insert_Mahiat(new List<SubDetailGroupModel> { sub });
+            MahiatModel mahiat = Assert.Single(SubDetailGroupDAL.SelectAll_Mahiat(), m => m.GSubdetailID == changed);
+            Assert.Equal(group.DetailName, mahiat.DetailName);
+            SubDetailGroupDAL.Delete_Mahiat(new List<MahiatModel> { mahiat });
+            Assert.DoesNotContain(SubDetailGroupDAL.SelectAll_Mahiat(), m => m.GSubdetailID == changed);
+
+            SubDetailGroupDAL.InsertToOtherDB(new List<SubDetailGroupModel> { sub }, OtherDatabase());
+            sub.SubDetailName = "renamed";
+            sub.Status = "0";
+            SubDetailGroupDAL.InsertToOtherDB(new List<SubDetailGroupModel> { sub }, OtherDatabase());
+            SubDetailGroupModel copy = SubDetailGroupDAL.SelectByCodeRecord(sub.SubDetailCode, DatabaseName: "area1copy");
+            Assert.Equal("renamed", copy.SubDetailName);
+            Assert.Equal("1", copy.Status);
+        }
     }
 }
