@@ -347,5 +347,156 @@ namespace CaldaNia.Tests
             Assert.Equal("renamed", copy.SubDetailName);
             Assert.Equal("1", copy.Status);
         }
+
+        // ---------- CenterBaseDAL ----------
+
+        private static Guid NewCenter(DetailGroupModel group, string code, byte type, Guid gSubDetail)
+        {
+            return CenterBaseDAL.Insert(code, Unique("Center "), "desc", type, 1.5m, 20m, 7, 2, gSubDetail, Guid.Empty, 12.25m);
+        }
+
+        [Fact]
+        public void CenterBase_insert_select_update_delete()
+        {
+            DetailGroupModel group = NewGroup();
+            Guid sub = SubDetailGroupDAL.Insert(group.GDetailID, Unique("C "), "", "1", group.MinSubDetailCode, 0, Guid.Empty);
+            Guid id = NewCenter(group, group.MinSubDetailCode, 1, sub);
+            CenterBaseModel center = CenterBaseDAL.Select(id);
+            Assert.Equal("تولیدی", center.CenterBaseTypeTitle);
+            Assert.Equal(12.25m, center.OverheadPercent);
+            Assert.Equal(7, center.Power);
+            Assert.Equal(2, center.SharingBaseCode);
+            Assert.True(center.cbID > 0);
+            Assert.Equal(id, CenterBaseDAL.SelectBySubDetailID(sub).GcbID);
+
+            CenterBaseDAL.Update(id, center.cbCode, center.cbName + "x", "d2", 3, 2m, 30m, 8, 4, sub, 50m);
+            center.OverheadRate = 9.75m;
+            CenterBaseDAL.UpdateOverhead(center);
+            CenterBaseModel updated = CenterBaseDAL.Select(id);
+            Assert.Equal(center.cbName + "x", updated.cbName);
+            Assert.Equal("اداری", updated.CenterBaseTypeTitle);
+            Assert.Equal(9.75m, updated.OverheadRate);
+            Assert.Equal(50m, updated.OverheadPercent);
+
+            CenterBaseDAL.Delete(id);
+            Assert.Null(CenterBaseDAL.Select(id));
+            Assert.Null(CenterBaseDAL.SelectBySubDetailID(sub));
+        }
+
+        [Fact]
+        public void CenterBase_codes_repeat_and_next_code_in_table_and_range()
+        {
+            DetailGroupModel group = NewGroup();
+            Guid id = NewCenter(group, group.MinSubDetailCode, 1, Guid.Empty);
+            Assert.False(CenterBaseDAL.TekrarCenterBaseCode(id, group.MinSubDetailCode));
+            Assert.True(CenterBaseDAL.TekrarCenterBaseCode(Guid.Empty, group.MinSubDetailCode));
+
+            Assert.Equal((long.Parse(group.MinSubDetailCode) + 1).ToString(), CenterBaseDAL.MaxCenterBaseNo(group));
+            NewCenter(group, group.MaxSubDetailCode, 1, Guid.Empty);
+            Assert.Equal("", CenterBaseDAL.MaxCenterBaseNo(group));
+
+            string next = CenterBaseDAL.MaxCenterBaseID("1");
+            NewCenter(group, next, 1, Guid.Empty);
+            Assert.Equal((long.Parse(next) + 1).ToString().PadLeft(12, '0'), CenterBaseDAL.MaxCenterBaseID("000000000001"));
+        }
+
+        [Fact]
+        public void CenterBase_and_project_lists_by_detail_type_and_user()
+        {
+            DetailGroupModel group = NewGroup(), hidden = NewGroup();
+            Guid user = NewUser(false);
+            Grant(user, group.GDetailID);
+            long code = long.Parse(group.MinSubDetailCode);
+            Guid subA = SubDetailGroupDAL.Insert(group.GDetailID, Unique("A "), "", "1", code.ToString(), 0, Guid.Empty);
+            Guid subB = SubDetailGroupDAL.Insert(group.GDetailID, Unique("B "), "", "1", (code + 1).ToString(), 0, Guid.Empty);
+            Guid subH = SubDetailGroupDAL.Insert(hidden.GDetailID, Unique("H "), "", "1", hidden.MinSubDetailCode, 0, Guid.Empty);
+            Guid centerA = NewCenter(group, code.ToString(), 1, subA);
+            Guid centerH = NewCenter(hidden, hidden.MinSubDetailCode, 2, subH);
+            Guid project = ProjectInfoDAL.Insert((code + 1).ToString(), Unique("Prj "), subB, "k", "n", "m", "1405/01/01", "1405/12/29", 1000m, "g", "d", Guid.Empty);
+
+            Assert.Single(CenterBaseDAL.SelectAllWithSubDetail(group.GDetailID, Guid.Empty), c => c.GcbID == centerA);
+            Assert.Single(CenterBaseDAL.SelectAllWithSubDetail(group.GDetailID, user), c => c.GcbID == centerA);
+            Assert.Empty(CenterBaseDAL.SelectAllWithSubDetail(hidden.GDetailID, user));
+
+            Assert.Contains(CenterBaseDAL.SelectAll(Guid.Empty, 2), c => c.GcbID == centerH);
+            Assert.DoesNotContain(CenterBaseDAL.SelectAll(Guid.Empty, 1), c => c.GcbID == centerH);
+            List<CenterBaseModel> seen = CenterBaseDAL.SelectAll(user);
+            Assert.Contains(seen, c => c.GcbID == centerA);
+            Assert.DoesNotContain(seen, c => c.GcbID == centerH);
+
+            List<CenterProjectModel> both = CenterBaseDAL.SelectAllCenterProject(user);
+            Assert.Equal(1, Assert.Single(both, c => c.GID == centerA).Kind);
+            CenterProjectModel prj = Assert.Single(both, c => c.GID == project);
+            Assert.Equal(2, prj.Kind);
+            Assert.Equal((code + 1).ToString(), prj.SubDetailCode);
+            Assert.DoesNotContain(both, c => c.GID == centerH);
+            Assert.Contains(CenterBaseDAL.SelectAllCenterProject(Guid.Empty), c => c.GID == centerH);
+
+            // Centers of one fiscal period's allocation orders.
+            Guid period = Guid.NewGuid(), order = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO ABCTashimOrderMaster (GTashimOrderMasterID, GDoreMaliID) VALUES (@O, @P)", ("@O", order), ("@P", period));
+            StandInFixture.Execute("INSERT INTO ABCTashimOrderDetail (GTashimOrderMasterID, GcbID) VALUES (@O, @A), (@O, @H)", ("@O", order), ("@A", centerA), ("@H", centerH));
+            Assert.Equal(new[] { centerA }, CenterBaseDAL.SelectAllCenterProject(user, period).Select(c => c.GID));
+            Assert.Empty(CenterBaseDAL.SelectAllCenterProject(user, Guid.NewGuid()));
+
+            // Projects of the group, for every user or as the user sees them.
+            Assert.Single(ProjectInfoDAL.SelectAll(group.GDetailID, Guid.Empty), p => p.GProjectInfoID == project);
+            Assert.Single(ProjectInfoDAL.SelectAll(group.GDetailID, user), p => p.GProjectInfoID == project);
+            Assert.Contains(ProjectInfoDAL.SelectAllProjectInfo(user), p => p.GProjectInfoID == project);
+            Assert.DoesNotContain(ProjectInfoDAL.SelectAllProjectInfo(NewUser(false)), p => p.GProjectInfoID == project);
+        }
+
+        [Fact]
+        public void CenterBase_and_project_copies_keep_ids_and_skip_existing_rows()
+        {
+            DetailGroupModel group = NewGroup();
+            CenterBaseModel center = CenterBaseDAL.Select(NewCenter(group, group.MinSubDetailCode, 2, Guid.Empty));
+            CenterBaseDAL.InsertToOtherDB(new List<CenterBaseModel> { center }, OtherDatabase());
+            string name = center.cbName;
+            center.cbName = "changed";
+            CenterBaseDAL.InsertToOtherDB(new List<CenterBaseModel> { center }, OtherDatabase());
+            CenterBaseModel copy = CenterBaseDAL.Select(center.GcbID, DatabaseName: "area1copy");
+            Assert.Equal(name, copy.cbName);
+            Assert.Equal(center.OverheadPercent, copy.OverheadPercent);
+
+            ProjectInfoModel project = ProjectInfoDAL.Select(ProjectInfoDAL.Insert(group.MinSubDetailCode, Unique("Prj "), Guid.Empty, "k", "n", "m", "1405/01/01", "1405/02/01", 5m, "g", "d", Guid.Empty));
+            ProjectInfoDAL.InsertToOtherDB(new List<ProjectInfoModel> { project }, OtherDatabase());
+            project.ProjectInfoName = "changed";
+            ProjectInfoDAL.InsertToOtherDB(new List<ProjectInfoModel> { project }, OtherDatabase());
+            ProjectInfoModel projectCopy = ProjectInfoDAL.Select(project.GProjectInfoID, DatabaseName: "area1copy");
+            Assert.NotEqual("changed", projectCopy.ProjectInfoName);
+            Assert.Equal(5m, projectCopy.ProjectPrice);
+        }
+
+        // ---------- ProjectInfoDAL ----------
+
+        [Fact]
+        public void ProjectInfo_insert_select_update_delete_and_codes()
+        {
+            DetailGroupModel group = NewGroup();
+            Guid sub = SubDetailGroupDAL.Insert(group.GDetailID, Unique("P "), "", "1", group.MinSubDetailCode, 0, Guid.Empty);
+            Assert.Equal(group.MinSubDetailCode, ProjectInfoDAL.MaxSubDetailCode(group));
+            Guid id = ProjectInfoDAL.Insert(group.MinSubDetailCode, Unique("Prj "), sub, "karfarma", "nazer", "moshaver", "1405/01/01", "1405/06/31", 123.45m, "G-1", "desc", Guid.Empty);
+            ProjectInfoModel project = ProjectInfoDAL.Select(id);
+            Assert.Equal("karfarma", project.KarfarmaName);
+            Assert.Equal(123.45m, project.ProjectPrice);
+            Assert.Equal("1405/06/31", project.ToDate);
+            Assert.True(project.ProjectInfoID > 0);
+            Assert.Equal(id, ProjectInfoDAL.SelectBySubDetailID(sub).GProjectInfoID);
+
+            Assert.False(ProjectInfoDAL.TekrarProjectInfoCode(id, group.MinSubDetailCode));
+            Assert.True(ProjectInfoDAL.TekrarProjectInfoCode(Guid.Empty, group.MinSubDetailCode));
+            Assert.Equal((long.Parse(group.MinSubDetailCode) + 1).ToString(), ProjectInfoDAL.MaxSubDetailCode(group));
+
+            ProjectInfoDAL.Update(id, group.MaxSubDetailCode, "renamed", sub, "k2", "n2", "m2", "1405/02/01", "1405/03/01", 7m, "G-2", "d2");
+            project = ProjectInfoDAL.Select(id);
+            Assert.Equal("renamed", project.ProjectInfoName);
+            Assert.Equal(7m, project.ProjectPrice);
+            Assert.Equal("", ProjectInfoDAL.MaxSubDetailCode(group));
+
+            ProjectInfoDAL.Delete(id);
+            Assert.Null(ProjectInfoDAL.Select(id));
+            Assert.Null(ProjectInfoDAL.SelectBySubDetailID(sub));
+        }
     }
 }
