@@ -79,6 +79,16 @@ namespace CaldaNia.Tests
         }
 
         [Fact]
+        public void DetailGroups_are_listed_in_numeric_order_of_their_first_code()
+        {
+            Guid shortCodes = DetailGroupData.Insert(Unique("Short "), "5", "8", "", 2, Guid.Empty);
+            NewGroup();
+            List<long> mins = DetailGroupData.SelectAll().Select(g => long.Parse(g.MinSubDetailCode)).ToList();
+            Assert.Equal(mins.OrderBy(m => m), mins);
+            DetailGroupData.Delete(shortCodes);
+        }
+
+        [Fact]
         public void DetailGroup_overlapping_code_ranges_are_listed_after_a_header_row()
         {
             DetailGroupModel group = NewGroup();
@@ -350,7 +360,7 @@ namespace CaldaNia.Tests
 
         // ---------- CenterBaseDAL ----------
 
-        private static Guid NewCenter(DetailGroupModel group, string code, byte type, Guid gSubDetail)
+        private static Guid NewCenter(string code, byte type, Guid gSubDetail)
         {
             return CenterBaseDAL.Insert(code, Unique("Center "), "desc", type, 1.5m, 20m, 7, 2, gSubDetail, Guid.Empty, 12.25m);
         }
@@ -360,7 +370,7 @@ namespace CaldaNia.Tests
         {
             DetailGroupModel group = NewGroup();
             Guid sub = SubDetailGroupDAL.Insert(group.GDetailID, Unique("C "), "", "1", group.MinSubDetailCode, 0, Guid.Empty);
-            Guid id = NewCenter(group, group.MinSubDetailCode, 1, sub);
+            Guid id = NewCenter(group.MinSubDetailCode, 1, sub);
             CenterBaseModel center = CenterBaseDAL.Select(id);
             Assert.Equal("تولیدی", center.CenterBaseTypeTitle);
             Assert.Equal(12.25m, center.OverheadPercent);
@@ -387,16 +397,16 @@ namespace CaldaNia.Tests
         public void CenterBase_codes_repeat_and_next_code_in_table_and_range()
         {
             DetailGroupModel group = NewGroup();
-            Guid id = NewCenter(group, group.MinSubDetailCode, 1, Guid.Empty);
+            Guid id = NewCenter(group.MinSubDetailCode, 1, Guid.Empty);
             Assert.False(CenterBaseDAL.TekrarCenterBaseCode(id, group.MinSubDetailCode));
             Assert.True(CenterBaseDAL.TekrarCenterBaseCode(Guid.Empty, group.MinSubDetailCode));
 
             Assert.Equal((long.Parse(group.MinSubDetailCode) + 1).ToString(), CenterBaseDAL.MaxCenterBaseNo(group));
-            NewCenter(group, group.MaxSubDetailCode, 1, Guid.Empty);
+            NewCenter(group.MaxSubDetailCode, 1, Guid.Empty);
             Assert.Equal("", CenterBaseDAL.MaxCenterBaseNo(group));
 
             string next = CenterBaseDAL.MaxCenterBaseID("1");
-            NewCenter(group, next, 1, Guid.Empty);
+            NewCenter(next, 1, Guid.Empty);
             Assert.Equal((long.Parse(next) + 1).ToString().PadLeft(12, '0'), CenterBaseDAL.MaxCenterBaseID("000000000001"));
         }
 
@@ -410,8 +420,8 @@ namespace CaldaNia.Tests
             Guid subA = SubDetailGroupDAL.Insert(group.GDetailID, Unique("A "), "", "1", code.ToString(), 0, Guid.Empty);
             Guid subB = SubDetailGroupDAL.Insert(group.GDetailID, Unique("B "), "", "1", (code + 1).ToString(), 0, Guid.Empty);
             Guid subH = SubDetailGroupDAL.Insert(hidden.GDetailID, Unique("H "), "", "1", hidden.MinSubDetailCode, 0, Guid.Empty);
-            Guid centerA = NewCenter(group, code.ToString(), 1, subA);
-            Guid centerH = NewCenter(hidden, hidden.MinSubDetailCode, 2, subH);
+            Guid centerA = NewCenter(code.ToString(), 1, subA);
+            Guid centerH = NewCenter(hidden.MinSubDetailCode, 2, subH);
             Guid project = ProjectInfoDAL.Insert((code + 1).ToString(), Unique("Prj "), subB, "k", "n", "m", "1405/01/01", "1405/12/29", 1000m, "g", "d", Guid.Empty);
 
             Assert.Single(CenterBaseDAL.SelectAllWithSubDetail(group.GDetailID, Guid.Empty), c => c.GcbID == centerA);
@@ -450,7 +460,7 @@ namespace CaldaNia.Tests
         public void CenterBase_and_project_copies_keep_ids_and_skip_existing_rows()
         {
             DetailGroupModel group = NewGroup();
-            CenterBaseModel center = CenterBaseDAL.Select(NewCenter(group, group.MinSubDetailCode, 2, Guid.Empty));
+            CenterBaseModel center = CenterBaseDAL.Select(NewCenter(group.MinSubDetailCode, 2, Guid.Empty));
             CenterBaseDAL.InsertToOtherDB(new List<CenterBaseModel> { center }, OtherDatabase());
             string name = center.cbName;
             center.cbName = "changed";
