@@ -358,6 +358,18 @@ namespace CaldaNia.Tests
             Assert.Equal("1", copy.Status);
         }
 
+        [Fact]
+        public void SubDetail_year_month_group_of_the_organization_settings()
+        {
+            // A database of its own, so that the settings row of the other tests stays as it is.
+            const string database = "area1organ";
+            Assert.Equal(Guid.Empty, SubDetailGroupDAL.SelectOrganDesYearMonth(DatabaseName: database));
+            OrganDescModel organ = OrganDescDAL.Select(DatabaseName: database);
+            organ.GYearMonthDetailID = Guid.NewGuid();
+            OrganDescDAL.Update(organ, DatabaseName: database);
+            Assert.Equal(organ.GYearMonthDetailID, SubDetailGroupDAL.SelectOrganDesYearMonth(DatabaseName: database));
+        }
+
         // ---------- CenterBaseDAL ----------
 
         private static Guid NewCenter(string code, byte type, Guid gSubDetail)
