@@ -205,7 +205,7 @@ namespace CaldaNia.Tests
             Guid gCash = Account(cashCode, "Sandogh");
             Guid gGroup = Guid.NewGuid(), gSubDetail = Guid.NewGuid();
             StandInFixture.Execute("INSERT INTO tblDetailGroup (GDetailID, DetailName) VALUES (@G, N'Anbar')", ("@G", gGroup));
-            StandInFixture.Execute("INSERT INTO tblSubDetailGroup (GSubDetailID, SubDetailCode, SubDetailName) VALUES (@G, N'4001', N'Markaz')", ("@G", gSubDetail));
+            StandInFixture.Execute("INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetailName) VALUES (@G, @GDetailID, N'4001', N'Markaz')", ("@G", gSubDetail), ("@GDetailID", gGroup));
 
             BitSettingModel setting = new BitSettingModel
             {
