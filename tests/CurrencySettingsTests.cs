@@ -40,6 +40,8 @@ namespace CaldaNia.Tests
             Assert.Equal(name, type.CurrencyTypeName);
             Assert.Equal("USD", type.CurrencyTypeEName);
             Assert.Equal(gType, CurrencyTypeDAL.SelectByName(name).GCurrencyTypeID);
+            // Names compare as SQL Server's default collation does: whatever their case.
+            Assert.Equal(gType, CurrencyTypeDAL.SelectByName(name.ToUpperInvariant()).GCurrencyTypeID);
             Assert.Contains(CurrencyTypeDAL.SelectAll(), t => t.GCurrencyTypeID == gType && t.CurrencyTypeID == type.CurrencyTypeID);
 
             List<CurrencyTypeModel> lookUp = CurrencyTypeDAL.SelectAllForLookUp();
