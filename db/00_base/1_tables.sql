@@ -14,7 +14,8 @@ GO
 CREATE TABLE tblAccountNo (
     AccountId int IDENTITY(1,1) NOT NULL,
     GAccountId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    BankTypeId int NULL
+    BankTypeId int NULL,
+    AccountName nvarchar(200) NULL
 )
 GO
 CREATE TABLE Country (
@@ -116,7 +117,8 @@ CREATE TABLE WorkHistory (
 GO
 CREATE TABLE tblCoding (
     GAccID uniqueidentifier NOT NULL PRIMARY KEY,
-    AccCode nvarchar(50) NULL
+    AccCode nvarchar(50) NULL,
+    AccName nvarchar(200) NULL
 )
 GO
 CREATE TABLE tblDetailGroup (

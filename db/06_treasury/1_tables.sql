@@ -1,0 +1,119 @@
+-- Area 6: petty cash, treasury automation, promissory notes, card readers, budget, LC, reasons.
+
+-- TanKhahDAL, TankhahCostDAL, TankhahCostDetailDAL: petty cash funds, their expense sheets and
+-- the sheets' lines.
+CREATE TABLE TanKhah (
+    TankhahID int IDENTITY(1,1) NOT NULL,
+    GTankhahID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    TankhahName nvarchar(200) NULL,
+    FirstPrice decimal(18, 2) NOT NULL DEFAULT 0,
+    GAccID uniqueidentifier NULL,
+    GTafzilID uniqueidentifier NULL,
+    GTafzilID5 uniqueidentifier NULL,
+    GTafzilID6 uniqueidentifier NULL,
+    GCompanyID uniqueidentifier NULL
+)
+GO
+CREATE TABLE TankhahCost (
+    TankhahCostID int IDENTITY(1,1) NOT NULL,
+    GTankhahCostID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GTankhahID uniqueidentifier NOT NULL,
+    IsLegal bit NULL,
+    IsDetail bit NULL,
+    TankhahDesc nvarchar(500) NULL,
+    FromDate nvarchar(10) NULL,
+    ToDate nvarchar(10) NULL,
+    CreateDate nvarchar(10) NULL,
+    Atf int NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(20) NULL,
+    LastUpdatedBy uniqueidentifier NULL,
+    LastUpdatedDate nvarchar(20) NULL,
+    OkBy uniqueidentifier NULL,
+    OkDate nvarchar(20) NULL,
+    FinancialYear int NOT NULL,
+    TankhahCostNo nvarchar(20) NULL,
+    GSanadId uniqueidentifier NULL,
+    GCompanyID uniqueidentifier NULL
+)
+GO
+CREATE TABLE TankhahCostDetail (
+    TankhahCostDetailID int IDENTITY(1,1) NOT NULL,
+    GTankhahCostDetailID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GTankhahCostID uniqueidentifier NOT NULL,
+    GAccID uniqueidentifier NULL,
+    Description nvarchar(500) NULL,
+    GSubDetailID uniqueidentifier NULL,
+    GSubDetailID5 uniqueidentifier NULL,
+    GSubDetailID6 uniqueidentifier NULL,
+    GCurrencyTypeID uniqueidentifier NULL,
+    CurrencyPrice decimal(18, 4) NULL,
+    CurrencyRate decimal(18, 4) NULL,
+    FactorNo nvarchar(50) NULL,
+    Price decimal(18, 2) NULL,
+    GCompanyID uniqueidentifier NULL,
+    GReceiptStockID uniqueidentifier NULL,
+    TankhahCostTypeCode tinyint NULL,
+    VatKind int NULL,
+    MashmolKind int NULL,
+    GSubDetailIDVAT uniqueidentifier NULL,
+    GCustomerId uniqueidentifier NULL,
+    GCustAccId uniqueidentifier NULL,
+    GCustSubDetailId4 uniqueidentifier NULL,
+    GCustSubDetailId5 uniqueidentifier NULL,
+    GCustSubDetailId6 uniqueidentifier NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate datetime NULL,
+    ModirOk bit NULL,
+    OperDate nvarchar(10) NULL,
+    TarafHesabName nvarchar(200) NULL,
+    ManbaKharj nvarchar(200) NULL,
+    ModirDesc nvarchar(500) NULL
+)
+GO
+
+-- TreasuryAutoDAL, TreasuryAutoIncomeDAL, TreasuryAutoOutgoDAL: treasury documents and their
+-- income and outgo lines; a line's TreasuryAutoTypeID is a cash box (type 1) or a bank account (2).
+CREATE TABLE TreasuryAutoStatus (
+    TreasuryAutoStatusCode tinyint NOT NULL PRIMARY KEY,
+    TreasuryAutoStatusName nvarchar(50) NULL
+)
+GO
+CREATE TABLE TreasuryAuto (
+    TreasuryAutoID int IDENTITY(1,1) NOT NULL,
+    GTreasuryAutoID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    TreasuryAutoNumber nvarchar(20) NULL,
+    TreasuryAutoAtf nvarchar(20) NULL,
+    TreasuryAutoDate nvarchar(10) NULL,
+    FinancialYear int NULL,
+    TreasuryAutoDesc nvarchar(500) NULL,
+    GSanadID uniqueidentifier NULL,
+    TreasuryAutoStatusCode tinyint NULL,
+    GCreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(20) NULL,
+    GLastUpdateBy uniqueidentifier NULL,
+    LastUpdateDate nvarchar(20) NULL
+)
+GO
+CREATE TABLE TreasuryAutoIncome (
+    TreasuryAutoIncomeID int IDENTITY(1,1) NOT NULL,
+    GTreasuryAutoIncomeID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GTreasuryAutoID uniqueidentifier NULL,
+    TreasuryAutoTypeCode tinyint NULL,
+    TreasuryAutoTypeID uniqueidentifier NULL,
+    RahgiriCode nvarchar(50) NULL,
+    TreasuryAutoIncomePrice decimal(18, 2) NULL,
+    TreasuryAutoIncomeDesc nvarchar(500) NULL
+)
+GO
+CREATE TABLE TreasuryAutoOutgo (
+    TreasuryAutoOutgoID int IDENTITY(1,1) NOT NULL,
+    GTreasuryAutoOutgoID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GTreasuryAutoID uniqueidentifier NULL,
+    TreasuryAutoTypeCode tinyint NULL,
+    TreasuryAutoTypeID uniqueidentifier NULL,
+    RahgiriCode nvarchar(50) NULL,
+    TreasuryAutoOutgoPrice decimal(18, 2) NULL,
+    TreasuryAutoOutgoDesc nvarchar(500) NULL
+)
+GO

@@ -1,0 +1,347 @@
+-- Area 6: petty cash, treasury automation, promissory notes, card readers, budget, LC, reasons.
+-- Insert procedures whose result the DAL reads as a Guid select the new row's Guid key. An
+-- optional Guid that the DAL sends as Guid.Empty is stored as NULL, so views' joins and the
+-- mappers' DBNull checks see "none".
+
+-- TanKhahDAL
+CREATE PROCEDURE usp_TanKhahInsert
+    @TankhahName nvarchar(200),
+    @FirstPrice decimal(18, 2),
+    @GAccID uniqueidentifier,
+    @GTafzilID uniqueidentifier,
+    @GTafzilID5 uniqueidentifier,
+    @GTafzilID6 uniqueidentifier,
+    @GCompanyID uniqueidentifier
+AS
+BEGIN
+    DECLARE @GTankhahID uniqueidentifier
+    SET @GTankhahID = NEWID()
+    INSERT INTO TanKhah (GTankhahID, TankhahName, FirstPrice, GAccID, GTafzilID, GTafzilID5, GTafzilID6, GCompanyID)
+    VALUES (@GTankhahID, @TankhahName, @FirstPrice, NULLIF(@GAccID, '00000000-0000-0000-0000-000000000000'),
+        NULLIF(@GTafzilID, '00000000-0000-0000-0000-000000000000'), NULLIF(@GTafzilID5, '00000000-0000-0000-0000-000000000000'),
+        NULLIF(@GTafzilID6, '00000000-0000-0000-0000-000000000000'), @GCompanyID)
+    SELECT @GTankhahID AS GTankhahID
+END
+GO
+CREATE PROCEDURE usp_TanKhahUpdate
+    @GTankhahID uniqueidentifier,
+    @TankhahName nvarchar(200),
+    @FirstPrice decimal(18, 2),
+    @GAccID uniqueidentifier,
+    @GTafzilID uniqueidentifier,
+    @GTafzilID5 uniqueidentifier,
+    @GTafzilID6 uniqueidentifier
+AS
+BEGIN
+    UPDATE TanKhah SET TankhahName = @TankhahName, FirstPrice = @FirstPrice,
+        GAccID = NULLIF(@GAccID, '00000000-0000-0000-0000-000000000000'),
+        GTafzilID = NULLIF(@GTafzilID, '00000000-0000-0000-0000-000000000000'),
+        GTafzilID5 = NULLIF(@GTafzilID5, '00000000-0000-0000-0000-000000000000'),
+        GTafzilID6 = NULLIF(@GTafzilID6, '00000000-0000-0000-0000-000000000000')
+    WHERE GTankhahID = @GTankhahID
+END
+GO
+
+-- TankhahCostDAL
+CREATE PROCEDURE usp_TankhahCostInsert
+    @GTankhahID uniqueidentifier,
+    @IsLegal bit,
+    @IsDetail bit,
+    @TankhahDesc nvarchar(500),
+    @FromDate nvarchar(10),
+    @ToDate nvarchar(10),
+    @CreateDate nvarchar(10),
+    @Atf int,
+    @CreatedBy uniqueidentifier,
+    @CreatedDate nvarchar(20),
+    @LastUpdatedBy uniqueidentifier,
+    @LastUpdatedDate nvarchar(20),
+    @OkBy uniqueidentifier,
+    @OkDate nvarchar(20),
+    @FinancialYear int,
+    @TankhahCostNo nvarchar(20),
+    @GSanadId uniqueidentifier,
+    @GCompanyID uniqueidentifier
+AS
+BEGIN
+    DECLARE @GTankhahCostID uniqueidentifier
+    SET @GTankhahCostID = NEWID()
+    INSERT INTO TankhahCost (GTankhahCostID, GTankhahID, IsLegal, IsDetail, TankhahDesc, FromDate, ToDate, CreateDate, Atf, CreatedBy, CreatedDate,
+        LastUpdatedBy, LastUpdatedDate, OkBy, OkDate, FinancialYear, TankhahCostNo, GSanadId, GCompanyID)
+    VALUES (@GTankhahCostID, @GTankhahID, @IsLegal, @IsDetail, @TankhahDesc, @FromDate, @ToDate, @CreateDate, @Atf,
+        NULLIF(@CreatedBy, '00000000-0000-0000-0000-000000000000'), @CreatedDate,
+        NULLIF(@LastUpdatedBy, '00000000-0000-0000-0000-000000000000'), @LastUpdatedDate,
+        NULLIF(@OkBy, '00000000-0000-0000-0000-000000000000'), @OkDate, @FinancialYear, @TankhahCostNo,
+        NULLIF(@GSanadId, '00000000-0000-0000-0000-000000000000'), @GCompanyID)
+    SELECT @GTankhahCostID AS GTankhahCostID
+END
+GO
+-- The company stays as inserted.
+CREATE PROCEDURE usp_TankhahCostUpdate
+    @GTankhahCostID uniqueidentifier,
+    @GTankhahID uniqueidentifier,
+    @IsLegal bit,
+    @IsDetail bit,
+    @TankhahDesc nvarchar(500),
+    @FromDate nvarchar(10),
+    @ToDate nvarchar(10),
+    @CreateDate nvarchar(10),
+    @Atf int,
+    @CreatedBy uniqueidentifier,
+    @CreatedDate nvarchar(20),
+    @LastUpdatedBy uniqueidentifier,
+    @LastUpdatedDate nvarchar(20),
+    @OkBy uniqueidentifier,
+    @OkDate nvarchar(20),
+    @FinancialYear int,
+    @TankhahCostNo nvarchar(20),
+    @GSanadId uniqueidentifier
+AS
+BEGIN
+    UPDATE TankhahCost SET GTankhahID = @GTankhahID, IsLegal = @IsLegal, IsDetail = @IsDetail, TankhahDesc = @TankhahDesc,
+        FromDate = @FromDate, ToDate = @ToDate, CreateDate = @CreateDate, Atf = @Atf,
+        CreatedBy = NULLIF(@CreatedBy, '00000000-0000-0000-0000-000000000000'), CreatedDate = @CreatedDate,
+        LastUpdatedBy = NULLIF(@LastUpdatedBy, '00000000-0000-0000-0000-000000000000'), LastUpdatedDate = @LastUpdatedDate,
+        OkBy = NULLIF(@OkBy, '00000000-0000-0000-0000-000000000000'), OkDate = @OkDate, FinancialYear = @FinancialYear,
+        TankhahCostNo = @TankhahCostNo, GSanadId = NULLIF(@GSanadId, '00000000-0000-0000-0000-000000000000')
+    WHERE GTankhahCostID = @GTankhahCostID
+END
+GO
+-- Deletes a sheet together with its lines.
+CREATE PROCEDURE usp_TankhahCostDelete
+    @GTankhahCostID uniqueidentifier
+AS
+BEGIN
+    DELETE FROM TankhahCostDetail WHERE GTankhahCostID = @GTankhahCostID
+    DELETE FROM TankhahCost WHERE GTankhahCostID = @GTankhahCostID
+END
+GO
+-- Deletes the sheet row by its key; its lines are TankhahCostDetailDAL's to delete.
+CREATE PROCEDURE usp_TankhahCostDeleteByTankhahCostID
+    @GTankhahCostID uniqueidentifier
+AS
+BEGIN
+    DELETE FROM TankhahCost WHERE GTankhahCostID = @GTankhahCostID
+END
+GO
+
+-- TankhahCostDetailDAL
+CREATE PROCEDURE usp_TankhahCostDetailInsert
+    @GTankhahCostID uniqueidentifier,
+    @GAccID uniqueidentifier,
+    @Description nvarchar(500),
+    @GSubDetailID uniqueidentifier,
+    @GSubDetailID5 uniqueidentifier,
+    @GSubDetailID6 uniqueidentifier,
+    @GCurrencyTypeID uniqueidentifier,
+    @CurrencyPrice decimal(18, 4),
+    @CurrencyRate decimal(18, 4),
+    @FactorNo nvarchar(50),
+    @Price decimal(18, 2),
+    @GCompanyID uniqueidentifier,
+    @GReceiptStockID uniqueidentifier,
+    @TankhahCostTypeCode tinyint,
+    @VatKind int,
+    @MashmolKind int,
+    @GSubDetailIDVAT uniqueidentifier,
+    @GCustomerId uniqueidentifier,
+    @GCustAccId uniqueidentifier,
+    @GCustSubDetailId4 uniqueidentifier,
+    @GCustSubDetailId5 uniqueidentifier,
+    @GCustSubDetailId6 uniqueidentifier,
+    @CreatedBy uniqueidentifier,
+    @CreatedDate datetime,
+    @OperDate nvarchar(10),
+    @TarafHesabName nvarchar(200),
+    @ManbaKharj nvarchar(200),
+    @ModirOk bit,
+    @ModirDesc nvarchar(500)
+AS
+BEGIN
+    DECLARE @GTankhahCostDetailID uniqueidentifier
+    SET @GTankhahCostDetailID = NEWID()
+    INSERT INTO TankhahCostDetail (GTankhahCostDetailID, GTankhahCostID, GAccID, Description, GSubDetailID, GSubDetailID5, GSubDetailID6,
+        GCurrencyTypeID, CurrencyPrice, CurrencyRate, FactorNo, Price, GCompanyID, GReceiptStockID, TankhahCostTypeCode, VatKind, MashmolKind,
+        GSubDetailIDVAT, GCustomerId, GCustAccId, GCustSubDetailId4, GCustSubDetailId5, GCustSubDetailId6, CreatedBy, CreatedDate,
+        OperDate, TarafHesabName, ManbaKharj, ModirOk, ModirDesc)
+    VALUES (@GTankhahCostDetailID, @GTankhahCostID, NULLIF(@GAccID, '00000000-0000-0000-0000-000000000000'), @Description,
+        NULLIF(@GSubDetailID, '00000000-0000-0000-0000-000000000000'), NULLIF(@GSubDetailID5, '00000000-0000-0000-0000-000000000000'),
+        NULLIF(@GSubDetailID6, '00000000-0000-0000-0000-000000000000'), NULLIF(@GCurrencyTypeID, '00000000-0000-0000-0000-000000000000'),
+        @CurrencyPrice, @CurrencyRate, @FactorNo, @Price, @GCompanyID, NULLIF(@GReceiptStockID, '00000000-0000-0000-0000-000000000000'),
+        @TankhahCostTypeCode, @VatKind, @MashmolKind, NULLIF(@GSubDetailIDVAT, '00000000-0000-0000-0000-000000000000'),
+        NULLIF(@GCustomerId, '00000000-0000-0000-0000-000000000000'), NULLIF(@GCustAccId, '00000000-0000-0000-0000-000000000000'),
+        NULLIF(@GCustSubDetailId4, '00000000-0000-0000-0000-000000000000'), NULLIF(@GCustSubDetailId5, '00000000-0000-0000-0000-000000000000'),
+        NULLIF(@GCustSubDetailId6, '00000000-0000-0000-0000-000000000000'), NULLIF(@CreatedBy, '00000000-0000-0000-0000-000000000000'),
+        @CreatedDate, @OperDate, @TarafHesabName, @ManbaKharj, @ModirOk, @ModirDesc)
+    SELECT @GTankhahCostDetailID AS GTankhahCostDetailID
+END
+GO
+CREATE PROCEDURE usp_TankhahCostDetailDelete
+    @GTankhahCostDetailID uniqueidentifier
+AS
+BEGIN
+    DELETE FROM TankhahCostDetail WHERE GTankhahCostDetailID = @GTankhahCostDetailID
+END
+GO
+
+-- TreasuryAutoDAL: a document with its status name, voucher number and users' names.
+CREATE PROCEDURE usp_TreasuryAutoInsert
+    @TreasuryAutoNumber nvarchar(20),
+    @TreasuryAutoAtf nvarchar(20),
+    @TreasuryAutoDate nvarchar(10),
+    @FinancialYear int,
+    @TreasuryAutoDesc nvarchar(500),
+    @GSanadID uniqueidentifier,
+    @TreasuryAutoStatusCode tinyint,
+    @GCreatedBy uniqueidentifier,
+    @CreatedDate nvarchar(20),
+    @GLastUpdateBy uniqueidentifier,
+    @LastUpdateDate nvarchar(20)
+AS
+BEGIN
+    DECLARE @GTreasuryAutoID uniqueidentifier
+    SET @GTreasuryAutoID = NEWID()
+    INSERT INTO TreasuryAuto (GTreasuryAutoID, TreasuryAutoNumber, TreasuryAutoAtf, TreasuryAutoDate, FinancialYear, TreasuryAutoDesc, GSanadID,
+        TreasuryAutoStatusCode, GCreatedBy, CreatedDate, GLastUpdateBy, LastUpdateDate)
+    VALUES (@GTreasuryAutoID, @TreasuryAutoNumber, @TreasuryAutoAtf, @TreasuryAutoDate, @FinancialYear, @TreasuryAutoDesc, @GSanadID,
+        @TreasuryAutoStatusCode, @GCreatedBy, @CreatedDate, @GLastUpdateBy, @LastUpdateDate)
+    SELECT @GTreasuryAutoID AS GTreasuryAutoID
+END
+GO
+CREATE PROCEDURE usp_TreasuryAutoSelect
+    @GTreasuryAutoID uniqueidentifier
+AS
+BEGIN
+    SELECT TA.*, TAS.TreasuryAutoStatusName, Snd.SanadNo, Cr.uName AS CreatedByName, Lu.uName AS LastUpdateByName
+    FROM TreasuryAuto AS TA
+        LEFT OUTER JOIN TreasuryAutoStatus AS TAS ON TA.TreasuryAutoStatusCode = TAS.TreasuryAutoStatusCode
+        LEFT OUTER JOIN tblSanad AS Snd ON TA.GSanadID = Snd.GSanadID
+        LEFT OUTER JOIN TUA_User AS Cr ON TA.GCreatedBy = Cr.GuCode
+        LEFT OUTER JOIN TUA_User AS Lu ON TA.GLastUpdateBy = Lu.GuCode
+    WHERE TA.GTreasuryAutoID = @GTreasuryAutoID
+END
+GO
+CREATE PROCEDURE usp_TreasuryAutoSelectAll
+    @FinancialYear int
+AS
+BEGIN
+    SELECT TA.*, TAS.TreasuryAutoStatusName, Snd.SanadNo, Cr.uName AS CreatedByName, Lu.uName AS LastUpdateByName
+    FROM TreasuryAuto AS TA
+        LEFT OUTER JOIN TreasuryAutoStatus AS TAS ON TA.TreasuryAutoStatusCode = TAS.TreasuryAutoStatusCode
+        LEFT OUTER JOIN tblSanad AS Snd ON TA.GSanadID = Snd.GSanadID
+        LEFT OUTER JOIN TUA_User AS Cr ON TA.GCreatedBy = Cr.GuCode
+        LEFT OUTER JOIN TUA_User AS Lu ON TA.GLastUpdateBy = Lu.GuCode
+    WHERE TA.FinancialYear = @FinancialYear
+    ORDER BY TA.TreasuryAutoID
+END
+GO
+CREATE PROCEDURE usp_TreasuryAutoUpdate
+    @GTreasuryAutoID uniqueidentifier,
+    @TreasuryAutoNumber nvarchar(20),
+    @TreasuryAutoAtf nvarchar(20),
+    @TreasuryAutoDate nvarchar(10),
+    @FinancialYear int,
+    @TreasuryAutoDesc nvarchar(500),
+    @GSanadID uniqueidentifier,
+    @TreasuryAutoStatusCode tinyint,
+    @GCreatedBy uniqueidentifier,
+    @CreatedDate nvarchar(20),
+    @GLastUpdateBy uniqueidentifier,
+    @LastUpdateDate nvarchar(20)
+AS
+BEGIN
+    UPDATE TreasuryAuto SET TreasuryAutoNumber = @TreasuryAutoNumber, TreasuryAutoAtf = @TreasuryAutoAtf, TreasuryAutoDate = @TreasuryAutoDate,
+        FinancialYear = @FinancialYear, TreasuryAutoDesc = @TreasuryAutoDesc, GSanadID = @GSanadID, TreasuryAutoStatusCode = @TreasuryAutoStatusCode,
+        GCreatedBy = @GCreatedBy, CreatedDate = @CreatedDate, GLastUpdateBy = @GLastUpdateBy, LastUpdateDate = @LastUpdateDate
+    WHERE GTreasuryAutoID = @GTreasuryAutoID
+END
+GO
+-- Deletes a document together with its income and outgo lines.
+CREATE PROCEDURE usp_TreasuryAutoDelete
+    @GTreasuryAutoID uniqueidentifier
+AS
+BEGIN
+    DELETE FROM TreasuryAutoIncome WHERE GTreasuryAutoID = @GTreasuryAutoID
+    DELETE FROM TreasuryAutoOutgo WHERE GTreasuryAutoID = @GTreasuryAutoID
+    DELETE FROM TreasuryAuto WHERE GTreasuryAutoID = @GTreasuryAutoID
+END
+GO
+
+-- TreasuryAutoIncomeDAL, TreasuryAutoOutgoDAL: a line with its type's name and the name of the
+-- bank account or cash box it points to.
+CREATE PROCEDURE usp_TreasuryAutoIncomeInsert
+    @GTreasuryAutoID uniqueidentifier,
+    @TreasuryAutoTypeCode tinyint,
+    @TreasuryAutoTypeID uniqueidentifier,
+    @RahgiriCode nvarchar(50),
+    @TreasuryAutoIncomePrice decimal(18, 2),
+    @TreasuryAutoIncomeDesc nvarchar(500)
+AS
+BEGIN
+    DECLARE @GTreasuryAutoIncomeID uniqueidentifier
+    SET @GTreasuryAutoIncomeID = NEWID()
+    INSERT INTO TreasuryAutoIncome (GTreasuryAutoIncomeID, GTreasuryAutoID, TreasuryAutoTypeCode, TreasuryAutoTypeID, RahgiriCode,
+        TreasuryAutoIncomePrice, TreasuryAutoIncomeDesc)
+    VALUES (@GTreasuryAutoIncomeID, @GTreasuryAutoID, @TreasuryAutoTypeCode, @TreasuryAutoTypeID, @RahgiriCode,
+        @TreasuryAutoIncomePrice, @TreasuryAutoIncomeDesc)
+    SELECT @GTreasuryAutoIncomeID AS GTreasuryAutoIncomeID
+END
+GO
+CREATE PROCEDURE usp_TreasuryAutoIncomeSelectByGTreasuryAutoID
+    @GTreasuryAutoID uniqueidentifier
+AS
+BEGIN
+    SELECT TAI.*, TAT.TreasuryAutoTypeName, ISNULL(Acn.AccountName, Csh.CashName) AS CashBankName
+    FROM TreasuryAutoIncome AS TAI
+        LEFT OUTER JOIN TreasuryAutoType AS TAT ON TAI.TreasuryAutoTypeCode = TAT.TreasuryAutoTypeCode
+        LEFT OUTER JOIN Cash AS Csh ON TAI.TreasuryAutoTypeID = Csh.GCashID
+        LEFT OUTER JOIN tblAccountNo AS Acn ON TAI.TreasuryAutoTypeID = Acn.GAccountId
+    WHERE TAI.GTreasuryAutoID = @GTreasuryAutoID
+    ORDER BY TAI.TreasuryAutoIncomeID
+END
+GO
+CREATE PROCEDURE usp_TreasuryAutoIncomeDeleteByGTreasuryAutoID
+    @GTreasuryAutoID uniqueidentifier
+AS
+BEGIN
+    DELETE FROM TreasuryAutoIncome WHERE GTreasuryAutoID = @GTreasuryAutoID
+END
+GO
+CREATE PROCEDURE usp_TreasuryAutoOutgoInsert
+    @GTreasuryAutoID uniqueidentifier,
+    @TreasuryAutoTypeCode tinyint,
+    @TreasuryAutoTypeID uniqueidentifier,
+    @RahgiriCode nvarchar(50),
+    @TreasuryAutoOutgoPrice decimal(18, 2),
+    @TreasuryAutoOutgoDesc nvarchar(500)
+AS
+BEGIN
+    DECLARE @GTreasuryAutoOutgoID uniqueidentifier
+    SET @GTreasuryAutoOutgoID = NEWID()
+    INSERT INTO TreasuryAutoOutgo (GTreasuryAutoOutgoID, GTreasuryAutoID, TreasuryAutoTypeCode, TreasuryAutoTypeID, RahgiriCode,
+        TreasuryAutoOutgoPrice, TreasuryAutoOutgoDesc)
+    VALUES (@GTreasuryAutoOutgoID, @GTreasuryAutoID, @TreasuryAutoTypeCode, @TreasuryAutoTypeID, @RahgiriCode,
+        @TreasuryAutoOutgoPrice, @TreasuryAutoOutgoDesc)
+    SELECT @GTreasuryAutoOutgoID AS GTreasuryAutoOutgoID
+END
+GO
+CREATE PROCEDURE usp_TreasuryAutoOutgoSelectByGTreasuryAutoID
+    @GTreasuryAutoID uniqueidentifier
+AS
+BEGIN
+    SELECT TAO.*, TAT.TreasuryAutoTypeName, ISNULL(Acn.AccountName, Csh.CashName) AS CashBankName
+    FROM TreasuryAutoOutgo AS TAO
+        LEFT OUTER JOIN TreasuryAutoType AS TAT ON TAO.TreasuryAutoTypeCode = TAT.TreasuryAutoTypeCode
+        LEFT OUTER JOIN Cash AS Csh ON TAO.TreasuryAutoTypeID = Csh.GCashID
+        LEFT OUTER JOIN tblAccountNo AS Acn ON TAO.TreasuryAutoTypeID = Acn.GAccountId
+    WHERE TAO.GTreasuryAutoID = @GTreasuryAutoID
+    ORDER BY TAO.TreasuryAutoOutgoID
+END
+GO
+CREATE PROCEDURE usp_TreasuryAutoOutgoDeleteByGTreasuryAutoID
+    @GTreasuryAutoID uniqueidentifier
+AS
+BEGIN
+    DELETE FROM TreasuryAutoOutgo WHERE GTreasuryAutoID = @GTreasuryAutoID
+END
+GO

@@ -1,0 +1,364 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Data;
+using System.Linq;
+using JalnovoAccModel;
+using Xunit;
+
+namespace CaldaNia.Tests
+{
+    /// <summary>Area 6: petty cash, treasury automation, promissory notes, card readers, budget, LC, reasons.</summary>
+    [Collection("db")]
+    public class TreasuryTests
+    {
+        private static string Unique(string prefix)
+        {
+            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
+        /// <summary>An account and a sub-detail (detail ledger row) that no area-6 DAL method writes.</summary>
+        private static (Guid Acc, Guid Sdtl) AccountAndSubDetail(string accCode, string sdtlCode)
+        {
+            Guid acc = Guid.NewGuid(), sdtl = Guid.NewGuid();
+            StandInFixture.Execute(@"INSERT INTO tblCoding (GAccID, AccCode, AccName) VALUES (@Acc, @AccCode, N'Petty cash')
+INSERT INTO tblSubDetailGroup (GSubDetailID, SubDetailCode, SubDetailName) VALUES (@Sdtl, @SdtlCode, N'Holder')",
+                ("@Acc", acc), ("@AccCode", accCode), ("@Sdtl", sdtl), ("@SdtlCode", sdtlCode));
+            return (acc, sdtl);
+        }
+
+        private static string SqlCom => ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString;
+
+        /// <summary>An expense sheet of a fund with every text set (a null string is not sent).</summary>
+        private static TankhahCostModel Sheet(Guid gTankhahID, string no)
+        {
+            return new TankhahCostModel
+            {
+                GTankhahID = gTankhahID, TankhahCostNo = no, FinancialYear = 1403, TankhahDesc = "Sheet " + no, FromDate = "1403/01/01", ToDate = "1403/01/31",
+                CreateDate = "1403/02/01", CreatedDate = "1403/02/01", LastUpdatedDate = "", OkDate = ""
+            };
+        }
+
+        // ---------- TanKhahDAL ----------
+
+        [Fact]
+        public void Tankhah_insert_select_update_delete()
+        {
+            string accCode = Unique("A"), sdtlCode = Unique("S"), name = Unique("Fund ");
+            var (acc, sdtl) = AccountAndSubDetail(accCode, sdtlCode);
+            Guid company = Guid.NewGuid();
+            Guid id = TanKhahDAL.Insert(name, 1500.25m, acc, sdtl, Guid.Empty, Guid.Empty, company);
+
+            TanKhahModel fund = TanKhahDAL.Select(id);
+            Assert.Equal(1500.25m, fund.FirstPrice);
+            Assert.Equal(accCode, fund.AccCode);
+            Assert.Equal(sdtlCode, fund.TafzilCode);
+            Assert.Equal(Guid.Empty, fund.GTafzilID5);
+            Assert.Equal(company, TanKhahDAL.SelectNew(id).GCompanyID);
+            Assert.Contains(TanKhahDAL.SelectAll(), t => t.GTankhahID == id);
+
+            TanKhahDAL.Update(id, name + "2", 10m, acc, Guid.Empty, Guid.Empty, Guid.Empty);
+            fund = TanKhahDAL.Select(id);
+            Assert.Equal(name + "2", fund.TankhahName);
+            Assert.Equal(Guid.Empty, fund.GTafzilID);
+            Assert.Equal(string.Empty, fund.TafzilCode);
+
+            TanKhahDAL.Delete(id);
+            Assert.Null(TanKhahDAL.Select(id));
+        }
+
+        [Fact]
+        public void Tankhah_duplicate_account_and_use_by_expense_sheets()
+        {
+            var (acc, sdtl) = AccountAndSubDetail(Unique("A"), Unique("S"));
+            Guid sdtl5 = AccountAndSubDetail(Unique("A"), Unique("S")).Sdtl, sdtl6 = AccountAndSubDetail(Unique("A"), Unique("S")).Sdtl;
+            Guid id = TanKhahDAL.Insert(Unique("Fund "), 0m, acc, sdtl, sdtl5, sdtl6, Guid.Empty);
+
+            TanKhahModel other = new TanKhahModel { GTankhahID = Guid.NewGuid(), GAccID = acc, GTafzilID = sdtl, GTafzilID5 = sdtl5, GTafzilID6 = sdtl6 };
+            Assert.True(TanKhahDAL.DuplicateCode(other));
+            Assert.False(TanKhahDAL.DuplicateCode(TanKhahDAL.Select(id)));
+            other.GTafzilID6 = Guid.NewGuid();
+            Assert.False(TanKhahDAL.DuplicateCode(other));
+
+            Assert.False(TanKhahDAL.SelectByGTankhahID(id));
+            TankhahCostDAL.Insert(Sheet(id, "1"));
+            Assert.True(TanKhahDAL.SelectByGTankhahID(id));
+        }
+
+        [Fact]
+        public void Tankhah_copy_to_other_database_inserts_once()
+        {
+            TanKhahModel fund = new TanKhahModel { GTankhahID = Guid.NewGuid(), TankhahName = Unique("Fund "), FirstPrice = 7m, GCompanyID = Guid.NewGuid() };
+            TanKhahDAL.InsertInOtherDB(fund, SqlCom);
+            fund.TankhahName = "changed";
+            TanKhahDAL.InsertInOtherDB(fund, SqlCom);
+            TanKhahModel copy = TanKhahDAL.SelectNew(fund.GTankhahID);
+            Assert.NotEqual("changed", copy.TankhahName);
+            Assert.Equal(fund.GCompanyID, copy.GCompanyID);
+        }
+
+        // ---------- TankhahCostDAL ----------
+
+        [Fact]
+        public void Tankhah_cost_insert_select_update_voucher_and_delete_with_lines()
+        {
+            Guid fund = TanKhahDAL.Insert(Unique("Fund "), 0m, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty);
+            Guid user = Guid.NewGuid(), sanad = Guid.NewGuid();
+            StandInFixture.Execute(@"INSERT INTO TUA_User (GuCode, uName) VALUES (@User, N'Clerk')
+INSERT INTO tblSanad (GSanadID, SanadNo) VALUES (@Sanad, 77)", ("@User", user), ("@Sanad", sanad));
+
+            TankhahCostModel sheet = Sheet(fund, "12");
+            sheet.CreatedBy = user;
+            sheet.IsLegal = true;
+            sheet.Atf = 3;
+            sheet.GTankhahCostID = TankhahCostDAL.Insert(sheet);
+
+            TankhahCostModel stored = TankhahCostDAL.Select(sheet.GTankhahCostID);
+            Assert.Equal("Clerk", stored.CreatedByName);
+            Assert.Equal(fund, stored.Tankhah.GTankhahID);
+            Assert.True(stored.IsLegal);
+            Assert.Equal(Guid.Empty, stored.OkBy);
+            Assert.Equal("12", TankhahCostDAL.SelectByID(sheet.GTankhahCostID));
+            Assert.Equal("", TankhahCostDAL.SelectByID(Guid.NewGuid()));
+
+            sheet.OkBy = user;
+            sheet.TankhahDesc = "approved";
+            TankhahCostDAL.Update(sheet);
+            stored = TankhahCostDAL.Select(sheet.GTankhahCostID);
+            Assert.Equal("Clerk", stored.OkName);
+            Assert.Equal("approved", stored.TankhahDesc);
+
+            TankhahCostDAL.UpdateSanadID(sheet.GTankhahCostID, sanad);
+            Assert.Equal("77", TankhahCostDAL.Select(sheet.GTankhahCostID).SanadNo);
+
+            TankhahCostDetailDAL.Insert(Line(sheet.GTankhahCostID, 5m));
+            TankhahCostDAL.Delete(sheet.GTankhahCostID);
+            Assert.Null(TankhahCostDAL.Select(sheet.GTankhahCostID));
+            Assert.Empty(TankhahCostDetailDAL.SelectByTankhahCostId(sheet.GTankhahCostID));
+
+            Guid other = TankhahCostDAL.Insert(Sheet(fund, "13"));
+            TankhahCostDAL.DeleteByTankhahCostID(other);
+            Assert.Null(TankhahCostDAL.Select(other));
+        }
+
+        [Fact]
+        public void Tankhah_cost_list_shows_sheets_of_child_users_and_of_no_user()
+        {
+            Guid fund = TanKhahDAL.Insert(Unique("Fund "), 0m, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty);
+            Guid parent = Guid.NewGuid(), child = Guid.NewGuid(), stranger = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO TUA_ChildUser (ParentGuCode, GuCode, CanView) VALUES (@Parent, @Child, 1)", ("@Parent", parent), ("@Child", child));
+            TankhahCostModel byChild = Sheet(fund, "21"), byStranger = Sheet(fund, "22"), byNobody = Sheet(fund, "23"), otherYear = Sheet(fund, "24");
+            byChild.CreatedBy = child;
+            byStranger.CreatedBy = stranger;
+            otherYear.FinancialYear = 1402;
+            otherYear.CreatedBy = child;
+            foreach (TankhahCostModel s in new[] { byChild, byStranger, byNobody, otherYear }) TankhahCostDAL.Insert(s);
+
+            List<string> listed = TankhahCostDAL.SelectAll(1403, parent).Where(s => s.GTankhahID == fund).Select(s => s.TankhahCostNo).ToList();
+            Assert.Equal(new[] { "23", "21" }, listed);
+
+            // JalnovoDpa also drops sheets with a line whose sub-detail the user may not see.
+            DPA.CommonLibrary.Aplus system = DPA.CommonLibrary.AHelper.SystemType;
+            try
+            {
+                DPA.CommonLibrary.AHelper.SystemType = DPA.CommonLibrary.Aplus.JalnovoDpa;
+                Assert.Equal(2, TankhahCostDAL.SelectAll(1403, parent).Count(s => s.GTankhahID == fund));
+            }
+            finally
+            {
+                DPA.CommonLibrary.AHelper.SystemType = system;
+            }
+        }
+
+        [Fact]
+        public void Tankhah_cost_next_number_and_atf_follow_the_largest()
+        {
+            Guid fund = TanKhahDAL.Insert(Unique("Fund "), 0m, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty);
+            TankhahCostModel sheet = Sheet(fund, "000041");
+            sheet.Atf = 9;
+            TankhahCostDAL.Insert(sheet);
+            Assert.True(long.Parse(TankhahCostDAL.MaxTankhahCostNo()) >= 42);
+            Assert.Equal(6, TankhahCostDAL.MaxTankhahCostNo().Length);
+            Assert.True(long.Parse(TankhahCostDAL.GetTankhahCostAtfNo()) >= 10);
+        }
+
+        [Fact]
+        public void Tankhah_cost_reports_by_date_or_number_and_the_copy_to_other_database()
+        {
+            string accCode = Unique("A"), sdtlCode = Unique("S");
+            var (acc, sdtl) = AccountAndSubDetail(accCode, sdtlCode);
+            Guid fund = TanKhahDAL.Insert(Unique("Fund "), 0m, acc, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty);
+            TankhahCostModel sheet = Sheet(fund, "31");
+            sheet.GTankhahCostID = TankhahCostDAL.Insert(sheet);
+            TankhahCostDetailModel line = Line(sheet.GTankhahCostID, 250m);
+            line.GAccID = acc;
+            line.GSubDetailID = sdtl;
+            TankhahCostDetailDAL.Insert(line);
+
+            DataTable web = TankhahCostDAL.SelectReport_WEB(fund, "1403/02/01", "1403/02/01", "", "", 1403).Tables[0];
+            Assert.Equal(sdtlCode, web.Rows.Cast<DataRow>().Single()["SubDetailCode"]);
+            Assert.Equal(0, TankhahCostDAL.SelectReport_WEB(fund, "", "", "32", "39", 1403).Tables[0].Rows.Count);
+
+            DataTable report = TankhahCostDAL.SelectReport("'" + fund + "', 'junk'", "", "", "30", "31", 1403, Guid.NewGuid()).Tables[0];
+            DataRow row = report.Rows.Cast<DataRow>().Single();
+            Assert.Equal(accCode, row["کد حساب"]);
+            Assert.Equal(250m, row["مبلغ"]);
+            Assert.Equal(0, TankhahCostDAL.SelectReport("junk", "1403/01/01", "1403/12/29", "", "", 1403, Guid.NewGuid()).Tables[0].Rows.Count);
+
+            TankhahCostModel copy = Sheet(fund, "33");
+            copy.GTankhahCostID = Guid.NewGuid();
+            TankhahCostDAL.InsertInOtherDB(copy, SqlCom);
+            TankhahCostDAL.InsertInOtherDB(copy, SqlCom);
+            Assert.Equal("33", TankhahCostDAL.Select(copy.GTankhahCostID).TankhahCostNo);
+        }
+
+        // ---------- TankhahCostDetailDAL ----------
+
+        /// <summary>An expense line of a sheet with every text set.</summary>
+        private static TankhahCostDetailModel Line(Guid gTankhahCostID, decimal price)
+        {
+            return new TankhahCostDetailModel
+            {
+                GTankhahCostID = gTankhahCostID, Price = price, Description = "Taxi", FactorNo = "F1", TankhahCostTypeCode = 1, CreatedDate = new DateTime(2024, 5, 1),
+                OperDate = "1403/02/11", TarafHesabName = "Driver", ManbaKharj = "Office", ModirDesc = ""
+            };
+        }
+
+        [Fact]
+        public void Tankhah_cost_detail_lines_with_their_names()
+        {
+            Guid fund = TanKhahDAL.Insert(Unique("Fund "), 0m, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty);
+            Guid sheet = TankhahCostDAL.Insert(Sheet(fund, "41"));
+            string custAcc = Unique("A"), custSdtl = Unique("S"), custNo = Unique("C");
+            var (acc, sdtl) = AccountAndSubDetail(custAcc, custSdtl);
+            Guid customer = Guid.NewGuid(), currency = Guid.NewGuid(), stock = Guid.NewGuid();
+            StandInFixture.Execute(@"INSERT INTO tblCustomer (GCustomerId, CustNo, CustName) VALUES (@Cust, @CustNo, N'Buyer')
+INSERT INTO CurrencyType (GCurrencyTypeID, CurrencyTypeName) VALUES (@Cur, N'Euro')", ("@Cust", customer), ("@CustNo", custNo), ("@Cur", currency));
+
+            TankhahCostDetailModel first = Line(sheet, 100m);
+            first.GCustomerId = customer;
+            first.GCustAccId = acc;
+            first.GCustSubDetailId5 = sdtl;
+            first.GCurrencyTypeID = currency;
+            first.CurrencyRate = 1.5m;
+            first.ModirOk = true;
+            first.GReceiptStockID = stock;
+            first.TankhahCostTypeCode = 2;
+            first.GTankhahCostDetailID = TankhahCostDetailDAL.Insert(first);
+            Guid second = TankhahCostDetailDAL.Insert(Line(sheet, 200m));
+
+            TankhahCostDetailModel stored = TankhahCostDetailDAL.Select(first.GTankhahCostDetailID);
+            Assert.Equal(custNo, stored.CustNo);
+            Assert.Equal(custAcc, stored.CustAccCode);
+            Assert.Equal(custSdtl, stored.CustSubDetailCode5);
+            Assert.Equal("", stored.CustSubDetailCode4);
+            Assert.Equal("Euro", stored.CurrencyTypeName);
+            Assert.Equal(new DateTime(2024, 5, 1), stored.CreatedDate);
+            Assert.True(stored.ModirOk);
+            Assert.Equal((byte)2, stored.TankhahCostTypeCode);
+            Assert.Equal(Guid.Empty, stored.GSubDetailID);
+            Assert.Equal(new[] { 100m, 200m }, TankhahCostDetailDAL.SelectByTankhahCostId(sheet).Select(l => l.Price));
+            Assert.Contains(TankhahCostDetailDAL.SelectAll(), l => l.GTankhahCostDetailID == second);
+            Assert.Equal("41", TankhahCostDAL.SelectByGReceiptStockID(stock).TankhahCostNo);
+            Assert.Equal(Guid.Empty, TankhahCostDAL.SelectByGReceiptStockID(Guid.NewGuid()).GTankhahCostID);
+
+            TankhahCostDetailDAL.Delete(second);
+            Assert.Null(TankhahCostDetailDAL.Select(second));
+            TankhahCostDetailDAL.DeleteByTankhahCostID(sheet);
+            Assert.Empty(TankhahCostDetailDAL.SelectByTankhahCostId(sheet));
+
+            TankhahCostDetailModel copy = Line(sheet, 300m);
+            copy.GTankhahCostDetailID = Guid.NewGuid();
+            TankhahCostDetailDAL.InsertInOtherDB(new List<TankhahCostDetailModel> { copy }, SqlCom);
+            TankhahCostDetailDAL.InsertInOtherDB(new List<TankhahCostDetailModel> { copy }, SqlCom);
+            Assert.Equal(300m, TankhahCostDetailDAL.SelectByTankhahCostId(sheet).Single().Price);
+        }
+
+        // ---------- TreasuryAutoDAL, TreasuryAutoIncomeDAL, TreasuryAutoOutgoDAL ----------
+
+        private static TreasuryAutoModel TreasuryDocument(string number, int year)
+        {
+            return new TreasuryAutoModel
+            {
+                TreasuryAutoNumber = number, TreasuryAutoAtf = "A" + number, TreasuryAutoDate = "1403/03/01", FinancialYear = year, TreasuryAutoDesc = "Transfer",
+                TreasuryAutoStatusCode = 1, CreatedDate = "1403/03/01", LastUpdateDate = ""
+            };
+        }
+
+        [Fact]
+        public void Treasury_auto_insert_select_update_status_voucher_and_delete()
+        {
+            int year = 1500 + new Random().Next(100000);
+            Guid user = Guid.NewGuid(), sanad = Guid.NewGuid();
+            StandInFixture.Execute(@"INSERT INTO TUA_User (GuCode, uName) VALUES (@User, N'Treasurer')
+INSERT INTO tblSanad (GSanadID, SanadNo) VALUES (@Sanad, 15)", ("@User", user), ("@Sanad", sanad));
+
+            TreasuryAutoModel document = TreasuryDocument("1", year);
+            document.GCreatedBy = user;
+            document.GTreasuryAutoID = TreasuryAutoDAL.Insert(document);
+            TreasuryAutoModel stored = TreasuryAutoDAL.Select(document.GTreasuryAutoID);
+            Assert.Equal("Treasurer", stored.CreatedByName);
+            Assert.Equal(Guid.Empty, stored.GSanadID);
+            Assert.Equal("ثبت شده", stored.TreasuryAutoStatusName);
+            Assert.Null(TreasuryAutoDAL.Select(Guid.Empty));
+            Assert.Equal("2", TreasuryAutoDAL.GetNewNumber(year));
+
+            document.TreasuryAutoDesc = "Changed";
+            document.GLastUpdateBy = user;
+            TreasuryAutoDAL.Update(document);
+            TreasuryAutoDAL.UpdateSanad(document, sanad);
+            document.TreasuryAutoStatusCode = 2;
+            TreasuryAutoDAL.UpdateStatus(document);
+            stored = TreasuryAutoDAL.SelectAll(year).Single();
+            Assert.Equal("Changed", stored.TreasuryAutoDesc);
+            Assert.Equal("Treasurer", stored.LastUpdateByName);
+            Assert.Equal("15", stored.SanadNo);
+            Assert.Equal((byte)2, stored.TreasuryAutoStatusCode);
+            DataRow row = TreasuryAutoDAL.SelectAllByDataSet(document.GTreasuryAutoID).Tables[0].Rows[0];
+            Assert.Equal("سند صادر شده", row["وضعیت"]);
+            Assert.Equal(15, row["شماره سند"]);
+
+            TreasuryAutoIncomeDAL.Insert(new TreasuryAutoIncomeModel { GTreasuryAutoID = document.GTreasuryAutoID, TreasuryAutoTypeCode = 1, RahgiriCode = "R", TreasuryAutoIncomeDesc = "" });
+            TreasuryAutoDAL.Delete(document.GTreasuryAutoID);
+            Assert.Null(TreasuryAutoDAL.Select(document.GTreasuryAutoID));
+            Assert.Empty(TreasuryAutoIncomeDAL.SelectByGTreasuryAutoID(document.GTreasuryAutoID));
+        }
+
+        [Fact]
+        public void Treasury_auto_lines_name_their_cash_box_or_bank_account_and_feed_the_report()
+        {
+            int year = 1500 + new Random().Next(100000);
+            Guid user = Guid.NewGuid(), sanad = Guid.NewGuid(), cash = Guid.NewGuid(), account = Guid.NewGuid();
+            StandInFixture.Execute(@"INSERT INTO TUA_User (GuCode, uName) VALUES (@User, N'Treasurer')
+INSERT INTO tblSanad (GSanadID, SanadNo) VALUES (@Sanad, 16)
+INSERT INTO Cash (GCashID, CashName) VALUES (@Cash, N'Main box')
+INSERT INTO tblAccountNo (GAccountId, AccountName) VALUES (@Account, N'Current account')",
+                ("@User", user), ("@Sanad", sanad), ("@Cash", cash), ("@Account", account));
+            TreasuryAutoModel document = TreasuryDocument("7", year);
+            document.GCreatedBy = user;
+            document.GSanadID = sanad;
+            Guid id = TreasuryAutoDAL.Insert(document);
+
+            TreasuryAutoIncomeDAL.Insert(new TreasuryAutoIncomeModel { GTreasuryAutoID = id, TreasuryAutoTypeCode = 1, TreasuryAutoTypeID = cash, RahgiriCode = "R1", TreasuryAutoIncomePrice = 50m, TreasuryAutoIncomeDesc = "in" });
+            TreasuryAutoOutgoDAL.Insert(new TreasuryAutoOutgoModel { GTreasuryAutoID = id, TreasuryAutoTypeCode = 2, TreasuryAutoTypeID = account, RahgiriCode = "R2", TreasuryAutoOutgoPrice = 50m, TreasuryAutoOutgoDesc = "out" });
+
+            TreasuryAutoIncomeModel income = TreasuryAutoIncomeDAL.SelectByGTreasuryAutoID(id).Single();
+            Assert.Equal("Main box", income.CashBankName);
+            Assert.Equal("صندوق", income.TreasuryAutoTypeName);
+            TreasuryAutoOutgoModel outgo = TreasuryAutoOutgoDAL.SelectByGTreasuryAutoID(id).Single();
+            Assert.Equal("Current account", outgo.CashBankName);
+            Assert.Equal(50m, outgo.TreasuryAutoOutgoPrice);
+            Assert.Equal("Main box", TreasuryAutoIncomeDAL.SelectAllByDataSet(id).Tables[0].Rows[0]["بانک/صندوق"]);
+            Assert.Equal("Current account", TreasuryAutoOutgoDAL.SelectAllByDataSet(id).Tables[0].Rows[0]["بانک/صندوق"]);
+
+            DataTable report = TreasuryAutoDAL.SelectReport("", "", "7", "7", year).Tables[0];
+            Assert.Equal(new[] { 50m, 0m }, report.Rows.Cast<DataRow>().OrderBy(r => (string)r["رهگیری"]).Select(r => (decimal)r["مبلغ ورودی"]));
+            Assert.Equal(2, TreasuryAutoDAL.SelectReport("1403/03/01", "1403/03/01", "", "", year).Tables[0].Rows.Count);
+
+            TreasuryAutoIncomeDAL.DeleteByGTreasuryAutoID(id);
+            TreasuryAutoOutgoDAL.DeleteByGTreasuryAutoID(id);
+            Assert.Empty(TreasuryAutoIncomeDAL.SelectByGTreasuryAutoID(id));
+            Assert.Empty(TreasuryAutoOutgoDAL.SelectByGTreasuryAutoID(id));
+        }
+    }
+}
