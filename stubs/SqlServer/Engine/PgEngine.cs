@@ -161,6 +161,10 @@ CREATE FUNCTION tsql_fmt(text, integer) RETURNS text LANGUAGE sql IMMUTABLE AS '
 CREATE FUNCTION tsql_fmt(numeric, integer) RETURNS text LANGUAGE sql IMMUTABLE AS 'SELECT $1::text';
 CREATE FUNCTION tsql_fmt(uuid, integer) RETURNS text LANGUAGE sql IMMUTABLE AS 'SELECT $1::text';
 ");
+            // SQL Server adds a string and a number by converting the string: '000041' + 1 is 42.
+            foreach (var (l, r, t) in new[] { ("text", "integer", "integer"), ("integer", "text", "integer"), ("text", "numeric", "numeric"), ("numeric", "text", "numeric") })
+                sb.Append($"CREATE FUNCTION tsql_add_{l}_{r}({l}, {r}) RETURNS {t} LANGUAGE sql IMMUTABLE AS 'SELECT $1::{t} + $2::{t}';\n")
+                  .Append($"CREATE OPERATOR + (LEFTARG = {l}, RIGHTARG = {r}, FUNCTION = tsql_add_{l}_{r});\n");
             // SQL Server compares a string with a number or a uniqueidentifier by converting the string.
             var ops = new[] { ("=", "eq"), ("<>", "ne"), ("<", "lt"), (">", "gt"), ("<=", "le"), (">=", "ge") };
             foreach (var (l, r, t) in new[] { ("text", "numeric", "numeric"), ("numeric", "text", "numeric"), ("text", "uuid", "uuid"), ("uuid", "text", "uuid") })
