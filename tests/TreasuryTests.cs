@@ -360,5 +360,180 @@ INSERT INTO tblAccountNo (GAccountId, AccountName) VALUES (@Account, N'Current a
             Assert.Empty(TreasuryAutoIncomeDAL.SelectByGTreasuryAutoID(id));
             Assert.Empty(TreasuryAutoOutgoDAL.SelectByGTreasuryAutoID(id));
         }
+
+        // ---------- SaftehMainDAL, SaftehDAL ----------
+
+        [Fact]
+        public void Safteh_main_is_numbered_in_sequence_and_shows_its_accounts()
+        {
+            string debitCode = Unique("A"), tafzilCode = Unique("S");
+            var (acc, sdtl) = AccountAndSubDetail(debitCode, tafzilCode);
+            Guid user = Guid.NewGuid(), cash = Guid.NewGuid();
+            StandInFixture.Execute(@"INSERT INTO TUA_User (GuCode, uName) VALUES (@User, N'Cashier')
+INSERT INTO Cash (GCashID, CashName) VALUES (@Cash, N'Notes box')", ("@User", user), ("@Cash", cash));
+
+            SaftehMainModel main = new SaftehMainModel
+            {
+                GCashID = cash, SeriNo = "B", SaftehMainDate = "1403/04/01", HazinehPrice = 12.5m, GDebitAccID = acc, GDebitTafzilID5 = sdtl,
+                SanadDesc = "Notes", CreatedDate = "1403/04/01", LastUpdatedDate = "", GCreatedBy = user
+            };
+            main.GSaftehMainID = SaftehMainDAL.Insert(main);
+            Guid next = SaftehMainDAL.Insert(main);
+
+            SaftehMainModel stored = SaftehMainDAL.Select(main.GSaftehMainID);
+            Assert.Equal(int.Parse(stored.SaftehMainNo) + 1, int.Parse(SaftehMainDAL.Select(next).SaftehMainNo));
+            Assert.Equal(6, stored.SaftehMainNo.Length);
+            Assert.Equal(debitCode, stored.DebitAccCode);
+            Assert.Equal(tafzilCode, stored.DebitTafzilCode5);
+            Assert.Equal("Notes box", stored.CashName);
+            Assert.Equal("Cashier", stored.CreatedByName);
+            Assert.Equal(12.5m, stored.HazinehPrice);
+
+            stored.SanadDesc = "Changed";
+            SaftehMainDAL.Update(stored);
+            Assert.Contains(SaftehMainDAL.SelectAll(), m => m.GSaftehMainID == main.GSaftehMainID && m.SanadDesc == "Changed");
+            SaftehMainDAL.Delete(next);
+            Assert.Null(SaftehMainDAL.Select(next));
+        }
+
+        [Fact]
+        public void Safteh_notes_of_a_batch_and_by_status()
+        {
+            Guid main = Guid.NewGuid(), other = Guid.NewGuid();
+            foreach (int status in new[] { 1, 2 })
+                SaftehDAL.Insert(new SaftehModel { GSaftehMainID = main, SerialNo = "N" + status, SaftehPrice = 100m * status, SarDate = "1403/06/01", LastStatus = status });
+
+            List<SaftehModel> notes = SaftehDAL.SelectAllByMainID(main);
+            Assert.Equal(new[] { 100m, 200m }, notes.Select(n => n.SaftehPrice).OrderBy(p => p));
+            SaftehModel first = notes.Single(n => n.LastStatus == 1);
+            Assert.Equal("N1", SaftehDAL.Select(first.GSaftehID).SerialNo);
+            Assert.Contains(SaftehDAL.SelectAllByStatus(1), n => n.GSaftehID == first.GSaftehID);
+            Assert.DoesNotContain(SaftehDAL.SelectAllByStatus(2), n => n.GSaftehID == first.GSaftehID);
+            Assert.Equal(2, SaftehDAL.SelectAllByStatus(3).Count(n => n.GSaftehMainID == main));
+
+            first.GSaftehMainID = other;
+            first.LastStatus = 2;
+            SaftehDAL.Update(first);
+            Assert.Equal(2, SaftehDAL.SelectAllByMainID(other).Single().LastStatus);
+
+            SaftehDAL.Delete(first.GSaftehID);
+            Assert.Null(SaftehDAL.Select(first.GSaftehID));
+            SaftehDAL.DeleteByMainID(main);
+            Assert.Empty(SaftehDAL.SelectAllByMainID(main));
+        }
+
+        // ---------- SaftehDarDAL, SaftehDarDetailDAL, SaftehParDAL, SaftehParDetailDAL ----------
+
+        [Fact]
+        public void Safteh_receipt_document_and_its_lines()
+        {
+            int year = 1500 + new Random().Next(100000);
+            Guid user = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO TUA_User (GuCode, uName) VALUES (@User, N'Receiver')", ("@User", user));
+            SaftehDarModel document = new SaftehDarModel
+            {
+                SaftehDarDate = "1403/05/01", FinancialYear = year, SaftehDarDesc = "In", SaftehDarStatus = 1, FormTypeCode = 4,
+                CreatedDate = "1403/05/01", LastUpdatedDate = "", CreatedBy = user.ToString(), LastUpdatedBy = user.ToString()
+            };
+            document.GSaftehDarID = SaftehDarDAL.Insert(document);
+            Guid second = SaftehDarDAL.Insert(document);
+            SaftehDarModel stored = SaftehDarDAL.Select(document.GSaftehDarID);
+            Assert.Equal(int.Parse(stored.SaftehDarNo) + 1, int.Parse(SaftehDarDAL.Select(second).SaftehDarNo));
+            Assert.Equal(4, stored.FormTypeCode);
+
+            stored.SaftehDarDesc = "Changed";
+            // The mapper leaves the audit columns unread; Update writes them all.
+            stored.CreatedBy = stored.LastUpdatedBy = user.ToString();
+            stored.CreatedDate = stored.LastUpdatedDate = "1403/09/01";
+            SaftehDarDAL.Update(stored);
+            Assert.Equal("Changed", SaftehDarDAL.SelectAll(year).Single(d => d.GSaftehDarID == document.GSaftehDarID).SaftehDarDesc);
+            SaftehDarDAL.Delete(second);
+            Assert.Single(SaftehDarDAL.SelectAll(year));
+
+            string creditCode = Unique("A");
+            Guid acc = AccountAndSubDetail(creditCode, Unique("S")).Acc;
+            SaftehDarDetailModel line = new SaftehDarDetailModel
+            {
+                GSaftehDarDetailID = Guid.NewGuid(), GSaftehDarID = document.GSaftehDarID, SanadKind = 1, GSaftehCheckID = Guid.NewGuid(), SarDate = "1403/07/01",
+                SaftehCheckPrice = 300m, SaftehCheckDarDesc = "Note", SaftehCheckStatus = 1, GCreditAccID = acc
+            };
+            Guid lineId = SaftehDarDetailDAL.Insert(line);
+            Assert.NotEqual(line.GSaftehDarDetailID, lineId);
+            SaftehDarDetailModel storedLine = SaftehDarDetailDAL.Select(lineId);
+            Assert.Equal(creditCode, storedLine.CreditAccCode);
+            Assert.Equal("Receiver", storedLine.CreatedByName);
+            Assert.Equal(300m, storedLine.SaftehCheckPrice);
+
+            storedLine.SaftehCheckPrice = 350m;
+            SaftehDarDetailDAL.Update(storedLine);
+            Assert.Equal(350m, SaftehDarDetailDAL.SelectAll(document.GSaftehDarID).Single().SaftehCheckPrice);
+            SaftehDarDetailDAL.Delete(lineId);
+            Assert.Null(SaftehDarDetailDAL.Select(lineId));
+        }
+
+        [Fact]
+        public void Safteh_payment_lines_mark_their_note_as_paid()
+        {
+            int year = 1500 + new Random().Next(100000);
+            Guid main = Guid.NewGuid(), user = Guid.NewGuid();
+            SaftehDAL.Insert(new SaftehModel { GSaftehMainID = main, SerialNo = "P1", SaftehPrice = 80m, SarDate = "1403/06/01", LastStatus = 1 });
+            Guid note = SaftehDAL.SelectAllByMainID(main).Single().GSaftehID;
+
+            SaftehParModel document = new SaftehParModel
+            {
+                SaftehParDate = "1403/08/01", FinancialYear = year, SaftehParDesc = "Out", SaftehParStatus = 1, FormTypeCode = 5,
+                CreatedDate = "1403/08/01", LastUpdatedDate = "", CreatedBy = user.ToString(), LastUpdatedBy = user.ToString(),
+                lstSaftehParDetail = new List<SaftehParDetailModel>()
+            };
+            document.GSaftehParID = SaftehParDAL.Insert(document);
+            Guid lineId = SaftehParDetailDAL.Insert(new SaftehParDetailModel
+            {
+                GSaftehParID = document.GSaftehParID, SanadKind = 1, GSaftehCheckID = note, SarDate = "1403/09/09", SaftehCheckPrice = 80m, SaftehCheckParDesc = "Pay", SaftehCheckStatus = 2
+            });
+            SaftehModel paid = SaftehDAL.Select(note);
+            Assert.Equal(2, paid.LastStatus);
+            Assert.Equal("1403/09/09", paid.SarDate);
+
+            SaftehParDetailModel line = SaftehParDetailDAL.Select(lineId);
+            Assert.Equal(user, line.CreatedBy);
+            line.SaftehCheckParDesc = "Changed";
+            SaftehParDetailDAL.Update(line);
+            Assert.Equal("Changed", SaftehParDetailDAL.SelectAll(document.GSaftehParID).Single().SaftehCheckParDesc);
+            SaftehParDetailDAL.Delete(lineId);
+            Assert.Empty(SaftehParDetailDAL.SelectAll(document.GSaftehParID));
+            Assert.Equal(2, SaftehDAL.Select(note).LastStatus);
+
+            SaftehParModel stored = SaftehParDAL.Select(document.GSaftehParID);
+            stored.SaftehParDesc = "Edited";
+            // The mapper leaves the audit columns unread; Update writes them all.
+            stored.CreatedBy = stored.LastUpdatedBy = user.ToString();
+            stored.CreatedDate = stored.LastUpdatedDate = "1403/09/01";
+            SaftehParDAL.Update(stored);
+            Assert.Equal("Edited", SaftehParDAL.SelectAll(year).Single().SaftehParDesc);
+            SaftehParDAL.Delete(document.GSaftehParID);
+            Assert.Null(SaftehParDAL.Select(document.GSaftehParID));
+        }
+
+        [Fact]
+        public void Safteh_payment_first_keeps_its_id_and_number_and_adds_its_lines()
+        {
+            int year = 1500 + new Random().Next(100000);
+            Guid main = Guid.NewGuid(), user = Guid.NewGuid();
+            SaftehDAL.Insert(new SaftehModel { GSaftehMainID = main, SerialNo = "F1", SaftehPrice = 40m, SarDate = "1403/06/01", LastStatus = 1 });
+            Guid note = SaftehDAL.SelectAllByMainID(main).Single().GSaftehID;
+            SaftehParModel document = new SaftehParModel
+            {
+                GSaftehParID = Guid.NewGuid(), SaftehParNo = "000900", SaftehParDate = "1403/01/01", FinancialYear = year, SaftehParDesc = "First", FormTypeCode = 5,
+                CreatedDate = "1403/01/01", LastUpdatedDate = "", CreatedBy = user.ToString(), LastUpdatedBy = user.ToString(),
+                lstSaftehParDetail = new List<SaftehParDetailModel>
+                {
+                    new SaftehParDetailModel { SanadKind = 1, GSaftehCheckID = note, SarDate = "1403/01/01", SaftehCheckPrice = 40m, SaftehCheckParDesc = "" }
+                }
+            };
+            Assert.Equal(document.GSaftehParID, SaftehParDAL.InsertFirst(document));
+            Assert.Equal("000900", SaftehParDAL.Select(document.GSaftehParID).SaftehParNo);
+            Assert.Equal(40m, SaftehParDetailDAL.SelectAll(document.GSaftehParID).Single().SaftehCheckPrice);
+            Assert.Equal(2, SaftehDAL.Select(note).LastStatus);
+        }
     }
 }

@@ -117,3 +117,107 @@ CREATE TABLE TreasuryAutoOutgo (
     TreasuryAutoOutgoDesc nvarchar(500) NULL
 )
 GO
+
+-- SaftehMainDAL, SaftehDAL, SaftehDarDAL, SaftehDarDetailDAL, SaftehParDAL, SaftehParDetailDAL:
+-- promissory notes received in a batch (tblSaftehMain, the notes in tblSafteh with their last
+-- status), and the receipt (Dar) and payment (Par) documents whose lines each name one note.
+CREATE TABLE tblSaftehMain (
+    GSaftehMainID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCashID uniqueidentifier NULL,
+    SeriNo nvarchar(50) NULL,
+    SaftehMainNo nvarchar(6) NULL,
+    SaftehMainDate nvarchar(10) NULL,
+    HazinehPrice decimal(18, 2) NOT NULL DEFAULT 0,
+    GDebitAccID uniqueidentifier NULL,
+    GDebitTafzilID uniqueidentifier NULL,
+    GDebitTafzilID5 uniqueidentifier NULL,
+    GDebitTafzilID6 uniqueidentifier NULL,
+    GCreditAccID uniqueidentifier NULL,
+    GCreditTafzilID uniqueidentifier NULL,
+    GCreditTafzilID5 uniqueidentifier NULL,
+    GCreditTafzilID6 uniqueidentifier NULL,
+    SanadDesc nvarchar(500) NULL,
+    CreatedDate nvarchar(20) NULL,
+    LastUpdatedDate nvarchar(20) NULL,
+    CreatedBy uniqueidentifier NULL,
+    LastUpdatedBy uniqueidentifier NULL
+)
+GO
+CREATE TABLE tblSafteh (
+    GSaftehID uniqueidentifier NOT NULL PRIMARY KEY,
+    GSaftehMainID uniqueidentifier NULL,
+    GCashID uniqueidentifier NULL,
+    SerialNo nvarchar(50) NULL,
+    SaftehPrice decimal(18, 2) NOT NULL DEFAULT 0,
+    SarDate nvarchar(10) NULL,
+    LastStatus int NOT NULL DEFAULT 1
+)
+GO
+CREATE TABLE tblSaftehDar (
+    GSaftehDarID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCashID uniqueidentifier NULL,
+    SaftehDarNo nvarchar(6) NULL,
+    SaftehDarDate nvarchar(10) NULL,
+    FinancialYear int NOT NULL,
+    SaftehDarDesc nvarchar(500) NULL,
+    SaftehDarStatus int NOT NULL DEFAULT 0,
+    FormTypeCode int NOT NULL DEFAULT 0,
+    CreatedDate nvarchar(20) NULL,
+    LastUpdatedDate nvarchar(20) NULL,
+    CreatedBy uniqueidentifier NULL,
+    LastUpdatedBy uniqueidentifier NULL
+)
+GO
+CREATE TABLE tblSaftehDarDetail (
+    GSaftehDarDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GSaftehDarID uniqueidentifier NOT NULL,
+    SanadKind int NOT NULL DEFAULT 0,
+    GSaftehCheckID uniqueidentifier NOT NULL,
+    SarDate nvarchar(10) NULL,
+    SaftehCheckPrice decimal(18, 2) NOT NULL DEFAULT 0,
+    SaftehCheckDarDesc nvarchar(500) NULL,
+    SaftehCheckStatus int NOT NULL DEFAULT 0,
+    GDebitAccID uniqueidentifier NULL,
+    GDebitTafzilID uniqueidentifier NULL,
+    GDebitTafzilID5 uniqueidentifier NULL,
+    GDebitTafzilID6 uniqueidentifier NULL,
+    GCreditAccID uniqueidentifier NULL,
+    GCreditTafzilID uniqueidentifier NULL,
+    GCreditTafzilID5 uniqueidentifier NULL,
+    GCreditTafzilID6 uniqueidentifier NULL
+)
+GO
+CREATE TABLE tblSaftehPar (
+    GSaftehParID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCashID uniqueidentifier NULL,
+    SaftehParNo nvarchar(6) NULL,
+    SaftehParDate nvarchar(10) NULL,
+    FinancialYear int NOT NULL,
+    SaftehParDesc nvarchar(500) NULL,
+    SaftehParStatus int NOT NULL DEFAULT 0,
+    FormTypeCode int NOT NULL DEFAULT 0,
+    CreatedDate nvarchar(20) NULL,
+    LastUpdatedDate nvarchar(20) NULL,
+    CreatedBy uniqueidentifier NULL,
+    LastUpdatedBy uniqueidentifier NULL
+)
+GO
+CREATE TABLE tblSaftehParDetail (
+    GSaftehParDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GSaftehParID uniqueidentifier NOT NULL,
+    SanadKind int NOT NULL DEFAULT 0,
+    GSaftehCheckID uniqueidentifier NOT NULL,
+    SarDate nvarchar(10) NULL,
+    SaftehCheckPrice decimal(18, 2) NOT NULL DEFAULT 0,
+    SaftehCheckParDesc nvarchar(500) NULL,
+    SaftehCheckStatus int NOT NULL DEFAULT 0,
+    GDebitAccID uniqueidentifier NULL,
+    GDebitTafzilID uniqueidentifier NULL,
+    GDebitTafzilID5 uniqueidentifier NULL,
+    GDebitTafzilID6 uniqueidentifier NULL,
+    GCreditAccID uniqueidentifier NULL,
+    GCreditTafzilID uniqueidentifier NULL,
+    GCreditTafzilID5 uniqueidentifier NULL,
+    GCreditTafzilID6 uniqueidentifier NULL
+)
+GO

@@ -50,3 +50,102 @@ FROM TankhahCostDetail AS Tcd
     LEFT OUTER JOIN tblSubDetailGroup AS C5 ON Tcd.GCustSubDetailId5 = C5.GSubDetailID
     LEFT OUTER JOIN tblSubDetailGroup AS C6 ON Tcd.GCustSubDetailId6 = C6.GSubDetailID
 GO
+
+-- SaftehDAL: a note with its cash box's name.
+CREATE VIEW View_Safteh AS
+SELECT S.GSaftehID, S.GSaftehMainID, S.GCashID, Csh.CashName, S.SerialNo, S.SaftehPrice, S.SarDate, S.LastStatus
+FROM tblSafteh AS S
+    LEFT OUTER JOIN Cash AS Csh ON S.GCashID = Csh.GCashID
+GO
+-- SaftehMainDAL: a batch of received notes with its cash box, the codes and names of its debit and
+-- credit accounts and detail ledgers, and its users' names.
+CREATE VIEW View_SaftehMain AS
+SELECT M.GSaftehMainID, M.GCashID, Csh.CashName, M.SeriNo, M.SaftehMainNo, M.SaftehMainDate, M.HazinehPrice, M.SanadDesc,
+    M.GDebitAccID, DAcc.AccCode AS DebitAccCode, DAcc.AccName AS DebitAccName,
+    M.GDebitTafzilID, DT4.SubDetailCode AS DebitTafzilCode4, DT4.SubDetailName AS DebitTafzilName4,
+    M.GDebitTafzilID5, DT5.SubDetailCode AS DebitTafzilCode5, DT5.SubDetailName AS DebitTafzilName5,
+    M.GDebitTafzilID6, DT6.SubDetailCode AS DebitTafzilCode6, DT6.SubDetailName AS DebitTafzilName6,
+    M.GCreditAccID, CAcc.AccCode AS CreditAccCode, CAcc.AccName AS CreditAccName,
+    M.GCreditTafzilID, CT4.SubDetailCode AS CreditTafzilCode4, CT4.SubDetailName AS CreditTafzilName4,
+    M.GCreditTafzilID5, CT5.SubDetailCode AS CreditTafzilCode5, CT5.SubDetailName AS CreditTafzilName5,
+    M.GCreditTafzilID6, CT6.SubDetailCode AS CreditTafzilCode6, CT6.SubDetailName AS CreditTafzilName6,
+    M.CreatedBy, Cr.uName AS CreatedByName, M.CreatedDate, M.LastUpdatedBy, Lu.uName AS LastUpdatedByName, M.LastUpdatedDate
+FROM tblSaftehMain AS M
+    LEFT OUTER JOIN Cash AS Csh ON M.GCashID = Csh.GCashID
+    LEFT OUTER JOIN tblCoding AS DAcc ON M.GDebitAccID = DAcc.GAccID
+    LEFT OUTER JOIN tblSubDetailGroup AS DT4 ON M.GDebitTafzilID = DT4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS DT5 ON M.GDebitTafzilID5 = DT5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS DT6 ON M.GDebitTafzilID6 = DT6.GSubDetailID
+    LEFT OUTER JOIN tblCoding AS CAcc ON M.GCreditAccID = CAcc.GAccID
+    LEFT OUTER JOIN tblSubDetailGroup AS CT4 ON M.GCreditTafzilID = CT4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS CT5 ON M.GCreditTafzilID5 = CT5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS CT6 ON M.GCreditTafzilID6 = CT6.GSubDetailID
+    LEFT OUTER JOIN TUA_User AS Cr ON M.CreatedBy = Cr.GuCode
+    LEFT OUTER JOIN TUA_User AS Lu ON M.LastUpdatedBy = Lu.GuCode
+GO
+-- SaftehDarDAL: a receipt document of notes with its cash box's name.
+CREATE VIEW View_SaftehDar AS
+SELECT H.GSaftehDarID, H.GCashID, Csh.CashName, H.SaftehDarNo, H.SaftehDarDate, H.FinancialYear, H.SaftehDarDesc, H.SaftehDarStatus,
+    H.FormTypeCode, H.CreatedDate, H.LastUpdatedDate, H.CreatedBy, H.LastUpdatedBy
+FROM tblSaftehDar AS H
+    LEFT OUTER JOIN Cash AS Csh ON H.GCashID = Csh.GCashID
+GO
+-- SaftehDarDetailDAL: a line of a receipt document with its accounts' and detail ledgers' codes and
+-- names, and its document's audit columns with the users' names.
+CREATE VIEW View_SaftehDarDetail AS
+SELECT D.GSaftehDarDetailID, D.GSaftehDarID, D.SanadKind, D.GSaftehCheckID, D.SarDate, D.SaftehCheckPrice, D.SaftehCheckDarDesc, D.SaftehCheckStatus,
+    D.GDebitAccID, DAcc.AccCode AS DebitAccCode, DAcc.AccName AS DebitAccName,
+    D.GDebitTafzilID, DT4.SubDetailCode AS DebitTafzilCode4, DT4.SubDetailName AS DebitTafzilName4,
+    D.GDebitTafzilID5, DT5.SubDetailCode AS DebitTafzilCode5, DT5.SubDetailName AS DebitTafzilName5,
+    D.GDebitTafzilID6, DT6.SubDetailCode AS DebitTafzilCode6, DT6.SubDetailName AS DebitTafzilName6,
+    D.GCreditAccID, CAcc.AccCode AS CreditAccCode, CAcc.AccName AS CreditAccName,
+    D.GCreditTafzilID, CT4.SubDetailCode AS CreditTafzilCode4, CT4.SubDetailName AS CreditTafzilName4,
+    D.GCreditTafzilID5, CT5.SubDetailCode AS CreditTafzilCode5, CT5.SubDetailName AS CreditTafzilName5,
+    D.GCreditTafzilID6, CT6.SubDetailCode AS CreditTafzilCode6, CT6.SubDetailName AS CreditTafzilName6,
+    H.CreatedBy, Cr.uName AS CreatedByName, H.CreatedDate, H.LastUpdatedBy, Lu.uName AS LastUpdatedByName, H.LastUpdatedDate
+FROM tblSaftehDarDetail AS D
+    LEFT OUTER JOIN tblSaftehDar AS H ON D.GSaftehDarID = H.GSaftehDarID
+    LEFT OUTER JOIN tblCoding AS DAcc ON D.GDebitAccID = DAcc.GAccID
+    LEFT OUTER JOIN tblSubDetailGroup AS DT4 ON D.GDebitTafzilID = DT4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS DT5 ON D.GDebitTafzilID5 = DT5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS DT6 ON D.GDebitTafzilID6 = DT6.GSubDetailID
+    LEFT OUTER JOIN tblCoding AS CAcc ON D.GCreditAccID = CAcc.GAccID
+    LEFT OUTER JOIN tblSubDetailGroup AS CT4 ON D.GCreditTafzilID = CT4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS CT5 ON D.GCreditTafzilID5 = CT5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS CT6 ON D.GCreditTafzilID6 = CT6.GSubDetailID
+    LEFT OUTER JOIN TUA_User AS Cr ON H.CreatedBy = Cr.GuCode
+    LEFT OUTER JOIN TUA_User AS Lu ON H.LastUpdatedBy = Lu.GuCode
+GO
+-- SaftehParDAL: a payment document of notes with its cash box's name.
+CREATE VIEW View_SaftehPar AS
+SELECT H.GSaftehParID, H.GCashID, Csh.CashName, H.SaftehParNo, H.SaftehParDate, H.FinancialYear, H.SaftehParDesc, H.SaftehParStatus,
+    H.FormTypeCode, H.CreatedDate, H.LastUpdatedDate, H.CreatedBy, H.LastUpdatedBy
+FROM tblSaftehPar AS H
+    LEFT OUTER JOIN Cash AS Csh ON H.GCashID = Csh.GCashID
+GO
+-- SaftehParDetailDAL: a line of a payment document with its accounts' and detail ledgers' codes and
+-- names, and its document's audit columns with the users' names.
+CREATE VIEW View_SaftehParDetail AS
+SELECT D.GSaftehParDetailID, D.GSaftehParID, D.SanadKind, D.GSaftehCheckID, D.SarDate, D.SaftehCheckPrice, D.SaftehCheckParDesc, D.SaftehCheckStatus,
+    D.GDebitAccID, DAcc.AccCode AS DebitAccCode, DAcc.AccName AS DebitAccName,
+    D.GDebitTafzilID, DT4.SubDetailCode AS DebitTafzilCode4, DT4.SubDetailName AS DebitTafzilName4,
+    D.GDebitTafzilID5, DT5.SubDetailCode AS DebitTafzilCode5, DT5.SubDetailName AS DebitTafzilName5,
+    D.GDebitTafzilID6, DT6.SubDetailCode AS DebitTafzilCode6, DT6.SubDetailName AS DebitTafzilName6,
+    D.GCreditAccID, CAcc.AccCode AS CreditAccCode, CAcc.AccName AS CreditAccName,
+    D.GCreditTafzilID, CT4.SubDetailCode AS CreditTafzilCode4, CT4.SubDetailName AS CreditTafzilName4,
+    D.GCreditTafzilID5, CT5.SubDetailCode AS CreditTafzilCode5, CT5.SubDetailName AS CreditTafzilName5,
+    D.GCreditTafzilID6, CT6.SubDetailCode AS CreditTafzilCode6, CT6.SubDetailName AS CreditTafzilName6,
+    H.CreatedBy, Cr.uName AS CreatedByName, H.CreatedDate, H.LastUpdatedBy, Lu.uName AS LastUpdatedByName, H.LastUpdatedDate
+FROM tblSaftehParDetail AS D
+    LEFT OUTER JOIN tblSaftehPar AS H ON D.GSaftehParID = H.GSaftehParID
+    LEFT OUTER JOIN tblCoding AS DAcc ON D.GDebitAccID = DAcc.GAccID
+    LEFT OUTER JOIN tblSubDetailGroup AS DT4 ON D.GDebitTafzilID = DT4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS DT5 ON D.GDebitTafzilID5 = DT5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS DT6 ON D.GDebitTafzilID6 = DT6.GSubDetailID
+    LEFT OUTER JOIN tblCoding AS CAcc ON D.GCreditAccID = CAcc.GAccID
+    LEFT OUTER JOIN tblSubDetailGroup AS CT4 ON D.GCreditTafzilID = CT4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS CT5 ON D.GCreditTafzilID5 = CT5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS CT6 ON D.GCreditTafzilID6 = CT6.GSubDetailID
+    LEFT OUTER JOIN TUA_User AS Cr ON H.CreatedBy = Cr.GuCode
+    LEFT OUTER JOIN TUA_User AS Lu ON H.LastUpdatedBy = Lu.GuCode
+GO

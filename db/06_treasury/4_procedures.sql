@@ -345,3 +345,30 @@ BEGIN
     DELETE FROM TreasuryAutoOutgo WHERE GTreasuryAutoID = @GTreasuryAutoID
 END
 GO
+
+-- SaftehParDAL: stores a payment document with the id and number it already has (an empty id gets
+-- a new one) and selects its id; InsertFirst then adds its lines.
+CREATE PROCEDURE usp_SaftehParInsertFirst
+    @GSaftehParID uniqueidentifier,
+    @GCashID uniqueidentifier,
+    @SaftehParNo nvarchar(6),
+    @SaftehParDate nvarchar(10),
+    @FinancialYear int,
+    @SaftehParDesc nvarchar(500),
+    @SaftehParStatus int,
+    @FormTypeCode int,
+    @CreatedDate nvarchar(20),
+    @LastUpdatedDate nvarchar(20),
+    @CreatedBy uniqueidentifier,
+    @LastUpdatedBy uniqueidentifier
+AS
+BEGIN
+    IF @GSaftehParID = '00000000-0000-0000-0000-000000000000'
+        SET @GSaftehParID = NEWID()
+    INSERT INTO tblSaftehPar (GSaftehParID, GCashID, SaftehParNo, SaftehParDate, FinancialYear, SaftehParDesc, SaftehParStatus, FormTypeCode,
+        CreatedDate, LastUpdatedDate, CreatedBy, LastUpdatedBy)
+    VALUES (@GSaftehParID, @GCashID, @SaftehParNo, @SaftehParDate, @FinancialYear, @SaftehParDesc, @SaftehParStatus, @FormTypeCode,
+        @CreatedDate, @LastUpdatedDate, @CreatedBy, @LastUpdatedBy)
+    SELECT @GSaftehParID AS GSaftehParID
+END
+GO
