@@ -535,5 +535,133 @@ INSERT INTO Cash (GCashID, CashName) VALUES (@Cash, N'Notes box')", ("@User", us
             Assert.Equal(40m, SaftehParDetailDAL.SelectAll(document.GSaftehParID).Single().SaftehCheckPrice);
             Assert.Equal(2, SaftehDAL.Select(note).LastStatus);
         }
+
+        // ---------- KartkhanDAL, TasvKartkhanDAL, TasvKartkhanDetailDAL ----------
+
+        private static KartkhanModel Terminal(string terminalNo)
+        {
+            return new KartkhanModel
+            {
+                GKartkhanID = Guid.NewGuid(), TerminalNo = terminalNo, KartkhanName = "POS " + terminalNo, IsActive = true, CommunicationType = "TCP", SwitchData = "",
+                SerialPortName = "", TCPPosIP = "10.0.0.5", TCPPort = 1024, PosBankId = 2, CreatedBy = Guid.NewGuid().ToString(), CreatedDate = "1403/01/01"
+            };
+        }
+
+        [Fact]
+        public void Kartkhan_insert_select_update_and_soft_delete()
+        {
+            string accCode = Unique("A"), sdtlCode = Unique("S"), accountNo = Unique("N");
+            var (acc, sdtl) = AccountAndSubDetail(accCode, sdtlCode);
+            Guid account = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblAccountNo (GAccountId, AccountNo, AccountName) VALUES (@Account, @No, N'POS account')", ("@Account", account), ("@No", accountNo));
+
+            KartkhanModel terminal = Terminal(Unique("T"));
+            terminal.GAccID = acc;
+            terminal.GTafzilID = sdtl;
+            terminal.GAccountID = account;
+            KartkhanDAL.Insert(terminal);
+
+            KartkhanModel stored = KartkhanDAL.Select(terminal.GKartkhanID);
+            Assert.Equal(accCode, stored.AccCode);
+            Assert.Equal(sdtlCode, stored.TafzilCode);
+            Assert.Equal(accountNo, stored.AccountCode);
+            Assert.Equal("POS account", stored.AccountName);
+            Assert.Equal(1024, stored.TCPPort);
+            Assert.Equal(terminal.GKartkhanID, KartkhanDAL.SelectByTerminalNo(terminal.TerminalNo).GKartkhanID);
+            Assert.Equal(terminal.GKartkhanID, KartkhanDAL.SelectByGSubDetailID(sdtl).GKartkhanID);
+            Assert.Null(KartkhanDAL.SelectByGSubDetailID(Guid.NewGuid()));
+
+            stored.KartkhanName = "Renamed";
+            stored.LastUpdatedBy = Guid.NewGuid().ToString();
+            stored.LastUpdatedDate = "1403/02/02";
+            KartkhanDAL.Update(stored);
+            Assert.Equal("Renamed", KartkhanDAL.Select(terminal.GKartkhanID).KartkhanName);
+
+            List<KartkhanModel> lookUp = KartkhanDAL.SelectAllForLookUp();
+            Assert.Equal(Guid.Empty, lookUp[0].GKartkhanID);
+            Assert.Contains(lookUp, k => k.GKartkhanID == terminal.GKartkhanID);
+            KartkhanDAL.Delete(terminal.GKartkhanID, Guid.NewGuid(), "1403/03/03");
+            Assert.True(KartkhanDAL.Select(terminal.GKartkhanID).IsDeleted);
+            Assert.DoesNotContain(KartkhanDAL.SelectAllForLookUp(), k => k.GKartkhanID == terminal.GKartkhanID);
+            Assert.Contains(KartkhanDAL.SelectAll(), k => k.GKartkhanID == terminal.GKartkhanID);
+        }
+
+        [Fact]
+        public void Kartkhan_duplicate_account_and_unset_bank()
+        {
+            var (acc, sdtl) = AccountAndSubDetail(Unique("A"), Unique("S"));
+            KartkhanModel terminal = Terminal(Unique("T"));
+            terminal.GAccID = acc;
+            terminal.GTafzilID = sdtl;
+            KartkhanDAL.Insert(terminal);
+            StandInFixture.Execute("UPDATE DefineKartKhan SET PosBankId = NULL WHERE GKartkhanID = @Id", ("@Id", terminal.GKartkhanID));
+            Assert.Equal(6, KartkhanDAL.Select(terminal.GKartkhanID).PosBankId);
+
+            KartkhanModel other = Terminal(Unique("T"));
+            other.GAccID = acc;
+            other.GTafzilID = sdtl;
+            Assert.True(KartkhanDAL.DuplicateCode(other));
+            Assert.False(KartkhanDAL.DuplicateCode(terminal));
+            other.GTafzilID5 = sdtl;
+            Assert.False(KartkhanDAL.DuplicateCode(other));
+        }
+
+        [Fact]
+        public void Tasv_kartkhan_upsert_lines_voucher_and_listing()
+        {
+            int year = 1500 + new Random().Next(100000);
+            Guid parent = Guid.NewGuid(), child = Guid.NewGuid(), sanad = Guid.NewGuid();
+            StandInFixture.Execute(@"INSERT INTO TUA_User (GuCode, uName) VALUES (@Child, N'Settler')
+INSERT INTO TUA_ChildUser (ParentGuCode, GuCode, CanView) VALUES (@Parent, @Child, 1)
+INSERT INTO tblSanad (GSanadID, SanadNo) VALUES (@Sanad, 88)", ("@Parent", parent), ("@Child", child), ("@Sanad", sanad));
+            KartkhanModel terminal = Terminal(Unique("T"));
+            KartkhanDAL.Insert(terminal);
+            Assert.False(TasvKartkhanDAL.HasGardesh(terminal.GKartkhanID));
+
+            TasvKartkhanModel tasv = new TasvKartkhanModel
+            {
+                GKartkhanID = terminal.GKartkhanID, TasvDate = "1403/04/04", TasvDescription = "Day", TasvCreatedBy = child, TasvCreatedDate = "1403/04/04",
+                AtfNo = "41", TasvUpdatedDate = "", FinancialYear = year, TasvPrice = 900m, TasvNo = ""
+            };
+            tasv.GTasvID = TasvKartkhanDAL.Upsert(tasv);
+            Guid second = TasvKartkhanDAL.Upsert(new TasvKartkhanModel { GKartkhanID = terminal.GKartkhanID, TasvDate = "1403/04/05", TasvDescription = "", AtfNo = "42", FinancialYear = year, TasvNo = "", TasvCreatedDate = "", TasvUpdatedDate = "" });
+
+            TasvKartkhanModel stored = TasvKartkhanDAL.Select(tasv.GTasvID);
+            Assert.Equal("1", stored.TasvNo);
+            Assert.Equal("Settler", stored.TasvCreatedByName);
+            Assert.Equal(terminal.TerminalNo, stored.TerminalNo);
+            Assert.True(TasvKartkhanDAL.HasGardesh(terminal.GKartkhanID));
+            Assert.True(TasvKartkhanDAL.SelectByData(terminal.GKartkhanID, "1403/04/04"));
+            Assert.False(TasvKartkhanDAL.SelectByData(terminal.GKartkhanID, "1403/04/06"));
+            Assert.True(long.Parse(TasvKartkhanDAL.GetTasvKartkhanAtfNo()) >= 43);
+
+            tasv.TasvPrice = 950m;
+            tasv.TasvNo = "1";
+            Assert.Equal(tasv.GTasvID, TasvKartkhanDAL.Upsert(tasv));
+            TasvKartkhanDAL.UpdateSanadID(tasv.GTasvID, sanad);
+            stored = TasvKartkhanDAL.Select(tasv.GTasvID);
+            Assert.Equal(950m, stored.TasvPrice);
+            Assert.Equal("88", stored.SanadNo);
+            Assert.Equal(new[] { "2", "1" }, TasvKartkhanDAL.SelectAll(year, parent).Select(t => t.TasvNo));
+
+            var (acc, sdtl) = AccountAndSubDetail(Unique("A"), Unique("S"));
+            TasvKartkhanDetailDAL.Insert(new TasvKartkhanDetailModel { TasvKartkhanID = tasv.GTasvID, GAccID = acc, GSubDetailID5 = sdtl, Description = "Fee", Price = 10m });
+            TasvKartkhanDetailDAL.Insert(new TasvKartkhanDetailModel { TasvKartkhanID = tasv.GTasvID, GAccID = acc, Description = "Net", Price = 940m });
+            List<TasvKartkhanDetailModel> lines = TasvKartkhanDetailDAL.SelectByTasvKartkhanId(tasv.GTasvID);
+            Assert.Equal(new[] { 10m, 940m }, lines.Select(l => l.Price));
+            Assert.Equal(Guid.Empty, lines[0].GSubDetailID);
+            Assert.Equal(sdtl, lines[0].GSubDetailID5);
+            Assert.NotEqual("", lines[0].SubDetailCode5);
+
+            TasvKartkhanDetailDAL.DeleteByTasvKartkhanID(tasv.GTasvID);
+            Assert.Empty(TasvKartkhanDetailDAL.SelectByTasvKartkhanId(tasv.GTasvID));
+            lines[1].GTasvKartkhanDetailID = Guid.NewGuid();
+            TasvKartkhanDetailDAL.InsertInOtherDB(new List<TasvKartkhanDetailModel> { lines[1] }, SqlCom);
+            TasvKartkhanDetailDAL.InsertInOtherDB(new List<TasvKartkhanDetailModel> { lines[1] }, SqlCom);
+            Assert.Equal(940m, TasvKartkhanDetailDAL.SelectByTasvKartkhanId(tasv.GTasvID).Single().Price);
+
+            TasvKartkhanDAL.Delete(second);
+            Assert.Null(TasvKartkhanDAL.Select(second));
+        }
     }
 }

@@ -15,7 +15,8 @@ CREATE TABLE tblAccountNo (
     AccountId int IDENTITY(1,1) NOT NULL,
     GAccountId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
     BankTypeId int NULL,
-    AccountName nvarchar(200) NULL
+    AccountName nvarchar(200) NULL,
+    AccountNo nvarchar(50) NULL
 )
 GO
 CREATE TABLE Country (

@@ -221,3 +221,63 @@ CREATE TABLE tblSaftehParDetail (
     GCreditTafzilID6 uniqueidentifier NULL
 )
 GO
+
+-- KartkhanDAL, TasvKartkhanDAL, TasvKartkhanDetailDAL: card readers (POS terminals), their
+-- settlements and the settlements' lines.
+CREATE TABLE DefineKartKhan (
+    KartkhanID int IDENTITY(1,1) NOT NULL,
+    GKartkhanID uniqueidentifier NOT NULL PRIMARY KEY,
+    TerminalNo nvarchar(50) NULL,
+    KartkhanName nvarchar(200) NULL,
+    GAccID uniqueidentifier NULL,
+    GTafzilID uniqueidentifier NULL,
+    GTafzilID5 uniqueidentifier NULL,
+    GTafzilID6 uniqueidentifier NULL,
+    GAccountID uniqueidentifier NULL,
+    GCompanyID uniqueidentifier NULL,
+    IsActive bit NULL,
+    IsDeleted bit NULL,
+    CommunicationType nvarchar(50) NULL,
+    SwitchData nvarchar(200) NULL,
+    SerialPortName nvarchar(50) NULL,
+    Baudrate int NULL,
+    PosBankId int NULL,
+    TCPPosIP nvarchar(50) NULL,
+    TCPPort int NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(20) NULL,
+    LastUpdatedBy uniqueidentifier NULL,
+    LastUpdatedDate nvarchar(20) NULL,
+    DeletedBy uniqueidentifier NULL,
+    DeletedDate nvarchar(20) NULL
+)
+GO
+CREATE TABLE TasvKartkhan (
+    TasvKartkhanID int IDENTITY(1,1) NOT NULL,
+    GTasvID uniqueidentifier NOT NULL PRIMARY KEY,
+    GKartkhanID uniqueidentifier NULL,
+    TasvNo nvarchar(20) NULL,
+    AtfNo nvarchar(20) NULL,
+    TasvDate nvarchar(10) NULL,
+    TasvDescription nvarchar(500) NULL,
+    TasvPrice decimal(18, 2) NULL,
+    TasvCreatedBy uniqueidentifier NULL,
+    TasvCreatedDate nvarchar(20) NULL,
+    TasvUpdatedBy uniqueidentifier NULL,
+    TasvUpdatedDate nvarchar(20) NULL,
+    FinancialYear int NOT NULL,
+    GSanadID uniqueidentifier NULL
+)
+GO
+CREATE TABLE TasvKartkhanDetail (
+    TasvKartkhanDetailID int IDENTITY(1,1) NOT NULL,
+    GTasvKartkhanDetailID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    TasvKartkhanID uniqueidentifier NOT NULL,
+    GAccID uniqueidentifier NULL,
+    Description nvarchar(500) NULL,
+    GSubDetailID uniqueidentifier NULL,
+    GSubDetailID5 uniqueidentifier NULL,
+    GSubDetailID6 uniqueidentifier NULL,
+    Price decimal(18, 2) NULL
+)
+GO

@@ -149,3 +149,46 @@ FROM tblSaftehParDetail AS D
     LEFT OUTER JOIN TUA_User AS Cr ON H.CreatedBy = Cr.GuCode
     LEFT OUTER JOIN TUA_User AS Lu ON H.LastUpdatedBy = Lu.GuCode
 GO
+-- KartkhanDAL: a card reader with its account's, detail ledgers' and bank account's codes and names.
+CREATE VIEW View_Kartkhan AS
+SELECT K.KartkhanID, K.GKartkhanID, K.TerminalNo, K.KartkhanName, K.GAccID, Cd.AccCode, Cd.AccName,
+    K.GTafzilID, S4.SubDetailCode AS TafzilCode, S4.SubDetailName AS TafzilName,
+    K.GTafzilID5, S5.SubDetailCode AS TafzilCode5, S5.SubDetailName AS TafzilName5,
+    K.GTafzilID6, S6.SubDetailCode AS TafzilCode6, S6.SubDetailName AS TafzilName6,
+    K.GAccountID, Acn.AccountNo, Acn.AccountName, K.GCompanyID, K.IsActive, K.IsDeleted, K.CommunicationType, K.SwitchData,
+    K.SerialPortName, K.Baudrate, K.PosBankId, K.TCPPosIP, K.TCPPort
+FROM DefineKartKhan AS K
+    LEFT OUTER JOIN tblCoding AS Cd ON K.GAccID = Cd.GAccID
+    LEFT OUTER JOIN tblSubDetailGroup AS S4 ON K.GTafzilID = S4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS S5 ON K.GTafzilID5 = S5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS S6 ON K.GTafzilID6 = S6.GSubDetailID
+    LEFT OUTER JOIN tblAccountNo AS Acn ON K.GAccountID = Acn.GAccountId
+GO
+-- KartkhanDAL.DuplicateCode: the card readers under the names of a receiving (Dar) account and its
+-- detail ledgers, as Cash names them.
+CREATE VIEW Kartkhan AS
+SELECT GKartkhanID, GAccID AS GAccDarId, GTafzilID AS GDarTafzilID, GTafzilID5 AS GDarTafzilID5, GTafzilID6 AS GDarTafzilID6
+FROM DefineKartKhan
+GO
+-- TasvKartkhanDAL: a settlement with its card reader, its users' names and its voucher's number.
+CREATE VIEW View_TasvKartkhan AS
+SELECT T.GTasvID, T.GKartkhanID, K.TerminalNo, K.KartkhanName, T.TasvNo, T.AtfNo, T.TasvDate, T.TasvDescription, T.TasvPrice,
+    T.TasvCreatedBy, Cr.uName AS TasvCreatedByName, T.TasvCreatedDate, T.TasvUpdatedBy, Lu.uName AS TasvUpdatedByName, T.TasvUpdatedDate,
+    T.FinancialYear, T.GSanadID, Snd.SanadNo
+FROM TasvKartkhan AS T
+    LEFT OUTER JOIN DefineKartKhan AS K ON T.GKartkhanID = K.GKartkhanID
+    LEFT OUTER JOIN TUA_User AS Cr ON T.TasvCreatedBy = Cr.GuCode
+    LEFT OUTER JOIN TUA_User AS Lu ON T.TasvUpdatedBy = Lu.GuCode
+    LEFT OUTER JOIN tblSanad AS Snd ON T.GSanadID = Snd.GSanadID
+GO
+-- TasvKartkhanDetailDAL: a settlement line with its account's and detail ledgers' codes and names.
+CREATE VIEW View_TasvKartkhanDetail AS
+SELECT D.TasvKartkhanDetailID, D.GTasvKartkhanDetailID, D.TasvKartkhanID, D.GAccID, D.Description, D.GSubDetailID, D.GSubDetailID5, D.GSubDetailID6,
+    D.Price, Cd.AccCode, Cd.AccName, S4.SubDetailCode, S4.SubDetailName, S5.SubDetailCode AS SubDetailCode5, S5.SubDetailName AS SubDetailName5,
+    S6.SubDetailCode AS SubDetailCode6, S6.SubDetailName AS SubDetailName6
+FROM TasvKartkhanDetail AS D
+    LEFT OUTER JOIN tblCoding AS Cd ON D.GAccID = Cd.GAccID
+    LEFT OUTER JOIN tblSubDetailGroup AS S4 ON D.GSubDetailID = S4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS S5 ON D.GSubDetailID5 = S5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS S6 ON D.GSubDetailID6 = S6.GSubDetailID
+GO

@@ -372,3 +372,64 @@ BEGIN
     SELECT @GSaftehParID AS GSaftehParID
 END
 GO
+
+-- TasvKartkhanDAL: updates the settlement when its id is stored (its creator and creation date
+-- stay), else inserts it under that id (a new one when empty), numbering it next in its
+-- financial year when no number is given; selects the settlement's id.
+CREATE PROCEDURE usp_TasvKartkhanUpsert
+    @GTasvID uniqueidentifier,
+    @TasvNo nvarchar(20) = NULL,
+    @GKartkhanID uniqueidentifier,
+    @TasvDate nvarchar(10),
+    @TasvDescription nvarchar(500) = NULL,
+    @TasvCreatedBy uniqueidentifier,
+    @TasvCreatedDate nvarchar(20) = NULL,
+    @AtfNo nvarchar(20) = NULL,
+    @TasvUpdatedBy uniqueidentifier,
+    @TasvUpdatedDate nvarchar(20) = NULL,
+    @FinancialYear int,
+    @TasvPrice decimal(18, 2)
+AS
+BEGIN
+    IF EXISTS (SELECT 1 FROM TasvKartkhan WHERE GTasvID = @GTasvID)
+    BEGIN
+        UPDATE TasvKartkhan SET TasvNo = ISNULL(NULLIF(@TasvNo, ''), TasvNo), GKartkhanID = @GKartkhanID, TasvDate = @TasvDate,
+            TasvDescription = @TasvDescription, AtfNo = @AtfNo, TasvUpdatedBy = NULLIF(@TasvUpdatedBy, '00000000-0000-0000-0000-000000000000'),
+            TasvUpdatedDate = @TasvUpdatedDate, FinancialYear = @FinancialYear, TasvPrice = @TasvPrice
+        WHERE GTasvID = @GTasvID
+    END
+    ELSE
+    BEGIN
+        IF @GTasvID = '00000000-0000-0000-0000-000000000000'
+            SET @GTasvID = NEWID()
+        IF ISNULL(@TasvNo, '') = ''
+            SELECT @TasvNo = CAST(ISNULL(MAX(CAST(TasvNo AS int)), 0) + 1 AS nvarchar(20)) FROM TasvKartkhan WHERE FinancialYear = @FinancialYear
+        INSERT INTO TasvKartkhan (GTasvID, GKartkhanID, TasvNo, AtfNo, TasvDate, TasvDescription, TasvPrice, TasvCreatedBy, TasvCreatedDate,
+            TasvUpdatedBy, TasvUpdatedDate, FinancialYear)
+        VALUES (@GTasvID, @GKartkhanID, @TasvNo, @AtfNo, @TasvDate, @TasvDescription, @TasvPrice,
+            NULLIF(@TasvCreatedBy, '00000000-0000-0000-0000-000000000000'), @TasvCreatedDate,
+            NULLIF(@TasvUpdatedBy, '00000000-0000-0000-0000-000000000000'), @TasvUpdatedDate, @FinancialYear)
+    END
+    SELECT @GTasvID AS GTasvID
+END
+GO
+-- TasvKartkhanDetailDAL
+CREATE PROCEDURE usp_TasvKartkhanDetailInsert
+    @TasvKartkhanID uniqueidentifier,
+    @GAccID uniqueidentifier,
+    @Description nvarchar(500) = NULL,
+    @GSubDetailID uniqueidentifier,
+    @GSubDetailID5 uniqueidentifier,
+    @GSubDetailID6 uniqueidentifier,
+    @Price decimal(18, 2)
+AS
+BEGIN
+    DECLARE @GTasvKartkhanDetailID uniqueidentifier
+    SET @GTasvKartkhanDetailID = NEWID()
+    INSERT INTO TasvKartkhanDetail (GTasvKartkhanDetailID, TasvKartkhanID, GAccID, Description, GSubDetailID, GSubDetailID5, GSubDetailID6, Price)
+    VALUES (@GTasvKartkhanDetailID, @TasvKartkhanID, NULLIF(@GAccID, '00000000-0000-0000-0000-000000000000'), @Description,
+        NULLIF(@GSubDetailID, '00000000-0000-0000-0000-000000000000'), NULLIF(@GSubDetailID5, '00000000-0000-0000-0000-000000000000'),
+        NULLIF(@GSubDetailID6, '00000000-0000-0000-0000-000000000000'), @Price)
+    SELECT @GTasvKartkhanDetailID AS GTasvKartkhanDetailID
+END
+GO
