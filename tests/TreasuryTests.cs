@@ -663,5 +663,110 @@ INSERT INTO tblSanad (GSanadID, SanadNo) VALUES (@Sanad, 88)", ("@Parent", paren
             TasvKartkhanDAL.Delete(second);
             Assert.Null(TasvKartkhanDAL.Select(second));
         }
+
+        // ---------- BoudjectDAL ----------
+
+        /// <summary>A voucher with one line (area 2's tables, which no area-6 method writes).</summary>
+        private static void VoucherLine(int year, string date, Guid acc, Guid sdtl, Guid sdtl5, Guid sdtl6, decimal debit, decimal credit)
+        {
+            StandInFixture.Execute(@"DECLARE @Sanad uniqueidentifier = NEWID()
+INSERT INTO tblSanad (GSanadID, SanadNo, FinancialYear, SanadDate) VALUES (@Sanad, 1, @Year, @Date)
+INSERT INTO tblSanadrad (GSanadID, GAccID, GSubDetailID, GSubDetailID5, GSubDetailID6, Debit, Credit) VALUES (@Sanad, @Acc, @Sdtl, @Sdtl5, @Sdtl6, @Debit, @Credit)",
+                ("@Year", year), ("@Date", date), ("@Acc", acc), ("@Sdtl", sdtl), ("@Sdtl5", sdtl5), ("@Sdtl6", sdtl6), ("@Debit", debit), ("@Credit", credit));
+        }
+
+        [Fact]
+        public void Boudject_cash_and_bank_balances_and_debtors_and_creditors()
+        {
+            int year = 1500 + new Random().Next(100000);
+            var (bankAcc, s4) = AccountAndSubDetail(Unique("A"), Unique("S"));
+            Guid s5 = AccountAndSubDetail(Unique("A"), Unique("S")).Sdtl, s6 = AccountAndSubDetail(Unique("A"), Unique("S")).Sdtl;
+            string accountName = Unique("Bank account ");
+            StandInFixture.Execute(@"INSERT INTO tblAccountNo (GAccountId, AccountNo, AccountName, GAccSubDetailID4, GBankID, GBankSubDetailID4, GBankSubDetailID5, GBankSubDetailID6)
+VALUES (NEWID(), N'123', @Name, @S4, @Acc, @S4, @S5, @S6)", ("@Name", accountName), ("@S4", s4), ("@Acc", bankAcc), ("@S5", s5), ("@S6", s6));
+            VoucherLine(year, "1403/01/10", bankAcc, s4, s5, s6, 1500m, 0m);
+            VoucherLine(year, "1403/02/10", bankAcc, s4, s5, s6, 0m, 400m);
+            VoucherLine(year, "1403/05/10", bankAcc, s4, s5, s6, 0m, 100m);
+
+            BoudjectModel bank = BoudjectDAL.Select_Naghd("1403/03/01", year, Guid.NewGuid()).Single();
+            Assert.Equal(accountName, bank.AccountName);
+            Assert.Equal(1100m, bank.CalcPrice);
+            Assert.Equal(1100m, bank.BankPrice);
+            Assert.Equal("123", bank.BankNo);
+
+            string debtorName = Unique("Debtor "), creditorName = Unique("Creditor ");
+            Guid receivable = AccountAndSubDetail(Unique("A"), Unique("S")).Acc, payable = AccountAndSubDetail(Unique("A"), Unique("S")).Acc;
+            Guid debtor = Guid.NewGuid(), creditor = Guid.NewGuid();
+            StandInFixture.Execute(@"INSERT INTO tblSubDetailGroup (GSubDetailID, SubDetailCode, SubDetailName) VALUES (@D, N'D', @DName), (@C, N'C', @CName)
+INSERT INTO tblGlobalValue (FinancialYear, AccYear, GMDaryaftAccCodeID, GMPardakhtAccCodeID) VALUES (@Year, @Year, @Rec, @Pay)",
+                ("@D", debtor), ("@DName", debtorName), ("@C", creditor), ("@CName", creditorName), ("@Year", year), ("@Rec", receivable), ("@Pay", payable));
+            VoucherLine(year, "1403/01/01", receivable, debtor, Guid.Empty, Guid.Empty, 1000m, 300m);
+            VoucherLine(year, "1403/01/01", payable, creditor, Guid.Empty, Guid.Empty, 200m, 900m);
+
+            Assert.Equal(700m, BoudjectDAL.Select_Debit("1403/12/29", year, Guid.NewGuid()).Single().CalcPrice);
+            BoudjectModel credit = BoudjectDAL.Select_Credit("1403/12/29", year, Guid.NewGuid()).Single();
+            Assert.Equal(creditorName, credit.AccountName);
+            Assert.Equal(700m, credit.CalcPrice);
+            Assert.Empty(BoudjectDAL.Select_Debit("1402/12/29", year, Guid.NewGuid()));
+        }
+
+        [Fact]
+        public void Boudject_payments_receipts_and_a_partys_lines()
+        {
+            int year = 1500 + new Random().Next(100000);
+            string accCode = Unique("A");
+            var (receivable, first) = AccountAndSubDetail(accCode, Unique("S"));
+            Guid payable = AccountAndSubDetail(Unique("A"), Unique("S")).Acc, second = Guid.NewGuid();
+            StandInFixture.Execute("UPDATE tblSubDetailGroup SET SubDetailName = N'Alpha' WHERE GSubDetailID = @First", ("@First", first));
+            StandInFixture.Execute("INSERT INTO tblSubDetailGroup (GSubDetailID, SubDetailCode, SubDetailName) VALUES (@Second, N'B', N'Beta')", ("@Second", second));
+            VoucherLine(year, "1403/02/01", receivable, first, Guid.Empty, Guid.Empty, 500m, 0m);
+            VoucherLine(year, "1403/02/05", payable, first, Guid.Empty, Guid.Empty, 0m, 200m);
+            VoucherLine(year, "1403/03/01", payable, second, Guid.Empty, Guid.Empty, 0m, 50m);
+            VoucherLine(year, "1403/09/01", payable, second, Guid.Empty, Guid.Empty, 0m, 999m);
+
+            List<BoudjectModel> payments = BoudjectDAL.Select_Pardakhti(payable, "1403/01/01", "1403/06/31", year);
+            Assert.Equal(new[] { "Alpha", "Beta" }, payments.Select(b => b.AccountName));
+            Assert.Equal(new[] { 200m, 50m }, payments.Select(b => b.CalcPrice));
+            Assert.Equal("1403/03/01", payments[1].bDate);
+
+            List<BoudjectModel> both = BoudjectDAL.Select_Daryafti(receivable, payable, "1403/01/01", "1403/06/31", year);
+            Assert.Equal(new[] { 300m, -50m }, both.Select(b => b.CalcPrice));
+            Assert.Equal(new[] { 1, 2 }, both.Select(b => b.BoudjectId));
+
+            DataTable lines = BoudjectDAL.Select_DaryaftPardakhtDetail(receivable, payable, "1403/01/01", "1403/06/31", year, 1).Tables[0];
+            Assert.Equal(2, lines.Rows.Count);
+            Assert.Equal(accCode, lines.Rows[0]["کد حساب"]);
+            Assert.Equal(200m, lines.Rows[1]["بستانکار"]);
+        }
+
+        [Fact]
+        public void Boudject_cheques_due_and_payroll_projection()
+        {
+            Guid sdtl = AccountAndSubDetail(Unique("A"), Unique("S")).Sdtl, account = Guid.NewGuid(), chkd = Guid.NewGuid(), other = Guid.NewGuid();
+            string checkNo = Unique("C"), accountName = Unique("Bank ");
+            long serial = new Random().Next(1, int.MaxValue) * 10L;
+            StandInFixture.Execute(@"INSERT INTO tblAccountNo (GAccountId, AccountNo, AccountName, GAccSubDetailID4) VALUES (@Account, N'77', @Name, @Sdtl)
+INSERT INTO tblChkd (GChkdID, CheckNo, SarDate, CheckPrice, CheckStatus, GSubDetailId_Dar) VALUES (@Chkd, @No, N'1403/04/01', 250, N'1', @Sdtl), (@Other, @No2, N'1403/04/01', 90, N'2', @Sdtl)
+INSERT INTO tblTransChkd (GChkdID, OperKind, GBankId) VALUES (@Chkd, 120, @Account), (@Other, 120, @Account)
+INSERT INTO tblCheckDetail (CheckSerial, CheckDate, CheckPrice, CheckStatus, GAccountId) VALUES (@Serial, N'1403/04/02', 75, N'1', @Account), (@Serial + 1, N'1403/09/02', 75, N'1', @Account)",
+                ("@Account", account), ("@Name", accountName), ("@Sdtl", sdtl), ("@Chkd", chkd), ("@Other", other), ("@No", checkNo), ("@No2", checkNo + "x"), ("@Serial", serial));
+
+            BoudjectModel received = BoudjectDAL.Select_Chkd("1403/05/01", Guid.NewGuid()).Single(b => b.BankName == accountName);
+            Assert.Equal(checkNo, received.AccountName);
+            Assert.Equal(250m, received.CalcPrice);
+            BoudjectModel issued = BoudjectDAL.Select_Chkp("1403/05/01", Guid.NewGuid()).Single(b => b.BankName == accountName);
+            Assert.Equal(serial.ToString(), issued.AccountName);
+            Assert.Equal("1403/04/02", issued.bDate);
+
+            int year = 1500 + new Random().Next(100000);
+            Guid employee = Guid.NewGuid();
+            StandInFixture.Execute(@"INSERT INTO tblEmploy (GEmpId, GSubDetailID) VALUES (@Emp, @Sdtl)
+INSERT INTO tblSalary (GEmpID, sYear, sMonth, sTotalPrice, sSumKosor, sKarfarInsurance, sTax) VALUES (@Emp, @Year, N'2', 900, 900, 0, 0), (@Emp, @Year, N'3', 1000, 200, 70, 30)",
+                ("@Emp", employee), ("@Sdtl", sdtl), ("@Year", year));
+            List<BoudjectModel> payroll = BoudjectDAL.Select_Payrol(6, year, Guid.NewGuid());
+            Assert.Equal(new[] { 2400m, 210m, 90m }, payroll.Select(b => b.CalcPrice));
+            DataTable table = BoudjectDAL.Select_Payrol_Dataset(6, year, Guid.NewGuid()).Tables[0];
+            Assert.Equal(2400m, table.Rows[0]["مبلغ"]);
+        }
     }
 }

@@ -16,7 +16,12 @@ CREATE TABLE tblAccountNo (
     GAccountId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
     BankTypeId int NULL,
     AccountName nvarchar(200) NULL,
-    AccountNo nvarchar(50) NULL
+    AccountNo nvarchar(50) NULL,
+    GAccSubDetailID4 uniqueidentifier NULL,
+    GBankID uniqueidentifier NULL,
+    GBankSubDetailID4 uniqueidentifier NULL,
+    GBankSubDetailID5 uniqueidentifier NULL,
+    GBankSubDetailID6 uniqueidentifier NULL
 )
 GO
 CREATE TABLE Country (
@@ -185,7 +190,9 @@ CREATE TABLE tblGlobalValue (
     FinancialYear int NULL,
     AccYear int NULL,
     GFirstSanadID uniqueidentifier NULL,
-    CheckMahiat bit NULL
+    CheckMahiat bit NULL,
+    GMDaryaftAccCodeID uniqueidentifier NULL,
+    GMPardakhtAccCodeID uniqueidentifier NULL
 )
 GO
 CREATE TABLE ArticleType (

@@ -433,3 +433,76 @@ BEGIN
     SELECT @GTasvKartkhanDetailID AS GTasvKartkhanDetailID
 END
 GO
+
+-- BoudjectDAL: the parties (level-4 detail ledgers) of a payable account, of a receivable and a
+-- payable account, and one party's voucher lines. A party's row number (BoudjectId) follows its
+-- name, the same in the summary and in the detail; amounts are those of the vouchers of the
+-- financial year dated FromDate to ToDate, bDate the party's last voucher date.
+CREATE PROCEDURE usp_BudjectPardakht
+    @GAccId uniqueidentifier,
+    @FromDate nvarchar(10),
+    @ToDate nvarchar(10),
+    @FinancialYear int
+AS
+BEGIN
+    SELECT ROW_NUMBER() OVER (ORDER BY Sd.SubDetailName, Sd.GSubDetailID) AS BoudjectId, Sd.SubDetailName AS AccountName,
+        MAX(Ts.SanadDate) AS bDate, SUM(Sr.Credit) - SUM(Sr.Debit) AS CalcPrice
+    FROM tblSanadrad AS Sr
+        INNER JOIN tblSanad AS Ts ON Sr.GSanadID = Ts.GSanadID
+        INNER JOIN tblSubDetailGroup AS Sd ON Sr.GSubDetailID = Sd.GSubDetailID
+    WHERE Sr.GAccID = @GAccId AND Ts.FinancialYear = @FinancialYear AND Ts.SanadDate BETWEEN @FromDate AND @ToDate
+    GROUP BY Sd.GSubDetailID, Sd.SubDetailName
+    HAVING SUM(Sr.Credit) - SUM(Sr.Debit) <> 0
+END
+GO
+-- A party's net: its debit balance on the receivable account less its credit balance on the
+-- payable account.
+CREATE PROCEDURE usp_BudjectDaryaftPardakht
+    @GDaryaftAccId uniqueidentifier,
+    @GPardakhtAccId uniqueidentifier,
+    @FromDate nvarchar(10),
+    @ToDate nvarchar(10),
+    @FinancialYear int
+AS
+BEGIN
+    SELECT ROW_NUMBER() OVER (ORDER BY Sd.SubDetailName, Sd.GSubDetailID) AS BoudjectId, Sd.SubDetailName AS AccountName,
+        MAX(Ts.SanadDate) AS bDate, SUM(Sr.Debit) - SUM(Sr.Credit) AS CalcPrice
+    FROM tblSanadrad AS Sr
+        INNER JOIN tblSanad AS Ts ON Sr.GSanadID = Ts.GSanadID
+        INNER JOIN tblSubDetailGroup AS Sd ON Sr.GSubDetailID = Sd.GSubDetailID
+    WHERE Sr.GAccID IN (@GDaryaftAccId, @GPardakhtAccId) AND Ts.FinancialYear = @FinancialYear AND Ts.SanadDate BETWEEN @FromDate AND @ToDate
+    GROUP BY Sd.GSubDetailID, Sd.SubDetailName
+    HAVING SUM(Sr.Debit) - SUM(Sr.Credit) <> 0
+END
+GO
+-- The voucher lines, on either account, of the party that usp_BudjectDaryaftPardakht numbers
+-- BoudjectId.
+CREATE PROCEDURE usp_BudjectDaryaftPardakhtDetail
+    @GDaryaftAccId uniqueidentifier,
+    @GPardakhtAccId uniqueidentifier,
+    @FromDate nvarchar(10),
+    @ToDate nvarchar(10),
+    @FinancialYear int,
+    @BoudjectId int
+AS
+BEGIN
+    SELECT ROW_NUMBER() OVER (ORDER BY Sd.SubDetailName, Sd.GSubDetailID) AS BoudjectId, Sd.GSubDetailID
+    INTO #Party
+    FROM tblSanadrad AS Sr
+        INNER JOIN tblSanad AS Ts ON Sr.GSanadID = Ts.GSanadID
+        INNER JOIN tblSubDetailGroup AS Sd ON Sr.GSubDetailID = Sd.GSubDetailID
+    WHERE Sr.GAccID IN (@GDaryaftAccId, @GPardakhtAccId) AND Ts.FinancialYear = @FinancialYear AND Ts.SanadDate BETWEEN @FromDate AND @ToDate
+    GROUP BY Sd.GSubDetailID, Sd.SubDetailName
+    HAVING SUM(Sr.Debit) - SUM(Sr.Credit) <> 0
+
+    SELECT Ts.SanadNo AS [شماره سند], Ts.SanadDate AS [تاریخ], Cd.AccCode AS [کد حساب], Cd.AccName AS [عنوان حساب],
+        Sr.Debit AS [بدهکار], Sr.Credit AS [بستانکار]
+    FROM tblSanadrad AS Sr
+        INNER JOIN tblSanad AS Ts ON Sr.GSanadID = Ts.GSanadID
+        INNER JOIN #Party AS P ON Sr.GSubDetailID = P.GSubDetailID
+        LEFT OUTER JOIN tblCoding AS Cd ON Sr.GAccID = Cd.GAccID
+    WHERE P.BoudjectId = @BoudjectId AND Sr.GAccID IN (@GDaryaftAccId, @GPardakhtAccId)
+        AND Ts.FinancialYear = @FinancialYear AND Ts.SanadDate BETWEEN @FromDate AND @ToDate
+    ORDER BY Ts.SanadDate, Ts.SanadNo
+END
+GO
