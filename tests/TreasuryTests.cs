@@ -768,5 +768,72 @@ INSERT INTO tblSalary (GEmpID, sYear, sMonth, sTotalPrice, sSumKosor, sKarfarIns
             DataTable table = BoudjectDAL.Select_Payrol_Dataset(6, year, Guid.NewGuid()).Tables[0];
             Assert.Equal(2400m, table.Rows[0]["مبلغ"]);
         }
+
+        // ---------- LCDAL ----------
+
+        [Fact]
+        public void Lc_insert_select_update_delete_and_code_checks()
+        {
+            Guid detail = Guid.NewGuid(), sdtl = Guid.NewGuid();
+            string lcCode = (new Random().Next(100000, 999999)).ToString();
+            StandInFixture.Execute("INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetailName) VALUES (@Sdtl, @Detail, @Code, N'LC')",
+                ("@Sdtl", sdtl), ("@Detail", detail), ("@Code", lcCode));
+            LCModel lc = new LCModel { LcCode = lcCode, LcNo = "L-1", GSubDetailID = sdtl, LcPrice = 1000m, KalaAmount = 2.5m, LcCustName = "Seller" };
+            lc.GLcID = LCDAL.Insert(lc);
+
+            LCModel stored = LCDAL.SelectBySubDetailID(sdtl);
+            Assert.Equal(lc.GLcID, stored.GLcID);
+            Assert.Equal("", stored.LcDate);
+            Assert.Equal(2.5m, stored.KalaAmount);
+            Assert.Equal(lc.GLcID, LCDAL.SelectAll(detail, Guid.Empty).Single().GLcID);
+            Assert.Equal(lc.GLcID, LCDAL.SelectAll(detail, Guid.NewGuid()).Single().GLcID);
+            Assert.Contains(LCDAL.SelectAllByDataSet().Tables[0].Rows.Cast<DataRow>(), r => (Guid)r["GLcID"] == lc.GLcID && (string)r["کد تفصیل"] == lcCode);
+
+            Assert.True(LCDAL.SelectTekrarCode(lcCode, Guid.Empty));
+            Assert.False(LCDAL.SelectTekrarCode(lcCode, lc.GLcID));
+
+            stored.LcNo = "L-2";
+            stored.GSubDetailID = Guid.Empty;
+            LCDAL.Update(stored);
+            Assert.Null(LCDAL.SelectBySubDetailID(sdtl));
+            Assert.Empty(LCDAL.SelectAll(detail, Guid.Empty));
+            LCDAL.Delete(lc.GLcID);
+            Assert.False(LCDAL.SelectTekrarCode(lcCode, Guid.Empty));
+        }
+
+        [Fact]
+        public void Lc_next_code_in_a_group_range()
+        {
+            string min = "7" + new Random().Next(100000, 999999) + "00";
+            string max = (long.Parse(min) + 2).ToString();
+            DetailGroupModel group = new DetailGroupModel { MinSubDetailCode = min, MaxSubDetailCode = max };
+            Assert.Equal(min, LCDAL.MaxSubDetailCode(group));
+            LCDAL.Insert(new LCModel { LcCode = min });
+            Assert.Equal((long.Parse(min) + 1).ToString(), LCDAL.MaxSubDetailCode(group));
+            LCDAL.Insert(new LCModel { LcCode = max });
+            Assert.Equal("", LCDAL.MaxSubDetailCode(group));
+        }
+
+        [Fact]
+        public void Lc_report_sums_costs_and_prepayments_of_its_detail_ledger()
+        {
+            int year = 1500 + new Random().Next(100000);
+            Guid sdtl = AccountAndSubDetail(Unique("A"), Unique("S")).Sdtl;
+            Guid cost = AccountAndSubDetail(Unique("A"), Unique("S")).Acc, pre = AccountAndSubDetail(Unique("A"), Unique("S")).Acc;
+            // LC codes stay numeric: MaxSubDetailCode casts every code.
+            Guid lc = LCDAL.Insert(new LCModel { LcCode = new Random().Next(100000, 999999).ToString(), GSubDetailID = sdtl, LcPrice = 1000m });
+            VoucherLine(year, "1403/02/01", cost, Guid.Empty, sdtl, Guid.Empty, 120m, 0m);
+            VoucherLine(year, "1403/02/01", pre, sdtl, Guid.Empty, Guid.Empty, 300m, 50m);
+            VoucherLine(year, "1403/11/01", pre, sdtl, Guid.Empty, Guid.Empty, 999m, 0m);
+
+            LCReportModel row = LCDAL.SelectReport("1403/01/01", "1403/06/31", null, null, "'" + pre + "'", cost + ",", year).Single(r => r.GLcID == lc);
+            Assert.Equal(120m, row.LcEtebarCost);
+            Assert.Equal(250m, row.LcPrePrice);
+            Assert.Equal(750m, row.LcRemain);
+            Assert.Equal(25m, row.LcPrePercent);
+            row = LCDAL.SelectReport("", "", "1", "1", "", "", year).Single(r => r.GLcID == lc);
+            Assert.Equal(0m, row.LcEtebarCost);
+            Assert.Equal(0m, row.LcPrePrice);
+        }
     }
 }

@@ -281,3 +281,30 @@ CREATE TABLE TasvKartkhanDetail (
     Price decimal(18, 2) NULL
 )
 GO
+
+-- LCDAL: letters of credit; each is a detail-ledger row (GSubDetailID) that vouchers post to.
+CREATE TABLE LC (
+    LcID int IDENTITY(1,1) NOT NULL,
+    GLcID uniqueidentifier NOT NULL PRIMARY KEY,
+    LcCode nvarchar(50) NULL,
+    LcNo nvarchar(50) NULL,
+    GSubDetailID uniqueidentifier NULL,
+    LcDate nvarchar(10) NULL,
+    LcType nvarchar(50) NULL,
+    LcPrice decimal(18, 2) NULL,
+    LcPrePrice decimal(18, 2) NULL,
+    LcPrePercent decimal(18, 4) NULL,
+    LcCustName nvarchar(200) NULL,
+    LcOpenBank nvarchar(200) NULL,
+    LcOpenDate nvarchar(10) NULL,
+    LcSarDate nvarchar(10) NULL,
+    TasvieCondition nvarchar(500) NULL,
+    ConditionDate nvarchar(10) NULL,
+    TasvieDate nvarchar(10) NULL,
+    LcDesc nvarchar(500) NULL,
+    KalaDesc nvarchar(500) NULL,
+    KalaAmount decimal(18, 4) NULL,
+    PreFactorNo nvarchar(50) NULL,
+    PreFactorDate nvarchar(10) NULL
+)
+GO

@@ -506,3 +506,93 @@ BEGIN
     ORDER BY Ts.SanadDate, Ts.SanadNo
 END
 GO
+
+-- LCDAL
+CREATE PROCEDURE usp_LCInsert
+    @LcCode nvarchar(50),
+    @LcNo nvarchar(50),
+    @GSubDetailID uniqueidentifier,
+    @LcDate nvarchar(10),
+    @LcType nvarchar(50),
+    @LcPrice decimal(18, 2),
+    @LcPrePrice decimal(18, 2),
+    @LcPrePercent decimal(18, 4),
+    @LcCustName nvarchar(200),
+    @LcOpenBank nvarchar(200),
+    @LcOpenDate nvarchar(10),
+    @LcSarDate nvarchar(10),
+    @TasvieCondition nvarchar(500),
+    @ConditionDate nvarchar(10),
+    @TasvieDate nvarchar(10),
+    @LcDesc nvarchar(500),
+    @KalaDesc nvarchar(500),
+    @KalaAmount decimal(18, 4),
+    @PreFactorNo nvarchar(50),
+    @PreFactorDate nvarchar(10)
+AS
+BEGIN
+    DECLARE @GLcID uniqueidentifier
+    SET @GLcID = NEWID()
+    INSERT INTO LC (GLcID, LcCode, LcNo, GSubDetailID, LcDate, LcType, LcPrice, LcPrePrice, LcPrePercent, LcCustName, LcOpenBank, LcOpenDate,
+        LcSarDate, TasvieCondition, ConditionDate, TasvieDate, LcDesc, KalaDesc, KalaAmount, PreFactorNo, PreFactorDate)
+    VALUES (@GLcID, @LcCode, @LcNo, @GSubDetailID, @LcDate, @LcType, @LcPrice, @LcPrePrice, @LcPrePercent, @LcCustName, @LcOpenBank, @LcOpenDate,
+        @LcSarDate, @TasvieCondition, @ConditionDate, @TasvieDate, @LcDesc, @KalaDesc, @KalaAmount, @PreFactorNo, @PreFactorDate)
+    SELECT @GLcID AS GLcID
+END
+GO
+CREATE PROCEDURE usp_LCUpdate
+    @GLcID uniqueidentifier,
+    @LcCode nvarchar(50),
+    @LcNo nvarchar(50),
+    @GSubDetailID uniqueidentifier,
+    @LcDate nvarchar(10),
+    @LcType nvarchar(50),
+    @LcPrice decimal(18, 2),
+    @LcPrePrice decimal(18, 2),
+    @LcPrePercent decimal(18, 4),
+    @LcCustName nvarchar(200),
+    @LcOpenBank nvarchar(200),
+    @LcOpenDate nvarchar(10),
+    @LcSarDate nvarchar(10),
+    @TasvieCondition nvarchar(500),
+    @ConditionDate nvarchar(10),
+    @TasvieDate nvarchar(10),
+    @LcDesc nvarchar(500),
+    @KalaDesc nvarchar(500),
+    @KalaAmount decimal(18, 4),
+    @PreFactorNo nvarchar(50),
+    @PreFactorDate nvarchar(10)
+AS
+BEGIN
+    UPDATE LC SET LcCode = @LcCode, LcNo = @LcNo, GSubDetailID = @GSubDetailID, LcDate = @LcDate, LcType = @LcType, LcPrice = @LcPrice,
+        LcPrePrice = @LcPrePrice, LcPrePercent = @LcPrePercent, LcCustName = @LcCustName, LcOpenBank = @LcOpenBank, LcOpenDate = @LcOpenDate,
+        LcSarDate = @LcSarDate, TasvieCondition = @TasvieCondition, ConditionDate = @ConditionDate, TasvieDate = @TasvieDate, LcDesc = @LcDesc,
+        KalaDesc = @KalaDesc, KalaAmount = @KalaAmount, PreFactorNo = @PreFactorNo, PreFactorDate = @PreFactorDate
+    WHERE GLcID = @GLcID
+END
+GO
+CREATE PROCEDURE usp_LCDelete
+    @GLcID uniqueidentifier
+AS
+BEGIN
+    DELETE FROM LC WHERE GLcID = @GLcID
+END
+GO
+CREATE PROCEDURE usp_LCSelectBySubDetailID
+    @GSubDetailID uniqueidentifier
+AS
+BEGIN
+    SELECT * FROM LC WHERE GSubDetailID = @GSubDetailID
+END
+GO
+-- Every LC with its detail ledger's code and name, under display headers.
+CREATE PROCEDURE usp_LCSelectAll
+AS
+BEGIN
+    SELECT LC.GLcID, LC.LcID, LC.GSubDetailID, LC.LcCode AS [کد], LC.LcNo AS [شماره اعتبار], LC.LcDate AS [تاریخ], LC.LcType AS [نوع],
+        LC.LcPrice AS [مبلغ], LC.LcCustName AS [فروشنده], LC.LcOpenBank AS [بانک گشایش کننده], LC.LcOpenDate AS [تاریخ گشایش],
+        LC.LcSarDate AS [تاریخ سررسید], Sdtl.SubDetailCode AS [کد تفصیل], Sdtl.SubDetailName AS [عنوان تفصیل]
+    FROM LC LEFT OUTER JOIN tblSubDetailGroup AS Sdtl ON LC.GSubDetailID = Sdtl.GSubDetailID
+    ORDER BY LC.LcID
+END
+GO
