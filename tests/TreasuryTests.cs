@@ -835,5 +835,121 @@ INSERT INTO tblSalary (GEmpID, sYear, sMonth, sTotalPrice, sSumKosor, sKarfarIns
             Assert.Equal(0m, row.LcEtebarCost);
             Assert.Equal(0m, row.LcPrePrice);
         }
+
+        // ---------- BabatGroupDAL, BabatDAL, BabatCodingDAL, BabatCodingTafzilDAL, FormsToBabatDAL, UserToBabatDAL ----------
+
+        private static BabatModel Reason(Guid group, string code, Guid user)
+        {
+            return new BabatModel { GBabatGroupID = group, BabatCode = code, BabatName = "Rent " + code, IsActiv = true, CreatedBy = user, CreatedDate = "1403/01/01", LastUpdatedBy = user };
+        }
+
+        [Fact]
+        public void Babat_group_codes_and_a_group_with_reasons_stays()
+        {
+            string code = BabatGroupDAL.SelectBGCode();
+            Assert.Equal(3, code.Length);
+            Guid group = BabatGroupDAL.Insert(new BabatGroupModel { BGCode = code, BGName = Unique("Group ") });
+            Assert.Equal(int.Parse(code) + 1, int.Parse(BabatGroupDAL.SelectBGCode()));
+            Assert.Equal(code, BabatGroupDAL.Select(group).BGCode);
+            Assert.Contains(BabatGroupDAL.SelectAll(), g => g.GBabatGroupID == group);
+            Assert.Contains(BabatGroupDAL.SelectAllByDataSet().Tables[0].Rows.Cast<DataRow>(), r => (Guid)r["GBabatGroupID"] == group);
+
+            BabatGroupDAL.Update(new BabatGroupModel { GBabatGroupID = group, BGCode = code, BGName = "Renamed" });
+            Assert.Equal("Renamed", BabatGroupDAL.Select(group).BGName);
+
+            BabatDAL.Insert(Reason(group, code + "0001", Guid.NewGuid()));
+            Assert.Throws<System.Data.SqlClient.SqlException>(() => BabatGroupDAL.Delete(group));
+            Assert.NotNull(BabatGroupDAL.Select(group));
+
+            Guid empty = BabatGroupDAL.Insert(new BabatGroupModel { BGCode = "0", BGName = "Empty" });
+            BabatGroupDAL.Delete(empty);
+            Assert.Null(BabatGroupDAL.Select(empty));
+        }
+
+        [Fact]
+        public void Babat_insert_select_update_and_next_code_of_its_group()
+        {
+            Guid user = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO TUA_User (GuCode, uName) VALUES (@User, N'Accountant')", ("@User", user));
+            Guid group = BabatGroupDAL.Insert(new BabatGroupModel { BGCode = "9", BGName = Unique("Group ") });
+            Assert.Equal("0001", BabatDAL.SelectGroupCode(group));
+
+            BabatModel reason = Reason(group, "0090011", user);
+            reason.GBabatID = BabatDAL.Insert(reason);
+            BabatModel stored = BabatDAL.Select(reason.GBabatID);
+            Assert.Equal("Accountant", stored.CreatedByName);
+            Assert.Equal("", stored.LastUpdatedDate);
+            Assert.True(stored.IsActiv);
+            Assert.Equal("0012", BabatDAL.SelectGroupCode(group));
+
+            stored.IsActiv = false;
+            stored.LastUpdatedDate = "1403/02/02";
+            BabatDAL.Update(stored);
+            Assert.False(BabatDAL.SelectAll().Single(b => b.GBabatID == reason.GBabatID).IsActiv);
+
+            BabatDAL.Delete(reason.GBabatID);
+            Assert.Null(BabatDAL.Select(reason.GBabatID));
+            BabatDAL.DeleteByGBabatID(group);
+            Assert.Null(BabatGroupDAL.Select(group));
+        }
+
+        [Fact]
+        public void Babat_coding_shows_its_reason_form_account_and_detail_kinds()
+        {
+            Guid group = BabatGroupDAL.Insert(new BabatGroupModel { BGCode = "8", BGName = "Costs" });
+            Guid reason = BabatDAL.Insert(Reason(group, "0080001", Guid.NewGuid()));
+            string accCode = Unique("A"), sdtlCode = Unique("S");
+            var (acc, sdtl) = AccountAndSubDetail(accCode, sdtlCode);
+            Guid form = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO Forms (GFormsID, FormCode, FormName) VALUES (@Form, N'F10', N'Payment')", ("@Form", form));
+
+            BabatCodingModel coding = new BabatCodingModel { GBabatID = reason, GFormsID = form, StartDate = "1403/01/01", GAccID = acc, Tafzil4 = 1, Tafzil5 = 2, GSubDetailID4 = sdtl };
+            coding.GBabatCodingID = BabatCodingDAL.Insert(coding);
+            BabatCodingModel stored = BabatCodingDAL.Select(coding.GBabatCodingID);
+            Assert.Equal("0080001", stored.BabatCode);
+            Assert.Equal("Costs", stored.BabatGroupName);
+            Assert.Equal("Payment", stored.FormsName);
+            Assert.Equal(accCode, stored.AccCode);
+            Assert.Equal(sdtlCode, stored.SubDetailCode4);
+            Assert.Equal(Guid.Empty, stored.GSubDetailID5);
+            Assert.Equal(BabatCodingTafzilDAL.SelectAll().Single(t => t.TafzilTypeCode == 2).TafzilTypeName, stored.Tafzil5TypeName);
+
+            stored.Tafzil6 = 3;
+            stored.StartDate = "1403/07/01";
+            BabatCodingDAL.Update(stored);
+            Assert.Equal(3, BabatCodingDAL.SelectAll().Single(c => c.GBabatCodingID == coding.GBabatCodingID).Tafzil6);
+            Assert.Contains(BabatCodingDAL.SelectAllByDataSet().Tables[0].Rows.Cast<DataRow>(), r => (Guid)r["GBabatCodingID"] == coding.GBabatCodingID && (string)r["StartDate"] == "1403/07/01");
+            BabatCodingDAL.Delete(coding.GBabatCodingID);
+            Assert.Null(BabatCodingDAL.Select(coding.GBabatCodingID));
+        }
+
+        [Fact]
+        public void Babat_forms_and_users()
+        {
+            Guid group = BabatGroupDAL.Insert(new BabatGroupModel { BGCode = "7", BGName = "Income" });
+            Guid reason = BabatDAL.Insert(Reason(group, "0070001", Guid.NewGuid()));
+            Guid form = Guid.NewGuid(), linked = Guid.NewGuid(), other = Guid.NewGuid();
+
+            Guid link = FormsToBabatDAL.Insert(new FormsToBabatModel { GFormsID = form, GBabatID = reason });
+            FormsToBabatModel formLink = FormsToBabatDAL.SelectAll().Single(f => f.GFormsToBabatID == link);
+            Assert.Equal("Income", formLink.BabatGroupName);
+            Assert.Equal("0070001", formLink.BabatCode);
+            FormsToBabatDAL.DeleteAll();
+            Assert.Empty(FormsToBabatDAL.SelectAll());
+
+            StandInFixture.Execute("INSERT INTO TUA_User (GuCode, uName, uTitle) VALUES (@Linked, N'Linked', N'Cashier'), (@Other, N'Other', N'Clerk')", ("@Linked", linked), ("@Other", other));
+            Guid userLink = UserToBabatDAL.Insert(new UserToBabatModel { GBabatID = reason, GuCode = linked });
+            List<UserToBabatModel> users = UserToBabatDAL.SelectAll(reason);
+            Assert.Equal(userLink, users.Single(u => u.GuCode == linked).GUserToBabatID);
+            Assert.Equal("Cashier", users.Single(u => u.GuCode == linked).uTitle);
+            Assert.Equal(Guid.Empty, users.Single(u => u.GuCode == other).GUserToBabatID);
+            Assert.Contains(UserToBabatDAL.SelectAllByDataSet().Tables[0].Rows.Cast<DataRow>(), r => r["GUserToBabatID"] is Guid g && g == userLink);
+
+            UserToBabatDAL.Delete(userLink);
+            Assert.Equal(Guid.Empty, UserToBabatDAL.SelectAll(reason).Single(u => u.GuCode == linked).GUserToBabatID);
+            UserToBabatDAL.Insert(new UserToBabatModel { GBabatID = reason, GuCode = other });
+            UserToBabatDAL.DeleteByGBabatId(reason);
+            Assert.All(UserToBabatDAL.SelectAll(reason), u => Assert.Equal(Guid.Empty, u.GUserToBabatID));
+        }
     }
 }

@@ -57,7 +57,8 @@ CREATE TABLE Language (
 GO
 CREATE TABLE TUA_User (
     GuCode uniqueidentifier NOT NULL PRIMARY KEY,
-    uName nvarchar(100) NULL
+    uName nvarchar(100) NULL,
+    uTitle nvarchar(100) NULL
 )
 GO
 CREATE TABLE TUA_ChildUser (

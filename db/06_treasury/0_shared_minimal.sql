@@ -100,3 +100,10 @@ RETURNS TABLE
 AS
 RETURN (SELECT GSubDetailID AS GSubDetailId FROM tblSubDetailGroup)
 GO
+-- Area 7: forms (the form a reason's posting rule belongs to).
+CREATE TABLE Forms (
+    GFormsID uniqueidentifier NOT NULL PRIMARY KEY,
+    FormCode nvarchar(50) NULL,
+    FormName nvarchar(200) NULL
+)
+GO

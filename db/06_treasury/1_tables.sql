@@ -308,3 +308,58 @@ CREATE TABLE LC (
     PreFactorDate nvarchar(10) NULL
 )
 GO
+
+-- BabatGroupDAL, BabatDAL, BabatCodingDAL, BabatCodingTafzilDAL, FormsToBabatDAL, UserToBabatDAL:
+-- reasons of receipts and payments in groups (a reason's code is its group's code followed by a
+-- four-digit number), each reason's posting rules per form, the forms and users that may use it.
+CREATE TABLE BabatGroup (
+    GBabatGroupID uniqueidentifier NOT NULL PRIMARY KEY,
+    BGCode nvarchar(10) NULL,
+    BGName nvarchar(200) NULL
+)
+GO
+CREATE TABLE Babat (
+    GBabatID uniqueidentifier NOT NULL PRIMARY KEY,
+    GBabatGroupID uniqueidentifier NULL,
+    BabatCode nvarchar(20) NULL,
+    BabatName nvarchar(200) NULL,
+    IsActiv bit NULL,
+    CreatedBy uniqueidentifier NOT NULL,
+    CreatedDate nvarchar(20) NULL,
+    LastUpdatedBy uniqueidentifier NOT NULL,
+    LastUpdatedDate nvarchar(20) NULL
+)
+GO
+-- The kinds of detail ledger a posting rule takes at levels 4 to 6.
+CREATE TABLE BabatCodingTafzil (
+    SysID int NOT NULL PRIMARY KEY,
+    TafzilTypeCode int NOT NULL,
+    TafzilTypeName nvarchar(100) NULL
+)
+GO
+CREATE TABLE BabatCoding (
+    GBabatCodingID uniqueidentifier NOT NULL PRIMARY KEY,
+    GBabatID uniqueidentifier NOT NULL,
+    GFormsID uniqueidentifier NULL,
+    StartDate nvarchar(10) NULL,
+    GAccID uniqueidentifier NULL,
+    Tafzil4 int NULL,
+    Tafzil5 int NULL,
+    Tafzil6 int NULL,
+    GSubDetailID4 uniqueidentifier NULL,
+    GSubDetailID5 uniqueidentifier NULL,
+    GSubDetailID6 uniqueidentifier NULL
+)
+GO
+CREATE TABLE FormsToBabat (
+    GFormsToBabatID uniqueidentifier NOT NULL PRIMARY KEY,
+    GFormsID uniqueidentifier NOT NULL,
+    GBabatID uniqueidentifier NOT NULL
+)
+GO
+CREATE TABLE UserToBabat (
+    GUserToBabatID uniqueidentifier NOT NULL PRIMARY KEY,
+    GBabatID uniqueidentifier NOT NULL,
+    GuCode uniqueidentifier NOT NULL
+)
+GO

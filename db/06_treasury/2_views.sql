@@ -192,3 +192,40 @@ FROM TasvKartkhanDetail AS D
     LEFT OUTER JOIN tblSubDetailGroup AS S5 ON D.GSubDetailID5 = S5.GSubDetailID
     LEFT OUTER JOIN tblSubDetailGroup AS S6 ON D.GSubDetailID6 = S6.GSubDetailID
 GO
+-- BabatDAL: a reason with its group's name and its users' names.
+CREATE VIEW View_Babat AS
+SELECT B.GBabatID, B.GBabatGroupID, G.BGName, B.BabatCode, B.BabatName, B.IsActiv, B.CreatedBy, Cr.uName AS CreatedByName, B.CreatedDate,
+    B.LastUpdatedBy, Lu.uName AS LastUpdatedByName, B.LastUpdatedDate
+FROM Babat AS B
+    LEFT OUTER JOIN BabatGroup AS G ON B.GBabatGroupID = G.GBabatGroupID
+    LEFT OUTER JOIN TUA_User AS Cr ON B.CreatedBy = Cr.GuCode
+    LEFT OUTER JOIN TUA_User AS Lu ON B.LastUpdatedBy = Lu.GuCode
+GO
+-- BabatCodingDAL: a posting rule with its reason, group, form, account, detail-ledger kinds and
+-- fixed detail ledgers.
+CREATE VIEW View_BabatCoding AS
+SELECT C.GBabatCodingID, C.GBabatID, B.BabatCode, B.BabatName, B.GBabatGroupID, G.BGCode, G.BGName, C.GFormsID, F.FormCode, F.FormName,
+    C.StartDate, C.GAccID, Cd.AccCode, Cd.AccName,
+    C.Tafzil4, T4.TafzilTypeName AS TafzilTypeName4, C.Tafzil5, T5.TafzilTypeName AS TafzilTypeName5, C.Tafzil6, T6.TafzilTypeName AS TafzilTypeName6,
+    C.GSubDetailID4, S4.SubDetailCode AS SubDetailCode4, S4.SubDetailName AS SubDetailName4,
+    C.GSubDetailID5, S5.SubDetailCode AS SubDetailCode5, S5.SubDetailName AS SubDetailName5,
+    C.GSubDetailID6, S6.SubDetailCode AS SubDetailCode6, S6.SubDetailName AS SubDetailName6
+FROM BabatCoding AS C
+    LEFT OUTER JOIN Babat AS B ON C.GBabatID = B.GBabatID
+    LEFT OUTER JOIN BabatGroup AS G ON B.GBabatGroupID = G.GBabatGroupID
+    LEFT OUTER JOIN Forms AS F ON C.GFormsID = F.GFormsID
+    LEFT OUTER JOIN tblCoding AS Cd ON C.GAccID = Cd.GAccID
+    LEFT OUTER JOIN BabatCodingTafzil AS T4 ON C.Tafzil4 = T4.TafzilTypeCode
+    LEFT OUTER JOIN BabatCodingTafzil AS T5 ON C.Tafzil5 = T5.TafzilTypeCode
+    LEFT OUTER JOIN BabatCodingTafzil AS T6 ON C.Tafzil6 = T6.TafzilTypeCode
+    LEFT OUTER JOIN tblSubDetailGroup AS S4 ON C.GSubDetailID4 = S4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS S5 ON C.GSubDetailID5 = S5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS S6 ON C.GSubDetailID6 = S6.GSubDetailID
+GO
+-- FormsToBabatDAL: a form's reason with the reason's group name, code and name.
+CREATE VIEW View_FormsToBabat AS
+SELECT FB.GFormsToBabatID, FB.GFormsID, FB.GBabatID, G.BGName AS BabatGroupName, B.BabatCode, B.BabatName
+FROM FormsToBabat AS FB
+    LEFT OUTER JOIN Babat AS B ON FB.GBabatID = B.GBabatID
+    LEFT OUTER JOIN BabatGroup AS G ON B.GBabatGroupID = G.GBabatGroupID
+GO

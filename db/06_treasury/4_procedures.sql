@@ -596,3 +596,177 @@ BEGIN
     ORDER BY LC.LcID
 END
 GO
+
+-- BabatGroupDAL
+CREATE PROCEDURE usp_BabatGroupInsert
+    @BGCode nvarchar(10),
+    @BGName nvarchar(200)
+AS
+BEGIN
+    DECLARE @GBabatGroupID uniqueidentifier
+    SET @GBabatGroupID = NEWID()
+    INSERT INTO BabatGroup (GBabatGroupID, BGCode, BGName) VALUES (@GBabatGroupID, @BGCode, @BGName)
+    SELECT @GBabatGroupID AS GBabatGroupID
+END
+GO
+CREATE PROCEDURE usp_BabatGroupSelect
+    @GBabatGroupID uniqueidentifier
+AS
+BEGIN
+    SELECT GBabatGroupID, BGCode, BGName FROM BabatGroup WHERE GBabatGroupID = @GBabatGroupID
+END
+GO
+CREATE PROCEDURE usp_BabatGroupSelectAll
+AS
+BEGIN
+    SELECT GBabatGroupID, BGCode, BGName FROM BabatGroup ORDER BY BGCode
+END
+GO
+CREATE PROCEDURE usp_BabatGroupUpdate
+    @GBabatGroupID uniqueidentifier,
+    @BGCode nvarchar(10),
+    @BGName nvarchar(200)
+AS
+BEGIN
+    UPDATE BabatGroup SET BGCode = @BGCode, BGName = @BGName WHERE GBabatGroupID = @GBabatGroupID
+END
+GO
+-- A group that still has reasons stays.
+CREATE PROCEDURE usp_BabatGroupDelete
+    @GBabatGroupID uniqueidentifier
+AS
+BEGIN
+    IF EXISTS (SELECT 1 FROM Babat WHERE GBabatGroupID = @GBabatGroupID)
+        RAISERROR (N'این گروه دارای بابت است و حذف نمی شود', 16, 1)
+    ELSE
+        DELETE FROM BabatGroup WHERE GBabatGroupID = @GBabatGroupID
+END
+GO
+
+-- BabatDAL
+CREATE PROCEDURE usp_BabatInsert
+    @GBabatGroupID uniqueidentifier,
+    @BabatCode nvarchar(20),
+    @BabatName nvarchar(200),
+    @IsActiv bit,
+    @CreatedBy uniqueidentifier,
+    @CreatedDate nvarchar(20),
+    @LastUpdatedBy uniqueidentifier,
+    @LastUpdatedDate nvarchar(20)
+AS
+BEGIN
+    DECLARE @GBabatID uniqueidentifier
+    SET @GBabatID = NEWID()
+    INSERT INTO Babat (GBabatID, GBabatGroupID, BabatCode, BabatName, IsActiv, CreatedBy, CreatedDate, LastUpdatedBy, LastUpdatedDate)
+    VALUES (@GBabatID, @GBabatGroupID, @BabatCode, @BabatName, @IsActiv, @CreatedBy, @CreatedDate, @LastUpdatedBy, @LastUpdatedDate)
+    SELECT @GBabatID AS GBabatID
+END
+GO
+CREATE PROCEDURE usp_BabatUpdate
+    @GBabatID uniqueidentifier,
+    @GBabatGroupID uniqueidentifier,
+    @BabatCode nvarchar(20),
+    @BabatName nvarchar(200),
+    @IsActiv bit,
+    @CreatedBy uniqueidentifier,
+    @CreatedDate nvarchar(20),
+    @LastUpdatedBy uniqueidentifier,
+    @LastUpdatedDate nvarchar(20)
+AS
+BEGIN
+    UPDATE Babat SET GBabatGroupID = @GBabatGroupID, BabatCode = @BabatCode, BabatName = @BabatName, IsActiv = @IsActiv, CreatedBy = @CreatedBy,
+        CreatedDate = @CreatedDate, LastUpdatedBy = @LastUpdatedBy, LastUpdatedDate = @LastUpdatedDate
+    WHERE GBabatID = @GBabatID
+END
+GO
+
+-- BabatCodingDAL: an empty fixed detail ledger is stored as none.
+CREATE PROCEDURE usp_BabatCodingInsert
+    @GBabatID uniqueidentifier,
+    @GFormsID uniqueidentifier,
+    @StartDate nvarchar(10),
+    @GAccID uniqueidentifier,
+    @Tafzil4 int,
+    @Tafzil5 int,
+    @Tafzil6 int,
+    @GSubDetailID4 uniqueidentifier,
+    @GSubDetailID5 uniqueidentifier,
+    @GSubDetailID6 uniqueidentifier
+AS
+BEGIN
+    DECLARE @GBabatCodingID uniqueidentifier
+    SET @GBabatCodingID = NEWID()
+    INSERT INTO BabatCoding (GBabatCodingID, GBabatID, GFormsID, StartDate, GAccID, Tafzil4, Tafzil5, Tafzil6, GSubDetailID4, GSubDetailID5, GSubDetailID6)
+    VALUES (@GBabatCodingID, @GBabatID, NULLIF(@GFormsID, '00000000-0000-0000-0000-000000000000'), @StartDate,
+        NULLIF(@GAccID, '00000000-0000-0000-0000-000000000000'), @Tafzil4, @Tafzil5, @Tafzil6,
+        NULLIF(@GSubDetailID4, '00000000-0000-0000-0000-000000000000'), NULLIF(@GSubDetailID5, '00000000-0000-0000-0000-000000000000'),
+        NULLIF(@GSubDetailID6, '00000000-0000-0000-0000-000000000000'))
+    SELECT @GBabatCodingID AS GBabatCodingID
+END
+GO
+CREATE PROCEDURE usp_BabatCodingUpdate
+    @GBabatCodingID uniqueidentifier,
+    @GBabatID uniqueidentifier,
+    @GFormsID uniqueidentifier,
+    @StartDate nvarchar(10),
+    @GAccID uniqueidentifier,
+    @Tafzil4 int,
+    @Tafzil5 int,
+    @Tafzil6 int,
+    @GSubDetailID4 uniqueidentifier,
+    @GSubDetailID5 uniqueidentifier,
+    @GSubDetailID6 uniqueidentifier
+AS
+BEGIN
+    UPDATE BabatCoding SET GBabatID = @GBabatID, GFormsID = NULLIF(@GFormsID, '00000000-0000-0000-0000-000000000000'), StartDate = @StartDate,
+        GAccID = NULLIF(@GAccID, '00000000-0000-0000-0000-000000000000'), Tafzil4 = @Tafzil4, Tafzil5 = @Tafzil5, Tafzil6 = @Tafzil6,
+        GSubDetailID4 = NULLIF(@GSubDetailID4, '00000000-0000-0000-0000-000000000000'),
+        GSubDetailID5 = NULLIF(@GSubDetailID5, '00000000-0000-0000-0000-000000000000'),
+        GSubDetailID6 = NULLIF(@GSubDetailID6, '00000000-0000-0000-0000-000000000000')
+    WHERE GBabatCodingID = @GBabatCodingID
+END
+GO
+
+-- FormsToBabatDAL
+CREATE PROCEDURE usp_FormsToBabatInsert
+    @GFormsID uniqueidentifier,
+    @GBabatID uniqueidentifier
+AS
+BEGIN
+    DECLARE @GFormsToBabatID uniqueidentifier
+    SET @GFormsToBabatID = NEWID()
+    INSERT INTO FormsToBabat (GFormsToBabatID, GFormsID, GBabatID) VALUES (@GFormsToBabatID, @GFormsID, @GBabatID)
+    SELECT @GFormsToBabatID AS GFormsToBabatID
+END
+GO
+
+-- UserToBabatDAL: every user with their link to the reason (none when not linked); without a
+-- reason, every user with each of their links.
+CREATE PROCEDURE usp_UserToBabatInsert
+    @GBabatID uniqueidentifier,
+    @GuCode uniqueidentifier
+AS
+BEGIN
+    DECLARE @GUserToBabatID uniqueidentifier
+    SET @GUserToBabatID = NEWID()
+    INSERT INTO UserToBabat (GUserToBabatID, GBabatID, GuCode) VALUES (@GUserToBabatID, @GBabatID, @GuCode)
+    SELECT @GUserToBabatID AS GUserToBabatID
+END
+GO
+CREATE PROCEDURE usp_UserToBabatSelectAll
+    @GBabatID uniqueidentifier = NULL
+AS
+BEGIN
+    SELECT UB.GUserToBabatID, UB.GBabatID, U.GuCode, U.uName, U.uTitle
+    FROM TUA_User AS U
+        LEFT OUTER JOIN UserToBabat AS UB ON UB.GuCode = U.GuCode AND (@GBabatID IS NULL OR UB.GBabatID = @GBabatID)
+    ORDER BY U.uName
+END
+GO
+CREATE PROCEDURE usp_UserToBabatDelete
+    @GUserToBabatID uniqueidentifier
+AS
+BEGIN
+    DELETE FROM UserToBabat WHERE GUserToBabatID = @GUserToBabatID
+END
+GO
