@@ -831,9 +831,10 @@ INSERT INTO tblSalary (GEmpID, sYear, sMonth, sTotalPrice, sSumKosor, sKarfarIns
             Assert.Equal(250m, row.LcPrePrice);
             Assert.Equal(750m, row.LcRemain);
             Assert.Equal(25m, row.LcPrePercent);
-            row = LCDAL.SelectReport("", "", "1", "1", "", "", year).Single(r => r.GLcID == lc);
+            // Without a from-date the voucher numbers bound the sums; an empty account list sums nothing.
+            row = LCDAL.SelectReport("", "1403/06/31", "1", "1", pre.ToString(), "", year).Single(r => r.GLcID == lc);
             Assert.Equal(0m, row.LcEtebarCost);
-            Assert.Equal(0m, row.LcPrePrice);
+            Assert.Equal(1249m, row.LcPrePrice);
         }
 
         // ---------- BabatGroupDAL, BabatDAL, BabatCodingDAL, BabatCodingTafzilDAL, FormsToBabatDAL, UserToBabatDAL ----------
