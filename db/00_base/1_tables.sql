@@ -21,6 +21,9 @@ CREATE TABLE tblAccountNo (
     GDarjSubDetailID4 uniqueidentifier NULL,
     GDarjSubDetailID5 uniqueidentifier NULL,
     GDarjSubDetailID6 uniqueidentifier NULL,
+    AccountName nvarchar(200) NULL,
+    AccountNo nvarchar(50) NULL,
+    GBankID uniqueidentifier NULL,
     GBankSubDetailID4 uniqueidentifier NULL,
     GBankSubDetailID5 uniqueidentifier NULL,
     GBankSubDetailID6 uniqueidentifier NULL
@@ -234,7 +237,9 @@ CREATE TABLE tblGlobalValue (
     GVATAccID uniqueidentifier NULL,
     GVATSubDetailID4 uniqueidentifier NULL,
     GAvarezAccID uniqueidentifier NULL,
-    GAvarezSubDetailID4 uniqueidentifier NULL
+    GAvarezSubDetailID4 uniqueidentifier NULL,
+    GMDaryaftAccCodeID uniqueidentifier NULL,
+    GMPardakhtAccCodeID uniqueidentifier NULL
 )
 GO
 CREATE TABLE ArticleType (

@@ -94,7 +94,9 @@ GO
 -- and FormsToTblCodingDAL name, until area 7 defines it.
 CREATE TABLE Forms (
     FormsID int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    FormName nvarchar(200) NULL
+    FormName nvarchar(200) NULL,
+    GFormsID uniqueidentifier NOT NULL DEFAULT NEWID(),
+    FormCode nvarchar(50) NULL
 )
 GO
 CREATE TABLE FormsToTblCoding (
@@ -173,7 +175,7 @@ GO
 CREATE TABLE tblSubDetailGroup (
     SubDetailID int IDENTITY(1,1) NOT NULL,
     GSubDetailID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    GDetailID uniqueidentifier NOT NULL,
+    GDetailID uniqueidentifier NULL,
     SubDetailName nvarchar(200) NULL,
     Description nvarchar(500) NULL,
     Status nvarchar(1) NULL,
@@ -255,7 +257,12 @@ GO
 CREATE TABLE tblSanadRad (
     GSubDetailID uniqueidentifier NULL,
     GSubDetailID5 uniqueidentifier NULL,
-    GSubDetailID6 uniqueidentifier NULL
+    GSubDetailID6 uniqueidentifier NULL,
+    GSanadradID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GSanadID uniqueidentifier NULL,
+    GAccID uniqueidentifier NULL,
+    Debit decimal(18, 2) NOT NULL DEFAULT 0,
+    Credit decimal(18, 2) NOT NULL DEFAULT 0
 )
 GO
 CREATE TABLE tblReceiptStock (
@@ -270,19 +277,15 @@ CREATE TABLE tblOrderStock (
     GTafzilID6 uniqueidentifier NULL
 )
 GO
-CREATE TABLE TanKhah (
-    GTafzilID uniqueidentifier NULL,
-    GTafzilID5 uniqueidentifier NULL,
-    GTafzilID6 uniqueidentifier NULL
-)
-GO
 CREATE TABLE Cash (
     GTafzilID uniqueidentifier NULL,
     GTafzilID5 uniqueidentifier NULL,
     GTafzilID6 uniqueidentifier NULL,
     GDarTafzilID uniqueidentifier NULL,
     GDarTafzilID5 uniqueidentifier NULL,
-    GDarTafzilID6 uniqueidentifier NULL
+    GDarTafzilID6 uniqueidentifier NULL,
+    GCashID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    CashName nvarchar(100) NULL
 )
 GO
 CREATE TABLE tblInv (
@@ -293,7 +296,12 @@ CREATE TABLE tblInv (
 GO
 CREATE TABLE tblChkd (
     GSubDetailId_Dar uniqueidentifier NULL,
-    GSubDetailId_Par uniqueidentifier NULL
+    GSubDetailId_Par uniqueidentifier NULL,
+    GChkdID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    CheckNo nvarchar(50) NULL,
+    SarDate nvarchar(10) NULL,
+    CheckPrice decimal(18, 2) NULL,
+    CheckStatus nvarchar(2) NULL
 )
 GO
 CREATE TABLE SaleFactorMaster (
@@ -308,5 +316,28 @@ GO
 CREATE TABLE tblChange (
     GSubDetailID5 uniqueidentifier NULL,
     GSubDetailID6 uniqueidentifier NULL
+)
+GO
+CREATE TABLE tblSanad (
+    GSanadID uniqueidentifier NOT NULL PRIMARY KEY,
+    SanadNo int NULL,
+    FinancialYear int NULL,
+    SanadDate nvarchar(10) NULL
+)
+GO
+CREATE TABLE tblTransChkd (
+    GTransChkdID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GChkdID uniqueidentifier NOT NULL,
+    OperKind tinyint NULL,
+    GBankId uniqueidentifier NULL
+)
+GO
+CREATE TABLE tblCheckDetail (
+    GCheckDetailID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    CheckSerial bigint NULL,
+    CheckDate nvarchar(10) NULL,
+    CheckPrice decimal(18, 2) NULL,
+    CheckStatus nvarchar(2) NULL,
+    GAccountId uniqueidentifier NULL
 )
 GO
