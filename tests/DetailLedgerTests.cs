@@ -83,7 +83,7 @@ namespace CaldaNia.Tests
         {
             Guid shortCodes = DetailGroupData.Insert(Unique("Short "), "5", "8", "", 2, Guid.Empty);
             NewGroup();
-            List<long> mins = DetailGroupData.SelectAll().Select(g => long.Parse(g.MinSubDetailCode)).ToList();
+            List<long> mins = DetailGroupData.SelectAll().Where(g => !string.IsNullOrEmpty(g.MinSubDetailCode)).Select(g => long.Parse(g.MinSubDetailCode)).ToList();
             Assert.Equal(mins.OrderBy(m => m), mins);
             DetailGroupData.Delete(shortCodes);
         }
