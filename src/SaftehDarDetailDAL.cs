@@ -124,9 +124,8 @@ namespace CaldaNia
         public static Guid Insert(SaftehDarDetailModel SaftehDarDetail, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
         {
             SqlCommand cmd = DpaConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
-            // The new ID is generated in SQL and returned by the final SELECT, so the
-            // GSaftehDarDetailID parameter added below is never read by the statement and any ID
-            // set on the model is ignored.
+            // The new ID is generated in SQL and returned by the final SELECT, so any ID set on
+            // the model is ignored.
             cmd.CommandText = @"Declare @GSaftehDarDetailID uniqueidentifier = newid()
 
                                 INSERT INTO [dbo].[tblSaftehDarDetail] ([GSaftehDarDetailID] ,[GSaftehDarID] ,[SanadKind]
@@ -138,7 +137,6 @@ namespace CaldaNia
                                        ,@SaftehCheckStatus,@GDebitAccID,@GDebitTafzilID,@GDebitTafzilID5
                                        ,@GDebitTafzilID6,@GCreditAccID,@GCreditTafzilID,@GCreditTafzilID5,@GCreditTafzilID6) 
                                 Select @GSaftehDarDetailID as Id ";
-            cmd.Parameters.AddWithValue("@GSaftehDarDetailID", SaftehDarDetail.GSaftehDarDetailID);
             cmd.Parameters.AddWithValue("@GSaftehDarID",SaftehDarDetail.GSaftehDarID);
             cmd.Parameters.AddWithValue("@SanadKind", SaftehDarDetail.SanadKind);
             cmd.Parameters.AddWithValue("@GSaftehCheckID", SaftehDarDetail.GSaftehCheckID);

@@ -75,7 +75,9 @@ namespace SqlServerStandIn.Engine
                         throw new SqlError(8178, $"The parameterized query '({string.Join(",", ps.Select(x => x.Name + " " + Types.Decl(x.Type)))}){sql}' expects the parameter '{p.Name}', which was not supplied.");
                     f.Vars[p.Name] = new Var { Name = p.Name, Type = p.Type, Value = Types.To(p.Value, p.Type) };
                 }
-                Run(f, res, () => ExecList(Parse(sql)));
+                var list = Parse(sql);
+                Declared(list, f.Vars.Keys);
+                Run(f, res, () => ExecList(list));
                 foreach (var p in (ps ?? new Parameter[0]).Where(p => p.IsOutput))
                     res.Add(new OutputValue { Name = p.Name, Type = p.Type, Value = f.Vars[p.Name].Value });
             }
@@ -176,6 +178,24 @@ namespace SqlServerStandIn.Engine
         }
 
         static bool Eq(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
+
+        /// <summary>A variable may be declared once in a batch, and not under the name of one of its parameters (error 134).</summary>
+        static void Declared(IList<TSqlStatement> list, IEnumerable<string> parameters)
+        {
+            var seen = new HashSet<string>(parameters, StringComparer.OrdinalIgnoreCase);
+            var v = new Declarations();
+            foreach (var s in list) s.Accept(v);
+            foreach (var (name, line) in v.Names)
+                if (!seen.Add(name))
+                    throw new SqlError(134, $"The variable name '{name}' has already been declared. Variable names must be unique within a query batch or stored procedure.", 15) { Line = line };
+        }
+
+        sealed class Declarations : TSqlFragmentVisitor
+        {
+            public readonly List<(string, int)> Names = new();
+            public override void Visit(DeclareVariableElement d) => Names.Add((d.VariableName.Value, d.StartLine));
+            public override void Visit(DeclareTableVariableBody d) => Names.Add((d.VariableName.Value, d.StartLine));
+        }
 
         internal Var FindVar(string name) => Frame.Vars.TryGetValue(name, out var v) ? v : null;
 
