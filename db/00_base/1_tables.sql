@@ -116,7 +116,12 @@ CREATE TABLE WorkHistory (
 GO
 CREATE TABLE tblCoding (
     GAccID uniqueidentifier NOT NULL PRIMARY KEY,
-    AccCode nvarchar(50) NULL
+    AccCode nvarchar(50) NULL,
+    AccName nvarchar(200) NULL,
+    GParentID uniqueidentifier NULL,
+    AccKind tinyint NULL,
+    TempKind nvarchar(10) NULL,
+    CredKind nvarchar(10) NULL
 )
 GO
 CREATE TABLE tblDetailGroup (
@@ -175,14 +180,16 @@ CREATE TABLE Company (
     CompTel nvarchar(50) NULL,
     CompAddress nvarchar(500) NULL,
     CompFax nvarchar(50) NULL,
-    CompStaf nvarchar(200) NULL
+    CompStaf nvarchar(200) NULL,
+    CompanyID int NULL
 )
 GO
 CREATE TABLE tblGlobalValue (
     FinancialYear int NULL,
     AccYear int NULL,
     GFirstSanadID uniqueidentifier NULL,
-    CheckMahiat bit NULL
+    CheckMahiat bit NULL,
+    GCloseTempSanadID uniqueidentifier NULL
 )
 GO
 CREATE TABLE ArticleType (

@@ -1,0 +1,88 @@
+-- Area 2 (vouchers): views.
+
+-- SanadradData: one voucher line with its voucher's header, its account (Moin) and that account's
+-- parent (Kol), its detail-ledger items and their groups at levels 4, 5 and 6, its currency and
+-- article type, and the voucher's creator and last editor. PriceKind puts debit lines (1) before
+-- credit lines (2); HasDuplicate is 1 when another line of the same voucher has the same account,
+-- detail-ledger items, debit and credit.
+CREATE VIEW View_Sanadrad AS
+SELECT Srd.SanadradID, Srd.GSanadradID, Srd.GSanadID, Srd.GAccID, Srd.Debit, Srd.Credit, Srd.AccKind, Srd.SerialId,
+    Srd.Description, Srd.GSubDetailID, Srd.GSubDetailID5, Srd.GSubDetailID6, Srd.GCurrencyTypeID, Srd.CurrencyPrice,
+    Srd.CurrencyRate, Srd.GCompanyID, Srd.VatKind, Srd.MashmolKind, Srd.GSubDetailIDVAT, Srd.CreatedBy, Srd.CreatedDate,
+    Srd.ArticleTypeCode, ISNULL(Art.ArticleTypeName, N'سایر') AS ArticleTypeName, Srd.TaxId, Srd.TaxIdUserId, Srd.TaxIdDateTime,
+    Srd.TikStatus, Srd.TikDate, Srd.TikRahgiri,
+    CASE WHEN Srd.Debit <> 0 THEN 1 ELSE 2 END AS PriceKind,
+    Snd.SanadID, Snd.SanadNo, Snd.SanadDate, Snd.SanadDesc, Snd.FinancialYear, Snd.OperKind, Snd.GOperID, Snd.Status,
+    Cr.uName AS CreatedByName, Snd.CreatedDate AS MCreatedDate, Lu.uName AS LastUpdatedByName, Snd.LastUpdatedDate,
+    Cd.AccCode, Cd.AccName, Kol.GAccID AS GKolAccID, Kol.AccCode AS KolCode, Kol.AccName AS KolName,
+    Sd4.SubDetailCode, Sd4.SubDetailName, Sd4.GDetailID, Dg4.DetailName,
+    Sd5.SubDetailCode AS SubDetailCode5, Sd5.SubDetailName AS SubDetailName5, Sd5.GDetailID AS GDetailID5, Dg5.DetailName AS DetailName5,
+    Sd6.SubDetailCode AS SubDetailCode6, Sd6.SubDetailName AS SubDetailName6, Sd6.GDetailID AS GDetailID6, Dg6.DetailName AS DetailName6,
+    Cur.CurrencyTypeName,
+    CASE WHEN EXISTS (SELECT 1 FROM tblSanadrad AS Dup
+        WHERE Dup.GSanadID = Srd.GSanadID AND Dup.GSanadradID <> Srd.GSanadradID
+            AND ISNULL(Dup.GAccID, '00000000-0000-0000-0000-000000000000') = ISNULL(Srd.GAccID, '00000000-0000-0000-0000-000000000000')
+            AND ISNULL(Dup.GSubDetailID, '00000000-0000-0000-0000-000000000000') = ISNULL(Srd.GSubDetailID, '00000000-0000-0000-0000-000000000000')
+            AND ISNULL(Dup.GSubDetailID5, '00000000-0000-0000-0000-000000000000') = ISNULL(Srd.GSubDetailID5, '00000000-0000-0000-0000-000000000000')
+            AND ISNULL(Dup.GSubDetailID6, '00000000-0000-0000-0000-000000000000') = ISNULL(Srd.GSubDetailID6, '00000000-0000-0000-0000-000000000000')
+            AND Dup.Debit = Srd.Debit AND Dup.Credit = Srd.Credit) THEN 1 ELSE 0 END AS HasDuplicate
+FROM tblSanadrad AS Srd
+    INNER JOIN tblSanad AS Snd ON Srd.GSanadID = Snd.GSanadID
+    LEFT OUTER JOIN tblCoding AS Cd ON Srd.GAccID = Cd.GAccID
+    LEFT OUTER JOIN tblCoding AS Kol ON Cd.GParentID = Kol.GAccID
+    LEFT OUTER JOIN tblSubDetailGroup AS Sd4 ON Srd.GSubDetailID = Sd4.GSubDetailID
+    LEFT OUTER JOIN tblDetailGroup AS Dg4 ON Sd4.GDetailID = Dg4.GDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS Sd5 ON Srd.GSubDetailID5 = Sd5.GSubDetailID
+    LEFT OUTER JOIN tblDetailGroup AS Dg5 ON Sd5.GDetailID = Dg5.GDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS Sd6 ON Srd.GSubDetailID6 = Sd6.GSubDetailID
+    LEFT OUTER JOIN tblDetailGroup AS Dg6 ON Sd6.GDetailID = Dg6.GDetailID
+    LEFT OUTER JOIN CurrencyType AS Cur ON Srd.GCurrencyTypeID = Cur.GCurrencyTypeID
+    LEFT OUTER JOIN ArticleType AS Art ON Srd.ArticleTypeCode = Art.ArticleTypeCode
+    LEFT OUTER JOIN TUA_User AS Cr ON Snd.CreatedBy = Cr.GuCode
+    LEFT OUTER JOIN TUA_User AS Lu ON Snd.LastUpdatedBy = Lu.GuCode
+GO
+-- SanadradData: the lines of a deleted voucher (tblSanadrad_Deleted), in View_Sanadrad's shape
+-- without the article type and the header, which is gone.
+CREATE VIEW View_Sanadrad_Deleted AS
+SELECT Srd.SanadradID, Srd.GSanadradID, Srd.GSanadID, Srd.GAccID, Srd.Debit, Srd.Credit, Srd.AccKind, Srd.SerialId,
+    Srd.Description, Srd.GSubDetailID, Srd.GSubDetailID5, Srd.GSubDetailID6, Srd.GCurrencyTypeID, Srd.CurrencyPrice,
+    Srd.CurrencyRate, Srd.GCompanyID, Srd.VatKind, Srd.MashmolKind, Srd.GSubDetailIDVAT, Srd.CreatedBy, Srd.CreatedDate,
+    Srd.TaxId, Srd.TaxIdUserId, Srd.TaxIdDateTime,
+    CASE WHEN Srd.Debit <> 0 THEN 1 ELSE 2 END AS PriceKind,
+    Cd.AccCode, Cd.AccName, Kol.GAccID AS GKolAccID, Kol.AccCode AS KolCode, Kol.AccName AS KolName,
+    Sd4.SubDetailCode, Sd4.SubDetailName, Sd5.SubDetailCode AS SubDetailCode5, Sd5.SubDetailName AS SubDetailName5,
+    Sd6.SubDetailCode AS SubDetailCode6, Sd6.SubDetailName AS SubDetailName6, Cur.CurrencyTypeName
+FROM tblSanadrad_Deleted AS Srd
+    LEFT OUTER JOIN tblCoding AS Cd ON Srd.GAccID = Cd.GAccID
+    LEFT OUTER JOIN tblCoding AS Kol ON Cd.GParentID = Kol.GAccID
+    LEFT OUTER JOIN tblSubDetailGroup AS Sd4 ON Srd.GSubDetailID = Sd4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS Sd5 ON Srd.GSubDetailID5 = Sd5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS Sd6 ON Srd.GSubDetailID6 = Sd6.GSubDetailID
+    LEFT OUTER JOIN CurrencyType AS Cur ON Srd.GCurrencyTypeID = Cur.GCurrencyTypeID
+GO
+-- View_SanadInfo (minimal, merge with SanadData's): a voucher line for printing, with its Kol
+-- account and the names of the voucher's creator, last editor and confirmer.
+CREATE VIEW View_SanadInfo AS
+SELECT Vs.GSanadID, Vs.GSanadradID, Vs.SanadID, Vs.SanadradID, Vs.SanadNo, Vs.SanadDate, Vs.Status, Vs.PriceKind,
+    Vs.KolCode AS KolAccCode, Vs.KolName AS KolAccName, Vs.AccCode, Vs.AccName, Vs.SubDetailCode, Vs.SubDetailName,
+    Vs.SubDetailCode5, Vs.SubDetailName5, Vs.SubDetailCode6, Vs.SubDetailName6, Vs.Debit, Vs.Credit, Vs.Description,
+    Vs.CreatedByName AS CreatorName, Vs.LastUpdatedByName AS UpdaterName, Ok.uName AS ConfirmName
+FROM View_Sanadrad AS Vs
+    INNER JOIN tblSanad AS Snd ON Vs.GSanadID = Snd.GSanadID
+    LEFT OUTER JOIN TUA_User AS Ok ON Snd.OkBy = Ok.GuCode
+GO
+-- SanadForExcelDAL: one voucher line as exported to a spreadsheet.
+CREATE VIEW View_SanadForExcel AS
+SELECT GSanadID, SanadNo, SanadDate, SanadDesc, FinancialYear, AccCode, AccName, SubDetailCode, SubDetailName,
+    SubDetailCode5, SubDetailName5, SubDetailCode6, SubDetailName6, Debit, Credit, Description, CurrencyTypeName,
+    GCurrencyTypeID, CurrencyPrice, CurrencyRate
+FROM View_Sanadrad
+GO
+-- OkNokDescDAL: a reason with the names of its creator and last editor.
+CREATE VIEW View_OkNokDesc AS
+SELECT O.OkNokDescID, O.OkNokDescCode, O.OkNokDescTitle, O.OperKindCodes, O.GCreatedBy, Cr.uName AS CreatedByName,
+    O.CreatedDate, O.LastUpdatedBy, Lu.uName AS LastUpdatedByName, O.LastUpdatedDate
+FROM OkNokDesc AS O
+    LEFT OUTER JOIN TUA_User AS Cr ON O.GCreatedBy = Cr.GuCode
+    LEFT OUTER JOIN TUA_User AS Lu ON O.LastUpdatedBy = Lu.GuCode
+GO
