@@ -102,5 +102,160 @@ namespace CaldaNia.Tests
             SanadradData.DeleteBySanadID(sanad);
             Assert.Empty(SanadradData.SelectByGSanadID(sanad, 0));
         }
+
+        private static Guid User(string name)
+        {
+            Guid id = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO TUA_User (GuCode, uName) VALUES (@G, @N)", ("@G", id), ("@N", name));
+            return id;
+        }
+
+        [Fact]
+        public void Note_insert_update_ok_and_the_users_open_notes()
+        {
+            string writer = Unique("Writer "), checker = Unique("Checker ");
+            Guid gWriter = User(writer), gChecker = User(checker);
+            string title = Unique("Note ");
+            NoteDAL.Insert(new NoteModel { NoteDate = "1403/02/10", NoteTitle = title, NoteDesc = "Call the bank", CreatedBy = gWriter, CreatedDate = "1403/02/09" });
+
+            NoteModel note = NoteDAL.SelectAllWithUser(gWriter, "1403/02/01", "1403/02/31").Single();
+            Assert.Equal(title, note.NoteTitle);
+            Assert.Equal(writer, note.CreatedByName);
+            Assert.Empty(NoteDAL.SelectAllWithUser(gWriter, "1403/03/01", "1403/03/31"));
+
+            note.NoteDesc = "Call the bank again";
+            note.LastUpdatedBy = gChecker;
+            note.LastUpdatedDate = "1403/02/11";
+            NoteDAL.Update(note);
+            Assert.Equal(checker, NoteDAL.Select(note.NoteId).LastUpdatedByName);
+
+            note.OKBy = gChecker;
+            note.OKDate = "1403/02/12";
+            NoteDAL.OK(note);
+            Assert.Equal(checker, NoteDAL.Select(note.NoteId).OKByName);
+            // A confirmed note is no longer among its writer's open notes, but still in the period's list.
+            Assert.Empty(NoteDAL.SelectAllWithUser(gWriter, "1403/02/01", "1403/02/31"));
+            Assert.Contains(NoteDAL.SelectAll("1403/02/10", "1403/02/10"), n => n.NoteId == note.NoteId);
+
+            NoteDAL.Delete(note.NoteId);
+            Assert.Null(NoteDAL.Select(note.NoteId));
+        }
+
+        [Fact]
+        public void Note_manual_status_table_is_made_on_first_read_then_upserted()
+        {
+            Guid user = Guid.NewGuid();
+            using (System.Data.IDataReader reader = NoteDAL.SelectRahandazi(user))
+                Assert.False(reader.Read());
+
+            NoteDAL.UpSertBatizUsersManual("u1", user, true, 7, "1403/01/01", "10:00");
+            NoteDAL.UpSertBatizUsersManual("u1", user, false, 7, "1403/01/02", "11:00");
+            using (System.Data.IDataReader reader = NoteDAL.SelectRahandazi(user))
+            {
+                Assert.True(reader.Read());
+                Assert.Equal(0, Convert.ToInt32(reader["mStatus"]));
+                Assert.Equal("1403/01/02", reader["mStatusDate"]);
+                Assert.False(reader.Read());
+            }
+        }
+
+        [Fact]
+        public void Sharh_insert_select_update_delete()
+        {
+            string text = Unique("Sharh ");
+            Guid company = Guid.NewGuid();
+            Guid id = SharhDAL.Insert(text, company);
+
+            SharhModel sharh = SharhDAL.Select(id);
+            Assert.Equal(text, sharh.sharh);
+            Assert.Equal(company, sharh.GCompanyID);
+            Assert.Equal(id, SharhDAL.Select((byte)sharh.sharhID).GsharhID);
+            Assert.Contains(SharhDAL.SelectAll(), s => s.GsharhID == id);
+
+            SharhDAL.Update(id, text + " 2");
+            Assert.Equal(text + " 2", SharhDAL.Select(id).sharh);
+            SharhDAL.Delete(id);
+            Assert.Null(SharhDAL.Select(id));
+        }
+
+        [Fact]
+        public void Sharh_report_log_shows_shamsi_date_and_hour_newest_first()
+        {
+            string file = Unique("Report ");
+            StandInFixture.Execute("INSERT INTO RptLog (UserCode, EnterDate, RptFileName, GuCode) VALUES (@U, @D, @F, @G)",
+                ("@U", "admin"), ("@D", new DateTime(2024, 3, 20, 14, 5, 30)), ("@F", file), ("@G", "PC-1"));
+            System.Data.DataTable log = SharhDAL.Select_RptLog().Tables[0];
+            System.Data.DataRow row = log.Rows.Cast<System.Data.DataRow>().Single(r => (string)r[4] == file);
+            Assert.Equal("1403/01/01", row[2]);
+            Assert.Equal("14:05", row[3]);
+            Assert.Equal(log.Rows[0][0], log.Compute("MAX([" + log.Columns[0].ColumnName + "])", ""));
+        }
+
+        [Fact]
+        public void OkNokDesc_insert_update_kinds_delete_and_next_code()
+        {
+            string creator = Unique("Creator "), editor = Unique("Editor ");
+            Guid gCreator = User(creator), gEditor = User(editor);
+            string next = OkNokDescDAL.SelectNextCode();
+            Assert.Equal(3, next.Length);
+
+            Guid id = OkNokDescDAL.Insert(new OkNokDescModel { OkNokDescCode = next, OkNokDescTitle = "Wrong amount", CreatedBy = gCreator, CreatedDate = "1403/01/01" });
+            OkNokDescModel model = OkNokDescDAL.Select(id);
+            Assert.Equal(creator, model.CreatedByName);
+            Assert.Equal("", model.OperKindCodes);
+            Assert.Null(model.LastUpdatedByName);
+            Assert.Equal((int.Parse(next) + 1).ToString("000"), OkNokDescDAL.SelectNextCode());
+
+            model.OkNokDescTitle = "Wrong date";
+            model.LastUpdatedBy = gEditor;
+            model.LastUpdatedDate = "1403/01/02";
+            OkNokDescDAL.Update(model);
+            OkNokDescDAL.UpdateOperKindCodes(model, "1,101");
+            model = OkNokDescDAL.SelectAll().Single(o => o.OkNokDescID == id);
+            Assert.Equal("Wrong date", model.OkNokDescTitle);
+            Assert.Equal("1403/01/02", model.LastUpdatedDate);
+            Assert.Equal(editor, model.LastUpdatedByName);
+            Assert.Equal("1,101", model.OperKindCodes);
+
+            Assert.Contains(OkNokDescDAL.SelectAllOperKind(), k => k.OperKindCode == 1);
+            OkNokDescDAL.Delete(id);
+            Assert.Null(OkNokDescDAL.Select(id));
+        }
+
+        [Fact]
+        public void Checkup_first_sanad_of_a_year()
+        {
+            int year = Year();
+            Guid first = Guid.NewGuid();
+            Assert.Equal(Guid.Empty, CheckupDAL.SelectFirstSanad(year));
+            StandInFixture.Execute("INSERT INTO tblGlobalValue (FinancialYear, AccYear) VALUES (@Y, @Y)", ("@Y", year));
+            Assert.Equal(Guid.Empty, CheckupDAL.SelectFirstSanad(year));
+            OrganDescDAL.UpdateGlobalFirstSanad(first, year, true);
+            Assert.Equal(first, CheckupDAL.SelectFirstSanad(year));
+        }
+
+        [Fact]
+        public void TransferSanad_reads_companies_and_years_from_the_named_catalog()
+        {
+            string catalog = "transfer" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder(System.Configuration.ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString);
+            builder.InitialCatalog = catalog;
+            using (SqlConnection connection = new SqlConnection(builder.ConnectionString))
+            {
+                connection.Open();
+                SqlCommand command = new SqlCommand("INSERT INTO Company (GCompanyID, CompanyID, CompName, CompStaf) VALUES (@G, 7, N'Shahr Co', N'Staff');" +
+                    "INSERT INTO Years (CompanyID, yYear, DBName, FromDate, ToDate) VALUES (7, 1403, N'Acc1403', N'1403/01/01', N'1403/12/29')", connection);
+                command.Parameters.AddWithValue("@G", Guid.NewGuid());
+                command.ExecuteNonQuery();
+            }
+
+            CompanyModel company = TransferSanadDAL.SelectCompany(builder.ConnectionString, 0).Single();
+            Assert.Equal(7, company.CompanyID);
+            Assert.Equal("Shahr Co", company.CompName);
+            YearModel year = TransferSanadDAL.SelectYear(7, builder.ConnectionString).Single();
+            Assert.Equal("Acc1403", year.DBName);
+            Assert.Equal("1403/12/29", year.ToDate);
+            Assert.Empty(TransferSanadDAL.SelectYear(8, builder.ConnectionString));
+        }
     }
 }
