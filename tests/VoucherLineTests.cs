@@ -257,5 +257,77 @@ namespace CaldaNia.Tests
             Assert.Equal("1403/12/29", year.ToDate);
             Assert.Empty(TransferSanadDAL.SelectYear(8, builder.ConnectionString));
         }
+
+        [Fact]
+        public void SanadForExcel_export_selection_lists_the_chosen_vouchers_lines()
+        {
+            int year = Year();
+            string code = Unique("12");
+            Guid account = Account(code);
+            Guid chosen = Voucher(year, "5", "1403/05/01"), other = Voucher(year, "6", "1403/05/02");
+            SanadradData.Insert(Line(chosen, account, 300, 0));
+            SanadradData.Insert(Line(other, account, 0, 300));
+
+            SanadForExcelDAL.DeleteImportExportExcel();
+            SanadForExcelDAL.InsertToImportExportExcel(new SanadModel { GSanadID = chosen, SanadNo = "5" });
+            SanadForExportExcelModel row = SanadForExcelDAL.SelectForExportExcel().Single(r => r.AccCode == code);
+            Assert.Equal(chosen, row.GSanadID);
+            Assert.Equal(300m, row.Debit);
+            Assert.Equal(year, row.FinancialYear);
+            Assert.Equal("Acc " + code, row.AccName);
+        }
+
+        private static SanadForExportExcelModel ExcelRow(Guid sanad, string no, int year, string accCode, decimal debit, decimal credit, string subDetailCode = "")
+        {
+            return new SanadForExportExcelModel
+            {
+                GSanadID = sanad, SanadNo = no, SanadDate = "1403/06/01", SanadDesc = "Imported " + no, FinancialYear = year,
+                AccCode = accCode, SubDetailCode = subDetailCode, SubDetailCode5 = "", SubDetailCode6 = "", Debit = debit, Credit = credit,
+                Description = "Row", CurrencyPrice = 0, CurrencyRate = 0
+            };
+        }
+
+        [Fact]
+        public void SanadForExcel_staged_rows_resolve_codes_and_import_as_a_voucher()
+        {
+            int year = Year();
+            string code = Unique("13"), itemCode = Unique("T");
+            Guid account = Account(code);
+            Guid item = SubDetail(itemCode, Guid.NewGuid());
+            Guid sanad = Guid.NewGuid(), creator = Guid.NewGuid();
+
+            SanadForExcelDAL.InsertSanadradExcelTemp(ExcelRow(sanad, "90", year, code, 1000, 0, itemCode));
+            SanadForExcelDAL.InsertSanadradExcelTemp(ExcelRow(sanad, "90", year, code, 0, 1000));
+            SanadForExcelDAL.InsertSanadradExcelTemp(ExcelRow(sanad, "90", year, Unique("99"), 5, 0));
+
+            List<SanadForImportExcelModel> staged = SanadForExcelDAL.SelectAll().Where(r => r.GSanadID == sanad).ToList();
+            Assert.Equal(3, staged.Count);
+            Assert.Equal(item, staged.Single(r => r.Debit == 1000).GSubDetailID);
+            Assert.Equal("Name " + itemCode, staged.Single(r => r.Debit == 1000).SubDetailName);
+            Assert.Equal("", staged.Single(r => r.Debit == 5).AccName);   // unknown account code
+            Assert.Equal(Guid.Empty, staged[0].GSanadCheckID);
+
+            SanadForExcelDAL.DeleteByID(staged.Single(r => r.Debit == 5).Id);
+            SanadForExcelDAL.ImportSanadFromExcel(creator);
+
+            List<SanadradModel> lines = SanadradData.SelectAll(sanad);
+            Assert.Equal(2, lines.Count);
+            Assert.All(SanadradData.AllSanadrad(year), l => Assert.Equal("90", l.SanadNo));
+            Assert.Equal(item, lines[0].GSubDetailID);
+            Assert.Equal(creator, lines[1].CreatedBy);
+            Assert.DoesNotContain(SanadForExcelDAL.SelectAll(), r => r.GSanadID == sanad);
+        }
+
+        [Fact]
+        public void SanadForExcel_delete_all_empties_the_staging_table_and_restarts_ids()
+        {
+            SanadForExcelDAL.InsertSanadradExcelTemp(ExcelRow(Guid.NewGuid(), "1", Year(), "1", 1, 0));
+            SanadForExcelDAL.InsertSanadradExcelTemp(ExcelRow(Guid.NewGuid(), "2", Year(), "1", 1, 0));
+            SanadForExcelDAL.DeleteAll();
+            Assert.Empty(SanadForExcelDAL.SelectAll());
+            SanadForExcelDAL.InsertSanadradExcelTemp(ExcelRow(Guid.NewGuid(), "3", Year(), "1", 1, 0));
+            Assert.Equal(1, SanadForExcelDAL.SelectAll().Single().Id);
+            SanadForExcelDAL.DeleteAll();
+        }
     }
 }
