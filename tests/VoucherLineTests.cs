@@ -329,5 +329,112 @@ namespace CaldaNia.Tests
             Assert.Equal(1, SanadForExcelDAL.SelectAll().Single().Id);
             SanadForExcelDAL.DeleteAll();
         }
+
+        [Fact]
+        public void Sanadrad_selects_by_date_kind_and_status()
+        {
+            int year = Year();
+            string date = "1403/07/" + random.Next(10, 29);
+            Guid account = Account(Unique("14"));
+            Guid manual = Voucher(year, "1", date, operKind: 1), cost = Voucher(year, "2", date, operKind: 101), voided = Voucher(year, "3", date, status: 9);
+            SanadradData.Insert(Line(manual, account, 10, 0));
+            SanadradData.Insert(Line(cost, account, 20, 0));
+            SanadradData.Insert(Line(voided, account, 30, 0));
+
+            List<SanadradModel> onDate = SanadradData.SelectByDate_OperKind(0, date).Where(l => l.GAccID == account).ToList();
+            Assert.Equal(new[] { 10m, 20m }, onDate.Select(l => l.Debit).OrderBy(d => d));   // status 9 left out
+            Assert.Equal(20m, SanadradData.SelectByDate_OperKind(101, date).Single(l => l.GAccID == account).Debit);
+            Assert.Equal(2, SanadradData.SelectAll().Count(l => l.GAccID == account));
+            Assert.Equal(3, SanadradData.AllSanadrad(year).Count);
+
+            // An unsafe ORDER BY falls back to the default order; a plain one is used as given.
+            Assert.Single(SanadradData.SelectAll(manual, "1; DROP TABLE tblSanadrad"));
+            Assert.Single(SanadradData.SelectAll(manual, "AccCode DESC"));
+            Assert.Equal(2, SanadradData.SelectAllByListID("'" + manual + "', '" + cost + "'").Count);
+            Assert.Empty(SanadradData.SelectAllByListID("'" + manual + "') OR (1=1"));
+        }
+
+        [Fact]
+        public void Sanadrad_sub_detail_use_and_lines_in_the_wrong_detail_group()
+        {
+            int year = Year();
+            Guid account = Account(Unique("15"));
+            Guid required = Guid.NewGuid(), wrong = Guid.NewGuid();
+            Guid good = SubDetail(Unique("G"), required), bad = SubDetail(Unique("B"), wrong);
+            StandInFixture.Execute("INSERT INTO Coding2DetailGroup (GAccID, GDetailID, LevelCode) VALUES (@A, @D, 4)", ("@A", account), ("@D", required));
+            Guid sanad = Voucher(year, "1", "1403/02/02");
+            SanadradData.Insert(Line(sanad, account, 100, 0, good));
+            Assert.False(SanadradData.ExistArtiklMoshkeldar(year));
+            Assert.True(SanadradData.SelectBySubDetailIDs(good));
+            Assert.False(SanadradData.SelectBySubDetailIDs(bad));
+
+            SanadradModel line = Line(sanad, account, 0, 100, bad);
+            SanadradData.Insert(line);
+            Assert.True(SanadradData.ExistArtiklMoshkeldar(year));
+            SanadradModel flagged = SanadradData.AllSanadrad_MoshkelDar(year).Single();
+            Assert.Equal(bad, flagged.GSubDetailID);
+            Assert.Equal("1", flagged.SanadNo);
+            Assert.Equal(1, flagged.OperKind);
+
+            List<DPA.CommonLibrary.ErrorEntity> counts = SanadradData.BadArticleOccur(account, wrong, 4);
+            Assert.Equal(2, counts.Count);                       // caption row, then one per year
+            Assert.Equal(year.ToString(), counts[1].ECode);
+            Assert.Equal("1", counts[1].EName);
+            Assert.Single(SanadradData.BadArticleOccur(account, wrong, 5));
+        }
+
+        [Fact]
+        public void Sanadrad_duplicate_lines_are_reported()
+        {
+            int year = Year();
+            Guid account = Account(Unique("16"));
+            Guid sanad = Voucher(year, "1", "1403/02/03");
+            SanadradData.Insert(Line(sanad, account, 50, 0));
+            SanadradData.Insert(Line(sanad, account, 0, 50));
+            Assert.Empty(SanadradData.AllSanadrad_MoshkelTekrar(year));
+            SanadradData.Insert(Line(sanad, account, 0, 50));
+            Assert.Equal(2, SanadradData.AllSanadrad_MoshkelTekrar(year).Count);
+        }
+
+        [Fact]
+        public void Sanadrad_fix_article_fills_or_clears_a_level_of_one_account()
+        {
+            int year = Year();
+            Guid account = Account(Unique("17")), other = Account(Unique("18"));
+            Guid item = SubDetail(Unique("F"), Guid.NewGuid());
+            Guid sanad = Voucher(year, "1", "1403/02/04");
+            SanadradData.Insert(Line(sanad, account, 10, 0));
+            SanadradData.Insert(Line(sanad, other, 0, 10));
+
+            SanadradData.UpdateForFixArticle(account, item, 5);
+            Assert.Equal(item, SanadradData.SelectAll(sanad).Single(l => l.GAccID == account).GSubDetailID5);
+            Assert.Equal(Guid.Empty, SanadradData.SelectAll(sanad).Single(l => l.GAccID == other).GSubDetailID5);
+
+            SanadradData.UpdateForFixArticleNull(account, 5);
+            Assert.Equal(Guid.Empty, SanadradData.SelectAll(sanad).Single(l => l.GAccID == account).GSubDetailID5);
+        }
+
+        [Fact]
+        public void Sanadrad_change_account_and_detail_code_within_one_year()
+        {
+            int year = Year();
+            Guid source = Account(Unique("19")), dest = Account(Unique("20"));
+            Guid oldItem = SubDetail(Unique("O"), Guid.NewGuid()), newItem = SubDetail(Unique("N"), Guid.NewGuid());
+            Guid sanad = Voucher(year, "1", "1403/03/01"), otherYear = Voucher(year + 1, "1", "1403/03/01");
+            SanadradData.Insert(Line(sanad, source, 40, 0, oldItem));
+            SanadradData.Insert(Line(otherYear, source, 40, 0, oldItem));
+
+            SanadradData.ChangeAccountCode(source, dest, year);
+            SanadradData.ChangeTafzilCode(oldItem, newItem, 4, year);
+            SanadradModel changed = SanadradData.SelectAll(sanad).Single();
+            Assert.Equal(dest, changed.GAccID);
+            Assert.Equal(newItem, changed.GSubDetailID);
+            SanadradModel kept = SanadradData.SelectAll(otherYear).Single();
+            Assert.Equal(source, kept.GAccID);
+            Assert.Equal(oldItem, kept.GSubDetailID);
+
+            Assert.Equal(40m, SanadradData.GetRemainTafzil(newItem, year));
+            Assert.Equal(0m, SanadradData.GetRemainTafzil(oldItem, year));
+        }
     }
 }
