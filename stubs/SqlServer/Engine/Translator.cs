@@ -88,6 +88,7 @@ namespace SqlServerStandIn.Engine
             else if (q is BinaryQueryExpression b)
             {
                 string op = b.BinaryQueryExpressionType switch { BinaryQueryExpressionType.Except => "EXCEPT", BinaryQueryExpressionType.Intersect => "INTERSECT", _ => "UNION" };
+                TypeUnionNulls(b);
                 sql = Branch(b.FirstQueryExpression, outer) + " " + op + (b.All ? " ALL " : " ") + Branch(b.SecondQueryExpression, false);
             }
             else sql = "(" + Query(((QueryParenthesisExpression)q).QueryExpression, outer) + ")";
@@ -98,6 +99,30 @@ namespace SqlServerStandIn.Engine
                 sql += " OFFSET " + E(q.OffsetClause.OffsetExpression) + " ROWS"
                     + (q.OffsetClause.FetchExpression != null ? " FETCH NEXT " + E(q.OffsetClause.FetchExpression) + " ROWS ONLY" : "");
             return sql;
+        }
+
+        readonly Dictionary<SelectScalarExpression, string> unionNulls = new();
+
+        static IEnumerable<QuerySpecification> Leaves(QueryExpression q) => q switch
+        {
+            QuerySpecification qs => new[] { qs },
+            BinaryQueryExpression b => Leaves(b.FirstQueryExpression).Concat(Leaves(b.SecondQueryExpression)),
+            QueryParenthesisExpression p => Leaves(p.QueryExpression),
+            _ => Enumerable.Empty<QuerySpecification>()
+        };
+
+        /// <summary>PostgreSQL types a column that is NULL in two UNION branches as text, which then clashes
+        /// with a later branch; SQL Server takes the type of the branches that have one, so these NULLs get it.</summary>
+        void TypeUnionNulls(BinaryQueryExpression b)
+        {
+            var leaves = Leaves(b).ToList();
+            for (int i = 0; leaves.All(l => l.SelectElements.Count > i); i++)
+            {
+                var els = leaves.Select(l => l.SelectElements[i] as SelectScalarExpression).ToList();
+                if (els.Any(e => e == null) || !els.Any(e => e.Expression is NullLiteral)) continue;
+                var type = els.Where(e => e.Expression is not NullLiteral).Select(e => Hint(e.Expression)).FirstOrDefault(h => h != null);
+                if (type != null) foreach (var e in els.Where(e => e.Expression is NullLiteral)) unionNulls[e] = Types.Pg(type);
+            }
         }
 
         string Branch(QueryExpression q, bool outer)
@@ -132,7 +157,7 @@ namespace SqlServerStandIn.Engine
                         break;
                     case SelectScalarExpression se:
                         string name = se.ColumnName?.Value ?? (se.Expression as ColumnReferenceExpression)?.MultiPartIdentifier?.Identifiers.Last().Value;
-                        string x = E(se.Expression);
+                        string x = unionNulls.TryGetValue(se, out var nt) ? "NULL::" + nt : E(se.Expression);
                         if (outer)
                         {
                             Out.Add(new OutItem { Name = name ?? "", Hint = Hint(se.Expression) });
@@ -599,7 +624,16 @@ namespace SqlServerStandIn.Engine
                     sql += v.IsDefaultValues ? " DEFAULT VALUES"
                         : " VALUES " + string.Join(", ", v.RowValues.Select(r => "(" + string.Join(", ", r.ColumnValues.Select(E)) + ")"));
                     break;
-                case SelectInsertSource q: sql += " " + Query(q.Select, false); break;
+                case SelectInsertSource q:
+                    // A UNION resolves its string literals as text before PostgreSQL sees the
+                    // target, so each column is converted to its target type, as SQL Server would.
+                    var names = s.Columns.Count > 0 ? s.Columns.Select(c => Last(c.MultiPartIdentifier)).ToList()
+                        : ti?.Cols.Where(c => c.Name != ti.Identity).Select(c => c.Name).ToList();
+                    if (q.Select is BinaryQueryExpression && ti != null && names.All(n => ti.Col(n) != null))
+                        sql += " SELECT " + string.Join(", ", names.Select((n, i) => "\"_u\".\"_c" + i + "\"::" + Types.Pg(ti.Col(n))))
+                            + " FROM (" + Query(q.Select, false) + ") AS \"_u\"(" + string.Join(", ", names.Select((n, i) => "\"_c" + i + "\"")) + ")";
+                    else sql += " " + Query(q.Select, false);
+                    break;
             }
             if (s.OutputIntoClause != null) return OutputInto(sql, s.OutputIntoClause);
             if (s.OutputClause != null) return sql + Returning(s.OutputClause);
