@@ -436,5 +436,132 @@ namespace CaldaNia.Tests
             Assert.Equal(40m, SanadradData.GetRemainTafzil(newItem, year));
             Assert.Equal(0m, SanadradData.GetRemainTafzil(oldItem, year));
         }
+
+        [Fact]
+        public void Sanadrad_profit_totals_of_temporary_accounts()
+        {
+            int year = Year();
+            string prefix;
+            lock (random) prefix = random.Next(100000, 999999).ToString();
+            Guid kol = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblCoding (GAccID, AccCode, AccName, AccKind) VALUES (@G, @C, N'Income', 2)", ("@G", kol), ("@C", prefix));
+            Guid sale = Guid.NewGuid(), cost = Guid.NewGuid(), cash = Account(prefix + "9" + random.Next(1000, 9999));
+            StandInFixture.Execute("INSERT INTO tblCoding (GAccID, AccCode, AccName, GParentID, AccKind, TempKind) VALUES (@G, @C, N'Sales', @P, 2, '2')", ("@G", sale), ("@C", prefix + "01"), ("@P", kol));
+            StandInFixture.Execute("INSERT INTO tblCoding (GAccID, AccCode, AccName, GParentID, AccKind, TempKind) VALUES (@G, @C, N'Costs', @P, 1, '2')", ("@G", cost), ("@C", prefix + "02"), ("@P", kol));
+            Guid item = SubDetail(Unique("P"), Guid.NewGuid());
+            Guid sanad = Voucher(year, "1", "1403/04/01"), late = Voucher(year, "2", "1403/09/01"), closing = Voucher(year, "3", "1403/04/02");
+            SanadradData.Insert(Line(sanad, sale, 0, 500, item));
+            SanadradData.Insert(Line(sanad, cost, 200, 0));
+            SanadradData.Insert(Line(sanad, cash, 300, 0));
+            SanadradData.Insert(Line(late, sale, 0, 70));
+            SanadradData.Insert(Line(closing, sale, 999, 0));
+            StandInFixture.Execute("INSERT INTO tblGlobalValue (FinancialYear, AccYear, GCloseTempSanadID) VALUES (@Y, @Y, @G)", ("@Y", year), ("@G", closing));
+
+            List<SanadradModel> all = SanadradData.SelectForProfitSanad(year, "1403/01/01", "1403/06/31");
+            Assert.Equal(2, all.Count);                        // only temporary accounts, in the period
+            Assert.Equal(999m, all.Single(l => l.GAccID == sale).Debit);   // this overload keeps the closing voucher
+            SanadradModel sales = SanadradData.SelectForProfitSanad("1403/01/01", "1403/06/31", item).Single();
+            Assert.Equal(500m, sales.Credit);
+            Assert.Equal(-500m, sales.Remain);
+            Assert.Equal(500m, sales.RemainSood);
+
+            List<SanadradModel> perAccount = SanadradData.SelectForProfitSanad(year, 2, 0, "1403/01/01", "1403/06/31", Guid.Empty);
+            Assert.Equal(new[] { 0m, 200m }, perAccount.Select(l => l.Debit).OrderBy(d => d));
+            SanadradModel rolled = SanadradData.SelectForProfitSanad(year, 1, 6, "1403/01/01", "1403/06/31", Guid.Empty).Single();
+            Assert.Equal(prefix, rolled.AccCode);
+            Assert.Equal(500m - 200m, rolled.RemainSood);
+            Assert.Empty(SanadradData.SelectForProfitSanad(year, 3, 6, "1403/01/01", "1403/06/31", Guid.Empty));
+
+            SanadradModel viaProcedure = SanadradData.SelectProfitSanad(year, 1, 6, "1403/01/01", "1403/12/29", Guid.Empty).Single();
+            Assert.Equal(1, viaProcedure.RowId);
+            Assert.Equal(570m, viaProcedure.Credit);
+            Assert.Equal(200m, viaProcedure.Debit);
+
+            Assert.Equal(200m, SanadradData.SelectProfitSanad(cost, Guid.Empty, Guid.Empty, Guid.Empty, "1403/01/01", "1403/06/31", year));
+        }
+
+        [Fact]
+        public void Sanadrad_merged_vouchers_lines_totals_and_print()
+        {
+            int year = Year();
+            string code = Unique("21");
+            Guid account = Account(code), other = Account(Unique("22"));
+            Guid merged = Voucher(year, "10", "1403/05/05"), first = Voucher(year, "11", "1403/05/01"), second = Voucher(year, "12", "1403/05/02");
+            SanadradData.Insert(Line(first, account, 100, 0));
+            SanadradData.Insert(Line(first, other, 0, 100));
+            SanadradData.Insert(Line(second, account, 50, 0));
+            SanadradData.Insert(Line(second, other, 0, 50));
+            StandInFixture.Execute("INSERT INTO tblSanadrad2 (GSanadID, GSerialID) VALUES (@M, @A); INSERT INTO tblSanadrad2 (GSanadID, GSerialID) VALUES (@M, @B)",
+                ("@M", merged), ("@A", first), ("@B", second));
+
+            Assert.Equal(4, SanadradData.SelectSanadradBySanad2(merged).Count);
+            SanadradModel total = SanadradData.SelectSanadradTajmiBySanad2(merged).First();
+            Assert.Equal(code, total.AccCode);
+            Assert.Equal(150m, total.Debit);
+            Assert.Equal(150m, SanadradData.SelectSanadradTajmiMoinBySanad2(merged).First().Debit);
+            SanadradModel kol = SanadradData.SelectSanadradTajmiKolBySanad2(merged).First();
+            Assert.Equal(code.Substring(0, 3), kol.AccCode);
+            Assert.Equal(150m, kol.Debit);
+
+            System.Data.DataTable print = SanadradData.SelectSanadradPrintBySanad2(merged, 1).Tables[0];
+            // One total row per Kol, side and source voucher, then one row per line with its amount as JozPrice.
+            Assert.Equal(4 + 4, print.Rows.Count);
+            Assert.Equal(300m, print.Rows.Cast<System.Data.DataRow>().Sum(r => Convert.ToDecimal(r["JozPrice"])));
+            Assert.Equal(4 + 4 + 4 + 4, SanadradData.SelectSanadradPrintBySanad2(merged, 3).Tables[0].Rows.Count);
+
+            SanadradData.DeleteSanadrad2(new SanadModel { GSanadID = first });
+            Assert.Equal(2, SanadradData.SelectSanadradBySanad2(merged).Count);
+        }
+
+        [Fact]
+        public void Sanadrad_print_classic_by_number_range_and_kind()
+        {
+            int year = Year();
+            Guid account = Account(Unique("23"));
+            Guid vat = SubDetail(Unique("V"), Guid.NewGuid());
+            Guid a = Voucher(year, "000001", "1403/01/10", operKind: 1), b = Voucher(year, "000002", "1403/01/11", operKind: 101), c = Voucher(year, "000003", "1403/01/12");
+            SanadradModel line = Line(a, account, 10, 0);
+            line.GSubDetailIDVAT = vat;
+            SanadradData.Insert(line);
+            SanadradData.Insert(Line(b, account, 20, 0));
+            SanadradData.Insert(Line(c, account, 30, 0));
+
+            System.Data.DataTable rows = SanadradData.SelectForPrintClassic(year, "000001", "000002", 0).Tables[0];
+            Assert.Equal(2, rows.Rows.Count);
+            Assert.Equal(20m, Convert.ToDecimal(SanadradData.SelectForPrintClassic(year, "000001", "000003", 101).Tables[0].Rows.Cast<System.Data.DataRow>().Single()[11]));
+            System.Data.DataRow first = rows.Rows.Cast<System.Data.DataRow>().Single(r => Convert.ToDecimal(r[11]) == 10m);
+            Assert.Equal("Name " + StandInFixture.Execute("SELECT SubDetailCode FROM tblSubDetailGroup WHERE GSubDetailID = @G", ("@G", vat)), first[20]);
+        }
+
+        [Fact]
+        public void Sanadrad_check_cred_kind_reports_balances_against_the_accounts_nature()
+        {
+            int year = Year();
+            Guid gu = Guid.NewGuid();
+            string debitCode = Unique("24");
+            Guid debitNatured = Account(debitCode, credKind: "1"), creditNatured = Account(Unique("25"), credKind: "2"), free = Account(Unique("26"));
+            Guid saved = Voucher(year, "1", "1403/01/01");
+            SanadradData.Insert(Line(saved, debitNatured, 100, 0));
+
+            Assert.Empty(SanadradData.CheckCredKind(new List<SanadradModel>(), Guid.Empty, year, gu, "1403/02/01"));
+
+            Guid editing = Guid.NewGuid();
+            List<SanadradModel> ok = new List<SanadradModel> { Line(editing, debitNatured, 0, 80), Line(editing, free, 80, 0) };
+            Assert.Single(SanadradData.CheckCredKind(ok, editing, year, gu, "1403/02/01"));       // header row only
+
+            List<SanadradModel> bad = new List<SanadradModel> { Line(editing, debitNatured, 0, 130), Line(editing, creditNatured, 130, 0) };
+            List<DPA.CommonLibrary.ErrorEntity> errors = SanadradData.CheckCredKind(bad, editing, year, gu, "1403/02/01");
+            Assert.Equal(3, errors.Count);
+            DPA.CommonLibrary.ErrorEntity debitError = errors.Single(e => e.ECode == debitCode);
+            Assert.Equal("-30.0", debitError.EDesc);
+            Assert.Equal("1403/02/01", debitError.EName1);
+
+            // Editing the saved voucher itself: its stored lines are replaced by the new ones.
+            List<SanadradModel> replaced = new List<SanadradModel> { Line(saved, debitNatured, 0, 50) };
+            Assert.Equal(2, SanadradData.CheckCredKind(replaced, saved, year, gu, "1403/01/01").Count);
+            // The same lines before the saved voucher's date would also be checked without it.
+            Assert.Equal(2, SanadradData.CheckCredKind(replaced, Guid.Empty, year, gu, "1402/12/29").Count);
+            Assert.Single(SanadradData.CheckCredKind(replaced, Guid.Empty, year, gu, "1403/01/01"));
+        }
     }
 }
