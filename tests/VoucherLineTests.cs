@@ -477,7 +477,14 @@ namespace CaldaNia.Tests
             Assert.Equal(570m, viaProcedure.Credit);
             Assert.Equal(200m, viaProcedure.Debit);
 
-            Assert.Equal(200m, SanadradData.SelectProfitSanad(cost, Guid.Empty, Guid.Empty, Guid.Empty, "1403/01/01", "1403/06/31", year));
+            // Summed only over lines that carry exactly the three given items; a line without them (NULL) never matches.
+            Guid i5 = SubDetail(Unique("P"), Guid.NewGuid()), i6 = SubDetail(Unique("P"), Guid.NewGuid());
+            SanadradModel full = Line(sanad, cost, 45, 0, item);
+            full.GSubDetailID5 = i5;
+            full.GSubDetailID6 = i6;
+            SanadradData.Insert(full);
+            Assert.Equal(45m, SanadradData.SelectProfitSanad(cost, item, i5, i6, "1403/01/01", "1403/06/31", year));
+            Assert.Equal(0m, SanadradData.SelectProfitSanad(cost, Guid.Empty, Guid.Empty, Guid.Empty, "1403/01/01", "1403/06/31", year));
         }
 
         [Fact]
@@ -562,6 +569,107 @@ namespace CaldaNia.Tests
             // The same lines before the saved voucher's date would also be checked without it.
             Assert.Equal(2, SanadradData.CheckCredKind(replaced, Guid.Empty, year, gu, "1402/12/29").Count);
             Assert.Single(SanadradData.CheckCredKind(replaced, Guid.Empty, year, gu, "1403/01/01"));
+        }
+
+        [Fact]
+        public void Sanadrad_tick_statuses_and_ticking_a_line()
+        {
+            int code;
+            lock (random) code = random.Next(1000, int.MaxValue);
+            TickStatusModel status = new TickStatusModel { TikStatusCode = code, TikStatusTitle = "Checked" };
+            SanadradData.Insert_TickStatus(status);
+            status.TikStatusTitle = "Checked twice";
+            SanadradData.Update_TickStatus(status);
+            Assert.Equal("Checked twice", SanadradData.SelectAll_TickStatus().Single(t => t.TikStatusCode == code).TikStatusTitle);
+            Assert.True(SanadradData.CanDelete_TickStatus(status));
+
+            int year = Year();
+            Guid sanad = Voucher(year, "1", "1403/08/01");
+            SanadradData.Insert(Line(sanad, Account(Unique("27")), 10, 0));
+            Guid line = SanadradData.SelectAll(sanad).Single().GSanadradID;
+            SanadradData.UpdateTik(line, code, "R-17");
+            Assert.Equal("R-17", StandInFixture.Execute("SELECT TikRahgiri FROM tblSanadrad WHERE GSanadradID = @G AND TikDate IS NOT NULL", ("@G", line)));
+            Assert.False(SanadradData.CanDelete_TickStatus(status));
+
+            SanadradData.DeleteByGSanadID(sanad);
+            Assert.True(SanadradData.CanDelete_TickStatus(status));
+            SanadradData.Delete_TickStatus(code);
+            Assert.DoesNotContain(SanadradData.SelectAll_TickStatus(), t => t.TikStatusCode == code);
+        }
+
+        [Fact]
+        public void Sanadrad_sum_by_codes_lines_by_data_and_lookup()
+        {
+            int year = Year();
+            string code = Unique("28"), itemCode = Unique("L");
+            Guid account = Account(code);
+            Guid item = SubDetail(itemCode, Guid.NewGuid());
+            Guid sanad = Voucher(year, "1", "1403/10/01"), voided = Voucher(year, "2", "1403/10/01", status: 9);
+            SanadradData.Insert(Line(sanad, account, 100, 0, item));
+            SanadradData.Insert(Line(sanad, account, 0, 30));
+            SanadradData.Insert(Line(voided, account, 0, 1000, item));
+
+            Assert.Equal(70m, SanadradData.GetSumDebitCredit(year, code, "", "", ""));
+            Assert.Equal(100m, SanadradData.GetSumDebitCredit(year, code, itemCode, "", ""));
+            Assert.Equal(0m, SanadradData.GetSumDebitCredit(year + 1, code, "", "", ""));
+
+            SanadradModel withItem = SanadradData.SelectByData("1403/10/01", account, item, Guid.Empty, Guid.Empty).OrderBy(l => l.Debit).First();
+            Assert.Equal(itemCode, withItem.SubDetailCode);
+            Assert.Equal(30m, SanadradData.SelectByData("1403/10/01", account, Guid.Empty, Guid.Empty, Guid.Empty).Single().Credit);
+
+            List<SanadradModel> lookup = SanadradData.SelectAllForLookup(year, Guid.NewGuid());
+            Assert.Equal(2, lookup.Count);                        // distinct account and detail-ledger combinations
+            Assert.Equal(new[] { "", itemCode }, lookup.Select(l => l.SubDetailCode));
+        }
+
+        [Fact]
+        public void Sanadrad_article_type_and_deleted_lines()
+        {
+            int year = Year();
+            Guid sanad = Voucher(year, "1", "1403/11/01");
+            SanadradData.Insert(Line(sanad, Account(Unique("29")), 10, 0));
+            SanadradModel line = SanadradData.SelectAll(sanad).Single();
+            Assert.Equal(0, line.ArticleTypeCode);
+            string typeName = Unique("Type ");
+            ArticleTypeDAL.Insert(typeName);
+            int typeCode = ArticleTypeDAL.SelectAll().Single(t => t.ArticleTypeName == typeName).ArticleTypeCode;
+            SanadradData.UpdateArticleType(line.GSanadradID, typeCode);
+            Assert.Equal(typeName, SanadradData.SelectAll(sanad).Single().ArticleTypeName);
+
+            StandInFixture.Execute("INSERT INTO tblSanadrad_Deleted (SanadradID, GSanadradID, GSanadID, GAccID, Debit, Credit) SELECT SanadradID, GSanadradID, GSanadID, GAccID, Debit, Credit FROM tblSanadrad WHERE GSanadID = @G", ("@G", sanad));
+            SanadradData.DeleteBySanadID(sanad);
+            SanadradModel deleted = SanadradData.SelectDeletedBySanadID(sanad).Single();
+            Assert.Equal(line.GSanadradID, deleted.GSanadradID);
+            Assert.Equal("سایر", deleted.ArticleTypeName);
+            Assert.Single(SanadradData.SelectAllDeleted(sanad));
+        }
+
+        [Fact]
+        public void Sanadrad_insert_to_other_db_copies_lines_with_their_ids()
+        {
+            int year = Year();
+            Guid sanad = Voucher(year, "1", "1403/12/01");
+            SanadradData.Insert(Line(sanad, Account(Unique("30")), 10, 0));
+            SanadradData.Insert(Line(sanad, Account(Unique("31")), 0, 10));
+            List<SanadradModel> lines = SanadradData.SelectAll(sanad);
+
+            string catalog = "otherdb" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder(System.Configuration.ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString);
+            builder.InitialCatalog = catalog;
+            SanadradData.InsertToOtherDB(new List<SanadradModel>(), "not a connection string");
+            SanadradData.InsertToOtherDB(lines, builder.ConnectionString);
+
+            using (SqlConnection connection = new SqlConnection(builder.ConnectionString))
+            {
+                connection.Open();
+                SqlCommand command = new SqlCommand("SELECT COUNT(*) FROM tblSanadrad WHERE GSanadID = @G AND GSanadradID IN (@A, @B) AND CreatedDate = @D", connection);
+                command.Parameters.AddWithValue("@G", sanad);
+                command.Parameters.AddWithValue("@A", lines[0].GSanadradID);
+                command.Parameters.AddWithValue("@B", lines[1].GSanadradID);
+                command.Parameters.AddWithValue("@D", lines[0].CreatedDate);
+                Assert.Equal(2, command.ExecuteScalar());
+            }
+            Assert.Equal(2, SanadradData.SelectAll(sanad).Count);    // the source is left as it was
         }
     }
 }

@@ -1,6 +1,7 @@
 -- Area 2 (vouchers): stored procedures.
 
--- SanadradData.Insert: one voucher line; the line gets a new GSanadradID here.
+-- SanadradData.Insert: one voucher line; the line gets a new GSanadradID here. An empty Guid for a
+-- detail-ledger item, the VAT item or the tax user means none and is stored as NULL.
 CREATE PROCEDURE stp_tblSanadrad
     @GSanadID uniqueidentifier,
     @GAccID uniqueidentifier,
@@ -27,12 +28,14 @@ CREATE PROCEDURE stp_tblSanadrad
     @TaxIdDateTime datetime
 AS
 BEGIN
+    DECLARE @NG uniqueidentifier
+    SET @NG = '00000000-0000-0000-0000-000000000000'
     INSERT INTO tblSanadrad (GSanadradID, GSanadID, GAccID, Debit, Credit, AccKind, SerialId, Description, GSubDetailID,
         GSubDetailID5, GSubDetailID6, GCurrencyTypeID, CurrencyPrice, CurrencyRate, GCompanyID, VatKind, MashmolKind,
         GSubDetailIDVAT, CreatedBy, CreatedDate, ArticleTypeCode, TaxId, TaxIdUserId, TaxIdDateTime)
-    VALUES (NEWID(), @GSanadID, @GAccID, @Debit, @Credit, @AccKind, @SerialId, @Description, @GSubDetailID,
-        @GSubDetailID5, @GSubDetailID6, @GCurrencyTypeID, @CurrencyPrice, @CurrencyRate, @GCompanyID, @VatKind, @MashmolKind,
-        @GSubDetailIDVAT, @CreatedBy, @CreatedDate, @ArticleTypeCode, @TaxId, @TaxIdUserId, @TaxIdDateTime)
+    VALUES (NEWID(), @GSanadID, @GAccID, @Debit, @Credit, @AccKind, @SerialId, @Description, NULLIF(@GSubDetailID, @NG),
+        NULLIF(@GSubDetailID5, @NG), NULLIF(@GSubDetailID6, @NG), @GCurrencyTypeID, @CurrencyPrice, @CurrencyRate, @GCompanyID, @VatKind, @MashmolKind,
+        NULLIF(@GSubDetailIDVAT, @NG), @CreatedBy, @CreatedDate, @ArticleTypeCode, @TaxId, NULLIF(@TaxIdUserId, @NG), @TaxIdDateTime)
 END
 GO
 -- SanadradData.CheckCredKind: the lines that @GuCode left in TmpSrad, checked against the nature
