@@ -101,7 +101,7 @@ namespace SqlServerStandIn.Engine
             return sql;
         }
 
-        readonly Dictionary<SelectScalarExpression, string> unionNulls = new();
+        readonly Dictionary<SelectScalarExpression, string> unionCasts = new();
 
         static IEnumerable<QuerySpecification> Leaves(QueryExpression q) => q switch
         {
@@ -111,17 +111,38 @@ namespace SqlServerStandIn.Engine
             _ => Enumerable.Empty<QuerySpecification>()
         };
 
-        /// <summary>PostgreSQL types a column that is NULL in two UNION branches as text, which then clashes
-        /// with a later branch; SQL Server takes the type of the branches that have one, so these NULLs get it.</summary>
+        /// <summary>SQL Server's data type precedence, for the kinds of types that UNION branches mix.</summary>
+        static int Rank(SqlType t) => t switch
+        {
+            SqlType.UniqueIdentifier => 0,
+            SqlType.NVarChar or SqlType.VarChar or SqlType.NChar or SqlType.Char or SqlType.NText or SqlType.Text => 1,
+            SqlType.Bit => 2, SqlType.TinyInt => 3, SqlType.SmallInt => 4, SqlType.Int => 5, SqlType.BigInt => 6,
+            SqlType.Money => 7, SqlType.Decimal => 8, SqlType.Real => 9, SqlType.Float => 10,
+            SqlType.Date => 11, SqlType.SmallDateTime => 12, SqlType.DateTime => 13,
+            _ => -1
+        };
+
+        static int Kind(int rank) => rank <= 1 ? rank : rank <= 10 ? 2 : 3;
+
+        /// <summary>PostgreSQL types a column that is NULL in two UNION branches as text, and refuses branches
+        /// of different kinds (text and a number, say); SQL Server converts every branch to the type of highest
+        /// precedence. So a NULL takes the type of the other branches' column, and when the branches' kinds
+        /// differ each branch is converted to the type of highest precedence.</summary>
         void TypeUnionNulls(BinaryQueryExpression b)
         {
             var leaves = Leaves(b).ToList();
             for (int i = 0; leaves.All(l => l.SelectElements.Count > i); i++)
             {
                 var els = leaves.Select(l => l.SelectElements[i] as SelectScalarExpression).ToList();
-                if (els.Any(e => e == null) || !els.Any(e => e.Expression is NullLiteral)) continue;
-                var type = els.Where(e => e.Expression is not NullLiteral).Select(e => Hint(e.Expression)).FirstOrDefault(h => h != null);
-                if (type != null) foreach (var e in els.Where(e => e.Expression is NullLiteral)) unionNulls[e] = Types.Pg(type);
+                if (els.Any(e => e == null)) continue;
+                var hints = els.Select(e => e.Expression is NullLiteral ? null : Hint(e.Expression)).ToList();
+                var typed = hints.Where(h => h != null && Rank(h.Type) >= 0).ToList();
+                if (typed.Count == 0) continue;
+                var top = typed.OrderByDescending(h => Rank(h.Type)).First();
+                bool mixed = typed.Select(h => Kind(Rank(h.Type))).Distinct().Count() > 1;
+                for (int k = 0; k < els.Count; k++)
+                    if (els[k].Expression is NullLiteral) unionCasts[els[k]] = Types.Pg(mixed ? top : typed[0]);
+                    else if (mixed && hints[k] != null && Kind(Rank(hints[k].Type)) != Kind(Rank(top.Type))) unionCasts[els[k]] = Types.Pg(top);
             }
         }
 
@@ -157,7 +178,7 @@ namespace SqlServerStandIn.Engine
                         break;
                     case SelectScalarExpression se:
                         string name = se.ColumnName?.Value ?? (se.Expression as ColumnReferenceExpression)?.MultiPartIdentifier?.Identifiers.Last().Value;
-                        string x = unionNulls.TryGetValue(se, out var nt) ? "NULL::" + nt : E(se.Expression);
+                        string x = unionCasts.TryGetValue(se, out var ut) ? "(" + E(se.Expression) + ")::" + ut : E(se.Expression);
                         if (outer)
                         {
                             Out.Add(new OutItem { Name = name ?? "", Hint = Hint(se.Expression) });
