@@ -45,11 +45,12 @@ namespace CaldaNia.Tests
         }
 
         /// <summary>A voucher header (tblSanad, written by SanadData).</summary>
-        private static Guid Voucher(int year, string no, string date, int operKind = 1, int status = 0)
+        private static Guid Voucher(int year, string no, string date, int operKind = 1, int status = 0, Guid operation = default(Guid))
         {
             Guid id = Guid.NewGuid();
+            if (operation == Guid.Empty) operation = Guid.NewGuid();
             StandInFixture.Execute("INSERT INTO tblSanad (GSanadID, SanadNo, SanadDate, SanadDesc, FinancialYear, OperKind, GOperID, Status, CreatedDate) VALUES (@G, @No, @D, @Desc, @Y, @K, @O, @S, @D)",
-                ("@G", id), ("@No", no), ("@D", date), ("@Desc", "Voucher " + no), ("@Y", year), ("@K", operKind), ("@O", Guid.NewGuid()), ("@S", status));
+                ("@G", id), ("@No", no), ("@D", date), ("@Desc", "Voucher " + no), ("@Y", year), ("@K", operKind), ("@O", operation), ("@S", status));
             return id;
         }
 
@@ -670,6 +671,98 @@ namespace CaldaNia.Tests
                 Assert.Equal(2, command.ExecuteScalar());
             }
             Assert.Equal(2, SanadradData.SelectAll(sanad).Count);    // the source is left as it was
+        }
+
+        private static System.Data.DataRow[] Rows(System.Data.DataSet set, Func<System.Data.DataRow, bool> where)
+        {
+            return set.Tables[0].Rows.Cast<System.Data.DataRow>().Where(where).ToArray();
+        }
+
+        [Fact]
+        public void ControlAsnad_vouchers_without_operation_with_shared_operation_and_deleted_detail_items()
+        {
+            int year = Year();
+            Guid daryaft = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblDaryaft (GDaryaftID, DaryaftNo, DaryaftDate, Description, RegDate, FinancialYear) VALUES (@G, '17', '1403/02/01', N'Receipt', '1403/02/01', @Y)", ("@G", daryaft), ("@Y", year));
+            Guid orphan = Voucher(year, "1", "1403/02/01");
+            Guid first = Voucher(year, "2", "1403/02/01", operation: daryaft), second = Voucher(year, "3", "1403/02/02", operation: daryaft);
+            Guid gone = Guid.NewGuid();
+            SanadradData.Insert(Line(second, Account(Unique("32")), 10, 0, gone));
+
+            System.Data.DataRow[] without = Rows(ControlAsnadDAL.GetSanadWithoutOperation(year), r => true);
+            Assert.Equal(orphan, (Guid)without.Single()["GSanadID"]);
+
+            System.Data.DataRow[] multi = Rows(ControlAsnadDAL.GetMultiSanad(year), r => true);
+            Assert.Equal(new[] { first, second }.OrderBy(g => g), multi.Select(r => (Guid)r["GSanadID"]).OrderBy(g => g));
+            Assert.All(multi, r => Assert.Equal("17", r[1]));
+            Assert.All(multi, r => Assert.Equal(2, Convert.ToInt32(r[2])));
+
+            System.Data.DataRow deleted = Rows(ControlAsnadDAL.GetSanadTafzilDeleted(year), r => true).Single();
+            Assert.Equal(second, (Guid)deleted["GSanadID"]);
+        }
+
+        [Fact]
+        public void ControlAsnad_operations_without_voucher_and_sharing_one_voucher()
+        {
+            int year = Year();
+            Guid sanad = Voucher(year, "1", "1403/03/01");
+            Guid loose = Guid.NewGuid(), posted = Guid.NewGuid(), shared = Guid.NewGuid(), pass = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblDaryaft (GDaryaftID, DaryaftNo, DaryaftDate, Description, RegDate, FinancialYear) VALUES (@G, '21', '1403/03/01', N'Loose', '1403/03/01', @Y)", ("@G", loose), ("@Y", year));
+            StandInFixture.Execute("INSERT INTO tblDaryaft (GDaryaftID, DaryaftNo, DaryaftDate, Description, RegDate, FinancialYear, GSanadID) VALUES (@G, '22', '1403/03/01', N'Posted', '1403/03/01', @Y, @S)", ("@G", posted), ("@Y", year), ("@S", sanad));
+            StandInFixture.Execute("INSERT INTO tblPardakht (GPardakhtID, PardakhtNo, PardakhtDate, Description, RegDate, FinancialYear, GSanadID) VALUES (@G, '23', '1403/03/01', N'Shared', '1403/03/01', @Y, @S)", ("@G", shared), ("@Y", year), ("@S", sanad));
+            StandInFixture.Execute("INSERT INTO tblChkpPass (GPassID, PassDate, Description) VALUES (@G, '1403/03/02', N'Pass')", ("@G", pass));
+            StandInFixture.Execute("INSERT INTO BuyFacture (BuyFactureNo, BuyFactureDate, BuyFactureDesc, CreatedDate, FinancialYear) VALUES ('24', @D, N'Buy', '1403/03/03', @Y)", ("@D", new DateTime(2024, 3, 20)), ("@Y", year));
+
+            System.Data.DataSet without = ControlAsnadDAL.GetWithoutSanad(year);
+            Assert.Single(Rows(without, r => (Guid)r["GOperID"] == loose));
+            Assert.Empty(Rows(without, r => (Guid)r["GOperID"] == posted));
+            Assert.Single(Rows(without, r => (Guid)r["GOperID"] == pass));
+            Assert.Single(Rows(without, r => r[3].ToString() == "1403/01/01"));     // the purchase's date, as Shamsi
+
+            System.Data.DataRow[] multi = Rows(ControlAsnadDAL.GetMultiOperation(year), r => true);
+            Assert.Equal(new[] { "22", "23" }, multi.Select(r => r[2].ToString()).OrderBy(n => n));
+            Assert.All(multi, r => Assert.Equal(2, Convert.ToInt32(r[0])));
+            Assert.All(multi, r => Assert.Equal(sanad, (Guid)r["GSanadID"]));
+        }
+
+        [Fact]
+        public void ControlAsnad_stock_numbering_gaps_are_flagged()
+        {
+            int year = Year();
+            Guid inv = Guid.NewGuid(), customer = SubDetail(Unique("C"), Guid.NewGuid());
+            StandInFixture.Execute("INSERT INTO tblInv (GInvID, InvName) VALUES (@G, N'Main')", ("@G", inv));
+            foreach (string no in new[] { "000001", "000002", "000005", "000006" })
+            {
+                StandInFixture.Execute("INSERT INTO tblReceiptStock (ReceiptStockNo, ReceiptStockDate, ReciveKindCode, GInvID, GCustID, FinalStatusCode, FinancialYear) VALUES (@N, '1403/04/01', 1, @I, @C, 1, @Y)",
+                    ("@N", no), ("@I", inv), ("@C", customer), ("@Y", year));
+                StandInFixture.Execute("INSERT INTO tblOrderStock (OrderStockNo, OrderStockDate, OrderKindCode, GInvID, GTafzilID, FinalStatusCode, FinancialYear) VALUES (@N, '1403/04/01', 1, @I, @C, 1, @Y)",
+                    ("@N", no == "000001" ? "000003" : no), ("@I", inv), ("@C", customer), ("@Y", year));
+            }
+
+            System.Data.DataRow[] receipts = Rows(ControlAsnadDAL.GetResidAnbarTartib(year, Guid.NewGuid()), r => true);
+            Assert.Equal(new[] { "1", "1", "0", "1" }, receipts.Select(r => r["STS"].ToString()));
+            Assert.Equal("Main", receipts[0][7]);
+            // The issues start at 000002, so the first is flagged as well.
+            System.Data.DataRow[] issues = Rows(ControlAsnadDAL.GetHavaleTartib(year, Guid.NewGuid()), r => true);
+            Assert.Equal(new[] { "0", "1", "0", "1" }, issues.Select(r => r["STS"].ToString()));
+        }
+
+        [Fact]
+        public void ControlAsnad_sale_invoice_and_official_numbering_gaps_are_flagged()
+        {
+            int year = Year();
+            Guid branch = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO Branches (GBranchId, BranchName) VALUES (@G, N'Center')", ("@G", branch));
+            string[][] invoices = { new[] { "000001", "1", "00001" }, new[] { "000002", "0", "" }, new[] { "000004", "1", "00003" } };
+            foreach (string[] f in invoices)
+                StandInFixture.Execute("INSERT INTO SaleFactorMaster (SaleFactorNo, SaleFactorDate, GBranchID, IsLegal, LegalNo, AccYear) VALUES (@N, '1403/05/01', @B, @L, @R, @Y)",
+                    ("@N", f[0]), ("@B", branch), ("@L", f[1] == "1"), ("@R", f[2]), ("@Y", year));
+
+            System.Data.DataRow[] sales = Rows(ControlAsnadDAL.GetSaleFactorTartib(year), r => true);
+            Assert.Equal(new[] { "1", "1", "0" }, sales.Select(r => r["STS"].ToString()));
+            Assert.Equal("Center", sales[0][7]);
+            System.Data.DataRow[] official = Rows(ControlAsnadDAL.GetSaleRasmiTartib(year), r => true);
+            Assert.Equal(new[] { "1", "0" }, official.Select(r => r["STS"].ToString()));
         }
     }
 }

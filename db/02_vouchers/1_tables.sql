@@ -198,3 +198,190 @@ CREATE TABLE Years (
     ToDate nvarchar(10) NULL
 )
 GO
+
+-- ControlAsnadDAL: the operations that post vouchers, with only the columns its checks read.
+-- Tables of other areas, written here minimally until those areas define them:
+-- tblDaryaft, tblPardakht (minimal, merge with area 4's)
+CREATE TABLE tblDaryaft (
+    GDaryaftID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    DaryaftNo nvarchar(20) NULL,
+    DaryaftDate nvarchar(10) NULL,
+    Description nvarchar(500) NULL,
+    RegDate nvarchar(20) NULL,
+    FinancialYear int NULL,
+    GSanadID uniqueidentifier NULL
+)
+GO
+CREATE TABLE tblPardakht (
+    GPardakhtID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    PardakhtNo nvarchar(20) NULL,
+    PardakhtDate nvarchar(10) NULL,
+    Description nvarchar(500) NULL,
+    RegDate nvarchar(20) NULL,
+    FinancialYear int NULL,
+    GSanadID uniqueidentifier NULL
+)
+GO
+-- tblChkpPass, tblChkpEbtal, TransChkdMaster, tblBankToCashChkp (minimal, merge with area 5's)
+CREATE TABLE tblChkpPass (
+    PassID int IDENTITY(1,1) NOT NULL,
+    GPassID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    PassDate nvarchar(10) NULL,
+    Description nvarchar(500) NULL
+)
+GO
+CREATE TABLE tblChkpEbtal (
+    EbtalID int IDENTITY(1,1) NOT NULL,
+    GEbtalID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    EbtalDate nvarchar(10) NULL,
+    Description nvarchar(500) NULL
+)
+GO
+CREATE TABLE TransChkdMaster (
+    GTransChkdMasterId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    TransChkdNo nvarchar(20) NULL,
+    TransDate nvarchar(10) NULL,
+    Description nvarchar(500) NULL,
+    OperKind tinyint NULL,
+    FinancialYear int NULL,
+    GSanadID uniqueidentifier NULL
+)
+GO
+CREATE TABLE tblBankToCashChkp (
+    BankToCashID int IDENTITY(1,1) NOT NULL,
+    GBankToCashID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    BankToCashDate nvarchar(10) NULL,
+    Description nvarchar(500) NULL
+)
+GO
+-- TankhahCost, TreasuryAuto (minimal, merge with area 6's)
+CREATE TABLE TankhahCost (
+    GTankhahCostID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    TankhahCostNo nvarchar(20) NULL,
+    FromDate nvarchar(10) NULL,
+    CreatedDate nvarchar(20) NULL,
+    FinancialYear int NULL,
+    GSanadID uniqueidentifier NULL
+)
+GO
+CREATE TABLE TreasuryAuto (
+    GTreasuryAutoID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    TreasuryAutoNumber nvarchar(20) NULL,
+    TreasuryAutoDate nvarchar(10) NULL,
+    TreasuryAutoDesc nvarchar(500) NULL,
+    CreatedDate nvarchar(20) NULL,
+    FinancialYear int NULL,
+    GSanadID uniqueidentifier NULL
+)
+GO
+-- The sales, purchase, service and stock operations (no DAL class of this library writes them).
+CREATE TABLE Branches (
+    GBranchId uniqueidentifier NOT NULL PRIMARY KEY,
+    BranchName nvarchar(100) NULL
+)
+GO
+CREATE TABLE BuyFacture (
+    GBuyFactureID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    BuyFactureNo nvarchar(20) NULL,
+    BuyFactureDate datetime NULL,
+    BuyFactureDesc nvarchar(500) NULL,
+    CreatedDate nvarchar(20) NULL,
+    FinancialYear int NULL,
+    GSanadID uniqueidentifier NULL
+)
+GO
+CREATE TABLE SaleFactorMaster (
+    GSaleFactorMasterID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    SaleFactorNo nvarchar(20) NULL,
+    AtfNo nvarchar(20) NULL,
+    SaleFactorDate nvarchar(10) NULL,
+    SaleFactorDesc nvarchar(500) NULL,
+    IsPersonal bit NULL,
+    GBranchID uniqueidentifier NULL,
+    GCustomerID uniqueidentifier NULL,
+    EshterakNo nvarchar(50) NULL,
+    Phone nvarchar(50) NULL,
+    CompanyName nvarchar(200) NULL,
+    IsLegal bit NULL,
+    LegalNo nvarchar(20) NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(20) NULL,
+    AccYear int NULL,
+    GSanadID uniqueidentifier NULL
+)
+GO
+CREATE TABLE SaleReturnFactorMaster (
+    GSaleReturnFactorMasterID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    SaleReturnFactorNo nvarchar(20) NULL,
+    SaleReturnFactorDate nvarchar(10) NULL,
+    SaleReturnFactorDesc nvarchar(500) NULL,
+    CreatedDate nvarchar(20) NULL,
+    AccYear int NULL,
+    GSanadID uniqueidentifier NULL
+)
+GO
+CREATE TABLE CRMFactorService (
+    GCRMFactorServiceID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    CRMFactorServiceNo nvarchar(20) NULL,
+    CRMFactorServiceDate nvarchar(10) NULL,
+    CRMFactorServiceDesc nvarchar(500) NULL,
+    CreatedDate nvarchar(20) NULL,
+    AccYear int NULL,
+    GSanadID uniqueidentifier NULL
+)
+GO
+CREATE TABLE tblInv (
+    GInvID uniqueidentifier NOT NULL PRIMARY KEY,
+    InvName nvarchar(100) NULL
+)
+GO
+CREATE TABLE FinalStatus (
+    Code tinyint NOT NULL PRIMARY KEY,
+    Title nvarchar(50) NULL
+)
+GO
+CREATE TABLE StockReciveKind (
+    ReciveKindCode tinyint NOT NULL PRIMARY KEY,
+    ReciveKindName nvarchar(100) NULL
+)
+GO
+CREATE TABLE StockOrderKind (
+    OrderKindCode tinyint NOT NULL PRIMARY KEY,
+    OrderKindName nvarchar(100) NULL
+)
+GO
+CREATE TABLE tblReceiptStock (
+    GReceiptStockID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    ReceiptStockNo nvarchar(20) NULL,
+    AtfNo nvarchar(20) NULL,
+    ReceiptStockDate nvarchar(10) NULL,
+    ReceiptStockTime nvarchar(5) NULL,
+    ReciveKindCode tinyint NULL,
+    GInvID uniqueidentifier NULL,
+    GCustID uniqueidentifier NULL,
+    ReceiptStockDesc nvarchar(500) NULL,
+    FinalStatusCode tinyint NULL,
+    RegDate nvarchar(20) NULL,
+    GCreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(20) NULL,
+    FinancialYear int NULL,
+    GSanadID uniqueidentifier NULL
+)
+GO
+CREATE TABLE tblOrderStock (
+    GOrderStockID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    OrderStockNo nvarchar(20) NULL,
+    AtfNo nvarchar(20) NULL,
+    OrderStockDate nvarchar(10) NULL,
+    OrderStockTime nvarchar(5) NULL,
+    OrderKindCode tinyint NULL,
+    GInvID uniqueidentifier NULL,
+    GTafzilID uniqueidentifier NULL,
+    OrderStockDesc nvarchar(500) NULL,
+    FinalStatusCode tinyint NULL,
+    RegDate nvarchar(20) NULL,
+    GCreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(20) NULL,
+    FinancialYear int NULL
+)
+GO

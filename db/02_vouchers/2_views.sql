@@ -86,3 +86,29 @@ FROM OkNokDesc AS O
     LEFT OUTER JOIN TUA_User AS Cr ON O.GCreatedBy = Cr.GuCode
     LEFT OUTER JOIN TUA_User AS Lu ON O.LastUpdatedBy = Lu.GuCode
 GO
+-- View_OperNo (minimal, merge with SanadData's): every operation that posts a voucher, by its
+-- Guid, with its number as text.
+CREATE VIEW View_OperNo AS
+SELECT GDaryaftID AS GOperID, CAST(DaryaftNo AS nvarchar(50)) AS OperNo FROM tblDaryaft
+UNION ALL SELECT GPardakhtID, CAST(PardakhtNo AS nvarchar(50)) FROM tblPardakht
+UNION ALL SELECT GTankhahCostID, CAST(TankhahCostNo AS nvarchar(50)) FROM TankhahCost
+UNION ALL SELECT GPassID, CAST(PassID AS nvarchar(50)) FROM tblChkpPass
+UNION ALL SELECT GEbtalID, CAST(EbtalID AS nvarchar(50)) FROM tblChkpEbtal
+UNION ALL SELECT GTransChkdMasterId, CAST(TransChkdNo AS nvarchar(50)) FROM TransChkdMaster
+UNION ALL SELECT GBankToCashID, CAST(BankToCashID AS nvarchar(50)) FROM tblBankToCashChkp
+UNION ALL SELECT GTreasuryAutoID, CAST(TreasuryAutoNumber AS nvarchar(50)) FROM TreasuryAuto
+UNION ALL SELECT GBuyFactureID, CAST(BuyFactureNo AS nvarchar(50)) FROM BuyFacture
+UNION ALL SELECT GSaleFactorMasterID, CAST(SaleFactorNo AS nvarchar(50)) FROM SaleFactorMaster
+UNION ALL SELECT GSaleReturnFactorMasterID, CAST(SaleReturnFactorNo AS nvarchar(50)) FROM SaleReturnFactorMaster
+UNION ALL SELECT GCRMFactorServiceID, CAST(CRMFactorServiceNo AS nvarchar(50)) FROM CRMFactorService
+UNION ALL SELECT GReceiptStockID, CAST(ReceiptStockNo AS nvarchar(50)) FROM tblReceiptStock
+GO
+-- ControlAsnadDAL: a sale invoice with its customer and its creator's name.
+CREATE VIEW View_SaleFactorMaster AS
+SELECT F.GSaleFactorMasterID, F.SaleFactorNo, F.AtfNo, F.SaleFactorDate, F.SaleFactorDesc, F.IsPersonal, F.GSanadID,
+    F.GBranchID, C.CustNo, C.CustName, F.EshterakNo, F.Phone, F.CompanyName, F.IsLegal, F.LegalNo, U.uName,
+    F.CreatedDate, F.AccYear
+FROM SaleFactorMaster AS F
+    LEFT OUTER JOIN tblCustomer AS C ON F.GCustomerID = C.GCustomerId
+    LEFT OUTER JOIN TUA_User AS U ON F.CreatedBy = U.GuCode
+GO
