@@ -815,6 +815,27 @@ namespace SqlServerStandIn.Engine
                 + "BEGIN\n" + pre + body + "\nEND $fn$";
         }
 
+        /// <summary>A DML trigger as a PL/pgSQL function run after each statement, with the inserted and
+        /// deleted rows as PostgreSQL transition tables of those names; one PostgreSQL trigger per event.</summary>
+        public List<string> Trigger(TriggerStatementBody t)
+        {
+            Plpg = true;
+            plTables = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            fnName = t.Name.BaseIdentifier.Value;
+            var decl = new List<string>();
+            string body = Pl(t.StatementList.Statements, decl), fn = Q("trg_" + fnName), table = Table(t.TriggerObject.Name);
+            var sql = new List<string> { "CREATE OR REPLACE FUNCTION " + fn + "() RETURNS trigger LANGUAGE plpgsql AS $fn$\n#variable_conflict use_column\n"
+                + (decl.Count > 0 ? "DECLARE " + string.Join(" ", decl) + "\n" : "") + "BEGIN\n" + body + "\nRETURN NULL;\nEND $fn$" };
+            foreach (var a in t.TriggerActions)
+            {
+                string ev = a.TriggerActionType.ToString().ToUpperInvariant();
+                sql.Add("CREATE TRIGGER " + Q(fnName + "_" + ev) + " AFTER " + ev + " ON " + table + " REFERENCING "
+                    + (ev != "INSERT" ? "OLD TABLE AS \"deleted\" " : "") + (ev != "DELETE" ? "NEW TABLE AS \"inserted\" " : "")
+                    + "FOR EACH STATEMENT EXECUTE FUNCTION " + fn + "()");
+            }
+            return sql;
+        }
+
         string PlTable(DeclareTableVariableBody b)
         {
             string pg = "#@" + fnName + "_" + b.VariableName.Value.TrimStart('@');
