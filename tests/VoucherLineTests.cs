@@ -637,7 +637,7 @@ namespace CaldaNia.Tests
             SanadradData.UpdateArticleType(line.GSanadradID, typeCode);
             Assert.Equal(typeName, SanadradData.SelectAll(sanad).Single().ArticleTypeName);
 
-            StandInFixture.Execute("INSERT INTO tblSanadrad_Deleted (SanadradID, GSanadradID, GSanadID, GAccID, Debit, Credit) SELECT SanadradID, GSanadradID, GSanadID, GAccID, Debit, Credit FROM tblSanadrad WHERE GSanadID = @G", ("@G", sanad));
+            Assert.Empty(SanadradData.SelectAllDeleted(sanad));
             SanadradData.DeleteBySanadID(sanad);
             SanadradModel deleted = SanadradData.SelectDeletedBySanadID(sanad).Single();
             Assert.Equal(line.GSanadradID, deleted.GSanadradID);

@@ -172,3 +172,18 @@ BEGIN
     SELECT sharhID, GsharhID, sharh, GCompanyID FROM tblSharh WHERE sharhID = @sharhID
 END
 GO
+-- Keeps the lines of deleted vouchers (SanadradData.SelectAllDeleted, SelectDeletedBySanadID).
+CREATE TRIGGER trg_tblSanadrad_Delete ON tblSanadrad
+AFTER DELETE
+AS
+BEGIN
+    INSERT INTO tblSanadrad_Deleted (SanadradID, GSanadradID, GSanadID, GAccID, Debit, Credit, AccKind, SerialId, Description,
+        GSubDetailID, GSubDetailID5, GSubDetailID6, GCurrencyTypeID, CurrencyPrice, CurrencyRate, GCompanyID, VatKind, MashmolKind,
+        GSubDetailIDVAT, CreatedBy, CreatedDate, TaxId, TaxIdUserId, TaxIdDateTime)
+    SELECT SanadradID, GSanadradID, GSanadID, GAccID, Debit, Credit, AccKind, SerialId, Description,
+        GSubDetailID, GSubDetailID5, GSubDetailID6, GCurrencyTypeID, CurrencyPrice, CurrencyRate, GCompanyID, VatKind, MashmolKind,
+        GSubDetailIDVAT, CreatedBy, CreatedDate, TaxId, TaxIdUserId, TaxIdDateTime
+    FROM deleted
+    WHERE GSanadradID NOT IN (SELECT GSanadradID FROM tblSanadrad_Deleted)
+END
+GO
