@@ -764,5 +764,44 @@ namespace CaldaNia.Tests
             System.Data.DataRow[] official = Rows(ControlAsnadDAL.GetSaleRasmiTartib(year), r => true);
             Assert.Equal(new[] { "1", "0" }, official.Select(r => r["STS"].ToString()));
         }
+
+        [Fact]
+        public void Sanadrad_petty_cash_remain_and_costs_paid_report()
+        {
+            int year = Year();
+            string cashCode = Unique("33"), costCode = Unique("34");
+            Guid cashAccount = Account(cashCode), costAccount = Account(costCode);
+            Guid holder = SubDetail(Unique("H"), Guid.NewGuid());
+            Guid fund = Guid.NewGuid(), otherFund = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO TanKhah (GTankhahID, TankhahName, GAccID, GTafzilID) VALUES (@G, N'Fund', @A, @T)", ("@G", fund), ("@A", cashAccount), ("@T", holder));
+            StandInFixture.Execute("INSERT INTO TanKhah (GTankhahID, TankhahName, GAccID, GTafzilID) VALUES (@G, N'Other', @A, @T)", ("@G", otherFund), ("@A", cashAccount), ("@T", SubDetail(Unique("H"), Guid.NewGuid())));
+
+            Guid charge = Voucher(year, "1", "1403/06/01"), voided = Voucher(year, "2", "1403/06/01", status: 9);
+            SanadradData.Insert(Line(charge, cashAccount, 900, 0, holder));
+            SanadradData.Insert(Line(voided, cashAccount, 5000, 0, holder));
+            Guid paid = Voucher(year, "3", "1403/06/05", operKind: 101);
+            SanadradModel cost = Line(paid, costAccount, 250, 0);
+            cost.ArticleTypeCode = 1;
+            SanadradData.Insert(cost);
+            SanadradData.Insert(Line(paid, cashAccount, 0, 250, holder));
+
+            Assert.Equal(650m, SanadradData.GetRemainTankhah("'" + fund + "'", year));
+            Assert.Equal(0m, SanadradData.GetRemainTankhah("'" + otherFund + "'", year));
+            Assert.Equal(0m, SanadradData.GetRemainTankhah("'" + fund + "'); DELETE FROM tblSanadrad; --", year));
+
+            Guid tankhahCost = Guid.NewGuid(), detail = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO TankhahCost (GTankhahCostID, TankhahCostNo, Atf, CreateDate, GTankhahID, FinancialYear) VALUES (@G, '7', 7, '1403/06/03', @T, @Y)", ("@G", tankhahCost), ("@T", fund), ("@Y", year));
+            StandInFixture.Execute("INSERT INTO TankhahCostDetail (GTankhahCostDetailID, GTankhahCostID, GAccID, Price, Description, TankhahCostTypeCode) VALUES (@G, @C, @A, 120, N'Taxi', 1)", ("@G", detail), ("@C", tankhahCost), ("@A", costAccount));
+
+            System.Data.DataRow[] report = Rows(SanadradData.SelectReportCostPayed("1403/06/01", "1403/06/31", year, Guid.NewGuid()), r => true);
+            Assert.Equal(2, report.Length);
+            System.Data.DataRow fromFund = report.Single(r => (Guid)r["GOperId"] == detail);
+            Assert.Equal(120m, Convert.ToDecimal(fromFund[13]));
+            Assert.Equal(cashCode, fromFund[15]);                 // the fund's own account is the other side
+            System.Data.DataRow fromVoucher = report.Single(r => (Guid)r["GOperId"] == paid);
+            Assert.Equal(costCode, fromVoucher[5]);
+            Assert.Equal(cashCode, fromVoucher[15]);
+            Assert.Equal(250m, Convert.ToDecimal(fromVoucher[23]));
+        }
     }
 }

@@ -254,14 +254,40 @@ CREATE TABLE tblBankToCashChkp (
     Description nvarchar(500) NULL
 )
 GO
--- TankhahCost, TreasuryAuto (minimal, merge with area 6's)
+-- TanKhah, TankhahCost, TankhahCostDetail, TreasuryAuto (minimal, merge with area 6's); the first
+-- three also for SanadradData.GetRemainTankhah and SelectReportCostPayed.
+CREATE TABLE TanKhah (
+    TankhahID int IDENTITY(1,1) NOT NULL,
+    GTankhahID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    TankhahName nvarchar(100) NULL,
+    GAccID uniqueidentifier NULL,
+    GTafzilID uniqueidentifier NULL,
+    GTafzilID5 uniqueidentifier NULL,
+    GTafzilID6 uniqueidentifier NULL
+)
+GO
 CREATE TABLE TankhahCost (
     GTankhahCostID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
     TankhahCostNo nvarchar(20) NULL,
     FromDate nvarchar(10) NULL,
     CreatedDate nvarchar(20) NULL,
     FinancialYear int NULL,
-    GSanadID uniqueidentifier NULL
+    GSanadID uniqueidentifier NULL,
+    GTankhahID uniqueidentifier NULL,
+    Atf int NULL,
+    CreateDate nvarchar(10) NULL
+)
+GO
+CREATE TABLE TankhahCostDetail (
+    GTankhahCostDetailID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GTankhahCostID uniqueidentifier NOT NULL,
+    GAccID uniqueidentifier NULL,
+    GSubDetailID uniqueidentifier NULL,
+    GSubDetailID5 uniqueidentifier NULL,
+    GSubDetailID6 uniqueidentifier NULL,
+    Price money NULL,
+    Description nvarchar(500) NULL,
+    TankhahCostTypeCode tinyint NULL
 )
 GO
 CREATE TABLE TreasuryAuto (

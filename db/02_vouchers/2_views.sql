@@ -112,3 +112,16 @@ FROM SaleFactorMaster AS F
     LEFT OUTER JOIN tblCustomer AS C ON F.GCustomerID = C.GCustomerId
     LEFT OUTER JOIN TUA_User AS U ON F.CreatedBy = U.GuCode
 GO
+-- View_Tankhah (minimal, merge with area 6's): a petty-cash fund with its account and
+-- detail-ledger items (SanadradData.SelectReportCostPayed).
+CREATE VIEW View_Tankhah AS
+SELECT T.TankhahID, T.GTankhahID, T.TankhahName, T.GAccID, Cd.AccCode, Cd.AccName,
+    T.GTafzilID, S4.SubDetailCode AS TafzilCode, S4.SubDetailName AS TafzilName,
+    T.GTafzilID5, S5.SubDetailCode AS TafzilCode5, S5.SubDetailName AS TafzilName5,
+    T.GTafzilID6, S6.SubDetailCode AS TafzilCode6, S6.SubDetailName AS TafzilName6
+FROM TanKhah AS T
+    LEFT OUTER JOIN tblCoding AS Cd ON T.GAccID = Cd.GAccID
+    LEFT OUTER JOIN tblSubDetailGroup AS S4 ON T.GTafzilID = S4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS S5 ON T.GTafzilID5 = S5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS S6 ON T.GTafzilID6 = S6.GSubDetailID
+GO
