@@ -803,5 +803,31 @@ namespace CaldaNia.Tests
             Assert.Equal(cashCode, fromVoucher[15]);
             Assert.Equal(250m, Convert.ToDecimal(fromVoucher[23]));
         }
+
+        [Fact]
+        public void Sanadrad_lines_of_a_bank_account_for_statement_differences()
+        {
+            int year = Year();
+            Guid bank = Account(Unique("35")), item = SubDetail(Unique("K"), Guid.NewGuid());
+            Guid account = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblAccountNo (GAccountId, AccountName, AccountNo, GBankID, GAccSubDetailID4) VALUES (@G, N'Current', '123', @B, @I)", ("@G", account), ("@B", bank), ("@I", item));
+            Guid sanad = Voucher(year, "1", "1403/07/01"), late = Voucher(year, "2", "1403/09/01");
+            SanadradData.Insert(Line(sanad, bank, 300, 0, item));
+            SanadradData.Insert(Line(sanad, bank, 0, 40, item));
+            SanadradData.Insert(Line(sanad, bank, 0, 99, SubDetail(Unique("K"), Guid.NewGuid())));   // another detail-ledger item
+            SanadradData.Insert(Line(late, bank, 0, 7, item));
+            Guid resolvedLine = SanadradData.SelectAll(sanad).Single(l => l.Credit == 40).GSanadradID, resolve = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO MoghayeratResolve (GResolveID, GSanadRadID, RegDate) VALUES (@R, @L, @D)", ("@R", resolve), ("@L", resolvedLine), ("@D", DateTime.Now));
+
+            MoghayeratSanadradModel open = SanadradData.SelectForMoghayerat(account, "1403/07/01", "1403/07/31").Single();
+            Assert.Equal(300m, open.Debit);
+            Assert.Equal(Guid.Empty, open.GResolveID);
+            List<MoghayeratSanadradModel> all = SanadradData.SelectForMoghayerat(account, "1403/07/01", "1403/07/31", true);
+            Assert.Equal(2, all.Count);
+            Assert.Equal(resolve, all.Single(m => m.Credit == 40).GResolveID);
+            MoghayeratSanadradModel resolved = SanadradData.SelectForMoghayeratResolve(account, "1403/07/01", "1403/12/29").Single();
+            Assert.Equal(resolvedLine, resolved.GSanadradID);
+            Assert.Equal("1403/07/01", resolved.RegDate);
+        }
     }
 }

@@ -14,7 +14,13 @@ GO
 CREATE TABLE tblAccountNo (
     AccountId int IDENTITY(1,1) NOT NULL,
     GAccountId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    BankTypeId int NULL
+    BankTypeId int NULL,
+    AccountName nvarchar(200) NULL,
+    AccountNo nvarchar(50) NULL,
+    GBankID uniqueidentifier NULL,
+    GAccSubDetailID4 uniqueidentifier NULL,
+    GAccSubDetailID5 uniqueidentifier NULL,
+    GAccSubDetailID6 uniqueidentifier NULL
 )
 GO
 CREATE TABLE Country (

@@ -411,3 +411,16 @@ CREATE TABLE tblOrderStock (
     FinancialYear int NULL
 )
 GO
+-- MoghayeratResolve (minimal, merge with area 4's): bank-statement differences resolved against
+-- voucher lines (SanadradData.SelectForMoghayerat, SelectForMoghayeratResolve).
+CREATE TABLE MoghayeratResolve (
+    GID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GResolveID uniqueidentifier NULL,
+    GSanadRadID uniqueidentifier NULL,
+    GMoghayeratDetailID uniqueidentifier NULL,
+    RegDate datetime NULL,
+    Description nvarchar(500) NULL,
+    GuCode uniqueidentifier NULL,
+    isSystem bit NULL
+)
+GO

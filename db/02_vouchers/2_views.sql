@@ -125,3 +125,18 @@ FROM TanKhah AS T
     LEFT OUTER JOIN tblSubDetailGroup AS S5 ON T.GTafzilID5 = S5.GSubDetailID
     LEFT OUTER JOIN tblSubDetailGroup AS S6 ON T.GTafzilID6 = S6.GSubDetailID
 GO
+-- View_AccountNo (minimal, merge with area 4's): a bank account with the columns AccountNoDAL's
+-- mapper reads; those that SanadradData.SelectForMoghayerat does not use are left NULL here.
+CREATE VIEW View_AccountNo AS
+SELECT A.AccountId, A.GAccountId, A.AccountName, A.AccountNo, A.BankTypeId, A.GBankID, Bk.AccCode AS BankCode, Bk.AccName AS BankName,
+    A.GAccSubDetailID4, A.GAccSubDetailID5, A.GAccSubDetailID6,
+    CAST(NULL AS uniqueidentifier) AS GAccID, CAST(NULL AS nvarchar(50)) AS BankSubDetailCode4,
+    CAST(NULL AS nvarchar(50)) AS BankSubDetailCode5, CAST(NULL AS nvarchar(50)) AS BankSubDetailCode6, CAST(NULL AS int) AS AccPrice,
+    CAST(NULL AS uniqueidentifier) AS GBankSubDetailID4, CAST(NULL AS uniqueidentifier) AS GBankSubDetailID5,
+    CAST(NULL AS uniqueidentifier) AS GBankSubDetailID6, CAST(NULL AS uniqueidentifier) AS GDarjID,
+    CAST(NULL AS uniqueidentifier) AS GDarjSubDetailID4, CAST(NULL AS uniqueidentifier) AS GDarjSubDetailID5,
+    CAST(NULL AS uniqueidentifier) AS GDarjSubDetailID6, CAST(NULL AS nvarchar(500)) AS Description,
+    CAST(NULL AS bit) AS YearMonth, CAST(NULL AS bit) AS Ask56, CAST(1 AS bit) AS IsActive, CAST(NULL AS money) AS AccFirstPrice
+FROM tblAccountNo AS A
+    LEFT OUTER JOIN tblCoding AS Bk ON A.GBankID = Bk.GAccID
+GO
