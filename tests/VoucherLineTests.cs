@@ -685,6 +685,7 @@ namespace CaldaNia.Tests
             Guid daryaft = Guid.NewGuid();
             StandInFixture.Execute("INSERT INTO tblDaryaft (GDaryaftID, DaryaftNo, DaryaftDate, Description, RegDate, FinancialYear) VALUES (@G, '17', '1403/02/01', N'Receipt', '1403/02/01', @Y)", ("@G", daryaft), ("@Y", year));
             Guid orphan = Voucher(year, "1", "1403/02/01");
+            Voucher(year, "4", "1403/02/01", operKind: 110);     // kinds the check leaves out (110 among them) are not reported
             Guid first = Voucher(year, "2", "1403/02/01", operation: daryaft), second = Voucher(year, "3", "1403/02/02", operation: daryaft);
             Guid gone = Guid.NewGuid();
             SanadradData.Insert(Line(second, Account(Unique("32")), 10, 0, gone));
