@@ -21,7 +21,7 @@ namespace CaldaNia.Tests
         private static Guid Account(string code, string name)
         {
             Guid gAccID = Guid.NewGuid();
-            StandInFixture.Execute("INSERT INTO tblCoding (GAccID, AccCode, AccName) VALUES (@GAccID, @AccCode, @AccName)",
+            StandInFixture.Execute("INSERT INTO tblCoding (AccLevel, Status, GAccID, AccCode, AccName) VALUES (N'3', N'1', @GAccID, @AccCode, @AccName)",
                 ("@GAccID", gAccID), ("@AccCode", code), ("@AccName", name));
             return gAccID;
         }

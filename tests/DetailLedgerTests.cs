@@ -276,7 +276,7 @@ namespace CaldaNia.Tests
             Assert.Empty(SubDetailGroupDAL.DarayeGardesh(id));
             Assert.Equal("", SubDetailGroupDAL.HaveRecOrd(id));
 
-            StandInFixture.Execute("INSERT INTO tblSanadRad (GSubDetailID5) VALUES (@G)", ("@G", id));
+            StandInFixture.Execute("INSERT INTO tblSanadRad (GSanadID, GSubDetailID5) VALUES (@Sanad, @G)", ("@Sanad", Guid.NewGuid()), ("@G", id));
             StandInFixture.Execute("INSERT INTO Cash (GDarTafzilID) VALUES (@G)", ("@G", id));
             StandInFixture.Execute("INSERT INTO Cash (GTafzilID6) VALUES (@G)", ("@G", id));
             StandInFixture.Execute("INSERT INTO tblAccountNo (GBankSubDetailID4) VALUES (@G)", ("@G", id));

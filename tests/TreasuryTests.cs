@@ -21,7 +21,7 @@ namespace CaldaNia.Tests
         private static (Guid Acc, Guid Sdtl) AccountAndSubDetail(string accCode, string sdtlCode)
         {
             Guid acc = Guid.NewGuid(), sdtl = Guid.NewGuid();
-            StandInFixture.Execute(@"INSERT INTO tblCoding (GAccID, AccCode, AccName) VALUES (@Acc, @AccCode, N'Petty cash')
+            StandInFixture.Execute(@"INSERT INTO tblCoding (AccLevel, Status, GAccID, AccCode, AccName) VALUES (N'3', N'1', @Acc, @AccCode, N'Petty cash')
 INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetailName) VALUES (@Sdtl, @Group, @SdtlCode, N'Holder')",
                 ("@Acc", acc), ("@AccCode", accCode), ("@Sdtl", sdtl), ("@Group", Group()), ("@SdtlCode", sdtlCode));
             return (acc, sdtl);
@@ -332,7 +332,7 @@ INSERT INTO tblSanad (GSanadID, SanadNo) VALUES (@Sanad, 15)", ("@User", user), 
             Assert.Equal((byte)2, stored.TreasuryAutoStatusCode);
             DataRow row = TreasuryAutoDAL.SelectAllByDataSet(document.GTreasuryAutoID).Tables[0].Rows[0];
             Assert.Equal("سند صادر شده", row["وضعیت"]);
-            Assert.Equal(15, row["شماره سند"]);
+            Assert.Equal("15", row["شماره سند"]);
 
             TreasuryAutoIncomeDAL.Insert(new TreasuryAutoIncomeModel { GTreasuryAutoID = document.GTreasuryAutoID, TreasuryAutoTypeCode = 1, RahgiriCode = "R", TreasuryAutoIncomeDesc = "" });
             TreasuryAutoDAL.Delete(document.GTreasuryAutoID);

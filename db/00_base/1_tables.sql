@@ -226,7 +226,8 @@ CREATE TABLE Company (
     CompTel nvarchar(50) NULL,
     CompAddress nvarchar(500) NULL,
     CompFax nvarchar(50) NULL,
-    CompStaf nvarchar(200) NULL
+    CompStaf nvarchar(200) NULL,
+    CompanyID int NULL
 )
 GO
 CREATE TABLE tblGlobalValue (
@@ -239,7 +240,8 @@ CREATE TABLE tblGlobalValue (
     GAvarezAccID uniqueidentifier NULL,
     GAvarezSubDetailID4 uniqueidentifier NULL,
     GMDaryaftAccCodeID uniqueidentifier NULL,
-    GMPardakhtAccCodeID uniqueidentifier NULL
+    GMPardakhtAccCodeID uniqueidentifier NULL,
+    GCloseTempSanadID uniqueidentifier NULL
 )
 GO
 CREATE TABLE ArticleType (

@@ -252,31 +252,6 @@ CREATE TABLE ABCTashimOrderDetail (
 )
 GO
 
--- Tables of later areas that area 1 checks (SubDetailGroupDAL.DarayeGardesh, HaveRecOrd,
--- SelectAllByTblChange): only the columns that name a sub-detail.
-CREATE TABLE tblSanadRad (
-    GSubDetailID uniqueidentifier NULL,
-    GSubDetailID5 uniqueidentifier NULL,
-    GSubDetailID6 uniqueidentifier NULL,
-    GSanadradID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    GSanadID uniqueidentifier NULL,
-    GAccID uniqueidentifier NULL,
-    Debit decimal(18, 2) NOT NULL DEFAULT 0,
-    Credit decimal(18, 2) NOT NULL DEFAULT 0
-)
-GO
-CREATE TABLE tblReceiptStock (
-    GCustID uniqueidentifier NULL,
-    GTafzil5Id uniqueidentifier NULL,
-    GTafzil6Id uniqueidentifier NULL
-)
-GO
-CREATE TABLE tblOrderStock (
-    GTafzilID uniqueidentifier NULL,
-    GTafzilID5 uniqueidentifier NULL,
-    GTafzilID6 uniqueidentifier NULL
-)
-GO
 CREATE TABLE Cash (
     GTafzilID uniqueidentifier NULL,
     GTafzilID5 uniqueidentifier NULL,
@@ -286,12 +261,6 @@ CREATE TABLE Cash (
     GDarTafzilID6 uniqueidentifier NULL,
     GCashID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
     CashName nvarchar(100) NULL
-)
-GO
-CREATE TABLE tblInv (
-    GTafzilID uniqueidentifier NULL,
-    GTafzilID5 uniqueidentifier NULL,
-    GTafzilID6 uniqueidentifier NULL
 )
 GO
 CREATE TABLE tblChkd (
@@ -304,11 +273,6 @@ CREATE TABLE tblChkd (
     CheckStatus nvarchar(2) NULL
 )
 GO
-CREATE TABLE SaleFactorMaster (
-    GSubDetailID4 uniqueidentifier NULL,
-    GSubDetailID5 uniqueidentifier NULL
-)
-GO
 CREATE TABLE FOKalaOrder (
     GSubDetailID uniqueidentifier NULL
 )
@@ -316,13 +280,6 @@ GO
 CREATE TABLE tblChange (
     GSubDetailID5 uniqueidentifier NULL,
     GSubDetailID6 uniqueidentifier NULL
-)
-GO
-CREATE TABLE tblSanad (
-    GSanadID uniqueidentifier NOT NULL PRIMARY KEY,
-    SanadNo int NULL,
-    FinancialYear int NULL,
-    SanadDate nvarchar(10) NULL
 )
 GO
 CREATE TABLE tblTransChkd (

@@ -1,9 +1,10 @@
 -- Area 6: petty cash, treasury automation, promissory notes, card readers, budget, LC, reasons.
 
--- TanKhahDAL: a fund with its account's code and name and its three detail ledgers' codes.
+-- TanKhahDAL, SanadradData: a fund with its account's code and name and its three detail ledgers' codes and names.
 CREATE VIEW View_Tankhah AS
 SELECT T.TankhahID, T.GTankhahID, T.TankhahName, T.FirstPrice, T.GAccID, T.GTafzilID, T.GTafzilID5, T.GTafzilID6, T.GCompanyID,
-    Cd.AccCode, Cd.AccName, S4.SubDetailCode AS TafzilCode, S5.SubDetailCode AS TafzilCode5, S6.SubDetailCode AS TafzilCode6
+    Cd.AccCode, Cd.AccName, S4.SubDetailCode AS TafzilCode, S5.SubDetailCode AS TafzilCode5, S6.SubDetailCode AS TafzilCode6,
+    S4.SubDetailName AS TafzilName, S5.SubDetailName AS TafzilName5, S6.SubDetailName AS TafzilName6
 FROM TanKhah AS T
     LEFT OUTER JOIN tblCoding AS Cd ON T.GAccID = Cd.GAccID
     LEFT OUTER JOIN tblSubDetailGroup AS S4 ON T.GTafzilID = S4.GSubDetailID

@@ -90,6 +90,7 @@ namespace SqlServerStandIn.Engine
             else if (q is BinaryQueryExpression b)
             {
                 string op = b.BinaryQueryExpressionType switch { BinaryQueryExpressionType.Except => "EXCEPT", BinaryQueryExpressionType.Intersect => "INTERSECT", _ => "UNION" };
+                TypeUnionNulls(b);
                 sql = Branch(b.FirstQueryExpression, outer) + " " + op + (b.All ? " ALL " : " ") + Branch(b.SecondQueryExpression, false);
             }
             else sql = "(" + Query(((QueryParenthesisExpression)q).QueryExpression, outer) + ")";
@@ -100,6 +101,51 @@ namespace SqlServerStandIn.Engine
                 sql += " OFFSET " + E(q.OffsetClause.OffsetExpression) + " ROWS"
                     + (q.OffsetClause.FetchExpression != null ? " FETCH NEXT " + E(q.OffsetClause.FetchExpression) + " ROWS ONLY" : "");
             return sql;
+        }
+
+        readonly Dictionary<SelectScalarExpression, string> unionCasts = new();
+
+        static IEnumerable<QuerySpecification> Leaves(QueryExpression q) => q switch
+        {
+            QuerySpecification qs => new[] { qs },
+            BinaryQueryExpression b => Leaves(b.FirstQueryExpression).Concat(Leaves(b.SecondQueryExpression)),
+            QueryParenthesisExpression p => Leaves(p.QueryExpression),
+            _ => Enumerable.Empty<QuerySpecification>()
+        };
+
+        /// <summary>SQL Server's data type precedence, for the kinds of types that UNION branches mix.</summary>
+        static int Rank(SqlType t) => t switch
+        {
+            SqlType.UniqueIdentifier => 0,
+            SqlType.NVarChar or SqlType.VarChar or SqlType.NChar or SqlType.Char or SqlType.NText or SqlType.Text => 1,
+            SqlType.Bit => 2, SqlType.TinyInt => 3, SqlType.SmallInt => 4, SqlType.Int => 5, SqlType.BigInt => 6,
+            SqlType.Money => 7, SqlType.Decimal => 8, SqlType.Real => 9, SqlType.Float => 10,
+            SqlType.Date => 11, SqlType.SmallDateTime => 12, SqlType.DateTime => 13,
+            _ => -1
+        };
+
+        static int Kind(int rank) => rank <= 1 ? rank : rank <= 10 ? 2 : 3;
+
+        /// <summary>PostgreSQL types a column that is NULL in two UNION branches as text, and refuses branches
+        /// of different kinds (text and a number, say); SQL Server converts every branch to the type of highest
+        /// precedence. So a NULL takes the type of the other branches' column, and when the branches' kinds
+        /// differ each branch is converted to the type of highest precedence.</summary>
+        void TypeUnionNulls(BinaryQueryExpression b)
+        {
+            var leaves = Leaves(b).ToList();
+            for (int i = 0; leaves.All(l => l.SelectElements.Count > i); i++)
+            {
+                var els = leaves.Select(l => l.SelectElements[i] as SelectScalarExpression).ToList();
+                if (els.Any(e => e == null)) continue;
+                var hints = els.Select(e => e.Expression is NullLiteral ? null : Hint(e.Expression)).ToList();
+                var typed = hints.Where(h => h != null && Rank(h.Type) >= 0).ToList();
+                if (typed.Count == 0) continue;
+                var top = typed.OrderByDescending(h => Rank(h.Type)).First();
+                bool mixed = typed.Select(h => Kind(Rank(h.Type))).Distinct().Count() > 1;
+                for (int k = 0; k < els.Count; k++)
+                    if (els[k].Expression is NullLiteral) unionCasts[els[k]] = Types.Pg(mixed ? top : typed[0]);
+                    else if (mixed && hints[k] != null && Kind(Rank(hints[k].Type)) != Kind(Rank(top.Type))) unionCasts[els[k]] = Types.Pg(top);
+            }
         }
 
         string Branch(QueryExpression q, bool outer)
@@ -134,7 +180,7 @@ namespace SqlServerStandIn.Engine
                         break;
                     case SelectScalarExpression se:
                         string name = se.ColumnName?.Value ?? (se.Expression as ColumnReferenceExpression)?.MultiPartIdentifier?.Identifiers.Last().Value;
-                        string x = E(se.Expression);
+                        string x = unionCasts.TryGetValue(se, out var ut) ? "(" + E(se.Expression) + ")::" + ut : E(se.Expression);
                         if (outer)
                         {
                             Out.Add(new OutItem { Name = name ?? "", Hint = Hint(se.Expression) });
@@ -602,7 +648,16 @@ namespace SqlServerStandIn.Engine
                         : " VALUES " + string.Join(", ", v.RowValues.Select(r => "(" + string.Join(", ", r.ColumnValues.Select((e, i) =>
                             ToCol(e, ti?.Col(i < s.Columns.Count ? Last(s.Columns[i].MultiPartIdentifier) : "")))) + ")"));
                     break;
-                case SelectInsertSource q: sql += " " + Query(q.Select, false); break;
+                case SelectInsertSource q:
+                    // A UNION resolves its string literals as text before PostgreSQL sees the
+                    // target, so each column is converted to its target type, as SQL Server would.
+                    var names = s.Columns.Count > 0 ? s.Columns.Select(c => Last(c.MultiPartIdentifier)).ToList()
+                        : ti?.Cols.Where(c => c.Name != ti.Identity).Select(c => c.Name).ToList();
+                    if (q.Select is BinaryQueryExpression && ti != null && names.All(n => ti.Col(n) != null))
+                        sql += " SELECT " + string.Join(", ", names.Select((n, i) => "\"_u\".\"_c" + i + "\"::" + Types.Pg(ti.Col(n))))
+                            + " FROM (" + Query(q.Select, false) + ") AS \"_u\"(" + string.Join(", ", names.Select((n, i) => "\"_c" + i + "\"")) + ")";
+                    else sql += " " + Query(q.Select, false);
+                    break;
             }
             if (s.OutputIntoClause != null) return OutputInto(sql, s.OutputIntoClause);
             if (s.OutputClause != null) return sql + Returning(s.OutputClause);
@@ -766,6 +821,27 @@ namespace SqlServerStandIn.Engine
                 + string.Join(", ", f.Parameters.Select(p => Q(p.VariableName.Value) + " " + Types.Pg(Types.FromTsql(p.DataType)))) + ") RETURNS " + ret
                 + " LANGUAGE plpgsql AS $fn$\n#variable_conflict use_column\n" + (decl.Count > 0 ? "DECLARE " + string.Join(" ", decl) + "\n" : "")
                 + "BEGIN\n" + pre + body + "\nEND $fn$";
+        }
+
+        /// <summary>A DML trigger as a PL/pgSQL function run after each statement, with the inserted and
+        /// deleted rows as PostgreSQL transition tables of those names; one PostgreSQL trigger per event.</summary>
+        public List<string> Trigger(TriggerStatementBody t)
+        {
+            Plpg = true;
+            plTables = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            fnName = t.Name.BaseIdentifier.Value;
+            var decl = new List<string>();
+            string body = Pl(t.StatementList.Statements, decl), fn = Q("trg_" + fnName), table = Table(t.TriggerObject.Name);
+            var sql = new List<string> { "CREATE OR REPLACE FUNCTION " + fn + "() RETURNS trigger LANGUAGE plpgsql AS $fn$\n#variable_conflict use_column\n"
+                + (decl.Count > 0 ? "DECLARE " + string.Join(" ", decl) + "\n" : "") + "BEGIN\n" + body + "\nRETURN NULL;\nEND $fn$" };
+            foreach (var a in t.TriggerActions)
+            {
+                string ev = a.TriggerActionType.ToString().ToUpperInvariant();
+                sql.Add("CREATE TRIGGER " + Q(fnName + "_" + ev) + " AFTER " + ev + " ON " + table + " REFERENCING "
+                    + (ev != "INSERT" ? "OLD TABLE AS \"deleted\" " : "") + (ev != "DELETE" ? "NEW TABLE AS \"inserted\" " : "")
+                    + "FOR EACH STATEMENT EXECUTE FUNCTION " + fn + "()");
+            }
+            return sql;
         }
 
         string PlTable(DeclareTableVariableBody b)

@@ -1,0 +1,389 @@
+-- Area 2 (vouchers): the tables of the voucher classes.
+
+-- tblSanad (minimal, merge with SanadData's)
+-- The voucher header, with only the columns the voucher-line classes read.
+CREATE TABLE tblSanad (
+    SanadID int IDENTITY(1,1) NOT NULL,
+    GSanadID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    SanadNo nvarchar(20) NULL,
+    SanadMosalsal int NULL,
+    SanadDate nvarchar(10) NULL,
+    SanadDesc nvarchar(500) NULL,
+    OperKind tinyint NULL,
+    GOperID uniqueidentifier NULL,
+    Status tinyint NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(20) NULL,
+    LastUpdatedBy uniqueidentifier NULL,
+    LastUpdatedDate nvarchar(20) NULL,
+    OkBy uniqueidentifier NULL,
+    FinancialYear int NULL,
+    GCompanyID uniqueidentifier NULL
+)
+GO
+-- tblSanadrad2 (minimal, merge with SanadData's): vouchers (GSerialID) merged into one (GSanadID).
+CREATE TABLE tblSanadrad2 (
+    GSanadradID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GSanadID uniqueidentifier NOT NULL,
+    GSerialID uniqueidentifier NOT NULL
+)
+GO
+-- OperKind (minimal, merge with SanadData's): the operation kinds that produce vouchers.
+CREATE TABLE OperKind (
+    Code tinyint NOT NULL PRIMARY KEY,
+    Title nvarchar(100) NULL
+)
+GO
+
+-- SanadradData, SanadForExcelDAL: voucher lines.
+-- SubDetailID, SubDetailID5 and SubDetailID6 are the older integer keys of a line's detail-ledger
+-- items; a line whose level is still unset there is what UpdateForFixArticle fills in.
+CREATE TABLE tblSanadrad (
+    SanadradID int IDENTITY(1,1) NOT NULL,
+    GSanadradID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GSanadID uniqueidentifier NOT NULL,
+    GAccID uniqueidentifier NULL,
+    Debit money NOT NULL DEFAULT 0,
+    Credit money NOT NULL DEFAULT 0,
+    AccKind tinyint NULL,
+    SerialId int NULL,
+    Description nvarchar(500) NULL,
+    GSubDetailID uniqueidentifier NULL,
+    GSubDetailID5 uniqueidentifier NULL,
+    GSubDetailID6 uniqueidentifier NULL,
+    GCurrencyTypeID uniqueidentifier NULL,
+    CurrencyPrice decimal(18, 4) NULL,
+    CurrencyRate decimal(18, 4) NULL,
+    GCompanyID uniqueidentifier NULL,
+    VatKind int NULL,
+    MashmolKind int NULL,
+    GSubDetailIDVAT uniqueidentifier NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate datetime NULL,
+    ArticleTypeCode int NOT NULL DEFAULT 0,
+    TaxId nvarchar(50) NULL,
+    TaxIdUserId uniqueidentifier NULL,
+    TaxIdDateTime datetime NULL,
+    TikStatus int NULL,
+    TikDate datetime NULL,
+    TikRahgiri nvarchar(100) NULL,
+    SubDetailID int NULL,
+    SubDetailID5 int NULL,
+    SubDetailID6 int NULL
+)
+GO
+-- Lines of deleted vouchers, as they were when deleted.
+CREATE TABLE tblSanadrad_Deleted (
+    SanadradID int NOT NULL,
+    GSanadradID uniqueidentifier NOT NULL PRIMARY KEY,
+    GSanadID uniqueidentifier NOT NULL,
+    GAccID uniqueidentifier NULL,
+    Debit money NOT NULL DEFAULT 0,
+    Credit money NOT NULL DEFAULT 0,
+    AccKind tinyint NULL,
+    SerialId int NULL,
+    Description nvarchar(500) NULL,
+    GSubDetailID uniqueidentifier NULL,
+    GSubDetailID5 uniqueidentifier NULL,
+    GSubDetailID6 uniqueidentifier NULL,
+    GCurrencyTypeID uniqueidentifier NULL,
+    CurrencyPrice decimal(18, 4) NULL,
+    CurrencyRate decimal(18, 4) NULL,
+    GCompanyID uniqueidentifier NULL,
+    VatKind int NULL,
+    MashmolKind int NULL,
+    GSubDetailIDVAT uniqueidentifier NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate datetime NULL,
+    TaxId nvarchar(50) NULL,
+    TaxIdUserId uniqueidentifier NULL,
+    TaxIdDateTime datetime NULL
+)
+GO
+-- The statuses a line can be ticked with (SanadradData.*_TickStatus, UpdateTik).
+CREATE TABLE TickStatus (
+    TikStatusCode int NOT NULL PRIMARY KEY,
+    TikStatusTitle nvarchar(100) NULL
+)
+GO
+-- Lines of a voucher being saved, held per user while usp_Sanad_CheckCredKind checks them.
+CREATE TABLE TmpSrad (
+    TmpSradID int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    AccKind tinyint NULL,
+    GuCode uniqueidentifier NOT NULL,
+    SanadDate nvarchar(10) NULL,
+    GAccId uniqueidentifier NULL,
+    GSubDetailID uniqueidentifier NULL,
+    GSubDetailID5 uniqueidentifier NULL,
+    GSubDetailID6 uniqueidentifier NULL,
+    Debit money NOT NULL DEFAULT 0,
+    Credit money NOT NULL DEFAULT 0
+)
+GO
+-- SanadForExcelDAL: vouchers chosen for export, and spreadsheet rows waiting to be imported.
+CREATE TABLE tbl_ExportImportSanad (
+    ExportImportSanadID int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    SanadNo nvarchar(20) NULL,
+    GSanadId uniqueidentifier NOT NULL
+)
+GO
+CREATE TABLE tblSanadradExcelTemp (
+    Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    GSanadID uniqueidentifier NULL,
+    SanadNo nvarchar(20) NULL,
+    SanadDate nvarchar(10) NULL,
+    SanadDesc nvarchar(500) NULL,
+    FinancialYear int NULL,
+    AccCode nvarchar(50) NULL,
+    SubDetailCode nvarchar(50) NULL,
+    SubDetailCode5 nvarchar(50) NULL,
+    SubDetailCode6 nvarchar(50) NULL,
+    Debit money NULL,
+    Credit money NULL,
+    Description nvarchar(500) NULL,
+    GCurrencyTypeID uniqueidentifier NULL,
+    CurrencyPrice decimal(18, 4) NULL,
+    CurrencyRate decimal(18, 4) NULL
+)
+GO
+-- NoteDAL: the users' notes.
+CREATE TABLE Notes (
+    NoteId int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    NoteDate nvarchar(10) NULL,
+    NoteTitle nvarchar(200) NULL,
+    NoteDesc nvarchar(max) NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(20) NULL,
+    LastUpdatedBy uniqueidentifier NULL,
+    LastUpdatedDate nvarchar(20) NULL,
+    OKBy uniqueidentifier NULL,
+    OKDate nvarchar(20) NULL
+)
+GO
+-- SharhDAL: stock descriptions of voucher lines, and the log of reports opened.
+CREATE TABLE tblSharh (
+    sharhID tinyint IDENTITY(1,1) NOT NULL,
+    GsharhID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    sharh nvarchar(500) NULL,
+    GCompanyID uniqueidentifier NULL
+)
+GO
+CREATE TABLE RptLog (
+    RptLogId int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    UserCode nvarchar(50) NULL,
+    EnterDate datetime NULL,
+    RptFileName nvarchar(200) NULL,
+    GuCode nvarchar(100) NULL
+)
+GO
+-- OkNokDescDAL: reasons for accepting or rejecting an operation.
+CREATE TABLE OkNokDesc (
+    OkNokDescID uniqueidentifier NOT NULL PRIMARY KEY,
+    OkNokDescCode nvarchar(10) NULL,
+    OkNokDescTitle nvarchar(200) NULL,
+    OperKindCodes nvarchar(max) NULL,
+    GCreatedBy uniqueidentifier NOT NULL,
+    CreatedDate nvarchar(20) NULL,
+    LastUpdatedBy uniqueidentifier NULL,
+    LastUpdatedDate nvarchar(20) NULL
+)
+GO
+-- TransferSanadDAL: the fiscal years of each company (Company), each in its own database.
+CREATE TABLE Years (
+    YearID int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    CompanyID int NOT NULL,
+    yYear int NOT NULL,
+    DBName nvarchar(100) NULL,
+    FromDate nvarchar(10) NULL,
+    ToDate nvarchar(10) NULL
+)
+GO
+
+-- ControlAsnadDAL: the operations that post vouchers, with only the columns its checks read.
+-- Tables of other areas, written here minimally until those areas define them:
+-- tblDaryaft, tblPardakht (minimal, merge with area 4's)
+CREATE TABLE tblDaryaft (
+    GDaryaftID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    DaryaftNo nvarchar(20) NULL,
+    DaryaftDate nvarchar(10) NULL,
+    Description nvarchar(500) NULL,
+    RegDate nvarchar(20) NULL,
+    FinancialYear int NULL,
+    GSanadID uniqueidentifier NULL
+)
+GO
+CREATE TABLE tblPardakht (
+    GPardakhtID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    PardakhtNo nvarchar(20) NULL,
+    PardakhtDate nvarchar(10) NULL,
+    Description nvarchar(500) NULL,
+    RegDate nvarchar(20) NULL,
+    FinancialYear int NULL,
+    GSanadID uniqueidentifier NULL
+)
+GO
+-- tblChkpPass, tblChkpEbtal, TransChkdMaster, tblBankToCashChkp (minimal, merge with area 5's)
+CREATE TABLE tblChkpPass (
+    PassID int IDENTITY(1,1) NOT NULL,
+    GPassID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    PassDate nvarchar(10) NULL,
+    Description nvarchar(500) NULL
+)
+GO
+CREATE TABLE tblChkpEbtal (
+    EbtalID int IDENTITY(1,1) NOT NULL,
+    GEbtalID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    EbtalDate nvarchar(10) NULL,
+    Description nvarchar(500) NULL
+)
+GO
+CREATE TABLE TransChkdMaster (
+    GTransChkdMasterId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    TransChkdNo nvarchar(20) NULL,
+    TransDate nvarchar(10) NULL,
+    Description nvarchar(500) NULL,
+    OperKind tinyint NULL,
+    FinancialYear int NULL,
+    GSanadID uniqueidentifier NULL
+)
+GO
+CREATE TABLE tblBankToCashChkp (
+    BankToCashID int IDENTITY(1,1) NOT NULL,
+    GBankToCashID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    BankToCashDate nvarchar(10) NULL,
+    Description nvarchar(500) NULL
+)
+GO
+-- The sales, purchase, service and stock operations (no DAL class of this library writes them).
+CREATE TABLE Branches (
+    GBranchId uniqueidentifier NOT NULL PRIMARY KEY,
+    BranchName nvarchar(100) NULL
+)
+GO
+CREATE TABLE BuyFacture (
+    GBuyFactureID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    BuyFactureNo nvarchar(20) NULL,
+    BuyFactureDate datetime NULL,
+    BuyFactureDesc nvarchar(500) NULL,
+    CreatedDate nvarchar(20) NULL,
+    FinancialYear int NULL,
+    GSanadID uniqueidentifier NULL
+)
+GO
+CREATE TABLE SaleFactorMaster (
+    GSaleFactorMasterID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    SaleFactorNo nvarchar(20) NULL,
+    AtfNo nvarchar(20) NULL,
+    SaleFactorDate nvarchar(10) NULL,
+    SaleFactorDesc nvarchar(500) NULL,
+    IsPersonal bit NULL,
+    GBranchID uniqueidentifier NULL,
+    GCustomerID uniqueidentifier NULL,
+    EshterakNo nvarchar(50) NULL,
+    Phone nvarchar(50) NULL,
+    CompanyName nvarchar(200) NULL,
+    IsLegal bit NULL,
+    LegalNo nvarchar(20) NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(20) NULL,
+    AccYear int NULL,
+    GSanadID uniqueidentifier NULL,
+    GSubDetailID4 uniqueidentifier NULL,
+    GSubDetailID5 uniqueidentifier NULL
+)
+GO
+CREATE TABLE SaleReturnFactorMaster (
+    GSaleReturnFactorMasterID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    SaleReturnFactorNo nvarchar(20) NULL,
+    SaleReturnFactorDate nvarchar(10) NULL,
+    SaleReturnFactorDesc nvarchar(500) NULL,
+    CreatedDate nvarchar(20) NULL,
+    AccYear int NULL,
+    GSanadID uniqueidentifier NULL
+)
+GO
+CREATE TABLE CRMFactorService (
+    GCRMFactorServiceID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    CRMFactorServiceNo nvarchar(20) NULL,
+    CRMFactorServiceDate nvarchar(10) NULL,
+    CRMFactorServiceDesc nvarchar(500) NULL,
+    CreatedDate nvarchar(20) NULL,
+    AccYear int NULL,
+    GSanadID uniqueidentifier NULL
+)
+GO
+CREATE TABLE tblInv (
+    GInvID uniqueidentifier NOT NULL PRIMARY KEY,
+    InvName nvarchar(100) NULL,
+    GTafzilID uniqueidentifier NULL,
+    GTafzilID5 uniqueidentifier NULL,
+    GTafzilID6 uniqueidentifier NULL
+)
+GO
+CREATE TABLE FinalStatus (
+    Code tinyint NOT NULL PRIMARY KEY,
+    Title nvarchar(50) NULL
+)
+GO
+CREATE TABLE StockReciveKind (
+    ReciveKindCode tinyint NOT NULL PRIMARY KEY,
+    ReciveKindName nvarchar(100) NULL
+)
+GO
+CREATE TABLE StockOrderKind (
+    OrderKindCode tinyint NOT NULL PRIMARY KEY,
+    OrderKindName nvarchar(100) NULL
+)
+GO
+CREATE TABLE tblReceiptStock (
+    GReceiptStockID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    ReceiptStockNo nvarchar(20) NULL,
+    AtfNo nvarchar(20) NULL,
+    ReceiptStockDate nvarchar(10) NULL,
+    ReceiptStockTime nvarchar(5) NULL,
+    ReciveKindCode tinyint NULL,
+    GInvID uniqueidentifier NULL,
+    GCustID uniqueidentifier NULL,
+    ReceiptStockDesc nvarchar(500) NULL,
+    FinalStatusCode tinyint NULL,
+    RegDate nvarchar(20) NULL,
+    GCreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(20) NULL,
+    FinancialYear int NULL,
+    GSanadID uniqueidentifier NULL,
+    GTafzil5Id uniqueidentifier NULL,
+    GTafzil6Id uniqueidentifier NULL
+)
+GO
+CREATE TABLE tblOrderStock (
+    GOrderStockID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    OrderStockNo nvarchar(20) NULL,
+    AtfNo nvarchar(20) NULL,
+    OrderStockDate nvarchar(10) NULL,
+    OrderStockTime nvarchar(5) NULL,
+    OrderKindCode tinyint NULL,
+    GInvID uniqueidentifier NULL,
+    GTafzilID uniqueidentifier NULL,
+    OrderStockDesc nvarchar(500) NULL,
+    FinalStatusCode tinyint NULL,
+    RegDate nvarchar(20) NULL,
+    GCreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(20) NULL,
+    FinancialYear int NULL,
+    GTafzilID5 uniqueidentifier NULL,
+    GTafzilID6 uniqueidentifier NULL
+)
+GO
+-- MoghayeratResolve (minimal, merge with area 4's): bank-statement differences resolved against
+-- voucher lines (SanadradData.SelectForMoghayerat, SelectForMoghayeratResolve).
+CREATE TABLE MoghayeratResolve (
+    GID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GResolveID uniqueidentifier NULL,
+    GSanadRadID uniqueidentifier NULL,
+    GMoghayeratDetailID uniqueidentifier NULL,
+    RegDate datetime NULL,
+    Description nvarchar(500) NULL,
+    GuCode uniqueidentifier NULL,
+    isSystem bit NULL
+)
+GO
