@@ -400,6 +400,7 @@ namespace SqlServerStandIn.Engine
                     Db.Funcs[fn.Name.BaseIdentifier.Value] = fn;
                     return Flow.Next;
                 case ViewStatementBody vw: CreateView(vw); return Flow.Next;
+                case TriggerStatementBody tg: { var tr = new Tr(this); foreach (var sql in tr.Trigger(tg)) Pg(sql, new()); return Flow.Next; }
                 case DropProcedureStatement dp: foreach (var o in dp.Objects) Db.Procs.TryRemove(o.BaseIdentifier.Value, out _); return Flow.Next;
                 case DropFunctionStatement df:
                     foreach (var o in df.Objects)

@@ -760,6 +760,28 @@ namespace SqlServerStandIn.Engine
                 + "BEGIN\n" + pre + body + "\nEND $fn$";
         }
 
+        /// <summary>A DML trigger as a PL/pgSQL trigger function and one statement-level PostgreSQL trigger per
+        /// event, whose transition tables are named inserted and deleted as in SQL Server.</summary>
+        public List<string> Trigger(TriggerStatementBody t)
+        {
+            Plpg = true;
+            plTables = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            fnName = t.Name.BaseIdentifier.Value;
+            var decl = new List<string>();
+            string body = Pl(t.StatementList.Statements, decl), table = Table(t.TriggerObject.Name);
+            var list = new List<string> { "CREATE OR REPLACE FUNCTION " + Q("trg_" + fnName) + "() RETURNS trigger LANGUAGE plpgsql AS $fn$\n#variable_conflict use_column\n"
+                + (decl.Count > 0 ? "DECLARE " + string.Join(" ", decl) + "\n" : "") + "BEGIN\n" + body + "\nRETURN NULL;\nEND $fn$" };
+            if (t.TriggerType == TriggerType.InsteadOf) throw new SqlError(50000, "The stand-in does not support INSTEAD OF triggers.");
+            foreach (var a in t.TriggerActions)
+            {
+                string ev = a.TriggerActionType.ToString().ToUpperInvariant();
+                string refs = ev == "INSERT" ? "NEW TABLE AS inserted" : ev == "DELETE" ? "OLD TABLE AS deleted" : "OLD TABLE AS deleted NEW TABLE AS inserted";
+                list.Add("CREATE TRIGGER " + Q(fnName + "_" + ev.ToLowerInvariant()) + " AFTER " + ev + " ON " + table + " REFERENCING " + refs
+                    + " FOR EACH STATEMENT EXECUTE FUNCTION " + Q("trg_" + fnName) + "()");
+            }
+            return list;
+        }
+
         string PlTable(DeclareTableVariableBody b)
         {
             string pg = "#@" + fnName + "_" + b.VariableName.Value.TrimStart('@');
