@@ -116,7 +116,9 @@ CREATE TABLE WorkHistory (
 GO
 CREATE TABLE tblCoding (
     GAccID uniqueidentifier NOT NULL PRIMARY KEY,
-    AccCode nvarchar(50) NULL
+    AccCode nvarchar(50) NULL,
+    AccName nvarchar(200) NULL,
+    GParentID uniqueidentifier NULL
 )
 GO
 CREATE TABLE tblDetailGroup (
@@ -182,7 +184,9 @@ CREATE TABLE tblGlobalValue (
     FinancialYear int NULL,
     AccYear int NULL,
     GFirstSanadID uniqueidentifier NULL,
-    CheckMahiat bit NULL
+    CheckMahiat bit NULL,
+    GCloseTempSanadID uniqueidentifier NULL,
+    GCloseYearSanadID uniqueidentifier NULL
 )
 GO
 CREATE TABLE ArticleType (

@@ -1,0 +1,178 @@
+-- Area 2 (vouchers): stored procedures.
+
+-- SanadData.Insert: saves a voucher header and selects its GSanadID. An empty GSanadID (or one
+-- no voucher has) inserts a new voucher, an existing one is updated in place. An empty SanadNo
+-- takes the year's next number (six digits, '000013'), or keeps the voucher's own number on an
+-- update; a number that another voucher of the year already has is refused. Empty user ids
+-- are stored as NULL.
+CREATE PROCEDURE usp_SanadUpdate
+    @GSanadID uniqueidentifier,
+    @SanadNo nvarchar(20) = '',
+    @SanadDate nvarchar(10) = NULL,
+    @TaxID nvarchar(50) = NULL,
+    @SanadDesc nvarchar(500) = '',
+    @OperKind tinyint = 0,
+    @OperID int = 0,
+    @GOperID uniqueidentifier = NULL,
+    @Status tinyint = 0,
+    @FinancialYear int,
+    @CreatedBy uniqueidentifier = NULL,
+    @CreatedDate nvarchar(20) = NULL,
+    @LastUpdatedBy uniqueidentifier = NULL,
+    @LastUpdatedDate nvarchar(20) = '',
+    @OkBy uniqueidentifier = NULL,
+    @OkDate nvarchar(20) = '',
+    @GCompanyID uniqueidentifier = NULL,
+    @IsMerge bit = 0
+AS
+BEGIN
+    SET NOCOUNT ON
+    DECLARE @Empty uniqueidentifier, @Exists bit
+    SET @Empty = '00000000-0000-0000-0000-000000000000'
+    IF @GSanadID IS NULL OR @GSanadID = @Empty
+        SET @GSanadID = NEWID()
+    SET @Exists = 0
+    IF EXISTS (SELECT 1 FROM tblSanad WHERE GSanadID = @GSanadID)
+        SET @Exists = 1
+    IF @CreatedBy = @Empty SET @CreatedBy = NULL
+    IF @LastUpdatedBy = @Empty SET @LastUpdatedBy = NULL
+    IF @OkBy = @Empty SET @OkBy = NULL
+    IF @GOperID = @Empty SET @GOperID = NULL
+
+    IF ISNULL(@SanadNo, '') = '' AND @Exists = 1
+        SELECT @SanadNo = SanadNo FROM tblSanad WHERE GSanadID = @GSanadID
+    IF ISNULL(@SanadNo, '') = ''
+        SELECT @SanadNo = RIGHT('000000' + CAST(ISNULL(MAX(CAST(SanadNo AS bigint)), 0) + 1 AS nvarchar(10)), 6)
+        FROM tblSanad WHERE FinancialYear = @FinancialYear
+    IF EXISTS (SELECT 1 FROM tblSanad WHERE FinancialYear = @FinancialYear AND SanadNo = @SanadNo AND GSanadID <> @GSanadID)
+    BEGIN
+        RAISERROR(N'Duplicate voucher number %s in financial year %d.', 16, 1, @SanadNo, @FinancialYear)
+        RETURN
+    END
+
+    IF @Exists = 1
+        UPDATE tblSanad SET SanadNo = @SanadNo, SanadDate = @SanadDate, TaxID = @TaxID, SanadDesc = @SanadDesc, OperKind = @OperKind,
+            OperID = @OperID, GOperID = @GOperID, Status = @Status, FinancialYear = @FinancialYear, LastUpdatedBy = @LastUpdatedBy,
+            LastUpdatedDate = @LastUpdatedDate, OkBy = @OkBy, OkDate = @OkDate, GCompanyID = @GCompanyID, IsMerge = @IsMerge
+        WHERE GSanadID = @GSanadID
+    ELSE
+    BEGIN
+        DECLARE @SanadMosalsal int, @SanadTime nvarchar(10)
+        SELECT @SanadMosalsal = ISNULL(MAX(SanadMosalsal), 0) + 1 FROM tblSanad WHERE FinancialYear = @FinancialYear
+        SET @SanadTime = CONVERT(nvarchar(8), GETDATE(), 108)
+        INSERT INTO tblSanad (GSanadID, SanadNo, SanadMosalsal, SanadDate, SanadTime, SanadDesc, OperKind, OperID, GOperID, Status,
+            CreatedBy, CreatedDate, LastUpdatedBy, LastUpdatedDate, OkBy, OkDate, FinancialYear, GCompanyID, IsMerge, TaxID, ZamimeCount)
+        VALUES (@GSanadID, @SanadNo, @SanadMosalsal, @SanadDate, @SanadTime, @SanadDesc, @OperKind, @OperID, @GOperID, @Status,
+            @CreatedBy, @CreatedDate, @LastUpdatedBy, @LastUpdatedDate, @OkBy, @OkDate, @FinancialYear, @GCompanyID, @IsMerge, @TaxID, 0)
+    END
+    SELECT @GSanadID AS GSanadID
+END
+GO
+-- SanadData.SelectAllWithOperKindName: the year's vouchers that a child user of @ParentGuCode
+-- created (or that have no creator), with the operation kind's title, newest number first.
+CREATE PROCEDURE usp_SanadSelectAll
+    @ParentGuCode uniqueidentifier,
+    @FinancialYear int
+AS
+BEGIN
+    SELECT * FROM View_Sanad
+    WHERE FinancialYear = @FinancialYear
+        AND (CreatedBy IN (SELECT GuCode FROM TUA_ChildUser WHERE ParentGuCode = @ParentGuCode) OR CreatedBy IS NULL)
+    ORDER BY CAST(SanadNo AS bigint) DESC
+END
+GO
+-- The same list for the ERP edition of the program.
+CREATE PROCEDURE usp_SanadErpSelectAll
+    @ParentGuCode uniqueidentifier,
+    @FinancialYear int
+AS
+BEGIN
+    EXEC usp_SanadSelectAll @ParentGuCode = @ParentGuCode, @FinancialYear = @FinancialYear
+END
+GO
+-- SanadData.ConvertTajmieSanadByGuid: makes the summarised voucher @GSanadID (tblSanad2) a real
+-- voucher: its header goes to tblSanad (when no voucher has that id yet), the lines of every
+-- voucher it covers move to it, those vouchers are deleted, and the summary then covers itself
+-- only. A summary of more than one voucher becomes a merged voucher (IsMerge = 1).
+CREATE PROCEDURE usp_ConvertTajmieSanadByGuid
+    @GSanadID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON
+    IF NOT EXISTS (SELECT 1 FROM tblSanad2 WHERE GSanadID = @GSanadID)
+        RETURN
+    DECLARE @Count int
+    SELECT @Count = COUNT(*) FROM tblSanadrad2 WHERE GSanadID = @GSanadID
+    IF NOT EXISTS (SELECT 1 FROM tblSanad WHERE GSanadID = @GSanadID)
+        INSERT INTO tblSanad (GSanadID, SanadNo, SanadMosalsal, SanadDate, SanadDesc, OperKind, Status, CreatedBy, CreatedDate,
+            LastUpdatedBy, LastUpdatedDate, FinancialYear, GCompanyID, IsMerge, ZamimeCount)
+        SELECT GSanadID, SanadNo, (SELECT ISNULL(MAX(SanadMosalsal), 0) + 1 FROM tblSanad WHERE FinancialYear = S2.FinancialYear),
+            SanadDate, SanadDesc, 0, ISNULL(Status, 0), CreatedBy, CreatedDate, LastUpdatedBy, LastUpdatedDate, FinancialYear, GCompanyID, 0, 0
+        FROM tblSanad2 AS S2 WHERE GSanadID = @GSanadID
+    ELSE
+        UPDATE tblSanad SET SanadDate = S2.SanadDate, SanadDesc = S2.SanadDesc
+        FROM tblSanad INNER JOIN tblSanad2 AS S2 ON tblSanad.GSanadID = S2.GSanadID
+        WHERE tblSanad.GSanadID = @GSanadID
+    UPDATE tblSanadrad SET GSanadID = @GSanadID
+    WHERE GSanadID IN (SELECT GSerialId FROM tblSanadrad2 WHERE GSanadID = @GSanadID AND GSerialId <> @GSanadID)
+    DELETE FROM tblSanad
+    WHERE GSanadID IN (SELECT GSerialId FROM tblSanadrad2 WHERE GSanadID = @GSanadID AND GSerialId <> @GSanadID)
+    IF @Count > 1
+        UPDATE tblSanad SET IsMerge = 1 WHERE GSanadID = @GSanadID
+    DELETE FROM tblSanadrad2 WHERE GSanadID = @GSanadID
+    INSERT INTO tblSanadrad2 (GSanadradID, GSanadID, GCompanyID, GSerialId)
+    SELECT NEWID(), GSanadID, GCompanyID, GSanadID FROM tblSanad2 WHERE GSanadID = @GSanadID
+END
+GO
+-- SanadData.ConvertTajmieSanad: the same for the summary that covers voucher @GSanadID.
+CREATE PROCEDURE usp_ConvertTajmieSanad
+    @GSanadID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON
+    DECLARE @GSummaryID uniqueidentifier
+    SELECT TOP 1 @GSummaryID = GSanadID FROM tblSanadrad2 WHERE GSerialId = @GSanadID
+    IF @GSummaryID IS NOT NULL
+        EXEC usp_ConvertTajmieSanadByGuid @GSanadID = @GSummaryID
+END
+GO
+
+-- stp_tblSanadrad (minimal, merge with SanadradData's): inserts one voucher line, as
+-- SanadData.Insert saves a voucher's lines through SanadradData.Insert.
+CREATE PROCEDURE stp_tblSanadrad
+    @GSanadID uniqueidentifier,
+    @GAccID uniqueidentifier,
+    @Debit decimal(18, 2),
+    @Credit decimal(18, 2),
+    @AccKind tinyint = NULL,
+    @SerialId int = NULL,
+    @Description nvarchar(500) = '',
+    @GSubDetailID uniqueidentifier = NULL,
+    @GSubDetailID5 uniqueidentifier = NULL,
+    @GSubDetailID6 uniqueidentifier = NULL,
+    @GCurrencyTypeID uniqueidentifier = NULL,
+    @CurrencyPrice decimal(18, 4) = NULL,
+    @CurrencyRate decimal(18, 4) = NULL,
+    @GCompanyID uniqueidentifier = NULL,
+    @VatKind int = NULL,
+    @MashmolKind int = NULL,
+    @GSubDetailIDVAT uniqueidentifier = NULL,
+    @CreatedBy uniqueidentifier = NULL,
+    @CreatedDate datetime = NULL,
+    @ArticleTypeCode int = NULL,
+    @TaxId nvarchar(50) = NULL,
+    @TaxIdUserId uniqueidentifier = NULL,
+    @TaxIdDateTime datetime = NULL
+AS
+BEGIN
+    DECLARE @Empty uniqueidentifier
+    SET @Empty = '00000000-0000-0000-0000-000000000000'
+    INSERT INTO tblSanadrad (GSanadradID, GSanadID, GAccID, Debit, Credit, AccKind, SerialId, Description, GSubDetailID, GSubDetailID5,
+        GSubDetailID6, GCurrencyTypeID, CurrencyPrice, CurrencyRate, GCompanyID, VATKind, MashmolKind, GSubDetailIDVAT, CreatedBy,
+        CreatedDate, ArticleTypeCode, TaxId, TaxIdUserId, TaxIdDateTime)
+    VALUES (NEWID(), @GSanadID, @GAccID, @Debit, @Credit, @AccKind, @SerialId, @Description, NULLIF(@GSubDetailID, @Empty),
+        NULLIF(@GSubDetailID5, @Empty), NULLIF(@GSubDetailID6, @Empty), @GCurrencyTypeID, @CurrencyPrice, @CurrencyRate, @GCompanyID,
+        @VatKind, @MashmolKind, NULLIF(@GSubDetailIDVAT, @Empty), @CreatedBy, @CreatedDate, @ArticleTypeCode, @TaxId, @TaxIdUserId,
+        @TaxIdDateTime)
+END
+GO

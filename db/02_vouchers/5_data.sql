@@ -1,0 +1,13 @@
+-- Area 2 (vouchers): rows of lookup tables that no DAL method inserts.
+
+-- SanadData: the operations a voucher can come from (tblSanad.OperKind). 110 is a voucher
+-- copied from another database (SanadData.InsertToOtherDB); a voucher of no kind (0) is one
+-- entered by hand.
+INSERT INTO OperKind (Code, Title) VALUES (1, N'افتتاحیه')
+INSERT INTO OperKind (Code, Title) VALUES (10, N'دریافت')
+INSERT INTO OperKind (Code, Title) VALUES (20, N'پرداخت')
+INSERT INTO OperKind (Code, Title) VALUES (30, N'چک دریافتی')
+INSERT INTO OperKind (Code, Title) VALUES (40, N'چک پرداختی')
+INSERT INTO OperKind (Code, Title) VALUES (50, N'تنخواه')
+INSERT INTO OperKind (Code, Title) VALUES (110, N'سند انتقالی')
+GO
