@@ -103,5 +103,196 @@ namespace CaldaNia.Tests
             Exception ex = Assert.Throws<Exception>(() => NewSanad(year, "1403/02/02", sanadNo: "000001"));
             Assert.Contains("تکراری", ex.Message);
         }
+    
+
+        [Fact]
+        public void Delete_keeps_a_stamped_copy_listed_among_deleted_vouchers()
+        {
+            int year = NewYear();
+            Guid parent = Guid.NewGuid(), user = NewUser(parent), other = NewUser(Guid.NewGuid());
+            Guid gone = NewSanad(year, "1403/03/01", createdBy: user);
+            Guid kept = NewSanad(year, "1403/03/02", createdBy: user);
+            Guid foreign = NewSanad(year, "1403/03/03", createdBy: other);
+
+            SanadData.Delete(gone, parent);
+            Assert.Null(SanadData.Select(gone));
+            Assert.Equal(0, LineCount(gone));
+            SanadModel deleted = SanadData.SelectDeleted(gone);
+            Assert.Equal("000001", deleted.SanadNo);
+            Assert.Equal(parent, (Guid)StandInFixture.Execute("SELECT DeletedBy FROM View_Sanad_Deleted WHERE GSanadID = @G", ("@G", gone)));
+
+            SanadData.Delete(foreign, other);
+            Assert.Equal(new[] { gone }, SanadData.SelectAllDeleted(year, parent).Select(s => s.GSanadID));
+            Assert.Equal(new[] { kept }, SanadData.SelectAll(year, parent).Select(s => s.GSanadID));
+            Assert.Equal(new[] { kept }, SanadData.SelectAllWithOperKindName(year, parent).Select(s => s.GSanadID));
+            Assert.Equal(new[] { kept }, SanadData.SelectAllWithOperKindNameAndFasl(year, "1403/03/01", "1403/03/31", parent).Select(s => s.GSanadID));
+        }
+
+        [Fact]
+        public void Delete_by_operation_and_by_date()
+        {
+            int year = NewYear();
+            Guid oper = Guid.NewGuid();
+            Guid a = NewSanad(year, "1403/04/01", operKind: 10, gOper: oper);
+            Guid b = NewSanad(year, "1403/04/02", operKind: 10, gOper: oper);
+            Guid c = NewSanad(year, "1403/04/03", operKind: 20, gOper: oper);
+            Assert.Equal("دریافت", SanadData.SelectByOperID_OperKind(oper, 10).OperKindNameFromTable);
+
+            SanadData.DeleteExtraByGOperId(a, oper, 10, Guid.NewGuid());
+            Assert.NotNull(SanadData.Select(a));
+            Assert.Null(SanadData.Select(b));
+            SanadData.DeleteByGOperId(oper, 10, Guid.NewGuid());
+            Assert.Null(SanadData.Select(a));
+            Assert.NotNull(SanadData.Select(c));
+
+            SanadData.DeleteSanadByDate(20, "1403/04/01", "1403/04/02", year);
+            Assert.NotNull(SanadData.Select(c));
+            SanadData.DeleteSanadByDate(20, "1403/04/01", "1403/04/03", year);
+            Assert.Null(SanadData.Select(c));
+            Assert.Equal(0, LineCount(c));
+        }
+
+        [Fact]
+        public void Renumbering_and_number_lookups()
+        {
+            int year = NewYear();
+            Guid parent = Guid.NewGuid(), user = NewUser(parent);
+            Guid a = NewSanad(year, "1403/05/03", createdBy: user);
+            Guid b = NewSanad(year, "1403/05/01", createdBy: user);
+            Guid c = NewSanad(year, "1403/05/02", createdBy: user);
+
+            Assert.Equal("3", SanadData.MaxSanadNo(year, Guid.Empty));
+            SanadCriteria criteria = SanadData.GetCriteria(year);
+            Assert.Equal(("000001", "000003", "1403/05/01", "1403/05/03"), (criteria.MinNo, criteria.MaxNo, criteria.MinDate, criteria.MaxDate));
+            Assert.Equal(c, SanadData.GetNextSanadId(year, 2, parent));
+            Assert.Equal(a, SanadData.GetPreSanadId(year, 2, parent));
+            Assert.Equal(Guid.Empty, SanadData.GetNextSanadId(year, 3, parent));
+
+            // Renumbered by date: b, c, a.
+            SanadData.ReSanadNo("10", year);
+            Assert.Equal(new[] { "000010", "000011", "000012" }, new[] { b, c, a }.Select(g => SanadData.Select(g).SanadNo));
+            Assert.Equal(new[] { b, c, a }, SanadData.SelectbyFinancialYearList(year).Select(s => s.GSanadID));
+
+            // Make room for a voucher at 11: 11 and 12 move up by one.
+            SanadData.IncreaseSanadNo("000011", "999999", year);
+            Assert.Equal(new[] { "000010", "000012", "000013" }, new[] { b, c, a }.Select(g => SanadData.Select(g).SanadNo));
+            Assert.Null(SanadData.Exists("000011", year));
+
+            SanadData.UpdateSanadNo(" 000010 ", "000011", year, "1403/05/09");
+            SanadModel moved = SanadData.Exists("000011", year);
+            Assert.Equal((b, "1403/05/09"), (moved.GSanadID, moved.SanadDate));
+            SanadData.UpdateSanadNo("000011", "000020", year);
+            Assert.Equal("000020", SanadData.Select(b).SanadNo);
+        }
+
+        [Fact]
+        public void Status_notes_and_kind_updates()
+        {
+            int year = NewYear();
+            Guid g = NewSanad(year, "1403/06/01");
+            SanadModel sanad = SanadData.Select(g);
+            Assert.Equal(1, SanadData.SelectbyFinancialYear_Status(year));
+            Assert.False(SanadData.IsOk(g));
+
+            Guid approver = NewUser(Guid.NewGuid());
+            sanad.Status = "2"; sanad.OkBy = approver; sanad.OkDate = "1403/06/02";
+            SanadData.OkSanad(sanad);
+            Assert.True(SanadData.IsOk(g));
+            Assert.Equal(g, SanadData.SelectGIDByID(sanad.SanadID));
+            Assert.StartsWith("user ", SanadData.Select(g).OkName);
+
+            SanadData.UpdateStatus(sanad, "1");
+            Assert.Null(SanadData.SelectbyFinancialYear_Status(year));
+
+            sanad.SanadNote1 = "n1"; sanad.SanadNote2 = null; sanad.SanadNote3 = "n3";
+            SanadData.UpdateNote(sanad);
+            SanadModel noted = SanadData.Select(g);
+            Assert.Equal(("n1", "", "n3"), (noted.SanadNote1, noted.SanadNote2, noted.SanadNote3));
+
+            sanad.OperKind = 20;
+            SanadData.UpdateOperKind(sanad);
+            Assert.Equal(20, SanadData.Select(g).OperKind);
+            Assert.Equal(year, (int)SanadData.SelectbyFinancialYear(year).Tables[0].Rows[0]["FinancialYear"]);
+            Assert.Contains(SanadData.SelectDistinctYear(), s => s.FinancialYear == year);
+        }
+
+        [Fact]
+        public void Edgham_moves_lines_into_the_main_voucher_and_archives_the_merged()
+        {
+            int year = NewYear();
+            Guid main = NewSanad(year, "1403/07/01");
+            Guid merged = NewSanad(year, "1403/07/01", amount: 40);
+            SanadModel mainSanad = SanadData.Select(main);
+            mainSanad.CreatedBy = NewUser(Guid.NewGuid());
+
+            SanadData.InsertEdgham(mainSanad, new List<SanadModel> { SanadData.Select(merged) });
+            Assert.Null(SanadData.Select(merged));
+            Assert.Equal(4, LineCount(main));
+            Assert.Equal(1, Convert.ToInt32(StandInFixture.Execute("SELECT COUNT(*) FROM tblEdgham WHERE GMainSanadID = @G", ("@G", main))));
+            Assert.Equal("000002", StandInFixture.Execute("SELECT SanadNo FROM tblEdghamSanad WHERE GMainSanadID = @G", ("@G", main)));
+            Assert.Equal(2, Convert.ToInt32(StandInFixture.Execute("SELECT COUNT(*) FROM tblEdghamSanadrad WHERE GMainSanadID = @G AND GSanadID = @M", ("@G", main), ("@M", merged))));
+        }
+
+        [Fact]
+        public void Tajmi_summaries_cover_vouchers_and_convert_into_one()
+        {
+            int year = NewYear();
+            Guid a = NewSanad(year, "1403/08/01");
+            Guid b = NewSanad(year, "1403/08/01", amount: 30);
+            Guid c = NewSanad(year, "1403/08/02");
+            Assert.Equal(3, SanadData.SelectAllForTajmi(year).Count);
+            Assert.Equal("1", SanadData.GetNewSanad2No(year));
+
+            // A summary of a and b.
+            Guid summary = SanadData.Insert_Sanad2(new SanadModel { SanadNo = "1", SanadDate = "1403/08/01", SanadDesc = "sum", Status = "0", FinancialYear = year, CreatedDate = "1403/08/03" });
+            SanadData.Insert_Sanadrad2(new List<SanadradModel> { new SanadradModel { GSanadID = summary, GSerialID = a }, new SanadradModel { GSanadID = summary, GSerialID = b } });
+            Assert.True(SanadData.IsDuplicate(year, "1"));
+            Assert.False(SanadData.IsDuplicate(year, "2"));
+            Assert.Equal(new[] { c }, SanadData.SelectAllForTajmi(year).Select(s => s.GSanadID));
+            Assert.Equal(new[] { a, b }, SanadData.SelectActualSanadBySanad2(summary).Select(s => s.GSanadID).OrderBy(g => g == b));
+
+            // The rest of the year, each voucher its own summary.
+            SanadData.SaveAllSanadInTajmi(year);
+            List<SanadModel> summaries = SanadData.SelectAllSanad2(year);
+            Assert.Equal(new[] { (summary, true), (c, false) }, summaries.Select(s => (s.GSanadID, s.Edghami)));
+            // c came in under its own number 000003.
+            Assert.Equal("4", SanadData.GetNewSanad2No(year));
+            SanadData.ReSanad2No(c, "7");
+            Assert.True(SanadData.IsDuplicate(year, "7"));
+
+            SanadData.ConvertTajmieSanadByGuid(summary);
+            Assert.Null(SanadData.Select(a));
+            Assert.Null(SanadData.Select(b));
+            SanadModel converted = SanadData.Select(summary);
+            Assert.Equal(("1", "sum"), (converted.SanadNo, converted.SanadDesc));
+            Assert.Equal(4, LineCount(summary));
+
+            SanadData.DeleteSanad2(new SanadModel { GSanadID = c });
+            Assert.Equal(new[] { summary }, SanadData.SelectAllSanad2(year).Select(s => s.GSanadID));
+            SanadData.DeleteSanad2ByID("'" + summary + "'");
+            Assert.Empty(SanadData.SelectAllSanad2(year));
+        }
+
+        [Fact]
+        public void Copy_to_another_database_skips_vouchers_already_there()
+        {
+            int year = NewYear();
+            Guid a = NewSanad(year, "1403/09/01"), b = NewSanad(year, "1403/09/02");
+            string catalog = "vouchers_copy";
+            SqlConnectionStringBuilder destination = new SqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString) { InitialCatalog = catalog };
+            List<SanadModel> sanads = SanadData.SelectAllByListID("'" + a + "','" + b + "'");
+            Assert.Equal(2, sanads.Count);
+
+            Assert.Equal("'" + a + "'", SanadData.InsertToOtherDB(sanads.Where(s => s.GSanadID == a).ToList(), destination.ConnectionString));
+            Assert.Equal("'" + b + "'", SanadData.InsertToOtherDB(sanads, destination.ConnectionString));
+            SanadModel copy = SanadData.Select(b, DatabaseName: catalog);
+            Assert.Equal((110, "000002"), (copy.OperKind, copy.SanadNo));
+            Assert.Null(SanadData.Select(Guid.NewGuid(), DatabaseName: catalog));
+
+            copy.OperKind = 20;
+            SanadData.UpdateOperKindInOtherDB(copy, destination.ConnectionString);
+            Assert.Equal(20, SanadData.Select(b, DatabaseName: catalog).OperKind);
+            Assert.Equal(0, SanadData.Select(b).OperKind);
+        }
     }
 }
