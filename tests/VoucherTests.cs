@@ -56,6 +56,29 @@ namespace CaldaNia.Tests
             return user;
         }
 
+
+        /// <summary>A Kol account and a Moin account under it (tblCoding is written by area 1's classes).</summary>
+        static (Guid Kol, Guid Moin) NewAccount(string code)
+        {
+            Guid kol = Guid.NewGuid(), moin = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblCoding (GAccID, AccCode, AccName) VALUES (@G, @C, @N)", ("@G", kol), ("@C", code), ("@N", "Kol " + code));
+            StandInFixture.Execute("INSERT INTO tblCoding (GAccID, AccCode, AccName, GParentID) VALUES (@G, @C, @N, @P)",
+                ("@G", moin), ("@C", code + "01"), ("@N", "Moin " + code), ("@P", kol));
+            return (kol, moin);
+        }
+
+        static Guid NewSubDetail(string code)
+        {
+            Guid g = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblSubDetailGroup (GSubDetailID, SubDetailCode, SubDetailName) VALUES (@G, @C, @N)", ("@G", g), ("@C", code), ("@N", "Tafzil " + code));
+            return g;
+        }
+
+        static string Code()
+        {
+            return Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
         [Fact]
         public void Insert_numbers_saves_lines_and_updates_in_place()
         {
@@ -293,6 +316,57 @@ namespace CaldaNia.Tests
             SanadData.UpdateOperKindInOtherDB(copy, destination.ConnectionString);
             Assert.Equal(20, SanadData.Select(b, DatabaseName: catalog).OperKind);
             Assert.Equal(0, SanadData.Select(b).OperKind);
+        }
+
+        [Fact]
+        public void Prints_list_lines_and_totals_per_account()
+        {
+            int year = NewYear();
+            string cashCode = "1" + Code();
+            var cash = NewAccount(cashCode);
+            var bank = NewAccount("2" + Code());
+            Guid tafzil = NewSubDetail(Code());
+            SanadModel sanad = new SanadModel
+            {
+                SanadDate = "1403/10/01", SanadDesc = "print", FinancialYear = year, OperKind = 20,
+                lstSanadrad = new List<SanadradModel> { Line(cash.Moin, 70, 0, tafzil), Line(cash.Moin, 30, 0), Line(bank.Moin, 0, 100) },
+            };
+            Guid g = SanadData.Insert(sanad);
+            NewSanad(year, "1403/10/02", gDebit: cash.Moin, gCredit: bank.Moin);
+
+            Assert.Equal(new[] { "000001" }, SanadData.SelectForPrintList(year, "000001", "000001", "", "", 20).Select(p => p.SanadNo));
+            Assert.Empty(SanadData.SelectForPrintList(year, "000001", "000002", "", "", 10));
+            List<PrintSanadRadModel> rad = SanadData.SelectForPrintRad(g);
+            Assert.Equal(3, rad.Count);
+            Assert.Equal(100, rad.Single(r => r.Credit > 0).Credit);
+
+            DataTable lines = SanadData.SelectForPrint(year, "000001", "000002", 20).Tables[0];
+            Assert.Equal(3, lines.Rows.Count);
+            Assert.Equal("بدهکار", lines.Rows[0]["PriceKind"]);
+            // Per account and detail account: the cash lines with and without a detail account stay apart.
+            Assert.Equal(3, SanadData.SelectForPrint21(year, "000001", "000001", 0).Tables[0].Rows.Count);
+            DataTable moin = SanadData.SelectForPrintMoin(year, "000001", "000002", 0).Tables[0];
+            Assert.Equal(4, moin.Rows.Count);
+            Assert.Equal(100m, moin.Rows[0]["Debit"]);
+            DataTable kol = SanadData.SelectForPrintKol(year, "000001", "000001", 0).Tables[0];
+            Assert.Equal((cashCode, 100m), ((string)kol.Rows[0]["KolAccCode"], (decimal)kol.Rows[0]["Debit"]));
+            DataTable classic = SanadData.SelectForPrintClassic(year, "000001", "000002", 0).Tables[0];
+            Assert.Equal(2, classic.Rows.Count);
+        }
+
+        [Fact]
+        public void Control_lists_balanced_and_unbalanced_vouchers()
+        {
+            int year = NewYear();
+            Guid ok = NewSanad(year, "1403/10/05");
+            Guid bad = SanadData.Insert(new SanadModel
+            {
+                SanadDate = "1403/10/06", FinancialYear = year,
+                lstSanadrad = new List<SanadradModel> { Line(Guid.NewGuid(), 10, 0), Line(Guid.NewGuid(), 0, 4) },
+            });
+            List<SanadControlModel> control = SanadData.SelectControlSanad(year, Guid.Empty);
+            Assert.Equal(new[] { (ok, "تراز", 100m), (bad, "غیر تراز", 10m) }, control.Select(c => (c.GSanadID, c.LastStatus, c.Debit)));
+            Assert.Equal("سند دستی", control[0].OperKindName);
         }
     }
 }

@@ -8,3 +8,9 @@ CREATE TABLE tblSubDetailGroup (
     SubDetailName nvarchar(200) NULL
 )
 GO
+-- The currencies a voucher line can be priced in.
+CREATE TABLE CurrencyType (
+    GCurrencyTypeID uniqueidentifier NOT NULL PRIMARY KEY,
+    CurrencyTypeName nvarchar(100) NULL
+)
+GO

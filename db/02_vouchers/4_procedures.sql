@@ -176,3 +176,69 @@ BEGIN
         @TaxIdDateTime)
 END
 GO
+
+-- SanadData's voucher prints: the vouchers of @FinancialYear numbered @SanadId1 to @SanadId2
+-- (voucher numbers, compared as text), of kind @OperKind (0: every kind), balanced ones only.
+-- usp_PrintSanadNew2: every line, debit lines first within each voucher.
+CREATE PROCEDURE usp_PrintSanadNew2
+    @SanadId1 nvarchar(20),
+    @SanadId2 nvarchar(20),
+    @FinancialYear int,
+    @OperKind tinyint = 0
+AS
+BEGIN
+    SELECT SanadNo, SanadDate, SanadDesc, GSanadID, SanadID, SanadradID, GSanadradID, KolAccCode, KolAccName, AccCode, AccName,
+        SubDetailCode, SubDetailName, SubDetailCode5, SubDetailName5, SubDetailCode6, SubDetailName6, Description, Debit, Credit,
+        PriceKind, CreatorName, UpdaterName, ConfirmName
+    FROM View_SanadInfo
+    WHERE FinancialYear = @FinancialYear AND SanadNo BETWEEN @SanadId1 AND @SanadId2 AND (OperKind = @OperKind OR @OperKind = 0) AND Status <> 9
+    ORDER BY SanadNo, PriceKind, SanadradID
+END
+GO
+-- usp_PrintSanadNew21: the lines summed per voucher, account and detail accounts.
+CREATE PROCEDURE usp_PrintSanadNew21
+    @SanadId1 nvarchar(20),
+    @SanadId2 nvarchar(20),
+    @FinancialYear int,
+    @OperKind tinyint = 0
+AS
+BEGIN
+    SELECT SanadNo, SanadDate, SanadDesc, GSanadID, KolAccCode, KolAccName, AccCode, AccName, SubDetailCode, SubDetailName,
+        SubDetailCode5, SubDetailName5, SubDetailCode6, SubDetailName6, SUM(Debit) AS Debit, SUM(Credit) AS Credit, PriceKind
+    FROM View_SanadInfo
+    WHERE FinancialYear = @FinancialYear AND SanadNo BETWEEN @SanadId1 AND @SanadId2 AND (OperKind = @OperKind OR @OperKind = 0) AND Status <> 9
+    GROUP BY SanadNo, SanadDate, SanadDesc, GSanadID, KolAccCode, KolAccName, AccCode, AccName, SubDetailCode, SubDetailName,
+        SubDetailCode5, SubDetailName5, SubDetailCode6, SubDetailName6, PriceKind
+    ORDER BY SanadNo, PriceKind, AccCode, SubDetailCode
+END
+GO
+-- usp_PrintSanadMoin: the lines summed per voucher and subsidiary (Moin) account.
+CREATE PROCEDURE usp_PrintSanadMoin
+    @SanadId1 nvarchar(20),
+    @SanadId2 nvarchar(20),
+    @FinancialYear int,
+    @OperKind tinyint = 0
+AS
+BEGIN
+    SELECT SanadNo, SanadDate, SanadDesc, GSanadID, KolAccCode, KolAccName, AccCode, AccName, SUM(Debit) AS Debit, SUM(Credit) AS Credit, PriceKind
+    FROM View_SanadInfo
+    WHERE FinancialYear = @FinancialYear AND SanadNo BETWEEN @SanadId1 AND @SanadId2 AND (OperKind = @OperKind OR @OperKind = 0) AND Status <> 9
+    GROUP BY SanadNo, SanadDate, SanadDesc, GSanadID, KolAccCode, KolAccName, AccCode, AccName, PriceKind
+    ORDER BY SanadNo, PriceKind, AccCode
+END
+GO
+-- usp_PrintSanadKol: the lines summed per voucher and general (Kol) account.
+CREATE PROCEDURE usp_PrintSanadKol
+    @SanadId1 nvarchar(20),
+    @SanadId2 nvarchar(20),
+    @FinancialYear int,
+    @OperKind tinyint = 0
+AS
+BEGIN
+    SELECT SanadNo, SanadDate, SanadDesc, GSanadID, KolAccCode, KolAccName, SUM(Debit) AS Debit, SUM(Credit) AS Credit, PriceKind
+    FROM View_SanadInfo
+    WHERE FinancialYear = @FinancialYear AND SanadNo BETWEEN @SanadId1 AND @SanadId2 AND (OperKind = @OperKind OR @OperKind = 0) AND Status <> 9
+    GROUP BY SanadNo, SanadDate, SanadDesc, GSanadID, KolAccCode, KolAccName, PriceKind
+    ORDER BY SanadNo, PriceKind, KolAccCode
+END
+GO
