@@ -88,7 +88,12 @@ namespace SqlServerStandIn.Engine
             else if (q is BinaryQueryExpression b)
             {
                 string op = b.BinaryQueryExpressionType switch { BinaryQueryExpressionType.Except => "EXCEPT", BinaryQueryExpressionType.Intersect => "INTERSECT", _ => "UNION" };
-                sql = Branch(b.FirstQueryExpression, outer) + " " + op + (b.All ? " ALL " : " ") + Branch(b.SecondQueryExpression, false);
+                var set = unionUuid ?? UnionUuid(b);
+                unionUuid = set;
+                string first = Branch(b.FirstQueryExpression, outer);
+                unionUuid = set;
+                sql = first + " " + op + (b.All ? " ALL " : " ") + Branch(b.SecondQueryExpression, false);
+                unionUuid = null;
             }
             else sql = "(" + Query(((QueryParenthesisExpression)q).QueryExpression, outer) + ")";
             if (q.OrderByClause != null) sql += " ORDER BY " + OrderBy(q.OrderByClause, outer);
@@ -98,6 +103,28 @@ namespace SqlServerStandIn.Engine
                 sql += " OFFSET " + E(q.OffsetClause.OffsetExpression) + " ROWS"
                     + (q.OffsetClause.FetchExpression != null ? " FETCH NEXT " + E(q.OffsetClause.FetchExpression) + " ROWS ONLY" : "");
             return sql;
+        }
+
+        HashSet<int> unionUuid;   // positions of a UNION's columns that another branch gives a uniqueidentifier
+
+        /// <summary>SQL Server converts a NULL or a string in a UNION branch to the uniqueidentifier another branch
+        /// has at that position; PostgreSQL would type it text (after DISTINCT or GROUP BY), so those get ::uuid.</summary>
+        HashSet<int> UnionUuid(BinaryQueryExpression b)
+        {
+            static IEnumerable<QuerySpecification> Leaves(QueryExpression q) => q switch
+            {
+                BinaryQueryExpression x => Leaves(x.FirstQueryExpression).Concat(Leaves(x.SecondQueryExpression)),
+                QueryParenthesisExpression p => Leaves(p.QueryExpression),
+                QuerySpecification qs => new[] { qs },
+                _ => Enumerable.Empty<QuerySpecification>(),
+            };
+            var set = new HashSet<int>();
+            foreach (var leaf in Leaves(b))
+                for (int i = 0; i < leaf.SelectElements.Count; i++)
+                    if (leaf.SelectElements[i] is SelectScalarExpression se && se.Expression is not (NullLiteral or StringLiteral)
+                        && Hint(se.Expression)?.Type == SqlType.UniqueIdentifier)
+                        set.Add(i);
+            return set;
         }
 
         string Branch(QueryExpression q, bool outer)
@@ -117,6 +144,8 @@ namespace SqlServerStandIn.Engine
         string Spec(QuerySpecification qs, bool outer)
         {
             var items = new List<string>();
+            var uuids = unionUuid;
+            unionUuid = null;
             if (outer) { Out = new List<OutItem>(); outerNames = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase); }
             foreach (var el in qs.SelectElements)
             {
@@ -133,6 +162,7 @@ namespace SqlServerStandIn.Engine
                     case SelectScalarExpression se:
                         string name = se.ColumnName?.Value ?? (se.Expression as ColumnReferenceExpression)?.MultiPartIdentifier?.Identifiers.Last().Value;
                         string x = E(se.Expression);
+                        if (uuids != null && uuids.Contains(items.Count) && se.Expression is NullLiteral or StringLiteral) x += "::uuid";
                         if (outer)
                         {
                             Out.Add(new OutItem { Name = name ?? "", Hint = Hint(se.Expression) });
