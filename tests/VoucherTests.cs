@@ -368,5 +368,105 @@ namespace CaldaNia.Tests
             Assert.Equal(new[] { (ok, "تراز", 100m), (bad, "غیر تراز", 10m) }, control.Select(c => (c.GSanadID, c.LastStatus, c.Debit)));
             Assert.Equal("سند دستی", control[0].OperKindName);
         }
+
+        /// <summary>A year whose opening voucher (1403/01/01) and closing vouchers (1403/12/29) tblGlobalValue names, with two ordinary vouchers on 1403/02/10 (kinds 10 and 20) and one on 1403/03/05.</summary>
+        static (int Year, Guid Open, Guid CloseTemp, Guid CloseYear, Guid A, Guid B, Guid C, (Guid Kol, Guid Moin) Cash, (Guid Kol, Guid Moin) Bank) NewClosedYear()
+        {
+            int year = NewYear();
+            var cash = NewAccount("1" + Code());
+            var bank = NewAccount("2" + Code());
+            Guid open = NewSanad(year, "1403/01/01", 500, gDebit: cash.Moin, gCredit: bank.Moin);
+            Guid a = NewSanad(year, "1403/02/10", 100, operKind: 10, gDebit: cash.Moin, gCredit: bank.Moin);
+            Guid b = NewSanad(year, "1403/02/10", 40, operKind: 20, gDebit: bank.Moin, gCredit: cash.Moin);
+            Guid c = NewSanad(year, "1403/03/05", 7, operKind: 10, gDebit: cash.Moin, gCredit: bank.Moin);
+            Guid closeTemp = NewSanad(year, "1403/12/29", 1, gDebit: cash.Moin, gCredit: bank.Moin);
+            Guid closeYear = NewSanad(year, "1403/12/29", 2, gDebit: bank.Moin, gCredit: cash.Moin);
+            StandInFixture.Execute("INSERT INTO tblGlobalValue (FinancialYear, AccYear, GFirstSanadID, GCloseTempSanadID, GCloseYearSanadID) VALUES (@Y, @Y, @O, @T, @C)",
+                ("@Y", year), ("@O", open), ("@T", closeTemp), ("@C", closeYear));
+            return (year, open, closeTemp, closeYear, a, b, c, cash, bank);
+        }
+
+        [Fact]
+        public void Daily_summary_numbers_opening_days_and_closings()
+        {
+            var y = NewClosedYear();
+            List<DailySanadModel> daily = SanadData.SelectAllDailySanad(y.Year, "7", false);
+            Assert.Equal(new[] { ("1403/01/01", y.Open, "007"), ("1403/02/10", Guid.Empty, "008"), ("1403/03/05", Guid.Empty, "009"), ("1403/12/29", y.CloseTemp, "010"), ("1403/12/29", y.CloseYear, "011") },
+                daily.Select(d => (d.SanadDate, d.GSanadID, d.SanadNo)));
+            Assert.Equal(4, SanadData.SelectAllDailySanad(y.Year, "", true).Count);
+
+
+            // The ordinary vouchers of a day, and its lines summed per account.
+            Assert.Equal(new[] { y.A, y.B }.OrderBy(g => g), SanadData.SelectAllByDate(y.Year, "1403/02/10", Guid.Empty, false).Select(s => s.GSanadID).OrderBy(g => g));
+            Assert.Empty(SanadData.SelectAllByDate(y.Year, "1403/01/01", Guid.Empty, false));
+            Assert.Single(SanadData.SelectAllByDate(y.Year, "1403/01/01", y.Open, false));
+            Assert.Single(SanadData.SelectAllByDate(y.Year, "1403/02/10", y.A, true));
+            List<DailySanadradModel> lines = SanadData.SelectDailySanadrad(1, "1403/02/10", y.Year, Guid.Empty, false, Guid.Empty);
+            Assert.Equal(new[] { (y.Cash.Moin, 100m, 0m), (y.Bank.Moin, 40m, 0m), (y.Cash.Moin, 0m, 40m), (y.Bank.Moin, 0m, 100m) }.OrderBy(l => l.ToString()),
+                lines.Select(l => (l.GAccID, l.Debit, l.Credit)).OrderBy(l => l.ToString()));
+            Assert.Equal(2, SanadData.SelectDailySanadradByType("1403/02/10", y.Year, Guid.Empty, 10).Count);
+            Assert.Single(SanadData.SelectAllByDateType(y.Year, "1403/02/10", Guid.Empty, 20));
+        }
+
+        [Fact]
+        public void Monthly_summary_and_month_lines()
+        {
+            var y = NewClosedYear();
+            List<MonthlySanadModel> monthly = SanadData.SelectAllMonthlySanad(y.Year);
+            Assert.Equal(new[] { ("1403/01/01", "1"), ("1403/02/31", "2"), ("1403/03/31", "2"), ("1403/12/29", "3"), ("1403/12/29", "4") },
+                monthly.Select(m => (m.SanadDate, m.SanadDesc)));
+            Assert.Equal("0005", monthly[4].SanadNo);
+
+            Assert.Equal(new[] { y.A, y.B }.OrderBy(g => g), SanadData.SelectAllByMonth("02", y.Year, "2").Select(s => s.GSanadID).OrderBy(g => g));
+            Assert.Equal(new[] { y.CloseYear }, SanadData.SelectAllByMonth("12", y.Year, "4").Select(s => s.GSanadID));
+            // Month 2 rolled up to the Kol accounts.
+            List<MonthlySanadradModel> kol = SanadData.SelectMonthlySanadrad(1, "02", "2", y.Year, Guid.Empty);
+            Assert.Equal(100m, kol.Single(l => l.GAccID == y.Cash.Kol && l.Debit > 0).Debit);
+            Assert.Equal(40m, kol.Single(l => l.GAccID == y.Cash.Kol && l.Credit > 0).Credit);
+            Assert.Equal(new[] { ("1403/01/01", 1), ("1403/02/10", 2), ("1403/03/05", 1), ("1403/12/29", 2) },
+                SanadData.SelectByDate(y.Year).OrderBy(s => s.SanadDate).Select(s => (s.SanadDate, s.Count)));
+        }
+
+        [Fact]
+        public void Daily_summary_prints_by_level()
+        {
+            var y = NewClosedYear();
+            string ids = "'" + y.A + "','" + y.B + "'";
+            DataTable all = SanadData.SelectForDailyTajmiiPrint(ids).Tables[0];
+            Assert.Equal(140m, all.Rows.Cast<DataRow>().Where(r => r["Debit"] != DBNull.Value).Sum(r => (decimal)r["Debit"]));
+            Assert.NotEmpty(SanadData.SelectForDailyTajmiiPrint2(ids).Tables[0].Rows);
+            DataTable moin = SanadData.SelectForDailyTajmiiPrint_Moin(ids, y.Year).Tables[0];
+            // Kol rows (cash and bank, each debit and credit) and the Moin rows under them.
+            Assert.Equal(4 + 4, moin.Rows.Count);
+            DataTable kolOnly = SanadData.SelectForDailyTajmiiPrint_Kol("'" + y.Open + "'," + ids, y.Year).Tables[0];
+            Assert.Equal(2 + 4, kolOnly.Rows.Count);
+
+            // By date: without Edgham the opening voucher and the ordinary days get their own numbers.
+            DataTable byDate = SanadData.SelectForDailyTajmiiPrint_Kol("1403/01/01", "1403/02/10", y.Year, false).Tables[0];
+            Assert.Equal(new[] { "001", "002" }, byDate.Rows.Cast<DataRow>().Select(r => (string)r[1]).Distinct());
+            Assert.NotEmpty(SanadData.SelectForDailyTajmiiPrint_Moin("1403/01/01", "1403/02/10", y.Year, true).Tables[0].Rows);
+            Assert.NotEmpty(SanadData.SelectForDailyTajmiiPrint("1403/02/10", "1403/02/10", y.Year, true).Tables[0].Rows);
+            Assert.NotEmpty(SanadData.SelectForDailyTajmiiPrint_KolByType("1403/02/10", "1403/02/10", y.Year).Tables[0].Rows);
+            Assert.NotEmpty(SanadData.SelectForDailyTajmiiPrint_MoinByType("1403/02/10", "1403/02/10", y.Year).Tables[0].Rows);
+            Assert.NotEmpty(SanadData.SelectForDailyTajmiiPrintByType("1403/02/10", "1403/02/10", y.Year).Tables[0].Rows);
+        }
+
+        [Fact]
+        public void Daily_summary_by_kind_numbers_each_kind_of_a_day_apart()
+        {
+            // The closing vouchers' kinds (300, 310) do not fit DailySanadModel.OperKind (a byte): a year without them.
+            int year = NewYear();
+            Guid open = NewSanad(year, "1403/01/01");
+            NewSanad(year, "1403/02/10", operKind: 10);
+            NewSanad(year, "1403/02/10", operKind: 20);
+            NewSanad(year, "1403/02/10", operKind: 20);
+            NewSanad(year, "1403/03/05", operKind: 10);
+            StandInFixture.Execute("INSERT INTO tblGlobalValue (FinancialYear, AccYear, GFirstSanadID) VALUES (@Y, @Y, @O)", ("@Y", year), ("@O", open));
+
+            List<DailySanadModel> byType = SanadData.SelectAllDailySanadType(year, "");
+            Assert.Equal(new[] { (1, "0001", open), (10, "0002", Guid.Empty), (20, "0003", Guid.Empty), (10, "0004", Guid.Empty) },
+                byType.Select(d => ((int)d.OperKind, d.SanadNo, d.GSanadID)));
+            Assert.Equal("دریافت", byType[1].OperKindNameFromTable);
+        }
     }
 }

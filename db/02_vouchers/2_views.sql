@@ -62,7 +62,8 @@ FROM tblSanadrad AS R
 GO
 -- SanadData's daily summary prints (Tajmi): the balanced vouchers' lines, each with its
 -- voucher's type SndTP: 1 the year's opening voucher, 3 its temporary-accounts closing voucher,
--- 4 its closing voucher (as tblGlobalValue names them), 2 any other voucher.
+-- 4 its closing voucher (as tblGlobalValue names them), 2 any other voucher; and the title of
+-- its operation kind (a voucher of no kind was entered by hand).
 CREATE VIEW View_SPT AS
 SELECT I.SanadradID, I.GSanadradID, I.GSanadID, I.SanadNo, I.SanadDate, I.SanadDesc, I.FinancialYear, I.OperKind,
     I.KolAccCode, I.KolAccName, I.Debit, I.Credit, I.AccCode, I.AccName, I.PriceKind, I.Description,
@@ -70,8 +71,10 @@ SELECT I.SanadradID, I.GSanadradID, I.GSanadID, I.SanadNo, I.SanadDate, I.SanadD
     CASE WHEN I.GSanadID IN (SELECT GFirstSanadID FROM tblGlobalValue WHERE GFirstSanadID IS NOT NULL) THEN 1
          WHEN I.GSanadID IN (SELECT GCloseTempSanadID FROM tblGlobalValue WHERE GCloseTempSanadID IS NOT NULL) THEN 3
          WHEN I.GSanadID IN (SELECT GCloseYearSanadID FROM tblGlobalValue WHERE GCloseYearSanadID IS NOT NULL) THEN 4
-         ELSE 2 END AS SndTP
+         ELSE 2 END AS SndTP,
+    ISNULL(OperKind.Title, N'سند دستی') AS OperKindName
 FROM View_SanadInfo AS I
+    LEFT OUTER JOIN OperKind ON I.OperKind = OperKind.Code
 WHERE I.Status <> 9
 GO
 
