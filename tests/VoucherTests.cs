@@ -468,5 +468,105 @@ namespace CaldaNia.Tests
                 byType.Select(d => ((int)d.OperKind, d.SanadNo, d.GSanadID)));
             Assert.Equal("دریافت", byType[1].OperKindNameFromTable);
         }
+
+        [Fact]
+        public void Searches_by_account_detail_amount_and_text()
+        {
+            int year = NewYear();
+            string code = "3" + Code();
+            var acc = NewAccount(code);
+            Guid tafzil = NewSubDetail("T" + code);
+            Guid parent = Guid.NewGuid();
+            SanadModel sanad = new SanadModel
+            {
+                SanadDate = "1403/04/04", FinancialYear = year, CreatedBy = NewUser(parent),
+                lstSanadrad = new List<SanadradModel> { Line(acc.Moin, 250, 0, tafzil), Line(Guid.NewGuid(), 0, 250) },
+            };
+            sanad.lstSanadrad[0].Description = "rent " + code;
+            Guid g = SanadData.Insert(sanad);
+            NewSanad(year, "1403/04/05", 250, gDebit: acc.Moin);
+
+            List<RadyabiReportModel> found = SanadData.SearchByData(code, "000001", "000009", "1403/04/01", "1403/04/30", 200, 300, "rent", parent);
+            Assert.Equal((g, "T" + code, 250m), (found.Single().GSanadId, found.Single().SubDetailCode4, found.Single().SanadPrice));
+            Assert.Empty(SanadData.SearchByData(code, "000001", "000009", "1403/04/01", "1403/04/30", 300, 400, "", parent));
+
+            Assert.Equal(new[] { g }, SanadData.SearchByDataKoli(code, "T" + code, "", "", "000001", "000009", "1403/04/01", "1403/04/30", 0, 1000, true, false, "", parent).Select(s => s.GSanadID));
+            Assert.Empty(SanadData.SearchByDataKoli(code, "", "", "", "000001", "000009", "1403/04/01", "1403/04/30", 1, 1000, false, true, "", parent));
+            Assert.Equal(2, SanadData.SearchByDataKoli(code, "", "", "", "000001", "000009", "1403/04/01", "1403/04/30", 0, 1000, true, true, "", parent).Count);
+
+            List<DaftarRoozModel> rows = SanadData.SelectSanadByData(year, "1403/04/01", "1403/04/30", 0, 1000, true, false, acc.Moin, tafzil, Guid.Empty, Guid.Empty);
+            Assert.Equal(("000001", "T" + code, 250m, "سند دستی"), (rows.Single().DocNo, rows.Single().TafzilCode4, rows.Single().DocDebit, rows.Single().OperKindName));
+            Assert.Equal(2, SanadData.SelectSanadByDataSet(year, "1403/04/01", "1403/04/30", 0, 1000, true, true, acc.Moin, Guid.Empty, Guid.Empty, Guid.Empty).Tables[0].Rows.Count);
+
+            Assert.Equal(250m, SanadData.GetDebitSum("'" + acc.Moin + "'", year, tafzil));
+            Assert.Equal(250m, SanadData.GetDebitSum(year, acc.Moin, tafzil, Guid.Empty, Guid.Empty, Guid.NewGuid()));
+            Assert.Equal(0m, SanadData.GetDebitSum(year, acc.Moin, tafzil, Guid.Empty, Guid.Empty, g));
+            Assert.Equal((code + "01", "Moin " + code), (SanadData.SelectAccCodeByAccID(acc.Moin).AccCode, SanadData.SelectAccCodeByAccID(acc.Moin).AccName));
+        }
+
+        [Fact]
+        public void Currency_remains_and_customer_remains()
+        {
+            int year = NewYear();
+            var acc = NewAccount("4" + Code());
+            Guid currency = Guid.NewGuid();
+            Guid tafzil = NewSubDetail(Code());
+            SanadModel sanad = new SanadModel
+            {
+                SanadDate = "1403/05/05", FinancialYear = year,
+                lstSanadrad = new List<SanadradModel> { Line(acc.Moin, 500, 0, tafzil), Line(acc.Moin, 0, 200, tafzil), Line(Guid.NewGuid(), 0, 300) },
+            };
+            foreach (var l in sanad.lstSanadrad.Take(2)) { l.GCurrencyTypeID = currency; l.CurrencyPrice = l.Debit / 10 + l.Credit / 10; }
+            SanadData.Insert(sanad);
+
+            List<SanadradModel> remain = SanadData.GetListRemainOfCurrency(new CurrencyPriceModel { GCurrencyTypeID = currency, EffectiveDate = "1403/06/01", Price = 12 },
+                new List<AccountCodeModel> { new AccountCodeModel { GAccID = acc.Moin } });
+            Assert.Equal((300m, 0m, 30m, 12m, tafzil), (remain.Single().Debit, remain.Single().Credit, remain.Single().CurrencyPrice, remain.Single().CurrencyRate, remain.Single().GSubDetailID));
+            Assert.Empty(SanadData.GetListRemainOfCurrency(new CurrencyPriceModel { GCurrencyTypeID = currency, EffectiveDate = "1403/05/01" },
+                new List<AccountCodeModel> { new AccountCodeModel { GAccID = acc.Moin } }));
+
+            // Customers are the detail accounts of a group of type 1.
+            Guid group = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblDetailGroup (GDetailID, DetailName, GroupTypeCode) VALUES (@G, 'customers', 1)", ("@G", group));
+            StandInFixture.Execute("UPDATE tblSubDetailGroup SET GDetailID = @D WHERE GSubDetailID = @G", ("@D", group), ("@G", tafzil));
+            SanadMahiatModel customer = SanadData.SelectCustomerRemain(year, "1403/01/01", "1403/12/29", acc.Moin, Guid.NewGuid()).Single();
+            Assert.Equal((300m, "بد", 300m), (customer.SumDaryaft, customer.TashDaryaft, customer.SumRemain));
+        }
+
+        [Fact]
+        public void Year_settings_scratch_list_and_summary_checks()
+        {
+            var y = NewClosedYear();
+            Assert.Equal("6", SanadData.CheckTempSanad(y.Year));
+            Assert.Equal("", SanadData.CheckTempSanad(NewYear()));
+            Assert.Equal("001", SanadData.Select_tblGlobalValue_FirstDailySanadNo(y.Year));
+            SanadData.Update_tblGlobalValue_FirstDailySanadNo("5", y.Year);
+            Assert.Equal("005", SanadData.Select_tblGlobalValue_FirstDailySanadNo(y.Year));
+
+            SanadData.DeleteTmp_Snd();
+            SanadData.InsertTmp_Snd(new List<DaftarRoozModel> { new DaftarRoozModel { GSanadID = y.A, GSanadradId = Guid.NewGuid() } });
+            Assert.Equal(y.A, StandInFixture.Execute("SELECT GSanadID FROM Tmp_Snd"));
+            SanadData.DeleteTmp_Snd();
+            Assert.Null(StandInFixture.Execute("SELECT GSanadID FROM Tmp_Snd"));
+
+            Assert.Equal(6, SanadData.SelectAllForEdgham(y.Year).Count);
+            Assert.True(SanadData.GetSumCountSanad() >= 6);
+            Assert.Equal(new[] { y.A, y.B }.OrderBy(g => g), SanadData.SelectByListSanadID(y.A + ", 'x', '" + y.B + "'").Select(s => s.GSanadID).OrderBy(g => g));
+            int count;
+            List<SanadModel> page = SanadData.SelectAllWithFilterForWeb(y.Year, 2, 1, out count, "SanadNo DESC");
+            Assert.Equal(6, count);
+            Assert.Equal(new[] { "000005", "000004" }, page.Select(s => s.SanadNo));
+            Assert.Equal(1, SanadData.SelectVersionInfo(ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString));
+
+            // A summary dated apart from its voucher loses its links and, with no voucher of its own, its header.
+            SanadData.SaveAllSanadInTajmi(y.Year);
+            Guid summary = SanadData.Insert_Sanad2(new SanadModel { SanadNo = "90", SanadDate = "1403/02/11", SanadDesc = "", Status = "0", FinancialYear = y.Year, CreatedDate = "1403/02/11" });
+            SanadData.Insert_Sanadrad2(new List<SanadradModel> { new SanadradModel { GSanadID = summary, GSerialID = y.C } });
+            Assert.Single(SanadData.SelectActualSanadBySanad2(new SanadModel { GSanadID = y.A, SanadDate = "1403/03/05" }));
+            StandInFixture.Execute("UPDATE tblSanad2 SET SanadDate = '1403/02/11' WHERE GSanadID = @G", ("@G", y.B));
+            SanadData.DeleteConflictDate(y.Year);
+            Assert.Equal(new[] { y.Open, y.A, y.C, y.CloseTemp, y.CloseYear }.OrderBy(g => g), SanadData.SelectAllSanad2(y.Year).Select(s => s.GSanadID).OrderBy(g => g));
+            Assert.Empty(SanadData.SelectActualSanadBySanad2(summary));
+        }
     }
 }

@@ -123,7 +123,8 @@ CREATE TABLE tblCoding (
 GO
 CREATE TABLE tblDetailGroup (
     GDetailID uniqueidentifier NOT NULL PRIMARY KEY,
-    DetailName nvarchar(100) NULL
+    DetailName nvarchar(100) NULL,
+    GroupTypeCode int NULL
 )
 GO
 CREATE TABLE tblCustomer (

@@ -184,6 +184,11 @@ CREATE TABLE tblSanadrad2 (
     GSerialId uniqueidentifier NULL
 )
 GO
+-- The version of this database's schema (SanadData.SelectVersionInfo).
+CREATE TABLE VersionConfig (
+    VersionId int NOT NULL
+)
+GO
 CREATE TABLE Tmp_Snd (
     GSanadID uniqueidentifier NULL,
     GSanadradId uniqueidentifier NULL

@@ -11,3 +11,6 @@ INSERT INTO OperKind (Code, Title) VALUES (40, N'چک پرداختی')
 INSERT INTO OperKind (Code, Title) VALUES (50, N'تنخواه')
 INSERT INTO OperKind (Code, Title) VALUES (110, N'سند انتقالی')
 GO
+-- SanadData.SelectVersionInfo: the schema version of the database these scripts build.
+INSERT INTO VersionConfig (VersionId) VALUES (1)
+GO
