@@ -568,5 +568,53 @@ namespace CaldaNia.Tests
             Assert.Equal(new[] { y.Open, y.A, y.C, y.CloseTemp, y.CloseYear }.OrderBy(g => g), SanadData.SelectAllSanad2(y.Year).Select(s => s.GSanadID).OrderBy(g => g));
             Assert.Empty(SanadData.SelectActualSanadBySanad2(summary));
         }
+
+        [Fact]
+        public void Account_review_by_level_with_opening_balance_and_drill_down()
+        {
+            var y = NewClosedYear();
+            Guid parent = Guid.NewGuid();
+            int len = ((string)StandInFixture.Execute("SELECT AccCode FROM tblCoding WHERE GAccID = @G", ("@G", y.Cash.Kol))).Length;
+            Guid currency = Guid.NewGuid();
+            Guid tafzil = NewSubDetail(Code());
+            StandInFixture.Execute("INSERT INTO CurrencyType (GCurrencyTypeID, CurrencyTypeName) VALUES (@G, 'USD')", ("@G", currency));
+            StandInFixture.Execute("UPDATE tblSanadrad SET GCurrencyTypeID = @C, CurrencyPrice = 3, GSubDetailID = @T WHERE GSanadID = @S AND Debit > 0", ("@C", currency), ("@T", tafzil), ("@S", y.C));
+
+            // From 1403/02/01: the opening voucher is the balance before; the closing vouchers are left out.
+            List<MorrorModel> kol = SanadData.SelectAccMoroor(2, y.Year, "1403/02/01", "1403/12/29", parent, false, y.Open, len, true, true, Guid.Empty, false, false);
+            MorrorModel cash = kol.Single(m => m.GAccId == y.Cash.Kol);
+            Assert.Equal((500m, 0m, 107m, 40m, 567m), (cash.DebitBefore, cash.CreditBefore, cash.SumDebit, cash.SumCredit, cash.Debitrem));
+            Assert.Equal(2, kol.Count);
+            // With the closing vouchers: 1 more debit and 2 more credit.
+            cash = SanadData.SelectAccMoroor(2, y.Year, "1403/02/01", "1403/12/29", parent, false, y.Open, len, false, true, Guid.Empty).Single(m => m.GAccId == y.Cash.Kol);
+            Assert.Equal((0m, 108m, 42m, 66m), (cash.DebitBefore, cash.SumDebit, cash.SumCredit, cash.Debitrem));
+            Assert.Equal(new[] { y.Cash.Moin }, SanadData.SelectAccMoroor(3, y.Year, "1403/01/01", "1403/12/29", parent, false, y.Open, len + 2, true, true, y.Cash.Kol).Select(m => m.GAccId));
+
+            MorrorModel byTafzil = SanadData.SelectTafzilMoroor(4, y.Year, "1403/01/01", "1403/12/29", parent, false, y.Open, 0, true, true, Guid.Empty).Single(m => m.GAccId == tafzil);
+            Assert.Equal(7m, byTafzil.SumDebit);
+            MorrorModel usd = SanadData.SelectArziMoroor(7, y.Year, "1403/01/01", "1403/12/29", parent, false, y.Open, 0, true, true).Single(m => m.GAccId == currency);
+            Assert.Equal((7m, 3m, 3m), (usd.SumDebit, usd.Debit_Arzi, usd.Debitrem_Arzi));
+            // A row with nothing left is dropped unless ShowZero.
+            Assert.Empty(SanadData.SelectArziMoroor(7, y.Year, "1403/01/01", "1403/01/01", parent, false, Guid.Empty, 0, true, false));
+
+            // Drill-downs of the cash Kol account and of the detail account.
+            Assert.Equal(new[] { y.Cash.Moin }, SanadData.SelectMoroorAccRiz(2, y.Cash.Kol, y.Year, "1403/01/01", "1403/12/29", parent, false, y.Open, len + 2, true, true).Select(m => m.GAccId));
+            Assert.Equal(new[] { tafzil }, SanadData.SelectMoroorTafzilRiz(4, 2, y.Cash.Kol, y.Year, "1403/01/01", "1403/12/29", parent, false, y.Open, 0, true, true).Select(m => m.GAccId));
+            Assert.Equal(new[] { currency }, SanadData.SelectMoroorArziRiz(7, 4, tafzil, y.Year, "1403/01/01", "1403/12/29", parent, false, y.Open, 0, true, true).Select(m => m.GAccId));
+            Assert.Empty(SanadData.SelectMoroorArziRiz(7, 2, y.Bank.Kol, y.Year, "1403/01/01", "1403/12/29", parent, false, y.Open, 0, true, true));
+        }
+
+        [Fact]
+        public void Account_turnover_runs_a_balance_from_the_opening()
+        {
+            var y = NewClosedYear();
+            string kolCode = (string)StandInFixture.Execute("SELECT AccCode FROM tblCoding WHERE GAccID = @G", ("@G", y.Cash.Kol));
+            MorrorModel main = new MorrorModel { GAccId = y.Cash.Kol, AccCode = kolCode };
+            DataTable rows = SanadData.SelectRizGardesh(main, null, 2, "GrdMoroor", kolCode.Length.ToString(), true, "1403/02/01", "1403/03/31", y.Year, Guid.NewGuid());
+            // Brought forward 500, then +100, -40, +7.
+            Assert.Equal(new[] { ("0", 500m), ("000002", 600m), ("000003", 560m), ("000004", 567m) },
+                rows.Rows.Cast<DataRow>().Select(r => ((string)r["SanadNo"], (decimal)r["Remain"])));
+            Assert.Equal("بد", rows.Rows[3]["Tash"]);
+        }
     }
 }

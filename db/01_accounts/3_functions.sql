@@ -8,3 +8,19 @@ RETURN (
     SELECT GSubDetailID, GDetailID, SubDetailCode, SubDetailName FROM tblSubDetailGroup
 )
 GO
+-- The detail groups user @GuCode may see; in this minimal form all of them.
+CREATE FUNCTION fun_DetailGroup (@GuCode uniqueidentifier)
+RETURNS TABLE
+AS
+RETURN (
+    SELECT GDetailID, DetailName FROM tblDetailGroup
+)
+GO
+-- The same detail-ledger accounts as fun_SubDetailGroup, under the name SanadData's reviews use.
+CREATE FUNCTION SubDetailGroup (@GuCode uniqueidentifier)
+RETURNS TABLE
+AS
+RETURN (
+    SELECT GSubDetailID, GDetailID, SubDetailCode, SubDetailName FROM tblSubDetailGroup
+)
+GO

@@ -98,3 +98,24 @@ FROM tblSanadrad AS R
     LEFT OUTER JOIN tblSubDetailGroup AS T6 ON R.GSubDetailID6 = T6.GSubDetailID
     LEFT OUTER JOIN CurrencyType AS Cu ON R.GCurrencyTypeID = Cu.GCurrencyTypeID
 GO
+
+-- SanadData's account reviews (Moroor, SelectRizGardesh): a voucher line with its voucher, the
+-- voucher's creator and operation, its account, detail accounts and currency.
+CREATE VIEW View_Moroor AS
+SELECT R.GSanadradID, R.SanadradID, R.GSanadID, R.GAccID, C.AccCode, C.AccName, R.Debit, R.Credit, R.Description,
+    R.GSubDetailID, T4.SubDetailCode, T4.SubDetailName, R.GSubDetailID5, T5.SubDetailCode AS SubDetailCode5, T5.SubDetailName AS SubDetailName5,
+    R.GSubDetailID6, T6.SubDetailCode AS SubDetailCode6, T6.SubDetailName AS SubDetailName6,
+    R.GCurrencyTypeID, Cu.CurrencyTypeName, R.CurrencyPrice, R.CurrencyRate,
+    S.SanadID, S.SanadNo, S.SanadDate, S.SanadMosalsal, S.EdghamSanadNo, S.FinancialYear, S.Status, S.CreatedBy, Cr.uName AS CreatedByName,
+    S.OperKind, ISNULL(S.GOperID, '00000000-0000-0000-0000-000000000000') AS GOperID, OperKind.Title, Vo.OperNo
+FROM tblSanadrad AS R
+    INNER JOIN tblSanad AS S ON R.GSanadID = S.GSanadID
+    LEFT OUTER JOIN tblCoding AS C ON R.GAccID = C.GAccID
+    LEFT OUTER JOIN tblSubDetailGroup AS T4 ON R.GSubDetailID = T4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS T5 ON R.GSubDetailID5 = T5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS T6 ON R.GSubDetailID6 = T6.GSubDetailID
+    LEFT OUTER JOIN CurrencyType AS Cu ON R.GCurrencyTypeID = Cu.GCurrencyTypeID
+    LEFT OUTER JOIN TUA_User AS Cr ON S.CreatedBy = Cr.GuCode
+    LEFT OUTER JOIN OperKind ON S.OperKind = OperKind.Code
+    LEFT OUTER JOIN View_OperNo AS Vo ON S.GOperID = Vo.GOperID
+GO

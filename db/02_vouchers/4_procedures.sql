@@ -4,7 +4,7 @@
 -- no voucher has) inserts a new voucher, an existing one is updated in place. An empty SanadNo
 -- takes the year's next number (six digits, '000013'), or keeps the voucher's own number on an
 -- update; a number that another voucher of the year already has is refused. Empty user ids
--- are stored as NULL.
+-- are stored as NULL; an empty GOperID (a voucher no operation produced) is kept.
 CREATE PROCEDURE usp_SanadUpdate
     @GSanadID uniqueidentifier,
     @SanadNo nvarchar(20) = '',
@@ -37,7 +37,6 @@ BEGIN
     IF @CreatedBy = @Empty SET @CreatedBy = NULL
     IF @LastUpdatedBy = @Empty SET @LastUpdatedBy = NULL
     IF @OkBy = @Empty SET @OkBy = NULL
-    IF @GOperID = @Empty SET @GOperID = NULL
 
     IF ISNULL(@SanadNo, '') = '' AND @Exists = 1
         SELECT @SanadNo = SanadNo FROM tblSanad WHERE GSanadID = @GSanadID
@@ -240,5 +239,193 @@ BEGIN
     WHERE FinancialYear = @FinancialYear AND SanadNo BETWEEN @SanadId1 AND @SanadId2 AND (OperKind = @OperKind OR @OperKind = 0) AND Status <> 9
     GROUP BY SanadNo, SanadDate, SanadDesc, GSanadID, KolAccCode, KolAccName, PriceKind
     ORDER BY SanadNo, PriceKind, KolAccCode
+END
+GO
+
+-- SanadData's account reviews (Moroor): opening balance (lines before @FDate and the opening
+-- voucher @GFirstSanadID) and turnover up to @TDate of each row of one level, in rials and in
+-- currency (_Arzi). Levels: 1 to 3 the chart of accounts (an account sums every line whose
+-- account code starts with its code, @LenCode being the length of that level's codes), 4 to 6
+-- the detail accounts of a line's first, second and third detail column, 7 the currencies.
+-- The lines are those fun_MoroorLines gives; @IsERP does not change them.
+
+-- usp_MoroorAccReport: the accounts of one level (of parent @GParentId, when given).
+CREATE PROCEDURE usp_MoroorAccReport
+    @FinancialYear int,
+    @FDate nvarchar(10),
+    @TDate nvarchar(10),
+    @GuCode uniqueidentifier,
+    @IsERP bit = 0,
+    @GFirstSanadID uniqueidentifier = NULL,
+    @CloseTempSanad bit = 1,
+    @CloseYearSanad bit = 1,
+    @levelCode int,
+    @LenCode int,
+    @GParentId uniqueidentifier = NULL
+AS
+BEGIN
+    SELECT A.GAccID AS GAccId, A.AccCode, A.AccName,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.Debit ELSE 0 END) AS DebitBefore, SUM(CASE WHEN L.IsBefore = 1 THEN L.Credit ELSE 0 END) AS CreditBefore,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.DebitArzi ELSE 0 END) AS DebitBefore_Arzi, SUM(CASE WHEN L.IsBefore = 1 THEN L.CreditArzi ELSE 0 END) AS CreditBefore_Arzi,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.Debit ELSE 0 END) AS SumDebit, SUM(CASE WHEN L.IsBefore = 0 THEN L.Credit ELSE 0 END) AS SumCredit,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.DebitArzi ELSE 0 END) AS SumDebit_Arzi, SUM(CASE WHEN L.IsBefore = 0 THEN L.CreditArzi ELSE 0 END) AS SumCredit_Arzi
+    FROM dbo.fun_MoroorLines(@FinancialYear, @FDate, @TDate, @GuCode, @GFirstSanadID, @CloseTempSanad, @CloseYearSanad) AS L
+        INNER JOIN tblCoding AS A ON A.AccCode = LEFT(L.AccCode, @LenCode)
+    WHERE 1 = 1
+        AND (A.GParentID = @GParentId OR @GParentId IS NULL)
+    GROUP BY A.GAccID, A.AccCode, A.AccName
+    ORDER BY A.AccCode
+END
+GO
+-- usp_MoroorTafzilReport: the detail accounts of level @levelCode (of group @GDetailId, when given).
+CREATE PROCEDURE usp_MoroorTafzilReport
+    @FinancialYear int,
+    @FDate nvarchar(10),
+    @TDate nvarchar(10),
+    @GuCode uniqueidentifier,
+    @IsERP bit = 0,
+    @GFirstSanadID uniqueidentifier = NULL,
+    @CloseTempSanad bit = 1,
+    @CloseYearSanad bit = 1,
+    @levelCode int,
+    @LenCode int = 0,
+    @GDetailId uniqueidentifier = NULL
+AS
+BEGIN
+    SELECT T.GSubDetailID AS GAccId, T.SubDetailCode AS AccCode, T.SubDetailName AS AccName,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.Debit ELSE 0 END) AS DebitBefore, SUM(CASE WHEN L.IsBefore = 1 THEN L.Credit ELSE 0 END) AS CreditBefore,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.DebitArzi ELSE 0 END) AS DebitBefore_Arzi, SUM(CASE WHEN L.IsBefore = 1 THEN L.CreditArzi ELSE 0 END) AS CreditBefore_Arzi,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.Debit ELSE 0 END) AS SumDebit, SUM(CASE WHEN L.IsBefore = 0 THEN L.Credit ELSE 0 END) AS SumCredit,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.DebitArzi ELSE 0 END) AS SumDebit_Arzi, SUM(CASE WHEN L.IsBefore = 0 THEN L.CreditArzi ELSE 0 END) AS SumCredit_Arzi
+    FROM dbo.fun_MoroorLines(@FinancialYear, @FDate, @TDate, @GuCode, @GFirstSanadID, @CloseTempSanad, @CloseYearSanad) AS L
+        INNER JOIN tblSubDetailGroup AS T
+            ON T.GSubDetailID = CASE @levelCode WHEN 5 THEN L.GSubDetailID5 WHEN 6 THEN L.GSubDetailID6 ELSE L.GSubDetailID END
+    WHERE 1 = 1
+        AND (T.GDetailID = @GDetailId OR @GDetailId IS NULL)
+    GROUP BY T.GSubDetailID, T.SubDetailCode, T.SubDetailName
+    ORDER BY T.SubDetailCode
+END
+GO
+-- usp_MoroorArziReport: the currencies.
+CREATE PROCEDURE usp_MoroorArziReport
+    @FinancialYear int,
+    @FDate nvarchar(10),
+    @TDate nvarchar(10),
+    @GuCode uniqueidentifier,
+    @IsERP bit = 0,
+    @GFirstSanadID uniqueidentifier = NULL,
+    @CloseTempSanad bit = 1,
+    @CloseYearSanad bit = 1,
+    @levelCode int = 7,
+    @LenCode int = 0
+AS
+BEGIN
+    SELECT L.GCurrencyTypeID AS GAccId, '' AS AccCode, L.CurrencyTypeName AS AccName,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.Debit ELSE 0 END) AS DebitBefore, SUM(CASE WHEN L.IsBefore = 1 THEN L.Credit ELSE 0 END) AS CreditBefore,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.DebitArzi ELSE 0 END) AS DebitBefore_Arzi, SUM(CASE WHEN L.IsBefore = 1 THEN L.CreditArzi ELSE 0 END) AS CreditBefore_Arzi,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.Debit ELSE 0 END) AS SumDebit, SUM(CASE WHEN L.IsBefore = 0 THEN L.Credit ELSE 0 END) AS SumCredit,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.DebitArzi ELSE 0 END) AS SumDebit_Arzi, SUM(CASE WHEN L.IsBefore = 0 THEN L.CreditArzi ELSE 0 END) AS SumCredit_Arzi
+    FROM dbo.fun_MoroorLines(@FinancialYear, @FDate, @TDate, @GuCode, @GFirstSanadID, @CloseTempSanad, @CloseYearSanad) AS L
+    WHERE L.GCurrencyTypeID IS NOT NULL
+    GROUP BY L.GCurrencyTypeID, L.CurrencyTypeName
+    ORDER BY L.CurrencyTypeName
+END
+GO
+-- The drill-downs (Riz) of one row @GAccId of level @MainLevelCode: usp_MoroorRizAcc by the
+-- accounts of code length @LenCode, usp_MoroorRizTafzil by the detail accounts of level
+-- @levelCode, usp_MoroorRizArz by currency.
+CREATE PROCEDURE usp_MoroorRizAcc
+    @FinancialYear int,
+    @FDate nvarchar(10),
+    @TDate nvarchar(10),
+    @GuCode uniqueidentifier,
+    @IsERP bit = 0,
+    @GFirstSanadID uniqueidentifier = NULL,
+    @CloseTempSanad bit = 1,
+    @CloseYearSanad bit = 1,
+    @GAccId uniqueidentifier,
+    @MainLevelCode int,
+    @LenCode int
+AS
+BEGIN
+    DECLARE @MainCode nvarchar(50)
+    SELECT @MainCode = AccCode FROM tblCoding WHERE GAccID = @GAccId
+    SET @MainCode = ISNULL(@MainCode, '')
+    SELECT A.GAccID AS GAccId, A.AccCode, A.AccName,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.Debit ELSE 0 END) AS DebitBefore, SUM(CASE WHEN L.IsBefore = 1 THEN L.Credit ELSE 0 END) AS CreditBefore,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.DebitArzi ELSE 0 END) AS DebitBefore_Arzi, SUM(CASE WHEN L.IsBefore = 1 THEN L.CreditArzi ELSE 0 END) AS CreditBefore_Arzi,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.Debit ELSE 0 END) AS SumDebit, SUM(CASE WHEN L.IsBefore = 0 THEN L.Credit ELSE 0 END) AS SumCredit,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.DebitArzi ELSE 0 END) AS SumDebit_Arzi, SUM(CASE WHEN L.IsBefore = 0 THEN L.CreditArzi ELSE 0 END) AS SumCredit_Arzi
+    FROM dbo.fun_MoroorLines(@FinancialYear, @FDate, @TDate, @GuCode, @GFirstSanadID, @CloseTempSanad, @CloseYearSanad) AS L
+        INNER JOIN tblCoding AS A ON A.AccCode = LEFT(L.AccCode, @LenCode)
+    WHERE 1 = 1
+        AND ((@MainLevelCode < 4 AND L.AccCode LIKE @MainCode + '%') OR (@MainLevelCode = 4 AND L.GSubDetailID = @GAccId)
+            OR (@MainLevelCode = 5 AND L.GSubDetailID5 = @GAccId) OR (@MainLevelCode = 6 AND L.GSubDetailID6 = @GAccId)
+            OR (@MainLevelCode = 7 AND L.GCurrencyTypeID = @GAccId))
+    GROUP BY A.GAccID, A.AccCode, A.AccName
+    ORDER BY A.AccCode
+END
+GO
+CREATE PROCEDURE usp_MoroorRizTafzil
+    @FinancialYear int,
+    @FDate nvarchar(10),
+    @TDate nvarchar(10),
+    @GuCode uniqueidentifier,
+    @IsERP bit = 0,
+    @GFirstSanadID uniqueidentifier = NULL,
+    @CloseTempSanad bit = 1,
+    @CloseYearSanad bit = 1,
+    @GAccId uniqueidentifier,
+    @MainLevelCode int,
+    @levelCode int
+AS
+BEGIN
+    DECLARE @MainCode nvarchar(50)
+    SELECT @MainCode = AccCode FROM tblCoding WHERE GAccID = @GAccId
+    SET @MainCode = ISNULL(@MainCode, '')
+    SELECT T.GSubDetailID AS GAccId, T.SubDetailCode AS AccCode, T.SubDetailName AS AccName,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.Debit ELSE 0 END) AS DebitBefore, SUM(CASE WHEN L.IsBefore = 1 THEN L.Credit ELSE 0 END) AS CreditBefore,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.DebitArzi ELSE 0 END) AS DebitBefore_Arzi, SUM(CASE WHEN L.IsBefore = 1 THEN L.CreditArzi ELSE 0 END) AS CreditBefore_Arzi,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.Debit ELSE 0 END) AS SumDebit, SUM(CASE WHEN L.IsBefore = 0 THEN L.Credit ELSE 0 END) AS SumCredit,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.DebitArzi ELSE 0 END) AS SumDebit_Arzi, SUM(CASE WHEN L.IsBefore = 0 THEN L.CreditArzi ELSE 0 END) AS SumCredit_Arzi
+    FROM dbo.fun_MoroorLines(@FinancialYear, @FDate, @TDate, @GuCode, @GFirstSanadID, @CloseTempSanad, @CloseYearSanad) AS L
+        INNER JOIN tblSubDetailGroup AS T
+            ON T.GSubDetailID = CASE @levelCode WHEN 5 THEN L.GSubDetailID5 WHEN 6 THEN L.GSubDetailID6 ELSE L.GSubDetailID END
+    WHERE 1 = 1
+        AND ((@MainLevelCode < 4 AND L.AccCode LIKE @MainCode + '%') OR (@MainLevelCode = 4 AND L.GSubDetailID = @GAccId)
+            OR (@MainLevelCode = 5 AND L.GSubDetailID5 = @GAccId) OR (@MainLevelCode = 6 AND L.GSubDetailID6 = @GAccId)
+            OR (@MainLevelCode = 7 AND L.GCurrencyTypeID = @GAccId))
+    GROUP BY T.GSubDetailID, T.SubDetailCode, T.SubDetailName
+    ORDER BY T.SubDetailCode
+END
+GO
+CREATE PROCEDURE usp_MoroorRizArz
+    @FinancialYear int,
+    @FDate nvarchar(10),
+    @TDate nvarchar(10),
+    @GuCode uniqueidentifier,
+    @IsERP bit = 0,
+    @GFirstSanadID uniqueidentifier = NULL,
+    @CloseTempSanad bit = 1,
+    @CloseYearSanad bit = 1,
+    @GAccId uniqueidentifier,
+    @MainLevelCode int
+AS
+BEGIN
+    DECLARE @MainCode nvarchar(50)
+    SELECT @MainCode = AccCode FROM tblCoding WHERE GAccID = @GAccId
+    SET @MainCode = ISNULL(@MainCode, '')
+    SELECT L.GCurrencyTypeID AS GAccId, '' AS AccCode, L.CurrencyTypeName AS AccName,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.Debit ELSE 0 END) AS DebitBefore, SUM(CASE WHEN L.IsBefore = 1 THEN L.Credit ELSE 0 END) AS CreditBefore,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.DebitArzi ELSE 0 END) AS DebitBefore_Arzi, SUM(CASE WHEN L.IsBefore = 1 THEN L.CreditArzi ELSE 0 END) AS CreditBefore_Arzi,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.Debit ELSE 0 END) AS SumDebit, SUM(CASE WHEN L.IsBefore = 0 THEN L.Credit ELSE 0 END) AS SumCredit,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.DebitArzi ELSE 0 END) AS SumDebit_Arzi, SUM(CASE WHEN L.IsBefore = 0 THEN L.CreditArzi ELSE 0 END) AS SumCredit_Arzi
+    FROM dbo.fun_MoroorLines(@FinancialYear, @FDate, @TDate, @GuCode, @GFirstSanadID, @CloseTempSanad, @CloseYearSanad) AS L
+    WHERE L.GCurrencyTypeID IS NOT NULL
+        AND ((@MainLevelCode < 4 AND L.AccCode LIKE @MainCode + '%') OR (@MainLevelCode = 4 AND L.GSubDetailID = @GAccId)
+            OR (@MainLevelCode = 5 AND L.GSubDetailID5 = @GAccId) OR (@MainLevelCode = 6 AND L.GSubDetailID6 = @GAccId)
+            OR (@MainLevelCode = 7 AND L.GCurrencyTypeID = @GAccId))
+    GROUP BY L.GCurrencyTypeID, L.CurrencyTypeName
+    ORDER BY L.CurrencyTypeName
 END
 GO
