@@ -290,6 +290,11 @@ namespace CaldaNia.Tests
             Assert.Equal(("1", "sum"), (converted.SanadNo, converted.SanadDesc));
             Assert.Equal(4, LineCount(summary));
 
+            // c's own summary, converted through c: it stays one voucher.
+            SanadData.ConvertTajmieSanad(c);
+            Assert.Equal(2, LineCount(c));
+            SanadData.DeleteSanadrad2(new SanadModel { GSanadID = c });
+            Assert.Equal(new[] { c }, SanadData.SelectAllForTajmi(year).Select(s => s.GSanadID));
             SanadData.DeleteSanad2(new SanadModel { GSanadID = c });
             Assert.Equal(new[] { summary }, SanadData.SelectAllSanad2(year).Select(s => s.GSanadID));
             SanadData.DeleteSanad2ByID("'" + summary + "'");
@@ -615,6 +620,35 @@ namespace CaldaNia.Tests
             Assert.Equal(new[] { ("0", 500m), ("000002", 600m), ("000003", 560m), ("000004", 567m) },
                 rows.Rows.Cast<DataRow>().Select(r => ((string)r["SanadNo"], (decimal)r["Remain"])));
             Assert.Equal("بد", rows.Rows[3]["Tash"]);
+        }
+
+        [Fact]
+        public void Cash_check_reports_boxes_that_would_go_negative()
+        {
+            int year = NewYear();
+            var acc = NewAccount("5" + Code());
+            string boxCode = Code();
+            Guid box = NewSubDetail(boxCode);
+            StandInFixture.Execute("INSERT INTO Cash (GAccID, GTafzilID) VALUES (@A, @T)", ("@A", acc.Moin), ("@T", box));
+            SanadModel sanad = new SanadModel
+            {
+                SanadDate = "1403/06/06", FinancialYear = year,
+                lstSanadrad = new List<SanadradModel> { Line(acc.Moin, 300, 0, box), Line(Guid.NewGuid(), 0, 300) },
+            };
+            Guid g = SanadData.Insert(sanad);
+
+            // Paying 250 out of the 300 in the box is fine, 450 is not; the voucher being edited does not count twice.
+            SanadradModel pay = Line(acc.Moin, 0, 250, box);
+            pay.SubDetailName2 = "Tafzil " + boxCode;
+            Assert.Empty(SanadData.CheckCashBalance(Guid.NewGuid(), new List<SanadradModel> { pay }, year));
+            pay.Credit = 450;
+            SanadradModel over = SanadData.CheckCashBalance(Guid.NewGuid(), new List<SanadradModel> { pay }, year).Single();
+            Assert.Equal((300m, 450m), (over.Debit, over.Credit));
+            SanadradModel receive = Line(acc.Moin, 300, 0, box);
+            receive.SubDetailName2 = pay.SubDetailName2;
+            Assert.Single(SanadData.CheckCashBalance(g, new List<SanadradModel> { receive, pay }, year));
+            receive.Debit = 500;
+            Assert.Empty(SanadData.CheckCashBalance(g, new List<SanadradModel> { receive, pay }, year));
         }
     }
 }

@@ -226,3 +226,12 @@ CREATE TABLE tblSanadrad (
     TaxIdDateTime datetime NULL
 )
 GO
+
+-- Cash (minimal, merge with CashDAL's): the cash boxes, each an account and detail account,
+-- whose balance SanadData.CheckCashBalance keeps from going negative.
+CREATE TABLE Cash (
+    GCashID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GAccID uniqueidentifier NULL,
+    GTafzilID uniqueidentifier NULL
+)
+GO
