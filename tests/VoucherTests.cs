@@ -620,6 +620,21 @@ namespace CaldaNia.Tests
             Assert.Equal(new[] { ("0", 500m), ("000002", 600m), ("000003", 560m), ("000004", 567m) },
                 rows.Rows.Cast<DataRow>().Select(r => ((string)r["SanadNo"], (decimal)r["Remain"])));
             Assert.Equal("بد", rows.Rows[3]["Tash"]);
+
+            // The cash account's lines of one detail account (level 4) and of one currency (level 7).
+            Guid currency = Guid.NewGuid(), tafzil = NewSubDetail(Code());
+            StandInFixture.Execute("INSERT INTO CurrencyType (GCurrencyTypeID, CurrencyTypeName) VALUES (@G, 'EUR')", ("@G", currency));
+            StandInFixture.Execute("UPDATE tblSanadrad SET GCurrencyTypeID = @C, CurrencyPrice = 2, GSubDetailID = @T WHERE GSanadID IN (@A, @S) AND GAccID = @M",
+                ("@C", currency), ("@T", tafzil), ("@A", y.A), ("@S", y.C), ("@M", y.Cash.Moin));
+            DataTable byTafzil = SanadData.SelectRizGardesh(new MorrorModel { GAccId = tafzil }, null, 4, "GrdMoroor", "", false, "1403/01/01", "1403/12/29", y.Year, Guid.NewGuid());
+            Assert.Equal(new[] { 100m, 107m }, byTafzil.Rows.Cast<DataRow>().Select(r => (decimal)r["Remain"]));
+            DataTable byCurrency = SanadData.SelectRizGardesh(new MorrorModel { GAccId = currency }, null, 7, "GrdMoroor", "", false, "1403/01/01", "1403/12/29", y.Year, Guid.NewGuid());
+            Assert.Equal(new[] { 2m, 4m }, byCurrency.Rows.Cast<DataRow>().Select(r => (decimal)r["RemainOfCurrency"]));
+            // Drill-down rows: the Moin account under the Kol account, and the cash lines of one currency.
+            DataTable riz = SanadData.SelectRizGardesh(main, new MorrorModel { GAccId = y.Cash.Moin, AccCode = kolCode + "01" }, 3, "GrdRizMoin", (kolCode.Length + 2).ToString(), false, "1403/02/01", "1403/02/30", y.Year, Guid.NewGuid());
+            Assert.Equal(new[] { 100m, 60m }, riz.Rows.Cast<DataRow>().Select(r => (decimal)r["Remain"]));
+            DataTable rizCurrency = SanadData.SelectRizGardesh(new MorrorModel { GAccId = currency }, new MorrorModel { AccCode = kolCode }, 7, "GrdRizKol", kolCode.Length.ToString(), false, "1403/01/01", "1403/12/29", y.Year, Guid.NewGuid());
+            Assert.Equal(2, rizCurrency.Rows.Count);
         }
 
         [Fact]
