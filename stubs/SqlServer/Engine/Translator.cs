@@ -119,11 +119,13 @@ namespace SqlServerStandIn.Engine
                 _ => Enumerable.Empty<QuerySpecification>(),
             };
             var set = new HashSet<int>();
+            var other = new HashSet<int>();
             foreach (var leaf in Leaves(b))
                 for (int i = 0; i < leaf.SelectElements.Count; i++)
                     if (leaf.SelectElements[i] is SelectScalarExpression se && se.Expression is not (NullLiteral or StringLiteral)
-                        && Hint(se.Expression)?.Type == SqlType.UniqueIdentifier)
-                        set.Add(i);
+                        && Hint(se.Expression) is Column h)
+                        (h.Type == SqlType.UniqueIdentifier ? set : other).Add(i);
+            set.ExceptWith(other);   // only where every branch that tells its type gives a uniqueidentifier
             return set;
         }
 
