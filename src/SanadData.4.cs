@@ -98,7 +98,7 @@ ORDER BY tblCoding_1.AccCode";
                 // The grouping also includes OperKind, CreatedBy and OkBy, which are not selected,
                 // so one account and sub-detail can come back as several rows differing only in
                 // those hidden columns.
-                string sqltxtdeb = @"SELECT SUM(dbo.tblSanadrad.Debit) AS Debit, SUM(dbo.tblSanadrad.Credit) AS Credit, dbo.tblCoding.GAccID, dbo.tblCoding.AccCode, 
+                string sqltxtdeb = DPA.CommonLibrary.AHelper.SdtlCond + @"SELECT SUM(dbo.tblSanadrad.Debit) AS Debit, SUM(dbo.tblSanadrad.Credit) AS Credit, dbo.tblCoding.GAccID, dbo.tblCoding.AccCode, 
         dbo.tblCoding.AccName, Sdtl_1.SubDetailCode AS SubDetailCode, 
         Sdtl_1.SubDetailName AS SubDetailName, dbo.tblSanadrad.GSubDetailID, 
         dbo.tblSanadrad.GSubDetailID5, Sdtl_2.SubDetailCode AS SubDetailCode5, 

@@ -428,6 +428,12 @@ namespace CaldaNia.Tests
             List<MonthlySanadradModel> kol = SanadData.SelectMonthlySanadrad(1, "02", "2", y.Year, Guid.Empty);
             Assert.Equal(100m, kol.Single(l => l.GAccID == y.Cash.Kol && l.Debit > 0).Debit);
             Assert.Equal(40m, kol.Single(l => l.GAccID == y.Cash.Kol && l.Credit > 0).Credit);
+            // Month 2 by account and detail account: one debit and one credit row per account.
+            Guid tafzil = NewSubDetail(Code());
+            StandInFixture.Execute("UPDATE tblSanadrad SET GSubDetailID = @T WHERE GSanadID = @A AND GAccID = @M", ("@T", tafzil), ("@A", y.A), ("@M", y.Cash.Moin));
+            List<MonthlySanadradModel> moin = SanadData.SelectMonthlySanadrad(0, "02", "2", y.Year, Guid.Empty);
+            Assert.Equal(4, moin.Count);
+            Assert.Equal((100m, tafzil), moin.Where(l => l.GAccID == y.Cash.Moin && l.Debit > 0).Select(l => (l.Debit, l.GSubDetailID)).Single());
             Assert.Equal(new[] { ("1403/01/01", 1), ("1403/02/10", 2), ("1403/03/05", 1), ("1403/12/29", 2) },
                 SanadData.SelectByDate(y.Year).OrderBy(s => s.SanadDate).Select(s => (s.SanadDate, s.Count)));
         }
