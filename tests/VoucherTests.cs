@@ -409,6 +409,10 @@ namespace CaldaNia.Tests
             List<DailySanadradModel> lines = SanadData.SelectDailySanadrad(1, "1403/02/10", y.Year, Guid.Empty, false, Guid.Empty);
             Assert.Equal(new[] { (y.Cash.Moin, 100m, 0m), (y.Bank.Moin, 40m, 0m), (y.Cash.Moin, 0m, 40m), (y.Bank.Moin, 0m, 100m) }.OrderBy(l => l.ToString()),
                 lines.Select(l => (l.GAccID, l.Debit, l.Credit)).OrderBy(l => l.ToString()));
+            // By account and detail account; this form reads every voucher of the day.
+            List<DailySanadradModel> detailed = SanadData.SelectDailySanadrad(0, "1403/02/10", y.Year, Guid.Empty, false, Guid.Empty);
+            Assert.Equal(4, detailed.Count(l => l.GAccID == y.Cash.Moin || l.GAccID == y.Bank.Moin));
+            Assert.Equal(140m, detailed.Where(l => l.GAccID == y.Cash.Moin || l.GAccID == y.Bank.Moin).Sum(l => l.Debit));
             Assert.Equal(2, SanadData.SelectDailySanadradByType("1403/02/10", y.Year, Guid.Empty, 10).Count);
             Assert.Single(SanadData.SelectAllByDateType(y.Year, "1403/02/10", Guid.Empty, 20));
         }
