@@ -675,5 +675,27 @@ namespace CaldaNia.Tests
             receive.Debit = 500;
             Assert.Empty(SanadData.CheckCashBalance(g, new List<SanadradModel> { receive, pay }, year));
         }
+
+        [Fact]
+        public void Erp_edition_lists_and_reviews_the_same_vouchers()
+        {
+            var y = NewClosedYear();
+            Guid group = Guid.NewGuid(), tafzil = NewSubDetail(Code());
+            StandInFixture.Execute("INSERT INTO tblDetailGroup (GDetailID, DetailName) VALUES (@G, 'group')", ("@G", group));
+            StandInFixture.Execute("UPDATE tblSubDetailGroup SET GDetailID = @D WHERE GSubDetailID = @G", ("@D", group), ("@G", tafzil));
+            StandInFixture.Execute("UPDATE tblSanadrad SET GSubDetailID = @T WHERE GSanadID = @A AND GAccID = @M", ("@T", tafzil), ("@A", y.A), ("@M", y.Cash.Moin));
+            DPA.CommonLibrary.Aplus saved = DPA.CommonLibrary.AHelper.SystemType;
+            DPA.CommonLibrary.AHelper.SystemType = DPA.CommonLibrary.Aplus.ERP;
+            try
+            {
+                Assert.Equal(6, SanadData.SelectAllWithOperKindName(y.Year, Guid.NewGuid()).Count);
+                DataTable byTafzil = SanadData.SelectRizGardesh(new MorrorModel { GAccId = tafzil }, null, 4, "GrdMoroor", "", false, "1403/01/01", "1403/12/29", y.Year, Guid.NewGuid());
+                Assert.Equal(new[] { 100m }, byTafzil.Rows.Cast<DataRow>().Select(r => (decimal)r["Remain"]));
+            }
+            finally
+            {
+                DPA.CommonLibrary.AHelper.SystemType = saved;
+            }
+        }
     }
 }
