@@ -241,7 +241,8 @@ CREATE TABLE tblGlobalValue (
     GAvarezSubDetailID4 uniqueidentifier NULL,
     GMDaryaftAccCodeID uniqueidentifier NULL,
     GMPardakhtAccCodeID uniqueidentifier NULL,
-    GCloseTempSanadID uniqueidentifier NULL
+    GCloseTempSanadID uniqueidentifier NULL,
+    GCloseYearSanadID uniqueidentifier NULL
 )
 GO
 CREATE TABLE ArticleType (

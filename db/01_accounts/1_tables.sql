@@ -260,7 +260,8 @@ CREATE TABLE Cash (
     GDarTafzilID5 uniqueidentifier NULL,
     GDarTafzilID6 uniqueidentifier NULL,
     GCashID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    CashName nvarchar(100) NULL
+    CashName nvarchar(100) NULL,
+    GAccID uniqueidentifier NULL
 )
 GO
 CREATE TABLE tblChkd (

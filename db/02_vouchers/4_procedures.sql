@@ -187,3 +187,395 @@ BEGIN
     WHERE GSanadradID NOT IN (SELECT GSanadradID FROM tblSanadrad_Deleted)
 END
 GO
+-- Area 2 (vouchers): stored procedures.
+
+-- SanadData.Insert: saves a voucher header and selects its GSanadID. An empty GSanadID (or one
+-- no voucher has) inserts a new voucher, an existing one is updated in place. An empty SanadNo
+-- takes the year's next number (six digits, '000013'), or keeps the voucher's own number on an
+-- update; a number that another voucher of the year already has is refused. Empty user ids
+-- are stored as NULL; an empty GOperID (a voucher no operation produced) is kept.
+CREATE PROCEDURE usp_SanadUpdate
+    @GSanadID uniqueidentifier,
+    @SanadNo nvarchar(20) = '',
+    @SanadDate nvarchar(10) = NULL,
+    @TaxID nvarchar(50) = NULL,
+    @SanadDesc nvarchar(500) = '',
+    @OperKind tinyint = 0,
+    @OperID int = 0,
+    @GOperID uniqueidentifier = NULL,
+    @Status tinyint = 0,
+    @FinancialYear int,
+    @CreatedBy uniqueidentifier = NULL,
+    @CreatedDate nvarchar(20) = NULL,
+    @LastUpdatedBy uniqueidentifier = NULL,
+    @LastUpdatedDate nvarchar(20) = '',
+    @OkBy uniqueidentifier = NULL,
+    @OkDate nvarchar(20) = '',
+    @GCompanyID uniqueidentifier = NULL,
+    @IsMerge bit = 0
+AS
+BEGIN
+    SET NOCOUNT ON
+    DECLARE @Empty uniqueidentifier, @Exists bit
+    SET @Empty = '00000000-0000-0000-0000-000000000000'
+    IF @GSanadID IS NULL OR @GSanadID = @Empty
+        SET @GSanadID = NEWID()
+    SET @Exists = 0
+    IF EXISTS (SELECT 1 FROM tblSanad WHERE GSanadID = @GSanadID)
+        SET @Exists = 1
+    IF @CreatedBy = @Empty SET @CreatedBy = NULL
+    IF @LastUpdatedBy = @Empty SET @LastUpdatedBy = NULL
+    IF @OkBy = @Empty SET @OkBy = NULL
+
+    IF ISNULL(@SanadNo, '') = '' AND @Exists = 1
+        SELECT @SanadNo = SanadNo FROM tblSanad WHERE GSanadID = @GSanadID
+    IF ISNULL(@SanadNo, '') = ''
+        SELECT @SanadNo = RIGHT('000000' + CAST(ISNULL(MAX(CAST(SanadNo AS bigint)), 0) + 1 AS nvarchar(10)), 6)
+        FROM tblSanad WHERE FinancialYear = @FinancialYear
+    IF EXISTS (SELECT 1 FROM tblSanad WHERE FinancialYear = @FinancialYear AND SanadNo = @SanadNo AND GSanadID <> @GSanadID)
+    BEGIN
+        RAISERROR(N'Duplicate voucher number %s in financial year %d.', 16, 1, @SanadNo, @FinancialYear)
+        RETURN
+    END
+
+    IF @Exists = 1
+        UPDATE tblSanad SET SanadNo = @SanadNo, SanadDate = @SanadDate, TaxID = @TaxID, SanadDesc = @SanadDesc, OperKind = @OperKind,
+            OperID = @OperID, GOperID = @GOperID, Status = @Status, FinancialYear = @FinancialYear, LastUpdatedBy = @LastUpdatedBy,
+            LastUpdatedDate = @LastUpdatedDate, OkBy = @OkBy, OkDate = @OkDate, GCompanyID = @GCompanyID, IsMerge = @IsMerge
+        WHERE GSanadID = @GSanadID
+    ELSE
+    BEGIN
+        DECLARE @SanadMosalsal int, @SanadTime nvarchar(10)
+        SELECT @SanadMosalsal = ISNULL(MAX(SanadMosalsal), 0) + 1 FROM tblSanad WHERE FinancialYear = @FinancialYear
+        SET @SanadTime = CONVERT(nvarchar(8), GETDATE(), 108)
+        INSERT INTO tblSanad (GSanadID, SanadNo, SanadMosalsal, SanadDate, SanadTime, SanadDesc, OperKind, OperID, GOperID, Status,
+            CreatedBy, CreatedDate, LastUpdatedBy, LastUpdatedDate, OkBy, OkDate, FinancialYear, GCompanyID, IsMerge, TaxID, ZamimeCount)
+        VALUES (@GSanadID, @SanadNo, @SanadMosalsal, @SanadDate, @SanadTime, @SanadDesc, @OperKind, @OperID, @GOperID, @Status,
+            @CreatedBy, @CreatedDate, @LastUpdatedBy, @LastUpdatedDate, @OkBy, @OkDate, @FinancialYear, @GCompanyID, @IsMerge, @TaxID, 0)
+    END
+    SELECT @GSanadID AS GSanadID
+END
+GO
+-- SanadData.SelectAllWithOperKindName: the year's vouchers that a child user of @ParentGuCode
+-- created (or that have no creator), with the operation kind's title, newest number first.
+CREATE PROCEDURE usp_SanadSelectAll
+    @ParentGuCode uniqueidentifier,
+    @FinancialYear int
+AS
+BEGIN
+    SELECT * FROM View_Sanad
+    WHERE FinancialYear = @FinancialYear
+        AND (CreatedBy IN (SELECT GuCode FROM TUA_ChildUser WHERE ParentGuCode = @ParentGuCode) OR CreatedBy IS NULL)
+    ORDER BY CAST(SanadNo AS bigint) DESC
+END
+GO
+-- The same list for the ERP edition of the program.
+CREATE PROCEDURE usp_SanadErpSelectAll
+    @ParentGuCode uniqueidentifier,
+    @FinancialYear int
+AS
+BEGIN
+    EXEC usp_SanadSelectAll @ParentGuCode = @ParentGuCode, @FinancialYear = @FinancialYear
+END
+GO
+-- SanadData.ConvertTajmieSanadByGuid: makes the summarised voucher @GSanadID (tblSanad2) a real
+-- voucher: its header goes to tblSanad (when no voucher has that id yet), the lines of every
+-- voucher it covers move to it, those vouchers are deleted, and the summary then covers itself
+-- only. A summary of more than one voucher becomes a merged voucher (IsMerge = 1).
+CREATE PROCEDURE usp_ConvertTajmieSanadByGuid
+    @GSanadID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON
+    IF NOT EXISTS (SELECT 1 FROM tblSanad2 WHERE GSanadID = @GSanadID)
+        RETURN
+    DECLARE @Count int
+    SELECT @Count = COUNT(*) FROM tblSanadrad2 WHERE GSanadID = @GSanadID
+    IF NOT EXISTS (SELECT 1 FROM tblSanad WHERE GSanadID = @GSanadID)
+        INSERT INTO tblSanad (GSanadID, SanadNo, SanadMosalsal, SanadDate, SanadDesc, OperKind, Status, CreatedBy, CreatedDate,
+            LastUpdatedBy, LastUpdatedDate, FinancialYear, GCompanyID, IsMerge, ZamimeCount)
+        SELECT GSanadID, SanadNo, (SELECT ISNULL(MAX(SanadMosalsal), 0) + 1 FROM tblSanad WHERE FinancialYear = S2.FinancialYear),
+            SanadDate, SanadDesc, 0, ISNULL(Status, 0), CreatedBy, CreatedDate, LastUpdatedBy, LastUpdatedDate, FinancialYear, GCompanyID, 0, 0
+        FROM tblSanad2 AS S2 WHERE GSanadID = @GSanadID
+    ELSE
+        UPDATE tblSanad SET SanadDate = S2.SanadDate, SanadDesc = S2.SanadDesc
+        FROM tblSanad INNER JOIN tblSanad2 AS S2 ON tblSanad.GSanadID = S2.GSanadID
+        WHERE tblSanad.GSanadID = @GSanadID
+    UPDATE tblSanadrad SET GSanadID = @GSanadID
+    WHERE GSanadID IN (SELECT GSerialId FROM tblSanadrad2 WHERE GSanadID = @GSanadID AND GSerialId <> @GSanadID)
+    DELETE FROM tblSanad
+    WHERE GSanadID IN (SELECT GSerialId FROM tblSanadrad2 WHERE GSanadID = @GSanadID AND GSerialId <> @GSanadID)
+    IF @Count > 1
+        UPDATE tblSanad SET IsMerge = 1 WHERE GSanadID = @GSanadID
+    DELETE FROM tblSanadrad2 WHERE GSanadID = @GSanadID
+    INSERT INTO tblSanadrad2 (GSanadradID, GSanadID, GCompanyID, GSerialId)
+    SELECT NEWID(), GSanadID, GCompanyID, GSanadID FROM tblSanad2 WHERE GSanadID = @GSanadID
+END
+GO
+-- SanadData.ConvertTajmieSanad: the same for the summary that covers voucher @GSanadID.
+CREATE PROCEDURE usp_ConvertTajmieSanad
+    @GSanadID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON
+    DECLARE @GSummaryID uniqueidentifier
+    SELECT TOP 1 @GSummaryID = GSanadID FROM tblSanadrad2 WHERE GSerialId = @GSanadID
+    IF @GSummaryID IS NOT NULL
+        EXEC usp_ConvertTajmieSanadByGuid @GSanadID = @GSummaryID
+END
+GO
+
+
+-- SanadData's voucher prints: the vouchers of @FinancialYear numbered @SanadId1 to @SanadId2
+-- (voucher numbers, compared as text), of kind @OperKind (0: every kind), balanced ones only.
+-- usp_PrintSanadNew2: every line, debit lines first within each voucher.
+CREATE PROCEDURE usp_PrintSanadNew2
+    @SanadId1 nvarchar(20),
+    @SanadId2 nvarchar(20),
+    @FinancialYear int,
+    @OperKind tinyint = 0
+AS
+BEGIN
+    SELECT SanadNo, SanadDate, SanadDesc, GSanadID, SanadID, SanadradID, GSanadradID, KolAccCode, KolAccName, AccCode, AccName,
+        SubDetailCode, SubDetailName, SubDetailCode5, SubDetailName5, SubDetailCode6, SubDetailName6, Description, Debit, Credit,
+        PriceKind, CreatorName, UpdaterName, ConfirmName
+    FROM View_SanadInfo
+    WHERE FinancialYear = @FinancialYear AND SanadNo BETWEEN @SanadId1 AND @SanadId2 AND (OperKind = @OperKind OR @OperKind = 0) AND Status <> 9
+    ORDER BY SanadNo, PriceKind, SanadradID
+END
+GO
+-- usp_PrintSanadNew21: the lines summed per voucher, account and detail accounts.
+CREATE PROCEDURE usp_PrintSanadNew21
+    @SanadId1 nvarchar(20),
+    @SanadId2 nvarchar(20),
+    @FinancialYear int,
+    @OperKind tinyint = 0
+AS
+BEGIN
+    SELECT SanadNo, SanadDate, SanadDesc, GSanadID, KolAccCode, KolAccName, AccCode, AccName, SubDetailCode, SubDetailName,
+        SubDetailCode5, SubDetailName5, SubDetailCode6, SubDetailName6, SUM(Debit) AS Debit, SUM(Credit) AS Credit, PriceKind
+    FROM View_SanadInfo
+    WHERE FinancialYear = @FinancialYear AND SanadNo BETWEEN @SanadId1 AND @SanadId2 AND (OperKind = @OperKind OR @OperKind = 0) AND Status <> 9
+    GROUP BY SanadNo, SanadDate, SanadDesc, GSanadID, KolAccCode, KolAccName, AccCode, AccName, SubDetailCode, SubDetailName,
+        SubDetailCode5, SubDetailName5, SubDetailCode6, SubDetailName6, PriceKind
+    ORDER BY SanadNo, PriceKind, AccCode, SubDetailCode
+END
+GO
+-- usp_PrintSanadMoin: the lines summed per voucher and subsidiary (Moin) account.
+CREATE PROCEDURE usp_PrintSanadMoin
+    @SanadId1 nvarchar(20),
+    @SanadId2 nvarchar(20),
+    @FinancialYear int,
+    @OperKind tinyint = 0
+AS
+BEGIN
+    SELECT SanadNo, SanadDate, SanadDesc, GSanadID, KolAccCode, KolAccName, AccCode, AccName, SUM(Debit) AS Debit, SUM(Credit) AS Credit, PriceKind
+    FROM View_SanadInfo
+    WHERE FinancialYear = @FinancialYear AND SanadNo BETWEEN @SanadId1 AND @SanadId2 AND (OperKind = @OperKind OR @OperKind = 0) AND Status <> 9
+    GROUP BY SanadNo, SanadDate, SanadDesc, GSanadID, KolAccCode, KolAccName, AccCode, AccName, PriceKind
+    ORDER BY SanadNo, PriceKind, AccCode
+END
+GO
+-- usp_PrintSanadKol: the lines summed per voucher and general (Kol) account.
+CREATE PROCEDURE usp_PrintSanadKol
+    @SanadId1 nvarchar(20),
+    @SanadId2 nvarchar(20),
+    @FinancialYear int,
+    @OperKind tinyint = 0
+AS
+BEGIN
+    SELECT SanadNo, SanadDate, SanadDesc, GSanadID, KolAccCode, KolAccName, SUM(Debit) AS Debit, SUM(Credit) AS Credit, PriceKind
+    FROM View_SanadInfo
+    WHERE FinancialYear = @FinancialYear AND SanadNo BETWEEN @SanadId1 AND @SanadId2 AND (OperKind = @OperKind OR @OperKind = 0) AND Status <> 9
+    GROUP BY SanadNo, SanadDate, SanadDesc, GSanadID, KolAccCode, KolAccName, PriceKind
+    ORDER BY SanadNo, PriceKind, KolAccCode
+END
+GO
+
+-- SanadData's account reviews (Moroor): opening balance (lines before @FDate and the opening
+-- voucher @GFirstSanadID) and turnover up to @TDate of each row of one level, in rials and in
+-- currency (_Arzi). Levels: 1 to 3 the chart of accounts (an account sums every line whose
+-- account code starts with its code, @LenCode being the length of that level's codes), 4 to 6
+-- the detail accounts of a line's first, second and third detail column, 7 the currencies.
+-- The lines are those fun_MoroorLines gives; @IsERP does not change them.
+
+-- usp_MoroorAccReport: the accounts of one level (of parent @GParentId, when given).
+CREATE PROCEDURE usp_MoroorAccReport
+    @FinancialYear int,
+    @FDate nvarchar(10),
+    @TDate nvarchar(10),
+    @GuCode uniqueidentifier,
+    @IsERP bit = 0,
+    @GFirstSanadID uniqueidentifier = NULL,
+    @CloseTempSanad bit = 1,
+    @CloseYearSanad bit = 1,
+    @levelCode int,
+    @LenCode int,
+    @GParentId uniqueidentifier = NULL
+AS
+BEGIN
+    SELECT A.GAccID AS GAccId, A.AccCode, A.AccName,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.Debit ELSE 0 END) AS DebitBefore, SUM(CASE WHEN L.IsBefore = 1 THEN L.Credit ELSE 0 END) AS CreditBefore,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.DebitArzi ELSE 0 END) AS DebitBefore_Arzi, SUM(CASE WHEN L.IsBefore = 1 THEN L.CreditArzi ELSE 0 END) AS CreditBefore_Arzi,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.Debit ELSE 0 END) AS SumDebit, SUM(CASE WHEN L.IsBefore = 0 THEN L.Credit ELSE 0 END) AS SumCredit,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.DebitArzi ELSE 0 END) AS SumDebit_Arzi, SUM(CASE WHEN L.IsBefore = 0 THEN L.CreditArzi ELSE 0 END) AS SumCredit_Arzi
+    FROM dbo.fun_MoroorLines(@FinancialYear, @FDate, @TDate, @GuCode, @GFirstSanadID, @CloseTempSanad, @CloseYearSanad) AS L
+        INNER JOIN tblCoding AS A ON A.AccCode = LEFT(L.AccCode, @LenCode)
+    WHERE 1 = 1
+        AND (A.GParentID = @GParentId OR @GParentId IS NULL)
+    GROUP BY A.GAccID, A.AccCode, A.AccName
+    ORDER BY A.AccCode
+END
+GO
+-- usp_MoroorTafzilReport: the detail accounts of level @levelCode (of group @GDetailId, when given).
+CREATE PROCEDURE usp_MoroorTafzilReport
+    @FinancialYear int,
+    @FDate nvarchar(10),
+    @TDate nvarchar(10),
+    @GuCode uniqueidentifier,
+    @IsERP bit = 0,
+    @GFirstSanadID uniqueidentifier = NULL,
+    @CloseTempSanad bit = 1,
+    @CloseYearSanad bit = 1,
+    @levelCode int,
+    @LenCode int = 0,
+    @GDetailId uniqueidentifier = NULL
+AS
+BEGIN
+    SELECT T.GSubDetailID AS GAccId, T.SubDetailCode AS AccCode, T.SubDetailName AS AccName,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.Debit ELSE 0 END) AS DebitBefore, SUM(CASE WHEN L.IsBefore = 1 THEN L.Credit ELSE 0 END) AS CreditBefore,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.DebitArzi ELSE 0 END) AS DebitBefore_Arzi, SUM(CASE WHEN L.IsBefore = 1 THEN L.CreditArzi ELSE 0 END) AS CreditBefore_Arzi,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.Debit ELSE 0 END) AS SumDebit, SUM(CASE WHEN L.IsBefore = 0 THEN L.Credit ELSE 0 END) AS SumCredit,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.DebitArzi ELSE 0 END) AS SumDebit_Arzi, SUM(CASE WHEN L.IsBefore = 0 THEN L.CreditArzi ELSE 0 END) AS SumCredit_Arzi
+    FROM dbo.fun_MoroorLines(@FinancialYear, @FDate, @TDate, @GuCode, @GFirstSanadID, @CloseTempSanad, @CloseYearSanad) AS L
+        INNER JOIN tblSubDetailGroup AS T
+            ON T.GSubDetailID = CASE @levelCode WHEN 5 THEN L.GSubDetailID5 WHEN 6 THEN L.GSubDetailID6 ELSE L.GSubDetailID END
+    WHERE 1 = 1
+        AND (T.GDetailID = @GDetailId OR @GDetailId IS NULL)
+    GROUP BY T.GSubDetailID, T.SubDetailCode, T.SubDetailName
+    ORDER BY T.SubDetailCode
+END
+GO
+-- usp_MoroorArziReport: the currencies.
+CREATE PROCEDURE usp_MoroorArziReport
+    @FinancialYear int,
+    @FDate nvarchar(10),
+    @TDate nvarchar(10),
+    @GuCode uniqueidentifier,
+    @IsERP bit = 0,
+    @GFirstSanadID uniqueidentifier = NULL,
+    @CloseTempSanad bit = 1,
+    @CloseYearSanad bit = 1,
+    @levelCode int = 7,
+    @LenCode int = 0
+AS
+BEGIN
+    SELECT L.GCurrencyTypeID AS GAccId, '' AS AccCode, L.CurrencyTypeName AS AccName,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.Debit ELSE 0 END) AS DebitBefore, SUM(CASE WHEN L.IsBefore = 1 THEN L.Credit ELSE 0 END) AS CreditBefore,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.DebitArzi ELSE 0 END) AS DebitBefore_Arzi, SUM(CASE WHEN L.IsBefore = 1 THEN L.CreditArzi ELSE 0 END) AS CreditBefore_Arzi,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.Debit ELSE 0 END) AS SumDebit, SUM(CASE WHEN L.IsBefore = 0 THEN L.Credit ELSE 0 END) AS SumCredit,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.DebitArzi ELSE 0 END) AS SumDebit_Arzi, SUM(CASE WHEN L.IsBefore = 0 THEN L.CreditArzi ELSE 0 END) AS SumCredit_Arzi
+    FROM dbo.fun_MoroorLines(@FinancialYear, @FDate, @TDate, @GuCode, @GFirstSanadID, @CloseTempSanad, @CloseYearSanad) AS L
+    WHERE L.GCurrencyTypeID IS NOT NULL
+    GROUP BY L.GCurrencyTypeID, L.CurrencyTypeName
+    ORDER BY L.CurrencyTypeName
+END
+GO
+-- The drill-downs (Riz) of one row @GAccId of level @MainLevelCode: usp_MoroorRizAcc by the
+-- accounts of code length @LenCode, usp_MoroorRizTafzil by the detail accounts of level
+-- @levelCode, usp_MoroorRizArz by currency.
+CREATE PROCEDURE usp_MoroorRizAcc
+    @FinancialYear int,
+    @FDate nvarchar(10),
+    @TDate nvarchar(10),
+    @GuCode uniqueidentifier,
+    @IsERP bit = 0,
+    @GFirstSanadID uniqueidentifier = NULL,
+    @CloseTempSanad bit = 1,
+    @CloseYearSanad bit = 1,
+    @GAccId uniqueidentifier,
+    @MainLevelCode int,
+    @LenCode int
+AS
+BEGIN
+    DECLARE @MainCode nvarchar(50)
+    SELECT @MainCode = AccCode FROM tblCoding WHERE GAccID = @GAccId
+    SET @MainCode = ISNULL(@MainCode, '')
+    SELECT A.GAccID AS GAccId, A.AccCode, A.AccName,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.Debit ELSE 0 END) AS DebitBefore, SUM(CASE WHEN L.IsBefore = 1 THEN L.Credit ELSE 0 END) AS CreditBefore,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.DebitArzi ELSE 0 END) AS DebitBefore_Arzi, SUM(CASE WHEN L.IsBefore = 1 THEN L.CreditArzi ELSE 0 END) AS CreditBefore_Arzi,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.Debit ELSE 0 END) AS SumDebit, SUM(CASE WHEN L.IsBefore = 0 THEN L.Credit ELSE 0 END) AS SumCredit,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.DebitArzi ELSE 0 END) AS SumDebit_Arzi, SUM(CASE WHEN L.IsBefore = 0 THEN L.CreditArzi ELSE 0 END) AS SumCredit_Arzi
+    FROM dbo.fun_MoroorLines(@FinancialYear, @FDate, @TDate, @GuCode, @GFirstSanadID, @CloseTempSanad, @CloseYearSanad) AS L
+        INNER JOIN tblCoding AS A ON A.AccCode = LEFT(L.AccCode, @LenCode)
+    WHERE 1 = 1
+        AND ((@MainLevelCode < 4 AND L.AccCode LIKE @MainCode + '%') OR (@MainLevelCode = 4 AND L.GSubDetailID = @GAccId)
+            OR (@MainLevelCode = 5 AND L.GSubDetailID5 = @GAccId) OR (@MainLevelCode = 6 AND L.GSubDetailID6 = @GAccId)
+            OR (@MainLevelCode = 7 AND L.GCurrencyTypeID = @GAccId))
+    GROUP BY A.GAccID, A.AccCode, A.AccName
+    ORDER BY A.AccCode
+END
+GO
+CREATE PROCEDURE usp_MoroorRizTafzil
+    @FinancialYear int,
+    @FDate nvarchar(10),
+    @TDate nvarchar(10),
+    @GuCode uniqueidentifier,
+    @IsERP bit = 0,
+    @GFirstSanadID uniqueidentifier = NULL,
+    @CloseTempSanad bit = 1,
+    @CloseYearSanad bit = 1,
+    @GAccId uniqueidentifier,
+    @MainLevelCode int,
+    @levelCode int
+AS
+BEGIN
+    DECLARE @MainCode nvarchar(50)
+    SELECT @MainCode = AccCode FROM tblCoding WHERE GAccID = @GAccId
+    SET @MainCode = ISNULL(@MainCode, '')
+    SELECT T.GSubDetailID AS GAccId, T.SubDetailCode AS AccCode, T.SubDetailName AS AccName,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.Debit ELSE 0 END) AS DebitBefore, SUM(CASE WHEN L.IsBefore = 1 THEN L.Credit ELSE 0 END) AS CreditBefore,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.DebitArzi ELSE 0 END) AS DebitBefore_Arzi, SUM(CASE WHEN L.IsBefore = 1 THEN L.CreditArzi ELSE 0 END) AS CreditBefore_Arzi,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.Debit ELSE 0 END) AS SumDebit, SUM(CASE WHEN L.IsBefore = 0 THEN L.Credit ELSE 0 END) AS SumCredit,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.DebitArzi ELSE 0 END) AS SumDebit_Arzi, SUM(CASE WHEN L.IsBefore = 0 THEN L.CreditArzi ELSE 0 END) AS SumCredit_Arzi
+    FROM dbo.fun_MoroorLines(@FinancialYear, @FDate, @TDate, @GuCode, @GFirstSanadID, @CloseTempSanad, @CloseYearSanad) AS L
+        INNER JOIN tblSubDetailGroup AS T
+            ON T.GSubDetailID = CASE @levelCode WHEN 5 THEN L.GSubDetailID5 WHEN 6 THEN L.GSubDetailID6 ELSE L.GSubDetailID END
+    WHERE 1 = 1
+        AND ((@MainLevelCode < 4 AND L.AccCode LIKE @MainCode + '%') OR (@MainLevelCode = 4 AND L.GSubDetailID = @GAccId)
+            OR (@MainLevelCode = 5 AND L.GSubDetailID5 = @GAccId) OR (@MainLevelCode = 6 AND L.GSubDetailID6 = @GAccId)
+            OR (@MainLevelCode = 7 AND L.GCurrencyTypeID = @GAccId))
+    GROUP BY T.GSubDetailID, T.SubDetailCode, T.SubDetailName
+    ORDER BY T.SubDetailCode
+END
+GO
+CREATE PROCEDURE usp_MoroorRizArz
+    @FinancialYear int,
+    @FDate nvarchar(10),
+    @TDate nvarchar(10),
+    @GuCode uniqueidentifier,
+    @IsERP bit = 0,
+    @GFirstSanadID uniqueidentifier = NULL,
+    @CloseTempSanad bit = 1,
+    @CloseYearSanad bit = 1,
+    @GAccId uniqueidentifier,
+    @MainLevelCode int
+AS
+BEGIN
+    DECLARE @MainCode nvarchar(50)
+    SELECT @MainCode = AccCode FROM tblCoding WHERE GAccID = @GAccId
+    SET @MainCode = ISNULL(@MainCode, '')
+    SELECT L.GCurrencyTypeID AS GAccId, '' AS AccCode, L.CurrencyTypeName AS AccName,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.Debit ELSE 0 END) AS DebitBefore, SUM(CASE WHEN L.IsBefore = 1 THEN L.Credit ELSE 0 END) AS CreditBefore,
+        SUM(CASE WHEN L.IsBefore = 1 THEN L.DebitArzi ELSE 0 END) AS DebitBefore_Arzi, SUM(CASE WHEN L.IsBefore = 1 THEN L.CreditArzi ELSE 0 END) AS CreditBefore_Arzi,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.Debit ELSE 0 END) AS SumDebit, SUM(CASE WHEN L.IsBefore = 0 THEN L.Credit ELSE 0 END) AS SumCredit,
+        SUM(CASE WHEN L.IsBefore = 0 THEN L.DebitArzi ELSE 0 END) AS SumDebit_Arzi, SUM(CASE WHEN L.IsBefore = 0 THEN L.CreditArzi ELSE 0 END) AS SumCredit_Arzi
+    FROM dbo.fun_MoroorLines(@FinancialYear, @FDate, @TDate, @GuCode, @GFirstSanadID, @CloseTempSanad, @CloseYearSanad) AS L
+    WHERE L.GCurrencyTypeID IS NOT NULL
+        AND ((@MainLevelCode < 4 AND L.AccCode LIKE @MainCode + '%') OR (@MainLevelCode = 4 AND L.GSubDetailID = @GAccId)
+            OR (@MainLevelCode = 5 AND L.GSubDetailID5 = @GAccId) OR (@MainLevelCode = 6 AND L.GSubDetailID6 = @GAccId)
+            OR (@MainLevelCode = 7 AND L.GCurrencyTypeID = @GAccId))
+    GROUP BY L.GCurrencyTypeID, L.CurrencyTypeName
+    ORDER BY L.CurrencyTypeName
+END
+GO

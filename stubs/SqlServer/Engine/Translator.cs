@@ -116,8 +116,8 @@ namespace SqlServerStandIn.Engine
         /// <summary>SQL Server's data type precedence, for the kinds of types that UNION branches mix.</summary>
         static int Rank(SqlType t) => t switch
         {
-            SqlType.UniqueIdentifier => 0,
-            SqlType.NVarChar or SqlType.VarChar or SqlType.NChar or SqlType.Char or SqlType.NText or SqlType.Text => 1,
+            SqlType.NVarChar or SqlType.VarChar or SqlType.NChar or SqlType.Char or SqlType.NText or SqlType.Text => 0,
+            SqlType.UniqueIdentifier => 1,
             SqlType.Bit => 2, SqlType.TinyInt => 3, SqlType.SmallInt => 4, SqlType.Int => 5, SqlType.BigInt => 6,
             SqlType.Money => 7, SqlType.Decimal => 8, SqlType.Real => 9, SqlType.Float => 10,
             SqlType.Date => 11, SqlType.SmallDateTime => 12, SqlType.DateTime => 13,
