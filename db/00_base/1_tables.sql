@@ -14,7 +14,28 @@ GO
 CREATE TABLE tblAccountNo (
     AccountId int IDENTITY(1,1) NOT NULL,
     GAccountId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    BankTypeId int NULL
+    BankTypeId int NULL,
+    AccountNo nvarchar(50) NULL,
+    AccountName nvarchar(200) NULL,
+    AccFirstPrice decimal(18, 0) NULL,
+    AccPrice int NULL,
+    Description nvarchar(500) NULL,
+    GAccID uniqueidentifier NULL,
+    GBankID uniqueidentifier NULL,
+    GDarjID uniqueidentifier NULL,
+    GAccSubDetailID4 uniqueidentifier NULL,
+    GAccSubDetailID5 uniqueidentifier NULL,
+    GAccSubDetailID6 uniqueidentifier NULL,
+    GBankSubDetailID4 uniqueidentifier NULL,
+    GBankSubDetailID5 uniqueidentifier NULL,
+    GBankSubDetailID6 uniqueidentifier NULL,
+    GDarjSubDetailID4 uniqueidentifier NULL,
+    GDarjSubDetailID5 uniqueidentifier NULL,
+    GDarjSubDetailID6 uniqueidentifier NULL,
+    YearMonth bit NULL,
+    Ask56 bit NULL,
+    IsActive bit NULL DEFAULT 1,
+    GCompanyID uniqueidentifier NULL
 )
 GO
 CREATE TABLE Country (
@@ -116,7 +137,8 @@ CREATE TABLE WorkHistory (
 GO
 CREATE TABLE tblCoding (
     GAccID uniqueidentifier NOT NULL PRIMARY KEY,
-    AccCode nvarchar(50) NULL
+    AccCode nvarchar(50) NULL,
+    AccName nvarchar(200) NULL
 )
 GO
 CREATE TABLE tblDetailGroup (

@@ -1,0 +1,48 @@
+-- Area 4 (receipts, payments, cash boxes and bank accounts): views.
+
+-- CashDAL: a cash box with the codes and names of its ledger accounts (cash, receivable
+-- "Dar", collection "Vakh") and their sub-detail ledgers 4, 5 and 6.
+CREATE VIEW View_Cash AS
+SELECT C.*, Acc.AccCode, Acc.AccName, AccDar.AccCode AS AccDarCode, AccDar.AccName AS AccDarName,
+    T4.SubDetailCode AS TafzilCode, T5.SubDetailCode AS TafzilCode5, T6.SubDetailCode AS TafzilCode6,
+    D4.SubDetailCode AS DarTafzilCode, D5.SubDetailCode AS DarTafzilCode5, D6.SubDetailCode AS DarTafzilCode6,
+    AccVakh.AccCode AS AccVakhCode, AccVakh.AccName AS AccVakhName,
+    V4.SubDetailCode AS VakhTafzilCode, V4.SubDetailName AS VakhTafzilName,
+    V5.SubDetailCode AS VakhTafzilCode5, V5.SubDetailName AS VakhTafzilName5,
+    V6.SubDetailCode AS VakhTafzilCode6, V6.SubDetailName AS VakhTafzilName6
+FROM Cash AS C
+    LEFT OUTER JOIN tblCoding AS Acc ON C.GAccID = Acc.GAccID
+    LEFT OUTER JOIN tblCoding AS AccDar ON C.GAccDarID = AccDar.GAccID
+    LEFT OUTER JOIN tblCoding AS AccVakh ON C.GAccVakhId = AccVakh.GAccID
+    LEFT OUTER JOIN tblSubDetailGroup AS T4 ON C.GTafzilID = T4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS T5 ON C.GTafzilID5 = T5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS T6 ON C.GTafzilID6 = T6.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS D4 ON C.GDarTafzilID = D4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS D5 ON C.GDarTafzilID5 = D5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS D6 ON C.GDarTafzilID6 = D6.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS V4 ON C.GVakhTafzilId = V4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS V5 ON C.GVakhTafzilId5 = V5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS V6 ON C.GVakhTafzilId6 = V6.GSubDetailID
+GO
+-- AccountNoDAL: a bank account with the codes and names of its ledger accounts (payable
+-- "Acc", bank "Bank", collection "Darj") and their sub-detail ledgers 4, 5 and 6.
+CREATE VIEW View_AccountNo AS
+SELECT A.*, Acc.AccCode, Acc.AccName, Bnk.AccCode AS BankCode, Bnk.AccName AS BankName,
+    Darj.AccCode AS DarjCode, Darj.AccName AS DarjName,
+    A4.SubDetailCode AS AccSubDetailCode4, A5.SubDetailCode AS AccSubDetailCode5, A6.SubDetailCode AS AccSubDetailCode6,
+    B4.SubDetailCode AS BankSubDetailCode4, B5.SubDetailCode AS BankSubDetailCode5, B6.SubDetailCode AS BankSubDetailCode6,
+    D4.SubDetailCode AS DarjSubDetailCode4, D5.SubDetailCode AS DarjSubDetailCode5, D6.SubDetailCode AS DarjSubDetailCode6
+FROM tblAccountNo AS A
+    LEFT OUTER JOIN tblCoding AS Acc ON A.GAccID = Acc.GAccID
+    LEFT OUTER JOIN tblCoding AS Bnk ON A.GBankID = Bnk.GAccID
+    LEFT OUTER JOIN tblCoding AS Darj ON A.GDarjID = Darj.GAccID
+    LEFT OUTER JOIN tblSubDetailGroup AS A4 ON A.GAccSubDetailID4 = A4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS A5 ON A.GAccSubDetailID5 = A5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS A6 ON A.GAccSubDetailID6 = A6.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS B4 ON A.GBankSubDetailID4 = B4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS B5 ON A.GBankSubDetailID5 = B5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS B6 ON A.GBankSubDetailID6 = B6.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS D4 ON A.GDarjSubDetailID4 = D4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS D5 ON A.GDarjSubDetailID5 = D5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS D6 ON A.GDarjSubDetailID6 = D6.GSubDetailID
+GO
