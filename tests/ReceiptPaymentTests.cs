@@ -245,5 +245,232 @@ namespace CaldaNia.Tests
             AccountNoDAL.InsertInOtherDB(new List<AccountNoModel> { new AccountNoModel { GAccountId = Guid.NewGuid() } }, connection);
             Assert.Equal(copy.AccountName, AccountNoDAL.Select(copy.GAccountId).AccountName);
         }
+    
+        private static int year = 5000;
+
+        private static int NewYear()
+        {
+            return System.Threading.Interlocked.Increment(ref year);
+        }
+
+        private static DaryaftModel NewDaryaft(int financialYear, string no, string date, decimal cash, decimal fish)
+        {
+            return new DaryaftModel
+            {
+                RegDate = date, DaryaftNo = no, DaryaftDate = date, FinancialYear = financialYear, TotPrice = cash + fish,
+                CashPrice = cash, FishPrice = fish, FishNo = "F1", Description = "receipt", DaryaftKind = "1", AtfNo = "",
+                CreatedDate = date, CanChangePrice = false
+            };
+        }
+
+        private static Guid User(string name)
+        {
+            Guid id = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO TUA_User (GuCode, uName) VALUES (@Id, @Name)", ("@Id", id), ("@Name", name));
+            return id;
+        }
+
+        [Fact]
+        public void Daryaft_insert_select_update_delete_with_lines_and_card_payments()
+        {
+            int fy = NewYear();
+            Guid creator = User(Unique("U"));
+            DaryaftModel d = NewDaryaft(fy, "7", "1402/01/10", 100, 50);
+            d.CreatedBy = creator;
+            Guid gDaryaft = DaryaftDAL.Insert(d);
+            Assert.Equal(d.GDaryaftID, gDaryaft);
+
+            Guid acc = Coding(Unique("A"), "Bedehkaran");
+            Guid payer = SubDetail(Unique("P"), "Payer");
+            Guid line = DaryaftDetailDAL.Insert(gDaryaft, acc, payer, Guid.Empty, Guid.Empty, 400, Guid.Empty, 0, 1, "line", Guid.Empty);
+            Guid kartkhan = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO DefineKartKhan (GKartKhanID, KartKhanName, TerminalNo) VALUES (@K, N'POS 1', N'T-1')", ("@K", kartkhan));
+            DaryaftKartKhanDAL.Insert(new DaryaftKartKhanModel { GDaryaftId = gDaryaft, GKartKhanID = kartkhan, TransNo = "9", CardNo = "6037", TransDate = "1402/01/10", KartkhanPrice = 250 });
+
+            DaryaftModel read = DaryaftDAL.Select(gDaryaft);
+            Assert.Equal(400, read.TotalPrice);
+            Assert.Equal("Bedehkaran", read.AccName);
+            Assert.Equal("Payer", read.SubDetailName);
+            Assert.False(read.CanChangePrice);
+            Assert.Equal("Bedehkaran // Payer //  // ", DaryaftDetailDAL.SelectAll(gDaryaft).Single().Description);
+            Assert.Equal(line, DaryaftDetailDAL.Selectd(gDaryaft).Single().GDaryaftDetailID);
+            DaryaftKartKhanModel card = DaryaftKartKhanDAL.SelectAll(gDaryaft).Single();
+            Assert.Equal("T-1", card.TerminalNo);
+            Assert.True(DaryaftKartKhanDAL.HasGardesh(kartkhan));
+
+            Guid editor = User("Editor");
+            read.CashPrice = 300;
+            read.LastUpdatedBy = editor;
+            read.LastUpdatedDate = "1402/01/11";
+            DaryaftDAL.Update(read);
+            read = DaryaftDAL.Select(gDaryaft);
+            Assert.Equal(600, read.TotalPrice);
+            Assert.Equal("Editor", read.LastUpdatedByName);
+            Assert.Equal(creator, read.CreatedBy);
+
+            DaryaftDetailDAL.DeleteByDaryaftID(gDaryaft);
+            DaryaftKartKhanDAL.DeleteByDaryaftID(gDaryaft);
+            Assert.Empty(DaryaftDetailDAL.SelectAll(gDaryaft));
+            Assert.False(DaryaftKartKhanDAL.HasGardesh(kartkhan));
+            DaryaftDAL.Delete(gDaryaft, editor);
+            Assert.Null(DaryaftDAL.Select(gDaryaft));
+        }
+
+        [Fact]
+        public void Daryaft_numbers_follow_the_highest_of_the_year_or_the_first_number()
+        {
+            int fy = NewYear();
+            Assert.Equal("000001", DaryaftDAL.SelectMaxNo("0", fy));
+            Assert.Equal("000501", DaryaftDAL.SelectMaxNo("500", fy));
+            DaryaftDAL.Insert(NewDaryaft(fy, "41", "1402/01/01", 1, 0));
+            DaryaftDAL.Insert(NewDaryaft(fy, "9", "1402/01/01", 1, 0));
+            DaryaftDAL.Insert(NewDaryaft(fy + 1000, "99", "1402/01/01", 1, 0));
+            Assert.Equal("000042", DaryaftDAL.SelectMaxNo("0", fy));
+        }
+
+        [Fact]
+        public void Daryaft_sent_status_filters_and_sanad_link()
+        {
+            int fy = NewYear();
+            Guid sent = DaryaftDAL.Insert(NewDaryaft(fy, "1", "1402/02/01", 10, 0));
+            Guid kept = DaryaftDAL.Insert(NewDaryaft(fy, "2", "1402/02/01", 20, 0));
+            DaryaftDAL.UpdateSentStatus(sent, 2);
+            Assert.Equal(new[] { kept }, DaryaftDAL.SelectAll(fy, 0).Select(x => x.GDaryaftID));
+            Assert.Equal(2, DaryaftDAL.SelectAll(fy).Count);
+            DaryaftDAL.UpdateSentStatus(sent, 0);
+            Assert.Equal(2, DaryaftDAL.SelectAll(fy, 0).Count);
+
+            Guid sanad = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblSanad (GSanadID, FinancialYear, SanadNo, ZamimeCount) VALUES (@S, @Y, N'77', 3)", ("@S", sanad), ("@Y", fy));
+            DaryaftDAL.InsertSanadID(sanad, kept);
+            Assert.Equal("77", DaryaftDAL.Select(kept).SanadNo);
+
+            DaryaftModel cashPos = DaryaftDAL.SelectCashPosByDate("1402/02/01");
+            Assert.True(cashPos.CashPrice >= 30);
+            Assert.Equal(0, DaryaftDAL.SelectCashPosByDate("1300/01/01").CashPrice);
+        }
+
+        [Fact]
+        public void Daryaft_grid_shows_the_receipts_of_child_users()
+        {
+            int fy = NewYear();
+            Guid parent = User("Parent"), child = User("Child"), stranger = User("Stranger");
+            StandInFixture.Execute("INSERT INTO TUA_ChildUser (ParentGuCode, GuCode, CanView) VALUES (@P, @C, 1)", ("@P", parent), ("@C", child));
+            DaryaftModel mine = NewDaryaft(fy, "1", "1402/03/01", 5, 0);
+            mine.CreatedBy = child;
+            DaryaftModel other = NewDaryaft(fy, "2", "1402/03/01", 5, 0);
+            other.CreatedBy = stranger;
+            Guid gMine = DaryaftDAL.Insert(mine);
+            DaryaftDAL.Insert(other);
+            Guid sanad = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblSanad (GSanadID, SanadNo, ZamimeCount) VALUES (@S, N'1', 2)", ("@S", sanad));
+            DaryaftDAL.InsertSanadID(sanad, gMine);
+
+            DaryaftModel row = DaryaftDAL.SelectAllForGrid(fy, parent).Single();
+            Assert.Equal(gMine, row.GDaryaftID);
+            Assert.Equal(2, row.ZamimeCount);
+            Assert.Equal("Child", row.CreatedByName);
+            Assert.Equal(gMine, DaryaftDAL.SelectByDaryaftIDForGrid(gMine, 100).GDaryaftID);
+            Assert.Equal(Guid.Empty, DaryaftDAL.SelectByDaryaftIDForGrid(gMine, 101).GDaryaftID);
+        }
+
+        [Fact]
+        public void Daryaft_of_pre_invoices_and_sale_instalments()
+        {
+            int fy = NewYear();
+            Guid preFactor = Guid.NewGuid(), saleFactor = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO PreFactorMaster (GPreFactorMasterID, PreFactorNo) VALUES (@P, N'PF-1')", ("@P", preFactor));
+            DaryaftModel first = NewDaryaft(fy, "1", "1402/04/01", 100, 0);
+            first.GPreFactorMasterId = preFactor;
+            DaryaftModel second = NewDaryaft(fy, "2", "1402/04/02", 30, 20);
+            second.GPreFactorMasterId = preFactor;
+            Guid gFirst = DaryaftDAL.Insert(first), gSecond = DaryaftDAL.Insert(second);
+
+            Assert.Equal("PF-1", DaryaftDAL.SelectByGPreFactorId(preFactor).PreFactorNo);
+            Assert.Equal(150, DaryaftDAL.SelectSumPishDaryaft(preFactor, Guid.Empty));
+            Assert.Equal(50, DaryaftDAL.SelectSumPishDaryaft(preFactor, gFirst));
+            Assert.Equal(0, DaryaftDAL.SelectSumPishDaryaft(Guid.Empty, Guid.Empty));
+            Assert.Null(DaryaftDAL.SelectByGPreFactorId(Guid.NewGuid()));
+
+            StandInFixture.Execute(@"INSERT INTO SaleFactorGhest (GSaleFactorMasterID, GDaryaftID, PayPrice) VALUES
+                (@F, @D1, 30), (@F, @D1, 70), (@F, @D2, 10)", ("@F", saleFactor), ("@D1", gFirst), ("@D2", gSecond));
+            Assert.Equal(2, DaryaftDAL.SelectAllBySaleFactor(saleFactor).Count);
+            // The first receipt is paid off; the second (50) has 40 left.
+            DaryaftModel open = DaryaftDAL.SelectForTasvie(fy).Single();
+            Assert.Equal(gSecond, open.GDaryaftID);
+            Assert.Equal(40, open.RemainPrice);
+            Assert.Equal(10, open.PaidPrice);
+        }
+
+        [Fact]
+        public void Daryaft_copies_keep_the_given_ids()
+        {
+            int fy = NewYear();
+            DaryaftModel d = NewDaryaft(fy, "1", "1402/05/01", 10, 0);
+            d.GDaryaftID = Guid.NewGuid();
+            Assert.Equal(d.GDaryaftID, DaryaftDAL.InsertWithGDaryaftID(d));
+            Assert.True(DaryaftDAL.Select(d.GDaryaftID).CanChangePrice);
+
+            string connection = ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString;
+            DaryaftModel copy = NewDaryaft(fy, "2", "1402/05/01", 10, 0);
+            copy.GDaryaftID = Guid.NewGuid();
+            DaryaftDAL.InsertInOtherDB(copy, connection);
+            DaryaftDAL.InsertInOtherDB(copy, connection);
+            Assert.Equal(2, DaryaftDAL.SelectAll(fy).Count);
+
+            DaryaftDetailModel line = new DaryaftDetailModel { GDaryaftDetailID = Guid.NewGuid(), GDaryaftID = copy.GDaryaftID, Price = 10, pDescription = "" };
+            DaryaftDetailDAL.InsertInOtherDB(new List<DaryaftDetailModel> { line, line }, connection);
+            DaryaftKartKhanModel card = new DaryaftKartKhanModel { DaryaftKartKhanId = Guid.NewGuid(), GDaryaftId = copy.GDaryaftID, GKartKhanID = Guid.NewGuid(), TransNo = "", CardNo = "", TransDate = "" };
+            DaryaftKartKhanDAL.InsertInOtherDB(new List<DaryaftKartKhanModel> { card, card }, connection);
+            Assert.Single(DaryaftDetailDAL.SelectAll(copy.GDaryaftID));
+            Assert.True(DaryaftKartKhanDAL.HasGardesh(card.GKartKhanID));
+        }
+
+        [Fact]
+        public void Daryaft_report_filters_by_detail_and_dates()
+        {
+            int fy = NewYear();
+            Guid payer = SubDetail(Unique("P"), "Payer"), other = SubDetail(Unique("P"), "Other");
+            DaryaftModel d = NewDaryaft(fy, "1", "1390/06/01", 10, 0);
+            Guid gDaryaft = DaryaftDAL.Insert(d);
+            DaryaftDetailDAL.Insert(gDaryaft, Guid.NewGuid(), payer, Guid.Empty, Guid.Empty, 10, Guid.Empty, 0, 0, "", Guid.Empty);
+            Guid kartkhan = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO DefineKartKhan (GKartKhanID, KartKhanName, TerminalNo) VALUES (@K, N'POS', N'T')", ("@K", kartkhan));
+            DaryaftKartKhanDAL.Insert(new DaryaftKartKhanModel { GDaryaftId = gDaryaft, GKartKhanID = kartkhan, TransNo = "", CardNo = "", TransDate = "", KartkhanPrice = 7 });
+            StandInFixture.Execute("INSERT INTO tblChkd (GOperID, CheckPrice) VALUES (@D, 4), (@D, 5)", ("@D", gDaryaft));
+
+            System.Data.DataTable report = DaryaftDAL.SelectReport(payer, "1390/06/01", "1390/06/30", Guid.NewGuid(), false).Tables[0];
+            Assert.Equal(1, report.Rows.Count);
+            Assert.Equal(9m, report.Rows[0]["جمع چک"]);
+            Assert.Equal(7m, report.Rows[0]["جمع کارتخوان"]);
+            Assert.Equal("T", DaryaftDAL.SelectReport(Guid.Empty, "1390/06/01", "1390/06/30", Guid.NewGuid(), true).Tables[0].Rows[0]["شماره ترمینال"]);
+            Assert.Equal(0, DaryaftDAL.SelectReport(other, "1390/06/01", "1390/06/30", Guid.NewGuid(), false).Tables[0].Rows.Count);
+            Assert.Equal(0, DaryaftDAL.SelectReport(payer, "1390/07/01", "1390/07/30", Guid.NewGuid(), false).Tables[0].Rows.Count);
+
+            System.Data.DataTable web = DaryaftDAL.SelectReport_WEB(payer, "1390/06/01", "1390/06/30").Tables[0];
+            Assert.Equal("Payer", web.Rows.Cast<System.Data.DataRow>().Single()["SubDetailName"]);
+        }
+
+        [Fact]
+        public void Daryaft_by_app_users_compares_posted_and_app_amounts()
+        {
+            int fy = NewYear();
+            Guid user = User("Seller"), customer = Guid.NewGuid();
+            DaryaftModel posted = NewDaryaft(fy, "1", "1402/07/10", 100, 20);
+            Guid gPosted = DaryaftDAL.Insert(posted);
+            DaryaftModel before = NewDaryaft(fy, "2", "1402/07/01", 5, 0);
+            Guid gBefore = DaryaftDAL.Insert(before);
+            StandInFixture.Execute(@"INSERT INTO AndroidDaryaftMaster (GDaryaftID, GCustomerId, DaryaftDate, CashPrice, FishPrice, Discount, GCreatedBy, FinancialYear, StatusCode) VALUES
+                (@P, @C, N'1402/07/10', 90, 20, 3, @U, @Y, 1), (@B, @C, N'1402/07/01', 5, 0, 0, @U, @Y, 1), (NEWID(), @C, N'1402/07/10', 1000, 0, 0, @U, @Y, 3)",
+                ("@P", gPosted), ("@B", gBefore), ("@C", customer), ("@U", user), ("@Y", fy));
+
+            System.Data.DataTable t = DaryaftDAL.SelectByUsers(fy, " '" + user + "' ,", "1402/07/05", "1402/07/30").Tables[0];
+            System.Data.DataRow cash = t.Rows.Cast<System.Data.DataRow>().Single(r => (string)r[0] == "دریافت نقد");
+            Assert.Equal(100m, Convert.ToDecimal(cash[1]));
+            Assert.Equal(90m, Convert.ToDecimal(cash[2]));
+            Assert.Equal(10m, Convert.ToDecimal(cash[3]));
+            Assert.Equal(5m, DaryaftDAL.SelectBeforDaryaftByUsers(fy, user.ToString(), "1402/07/05"));
+            Assert.Equal(0m, DaryaftDAL.SelectBeforDaryaftByUsers(fy, "", "1402/07/05"));
+        }
     }
 }

@@ -149,7 +149,11 @@ GO
 CREATE TABLE tblCustomer (
     GCustomerId uniqueidentifier NOT NULL PRIMARY KEY,
     CustNo nvarchar(50) NULL,
-    CustName nvarchar(200) NULL
+    CustName nvarchar(200) NULL,
+    GSubDetailID uniqueidentifier NULL,
+    Address nvarchar(500) NULL,
+    Phone nvarchar(50) NULL,
+    Mobile nvarchar(50) NULL
 )
 GO
 CREATE TABLE tblOrganDesc (

@@ -17,7 +17,9 @@ GO
 -- Area 2: vouchers and their lines
 CREATE TABLE tblSanad (
     GSanadID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    FinancialYear int NULL
+    FinancialYear int NULL,
+    SanadNo nvarchar(20) NULL,
+    ZamimeCount int NULL
 )
 GO
 CREATE TABLE tblSanadrad (
@@ -32,7 +34,9 @@ GO
 -- Area 5: cheques received (tblChkd) and cheque leaves issued (tblCheckDetail)
 CREATE TABLE tblChkd (
     GChkdID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    GCashID uniqueidentifier NULL
+    GCashID uniqueidentifier NULL,
+    GOperID uniqueidentifier NULL,
+    CheckPrice money NULL
 )
 GO
 CREATE TABLE tblCheckDetail (
@@ -43,6 +47,68 @@ CREATE TABLE tblCheckDetail (
     GSubDetailID uniqueidentifier NULL,
     GSubDetailID5 uniqueidentifier NULL,
     GSubDetailID6 uniqueidentifier NULL
+)
+GO
+-- Area 1: currencies
+CREATE TABLE CurrencyType (
+    GCurrencyTypeID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    CurrencyTypeName nvarchar(100) NULL
+)
+GO
+-- Area 5: discounts of receipts and payments (OperKindID 100: receipt)
+CREATE TABLE KasrDetail (
+    GKasrDetailID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GPardakhtDaryaftID uniqueidentifier NULL,
+    OperKindID int NULL,
+    Price money NULL
+)
+GO
+CREATE VIEW View_KasrDetail AS
+SELECT GKasrDetailID, GPardakhtDaryaftID, OperKindID, Price FROM KasrDetail
+GO
+-- Area 6: card readers
+CREATE TABLE DefineKartKhan (
+    GKartKhanID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    KartKhanName nvarchar(100) NULL,
+    TerminalNo nvarchar(50) NULL,
+    GAccountID uniqueidentifier NULL
+)
+GO
+CREATE VIEW View_Kartkhan AS
+SELECT GKartKhanID, KartKhanName, TerminalNo, GAccountID FROM DefineKartKhan
+GO
+-- Area 7: visitors, branches of customers
+CREATE TABLE Vizitor (
+    GVisitorID uniqueidentifier NOT NULL PRIMARY KEY,
+    VizitorName nvarchar(200) NULL,
+    GSubDetailID uniqueidentifier NOT NULL
+)
+GO
+CREATE VIEW View_AllVisitors AS
+SELECT V.GVisitorID, V.VizitorName, V.GSubDetailID FROM Vizitor AS V
+GO
+CREATE TABLE Branches (
+    GBranchId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    BranchName nvarchar(200) NULL,
+    CloseOperationDate nvarchar(10) NULL
+)
+GO
+CREATE TABLE Customer2Branch (
+    GCustomerID uniqueidentifier NOT NULL,
+    GBranchID uniqueidentifier NOT NULL
+)
+GO
+-- Sales: pre-invoices and the instalments of sale invoices
+CREATE TABLE PreFactorMaster (
+    GPreFactorMasterID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    PreFactorNo nvarchar(20) NULL
+)
+GO
+CREATE TABLE SaleFactorGhest (
+    GSaleFactorGhestID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GSaleFactorMasterID uniqueidentifier NULL,
+    GDaryaftID uniqueidentifier NULL,
+    PayPrice money NULL
 )
 GO
 -- Area 1: the sub-detail ledgers a user may see (here: all of them)

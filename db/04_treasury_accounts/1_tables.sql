@@ -37,3 +37,108 @@ CREATE TABLE ConfigBank (
     IsDefualt bit NULL
 )
 GO
+
+-- DaryaftDAL, DaryaftDetailDAL, DaryaftKartKhanDAL: receipts, their lines (who paid, for
+-- what) and their card-reader payments. Dates are Shamsi text (yyyy/mm/dd).
+CREATE TABLE tblDaryaft (
+    DaryaftID int IDENTITY(1,1) NOT NULL,
+    GDaryaftID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    RegDate nvarchar(20) NULL,
+    DaryaftNo nvarchar(20) NULL,
+    DaryaftDate nvarchar(10) NULL,
+    FinancialYear int NOT NULL,
+    TotPrice money NULL,
+    CashPrice money NULL,
+    GCashID uniqueidentifier NULL,
+    Description nvarchar(500) NULL,
+    GBankID uniqueidentifier NULL,
+    FishPrice money NULL,
+    FishNo nvarchar(50) NULL,
+    DaryaftKind nvarchar(50) NULL,
+    GCurrencyTypeIDNaghd uniqueidentifier NULL,
+    CurrencyPriceNaghd decimal(18, 4) NULL,
+    CurrencyRateNaghd decimal(18, 4) NULL,
+    GCurrencyTypeIDBank uniqueidentifier NULL,
+    CurrencyPriceBank decimal(18, 4) NULL,
+    CurrencyRateBank decimal(18, 4) NULL,
+    AtfNo nvarchar(50) NULL,
+    GSanadID uniqueidentifier NULL,
+    GCompanyID uniqueidentifier NULL,
+    OtherGAccID uniqueidentifier NULL,
+    OtherGTafzilID uniqueidentifier NULL,
+    OtherGTafzilID5 uniqueidentifier NULL,
+    OtherGTafzilID6 uniqueidentifier NULL,
+    GCurrencyTypeIDOther uniqueidentifier NULL,
+    CurrencyRateOther decimal(18, 4) NULL,
+    GPreFactorMasterId uniqueidentifier NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(20) NULL,
+    LastUpdatedBy uniqueidentifier NULL,
+    LastUpdatedDate nvarchar(20) NULL,
+    CanChangePrice bit NULL,
+    IsOffline bit NULL,
+    SentStatusCode int NULL,
+    DeletedBy uniqueidentifier NULL,
+    DeletedDate nvarchar(20) NULL
+)
+GO
+CREATE TABLE DaryaftDetail (
+    DaryaftDetailID int IDENTITY(1,1) NOT NULL,
+    GDaryaftDetailID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GDaryaftID uniqueidentifier NOT NULL,
+    GAccID uniqueidentifier NULL,
+    GTafzilID uniqueidentifier NULL,
+    GTafzilID5 uniqueidentifier NULL,
+    GTafzilID6 uniqueidentifier NULL,
+    Price money NOT NULL,
+    GCurrencyTypeID uniqueidentifier NULL,
+    CurrencyPrice decimal(18, 4) NULL,
+    CurrencyRate decimal(18, 4) NULL,
+    pDescription nvarchar(500) NULL,
+    GCompanyID uniqueidentifier NULL
+)
+GO
+CREATE TABLE DaryaftKartKhan (
+    DaryaftKartKhanId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GDaryaftID uniqueidentifier NOT NULL,
+    GKartKhanID uniqueidentifier NULL,
+    TransNo nvarchar(50) NULL,
+    CardNo nvarchar(50) NULL,
+    TransDate nvarchar(10) NULL,
+    KartkhanPrice money NULL
+)
+GO
+
+-- AndroidDaryaftDAL: receipts entered on the mobile app (StatusCode 3: rejected) and their
+-- cheques; a receipt posted to tblDaryaft keeps its GDaryaftID.
+CREATE TABLE AndroidDaryaftMaster (
+    GDaryaftID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GCustomerId uniqueidentifier NULL,
+    DaryaftDate nvarchar(10) NULL,
+    CashPrice money NULL,
+    FishPrice money NULL,
+    FishNo nvarchar(50) NULL,
+    Discount money NULL,
+    GCreatedBy uniqueidentifier NULL,
+    GSubDetailID5 uniqueidentifier NULL,
+    GSubDetailID6 uniqueidentifier NULL,
+    FinancialYear int NOT NULL,
+    StatusCode int NOT NULL DEFAULT 1,
+    DaryaftDesc nvarchar(500) NULL,
+    GLastUpdatedBy uniqueidentifier NULL,
+    LastUpdatedDate nvarchar(20) NULL,
+    GSaleFactorID uniqueidentifier NULL
+)
+GO
+CREATE TABLE AndroidDaryaftChequeDetail (
+    GChequeID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GDaryaftID uniqueidentifier NOT NULL,
+    ChequeNo nvarchar(50) NULL,
+    ChequeDate nvarchar(10) NULL,
+    ChequePrice money NULL,
+    CheckFor nvarchar(200) NULL,
+    CheckSubject nvarchar(200) NULL,
+    HesabNo nvarchar(50) NULL,
+    BranchName nvarchar(200) NULL
+)
+GO

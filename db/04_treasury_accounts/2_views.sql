@@ -46,3 +46,40 @@ FROM tblAccountNo AS A
     LEFT OUTER JOIN tblSubDetailGroup AS D5 ON A.GDarjSubDetailID5 = D5.GSubDetailID
     LEFT OUTER JOIN tblSubDetailGroup AS D6 ON A.GDarjSubDetailID6 = D6.GSubDetailID
 GO
+-- DaryaftDAL: a receipt with the names behind its ids. TotalPrice is what it took in by every
+-- means: cash, bank slip, its cheques (tblChkd.GOperID) and its card-reader payments.
+-- AccName and SubDetail* name the payer of its first line; receipts are operation kind 100.
+CREATE VIEW View_Daryaft AS
+SELECT D.*,
+    ISNULL(D.CashPrice, 0) + ISNULL(D.FishPrice, 0) + ISNULL(Chk.CheckPrice, 0) + ISNULL(Krt.KartkhanPrice, 0) AS TotalPrice,
+    CurN.CurrencyTypeName AS CurrencyTypeNameNaghd, CurB.CurrencyTypeName AS CurrencyTypeNameBank,
+    CurO.CurrencyTypeName AS CurrencyTypeNameOther, Snd.SanadNo,
+    UC.uName AS CreatedByName, UL.uName AS LastUpdatedByName,
+    Payer.AccName, Payer.SubDetailCode, Payer.SubDetailName, Payer.SubDetailCode5, Payer.SubDetailName5,
+    Payer.SubDetailCode6, Payer.SubDetailName6,
+    OAcc.AccName AS OtherAccName, OT4.SubDetailName AS OtherTafzilName, OT5.SubDetailCode AS OtherTafzilCode5,
+    OT6.SubDetailCode AS OtherTafzilCode6, PF.PreFactorNo, CAST(100 AS tinyint) AS OperKind
+FROM tblDaryaft AS D
+    LEFT OUTER JOIN CurrencyType AS CurN ON D.GCurrencyTypeIDNaghd = CurN.GCurrencyTypeID
+    LEFT OUTER JOIN CurrencyType AS CurB ON D.GCurrencyTypeIDBank = CurB.GCurrencyTypeID
+    LEFT OUTER JOIN CurrencyType AS CurO ON D.GCurrencyTypeIDOther = CurO.GCurrencyTypeID
+    LEFT OUTER JOIN tblSanad AS Snd ON D.GSanadID = Snd.GSanadID
+    LEFT OUTER JOIN TUA_User AS UC ON D.CreatedBy = UC.GuCode
+    LEFT OUTER JOIN TUA_User AS UL ON D.LastUpdatedBy = UL.GuCode
+    LEFT OUTER JOIN tblCoding AS OAcc ON D.OtherGAccID = OAcc.GAccID
+    LEFT OUTER JOIN tblSubDetailGroup AS OT4 ON D.OtherGTafzilID = OT4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS OT5 ON D.OtherGTafzilID5 = OT5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS OT6 ON D.OtherGTafzilID6 = OT6.GSubDetailID
+    LEFT OUTER JOIN PreFactorMaster AS PF ON D.GPreFactorMasterId = PF.GPreFactorMasterID
+    OUTER APPLY (SELECT SUM(CheckPrice) AS CheckPrice FROM tblChkd WHERE tblChkd.GOperID = D.GDaryaftID) AS Chk
+    OUTER APPLY (SELECT SUM(KartkhanPrice) AS KartkhanPrice FROM DaryaftKartKhan WHERE DaryaftKartKhan.GDaryaftID = D.GDaryaftID) AS Krt
+    OUTER APPLY (SELECT TOP 1 Acc.AccName, S4.SubDetailCode, S4.SubDetailName, S5.SubDetailCode AS SubDetailCode5,
+            S5.SubDetailName AS SubDetailName5, S6.SubDetailCode AS SubDetailCode6, S6.SubDetailName AS SubDetailName6
+        FROM DaryaftDetail AS DD
+            LEFT OUTER JOIN tblCoding AS Acc ON DD.GAccID = Acc.GAccID
+            LEFT OUTER JOIN tblSubDetailGroup AS S4 ON DD.GTafzilID = S4.GSubDetailID
+            LEFT OUTER JOIN tblSubDetailGroup AS S5 ON DD.GTafzilID5 = S5.GSubDetailID
+            LEFT OUTER JOIN tblSubDetailGroup AS S6 ON DD.GTafzilID6 = S6.GSubDetailID
+        WHERE DD.GDaryaftID = D.GDaryaftID
+        ORDER BY DD.DaryaftDetailID) AS Payer
+GO

@@ -124,3 +124,113 @@ BEGIN
     WHERE GAccountId = @GAccountId
 END
 GO
+
+-- DaryaftDAL
+CREATE PROCEDURE usp_tblDaryaftInsert
+    @GDaryaftID uniqueidentifier,
+    @RegDate nvarchar(20),
+    @DaryaftNo nvarchar(20),
+    @DaryaftDate nvarchar(10),
+    @TotPrice money,
+    @CashPrice money,
+    @GCashID uniqueidentifier,
+    @Description nvarchar(500),
+    @GBankID uniqueidentifier,
+    @FishPrice money,
+    @FishNo nvarchar(50),
+    @DaryaftKind nvarchar(50),
+    @FinancialYear int,
+    @GCurrencyTypeIDNaghd uniqueidentifier,
+    @CurrencyPriceNaghd decimal(18, 4),
+    @CurrencyRateNaghd decimal(18, 4),
+    @GCurrencyTypeIDBank uniqueidentifier,
+    @CurrencyPriceBank decimal(18, 4),
+    @CurrencyRateBank decimal(18, 4),
+    @AtfNo nvarchar(50),
+    @GSanadID uniqueidentifier,
+    @GCompanyID uniqueidentifier,
+    @OtherGAccID uniqueidentifier,
+    @OtherGTafzilID uniqueidentifier,
+    @OtherGTafzilID5 uniqueidentifier,
+    @OtherGTafzilID6 uniqueidentifier,
+    @GCurrencyTypeIDOther uniqueidentifier,
+    @CurrencyRateOther decimal(18, 4),
+    @GPreFactorMasterId uniqueidentifier,
+    @CreatedBy uniqueidentifier,
+    @CreatedDate nvarchar(20),
+    @CanChangePrice bit,
+    @IsOffline bit
+AS
+BEGIN
+    INSERT INTO tblDaryaft (GDaryaftID, RegDate, DaryaftNo, DaryaftDate, TotPrice, CashPrice, GCashID, Description, GBankID,
+        FishPrice, FishNo, DaryaftKind, FinancialYear, GCurrencyTypeIDNaghd, CurrencyPriceNaghd, CurrencyRateNaghd,
+        GCurrencyTypeIDBank, CurrencyPriceBank, CurrencyRateBank, AtfNo, GSanadID, GCompanyID, OtherGAccID, OtherGTafzilID,
+        OtherGTafzilID5, OtherGTafzilID6, GCurrencyTypeIDOther, CurrencyRateOther, GPreFactorMasterId, CreatedBy, CreatedDate,
+        CanChangePrice, IsOffline)
+    VALUES (@GDaryaftID, @RegDate, @DaryaftNo, @DaryaftDate, @TotPrice, @CashPrice, @GCashID, @Description, @GBankID,
+        @FishPrice, @FishNo, @DaryaftKind, @FinancialYear, @GCurrencyTypeIDNaghd, @CurrencyPriceNaghd, @CurrencyRateNaghd,
+        @GCurrencyTypeIDBank, @CurrencyPriceBank, @CurrencyRateBank, @AtfNo, @GSanadID, @GCompanyID, @OtherGAccID, @OtherGTafzilID,
+        @OtherGTafzilID5, @OtherGTafzilID6, @GCurrencyTypeIDOther, @CurrencyRateOther, @GPreFactorMasterId, @CreatedBy, @CreatedDate,
+        @CanChangePrice, @IsOffline)
+    SELECT @GDaryaftID AS GDaryaftID
+END
+GO
+CREATE PROCEDURE usp_tblDaryaftUpdate
+    @GDaryaftID uniqueidentifier,
+    @RegDate nvarchar(20),
+    @DaryaftNo nvarchar(20),
+    @DaryaftDate nvarchar(10),
+    @TotPrice money,
+    @CashPrice money,
+    @GCashID uniqueidentifier,
+    @Description nvarchar(500),
+    @GBankID uniqueidentifier,
+    @FishPrice money,
+    @FishNo nvarchar(50),
+    @DaryaftKind nvarchar(50),
+    @FinancialYear int,
+    @GCurrencyTypeIDNaghd uniqueidentifier,
+    @CurrencyPriceNaghd decimal(18, 4),
+    @CurrencyRateNaghd decimal(18, 4),
+    @GCurrencyTypeIDBank uniqueidentifier,
+    @CurrencyPriceBank decimal(18, 4),
+    @CurrencyRateBank decimal(18, 4),
+    @AtfNo nvarchar(50),
+    @GSanadID uniqueidentifier,
+    @OtherGAccID uniqueidentifier,
+    @OtherGTafzilID uniqueidentifier,
+    @OtherGTafzilID5 uniqueidentifier,
+    @OtherGTafzilID6 uniqueidentifier,
+    @GCurrencyTypeIDOther uniqueidentifier,
+    @CurrencyRateOther decimal(18, 4),
+    @GPreFactorMasterId uniqueidentifier,
+    @LastUpdatedBy uniqueidentifier,
+    @LastUpdatedDate nvarchar(20)
+AS
+BEGIN
+    UPDATE tblDaryaft SET RegDate = @RegDate, DaryaftNo = @DaryaftNo, DaryaftDate = @DaryaftDate, TotPrice = @TotPrice,
+        CashPrice = @CashPrice, GCashID = @GCashID, Description = @Description, GBankID = @GBankID, FishPrice = @FishPrice,
+        FishNo = @FishNo, DaryaftKind = @DaryaftKind, FinancialYear = @FinancialYear,
+        GCurrencyTypeIDNaghd = @GCurrencyTypeIDNaghd, CurrencyPriceNaghd = @CurrencyPriceNaghd, CurrencyRateNaghd = @CurrencyRateNaghd,
+        GCurrencyTypeIDBank = @GCurrencyTypeIDBank, CurrencyPriceBank = @CurrencyPriceBank, CurrencyRateBank = @CurrencyRateBank,
+        AtfNo = @AtfNo, GSanadID = @GSanadID, OtherGAccID = @OtherGAccID, OtherGTafzilID = @OtherGTafzilID,
+        OtherGTafzilID5 = @OtherGTafzilID5, OtherGTafzilID6 = @OtherGTafzilID6, GCurrencyTypeIDOther = @GCurrencyTypeIDOther,
+        CurrencyRateOther = @CurrencyRateOther, GPreFactorMasterId = @GPreFactorMasterId,
+        LastUpdatedBy = @LastUpdatedBy, LastUpdatedDate = @LastUpdatedDate
+    WHERE GDaryaftID = @GDaryaftID
+END
+GO
+-- The receipts of a year that the user may see (created by one of the user's child users, or
+-- by nobody), newest number first, with the attachment count of their voucher.
+CREATE PROCEDURE usp_DaryaftSelectAll
+    @ParentGuCode uniqueidentifier,
+    @FinancialYear int
+AS
+BEGIN
+    SELECT View_Daryaft.*, tblSanad.ZamimeCount
+    FROM View_Daryaft LEFT OUTER JOIN tblSanad ON View_Daryaft.GSanadID = tblSanad.GSanadID
+    WHERE View_Daryaft.FinancialYear = @FinancialYear
+        AND (View_Daryaft.CreatedBy IN (SELECT GuCode FROM TUA_ChildUser WHERE ParentGuCode = @ParentGuCode) OR View_Daryaft.CreatedBy IS NULL)
+    ORDER BY View_Daryaft.DaryaftID DESC
+END
+GO
