@@ -92,7 +92,7 @@ namespace CaldaNia
         ANDR.GSubDetailID5, ANDR.GSubDetailID6, ANDR.FinancialYear, CASE WHEN tblDaryaft.GDaryaftID IS NULL THEN ANDR.StatusCode ELSE 2 END AS StatusCode, 
         dbo.tblDaryaft.GSanadID, dbo.tblCustomer.CustNo, dbo.tblCustomer.CustName, dbo.tblCustomer.Address, dbo.tblCustomer.Phone, dbo.tblCustomer.Mobile, 
         dbo.tblCustomer.GSubDetailID, dbo.TUA_User.uName AS CreatedByName, SubDetailGroup5.VizitorName AS SubDetailName5, 
-        SubDetailGroup6.SubDetailName AS SubDetailName6, ANDR.DaryaftDesc, ANDR.GLastUpdatedBy, ANDR.LastUpdatedDate, TUA_User_1.uName AS LastUpdatedByName
+        SubDetailGroup6.SubDetailName AS SubDetailName6, ANDR.DaryaftDesc, ANDR.GLastUpdatedBy, ANDR.LastUpdatedDate, TUA_User_1.uName AS LastUpdatedByName, ANDR.GSaleFactorID
 FROM  dbo.AndroidDaryaftMaster AS ANDR INNER JOIN
         dbo.tblCustomer ON ANDR.GCustomerId = dbo.tblCustomer.GCustomerID INNER JOIN
         dbo.TUA_User ON ANDR.GCreatedBy = dbo.TUA_User.GuCode LEFT OUTER JOIN
