@@ -472,5 +472,60 @@ namespace CaldaNia.Tests
             Assert.Equal(5m, DaryaftDAL.SelectBeforDaryaftByUsers(fy, user.ToString(), "1402/07/05"));
             Assert.Equal(0m, DaryaftDAL.SelectBeforDaryaftByUsers(fy, "", "1402/07/05"));
         }
+
+        [Fact]
+        public void AndroidDaryaft_lists_update_and_summary()
+        {
+            int fy = NewYear();
+            Guid parent = User("Parent"), seller = User("Seller"), customer = Guid.NewGuid(), branch = Guid.NewGuid(), visitor = Guid.NewGuid();
+            Guid visitorSub = SubDetail(Unique("V"), "Visitor sub");
+            StandInFixture.Execute("INSERT INTO TUA_ChildUser (ParentGuCode, GuCode, CanView) VALUES (@P, @C, 1)", ("@P", parent), ("@C", seller));
+            StandInFixture.Execute("INSERT INTO tblCustomer (GCustomerId, CustNo, CustName) VALUES (@C, N'C1', N'Customer')", ("@C", customer));
+            StandInFixture.Execute("INSERT INTO Branches (GBranchId, BranchName) VALUES (@B, N'Branch')", ("@B", branch));
+            StandInFixture.Execute("INSERT INTO Customer2Branch (GCustomerID, GBranchID) VALUES (@C, @B)", ("@C", customer), ("@B", branch));
+            StandInFixture.Execute("INSERT INTO Vizitor (GVisitorID, VizitorName, GSubDetailID) VALUES (@V, N'Visitor', @S)", ("@V", visitor), ("@S", visitorSub));
+            Guid open = Guid.NewGuid(), posted = Guid.NewGuid(), rejected = Guid.NewGuid();
+            StandInFixture.Execute(@"INSERT INTO AndroidDaryaftMaster (GDaryaftID, GCustomerId, DaryaftDate, CashPrice, FishPrice, Discount, GCreatedBy, GSubDetailID5, FinancialYear, StatusCode) VALUES
+                (@O, @C, N'1402/08/10', 10, 0, 1, @U, @V, @Y, 1), (@P, @C, N'1402/08/01', 20, 0, 0, @U, NULL, @Y, 1), (@R, @C, N'1402/08/10', 40, 0, 0, @U, NULL, @Y, 3)",
+                ("@O", open), ("@P", posted), ("@R", rejected), ("@C", customer), ("@U", seller), ("@V", visitor), ("@Y", fy));
+            StandInFixture.Execute("INSERT INTO AndroidDaryaftChequeDetail (GChequeID, GDaryaftID, ChequeNo, ChequePrice) VALUES (NEWID(), @O, N'1', 3), (NEWID(), @O, N'2', 4)", ("@O", open));
+            DaryaftModel d = NewDaryaft(fy, "1", "1402/08/01", 20, 0);
+            d.GDaryaftID = posted;
+            DaryaftDAL.Insert(d);
+
+            List<AndroidDaryaftModel> all = AndroidDaryaftDAL.SelectAll(fy);
+            Assert.Equal(3, all.Count);
+            Assert.Equal(2, all.Single(a => a.GDaryaftID == posted).StatusCode);
+            Assert.Equal("Customer", all[0].CustName);
+
+            AndroidDaryaftModel mine = AndroidDaryaftDAL.SelectAllByUser(fy, parent).Single();
+            Assert.Equal(open, mine.GDaryaftID);
+            Assert.Equal(7, mine.ChequePrice);
+            Assert.Equal("Branch", mine.BranchName);
+            Assert.Equal("Visitor", mine.VizitorName);
+            Assert.Equal("Visitor sub", mine.SubDetailName5);
+            Assert.Empty(AndroidDaryaftDAL.SelectAllByUser(fy, seller));
+
+            mine.CashPrice = 15;
+            mine.DaryaftDesc = "edited";
+            mine.FishNo = "";
+            mine.LastUpdatedDate = "1402/08/11";
+            mine.GLastUpdatedBy = parent;
+            AndroidDaryaftDAL.Update(mine);
+            mine = AndroidDaryaftDAL.SelectAllByUser(fy, parent).Single();
+            Assert.Equal(15, mine.CashPrice);
+            Assert.Equal("Parent", mine.LastUpdatedByName);
+            Assert.Equal(visitor, mine.GVisitorID);
+
+            AndroidDaryaftChequeModel cheque = AndroidDaryaftDAL.SelectChequeByGDaryaftID(open).Single(c => c.ChequeNo == "1");
+            cheque.ChequePrice = 30;
+            cheque.BranchName = cheque.CheckFor = cheque.CheckSubject = cheque.ChequeDate = cheque.HesabNo = "";
+            AndroidDaryaftDAL.UpdateCheque(cheque);
+            Assert.Equal(34, AndroidDaryaftDAL.SelectChequeByGDaryaftID(open).Sum(c => c.ChequePrice));
+
+            // Before the period: the posted 20; in it: cash 15, cheques 34, discount 1; the rejected one is left out.
+            System.Data.DataRowCollection rows = AndroidDaryaftDAL.SelectByUser(fy, "N'" + seller + "'", "1402/08/05", "1402/08/30").Tables[0].Rows;
+            Assert.Equal(new[] { 20m, 15m, 0m, 34m, 1m }, rows.Cast<System.Data.DataRow>().Select(r => Convert.ToDecimal(r[1])));
+        }
     }
 }
