@@ -527,5 +527,187 @@ namespace CaldaNia.Tests
             System.Data.DataRowCollection rows = AndroidDaryaftDAL.SelectByUser(fy, "N'" + seller + "'", "1402/08/05", "1402/08/30").Tables[0].Rows;
             Assert.Equal(new[] { 20m, 15m, 0m, 34m, 1m }, rows.Cast<System.Data.DataRow>().Select(r => Convert.ToDecimal(r[1])));
         }
+
+        private static PardakhtModel NewPardakht(int financialYear, string no, decimal cash, decimal bank, bool isRequest = false)
+        {
+            return new PardakhtModel
+            {
+                RegDate = "1402/01/01", PardakhtNo = no, PardakhtDate = "1402/01/01", FinancialYear = financialYear, TotPrice = cash + bank,
+                CashPrice = cash, BankPrice = bank, Description = "payment", PardakhtKind = "1", PeygiriNo = "P", AtfNo = "",
+                CreatedDate = "1402/01/01", IsRequest = isRequest
+            };
+        }
+
+        [Fact]
+        public void Pardakht_insert_select_update_delete_with_lines()
+        {
+            int fy = NewYear();
+            Guid creator = User("Creator");
+            PardakhtModel p = NewPardakht(fy, "5", 100, 200);
+            p.CreatedBy = creator;
+            Guid gPardakht = PardakhtDAL.Insert(p);
+            Assert.Equal(p.GPardakhtID, gPardakht);
+
+            Guid acc = Coding(Unique("A"), "Bestankaran");
+            Guid payee = SubDetail(Unique("P"), "Payee");
+            Guid line = PardakhtDetailDAL.Insert(new PardakhtDetailModel { GPardakhtID = gPardakht, GAccID = acc, GTafzilID = payee, Price = 300, pDescription = "rent", ArticleTypeCode = 2, ShebaNo = "IR120170000000123456789012", OwnerName = "Owner" });
+            StandInFixture.Execute("INSERT INTO tblCheckDetail (GOperID, CheckPrice) VALUES (@P, 50)", ("@P", gPardakht));
+
+            PardakhtModel read = PardakhtDAL.Select(gPardakht);
+            Assert.Equal(350, read.TotalPrice);
+            Assert.Equal("Bestankaran", read.AccName);
+            Assert.Equal("Payee", read.SubDetailName);
+            Assert.Equal(2, read.ArticleTypeCode);
+            Assert.Equal("Creator", read.CreatedByName);
+            Assert.Contains(PardakhtDAL.SelectAll(), x => x.GPardakhtID == gPardakht);
+            Assert.Equal(gPardakht, PardakhtDAL.SelectByPardakhtIDForGrid(gPardakht).GPardakhtID);
+            Assert.Null(PardakhtDAL.SelectRequest(gPardakht));
+
+            PardakhtDetailModel detail = PardakhtDetailDAL.SelectAll(gPardakht, fy).Single();
+            Assert.Equal(line, detail.GPardakhtDetailID);
+            Assert.Equal("Bestankaran // Payee //  // ", detail.Description);
+            Assert.Equal(payee, PardakhtDetailDAL.SelectForEbtalChkp(gPardakht).GTafzilID);
+            Assert.Null(PardakhtDetailDAL.SelectForEbtalChkp(Guid.NewGuid()));
+            System.Data.DataRow bank = PardakhtDetailDAL.SelectAllByDataSetForBank("'" + gPardakht + "',", "1402/01/02").Tables[0].Rows[0];
+            Assert.Equal("17", bank["کد بانک"]);
+            Assert.Equal("1402/01/02", bank["تاريخ"]);
+
+            read.PardakhtNo = "6";
+            read.LastUpdatedBy = User("Editor");
+            read.LastUpdatedDate = "1402/01/03";
+            PardakhtDAL.Update(read);
+            read = PardakhtDAL.Select(gPardakht);
+            Assert.Equal("6", read.PardakhtNo);
+            Assert.Equal("Editor", read.LastUpdatedByName);
+
+            read.BankPrice = 10;
+            PardakhtDAL.UpdateRenge(new List<PardakhtModel> { read });
+            read = PardakhtDAL.Select(gPardakht);
+            Assert.Equal(10, read.BankPrice);
+            Assert.Equal("Editor", read.LastUpdatedByName);
+            Assert.Equal(creator, read.CreatedBy);
+
+            Guid moved = Guid.NewGuid();
+            PardakhtDetailDAL.Update_PardakhtId(moved, gPardakht);
+            Assert.Empty(PardakhtDetailDAL.SelectAll(gPardakht, fy));
+            PardakhtDetailDAL.DeleteByPardakhtID(moved);
+            Assert.Empty(PardakhtDetailDAL.SelectAll(moved, fy));
+            PardakhtDAL.Delete(gPardakht, creator);
+            Assert.Null(PardakhtDAL.Select(gPardakht));
+        }
+
+        [Fact]
+        public void PardakhtDetail_remain_follows_the_nature_of_the_account()
+        {
+            int fy = NewYear();
+            Guid gPardakht = PardakhtDAL.Insert(NewPardakht(fy, "1", 1, 0));
+            Guid debtor = Guid.NewGuid(), creditor = Guid.NewGuid(), payee = Guid.NewGuid(), sanad = Guid.NewGuid(), voided = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblCoding (GAccID, AccCode, CredKind) VALUES (@D, N'D', 1), (@C, N'C', 2)", ("@D", debtor), ("@C", creditor));
+            StandInFixture.Execute("INSERT INTO tblSanad (GSanadID, FinancialYear, Status) VALUES (@S, @Y, 1), (@V, @Y, 9)", ("@S", sanad), ("@V", voided), ("@Y", fy));
+            StandInFixture.Execute(@"INSERT INTO tblSanadrad (GSanadID, GAccID, GSubDetailID, Debit, Credit) VALUES
+                (@S, @D, @P, 500, 100), (@S, @C, @P, 100, 700), (@V, @D, @P, 1000, 0)", ("@S", sanad), ("@V", voided), ("@D", debtor), ("@C", creditor), ("@P", payee));
+            PardakhtDetailDAL.Insert(new PardakhtDetailModel { GPardakhtID = gPardakht, GAccID = debtor, GTafzilID = payee, Price = 1 });
+            PardakhtDetailDAL.Insert(new PardakhtDetailModel { GPardakhtID = gPardakht, GAccID = creditor, GTafzilID = payee, Price = 1 });
+
+            List<PardakhtDetailModel> lines = PardakhtDetailDAL.SelectAll(gPardakht, fy);
+            Assert.Equal(400, lines.Single(l => l.GAccID == debtor).RemainPrice);
+            Assert.Equal(600, lines.Single(l => l.GAccID == creditor).RemainPrice);
+            Assert.All(PardakhtDetailDAL.SelectAll(gPardakht, fy + 1), l => Assert.Equal(0, l.RemainPrice));
+        }
+
+        [Fact]
+        public void Pardakht_numbers_sent_status_sanad_and_grid()
+        {
+            int fy = NewYear();
+            Assert.Equal("000001", PardakhtDAL.SelectMaxNo("0", fy));
+            Guid parent = User("Parent"), child = User("Child");
+            StandInFixture.Execute("INSERT INTO TUA_ChildUser (ParentGuCode, GuCode, CanView) VALUES (@P, @C, 1)", ("@P", parent), ("@C", child));
+            PardakhtModel mine = NewPardakht(fy, "41", 5, 0);
+            mine.CreatedBy = child;
+            PardakhtModel other = NewPardakht(fy, "7", 5, 0);
+            other.CreatedBy = User("Stranger");
+            Guid gMine = PardakhtDAL.Insert(mine), gOther = PardakhtDAL.Insert(other);
+            Assert.Equal("000042", PardakhtDAL.SelectMaxNo("0", fy));
+
+            Guid account = NewAccount(Unique("Bank "), Guid.NewGuid(), Guid.NewGuid());
+            PardakhtDetailDAL.Insert(new PardakhtDetailModel { GPardakhtID = gMine, Price = 5, CardNo = "6037" });
+            Guid sanad = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblSanad (GSanadID, SanadNo, ZamimeCount) VALUES (@S, N'12', 4)", ("@S", sanad));
+            PardakhtDAL.InsertSanadID(sanad, gMine);
+            StandInFixture.Execute("UPDATE tblPardakht SET GBankID = @A WHERE GPardakhtID = @P", ("@A", account), ("@P", gMine));
+
+            PardakhtModel row = PardakhtDAL.SelectAllByOperKind_FinancialYear(fy, parent).Single();
+            Assert.Equal(gMine, row.GPardakhtID);
+            Assert.Equal(4, row.ZamimeCount);
+            Assert.Equal("12", row.SanadNo);
+            Assert.Equal("6037", row.CardNo);
+            Assert.Equal(AccountNoDAL.Select(account).AccountName, row.BankName);
+            Assert.Equal(2, PardakhtDAL.SelectAllByOperKind_FinancialYearDataSet(0, fy).Tables[0].Rows.Count);
+
+            PardakhtDAL.UpdateSentStatus(gOther, 3);
+            Assert.Equal(gOther, PardakhtDAL.SelectAllForTransfer(fy, 3).Single().GPardakhtID);
+            Assert.Equal(gMine, PardakhtDAL.SelectAllForTransfer(fy, 0).Single().GPardakhtID);
+        }
+
+        [Fact]
+        public void Pardakht_orders_statuses_and_print()
+        {
+            int fy = NewYear();
+            int code = PardakhtReqStatusDAL.SelectLastCode();
+            PardakhtReqStatusDAL.Insert(new PardakhtReqStatusModel { PardakhtReqStatusCode = code, PardakhtReqStatusName = "Approved", PrintCode = "A", Printable = true });
+            PardakhtReqStatusDAL.Update(new PardakhtReqStatusModel { PardakhtReqStatusCode = code, PardakhtReqStatusName = "Paid", PrintCode = "P", Payed = true });
+            PardakhtReqStatusModel status = PardakhtReqStatusDAL.Select(code);
+            Assert.True(status.Payed && !status.Printable);
+            Assert.Equal(code + 1, PardakhtReqStatusDAL.SelectLastCode());
+            Assert.Contains(PardakhtReqStatusDAL.SelectAll(), s => s.PardakhtReqStatusCode == code);
+
+            Guid first = PardakhtDAL.Insert(NewPardakht(fy, "1", 10, 20, true));
+            Guid second = PardakhtDAL.Insert(NewPardakht(fy, "2", 30, 0, true));
+            string list = "," + first + ",'" + second + "', bad";
+            Assert.True(PardakhtDAL.CheckAllReqStatus(list));
+            PardakhtDAL.UpdateReqStatus("," + first, code);
+            Assert.False(PardakhtDAL.CheckAllReqStatus(list));
+            PardakhtDAL.UpdateReqStatus(list, code);
+            Assert.True(PardakhtDAL.CheckAllReqStatus(list));
+            Assert.Equal("Paid", PardakhtDAL.SelectRequest(first).PardakhtReqStatusName);
+            Assert.Null(PardakhtDAL.Select(first));
+
+            Guid account = NewAccount(Unique("Bank "), Guid.NewGuid(), Guid.NewGuid());
+            StandInFixture.Execute("INSERT INTO tblCheckDetail (GOperID, GAccountId, CheckSerial, CheckPrice) VALUES (@P, @A, 100001, 15)", ("@P", first), ("@A", account));
+            System.Data.DataTable print = PardakhtDAL.SelectRequestPrint("," + first).Tables[0];
+            Assert.Equal(2, print.Rows.Count);
+            Assert.Equal(30m, print.Rows.Cast<System.Data.DataRow>().Sum(r => Convert.ToDecimal(r["جمع مبلغ درخواست"])));
+
+            Guid request = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO RequestPardakht (RequestPardakhtId, RequestPardakhtNo) VALUES (@R, N'R9')", ("@R", request));
+            StandInFixture.Execute("INSERT INTO RequestPardakhtDetail (RequestPardakhtId, GPardakhtId) VALUES (@R, @P), (@R, @P)", ("@R", request), ("@P", first));
+            List<PardakhtModel> requests = PardakhtDAL.SelectAllRequest(fy);
+            Assert.Equal(2, requests.Count);
+            Assert.Equal("R9", requests.Single(r => r.GPardakhtID == first).ReqPardakhtNo);
+            Assert.Equal("", requests.Single(r => r.GPardakhtID == second).ReqPardakhtNo);
+
+            PardakhtReqStatusDAL.Delete(code);
+            Assert.Null(PardakhtReqStatusDAL.Select(code));
+        }
+
+        [Fact]
+        public void Pardakht_copies_and_sale_returns()
+        {
+            int fy = NewYear();
+            string connection = ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString;
+            PardakhtModel p = NewPardakht(fy, "1", 10, 0);
+            p.GPardakhtID = Guid.NewGuid();
+            p.GSaleReturnFactorMasterID = Guid.NewGuid();
+            PardakhtDAL.InsertInOtherDB(p, connection);
+            PardakhtDAL.InsertInOtherDB(p, connection);
+            Assert.Equal(p.GPardakhtID, PardakhtDAL.SelectByGSaleReturnFactorMasterID(p.GSaleReturnFactorMasterID).GPardakhtID);
+            Assert.Null(PardakhtDAL.SelectByGSaleReturnFactorMasterID(Guid.NewGuid()));
+
+            PardakhtDetailModel line = new PardakhtDetailModel { GPardakhtDetailID = Guid.NewGuid(), GPardakhtID = p.GPardakhtID, Price = 10, pDescription = "" };
+            PardakhtDetailModel second = new PardakhtDetailModel { GPardakhtDetailID = Guid.NewGuid(), GPardakhtID = p.GPardakhtID, Price = 5, pDescription = "" };
+            // A payment that has lines already gets none copied.
+            PardakhtDetailDAL.InsertInOtherDB(new List<PardakhtDetailModel> { line, second }, connection);
+            Assert.Equal(line.GPardakhtDetailID, PardakhtDetailDAL.SelectAll(p.GPardakhtID, fy).Single().GPardakhtDetailID);
+        }
     }
 }

@@ -138,7 +138,8 @@ GO
 CREATE TABLE tblCoding (
     GAccID uniqueidentifier NOT NULL PRIMARY KEY,
     AccCode nvarchar(50) NULL,
-    AccName nvarchar(200) NULL
+    AccName nvarchar(200) NULL,
+    CredKind tinyint NULL
 )
 GO
 CREATE TABLE tblDetailGroup (

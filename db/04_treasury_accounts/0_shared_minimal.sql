@@ -19,7 +19,8 @@ CREATE TABLE tblSanad (
     GSanadID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
     FinancialYear int NULL,
     SanadNo nvarchar(20) NULL,
-    ZamimeCount int NULL
+    ZamimeCount int NULL,
+    Status tinyint NULL
 )
 GO
 CREATE TABLE tblSanadrad (
@@ -46,7 +47,12 @@ CREATE TABLE tblCheckDetail (
     PardakhtTypeCode int NULL,
     GSubDetailID uniqueidentifier NULL,
     GSubDetailID5 uniqueidentifier NULL,
-    GSubDetailID6 uniqueidentifier NULL
+    GSubDetailID6 uniqueidentifier NULL,
+    CheckSerial bigint NULL,
+    CheckDate nvarchar(10) NULL,
+    CheckFor nvarchar(200) NULL,
+    CheckSubject nvarchar(200) NULL,
+    CheckPrice money NULL
 )
 GO
 -- Area 1: currencies

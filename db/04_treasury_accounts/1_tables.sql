@@ -142,3 +142,153 @@ CREATE TABLE AndroidDaryaftChequeDetail (
     BranchName nvarchar(200) NULL
 )
 GO
+
+-- PardakhtDAL, PardakhtDetailDAL, PardakhtReqStatusDAL: payments (IsRequest: a payment order
+-- still to be carried out), their lines (who is paid, for what) and the statuses of payment
+-- orders.
+CREATE TABLE PardakhtReqStatus (
+    PardakhtReqStatusCode int NOT NULL PRIMARY KEY,
+    PardakhtReqStatusName nvarchar(100) NULL,
+    PrExecutable bit NOT NULL DEFAULT 0,
+    PrintCode nvarchar(50) NULL,
+    Printable bit NOT NULL DEFAULT 0,
+    Payed bit NOT NULL DEFAULT 0
+)
+GO
+CREATE TABLE tblPardakht (
+    PardakhtID int IDENTITY(1,1) NOT NULL,
+    GPardakhtID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    IsRequest bit NOT NULL DEFAULT 0,
+    IsOffline bit NOT NULL DEFAULT 0,
+    RegDate nvarchar(20) NULL,
+    PardakhtNo nvarchar(20) NULL,
+    PardakhtDate nvarchar(10) NULL,
+    TotPrice money NULL,
+    GBranchId uniqueidentifier NULL,
+    CashPrice money NULL,
+    GCashID uniqueidentifier NULL,
+    Description nvarchar(500) NULL,
+    PardakhtKind nvarchar(50) NULL,
+    GBankID uniqueidentifier NULL,
+    BankPrice money NULL,
+    PeygiriNo nvarchar(50) NULL,
+    FinancialYear int NOT NULL,
+    GCurrencyTypeIDNaghd uniqueidentifier NULL,
+    CurrencyPriceNaghd decimal(18, 4) NULL,
+    CurrencyRateNaghd decimal(18, 4) NULL,
+    GCurrencyTypeIDBank uniqueidentifier NULL,
+    CurrencyPriceBank decimal(18, 4) NULL,
+    CurrencyRateBank decimal(18, 4) NULL,
+    GCurrencyTypeIDOther uniqueidentifier NULL,
+    CurrencyRateOther decimal(18, 4) NULL,
+    AtfNo nvarchar(50) NULL,
+    GSanadID uniqueidentifier NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(20) NULL,
+    LastUpdatedBy uniqueidentifier NULL,
+    LastUpdatedDate nvarchar(20) NULL,
+    GCompanyID uniqueidentifier NULL,
+    OtherGAccID uniqueidentifier NULL,
+    OtherGTafzilID uniqueidentifier NULL,
+    OtherGTafzilID5 uniqueidentifier NULL,
+    OtherGTafzilID6 uniqueidentifier NULL,
+    PardakhtReqStatusCode int NULL,
+    GSaleReturnFactorMasterID uniqueidentifier NULL,
+    SentStatusCode int NULL,
+    DeletedBy uniqueidentifier NULL,
+    DeletedDate nvarchar(20) NULL
+)
+GO
+CREATE TABLE PardakhtDetail (
+    PardakhtDetailID int IDENTITY(1,1) NOT NULL,
+    GPardakhtDetailID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GPardakhtID uniqueidentifier NOT NULL,
+    GAccID uniqueidentifier NULL,
+    GTafzilID uniqueidentifier NULL,
+    GTafzilID5 uniqueidentifier NULL,
+    GTafzilID6 uniqueidentifier NULL,
+    Price money NULL,
+    GCurrencyTypeID uniqueidentifier NULL,
+    CurrencyPrice decimal(18, 4) NULL,
+    CurrencyRate decimal(18, 4) NULL,
+    pDescription nvarchar(500) NULL,
+    GCompanyID uniqueidentifier NULL,
+    ArticleTypeCode int NULL,
+    OwnerName nvarchar(200) NULL,
+    ShebaNo nvarchar(50) NULL,
+    AccountNo nvarchar(50) NULL,
+    CardNo nvarchar(50) NULL
+)
+GO
+
+-- RequestPardakhtDAL, RequestPardakhtDetailDAL, PardakhtToRequestDAL: requests for payment,
+-- their lines, and which payment (order) settles which line.
+CREATE TABLE RequestPardakht (
+    RequestPardakhtId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    RequestPardakhtNo nvarchar(20) NULL,
+    RequestPardakhtDate nvarchar(10) NULL,
+    RequestPardakhtTime nvarchar(10) NULL,
+    RequestPardakhtDesc nvarchar(500) NULL,
+    RequestPardakhtStatusCode tinyint NULL,
+    PardakhtStatusCode tinyint NULL,
+    GBranchId uniqueidentifier NULL,
+    OperKindCode tinyint NULL,
+    GRequestBuyId uniqueidentifier NULL,
+    GPreFactorMasterId uniqueidentifier NULL,
+    GTankhahCostId uniqueidentifier NULL,
+    CenterProjectId1 uniqueidentifier NULL,
+    CenterProjectId2 uniqueidentifier NULL,
+    MasrafUnitId uniqueidentifier NULL,
+    GSaleRequestId uniqueidentifier NULL,
+    GCreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(20) NULL,
+    GLastUpdatedBy uniqueidentifier NULL,
+    LastUpdatedDate nvarchar(20) NULL,
+    GOkBy uniqueidentifier NULL,
+    OkDate nvarchar(20) NULL
+)
+GO
+CREATE TABLE RequestPardakhtDetail (
+    RequestPardakhtDetailId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    RequestPardakhtId uniqueidentifier NULL,
+    RpdDate nvarchar(10) NULL,
+    Babat nvarchar(200) NULL,
+    Price money NULL,
+    CurrencyPrice decimal(18, 4) NULL,
+    GCurrencyTypeId uniqueidentifier NULL,
+    CurrencyRate decimal(18, 4) NULL,
+    GSubDetailId uniqueidentifier NULL,
+    GRequestBuyId uniqueidentifier NULL,
+    GPreFactorMasterId uniqueidentifier NULL,
+    GTankhahCostId uniqueidentifier NULL,
+    CenterProjectId1 uniqueidentifier NULL,
+    CenterProjectId2 uniqueidentifier NULL,
+    MasrafUnitId uniqueidentifier NULL,
+    RequestPardakhtDetailDesc nvarchar(500) NULL,
+    RequestPardakhtStatusCode tinyint NULL,
+    PardakhtDate nvarchar(10) NULL,
+    CashPrice money NULL,
+    ChequePrice money NULL,
+    BankPrice money NULL,
+    OwnerName nvarchar(200) NULL,
+    ShebaNo nvarchar(50) NULL,
+    AccountNo nvarchar(50) NULL,
+    CardNo nvarchar(50) NULL,
+    GSaleRequestId uniqueidentifier NULL,
+    GPardakhtId uniqueidentifier NULL,
+    OkMgrDesc nvarchar(500) NULL,
+    ApproveMgrDesc nvarchar(500) NULL,
+    GOkBy uniqueidentifier NULL,
+    OkDate nvarchar(20) NULL,
+    GApproveBy uniqueidentifier NULL,
+    ApproveDate nvarchar(20) NULL,
+    GEbtalBy uniqueidentifier NULL,
+    EbtalDate nvarchar(20) NULL
+)
+GO
+CREATE TABLE PardakhtToRequest (
+    PardakhtToRequestId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    RequestPardakhtDetailId uniqueidentifier NOT NULL,
+    GPardakhtId uniqueidentifier NOT NULL
+)
+GO

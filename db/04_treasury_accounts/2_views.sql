@@ -83,3 +83,54 @@ FROM tblDaryaft AS D
         WHERE DD.GDaryaftID = D.GDaryaftID
         ORDER BY DD.DaryaftDetailID) AS Payer
 GO
+-- PardakhtDetailDAL: a payment line with the names of its account, sub-detail ledgers and
+-- currency; CustName is "account // detail 4 // detail 5 // detail 6".
+CREATE VIEW View_PardakhtDetail AS
+SELECT PD.*, Acc.AccCode, Acc.AccName,
+    ISNULL(Acc.AccName, '') + ' // ' + ISNULL(S4.SubDetailName, '') + ' // ' + ISNULL(S5.SubDetailName, '') + ' // ' + ISNULL(S6.SubDetailName, '') AS CustName,
+    S4.SubDetailCode, S4.SubDetailName, S5.SubDetailCode AS SubDetailCode5, S5.SubDetailName AS SubDetailName5,
+    S6.SubDetailCode AS SubDetailCode6, S6.SubDetailName AS SubDetailName6, Cur.CurrencyTypeName
+FROM PardakhtDetail AS PD
+    LEFT OUTER JOIN tblCoding AS Acc ON PD.GAccID = Acc.GAccID
+    LEFT OUTER JOIN tblSubDetailGroup AS S4 ON PD.GTafzilID = S4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS S5 ON PD.GTafzilID5 = S5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS S6 ON PD.GTafzilID6 = S6.GSubDetailID
+    LEFT OUTER JOIN CurrencyType AS Cur ON PD.GCurrencyTypeID = Cur.GCurrencyTypeID
+GO
+-- PardakhtDAL: a payment or payment order with the names behind its ids. TotalPrice is what it
+-- paid out by every means: cash, bank transfer and its issued cheques (tblCheckDetail.GOperID).
+-- AccCode, AccName, SubDetail* and ArticleTypeCode are those of its first line (the payee).
+CREATE VIEW View_AllPardakht AS
+SELECT P.*,
+    ISNULL(P.CashPrice, 0) + ISNULL(P.BankPrice, 0) + ISNULL(Chq.CheckPrice, 0) AS TotalPrice,
+    Br.BranchName, CurN.CurrencyTypeName AS CurrencyTypeNameNaghd, CurB.CurrencyTypeName AS CurrencyTypeNameBank,
+    CurO.CurrencyTypeName AS CurrencyTypeNameOther, Snd.SanadNo, UC.uName AS CreatedByName, UL.uName AS LastUpdatedByName,
+    Payee.AccCode, Payee.AccName, Payee.SubDetailCode, Payee.SubDetailName, Payee.SubDetailCode5, Payee.SubDetailName5,
+    Payee.SubDetailCode6, Payee.SubDetailName6, Payee.ArticleTypeCode,
+    OAcc.AccName AS OtherAccName, OT4.SubDetailName AS OtherTafzilName, OT5.SubDetailCode AS OtherTafzilCode5,
+    OT6.SubDetailCode AS OtherTafzilCode6, Prs.PardakhtReqStatusName
+FROM tblPardakht AS P
+    LEFT OUTER JOIN Branches AS Br ON P.GBranchId = Br.GBranchId
+    LEFT OUTER JOIN CurrencyType AS CurN ON P.GCurrencyTypeIDNaghd = CurN.GCurrencyTypeID
+    LEFT OUTER JOIN CurrencyType AS CurB ON P.GCurrencyTypeIDBank = CurB.GCurrencyTypeID
+    LEFT OUTER JOIN CurrencyType AS CurO ON P.GCurrencyTypeIDOther = CurO.GCurrencyTypeID
+    LEFT OUTER JOIN tblSanad AS Snd ON P.GSanadID = Snd.GSanadID
+    LEFT OUTER JOIN TUA_User AS UC ON P.CreatedBy = UC.GuCode
+    LEFT OUTER JOIN TUA_User AS UL ON P.LastUpdatedBy = UL.GuCode
+    LEFT OUTER JOIN tblCoding AS OAcc ON P.OtherGAccID = OAcc.GAccID
+    LEFT OUTER JOIN tblSubDetailGroup AS OT4 ON P.OtherGTafzilID = OT4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS OT5 ON P.OtherGTafzilID5 = OT5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS OT6 ON P.OtherGTafzilID6 = OT6.GSubDetailID
+    LEFT OUTER JOIN PardakhtReqStatus AS Prs ON P.PardakhtReqStatusCode = Prs.PardakhtReqStatusCode
+    OUTER APPLY (SELECT SUM(CheckPrice) AS CheckPrice FROM tblCheckDetail WHERE tblCheckDetail.GOperID = P.GPardakhtID) AS Chq
+    OUTER APPLY (SELECT TOP 1 Vpd.AccCode, Vpd.AccName, Vpd.SubDetailCode, Vpd.SubDetailName, Vpd.SubDetailCode5, Vpd.SubDetailName5,
+            Vpd.SubDetailCode6, Vpd.SubDetailName6, Vpd.ArticleTypeCode
+        FROM View_PardakhtDetail AS Vpd WHERE Vpd.GPardakhtID = P.GPardakhtID ORDER BY Vpd.PardakhtDetailID) AS Payee
+GO
+-- Payments carried out, and payment orders (IsRequest = 1).
+CREATE VIEW View_Pardakht AS
+SELECT * FROM View_AllPardakht WHERE IsRequest = 0
+GO
+CREATE VIEW View_RequestPardakht AS
+SELECT * FROM View_AllPardakht WHERE IsRequest = 1
+GO

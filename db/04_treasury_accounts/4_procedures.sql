@@ -234,3 +234,155 @@ BEGIN
     ORDER BY View_Daryaft.DaryaftID DESC
 END
 GO
+
+-- PardakhtDAL
+CREATE PROCEDURE usp_tblPardakhtInsert
+    @GPardakhtID uniqueidentifier,
+    @RegDate nvarchar(20),
+    @PardakhtNo nvarchar(20),
+    @PardakhtDate nvarchar(10),
+    @TotPrice money,
+    @CashPrice money,
+    @GBranchId uniqueidentifier,
+    @GCashID uniqueidentifier,
+    @Description nvarchar(500),
+    @PardakhtKind nvarchar(50),
+    @GBankID uniqueidentifier,
+    @BankPrice money,
+    @PeygiriNo nvarchar(50),
+    @FinancialYear int,
+    @GCurrencyTypeIDNaghd uniqueidentifier,
+    @CurrencyPriceNaghd decimal(18, 4),
+    @CurrencyRateNaghd decimal(18, 4),
+    @GCurrencyTypeIDBank uniqueidentifier,
+    @CurrencyPriceBank decimal(18, 4),
+    @CurrencyRateBank decimal(18, 4),
+    @AtfNo nvarchar(50),
+    @GCompanyID uniqueidentifier,
+    @OtherGAccID uniqueidentifier,
+    @OtherGTafzilID uniqueidentifier,
+    @OtherGTafzilID5 uniqueidentifier,
+    @OtherGTafzilID6 uniqueidentifier,
+    @GCurrencyTypeIDOther uniqueidentifier,
+    @CurrencyRateOther decimal(18, 4),
+    @IsRequest bit,
+    @CreatedBy uniqueidentifier,
+    @CreatedDate nvarchar(20),
+    @GSaleReturnFactorMasterID uniqueidentifier,
+    @IsOffline bit
+AS
+BEGIN
+    INSERT INTO tblPardakht (GPardakhtID, RegDate, PardakhtNo, PardakhtDate, TotPrice, CashPrice, GBranchId, GCashID, Description,
+        PardakhtKind, GBankID, BankPrice, PeygiriNo, FinancialYear, GCurrencyTypeIDNaghd, CurrencyPriceNaghd, CurrencyRateNaghd,
+        GCurrencyTypeIDBank, CurrencyPriceBank, CurrencyRateBank, AtfNo, GCompanyID, OtherGAccID, OtherGTafzilID, OtherGTafzilID5,
+        OtherGTafzilID6, GCurrencyTypeIDOther, CurrencyRateOther, IsRequest, CreatedBy, CreatedDate, GSaleReturnFactorMasterID, IsOffline)
+    VALUES (@GPardakhtID, @RegDate, @PardakhtNo, @PardakhtDate, @TotPrice, @CashPrice, @GBranchId, @GCashID, @Description,
+        @PardakhtKind, @GBankID, @BankPrice, @PeygiriNo, @FinancialYear, @GCurrencyTypeIDNaghd, @CurrencyPriceNaghd, @CurrencyRateNaghd,
+        @GCurrencyTypeIDBank, @CurrencyPriceBank, @CurrencyRateBank, @AtfNo, @GCompanyID, @OtherGAccID, @OtherGTafzilID, @OtherGTafzilID5,
+        @OtherGTafzilID6, @GCurrencyTypeIDOther, @CurrencyRateOther, @IsRequest, @CreatedBy, @CreatedDate, @GSaleReturnFactorMasterID, @IsOffline)
+    SELECT @GPardakhtID AS GPardakhtID
+END
+GO
+-- UpdateRenge sends neither the audit values nor the "other" accounts: what it does not send is
+-- kept as stored.
+CREATE PROCEDURE usp_tblPardakhtUpdate
+    @GPardakhtID uniqueidentifier,
+    @RegDate nvarchar(20) = NULL,
+    @PardakhtNo nvarchar(20),
+    @PardakhtDate nvarchar(10),
+    @TotPrice money = NULL,
+    @CashPrice money = NULL,
+    @GBranchId uniqueidentifier,
+    @GCashID uniqueidentifier = NULL,
+    @Description nvarchar(500) = NULL,
+    @PardakhtKind nvarchar(50) = NULL,
+    @GBankID uniqueidentifier = NULL,
+    @BankPrice money,
+    @PeygiriNo nvarchar(50),
+    @FinancialYear int,
+    @GCurrencyTypeIDNaghd uniqueidentifier = NULL,
+    @CurrencyPriceNaghd decimal(18, 4) = NULL,
+    @CurrencyRateNaghd decimal(18, 4) = NULL,
+    @GCurrencyTypeIDBank uniqueidentifier = NULL,
+    @CurrencyPriceBank decimal(18, 4) = NULL,
+    @CurrencyRateBank decimal(18, 4) = NULL,
+    @AtfNo nvarchar(50) = NULL,
+    @OtherGAccID uniqueidentifier = NULL,
+    @OtherGTafzilID uniqueidentifier = NULL,
+    @OtherGTafzilID5 uniqueidentifier = NULL,
+    @OtherGTafzilID6 uniqueidentifier = NULL,
+    @GCurrencyTypeIDOther uniqueidentifier = NULL,
+    @CurrencyRateOther decimal(18, 4) = NULL,
+    @IsRequest bit,
+    @CreatedBy uniqueidentifier = NULL,
+    @CreatedDate nvarchar(20) = NULL,
+    @LastUpdatedBy uniqueidentifier = NULL,
+    @LastUpdatedDate nvarchar(20) = NULL,
+    @GSaleReturnFactorMasterID uniqueidentifier = NULL
+AS
+BEGIN
+    UPDATE tblPardakht SET RegDate = ISNULL(@RegDate, RegDate), PardakhtNo = @PardakhtNo, PardakhtDate = @PardakhtDate,
+        TotPrice = ISNULL(@TotPrice, TotPrice), CashPrice = ISNULL(@CashPrice, CashPrice), GBranchId = @GBranchId,
+        GCashID = ISNULL(@GCashID, GCashID), Description = ISNULL(@Description, Description), PardakhtKind = ISNULL(@PardakhtKind, PardakhtKind),
+        GBankID = ISNULL(@GBankID, GBankID), BankPrice = @BankPrice, PeygiriNo = @PeygiriNo, FinancialYear = @FinancialYear,
+        GCurrencyTypeIDNaghd = ISNULL(@GCurrencyTypeIDNaghd, GCurrencyTypeIDNaghd), CurrencyPriceNaghd = ISNULL(@CurrencyPriceNaghd, CurrencyPriceNaghd),
+        CurrencyRateNaghd = ISNULL(@CurrencyRateNaghd, CurrencyRateNaghd), GCurrencyTypeIDBank = ISNULL(@GCurrencyTypeIDBank, GCurrencyTypeIDBank),
+        CurrencyPriceBank = ISNULL(@CurrencyPriceBank, CurrencyPriceBank), CurrencyRateBank = ISNULL(@CurrencyRateBank, CurrencyRateBank),
+        AtfNo = ISNULL(@AtfNo, AtfNo), OtherGAccID = ISNULL(@OtherGAccID, OtherGAccID), OtherGTafzilID = ISNULL(@OtherGTafzilID, OtherGTafzilID),
+        OtherGTafzilID5 = ISNULL(@OtherGTafzilID5, OtherGTafzilID5), OtherGTafzilID6 = ISNULL(@OtherGTafzilID6, OtherGTafzilID6),
+        GCurrencyTypeIDOther = ISNULL(@GCurrencyTypeIDOther, GCurrencyTypeIDOther), CurrencyRateOther = ISNULL(@CurrencyRateOther, CurrencyRateOther),
+        IsRequest = @IsRequest, CreatedBy = ISNULL(@CreatedBy, CreatedBy), CreatedDate = ISNULL(@CreatedDate, CreatedDate),
+        LastUpdatedBy = ISNULL(@LastUpdatedBy, LastUpdatedBy), LastUpdatedDate = ISNULL(@LastUpdatedDate, LastUpdatedDate),
+        GSaleReturnFactorMasterID = @GSaleReturnFactorMasterID
+    WHERE GPardakhtID = @GPardakhtID
+END
+GO
+-- The payments of a year that the user may see (created by one of the user's child users, or
+-- by nobody), newest number first, with the attachment count of their voucher, the name of the
+-- bank account they were paid from and the payee's bank details (first line).
+CREATE PROCEDURE usp_PardakhtSelectAll
+    @FinancialYear int,
+    @ParentGuCode uniqueidentifier
+AS
+BEGIN
+    SELECT Vp.*, Snd.ZamimeCount, Acn.AccountName AS BankName, Payee.AccountNo, Payee.CardNo, Payee.ShebaNo, Payee.OwnerName
+    FROM View_Pardakht AS Vp
+        LEFT OUTER JOIN tblSanad AS Snd ON Vp.GSanadID = Snd.GSanadID
+        LEFT OUTER JOIN tblAccountNo AS Acn ON Vp.GBankID = Acn.GAccountId
+        OUTER APPLY (SELECT TOP 1 PD.AccountNo, PD.CardNo, PD.ShebaNo, PD.OwnerName FROM PardakhtDetail AS PD
+            WHERE PD.GPardakhtID = Vp.GPardakhtID ORDER BY PD.PardakhtDetailID) AS Payee
+    WHERE Vp.FinancialYear = @FinancialYear
+        AND (Vp.CreatedBy IN (SELECT GuCode FROM TUA_ChildUser WHERE ParentGuCode = @ParentGuCode) OR Vp.CreatedBy IS NULL)
+    ORDER BY Vp.PardakhtID DESC
+END
+GO
+
+-- PardakhtDetailDAL
+CREATE PROCEDURE usp_PardakhtDetailInsert
+    @GPardakhtID uniqueidentifier,
+    @GAccID uniqueidentifier,
+    @GTafzilID uniqueidentifier,
+    @GTafzilID5 uniqueidentifier,
+    @GTafzilID6 uniqueidentifier,
+    @Price money,
+    @GCurrencyTypeID uniqueidentifier,
+    @CurrencyPrice decimal(18, 4),
+    @CurrencyRate decimal(18, 4),
+    @pDescription nvarchar(500) = NULL,
+    @GCompanyID uniqueidentifier,
+    @ArticleTypeCode int,
+    @OwnerName nvarchar(200),
+    @ShebaNo nvarchar(50),
+    @AccountNo nvarchar(50),
+    @CardNo nvarchar(50)
+AS
+BEGIN
+    DECLARE @GPardakhtDetailID uniqueidentifier
+    SET @GPardakhtDetailID = NEWID()
+    INSERT INTO PardakhtDetail (GPardakhtDetailID, GPardakhtID, GAccID, GTafzilID, GTafzilID5, GTafzilID6, Price, GCurrencyTypeID,
+        CurrencyPrice, CurrencyRate, pDescription, GCompanyID, ArticleTypeCode, OwnerName, ShebaNo, AccountNo, CardNo)
+    VALUES (@GPardakhtDetailID, @GPardakhtID, @GAccID, @GTafzilID, @GTafzilID5, @GTafzilID6, @Price, @GCurrencyTypeID,
+        @CurrencyPrice, @CurrencyRate, @pDescription, @GCompanyID, @ArticleTypeCode, @OwnerName, @ShebaNo, @AccountNo, @CardNo)
+    SELECT @GPardakhtDetailID AS GPardakhtDetailID
+END
+GO
