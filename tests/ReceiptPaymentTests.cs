@@ -679,11 +679,11 @@ namespace CaldaNia.Tests
             Assert.Equal(30m, print.Rows.Cast<System.Data.DataRow>().Sum(r => Convert.ToDecimal(r["جمع مبلغ درخواست"])));
 
             Guid request = Guid.NewGuid();
-            StandInFixture.Execute("INSERT INTO RequestPardakht (RequestPardakhtId, RequestPardakhtNo) VALUES (@R, N'R9')", ("@R", request));
+            StandInFixture.Execute("INSERT INTO RequestPardakht (RequestPardakhtId, RequestPardakhtNo) VALUES (@R, N'900009')", ("@R", request));
             StandInFixture.Execute("INSERT INTO RequestPardakhtDetail (RequestPardakhtId, GPardakhtId) VALUES (@R, @P), (@R, @P)", ("@R", request), ("@P", first));
             List<PardakhtModel> requests = PardakhtDAL.SelectAllRequest(fy);
             Assert.Equal(2, requests.Count);
-            Assert.Equal("R9", requests.Single(r => r.GPardakhtID == first).ReqPardakhtNo);
+            Assert.Equal("900009", requests.Single(r => r.GPardakhtID == first).ReqPardakhtNo);
             Assert.Equal("", requests.Single(r => r.GPardakhtID == second).ReqPardakhtNo);
 
             PardakhtReqStatusDAL.Delete(code);
@@ -708,6 +708,146 @@ namespace CaldaNia.Tests
             // A payment that has lines already gets none copied.
             PardakhtDetailDAL.InsertInOtherDB(new List<PardakhtDetailModel> { line, second }, connection);
             Assert.Equal(line.GPardakhtDetailID, PardakhtDetailDAL.SelectAll(p.GPardakhtID, fy).Single().GPardakhtDetailID);
+        }
+
+        private static RequestPardakhtModel NewRequest(int financialYear, string no, Guid createdBy)
+        {
+            return new RequestPardakhtModel
+            {
+                RequestPardakhtNo = no, RequestPardakhtDate = financialYear + "/01/15", RequestPardakhtTime = "10:00",
+                RequestPardakhtDesc = "request", RequestPardakhtStatusCode = 1, GCreatedBy = createdBy, CreatedDate = financialYear + "/01/15"
+            };
+        }
+
+        private static Guid NewRequestLine(Guid request, decimal cash, decimal bank, Guid payee = default(Guid))
+        {
+            return RequestPardakhtDetailDAL.Insert(new RequestPardakhtDetailModel
+            {
+                RequestPardakhtId = request, RpdDate = "1402/02/01", Babat = "rent", Price = cash + bank, CashPrice = cash, BankPrice = bank,
+                RequestPardakhtStatusCode = 1, GSubDetailId = payee
+            });
+        }
+
+        [Fact]
+        public void RequestPardakht_insert_select_update_list_delete()
+        {
+            int fy = NewYear();
+            Guid parent = User("Parent"), child = User("Child");
+            StandInFixture.Execute("INSERT INTO TUA_ChildUser (ParentGuCode, GuCode, CanView) VALUES (@P, @C, 1)", ("@P", parent), ("@C", child));
+            Guid tankhahCost = Guid.NewGuid(), tankhah = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO TanKhah (GTankhahID, TankhahName) VALUES (@T, N'Holder')", ("@T", tankhah));
+            StandInFixture.Execute("INSERT INTO TankhahCost (GTankhahCostID, GTankhahID, TankhahCostNo) VALUES (@C, @T, N'TC-1')", ("@C", tankhahCost), ("@T", tankhah));
+
+            string no = RequestPardakhtDAL.SelectNextNo();
+            RequestPardakhtModel model = NewRequest(fy, no, child);
+            model.GTankhahCostId = tankhahCost;
+            Guid request = RequestPardakhtDAL.Insert(model);
+            Assert.Equal((int.Parse(no) + 1).ToString().PadLeft(6, '0'), RequestPardakhtDAL.SelectNextNo());
+            RequestPardakhtDAL.Insert(NewRequest(fy, "999999", User("Stranger")));
+
+            RequestPardakhtModel read = RequestPardakhtDAL.Select(request);
+            Assert.Equal("Child", read.CreatedByName);
+            Assert.Equal("TC-1", read.TankhahCostNo);
+            Assert.Equal("Holder", read.TankhahName);
+            Assert.Equal(request, RequestPardakhtDAL.SelectByGTankhahCostId(tankhahCost).RequestPardakhtId);
+            Assert.Null(RequestPardakhtDAL.SelectByGPreFactorMasterId(Guid.NewGuid()));
+            Assert.Null(RequestPardakhtDAL.SelectByGRequestBuyId(Guid.NewGuid()));
+            Assert.Equal(request, RequestPardakhtDAL.SelectAll(parent, fy).Single().RequestPardakhtId);
+            Assert.Empty(RequestPardakhtDAL.SelectAll(parent, fy + 1));
+
+            read.RequestPardakhtDesc = "changed";
+            read.GLastUpdatedBy = parent;
+            read.GTankhahCostId = Guid.Empty;
+            RequestPardakhtDAL.Update(read);
+            read = RequestPardakhtDAL.Select(request);
+            Assert.Equal("changed", read.RequestPardakhtDesc);
+            Assert.Equal("Parent", read.LastUpdatedByName);
+            Assert.Null(RequestPardakhtDAL.SelectByGTankhahCostId(tankhahCost));
+
+            read.RequestPardakhtStatusCode = 2;
+            RequestPardakhtDAL.UpdateStatus(read);
+            Assert.Contains(RequestPardakhtDAL.SelectAllByStatus(2, parent), r => r.RequestPardakhtId == request);
+            Assert.DoesNotContain(RequestPardakhtDAL.SelectAllByStatus(1, parent), r => r.RequestPardakhtId == request);
+
+            RequestPardakhtDAL.Delete(request);
+            Assert.Null(RequestPardakhtDAL.Select(request));
+        }
+
+        [Fact]
+        public void RequestPardakhtDetail_lines_sums_and_approval()
+        {
+            int fy = NewYear();
+            Guid creator = User("Creator"), approver = User("Approver");
+            StandInFixture.Execute("INSERT INTO TUA_ChildUser (ParentGuCode, GuCode, CanView) VALUES (@C, @C, 1)", ("@C", creator));
+            Guid request = RequestPardakhtDAL.Insert(NewRequest(fy, "1", creator));
+            Guid payee = SubDetail(Unique("S"), "Payee");
+            Guid first = NewRequestLine(request, 100, 50, payee);
+            NewRequestLine(request, 20, 0);
+
+            RequestPardakhtModel master = RequestPardakhtDAL.Select(request);
+            Assert.Equal(170, master.SumPrice);
+            Assert.Equal(50, master.SumBankPrice);
+            List<RequestPardakhtDetailModel> lines = RequestPardakhtDetailDAL.SelectByRequestPardakhtId(request);
+            Assert.Equal(2, lines.Count);
+            RequestPardakhtDetailModel line = lines.Single(l => l.RequestPardakhtDetailId == first);
+            Assert.Equal("Payee", line.SubDetailName);
+            Assert.Equal("1", line.RequestPardakhtNo);
+
+            line.RequestPardakhtStatusCode = 2;
+            line.GApproveBy = approver;
+            line.ApproveDate = "1402/02/02";
+            line.OkDate = line.EbtalDate = "";
+            RequestPardakhtDetailDAL.UpdateStatus(new List<RequestPardakhtDetailModel> { line });
+            line = RequestPardakhtDetailDAL.SelectAllByStatus(2, creator, Guid.Empty).Single(l => l.RequestPardakhtId == request);
+            Assert.Equal("Approver", line.ApproveByName);
+            Assert.Equal(first, line.RequestPardakhtDetailId);
+
+            RequestPardakhtDetailDAL.DeleteByRequestPardakhtId(request);
+            Assert.Empty(RequestPardakhtDetailDAL.SelectByRequestPardakhtId(request));
+        }
+
+        [Fact]
+        public void RequestPardakht_lines_settled_by_payment_orders_and_payments()
+        {
+            int fy = NewYear();
+            Guid creator = User("Creator");
+            StandInFixture.Execute("INSERT INTO TUA_ChildUser (ParentGuCode, GuCode, CanView) VALUES (@C, @C, 1)", ("@C", creator));
+            Guid request = RequestPardakhtDAL.Insert(NewRequest(fy, "1", creator));
+            Guid first = NewRequestLine(request, 100, 0), second = NewRequestLine(request, 30, 0);
+            Guid order = PardakhtDAL.Insert(NewPardakht(fy, "7", 130, 0, true));
+
+            PardakhtToRequestDAL.Insert(new PardakhtToRequestModel { RequestPardakhtDetailId = first, GPardakhtId = order });
+            PardakhtToRequestDAL.Insert(new PardakhtToRequestModel { RequestPardakhtDetailId = second, GPardakhtId = order });
+            RequestPardakhtDetailDAL.UpdatePardakhtId(order);
+            List<PardakhtToRequestModel> settled = PardakhtToRequestDAL.SelectByGPardakhtId(order);
+            Assert.Equal(2, settled.Count);
+            Assert.All(settled, s => Assert.Equal("7", s.PardakhtNo));
+            Assert.Empty(RequestPardakhtDetailDAL.SelectAllByStatus(1, creator, Guid.NewGuid()).Where(l => l.RequestPardakhtId == request));
+            Assert.Equal(2, RequestPardakhtDetailDAL.SelectAllByStatus(1, creator, order).Count(l => l.RequestPardakhtId == request));
+
+            RequestPardakhtDAL.UpdateReqStatus("," + order, 1);
+            Assert.Equal(1, RequestPardakhtDAL.Select(request).PardakhtStatusCode);
+            Assert.Equal("7", RequestPardakhtDAL.Select(request).ReqPardakhtNo);
+
+            // The order is carried out as a payment: the lines move to it and the request is paid.
+            Guid payment = PardakhtDAL.Insert(NewPardakht(fy, "8", 130, 0));
+            RequestPardakhtDetailDAL.Update_PardakhtId(payment, order);
+            PardakhtToRequestDAL.Update_PardakhtId(payment, order);
+            RequestPardakhtDAL.UpdatePardakhtStatus(fy);
+            RequestPardakhtModel paid = RequestPardakhtDAL.Select(request);
+            Assert.Equal(2, paid.PardakhtStatusCode);
+            Assert.Equal("8", paid.PardakhtNo);
+            Assert.Equal(2, PardakhtToRequestDAL.SelectByGPardakhtId(payment).Count);
+
+            System.Data.DataTable print = RequestPardakhtDAL.SelectAllByDataSet("N'" + request + "'").Tables[0];
+            Assert.Equal(2, print.Rows.Count);
+            Assert.Equal("پرداخت شده", print.Rows[0]["شماره پرداخت"]);
+
+            RequestPardakhtDetailDAL.DeletePardakhtId(payment);
+            RequestPardakhtDAL.UpdatePardakhtStatus(fy);
+            Assert.Equal(0, RequestPardakhtDAL.Select(request).PardakhtStatusCode);
+            PardakhtToRequestDAL.DeleteByGPardakhtId(payment);
+            Assert.Empty(PardakhtToRequestDAL.SelectByGPardakhtId(payment));
         }
     }
 }

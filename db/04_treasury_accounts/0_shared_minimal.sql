@@ -95,6 +95,7 @@ SELECT V.GVisitorID, V.VizitorName, V.GSubDetailID FROM Vizitor AS V
 GO
 CREATE TABLE Branches (
     GBranchId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    BranchCode nvarchar(20) NULL,
     BranchName nvarchar(200) NULL,
     CloseOperationDate nvarchar(10) NULL
 )
@@ -107,7 +108,45 @@ GO
 -- Sales: pre-invoices and the instalments of sale invoices
 CREATE TABLE PreFactorMaster (
     GPreFactorMasterID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    PreFactorNo nvarchar(20) NULL
+    PreFactorNo nvarchar(20) NULL,
+    GCustomerID uniqueidentifier NULL
+)
+GO
+CREATE TABLE SaleRequestMaster (
+    GSaleRequestMasterID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    SaleRequestNo nvarchar(20) NULL,
+    GCustomerID uniqueidentifier NULL
+)
+GO
+-- Purchasing: purchase requests and consuming units
+CREATE TABLE BuyRequest (
+    GBuyRequestId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    RequestNumber nvarchar(20) NULL,
+    GSubDetailId uniqueidentifier NULL
+)
+GO
+CREATE TABLE MasrafUnit (
+    MasrafUnitId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    MasrafUnitCode nvarchar(20) NULL,
+    MasrafUnitName nvarchar(200) NULL
+)
+GO
+-- Area 6: petty cash holders and their cost sheets
+CREATE TABLE TanKhah (
+    GTankhahID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    TankhahName nvarchar(200) NULL
+)
+GO
+CREATE TABLE TankhahCost (
+    GTankhahCostID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GTankhahID uniqueidentifier NOT NULL,
+    TankhahCostNo nvarchar(20) NULL
+)
+GO
+-- Area 2: kinds of operation
+CREATE TABLE OperKind (
+    Code tinyint NOT NULL PRIMARY KEY,
+    Title nvarchar(100) NULL
 )
 GO
 CREATE TABLE SaleFactorGhest (
@@ -116,6 +155,16 @@ CREATE TABLE SaleFactorGhest (
     GDaryaftID uniqueidentifier NULL,
     PayPrice money NULL
 )
+GO
+-- Area 1: cost centers (and projects) with their sub-detail ledger
+CREATE TABLE tblCenterBase (
+    GcbID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GSubDetailID uniqueidentifier NULL
+)
+GO
+CREATE VIEW View_CenterProjects AS
+SELECT 1 AS Kind, Cb.GcbID AS GID, Sdtl.GSubDetailID, Sdtl.SubDetailCode, Sdtl.SubDetailName
+FROM tblCenterBase AS Cb INNER JOIN tblSubDetailGroup AS Sdtl ON Cb.GSubDetailID = Sdtl.GSubDetailID
 GO
 -- Area 1: the sub-detail ledgers a user may see (here: all of them)
 CREATE FUNCTION fun_SubDetailGroup (@GuCode uniqueidentifier)

@@ -134,3 +134,83 @@ GO
 CREATE VIEW View_RequestPardakht AS
 SELECT * FROM View_AllPardakht WHERE IsRequest = 1
 GO
+-- Minimal definition of a sales view (pre-invoices with their customer's name), to be merged
+-- into its owner's definition; it is here rather than in 0_shared_minimal.sql because it joins
+-- tblCustomer, which loads after that file.
+CREATE VIEW View_PreFactorMaster AS
+SELECT Pf.GPreFactorMasterID, Pf.PreFactorNo, Pf.GCustomerID, C.CustName
+FROM PreFactorMaster AS Pf LEFT OUTER JOIN tblCustomer AS C ON Pf.GCustomerID = C.GCustomerId
+GO
+-- RequestPardakhtDetailDAL, PardakhtToRequestDAL: a line of a request for payment with its
+-- request's header and the names behind its ids; PardakhtNo is the payment (or payment order)
+-- the line is settled by.
+CREATE VIEW View_RequestPardakhtDetail AS
+SELECT Rpd.*, Rp.RequestPardakhtNo, Rp.RequestPardakhtDate, Rp.RequestPardakhtTime, Rp.RequestPardakhtDesc, Rp.GCreatedBy,
+    Br.BranchName, Ct.CurrencyTypeName, Sdtl.SubDetailCode, Sdtl.SubDetailName,
+    Brq.RequestNumber AS RequestBuyNo, SdtlBr.SubDetailName AS RequestBuyCustName,
+    Pfm.PreFactorNo, Pfm.CustName AS PreFactorCustName, Tkc.TankhahCostNo, Tk.TankhahName,
+    Mu.MasrafUnitCode, Mu.MasrafUnitName, Vcp1.SubDetailCode AS VcpCode1, Vcp1.SubDetailName AS VcpName1,
+    Vcp2.SubDetailCode AS VcpCode2, Vcp2.SubDetailName AS VcpName2, Rps.RequestPardakhtStatusName,
+    Prd.PardakhtNo, Srq.SaleRequestNo, SrqC.CustName AS SaleRequestName,
+    TuO.uName AS OkByName, TuA.uName AS ApproveByName, TuE.uName AS EbtalByName
+FROM RequestPardakhtDetail AS Rpd
+    LEFT OUTER JOIN RequestPardakht AS Rp ON Rpd.RequestPardakhtId = Rp.RequestPardakhtId
+    LEFT OUTER JOIN Branches AS Br ON Rp.GBranchId = Br.GBranchId
+    LEFT OUTER JOIN CurrencyType AS Ct ON Rpd.GCurrencyTypeId = Ct.GCurrencyTypeID
+    LEFT OUTER JOIN tblSubDetailGroup AS Sdtl ON Rpd.GSubDetailId = Sdtl.GSubDetailID
+    LEFT OUTER JOIN BuyRequest AS Brq ON Rpd.GRequestBuyId = Brq.GBuyRequestId
+    LEFT OUTER JOIN tblSubDetailGroup AS SdtlBr ON Brq.GSubDetailId = SdtlBr.GSubDetailID
+    LEFT OUTER JOIN View_PreFactorMaster AS Pfm ON Rpd.GPreFactorMasterId = Pfm.GPreFactorMasterID
+    LEFT OUTER JOIN TankhahCost AS Tkc ON Rpd.GTankhahCostId = Tkc.GTankhahCostID
+    LEFT OUTER JOIN TanKhah AS Tk ON Tkc.GTankhahID = Tk.GTankhahID
+    LEFT OUTER JOIN MasrafUnit AS Mu ON Rpd.MasrafUnitId = Mu.MasrafUnitId
+    LEFT OUTER JOIN View_CenterProjects AS Vcp1 ON Rpd.CenterProjectId1 = Vcp1.GID
+    LEFT OUTER JOIN View_CenterProjects AS Vcp2 ON Rpd.CenterProjectId2 = Vcp2.GID
+    LEFT OUTER JOIN RequestPardakhtStatus AS Rps ON Rpd.RequestPardakhtStatusCode = Rps.RequestPardakhtStatusCode
+    LEFT OUTER JOIN tblPardakht AS Prd ON Rpd.GPardakhtId = Prd.GPardakhtID
+    LEFT OUTER JOIN SaleRequestMaster AS Srq ON Rpd.GSaleRequestId = Srq.GSaleRequestMasterID
+    LEFT OUTER JOIN tblCustomer AS SrqC ON Srq.GCustomerID = SrqC.GCustomerId
+    LEFT OUTER JOIN TUA_User AS TuO ON Rpd.GOkBy = TuO.GuCode
+    LEFT OUTER JOIN TUA_User AS TuA ON Rpd.GApproveBy = TuA.GuCode
+    LEFT OUTER JOIN TUA_User AS TuE ON Rpd.GEbtalBy = TuE.GuCode
+GO
+-- RequestPardakhtDAL: a request for payment with the names behind its ids, the sums of its
+-- lines and the latest payment and payment order that settle them. PardakhtStatusCode 1: a
+-- payment order is issued, 2: paid.
+CREATE VIEW View_ReqPardakht AS
+SELECT Rp.*, Br.BranchCode, Br.BranchName, Rps.RequestPardakhtStatusName, Ok.Title AS OperKindName,
+    Brq.RequestNumber AS RequestBuyNo, SdtlBr.SubDetailName AS RequestBuyCustName,
+    Pfm.PreFactorNo, Pfm.CustName AS PreFactorCustName, Tkc.TankhahCostNo, Tk.TankhahName,
+    Mu.MasrafUnitCode, Mu.MasrafUnitName, Srq.SaleRequestNo, SrqC.CustName AS SaleRequestName,
+    Vcp1.SubDetailCode AS VcpCode1, Vcp1.SubDetailName AS VcpName1, Vcp2.SubDetailCode AS VcpCode2, Vcp2.SubDetailName AS VcpName2,
+    Cr.uName AS CreatedByName, Lu.uName AS LastUpdatedByName, TuO.uName AS OkByName,
+    Par.GPardakhtId, Par.PardakhtNo, Par.PardakhtDate, ReqPar.ReqPardakhtNo, ReqPar.ReqPardakhtDate,
+    CASE Rp.PardakhtStatusCode WHEN 1 THEN N'دستور پرداخت' WHEN 2 THEN N'پرداخت شده' ELSE N'' END AS PardakhtStatusName,
+    Sums.SumCashPrice, Sums.SumChequePrice, Sums.SumBankPrice, Sums.SumPrice
+FROM RequestPardakht AS Rp
+    LEFT OUTER JOIN Branches AS Br ON Rp.GBranchId = Br.GBranchId
+    LEFT OUTER JOIN RequestPardakhtStatus AS Rps ON Rp.RequestPardakhtStatusCode = Rps.RequestPardakhtStatusCode
+    LEFT OUTER JOIN OperKind AS Ok ON Rp.OperKindCode = Ok.Code
+    LEFT OUTER JOIN BuyRequest AS Brq ON Rp.GRequestBuyId = Brq.GBuyRequestId
+    LEFT OUTER JOIN tblSubDetailGroup AS SdtlBr ON Brq.GSubDetailId = SdtlBr.GSubDetailID
+    LEFT OUTER JOIN View_PreFactorMaster AS Pfm ON Rp.GPreFactorMasterId = Pfm.GPreFactorMasterID
+    LEFT OUTER JOIN TankhahCost AS Tkc ON Rp.GTankhahCostId = Tkc.GTankhahCostID
+    LEFT OUTER JOIN TanKhah AS Tk ON Tkc.GTankhahID = Tk.GTankhahID
+    LEFT OUTER JOIN MasrafUnit AS Mu ON Rp.MasrafUnitId = Mu.MasrafUnitId
+    LEFT OUTER JOIN SaleRequestMaster AS Srq ON Rp.GSaleRequestId = Srq.GSaleRequestMasterID
+    LEFT OUTER JOIN tblCustomer AS SrqC ON Srq.GCustomerID = SrqC.GCustomerId
+    LEFT OUTER JOIN View_CenterProjects AS Vcp1 ON Rp.CenterProjectId1 = Vcp1.GID
+    LEFT OUTER JOIN View_CenterProjects AS Vcp2 ON Rp.CenterProjectId2 = Vcp2.GID
+    LEFT OUTER JOIN TUA_User AS Cr ON Rp.GCreatedBy = Cr.GuCode
+    LEFT OUTER JOIN TUA_User AS Lu ON Rp.GLastUpdatedBy = Lu.GuCode
+    LEFT OUTER JOIN TUA_User AS TuO ON Rp.GOkBy = TuO.GuCode
+    OUTER APPLY (SELECT SUM(Rpd.CashPrice) AS SumCashPrice, SUM(Rpd.ChequePrice) AS SumChequePrice, SUM(Rpd.BankPrice) AS SumBankPrice,
+            SUM(Rpd.Price) AS SumPrice
+        FROM RequestPardakhtDetail AS Rpd WHERE Rpd.RequestPardakhtId = Rp.RequestPardakhtId) AS Sums
+    OUTER APPLY (SELECT TOP 1 Prd.GPardakhtID AS GPardakhtId, Prd.PardakhtNo, Prd.PardakhtDate
+        FROM RequestPardakhtDetail AS Rpd INNER JOIN tblPardakht AS Prd ON Rpd.GPardakhtId = Prd.GPardakhtID
+        WHERE Rpd.RequestPardakhtId = Rp.RequestPardakhtId AND Prd.IsRequest = 0 ORDER BY Prd.PardakhtID DESC) AS Par
+    OUTER APPLY (SELECT TOP 1 Prd.PardakhtNo AS ReqPardakhtNo, Prd.PardakhtDate AS ReqPardakhtDate
+        FROM RequestPardakhtDetail AS Rpd INNER JOIN tblPardakht AS Prd ON Rpd.GPardakhtId = Prd.GPardakhtID
+        WHERE Rpd.RequestPardakhtId = Rp.RequestPardakhtId AND Prd.IsRequest = 1 ORDER BY Prd.PardakhtID DESC) AS ReqPar
+GO

@@ -386,3 +386,261 @@ BEGIN
     SELECT @GPardakhtDetailID AS GPardakhtDetailID
 END
 GO
+
+-- RequestPardakhtDAL. A request belongs to the financial year its date (yyyy/mm/dd) falls in.
+CREATE PROCEDURE usp_RequestPardakhtInsert
+    @RequestPardakhtNo nvarchar(20),
+    @RequestPardakhtDate nvarchar(10),
+    @RequestPardakhtTime nvarchar(10),
+    @RequestPardakhtDesc nvarchar(500),
+    @RequestPardakhtStatusCode tinyint,
+    @PardakhtStatusCode tinyint,
+    @GBranchId uniqueidentifier,
+    @OperKindCode tinyint,
+    @GRequestBuyId uniqueidentifier,
+    @GPreFactorMasterId uniqueidentifier,
+    @GTankhahCostId uniqueidentifier,
+    @CenterProjectId1 uniqueidentifier,
+    @CenterProjectId2 uniqueidentifier,
+    @MasrafUnitId uniqueidentifier,
+    @GSaleRequestId uniqueidentifier,
+    @GCreatedBy uniqueidentifier,
+    @CreatedDate nvarchar(20),
+    @GLastUpdatedBy uniqueidentifier,
+    @LastUpdatedDate nvarchar(20),
+    @GOkBy uniqueidentifier,
+    @OkDate nvarchar(20)
+AS
+BEGIN
+    DECLARE @RequestPardakhtId uniqueidentifier
+    SET @RequestPardakhtId = NEWID()
+    INSERT INTO RequestPardakht (RequestPardakhtId, RequestPardakhtNo, RequestPardakhtDate, RequestPardakhtTime, RequestPardakhtDesc,
+        RequestPardakhtStatusCode, PardakhtStatusCode, GBranchId, OperKindCode, GRequestBuyId, GPreFactorMasterId, GTankhahCostId,
+        CenterProjectId1, CenterProjectId2, MasrafUnitId, GSaleRequestId, GCreatedBy, CreatedDate, GLastUpdatedBy, LastUpdatedDate, GOkBy, OkDate)
+    VALUES (@RequestPardakhtId, @RequestPardakhtNo, @RequestPardakhtDate, @RequestPardakhtTime, @RequestPardakhtDesc,
+        @RequestPardakhtStatusCode, @PardakhtStatusCode, @GBranchId, @OperKindCode, @GRequestBuyId, @GPreFactorMasterId, @GTankhahCostId,
+        @CenterProjectId1, @CenterProjectId2, @MasrafUnitId, @GSaleRequestId, @GCreatedBy, @CreatedDate, @GLastUpdatedBy, @LastUpdatedDate, @GOkBy, @OkDate)
+    SELECT @RequestPardakhtId AS RequestPardakhtId
+END
+GO
+CREATE PROCEDURE usp_RequestPardakhtUpdate
+    @RequestPardakhtId uniqueidentifier,
+    @RequestPardakhtNo nvarchar(20),
+    @RequestPardakhtDate nvarchar(10),
+    @RequestPardakhtTime nvarchar(10),
+    @RequestPardakhtDesc nvarchar(500),
+    @RequestPardakhtStatusCode tinyint,
+    @PardakhtStatusCode tinyint,
+    @GBranchId uniqueidentifier,
+    @OperKindCode tinyint,
+    @GRequestBuyId uniqueidentifier,
+    @GPreFactorMasterId uniqueidentifier,
+    @GTankhahCostId uniqueidentifier,
+    @CenterProjectId1 uniqueidentifier,
+    @CenterProjectId2 uniqueidentifier,
+    @MasrafUnitId uniqueidentifier,
+    @GSaleRequestId uniqueidentifier,
+    @GCreatedBy uniqueidentifier,
+    @CreatedDate nvarchar(20),
+    @GLastUpdatedBy uniqueidentifier,
+    @LastUpdatedDate nvarchar(20),
+    @GOkBy uniqueidentifier,
+    @OkDate nvarchar(20)
+AS
+BEGIN
+    UPDATE RequestPardakht SET RequestPardakhtNo = @RequestPardakhtNo, RequestPardakhtDate = @RequestPardakhtDate,
+        RequestPardakhtTime = @RequestPardakhtTime, RequestPardakhtDesc = @RequestPardakhtDesc,
+        RequestPardakhtStatusCode = @RequestPardakhtStatusCode, PardakhtStatusCode = @PardakhtStatusCode, GBranchId = @GBranchId,
+        OperKindCode = @OperKindCode, GRequestBuyId = @GRequestBuyId, GPreFactorMasterId = @GPreFactorMasterId,
+        GTankhahCostId = @GTankhahCostId, CenterProjectId1 = @CenterProjectId1, CenterProjectId2 = @CenterProjectId2,
+        MasrafUnitId = @MasrafUnitId, GSaleRequestId = @GSaleRequestId, GCreatedBy = @GCreatedBy, CreatedDate = @CreatedDate,
+        GLastUpdatedBy = @GLastUpdatedBy, LastUpdatedDate = @LastUpdatedDate, GOkBy = @GOkBy, OkDate = @OkDate
+    WHERE RequestPardakhtId = @RequestPardakhtId
+END
+GO
+CREATE PROCEDURE usp_RequestPardakhtDelete
+    @RequestPardakhtId uniqueidentifier
+AS
+BEGIN
+    DELETE FROM RequestPardakht WHERE RequestPardakhtId = @RequestPardakhtId
+END
+GO
+CREATE PROCEDURE usp_RequestPardakhtSelect
+    @RequestPardakhtId uniqueidentifier
+AS
+BEGIN
+    SELECT * FROM View_ReqPardakht WHERE RequestPardakhtId = @RequestPardakhtId
+END
+GO
+-- The requests of a year that the user may see (created by one of the user's child users, or by
+-- nobody), newest number first.
+CREATE PROCEDURE usp_RequestPardakhtSelectAll
+    @FinancialYear int,
+    @ParentGuCode uniqueidentifier
+AS
+BEGIN
+    SELECT * FROM View_ReqPardakht
+    WHERE LEFT(RequestPardakhtDate, 4) = CAST(@FinancialYear AS nvarchar(4))
+        AND (GCreatedBy IN (SELECT GuCode FROM TUA_ChildUser WHERE ParentGuCode = @ParentGuCode) OR GCreatedBy IS NULL)
+    ORDER BY RequestPardakhtNo DESC
+END
+GO
+CREATE PROCEDURE usp_RequestPardakhtSelectByRequestPardakhtStatusCode
+    @RequestPardakhtStatusCode tinyint,
+    @ParentGuCode uniqueidentifier
+AS
+BEGIN
+    SELECT * FROM View_ReqPardakht
+    WHERE RequestPardakhtStatusCode = @RequestPardakhtStatusCode
+        AND (GCreatedBy IN (SELECT GuCode FROM TUA_ChildUser WHERE ParentGuCode = @ParentGuCode) OR GCreatedBy IS NULL)
+    ORDER BY RequestPardakhtNo DESC
+END
+GO
+CREATE PROCEDURE usp_RequestPardakhtSelectByGTankhahCostId
+    @GTankhahCostId uniqueidentifier
+AS
+BEGIN
+    SELECT * FROM View_ReqPardakht WHERE GTankhahCostId = @GTankhahCostId
+END
+GO
+CREATE PROCEDURE usp_RequestPardakhtSelectByGPreFactorMasterId
+    @GPreFactorMasterId uniqueidentifier
+AS
+BEGIN
+    SELECT * FROM View_ReqPardakht WHERE GPreFactorMasterId = @GPreFactorMasterId
+END
+GO
+CREATE PROCEDURE usp_RequestPardakhtSelectByGRequestBuyId
+    @GRequestBuyId uniqueidentifier
+AS
+BEGIN
+    SELECT * FROM View_ReqPardakht WHERE GRequestBuyId = @GRequestBuyId
+END
+GO
+-- Sets the payment status of the year's requests from their lines: 2 (paid) when every line is
+-- settled by a payment carried out, 1 (payment order) when every line has a payment or a
+-- payment order, else 0.
+CREATE PROCEDURE usp_RequestPardakhtUpdateStatus
+    @FinancialYear int
+AS
+BEGIN
+    UPDATE RequestPardakht SET PardakhtStatusCode =
+        CASE WHEN NOT EXISTS (SELECT 1 FROM RequestPardakhtDetail AS Rpd LEFT OUTER JOIN tblPardakht AS Prd ON Rpd.GPardakhtId = Prd.GPardakhtID
+                    WHERE Rpd.RequestPardakhtId = RequestPardakht.RequestPardakhtId AND ISNULL(Prd.IsRequest, 1) = 1)
+                THEN 2
+            WHEN NOT EXISTS (SELECT 1 FROM RequestPardakhtDetail AS Rpd LEFT OUTER JOIN tblPardakht AS Prd ON Rpd.GPardakhtId = Prd.GPardakhtID
+                    WHERE Rpd.RequestPardakhtId = RequestPardakht.RequestPardakhtId AND Prd.GPardakhtID IS NULL)
+                THEN 1
+            ELSE 0 END
+    WHERE LEFT(RequestPardakhtDate, 4) = CAST(@FinancialYear AS nvarchar(4))
+        AND EXISTS (SELECT 1 FROM RequestPardakhtDetail AS Rpd WHERE Rpd.RequestPardakhtId = RequestPardakht.RequestPardakhtId)
+END
+GO
+
+-- RequestPardakhtDetailDAL
+CREATE PROCEDURE usp_RequestPardakhtDetailInsert
+    @RequestPardakhtId uniqueidentifier,
+    @RpdDate nvarchar(10),
+    @Babat nvarchar(200),
+    @Price money,
+    @CurrencyPrice decimal(18, 4),
+    @GCurrencyTypeId uniqueidentifier,
+    @CurrencyRate decimal(18, 4),
+    @GSubDetailId uniqueidentifier,
+    @GRequestBuyId uniqueidentifier,
+    @GPreFactorMasterId uniqueidentifier,
+    @GTankhahCostId uniqueidentifier,
+    @CenterProjectId1 uniqueidentifier,
+    @CenterProjectId2 uniqueidentifier,
+    @MasrafUnitId uniqueidentifier,
+    @RequestPardakhtDetailDesc nvarchar(500),
+    @RequestPardakhtStatusCode tinyint,
+    @PardakhtDate nvarchar(10),
+    @CashPrice money,
+    @ChequePrice money,
+    @BankPrice money,
+    @OwnerName nvarchar(200),
+    @ShebaNo nvarchar(50),
+    @AccountNo nvarchar(50),
+    @CardNo nvarchar(50),
+    @GSaleRequestId uniqueidentifier
+AS
+BEGIN
+    DECLARE @RequestPardakhtDetailId uniqueidentifier
+    SET @RequestPardakhtDetailId = NEWID()
+    INSERT INTO RequestPardakhtDetail (RequestPardakhtDetailId, RequestPardakhtId, RpdDate, Babat, Price, CurrencyPrice, GCurrencyTypeId,
+        CurrencyRate, GSubDetailId, GRequestBuyId, GPreFactorMasterId, GTankhahCostId, CenterProjectId1, CenterProjectId2, MasrafUnitId,
+        RequestPardakhtDetailDesc, RequestPardakhtStatusCode, PardakhtDate, CashPrice, ChequePrice, BankPrice, OwnerName, ShebaNo,
+        AccountNo, CardNo, GSaleRequestId)
+    VALUES (@RequestPardakhtDetailId, @RequestPardakhtId, @RpdDate, @Babat, @Price, @CurrencyPrice, @GCurrencyTypeId,
+        @CurrencyRate, @GSubDetailId, @GRequestBuyId, @GPreFactorMasterId, @GTankhahCostId, @CenterProjectId1, @CenterProjectId2, @MasrafUnitId,
+        @RequestPardakhtDetailDesc, @RequestPardakhtStatusCode, @PardakhtDate, @CashPrice, @ChequePrice, @BankPrice, @OwnerName, @ShebaNo,
+        @AccountNo, @CardNo, @GSaleRequestId)
+    SELECT @RequestPardakhtDetailId AS RequestPardakhtDetailId
+END
+GO
+CREATE PROCEDURE usp_RequestPardakhtDetailSelectByRequestPardakhtId
+    @RequestPardakhtId uniqueidentifier
+AS
+BEGIN
+    SELECT * FROM View_RequestPardakhtDetail WHERE RequestPardakhtId = @RequestPardakhtId ORDER BY RpdDate
+END
+GO
+CREATE PROCEDURE usp_RequestPardakhtDetailDeleteByRequestPardakhtId
+    @RequestPardakhtId uniqueidentifier
+AS
+BEGIN
+    DELETE FROM RequestPardakhtDetail WHERE RequestPardakhtId = @RequestPardakhtId
+END
+GO
+-- The lines in a status, of requests the user may see, that no payment settles yet or that the
+-- given payment settles (the lines a payment can take up).
+CREATE PROCEDURE usp_RequestPardakhtDetailSelectByRequestPardakhtStatusCode
+    @RequestPardakhtStatusCode tinyint,
+    @ParentGuCode uniqueidentifier,
+    @GPardakhtId uniqueidentifier
+AS
+BEGIN
+    SELECT * FROM View_RequestPardakhtDetail
+    WHERE RequestPardakhtStatusCode = @RequestPardakhtStatusCode
+        AND (GCreatedBy IN (SELECT GuCode FROM TUA_ChildUser WHERE ParentGuCode = @ParentGuCode) OR GCreatedBy IS NULL)
+        AND (GPardakhtId IS NULL OR GPardakhtId = @GPardakhtId)
+    ORDER BY RequestPardakhtNo, RpdDate
+END
+GO
+
+-- PardakhtToRequestDAL
+CREATE PROCEDURE usp_PardakhtToRequestInsert
+    @RequestPardakhtDetailId uniqueidentifier,
+    @GPardakhtId uniqueidentifier
+AS
+BEGIN
+    DECLARE @PardakhtToRequestId uniqueidentifier
+    SET @PardakhtToRequestId = NEWID()
+    INSERT INTO PardakhtToRequest (PardakhtToRequestId, RequestPardakhtDetailId, GPardakhtId)
+    VALUES (@PardakhtToRequestId, @RequestPardakhtDetailId, @GPardakhtId)
+    SELECT @PardakhtToRequestId AS PardakhtToRequestId
+END
+GO
+-- The request lines a payment settles, with their request and the payment's amounts.
+CREATE PROCEDURE usp_PardakhtToRequestSelectByGPardakhtId
+    @GPardakhtId uniqueidentifier
+AS
+BEGIN
+    SELECT Ptr.PardakhtToRequestId, Ptr.GPardakhtId, Vrpd.RequestPardakhtId, Vrpd.RequestPardakhtDetailId, Vrpd.RequestPardakhtNo,
+        Vrpd.RequestPardakhtDate, Vrpd.RequestPardakhtTime, Vrpd.RequestPardakhtDesc, Vrpd.BranchName, Vrpd.RpdDate, Vrpd.Babat,
+        Vrpd.Price, Vrpd.CurrencyPrice, Vrpd.GSubDetailId, Vrpd.SubDetailName, Prd.PardakhtNo, Prd.PardakhtDate,
+        Vrpd.CashPrice, Vrpd.ChequePrice, Vrpd.BankPrice
+    FROM PardakhtToRequest AS Ptr
+        INNER JOIN View_RequestPardakhtDetail AS Vrpd ON Ptr.RequestPardakhtDetailId = Vrpd.RequestPardakhtDetailId
+        LEFT OUTER JOIN tblPardakht AS Prd ON Ptr.GPardakhtId = Prd.GPardakhtID
+    WHERE Ptr.GPardakhtId = @GPardakhtId
+END
+GO
+CREATE PROCEDURE usp_PardakhtToRequestDeleteByGPardakhtId
+    @GPardakhtId uniqueidentifier
+AS
+BEGIN
+    DELETE FROM PardakhtToRequest WHERE GPardakhtId = @GPardakhtId
+END
+GO
