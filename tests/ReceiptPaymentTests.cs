@@ -849,5 +849,80 @@ namespace CaldaNia.Tests
             PardakhtToRequestDAL.DeleteByGPardakhtId(payment);
             Assert.Empty(PardakhtToRequestDAL.SelectByGPardakhtId(payment));
         }
+
+        [Fact]
+        public void BankTemplate_has_one_default()
+        {
+            string name = Unique("Template ");
+            Guid first = BankTemplateDAL.Insert(new BankTemplateModel { BtName = name, Active = true, BtDefualt = true });
+            Guid second = BankTemplateDAL.Insert(new BankTemplateModel { BtName = name + "2", Active = true, BtDefualt = true });
+            Assert.False(BankTemplateDAL.Select(first).BtDefualt);
+            Assert.True(BankTemplateDAL.Select(second).BtDefualt);
+
+            BankTemplateDAL.Update(new BankTemplateModel { BankTemplateId = first, BtName = null, Active = false, BtDefualt = true });
+            BankTemplateModel read = BankTemplateDAL.Select(first);
+            Assert.True(read.BtDefualt && !read.Active);
+            Assert.Equal("", read.BtName);
+            Assert.False(BankTemplateDAL.Select(second).BtDefualt);
+            Assert.Single(BankTemplateDAL.SelectAll(), t => t.BtDefualt);
+            Assert.Contains(BankTemplateDAL.SelectAllByDataSet().Tables[0].Rows.Cast<System.Data.DataRow>(), r => (Guid)r["BankTemplateId"] == second);
+
+            BankTemplateDAL.Delete(first);
+            Assert.Null(BankTemplateDAL.Select(first));
+        }
+
+        [Fact]
+        public void BankTrans_upsert_lines_list_and_delete()
+        {
+            int fy = NewYear();
+            Guid parent = User("Parent"), child = User("Child");
+            StandInFixture.Execute("INSERT INTO TUA_ChildUser (ParentGuCode, GuCode, CanView) VALUES (@P, @C, 1)", ("@P", parent), ("@C", child));
+            Guid account = NewAccount(Unique("Bank "), Guid.NewGuid(), Guid.NewGuid());
+            string atf = BankTransDAL.GetBankTransAtfNo();
+            BankTransModel trans = new BankTransModel
+            {
+                BankTransNo = "3", GAccountID = account, BankTransDate = "1402/03/01", BankTransDesc = "fees", BankTransCreatedBy = child,
+                BankTransCreatedDate = "1402/03/01", AtfNo = atf, FinancialYear = fy, BankTransUpdatedDate = ""
+            };
+            Guid gTrans = BankTransDAL.Upsert(trans);
+            Assert.NotEqual(Guid.Empty, gTrans);
+            Assert.Equal((long.Parse(atf) + 1).ToString().PadLeft(6, '0'), BankTransDAL.GetBankTransAtfNo());
+
+            BankTransModel read = BankTransDAL.Select(gTrans);
+            Assert.Equal("Child", read.BankTransCreatedByName);
+            Assert.Equal(AccountNoDAL.Select(account).AccountNo, read.AccountNo);
+            Assert.Equal("3", read.AtfNo);
+
+            trans.GBankTransID = gTrans;
+            trans.BankTransNo = "4";
+            trans.BankTransUpdatedBy = parent;
+            trans.BankTransCreatedBy = parent;
+            Assert.Equal(gTrans, BankTransDAL.Upsert(trans));
+            read = BankTransDAL.Select(gTrans);
+            Assert.Equal("4", read.BankTransNo);
+            Assert.Equal("Parent", read.BankTransUpdatedByName);
+            Assert.Equal(child, read.BankTransCreatedBy);
+            Assert.Equal(gTrans, BankTransDAL.SelectAll(fy, parent).Single().GBankTransID);
+            Assert.Empty(BankTransDAL.SelectAll(fy, child));
+
+            Guid acc = Coding(Unique("A"), "Karmozd");
+            Guid line = BankTransDetailDAL.Insert(new BankTransDetailModel { GBankTransID = gTrans, BankTransDate = "1402/03/01", GAccID = acc, Description = "fee", Debit = 12, ArticleTypeCode = 3 });
+            BankTransDetailDAL.Insert(new BankTransDetailModel { GBankTransID = gTrans, BankTransDate = "1402/03/01", Description = "bank", Credit = 12 });
+            List<BankTransDetailModel> lines = BankTransDetailDAL.SelectByBankTransId(gTrans);
+            Assert.Equal(line, lines[0].GBankTransDetailID);
+            Assert.Equal("Karmozd", lines[0].AccName);
+            Assert.Equal(3, lines[0].ArticleTypeCode);
+            Assert.Equal(12, lines[1].Credit);
+
+            string connection = ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString;
+            BankTransDetailModel copy = new BankTransDetailModel { GBankTransDetailID = Guid.NewGuid(), GBankTransID = gTrans, BankTransDate = "", Description = "copy" };
+            BankTransDetailDAL.InsertInOtherDB(new List<BankTransDetailModel> { copy, lines[0] }, connection);
+            Assert.Equal(3, BankTransDetailDAL.SelectByBankTransId(gTrans).Count);
+
+            BankTransDetailDAL.DeleteByBankTransID(gTrans);
+            Assert.Empty(BankTransDetailDAL.SelectByBankTransId(gTrans));
+            BankTransDAL.Delete(gTrans);
+            Assert.Null(BankTransDAL.Select(gTrans));
+        }
     }
 }

@@ -292,3 +292,43 @@ CREATE TABLE PardakhtToRequest (
     GPardakhtId uniqueidentifier NOT NULL
 )
 GO
+
+-- BankTemplateDAL: templates of bank transfer files (one of them the default).
+CREATE TABLE BankTemplate (
+    BankTemplateId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    BtName nvarchar(100) NULL,
+    Active bit NULL,
+    BtDefualt bit NULL
+)
+GO
+
+-- BankTransDAL, BankTransDetailDAL: bank transactions of a bank account and their lines.
+CREATE TABLE BankTrans (
+    GBankTransID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    BankTransNo nvarchar(20) NULL,
+    GAccountID uniqueidentifier NULL,
+    BankTransDate nvarchar(10) NULL,
+    BankTransDesc nvarchar(500) NULL,
+    AtfNo nvarchar(20) NULL,
+    BankTransCreatedBy uniqueidentifier NULL,
+    BankTransCreatedDate nvarchar(20) NULL,
+    BankTransUpdatedBy uniqueidentifier NULL,
+    BankTransUpdatedDate nvarchar(20) NULL,
+    FinancialYear int NOT NULL
+)
+GO
+CREATE TABLE BankTransDetail (
+    BankTransDetailID int IDENTITY(1,1) NOT NULL,
+    GBankTransDetailID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GBankTransID uniqueidentifier NOT NULL,
+    BankTransDate nvarchar(10) NULL,
+    GAccID uniqueidentifier NULL,
+    Description nvarchar(500) NULL,
+    GSubDetailID uniqueidentifier NULL,
+    GSubDetailID5 uniqueidentifier NULL,
+    GSubDetailID6 uniqueidentifier NULL,
+    Debit money NULL,
+    Credit money NULL,
+    ArticleTypeCode tinyint NULL
+)
+GO

@@ -214,3 +214,22 @@ FROM RequestPardakht AS Rp
         FROM RequestPardakhtDetail AS Rpd INNER JOIN tblPardakht AS Prd ON Rpd.GPardakhtId = Prd.GPardakhtID
         WHERE Rpd.RequestPardakhtId = Rp.RequestPardakhtId AND Prd.IsRequest = 1 ORDER BY Prd.PardakhtID DESC) AS ReqPar
 GO
+-- BankTransDAL: a bank transaction with its bank account and the names of its users.
+CREATE VIEW View_BankTrans AS
+SELECT BT.*, Acn.AccountNo, Acn.AccountName, UC.uName AS BankTransCreatedByName, UU.uName AS BankTransUpdatedByName
+FROM BankTrans AS BT
+    LEFT OUTER JOIN tblAccountNo AS Acn ON BT.GAccountID = Acn.GAccountId
+    LEFT OUTER JOIN TUA_User AS UC ON BT.BankTransCreatedBy = UC.GuCode
+    LEFT OUTER JOIN TUA_User AS UU ON BT.BankTransUpdatedBy = UU.GuCode
+GO
+-- BankTransDetailDAL: a line of a bank transaction with the codes and names of its account and
+-- sub-detail ledgers.
+CREATE VIEW View_BankTransDetail AS
+SELECT BTD.*, Acc.AccCode, Acc.AccName, S4.SubDetailCode, S4.SubDetailName, S5.SubDetailCode AS SubDetailCode5,
+    S5.SubDetailName AS SubDetailName5, S6.SubDetailCode AS SubDetailCode6, S6.SubDetailName AS SubDetailName6
+FROM BankTransDetail AS BTD
+    LEFT OUTER JOIN tblCoding AS Acc ON BTD.GAccID = Acc.GAccID
+    LEFT OUTER JOIN tblSubDetailGroup AS S4 ON BTD.GSubDetailID = S4.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS S5 ON BTD.GSubDetailID5 = S5.GSubDetailID
+    LEFT OUTER JOIN tblSubDetailGroup AS S6 ON BTD.GSubDetailID6 = S6.GSubDetailID
+GO

@@ -644,3 +644,109 @@ BEGIN
     DELETE FROM PardakhtToRequest WHERE GPardakhtId = @GPardakhtId
 END
 GO
+
+-- BankTemplateDAL. Making a template the default takes the mark off the others.
+CREATE PROCEDURE usp_BankTemplateInsert
+    @BtName nvarchar(100),
+    @Active bit,
+    @BtDefualt bit
+AS
+BEGIN
+    DECLARE @BankTemplateId uniqueidentifier
+    SET @BankTemplateId = NEWID()
+    IF @BtDefualt = 1
+        UPDATE BankTemplate SET BtDefualt = 0 WHERE BtDefualt = 1
+    INSERT INTO BankTemplate (BankTemplateId, BtName, Active, BtDefualt) VALUES (@BankTemplateId, @BtName, @Active, @BtDefualt)
+    SELECT @BankTemplateId AS BankTemplateId
+END
+GO
+CREATE PROCEDURE usp_BankTemplateUpdate
+    @BankTemplateId uniqueidentifier,
+    @BtName nvarchar(100),
+    @Active bit,
+    @BtDefualt bit
+AS
+BEGIN
+    IF @BtDefualt = 1
+        UPDATE BankTemplate SET BtDefualt = 0 WHERE BtDefualt = 1 AND BankTemplateId <> @BankTemplateId
+    UPDATE BankTemplate SET BtName = @BtName, Active = @Active, BtDefualt = @BtDefualt WHERE BankTemplateId = @BankTemplateId
+END
+GO
+CREATE PROCEDURE usp_BankTemplateSelect
+    @BankTemplateId uniqueidentifier
+AS
+BEGIN
+    SELECT BankTemplateId, BtName, Active, BtDefualt FROM BankTemplate WHERE BankTemplateId = @BankTemplateId
+END
+GO
+CREATE PROCEDURE usp_BankTemplateSelectAll
+AS
+BEGIN
+    SELECT BankTemplateId, BtName, Active, BtDefualt FROM BankTemplate ORDER BY BtName
+END
+GO
+CREATE PROCEDURE usp_BankTemplateDelete
+    @BankTemplateId uniqueidentifier
+AS
+BEGIN
+    DELETE FROM BankTemplate WHERE BankTemplateId = @BankTemplateId
+END
+GO
+
+-- BankTransDAL: inserts the transaction (under a new id when it has none) or updates it,
+-- keeping who created it and when; returns its id.
+CREATE PROCEDURE usp_BankTransUpsert
+    @GBankTransID uniqueidentifier,
+    @BankTransNo nvarchar(20),
+    @GAccountID uniqueidentifier,
+    @BankTransDate nvarchar(10),
+    @BankTransDesc nvarchar(500) = NULL,
+    @BankTransCreatedBy uniqueidentifier,
+    @BankTransCreatedDate nvarchar(20) = NULL,
+    @AtfNo nvarchar(20) = NULL,
+    @BankTransUpdatedBy uniqueidentifier,
+    @BankTransUpdatedDate nvarchar(20) = NULL,
+    @FinancialYear int
+AS
+BEGIN
+    IF @GBankTransID IS NULL OR @GBankTransID = '00000000-0000-0000-0000-000000000000'
+        SET @GBankTransID = NEWID()
+    IF @BankTransUpdatedBy = '00000000-0000-0000-0000-000000000000'
+        SET @BankTransUpdatedBy = NULL
+    IF EXISTS (SELECT 1 FROM BankTrans WHERE GBankTransID = @GBankTransID)
+        UPDATE BankTrans SET BankTransNo = @BankTransNo, GAccountID = @GAccountID, BankTransDate = @BankTransDate,
+            BankTransDesc = @BankTransDesc, AtfNo = @AtfNo, BankTransUpdatedBy = @BankTransUpdatedBy,
+            BankTransUpdatedDate = @BankTransUpdatedDate, FinancialYear = @FinancialYear
+        WHERE GBankTransID = @GBankTransID
+    ELSE
+        INSERT INTO BankTrans (GBankTransID, BankTransNo, GAccountID, BankTransDate, BankTransDesc, AtfNo, BankTransCreatedBy,
+            BankTransCreatedDate, FinancialYear)
+        VALUES (@GBankTransID, @BankTransNo, @GAccountID, @BankTransDate, @BankTransDesc, @AtfNo, @BankTransCreatedBy,
+            @BankTransCreatedDate, @FinancialYear)
+    SELECT @GBankTransID AS GBankTransID
+END
+GO
+
+-- BankTransDetailDAL
+CREATE PROCEDURE usp_BankTransDetailInsert
+    @GBankTransID uniqueidentifier,
+    @BankTransDate nvarchar(10),
+    @GAccID uniqueidentifier,
+    @Description nvarchar(500) = NULL,
+    @GSubDetailID uniqueidentifier,
+    @GSubDetailID5 uniqueidentifier,
+    @GSubDetailID6 uniqueidentifier,
+    @Debit money,
+    @Credit money,
+    @ArticleTypeCode tinyint
+AS
+BEGIN
+    DECLARE @GBankTransDetailID uniqueidentifier
+    SET @GBankTransDetailID = NEWID()
+    INSERT INTO BankTransDetail (GBankTransDetailID, GBankTransID, BankTransDate, GAccID, Description, GSubDetailID, GSubDetailID5,
+        GSubDetailID6, Debit, Credit, ArticleTypeCode)
+    VALUES (@GBankTransDetailID, @GBankTransID, @BankTransDate, @GAccID, @Description, @GSubDetailID, @GSubDetailID5,
+        @GSubDetailID6, @Debit, @Credit, @ArticleTypeCode)
+    SELECT @GBankTransDetailID AS GBankTransDetailID
+END
+GO
