@@ -924,5 +924,103 @@ namespace CaldaNia.Tests
             BankTransDAL.Delete(gTrans);
             Assert.Null(BankTransDAL.Select(gTrans));
         }
+
+        private static MoghayeratBankiDetailModel Difference(decimal debit, decimal credit, string date)
+        {
+            return new MoghayeratBankiDetailModel { Debit = debit, Credit = credit, RegDate = date, PegiryNo = "1", Description = "diff", CurrencyPrice = "0", CurrencyRate = "1", IsMogheyarat = true };
+        }
+
+        [Fact]
+        public void Moghayerat_sheet_keeps_only_lines_with_amounts()
+        {
+            Guid creator = User("Creator"), approver = User("Approver");
+            Guid account = NewAccount(Unique("Bank "), Guid.NewGuid(), Guid.NewGuid());
+            int mosalsal = MoghayeratBankiMasterDAL.Mosalsal();
+            MoghayeratBankiMasterModel sheet = new MoghayeratBankiMasterModel
+            {
+                MoghayeratMosalsal = mosalsal, MoghayeratDate = "1402/05/31", MoghayeratTime = "12:00", MoghayeratDesc = "Mordad", FinancialYear = 1402,
+                FinancialMonth = 5, Status = "1", CreatedBy = creator, MoghayeratNote1 = "", MoghayeratNote2 = "", MoghayeratNote3 = "", GAccountID = account,
+                lstMoghayeratDetail = new List<MoghayeratBankiDetailModel> { Difference(0, 0, "1402/05/01") }
+            };
+            Assert.Equal(Guid.Empty, MoghayeratBankiMasterDAL.Insert(sheet));
+
+            sheet.lstMoghayeratDetail.Add(Difference(500, 0, "1402/05/10"));
+            sheet.lstMoghayeratDetail.Add(Difference(0, 70, "1402/05/02"));
+            Guid gSheet = MoghayeratBankiMasterDAL.Insert(sheet);
+            Assert.Equal(mosalsal + 1, MoghayeratBankiMasterDAL.Mosalsal());
+            MoghayeratBankiMasterModel read = MoghayeratBankiMasterDAL.Select(gSheet);
+            Assert.Equal("Creator", read.CreatedByName);
+            Assert.Equal(AccountNoDAL.Select(account).AccountName, read.AccountName);
+            Assert.Equal(gSheet, MoghayeratBankiMasterDAL.SelectByAccountYearMonth(account, 1402, 5).GMoghayeratID);
+            Assert.Equal(gSheet, MoghayeratBankiMasterDAL.SelectByAccountYearMonth(account).GMoghayeratID);
+            Assert.Equal(Guid.Empty, MoghayeratBankiMasterDAL.SelectByAccountYearMonth(account, 1402, 6).GMoghayeratID);
+            Assert.Contains(MoghayeratBankiMasterDAL.SelectAll(), m => m.GMoghayeratID == gSheet);
+
+            List<MoghayeratBankiDetailModel> lines = MoghayeratBankiDetailDAL.SelectForMoghayerat(gSheet);
+            Assert.Equal(new[] { 70m, 0m }, lines.Select(l => l.Credit));
+            Assert.Equal(2, MoghayeratBankiDetailDAL.SelectByMoghayeratID(gSheet).Count);
+            Assert.Equal(2, MoghayeratBankiDetailDAL.SelectAll(gSheet).Count);
+            Assert.Contains(MoghayeratBankiDetailDAL.SelectAll(), l => l.GMoghayeratID == gSheet);
+
+            read.MoghayeratDesc = "changed";
+            read.LastUpdatedBy = approver;
+            Assert.Equal(1, MoghayeratBankiMasterDAL.Update(read));
+            Assert.Equal("Approver", MoghayeratBankiMasterDAL.Select(gSheet).LastUpdatedByName);
+            Assert.Equal(1, MoghayeratBankiMasterDAL.ChangeStatus(gSheet, "2", approver));
+            Assert.Equal("Approver", MoghayeratBankiMasterDAL.Select(gSheet).OkName);
+
+            // All-zero lines leave the stored ones; others replace them.
+            read.lstMoghayeratDetail = new List<MoghayeratBankiDetailModel> { Difference(0, 0, "1402/05/03") };
+            MoghayeratBankiMasterDAL.UpdateDetail(read);
+            Assert.Equal(2, MoghayeratBankiDetailDAL.SelectAll(gSheet).Count);
+            read.lstMoghayeratDetail = new List<MoghayeratBankiDetailModel> { Difference(9, 0, "1402/05/03") };
+            MoghayeratBankiMasterDAL.UpdateDetail(read);
+            Assert.Equal(9, MoghayeratBankiDetailDAL.SelectAll(gSheet).Single().Debit);
+
+            Assert.Equal(1, MoghayeratBankiMasterDAL.Delete(gSheet));
+            Assert.Null(MoghayeratBankiMasterDAL.Select(gSheet));
+            Assert.Empty(MoghayeratBankiDetailDAL.SelectAll(gSheet));
+            Assert.Equal(0, MoghayeratBankiMasterDAL.Delete(gSheet));
+        }
+
+        [Fact]
+        public void MoghayeratResolve_links_lines_to_voucher_lines()
+        {
+            MoghayeratBankiMasterModel sheet = new MoghayeratBankiMasterModel
+            {
+                MoghayeratDate = "1402/06/31", MoghayeratTime = "", MoghayeratDesc = "", FinancialYear = 1402, FinancialMonth = 6, Status = "1",
+                MoghayeratNote1 = "", MoghayeratNote2 = "", MoghayeratNote3 = "", GAccountID = Guid.NewGuid(),
+                lstMoghayeratDetail = new List<MoghayeratBankiDetailModel> { Difference(5, 0, "1402/06/01"), Difference(0, 6, "1402/06/02") }
+            };
+            Guid gSheet = MoghayeratBankiMasterDAL.Insert(sheet);
+            List<MoghayeratBankiDetailModel> lines = MoghayeratBankiDetailDAL.SelectForMoghayerat(gSheet);
+            Guid sanadRad = Guid.NewGuid(), resolve = Guid.NewGuid(), user = Guid.NewGuid();
+            MoghayeratResolveDAL.Insert(new MoghayeratResolveModel { GMoghayeratDetailID = lines[0].GMoghayeratDetailID, GSanadRadID = sanadRad, GResolveID = resolve, Description = "fee", GuCode = user, isSystem = true });
+
+            Assert.Equal(lines[1].GMoghayeratDetailID, MoghayeratBankiDetailDAL.SelectForMoghayerat(gSheet).Single().GMoghayeratDetailID);
+            Assert.Equal(resolve, MoghayeratBankiDetailDAL.SelectForMoghayerat(gSheet, true).Single(l => l.GMoghayeratDetailID == lines[0].GMoghayeratDetailID).GResolveID);
+            Assert.Equal(resolve, MoghayeratBankiDetailDAL.SelectForMoghayeratResolve(gSheet).Single().GResolveID);
+
+            MoghayeratResolveModel link = MoghayeratResolveDAL.SelectByGSanadRadID(sanadRad).Single();
+            Assert.True(link.isSystem);
+            Assert.True(link.RegDate > DateTime.Now.AddDays(-1));
+            Assert.Contains(MoghayeratResolveDAL.SelectByGSanadRadID(), r => r.GID == link.GID);
+            link.Description = "changed";
+            link.isSystem = false;
+            MoghayeratResolveDAL.Update(link);
+            Assert.Equal("changed", MoghayeratResolveDAL.SelectByGMoghayeratDetailID(lines[0].GMoghayeratDetailID).Single().Description);
+            Assert.Contains(MoghayeratResolveDAL.SelectByGMoghayeratDetailID(), r => r.GID == link.GID);
+
+            MoghayeratResolveDAL.DeleteByGResolveID(resolve);
+            Assert.Empty(MoghayeratResolveDAL.SelectByGSanadRadID(sanadRad));
+            MoghayeratResolveDAL.Insert(new MoghayeratResolveModel { GMoghayeratDetailID = lines[1].GMoghayeratDetailID, GSanadRadID = sanadRad, Description = "" });
+            MoghayeratResolveDAL.DeleteByGSanadRadID(sanadRad);
+            Assert.Empty(MoghayeratResolveDAL.SelectByGMoghayeratDetailID(lines[1].GMoghayeratDetailID));
+            MoghayeratResolveDAL.Insert(new MoghayeratResolveModel { GMoghayeratDetailID = lines[1].GMoghayeratDetailID, Description = "" });
+            MoghayeratResolveDAL.DeleteByGMoghayeratDetailID(lines[1].GMoghayeratDetailID);
+            MoghayeratResolveDAL.Insert(new MoghayeratResolveModel { GMoghayeratDetailID = lines[1].GMoghayeratDetailID, Description = "" });
+            MoghayeratResolveDAL.Delete(MoghayeratResolveDAL.SelectByGMoghayeratDetailID(lines[1].GMoghayeratDetailID).Single().GID);
+            Assert.Empty(MoghayeratResolveDAL.SelectByGMoghayeratDetailID(lines[1].GMoghayeratDetailID));
+        }
     }
 }

@@ -332,3 +332,53 @@ CREATE TABLE BankTransDetail (
     ArticleTypeCode tinyint NULL
 )
 GO
+
+-- MoghayeratBankiMasterDAL, MoghayeratBankiDetailDAL, MoghayeratResolveDAL: differences between a
+-- bank account's statement and the books for a month, their lines, and the voucher lines that
+-- resolve them.
+CREATE TABLE MoghayeratBankiMaster (
+    GMoghayeratID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    MoghayeratMosalsal int NULL,
+    MoghayeratDate nvarchar(10) NULL,
+    MoghayeratTime nvarchar(10) NULL,
+    MoghayeratDesc nvarchar(500) NULL,
+    FinancialYear int NOT NULL,
+    FinancialMonth int NOT NULL,
+    Status nvarchar(20) NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate datetime NULL,
+    LastUpdatedBy uniqueidentifier NULL,
+    LastUpdatedDate nvarchar(20) NULL,
+    OkBy uniqueidentifier NULL,
+    OkDate nvarchar(20) NULL,
+    MoghayeratNote1 nvarchar(500) NULL,
+    MoghayeratNote2 nvarchar(500) NULL,
+    MoghayeratNote3 nvarchar(500) NULL,
+    GAccountID uniqueidentifier NULL
+)
+GO
+CREATE TABLE MoghayeratBankiDetail (
+    GMoghayeratDetailID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GMoghayeratID uniqueidentifier NOT NULL,
+    RegDate nvarchar(10) NULL,
+    Debit money NULL,
+    Credit money NULL,
+    PegiryNo nvarchar(50) NULL,
+    Description nvarchar(500) NULL,
+    CurrencyPrice nvarchar(50) NULL,
+    CurrencyRate nvarchar(50) NULL,
+    GCurrencyTypeID uniqueidentifier NULL,
+    IsMogheyarat bit NULL
+)
+GO
+CREATE TABLE MoghayeratResolve (
+    GID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GMoghayeratDetailID uniqueidentifier NULL,
+    GSanadRadID uniqueidentifier NULL,
+    GResolveID uniqueidentifier NULL,
+    RegDate datetime NULL DEFAULT GETDATE(),
+    Description nvarchar(500) NULL,
+    isSystem bit NULL,
+    GuCode uniqueidentifier NULL
+)
+GO

@@ -233,3 +233,13 @@ FROM BankTransDetail AS BTD
     LEFT OUTER JOIN tblSubDetailGroup AS S5 ON BTD.GSubDetailID5 = S5.GSubDetailID
     LEFT OUTER JOIN tblSubDetailGroup AS S6 ON BTD.GSubDetailID6 = S6.GSubDetailID
 GO
+-- MoghayeratBankiMasterDAL: a bank difference sheet with its bank account and the names of its
+-- users.
+CREATE VIEW View_MoghayeratMaster AS
+SELECT M.*, UC.uName AS CreatedByName, UU.uName AS UpdatedByName, UO.uName AS OkName, Acn.AccountName, Acn.AccountNo
+FROM MoghayeratBankiMaster AS M
+    LEFT OUTER JOIN TUA_User AS UC ON M.CreatedBy = UC.GuCode
+    LEFT OUTER JOIN TUA_User AS UU ON M.LastUpdatedBy = UU.GuCode
+    LEFT OUTER JOIN TUA_User AS UO ON M.OkBy = UO.GuCode
+    LEFT OUTER JOIN tblAccountNo AS Acn ON M.GAccountID = Acn.GAccountId
+GO
