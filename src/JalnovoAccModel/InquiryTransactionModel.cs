@@ -5,7 +5,7 @@ namespace JalnovoAccModel
 {
     public class InquiryTransactionModel
     {
-        public int TransactionId { get; set; }
+        public Guid TransactionId { get; set; }
         public int CompanyId { get; set; }
         public string InquiryType { get; set; }
         public string Cost { get; set; }
