@@ -1022,5 +1022,54 @@ namespace CaldaNia.Tests
             MoghayeratResolveDAL.Delete(MoghayeratResolveDAL.SelectByGMoghayeratDetailID(lines[1].GMoghayeratDetailID).Single().GID);
             Assert.Empty(MoghayeratResolveDAL.SelectByGMoghayeratDetailID(lines[1].GMoghayeratDetailID));
         }
+
+        [Fact]
+        public void Liquidity_balances_and_cheques_of_accounts_and_cash_boxes()
+        {
+            int fy = NewYear();
+            Guid bank = Guid.NewGuid(), bankSub = Guid.NewGuid(), cashAcc = Guid.NewGuid(), cashSub = Guid.NewGuid();
+            Guid account = NewAccount(Unique("Bank "), Guid.NewGuid(), Guid.NewGuid(), bank, bankSub);
+            Guid cash = NewCash(Unique("Cash "), cashAcc, cashSub);
+            Guid early = Guid.NewGuid(), late = Guid.NewGuid(), voided = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblSanad (GSanadID, FinancialYear, SanadDate, Status) VALUES (@E, @Y, N'1402/02/01', 1), (@L, @Y, N'1402/09/01', 1), (@V, @Y, N'1402/02/01', 9)",
+                ("@E", early), ("@L", late), ("@V", voided), ("@Y", fy));
+            StandInFixture.Execute(@"INSERT INTO tblSanadrad (GSanadID, GAccID, GSubDetailID, Debit, Credit) VALUES
+                (@E, @B, @BS, 1000, 100), (@L, @B, @BS, 50, 0), (@V, @B, @BS, 7, 0), (@E, @C, @CS, 300, 0)",
+                ("@E", early), ("@L", late), ("@V", voided), ("@B", bank), ("@BS", bankSub), ("@C", cashAcc), ("@CS", cashSub));
+            StandInFixture.Execute(@"INSERT INTO tblCheckDetail (GAccountId, CheckSerial, CheckDate, CheckPrice, CheckStatus, CheckFor, CheckSubject) VALUES
+                (@A, 11, N'1402/03/01', 40, 1, N'To', N'For'), (@A, 12, N'1402/03/01', 99, 2, N'', N'')", ("@A", account));
+            StandInFixture.Execute(@"INSERT INTO tblChkd (CheckNo, SarDate, CheckPrice, CheckStatus, GDarJarID, GCashID) VALUES
+                (N'21', N'1402/04/01', 60, 1, @A, NULL), (N'22', N'1402/04/01', 25, 0, NULL, @C), (N'23', N'1402/04/01', 8, 2, NULL, @C)", ("@A", account), ("@C", cash));
+
+            LiquidityChequeModel bankRow = LiquidityDAL.GetCurrentAccountInfo("1402/06/31", fy).Single(a => a.GAccountId == account);
+            Assert.Equal(900, bankRow.MojodiPrice);
+            Assert.Equal(40, bankRow.PaidChequePrice);
+            Assert.Equal(60, bankRow.TransferChequePrice);
+            LiquidityCashModel cashRow = LiquidityDAL.GetCashInfo("1402/06/31", fy).Single(c => c.GCashId == cash);
+            Assert.Equal(300, cashRow.MojoodiCash);
+            Assert.Equal(25, cashRow.CashCheque);
+            Assert.Equal(0, LiquidityDAL.GetCashInfo("1402/01/01", fy).Single(c => c.GCashId == cash).MojoodiCash);
+
+            Assert.Equal("11", LiquidityDAL.GetPaidChequeList(account, fy).Single().CheckNo);
+            Assert.Equal("21", LiquidityDAL.GetTransferChequeList(account, fy).Single().CheckNo);
+            Assert.Equal(25, LiquidityDAL.GetNearCashChequeList(cash, fy).Single().CheckPrice);
+        }
+
+        [Fact]
+        public void InquiryTransaction_and_vat_marks()
+        {
+            InquiryTransactionModel inquiry = new InquiryTransactionModel { TransactionId = Guid.NewGuid(), CompanyId = 3, InquiryType = "Sheba", Cost = "1500", InquiryDate = "1402/01/01", ResponseData = "{}" };
+            Assert.Equal(inquiry.TransactionId, InquiryTransactionsDAL.Insert(inquiry));
+            Assert.Equal(1500m, StandInFixture.Execute("SELECT Cost FROM InquiryTransactions WHERE TransactionId = @Id", ("@Id", inquiry.TransactionId)));
+
+            Guid oper = Guid.NewGuid();
+            Assert.False(VatOperationDAL.Select(oper, 1));
+            Guid mark = VatOperationDAL.Insert(oper, 1);
+            Assert.Equal(mark, VatOperationDAL.Insert(oper, 1));
+            Assert.True(VatOperationDAL.Select(oper, 1));
+            Assert.False(VatOperationDAL.Select(oper, 2));
+            VatOperationDAL.Delete(oper, 1);
+            Assert.False(VatOperationDAL.Select(oper, 1));
+        }
     }
 }

@@ -20,7 +20,8 @@ CREATE TABLE tblSanad (
     FinancialYear int NULL,
     SanadNo nvarchar(20) NULL,
     ZamimeCount int NULL,
-    Status tinyint NULL
+    Status tinyint NULL,
+    SanadDate nvarchar(10) NULL
 )
 GO
 CREATE TABLE tblSanadrad (
@@ -37,7 +38,13 @@ CREATE TABLE tblChkd (
     GChkdID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
     GCashID uniqueidentifier NULL,
     GOperID uniqueidentifier NULL,
-    CheckPrice money NULL
+    CheckPrice money NULL,
+    CheckNo nvarchar(50) NULL,
+    SarDate nvarchar(10) NULL,
+    CheckFor nvarchar(200) NULL,
+    CheckSubject nvarchar(200) NULL,
+    CheckStatus tinyint NULL,
+    GDarJarID uniqueidentifier NULL
 )
 GO
 CREATE TABLE tblCheckDetail (
@@ -52,7 +59,8 @@ CREATE TABLE tblCheckDetail (
     CheckDate nvarchar(10) NULL,
     CheckFor nvarchar(200) NULL,
     CheckSubject nvarchar(200) NULL,
-    CheckPrice money NULL
+    CheckPrice money NULL,
+    CheckStatus tinyint NULL
 )
 GO
 -- Area 1: currencies

@@ -382,3 +382,22 @@ CREATE TABLE MoghayeratResolve (
     GuCode uniqueidentifier NULL
 )
 GO
+
+-- InquiryTransactionsDAL: paid inquiries made for a company.
+CREATE TABLE InquiryTransactions (
+    TransactionId uniqueidentifier NOT NULL PRIMARY KEY,
+    CompanyId int NULL,
+    InquiryType nvarchar(50) NULL,
+    Cost money NULL,
+    InquiryDate nvarchar(20) NULL,
+    ResponseData nvarchar(max) NULL
+)
+GO
+
+-- VatOperationDAL: operations (id and kind) marked for value-added tax.
+CREATE TABLE VatOperation (
+    GVatOperationID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GOperID uniqueidentifier NOT NULL,
+    OperKindCode tinyint NOT NULL
+)
+GO

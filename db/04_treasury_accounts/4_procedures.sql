@@ -750,3 +750,71 @@ BEGIN
     SELECT @GBankTransDetailID AS GBankTransDetailID
 END
 GO
+
+-- LiquidityDAL. The balance of a bank account (its bank ledger account and sub-detail) or a
+-- cash box (its ledger account and sub-detail) is Debit - Credit of the year's vouchers up to
+-- @ToDate (vouchers with Status 9 are void). Paid: issued cheques not yet cashed (CheckStatus 1);
+-- Transfer: received cheques deposited to the account for collection (CheckStatus 1); CashCheque:
+-- received cheques held in the cash box (CheckStatus 0).
+CREATE PROCEDURE usp_CurrentAccountSelectReport
+    @ToDate nvarchar(10),
+    @FinancialYear int
+AS
+BEGIN
+    SELECT Acn.GAccountId, Acn.AccountName, Acn.AccountNo,
+        ISNULL((SELECT SUM(ISNULL(Srad.Debit, 0) - ISNULL(Srad.Credit, 0)) FROM tblSanad AS Snd INNER JOIN tblSanadrad AS Srad ON Snd.GSanadID = Srad.GSanadID
+            WHERE Snd.FinancialYear = @FinancialYear AND Snd.SanadDate <= @ToDate AND ISNULL(Snd.Status, 0) < 9
+                AND Srad.GAccID = Acn.GBankID AND Srad.GSubDetailID = Acn.GBankSubDetailID4), 0) AS Mojodi,
+        ISNULL((SELECT SUM(CheckPrice) FROM tblCheckDetail WHERE CheckStatus = 1 AND GAccountId = Acn.GAccountId), 0) AS Paid,
+        ISNULL((SELECT SUM(CheckPrice) FROM tblChkd WHERE CheckStatus = 1 AND GDarJarID = Acn.GAccountId), 0) AS Transfer
+    FROM tblAccountNo AS Acn
+    ORDER BY Acn.AccountName
+END
+GO
+CREATE PROCEDURE usp_CashSelectReport
+    @ToDate nvarchar(10),
+    @FinancialYear int
+AS
+BEGIN
+    SELECT C.GCashID AS GCashId, C.CashName,
+        ISNULL((SELECT SUM(ISNULL(Srad.Debit, 0) - ISNULL(Srad.Credit, 0)) FROM tblSanad AS Snd INNER JOIN tblSanadrad AS Srad ON Snd.GSanadID = Srad.GSanadID
+            WHERE Snd.FinancialYear = @FinancialYear AND Snd.SanadDate <= @ToDate AND ISNULL(Snd.Status, 0) < 9
+                AND Srad.GAccID = C.GAccID AND Srad.GSubDetailID = C.GTafzilID), 0) AS CashMojodi,
+        ISNULL((SELECT SUM(CheckPrice) FROM tblChkd WHERE CheckStatus = 0 AND GCashID = C.GCashID), 0) AS CashCheque
+    FROM Cash AS C
+    ORDER BY C.CashName
+END
+GO
+
+-- VatOperationDAL: marking an operation twice keeps one mark (its id is returned again).
+CREATE PROCEDURE usp_VatOperationInsert
+    @OperKindCode tinyint,
+    @GOperID uniqueidentifier
+AS
+BEGIN
+    DECLARE @GVatOperationID uniqueidentifier
+    SELECT @GVatOperationID = GVatOperationID FROM VatOperation WHERE GOperID = @GOperID AND OperKindCode = @OperKindCode
+    IF @GVatOperationID IS NULL
+    BEGIN
+        SET @GVatOperationID = NEWID()
+        INSERT INTO VatOperation (GVatOperationID, GOperID, OperKindCode) VALUES (@GVatOperationID, @GOperID, @OperKindCode)
+    END
+    SELECT @GVatOperationID AS GVatOperationID
+END
+GO
+CREATE PROCEDURE usp_VatOperationSelect
+    @GOperID uniqueidentifier,
+    @OperKindCode tinyint
+AS
+BEGIN
+    SELECT CASE WHEN EXISTS (SELECT 1 FROM VatOperation WHERE GOperID = @GOperID AND OperKindCode = @OperKindCode) THEN 1 ELSE 0 END AS IsVat
+END
+GO
+CREATE PROCEDURE usp_VatOperationDelete
+    @GOperID uniqueidentifier,
+    @OperKindCode tinyint
+AS
+BEGIN
+    DELETE FROM VatOperation WHERE GOperID = @GOperID AND OperKindCode = @OperKindCode
+END
+GO
