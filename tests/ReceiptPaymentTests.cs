@@ -1071,5 +1071,17 @@ namespace CaldaNia.Tests
             VatOperationDAL.Delete(oper, 1);
             Assert.False(VatOperationDAL.Select(oper, 1));
         }
+
+        [Fact]
+        public void Receipts_and_payments_without_optional_texts_are_saved()
+        {
+            int fy = NewYear();
+            Guid gDaryaft = DaryaftDAL.Insert(new DaryaftModel { FinancialYear = fy, DaryaftNo = "1", DaryaftDate = "1402/01/01", CashPrice = 5 });
+            Assert.Equal("", DaryaftDAL.Select(gDaryaft).Description);
+            Guid gPardakht = PardakhtDAL.Insert(new PardakhtModel { FinancialYear = fy, PardakhtNo = "1", PardakhtDate = "1402/01/01", CashPrice = 5 });
+            Assert.Equal("", PardakhtDAL.Select(gPardakht).PeygiriNo);
+            Guid gCash = CashDAL.Insert(null, 0, 0, Guid.NewGuid(), Guid.Empty, Guid.Empty, Guid.Empty, Guid.NewGuid(), Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty);
+            Assert.Equal("", CashDAL.Select(gCash).CashName);
+        }
     }
 }

@@ -1,9 +1,10 @@
 -- Area 4 (receipts, payments, cash boxes and bank accounts): stored procedures.
 -- Insert procedures whose result the DAL reads as a Guid select the new row's Guid key.
+-- Text parameters default to NULL: AddWithValue sends no value for a model's unset string.
 
 -- CashDAL
 CREATE PROCEDURE usp_CashInsert
-    @CashName nvarchar(100),
+    @CashName nvarchar(100) = NULL,
     @FirstPrice decimal(18, 0),
     @CurrentPrice decimal(18, 0),
     @GAccID uniqueidentifier,
@@ -31,7 +32,7 @@ END
 GO
 CREATE PROCEDURE usp_CashUpdate
     @GCashID uniqueidentifier,
-    @CashName nvarchar(100),
+    @CashName nvarchar(100) = NULL,
     @FirstPrice decimal(18, 0),
     @CurrentPrice decimal(18, 0),
     @GAccID uniqueidentifier,
@@ -57,11 +58,11 @@ GO
 
 -- AccountNoDAL
 CREATE PROCEDURE usp_tblAccountNoInsert
-    @AccountNo nvarchar(50),
-    @AccountName nvarchar(200),
+    @AccountNo nvarchar(50) = NULL,
+    @AccountName nvarchar(200) = NULL,
     @AccFirstPrice decimal(18, 0),
     @AccPrice decimal(18, 0),
-    @Description nvarchar(500),
+    @Description nvarchar(500) = NULL,
     @GAccID uniqueidentifier,
     @GBankID uniqueidentifier,
     @GDarjID uniqueidentifier,
@@ -93,11 +94,11 @@ END
 GO
 CREATE PROCEDURE usp_tblAccountNoUpdate
     @GAccountId uniqueidentifier,
-    @AccountNo nvarchar(50),
-    @AccountName nvarchar(200),
+    @AccountNo nvarchar(50) = NULL,
+    @AccountName nvarchar(200) = NULL,
     @AccFirstPrice decimal(18, 0),
     @AccPrice decimal(18, 0),
-    @Description nvarchar(500),
+    @Description nvarchar(500) = NULL,
     @GAccID uniqueidentifier,
     @GBankID uniqueidentifier,
     @GDarjID uniqueidentifier,
@@ -128,17 +129,17 @@ GO
 -- DaryaftDAL
 CREATE PROCEDURE usp_tblDaryaftInsert
     @GDaryaftID uniqueidentifier,
-    @RegDate nvarchar(20),
-    @DaryaftNo nvarchar(20),
-    @DaryaftDate nvarchar(10),
+    @RegDate nvarchar(20) = NULL,
+    @DaryaftNo nvarchar(20) = NULL,
+    @DaryaftDate nvarchar(10) = NULL,
     @TotPrice money,
     @CashPrice money,
     @GCashID uniqueidentifier,
-    @Description nvarchar(500),
+    @Description nvarchar(500) = NULL,
     @GBankID uniqueidentifier,
     @FishPrice money,
-    @FishNo nvarchar(50),
-    @DaryaftKind nvarchar(50),
+    @FishNo nvarchar(50) = NULL,
+    @DaryaftKind nvarchar(50) = NULL,
     @FinancialYear int,
     @GCurrencyTypeIDNaghd uniqueidentifier,
     @CurrencyPriceNaghd decimal(18, 4),
@@ -146,7 +147,7 @@ CREATE PROCEDURE usp_tblDaryaftInsert
     @GCurrencyTypeIDBank uniqueidentifier,
     @CurrencyPriceBank decimal(18, 4),
     @CurrencyRateBank decimal(18, 4),
-    @AtfNo nvarchar(50),
+    @AtfNo nvarchar(50) = NULL,
     @GSanadID uniqueidentifier,
     @GCompanyID uniqueidentifier,
     @OtherGAccID uniqueidentifier,
@@ -157,7 +158,7 @@ CREATE PROCEDURE usp_tblDaryaftInsert
     @CurrencyRateOther decimal(18, 4),
     @GPreFactorMasterId uniqueidentifier,
     @CreatedBy uniqueidentifier,
-    @CreatedDate nvarchar(20),
+    @CreatedDate nvarchar(20) = NULL,
     @CanChangePrice bit,
     @IsOffline bit
 AS
@@ -177,17 +178,17 @@ END
 GO
 CREATE PROCEDURE usp_tblDaryaftUpdate
     @GDaryaftID uniqueidentifier,
-    @RegDate nvarchar(20),
-    @DaryaftNo nvarchar(20),
-    @DaryaftDate nvarchar(10),
+    @RegDate nvarchar(20) = NULL,
+    @DaryaftNo nvarchar(20) = NULL,
+    @DaryaftDate nvarchar(10) = NULL,
     @TotPrice money,
     @CashPrice money,
     @GCashID uniqueidentifier,
-    @Description nvarchar(500),
+    @Description nvarchar(500) = NULL,
     @GBankID uniqueidentifier,
     @FishPrice money,
-    @FishNo nvarchar(50),
-    @DaryaftKind nvarchar(50),
+    @FishNo nvarchar(50) = NULL,
+    @DaryaftKind nvarchar(50) = NULL,
     @FinancialYear int,
     @GCurrencyTypeIDNaghd uniqueidentifier,
     @CurrencyPriceNaghd decimal(18, 4),
@@ -195,7 +196,7 @@ CREATE PROCEDURE usp_tblDaryaftUpdate
     @GCurrencyTypeIDBank uniqueidentifier,
     @CurrencyPriceBank decimal(18, 4),
     @CurrencyRateBank decimal(18, 4),
-    @AtfNo nvarchar(50),
+    @AtfNo nvarchar(50) = NULL,
     @GSanadID uniqueidentifier,
     @OtherGAccID uniqueidentifier,
     @OtherGTafzilID uniqueidentifier,
@@ -205,7 +206,7 @@ CREATE PROCEDURE usp_tblDaryaftUpdate
     @CurrencyRateOther decimal(18, 4),
     @GPreFactorMasterId uniqueidentifier,
     @LastUpdatedBy uniqueidentifier,
-    @LastUpdatedDate nvarchar(20)
+    @LastUpdatedDate nvarchar(20) = NULL
 AS
 BEGIN
     UPDATE tblDaryaft SET RegDate = @RegDate, DaryaftNo = @DaryaftNo, DaryaftDate = @DaryaftDate, TotPrice = @TotPrice,
@@ -238,18 +239,18 @@ GO
 -- PardakhtDAL
 CREATE PROCEDURE usp_tblPardakhtInsert
     @GPardakhtID uniqueidentifier,
-    @RegDate nvarchar(20),
-    @PardakhtNo nvarchar(20),
-    @PardakhtDate nvarchar(10),
+    @RegDate nvarchar(20) = NULL,
+    @PardakhtNo nvarchar(20) = NULL,
+    @PardakhtDate nvarchar(10) = NULL,
     @TotPrice money,
     @CashPrice money,
     @GBranchId uniqueidentifier,
     @GCashID uniqueidentifier,
-    @Description nvarchar(500),
-    @PardakhtKind nvarchar(50),
+    @Description nvarchar(500) = NULL,
+    @PardakhtKind nvarchar(50) = NULL,
     @GBankID uniqueidentifier,
     @BankPrice money,
-    @PeygiriNo nvarchar(50),
+    @PeygiriNo nvarchar(50) = NULL,
     @FinancialYear int,
     @GCurrencyTypeIDNaghd uniqueidentifier,
     @CurrencyPriceNaghd decimal(18, 4),
@@ -257,7 +258,7 @@ CREATE PROCEDURE usp_tblPardakhtInsert
     @GCurrencyTypeIDBank uniqueidentifier,
     @CurrencyPriceBank decimal(18, 4),
     @CurrencyRateBank decimal(18, 4),
-    @AtfNo nvarchar(50),
+    @AtfNo nvarchar(50) = NULL,
     @GCompanyID uniqueidentifier,
     @OtherGAccID uniqueidentifier,
     @OtherGTafzilID uniqueidentifier,
@@ -267,7 +268,7 @@ CREATE PROCEDURE usp_tblPardakhtInsert
     @CurrencyRateOther decimal(18, 4),
     @IsRequest bit,
     @CreatedBy uniqueidentifier,
-    @CreatedDate nvarchar(20),
+    @CreatedDate nvarchar(20) = NULL,
     @GSaleReturnFactorMasterID uniqueidentifier,
     @IsOffline bit
 AS
@@ -288,8 +289,8 @@ GO
 CREATE PROCEDURE usp_tblPardakhtUpdate
     @GPardakhtID uniqueidentifier,
     @RegDate nvarchar(20) = NULL,
-    @PardakhtNo nvarchar(20),
-    @PardakhtDate nvarchar(10),
+    @PardakhtNo nvarchar(20) = NULL,
+    @PardakhtDate nvarchar(10) = NULL,
     @TotPrice money = NULL,
     @CashPrice money = NULL,
     @GBranchId uniqueidentifier,
@@ -298,7 +299,7 @@ CREATE PROCEDURE usp_tblPardakhtUpdate
     @PardakhtKind nvarchar(50) = NULL,
     @GBankID uniqueidentifier = NULL,
     @BankPrice money,
-    @PeygiriNo nvarchar(50),
+    @PeygiriNo nvarchar(50) = NULL,
     @FinancialYear int,
     @GCurrencyTypeIDNaghd uniqueidentifier = NULL,
     @CurrencyPriceNaghd decimal(18, 4) = NULL,
@@ -371,10 +372,10 @@ CREATE PROCEDURE usp_PardakhtDetailInsert
     @pDescription nvarchar(500) = NULL,
     @GCompanyID uniqueidentifier,
     @ArticleTypeCode int,
-    @OwnerName nvarchar(200),
-    @ShebaNo nvarchar(50),
-    @AccountNo nvarchar(50),
-    @CardNo nvarchar(50)
+    @OwnerName nvarchar(200) = NULL,
+    @ShebaNo nvarchar(50) = NULL,
+    @AccountNo nvarchar(50) = NULL,
+    @CardNo nvarchar(50) = NULL
 AS
 BEGIN
     DECLARE @GPardakhtDetailID uniqueidentifier
@@ -389,10 +390,10 @@ GO
 
 -- RequestPardakhtDAL. A request belongs to the financial year its date (yyyy/mm/dd) falls in.
 CREATE PROCEDURE usp_RequestPardakhtInsert
-    @RequestPardakhtNo nvarchar(20),
-    @RequestPardakhtDate nvarchar(10),
-    @RequestPardakhtTime nvarchar(10),
-    @RequestPardakhtDesc nvarchar(500),
+    @RequestPardakhtNo nvarchar(20) = NULL,
+    @RequestPardakhtDate nvarchar(10) = NULL,
+    @RequestPardakhtTime nvarchar(10) = NULL,
+    @RequestPardakhtDesc nvarchar(500) = NULL,
     @RequestPardakhtStatusCode tinyint,
     @PardakhtStatusCode tinyint,
     @GBranchId uniqueidentifier,
@@ -405,11 +406,11 @@ CREATE PROCEDURE usp_RequestPardakhtInsert
     @MasrafUnitId uniqueidentifier,
     @GSaleRequestId uniqueidentifier,
     @GCreatedBy uniqueidentifier,
-    @CreatedDate nvarchar(20),
+    @CreatedDate nvarchar(20) = NULL,
     @GLastUpdatedBy uniqueidentifier,
-    @LastUpdatedDate nvarchar(20),
+    @LastUpdatedDate nvarchar(20) = NULL,
     @GOkBy uniqueidentifier,
-    @OkDate nvarchar(20)
+    @OkDate nvarchar(20) = NULL
 AS
 BEGIN
     DECLARE @RequestPardakhtId uniqueidentifier
@@ -425,10 +426,10 @@ END
 GO
 CREATE PROCEDURE usp_RequestPardakhtUpdate
     @RequestPardakhtId uniqueidentifier,
-    @RequestPardakhtNo nvarchar(20),
-    @RequestPardakhtDate nvarchar(10),
-    @RequestPardakhtTime nvarchar(10),
-    @RequestPardakhtDesc nvarchar(500),
+    @RequestPardakhtNo nvarchar(20) = NULL,
+    @RequestPardakhtDate nvarchar(10) = NULL,
+    @RequestPardakhtTime nvarchar(10) = NULL,
+    @RequestPardakhtDesc nvarchar(500) = NULL,
     @RequestPardakhtStatusCode tinyint,
     @PardakhtStatusCode tinyint,
     @GBranchId uniqueidentifier,
@@ -441,11 +442,11 @@ CREATE PROCEDURE usp_RequestPardakhtUpdate
     @MasrafUnitId uniqueidentifier,
     @GSaleRequestId uniqueidentifier,
     @GCreatedBy uniqueidentifier,
-    @CreatedDate nvarchar(20),
+    @CreatedDate nvarchar(20) = NULL,
     @GLastUpdatedBy uniqueidentifier,
-    @LastUpdatedDate nvarchar(20),
+    @LastUpdatedDate nvarchar(20) = NULL,
     @GOkBy uniqueidentifier,
-    @OkDate nvarchar(20)
+    @OkDate nvarchar(20) = NULL
 AS
 BEGIN
     UPDATE RequestPardakht SET RequestPardakhtNo = @RequestPardakhtNo, RequestPardakhtDate = @RequestPardakhtDate,
@@ -540,8 +541,8 @@ GO
 -- RequestPardakhtDetailDAL
 CREATE PROCEDURE usp_RequestPardakhtDetailInsert
     @RequestPardakhtId uniqueidentifier,
-    @RpdDate nvarchar(10),
-    @Babat nvarchar(200),
+    @RpdDate nvarchar(10) = NULL,
+    @Babat nvarchar(200) = NULL,
     @Price money,
     @CurrencyPrice decimal(18, 4),
     @GCurrencyTypeId uniqueidentifier,
@@ -553,16 +554,16 @@ CREATE PROCEDURE usp_RequestPardakhtDetailInsert
     @CenterProjectId1 uniqueidentifier,
     @CenterProjectId2 uniqueidentifier,
     @MasrafUnitId uniqueidentifier,
-    @RequestPardakhtDetailDesc nvarchar(500),
+    @RequestPardakhtDetailDesc nvarchar(500) = NULL,
     @RequestPardakhtStatusCode tinyint,
-    @PardakhtDate nvarchar(10),
+    @PardakhtDate nvarchar(10) = NULL,
     @CashPrice money,
     @ChequePrice money,
     @BankPrice money,
-    @OwnerName nvarchar(200),
-    @ShebaNo nvarchar(50),
-    @AccountNo nvarchar(50),
-    @CardNo nvarchar(50),
+    @OwnerName nvarchar(200) = NULL,
+    @ShebaNo nvarchar(50) = NULL,
+    @AccountNo nvarchar(50) = NULL,
+    @CardNo nvarchar(50) = NULL,
     @GSaleRequestId uniqueidentifier
 AS
 BEGIN
@@ -647,7 +648,7 @@ GO
 
 -- BankTemplateDAL. Making a template the default takes the mark off the others.
 CREATE PROCEDURE usp_BankTemplateInsert
-    @BtName nvarchar(100),
+    @BtName nvarchar(100) = NULL,
     @Active bit,
     @BtDefualt bit
 AS
@@ -662,7 +663,7 @@ END
 GO
 CREATE PROCEDURE usp_BankTemplateUpdate
     @BankTemplateId uniqueidentifier,
-    @BtName nvarchar(100),
+    @BtName nvarchar(100) = NULL,
     @Active bit,
     @BtDefualt bit
 AS
@@ -697,9 +698,9 @@ GO
 -- keeping who created it and when; returns its id.
 CREATE PROCEDURE usp_BankTransUpsert
     @GBankTransID uniqueidentifier,
-    @BankTransNo nvarchar(20),
+    @BankTransNo nvarchar(20) = NULL,
     @GAccountID uniqueidentifier,
-    @BankTransDate nvarchar(10),
+    @BankTransDate nvarchar(10) = NULL,
     @BankTransDesc nvarchar(500) = NULL,
     @BankTransCreatedBy uniqueidentifier,
     @BankTransCreatedDate nvarchar(20) = NULL,
@@ -730,7 +731,7 @@ GO
 -- BankTransDetailDAL
 CREATE PROCEDURE usp_BankTransDetailInsert
     @GBankTransID uniqueidentifier,
-    @BankTransDate nvarchar(10),
+    @BankTransDate nvarchar(10) = NULL,
     @GAccID uniqueidentifier,
     @Description nvarchar(500) = NULL,
     @GSubDetailID uniqueidentifier,
@@ -757,7 +758,7 @@ GO
 -- Transfer: received cheques deposited to the account for collection (CheckStatus 1); CashCheque:
 -- received cheques held in the cash box (CheckStatus 0).
 CREATE PROCEDURE usp_CurrentAccountSelectReport
-    @ToDate nvarchar(10),
+    @ToDate nvarchar(10) = NULL,
     @FinancialYear int
 AS
 BEGIN
@@ -772,7 +773,7 @@ BEGIN
 END
 GO
 CREATE PROCEDURE usp_CashSelectReport
-    @ToDate nvarchar(10),
+    @ToDate nvarchar(10) = NULL,
     @FinancialYear int
 AS
 BEGIN
