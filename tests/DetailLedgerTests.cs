@@ -277,8 +277,8 @@ namespace CaldaNia.Tests
             Assert.Equal("", SubDetailGroupDAL.HaveRecOrd(id));
 
             StandInFixture.Execute("INSERT INTO tblSanadRad (GSanadID, GSubDetailID5) VALUES (@Sanad, @G)", ("@Sanad", Guid.NewGuid()), ("@G", id));
-            StandInFixture.Execute("INSERT INTO Cash (GDarTafzilID) VALUES (@G)", ("@G", id));
-            StandInFixture.Execute("INSERT INTO Cash (GTafzilID6) VALUES (@G)", ("@G", id));
+            StandInFixture.Execute("INSERT INTO Cash (GAccID, GAccDarID, GDarTafzilID) VALUES (@A, @A, @G)", ("@A", Guid.NewGuid()), ("@G", id));
+            StandInFixture.Execute("INSERT INTO Cash (GAccID, GAccDarID, GTafzilID6) VALUES (@A, @A, @G)", ("@A", Guid.NewGuid()), ("@G", id));
             StandInFixture.Execute("INSERT INTO tblAccountNo (GBankSubDetailID4) VALUES (@G)", ("@G", id));
             StandInFixture.Execute("INSERT INTO tblChkd (GSubDetailId_Par) VALUES (@G)", ("@G", id));
             List<string> kinds = SubDetailGroupDAL.DarayeGardesh(id).Select(e => e.EName).OrderBy(n => n).ToList();

@@ -347,7 +347,7 @@ INSERT INTO tblSanad (GSanadID, SanadNo) VALUES (@Sanad, 15)", ("@User", user), 
             Guid user = Guid.NewGuid(), sanad = Guid.NewGuid(), cash = Guid.NewGuid(), account = Guid.NewGuid();
             StandInFixture.Execute(@"INSERT INTO TUA_User (GuCode, uName) VALUES (@User, N'Treasurer')
 INSERT INTO tblSanad (GSanadID, SanadNo) VALUES (@Sanad, 16)
-INSERT INTO Cash (GCashID, CashName) VALUES (@Cash, N'Main box')
+INSERT INTO Cash (GAccID, GAccDarID, GCashID, CashName) VALUES (NEWID(), NEWID(), @Cash, N'Main box')
 INSERT INTO tblAccountNo (GAccountId, AccountName) VALUES (@Account, N'Current account')",
                 ("@User", user), ("@Sanad", sanad), ("@Cash", cash), ("@Account", account));
             TreasuryAutoModel document = TreasuryDocument("7", year);
@@ -386,7 +386,7 @@ INSERT INTO tblAccountNo (GAccountId, AccountName) VALUES (@Account, N'Current a
             var (acc, sdtl) = AccountAndSubDetail(debitCode, tafzilCode);
             Guid user = Guid.NewGuid(), cash = Guid.NewGuid();
             StandInFixture.Execute(@"INSERT INTO TUA_User (GuCode, uName) VALUES (@User, N'Cashier')
-INSERT INTO Cash (GCashID, CashName) VALUES (@Cash, N'Notes box')", ("@User", user), ("@Cash", cash));
+INSERT INTO Cash (GAccID, GAccDarID, GCashID, CashName) VALUES (NEWID(), NEWID(), @Cash, N'Notes box')", ("@User", user), ("@Cash", cash));
 
             SaftehMainModel main = new SaftehMainModel
             {

@@ -654,7 +654,7 @@ namespace CaldaNia.Tests
             var acc = NewAccount("5" + Code());
             string boxCode = Code();
             Guid box = NewSubDetail(boxCode);
-            StandInFixture.Execute("INSERT INTO Cash (GAccID, GTafzilID) VALUES (@A, @T)", ("@A", acc.Moin), ("@T", box));
+            StandInFixture.Execute("INSERT INTO Cash (GAccID, GAccDarID, GTafzilID) VALUES (@A, @A, @T)", ("@A", acc.Moin), ("@T", box));
             SanadModel sanad = new SanadModel
             {
                 SanadDate = "1403/06/06", FinancialYear = year,

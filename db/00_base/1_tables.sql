@@ -26,7 +26,16 @@ CREATE TABLE tblAccountNo (
     GBankID uniqueidentifier NULL,
     GBankSubDetailID4 uniqueidentifier NULL,
     GBankSubDetailID5 uniqueidentifier NULL,
-    GBankSubDetailID6 uniqueidentifier NULL
+    GBankSubDetailID6 uniqueidentifier NULL,
+    AccFirstPrice decimal(18, 0) NULL,
+    AccPrice int NULL,
+    Description nvarchar(500) NULL,
+    GAccID uniqueidentifier NULL,
+    GDarjID uniqueidentifier NULL,
+    YearMonth bit NULL,
+    Ask56 bit NULL,
+    IsActive bit NULL DEFAULT 1,
+    GCompanyID uniqueidentifier NULL
 )
 GO
 CREATE TABLE Country (
@@ -178,7 +187,10 @@ CREATE TABLE tblCustomer (
     GCustomerId uniqueidentifier NOT NULL PRIMARY KEY,
     CustNo nvarchar(50) NULL,
     CustName nvarchar(200) NULL,
-    GSubDetailID uniqueidentifier NULL
+    GSubDetailID uniqueidentifier NULL,
+    Address nvarchar(500) NULL,
+    Phone nvarchar(50) NULL,
+    Mobile nvarchar(50) NULL
 )
 GO
 CREATE TABLE tblOrganDesc (

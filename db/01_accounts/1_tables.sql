@@ -252,18 +252,6 @@ CREATE TABLE ABCTashimOrderDetail (
 )
 GO
 
-CREATE TABLE Cash (
-    GTafzilID uniqueidentifier NULL,
-    GTafzilID5 uniqueidentifier NULL,
-    GTafzilID6 uniqueidentifier NULL,
-    GDarTafzilID uniqueidentifier NULL,
-    GDarTafzilID5 uniqueidentifier NULL,
-    GDarTafzilID6 uniqueidentifier NULL,
-    GCashID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    CashName nvarchar(100) NULL,
-    GAccID uniqueidentifier NULL
-)
-GO
 CREATE TABLE tblChkd (
     GSubDetailId_Dar uniqueidentifier NULL,
     GSubDetailId_Par uniqueidentifier NULL,
@@ -271,7 +259,12 @@ CREATE TABLE tblChkd (
     CheckNo nvarchar(50) NULL,
     SarDate nvarchar(10) NULL,
     CheckPrice decimal(18, 2) NULL,
-    CheckStatus nvarchar(2) NULL
+    CheckStatus nvarchar(2) NULL,
+    GCashID uniqueidentifier NULL,
+    GOperID uniqueidentifier NULL,
+    CheckFor nvarchar(200) NULL,
+    CheckSubject nvarchar(200) NULL,
+    GDarJarID uniqueidentifier NULL
 )
 GO
 CREATE TABLE FOKalaOrder (
@@ -296,6 +289,63 @@ CREATE TABLE tblCheckDetail (
     CheckDate nvarchar(10) NULL,
     CheckPrice decimal(18, 2) NULL,
     CheckStatus nvarchar(2) NULL,
-    GAccountId uniqueidentifier NULL
+    GAccountId uniqueidentifier NULL,
+    GSerialId uniqueidentifier NOT NULL DEFAULT NEWID(),
+    GOperID uniqueidentifier NULL,
+    PardakhtTypeCode int NULL,
+    GSubDetailID uniqueidentifier NULL,
+    GSubDetailID5 uniqueidentifier NULL,
+    GSubDetailID6 uniqueidentifier NULL,
+    CheckFor nvarchar(200) NULL,
+    CheckSubject nvarchar(200) NULL
+)
+GO
+CREATE TABLE KasrDetail (
+    GKasrDetailID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GPardakhtDaryaftID uniqueidentifier NULL,
+    OperKindID int NULL,
+    Price money NULL
+)
+GO
+CREATE TABLE Vizitor (
+    GVisitorID uniqueidentifier NOT NULL PRIMARY KEY,
+    VizitorName nvarchar(200) NULL,
+    GSubDetailID uniqueidentifier NOT NULL
+)
+GO
+CREATE TABLE Customer2Branch (
+    GCustomerID uniqueidentifier NOT NULL,
+    GBranchID uniqueidentifier NOT NULL
+)
+GO
+CREATE TABLE PreFactorMaster (
+    GPreFactorMasterID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    PreFactorNo nvarchar(20) NULL,
+    GCustomerID uniqueidentifier NULL
+)
+GO
+CREATE TABLE SaleRequestMaster (
+    GSaleRequestMasterID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    SaleRequestNo nvarchar(20) NULL,
+    GCustomerID uniqueidentifier NULL
+)
+GO
+CREATE TABLE BuyRequest (
+    GBuyRequestId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    RequestNumber nvarchar(20) NULL,
+    GSubDetailId uniqueidentifier NULL
+)
+GO
+CREATE TABLE MasrafUnit (
+    MasrafUnitId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    MasrafUnitCode nvarchar(20) NULL,
+    MasrafUnitName nvarchar(200) NULL
+)
+GO
+CREATE TABLE SaleFactorGhest (
+    GSaleFactorGhestID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GSaleFactorMasterID uniqueidentifier NULL,
+    GDaryaftID uniqueidentifier NULL,
+    PayPrice money NULL
 )
 GO

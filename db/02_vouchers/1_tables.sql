@@ -13,7 +13,7 @@ GO
 CREATE TABLE tblSanadrad (
     SanadradID int IDENTITY(1,1) NOT NULL,
     GSanadradID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    GSanadID uniqueidentifier NOT NULL,
+    GSanadID uniqueidentifier NULL,
     GAccID uniqueidentifier NULL,
     Debit money NOT NULL DEFAULT 0,
     Credit money NOT NULL DEFAULT 0,
@@ -173,29 +173,6 @@ CREATE TABLE Years (
 )
 GO
 
--- ControlAsnadDAL: the operations that post vouchers, with only the columns its checks read.
--- Tables of other areas, written here minimally until those areas define them:
--- tblDaryaft, tblPardakht (minimal, merge with area 4's)
-CREATE TABLE tblDaryaft (
-    GDaryaftID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    DaryaftNo nvarchar(20) NULL,
-    DaryaftDate nvarchar(10) NULL,
-    Description nvarchar(500) NULL,
-    RegDate nvarchar(20) NULL,
-    FinancialYear int NULL,
-    GSanadID uniqueidentifier NULL
-)
-GO
-CREATE TABLE tblPardakht (
-    GPardakhtID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    PardakhtNo nvarchar(20) NULL,
-    PardakhtDate nvarchar(10) NULL,
-    Description nvarchar(500) NULL,
-    RegDate nvarchar(20) NULL,
-    FinancialYear int NULL,
-    GSanadID uniqueidentifier NULL
-)
-GO
 -- tblChkpPass, tblChkpEbtal, TransChkdMaster, tblBankToCashChkp (minimal, merge with area 5's)
 CREATE TABLE tblChkpPass (
     PassID int IDENTITY(1,1) NOT NULL,
@@ -231,7 +208,9 @@ GO
 -- The sales, purchase, service and stock operations (no DAL class of this library writes them).
 CREATE TABLE Branches (
     GBranchId uniqueidentifier NOT NULL PRIMARY KEY,
-    BranchName nvarchar(100) NULL
+    BranchName nvarchar(100) NULL,
+    BranchCode nvarchar(20) NULL,
+    CloseOperationDate nvarchar(10) NULL
 )
 GO
 CREATE TABLE BuyFacture (

@@ -101,21 +101,6 @@ FROM SaleFactorMaster AS F
     LEFT OUTER JOIN tblCustomer AS C ON F.GCustomerID = C.GCustomerId
     LEFT OUTER JOIN TUA_User AS U ON F.CreatedBy = U.GuCode
 GO
--- View_AccountNo (minimal, merge with area 4's): a bank account with the columns AccountNoDAL's
--- mapper reads; those that SanadradData.SelectForMoghayerat does not use are left NULL here.
-CREATE VIEW View_AccountNo AS
-SELECT A.AccountId, A.GAccountId, A.AccountName, A.AccountNo, A.BankTypeId, A.GBankID, Bk.AccCode AS BankCode, Bk.AccName AS BankName,
-    A.GAccSubDetailID4, A.GAccSubDetailID5, A.GAccSubDetailID6,
-    CAST(NULL AS uniqueidentifier) AS GAccID, CAST(NULL AS nvarchar(50)) AS BankSubDetailCode4,
-    CAST(NULL AS nvarchar(50)) AS BankSubDetailCode5, CAST(NULL AS nvarchar(50)) AS BankSubDetailCode6, CAST(NULL AS int) AS AccPrice,
-    CAST(NULL AS uniqueidentifier) AS GBankSubDetailID4, CAST(NULL AS uniqueidentifier) AS GBankSubDetailID5,
-    CAST(NULL AS uniqueidentifier) AS GBankSubDetailID6, CAST(NULL AS uniqueidentifier) AS GDarjID,
-    CAST(NULL AS uniqueidentifier) AS GDarjSubDetailID4, CAST(NULL AS uniqueidentifier) AS GDarjSubDetailID5,
-    CAST(NULL AS uniqueidentifier) AS GDarjSubDetailID6, CAST(NULL AS nvarchar(500)) AS Description,
-    CAST(NULL AS bit) AS YearMonth, CAST(NULL AS bit) AS Ask56, CAST(1 AS bit) AS IsActive, CAST(NULL AS money) AS AccFirstPrice
-FROM tblAccountNo AS A
-    LEFT OUTER JOIN tblCoding AS Bk ON A.GBankID = Bk.GAccID
-GO
 -- Area 2 (vouchers): views.
 
 -- SanadData: a voucher with the names of the users who created, last changed and approved it

@@ -17,7 +17,7 @@ GO
 CREATE TABLE TankhahCost (
     TankhahCostID int IDENTITY(1,1) NOT NULL,
     GTankhahCostID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    GTankhahID uniqueidentifier NOT NULL,
+    GTankhahID uniqueidentifier NULL,
     IsLegal bit NULL,
     IsDetail bit NULL,
     TankhahDesc nvarchar(500) NULL,
@@ -31,7 +31,7 @@ CREATE TABLE TankhahCost (
     LastUpdatedDate nvarchar(20) NULL,
     OkBy uniqueidentifier NULL,
     OkDate nvarchar(20) NULL,
-    FinancialYear int NOT NULL,
+    FinancialYear int NULL,
     TankhahCostNo nvarchar(20) NULL,
     GSanadId uniqueidentifier NULL,
     GCompanyID uniqueidentifier NULL
