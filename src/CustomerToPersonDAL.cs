@@ -53,7 +53,7 @@ namespace CaldaNia
         {
             // The key is made with NEWID() inside the same batch and selected back, so the caller
             // gets the new GUID without a second round trip.
-            string cmdText = " DECLARE @GCustomerToPersonTypeID uniqueidentifier\r\n                                SET @GCustomerToPersonTypeID = NEWID()\r\n                                INSERT INTO CustomerToPerson (GCustomerToPersonTypeID, GCustomerID, GPersonTypeID) VALUES (\r\n                        \t\t@GCustomerToPersonTypeID, @GCustomerID, @PersonTypeID )\r\n                                SELECT @GCustomerToPersonTypeID AS CustomerToPersonID";
+            string cmdText = " DECLARE @GCustomerToPersonTypeID uniqueidentifier\r\n                                SET @GCustomerToPersonTypeID = NEWID()\r\n                                INSERT INTO CustomerToPerson (GCustomerToPersonTypeID, GCustomerID, PersonTypeID) VALUES (\r\n                        \t\t@GCustomerToPersonTypeID, @GCustomerID, @PersonTypeID )\r\n                                SELECT @GCustomerToPersonTypeID AS CustomerToPersonID";
             SqlCommand cmd = DpaConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
             cmd.CommandText = cmdText;
             cmd.Parameters.AddWithValue("@GCustomerID", GCustomerID);

@@ -134,5 +134,136 @@ namespace CaldaNia.Tests
             Assert.Empty(FormGridPropertiesDAL.SelectGridExProperties(first.TemplateID));
             Assert.Single(FormGridPropertiesDAL.SelectAllTemplate("Acc", form, user));
         }
-    }
+    
+        private static Guid NewSubDetail(Guid detail, string code, string name)
+        {
+            Guid id = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetailName) VALUES (@Id, @Detail, @Code, @Name)",
+                ("@Id", id), ("@Detail", detail), ("@Code", code), ("@Name", name));
+            return id;
+        }
+
+        private static Guid NewCustomer(string custNo, string name, Guid subDetail = default, string mobile = "", string cardNo = "", string status = "1", byte custTypeCode = 1)
+        {
+            return TblCustomerDAL.Insert(custNo, "Mr", name, name + " Co", "Street 1", "021", "", "", mobile, "", "", "", "", subDetail, status, 0, "0041.00", 10m, 0m,
+                "", "E" + custNo, "", "", Guid.Empty, Guid.Empty, "", "", "", "", 0m, "", 0, 0, 0, false, false, false, false, Guid.Empty, custTypeCode,
+                "creator", "1403/01/01", "", "", Guid.Empty, Guid.Empty, "", "N" + custNo, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, CardNo: cardNo);
+        }
+
+        [Fact]
+        public void Customer_credits_are_listed_with_their_creator()
+        {
+            Guid user = Guid.NewGuid(), customer = NewCustomer(Unique("C"), "Credit");
+            StandInFixture.Execute("INSERT INTO TUA_User (GuCode, uName) VALUES (@User, N'Clerk')", ("@User", user));
+            CustomerCreditDAL.Insert(new CustomertCreditModel { GCustomerID = customer, CashCredit = 1000m, ChkdCredit = 250.5m, CreditDate = new DateTime(2024, 3, 20), CreatedBy = user, CreatedDate = DateTime.Now, CreditDesc = "limit" });
+            CustomertCreditModel credit = CustomerCreditDAL.SelectByCustomerID(customer).Single();
+            Assert.Equal((1000m, 250.5m, "Clerk", "1403/01/01"), (credit.CashCredit, credit.ChkdCredit, credit.CreatedByName, credit.ShamsiCreditDate));
+            CustomerCreditDAL.DeleteByGCustomerID(customer);
+            Assert.Empty(CustomerCreditDAL.SelectByCustomerID(customer));
+        }
+
+        [Fact]
+        public void Customer_map_points_for_one_or_every_customer()
+        {
+            string name = Unique("Map ");
+            Guid first = NewCustomer(Unique("C"), name), second = NewCustomer(Unique("C"), name);
+            CustomerToMapDAL.Insert(first, "35.7", "51.4");
+            CustomerToMapDAL.Insert(second, "29.6", "52.5");
+            CustomerToMapModel point = CustomerToMapDAL.SelectAll(new TblCustomerModel { GCustomerID = first }).Single();
+            Assert.Equal((name, "35.7", "51.4"), (point.CustName, point.Lat, point.Lng));
+            // An empty customer lists every customer's points.
+            Assert.Equal(2, CustomerToMapDAL.SelectAll(new TblCustomerModel()).Count(p => p.CustName == name));
+            CustomerToMapDAL.DeleteByGCustomerID(first);
+            Assert.Empty(CustomerToMapDAL.SelectAll(new TblCustomerModel { GCustomerID = first }));
+        }
+
+        [Fact]
+        public void Customer_person_types_are_stored_and_read_back()
+        {
+            Guid customer = NewCustomer(Unique("C"), "Person");
+            Guid link = CustomerToPersonDAL.Insert(2, customer);
+            CustomerToPersoModel person = CustomerToPersonDAL.SelectByCustomerID(customer).Single();
+            Assert.Equal((link, 2), (person.GCustomerToPersonTypeID, person.PersonTypeID));
+            CustomerToPersonDAL.Delete(customer);
+            Assert.Empty(CustomerToPersonDAL.SelectByCustomerID(customer));
+        }
+
+        private static Guid NewVisitor(string code, Guid subDetail = default, bool active = true)
+        {
+            return VizitorDAL.Insert(code, "Visitor " + code, subDetail == default ? Guid.NewGuid() : subDetail, "", "0912", "", "021", "Street", Guid.Empty, active);
+        }
+
+        [Fact]
+        public void Visitor_routes_are_linked_and_removed()
+        {
+            Guid visitor = NewVisitor(Unique("V")), route = Guid.NewGuid();
+            Assert.Equal(Guid.Empty, VizitorToRouteDAL.Insert(route, visitor));
+            Assert.Equal(route, VizitorToRouteDAL.SelectByVizitorID(visitor).Single().GRouteID);
+            VizitorToRouteDAL.DeleteByVisitorID(visitor);
+            Assert.Empty(VizitorToRouteDAL.SelectByVizitorID(visitor));
+        }
+
+        [Fact]
+        public void Visitor_areas_insert_update_delete()
+        {
+            int id = VizitorToAreaGeographyDAL.Insert(7, 11);
+            Assert.Equal(11, VizitorToAreaGeographyDAL.Select(id).AreaGeographyID);
+            VizitorToAreaGeographyDAL.Update(id, 7, 12);
+            Assert.Contains(VizitorToAreaGeographyDAL.SelectAll(), a => a.VizitorToAreaGeographyID == id && a.AreaGeographyID == 12);
+            VizitorToAreaGeographyDAL.Delete(id);
+            Assert.Null(VizitorToAreaGeographyDAL.Select(id));
+        }
+
+        [Fact]
+        public void Visitor_goods_are_listed_with_their_names()
+        {
+            Guid visitor = NewVisitor(Unique("V")), kala = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblKala (GKalaID, KalaNo, KalaName, Vahed1) VALUES (@Kala, N'K1', N'Tea', N'Box')", ("@Kala", kala));
+            Guid link = Visitor2KalaDAL.Insert(visitor, kala);
+            Visitor2KalaModel goods = Visitor2KalaDAL.SelectByVizitorID(visitor).Single();
+            Assert.Equal((link, "Tea", "Box"), (goods.GVisitor2KalaID, goods.KalaName, goods.Vahed1));
+            int visitorId = VizitorDAL.Select(visitor).VisitorID;
+            Assert.True(Visitor2KalaDAL.SelectAll().Single(v => v.VisitorID == visitorId).KalaID > 0);
+            Visitor2KalaDAL.DeleteByVisitorID(visitor);
+            Assert.Empty(Visitor2KalaDAL.SelectByVizitorID(visitor));
+        }
+
+        [Fact]
+        public void Visitor_customers_and_a_customer_taken_by_a_visitor()
+        {
+            Guid visitor = NewVisitor(Unique("V"));
+            string custNo = Unique("C");
+            Guid customer = NewCustomer(custNo, "Shop");
+            Assert.False(VisitorToCustomerDAL.DuplicateCust(customer));
+            VisitorToCustomerDAL.Insert(visitor, customer);
+            Assert.True(VisitorToCustomerDAL.DuplicateCust(customer));
+            Assert.Equal((custNo, "Shop"), VisitorToCustomerDAL.SelectByVizitorID(visitor).Select(c => (c.CustNo, c.CustName)).Single());
+            int custId = TblCustomerDAL.Select(customer).CustomerID;
+            Assert.Contains(VisitorToCustomerDAL.SelectAll(), c => c.CustomerID == custId && c.VisitorID == VizitorDAL.Select(visitor).VisitorID);
+            VisitorToCustomerDAL.DeleteByVisitorID(visitor);
+            Assert.False(VisitorToCustomerDAL.DuplicateCust(customer));
+        }
+
+        [Fact]
+        public void Visitor_commission_rates()
+        {
+            Guid visitor = NewVisitor(Unique("V"));
+            VizitorPursantDetailDAL.Insert(visitor, "1403/01/01", 2.5m);
+            VizitorPursantDetailModel rate = VizitorPursantDetailDAL.SelectByVizitorID(visitor).Single();
+            Assert.Equal(2.5m, rate.DarsadPursant);
+            Assert.Contains(VizitorPursantDetailDAL.SelectAll(), r => r.GVizitorPursantDetailID == rate.GVizitorPursantDetailID);
+
+            int id = (int)StandInFixture.Execute("SELECT VizitorPursantDetailID FROM VizitorPursantDetail WHERE GVizitorPursantDetailID = @Id", ("@Id", rate.GVizitorPursantDetailID));
+            // Update names the visitor by its int key; the row keeps the visitor's Guid.
+            Guid other = NewVisitor(Unique("V"));
+            VizitorPursantDetailDAL.Update(id, VizitorDAL.Select(other).VisitorID, "1403/07/01", 3m);
+            Assert.Equal((other, "1403/07/01", 3m), (VizitorPursantDetailDAL.Select(id).GVisitorID, VizitorPursantDetailDAL.Select(id).StartDate, VizitorPursantDetailDAL.Select(id).DarsadPursant));
+            VizitorPursantDetailDAL.Delete(id);
+            Assert.Null(VizitorPursantDetailDAL.Select(id));
+
+            VizitorPursantDetailDAL.Insert(visitor, "1404/01/01", 1m);
+            VizitorPursantDetailDAL.DeleteByVisitorID(visitor);
+            Assert.Empty(VizitorPursantDetailDAL.SelectByVizitorID(visitor));
+        }
+}
 }
