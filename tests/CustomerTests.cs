@@ -265,5 +265,183 @@ namespace CaldaNia.Tests
             VizitorPursantDetailDAL.DeleteByVisitorID(visitor);
             Assert.Empty(VizitorPursantDetailDAL.SelectByVizitorID(visitor));
         }
+
+        [Fact]
+        public void Visitor_insert_select_update_delete()
+        {
+            Guid detail = Guid.NewGuid(), subDetail = NewSubDetail(detail, Unique("S"), "Visitor ledger");
+            string code = Unique("V");
+            Guid visitor = NewVisitor(code, subDetail);
+            VizitorModel model = VizitorDAL.Select(visitor);
+            Assert.Equal((code, subDetail, true), (model.VizitorCode, model.GSubDetailID, model.Active));
+            Assert.Equal(visitor, VizitorDAL.SelectBySubDetailID(subDetail).GVisitorID);
+            Assert.Equal(visitor, VizitorDAL.SelectAll(detail).Single().GVisitorID);
+            Assert.Contains(VizitorDAL.SelectAll(), v => v.GVisitorID == visitor);
+            Assert.Equal(visitor, VizitorDAL.SelectAllWithSubDetail(detail, Guid.Empty).Single().GVisitorID);
+            Assert.Equal(visitor, VizitorDAL.SelectAllWithSubDetail(detail, Guid.NewGuid()).Single().GVisitorID);
+
+            VizitorDAL.Update(visitor, code, "Renamed", subDetail, "", "", "", "", "", false);
+            Assert.Equal(("Renamed", false), (VizitorDAL.Select(visitor).VizitorName, VizitorDAL.Select(visitor).Active));
+            VizitorDAL.Delete(visitor);
+            Assert.Null(VizitorDAL.Select(visitor));
+            Assert.Null(VizitorDAL.SelectBySubDetailID(subDetail));
+        }
+
+        [Fact]
+        public void Visitor_code_rules()
+        {
+            string code = Unique("V");
+            Guid visitor = NewVisitor(code);
+            Assert.True(VizitorDAL.TekrarVisitor(Guid.Empty, code));
+            Assert.False(VizitorDAL.TekrarVisitor(visitor, code));
+            Assert.False(VizitorDAL.RecordCanDelete("Vizitor", "GVisitorID", visitor));
+            Assert.True(VizitorDAL.RecordCanDelete("Vizitor", "GVisitorID", Guid.NewGuid()));
+
+            // The next code of a range counts visitor and sub-detail codes; a full range gives "".
+            string min = "97" + new Random().Next(10000, 99999) + "00";
+            string max = min.Substring(0, 7) + "99";
+            DetailGroupModel group = new DetailGroupModel { MinSubDetailCode = min, MaxSubDetailCode = max };
+            Assert.Equal(min, VizitorDAL.SelectNewCode(group));
+            NewVisitor(min.Substring(0, 7) + "41");
+            NewSubDetail(Guid.NewGuid(), min.Substring(0, 7) + "07", "S");
+            Assert.Equal(min.Substring(0, 7) + "42", VizitorDAL.SelectNewCode(group));
+            NewVisitor(max);
+            Assert.Equal("", VizitorDAL.SelectNewCode(group));
+        }
+
+        [Fact]
+        public void Visitors_are_upserted_and_copied_and_listed_for_sync()
+        {
+            Guid detail = Guid.NewGuid(), subDetail = NewSubDetail(detail, Unique("S"), "S");
+            Guid gVisitor = Guid.NewGuid();
+            VizitorDAL.Insert_Update(gVisitor, "U1", "First", subDetail, "", "", "", "", "");
+            VizitorDAL.Insert_Update(gVisitor, "U1", "Second", subDetail, "", "", "", "", "");
+            Assert.Equal("Second", VizitorDAL.SelectAll(detail).Single().VizitorName);
+
+            VizitorModel other = new VizitorModel { GVisitorID = Guid.NewGuid(), VizitorCode = "U2", VizitorName = "Other", GSubDetailID = subDetail, Vasighe = "", Mobile = "", Fax = "", Phone = "", Address = "", Active = false };
+            VizitorModel renamed = VizitorDAL.Select(gVisitor);
+            renamed.VizitorName = "Third";
+            VizitorDAL.InsertUpdate(new List<VizitorModel> { renamed, other });
+            Assert.Equal(new[] { "Third", "Other" }, VizitorDAL.SelectAll(detail).Select(v => v.VizitorName));
+
+            // Copying to another database adds only visitors it lacks.
+            other.VizitorName = "Changed";
+            other.GVisitorID = Guid.NewGuid();
+            other.VizitorCode = "U3";
+            VizitorDAL.InsertToOtherDB(new List<VizitorModel> { renamed, other }, DpaConnectionManager.GetConnection().ConnectionString);
+            Assert.Equal(new[] { "Third", "Other", "Changed" }, VizitorDAL.SelectAll(detail).Select(v => v.VizitorName));
+
+            // Only active visitors changed since the moment are synced.
+            StandInFixture.Execute("INSERT INTO SyncLastUpdate (GOperId, LastUpdatedDate) VALUES (@A, @Now), (@B, @Now)", ("@A", gVisitor), ("@B", other.GVisitorID), ("@Now", DateTime.Now));
+            List<VizitorModel> synced = VizitorDAL.SelectAllForSync(DateTime.Now.AddMinutes(-1).ToString("yyyy-MM-dd HH:mm:ss"));
+            Assert.Contains(synced, v => v.GVisitorID == gVisitor);
+            Assert.DoesNotContain(synced, v => v.GVisitorID == other.GVisitorID);
+            Assert.DoesNotContain(VizitorDAL.SelectAllForSync(DateTime.Now.AddMinutes(1).ToString("yyyy-MM-dd HH:mm:ss")), v => v.GVisitorID == gVisitor);
+        }
+
+        private static LoyalKardexModel NewLoyalRow(Guid card, Guid eshterakType, Guid oper, int year, string calcDate = null)
+        {
+            return new LoyalKardexModel
+            {
+                CustomerLoyalCardID = card, GEshterakTypeId = eshterakType, FinancialYear = year, LoyalKardexStatusCode = 1, KalaBonusTypeCode = 1,
+                FromDate = "1403/01/01", ToDate = "1403/12/29", OperDate = "1403/02/01", CalcDate = calcDate, OperTime = "10:00", OperKindCode = 1, GOperID = oper,
+                LoyalCount = 3, LoyalPriceVarede = 1500m, WalletPriceVarede = 200m, TotalPrice = 1700m
+            };
+        }
+
+        [Fact]
+        public void Loyal_kardex_rows_of_a_customer_club_card()
+        {
+            Guid customer = NewCustomer(Unique("C"), "Club", cardNo: Unique("K"));
+            TblCustomerDAL.NewCustomerToClub(customer);
+            TblCustomerDAL.NewCustomerToClub(customer);
+            Guid card = (Guid)StandInFixture.Execute("SELECT CustomerLoyalCardID FROM CustomerLoyalCard WHERE GCustomerID = @C", ("@C", customer));
+            Guid type = Guid.NewGuid(), oper = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO EshterakType (GEshterakTypeId, EshterakTypeCode, EshterakTypeName) VALUES (@T, N'G', N'Gold')", ("@T", type));
+
+            LoyalKardexModel row = NewLoyalRow(card, type, oper, 1403);
+            Guid id = LoyalKardexDAL.Insert(row);
+            Assert.Equal("", row.CalcDate);
+            LoyalKardexModel stored = LoyalKardexDAL.Select(id);
+            Assert.Equal(("Gold", "فعال", "کالا", 1700m, ""), (stored.EshterakTypeName, stored.LoyalKardexStatusName, stored.KalaBonusTypeName, stored.TotalPrice, stored.ExpireDate));
+            Assert.NotEmpty(LoyalKardexDAL.SelectByGOperID(oper, 1, 1403).LoyalCardNo);
+            Assert.Equal(Guid.Empty, LoyalKardexDAL.SelectByGOperID(oper, 2, 1403).GLoyalKardexID);
+
+            stored.LoyalKardexStatusCode = 2;
+            LoyalKardexDAL.UpdateStatus(stored);
+            Assert.Equal(2, LoyalKardexDAL.Select(id).LoyalKardexStatusCode);
+
+            string calc = Unique("D");
+            Assert.True(LoyalKardexDAL.InsertList(new List<LoyalKardexModel> { NewLoyalRow(card, type, Guid.NewGuid(), 1403, calc), NewLoyalRow(card, type, Guid.NewGuid(), 1404, calc) }));
+            Assert.Equal(2, LoyalKardexDAL.SelectAll(customer, 1403).Count);
+            Assert.Single(LoyalKardexDAL.SelectAll(customer, 1404));
+            Assert.Contains(LoyalKardexDAL.SelectAllByDataSet().Tables[0].Rows.Cast<System.Data.DataRow>(), r => (Guid)r["GLoyalKardexID"] == id);
+            LoyalKardexDAL.DeleteByCalcDate(calc);
+            Assert.Single(LoyalKardexDAL.SelectAll(customer, 1403));
+
+            // Delete removes only the operation's rows on that card in that year.
+            LoyalKardexDAL.DeleteByGOperID(oper, 1, 1403, Guid.NewGuid());
+            LoyalKardexDAL.DeleteByGOperID(oper, 1, 1404, card);
+            Assert.NotNull(LoyalKardexDAL.Select(id));
+            LoyalKardexDAL.DeleteByGOperID(oper, 1, 1403, card);
+            Assert.Null(LoyalKardexDAL.Select(id));
+        }
+
+        [Fact]
+        public void Loyal_goods_bonus_insert_update_delete()
+        {
+            Guid kardex = Guid.NewGuid();
+            Guid id = LoyalKalaBonusDAL.Insert(new LoyalKalaBonusModel { GLoyalKardexId = kardex, KalaPercent = 12.5m, KalaPrice = 3000m });
+            LoyalKalaBonusModel bonus = LoyalKalaBonusDAL.Select(id);
+            Assert.Equal((kardex, Guid.Empty, 12.5m), (bonus.GLoyalKardexId, bonus.GKalaId, bonus.KalaPercent));
+            bonus.GKalaId = Guid.NewGuid();
+            bonus.KalaPrice = 10m;
+            LoyalKalaBonusDAL.Update(bonus);
+            Assert.Equal(10m, LoyalKalaBonusDAL.Select(id).KalaPrice);
+            Assert.Contains(LoyalKalaBonusDAL.SelectAll(), b => b.LoyalKalaBonusId == id && b.GKalaId == bonus.GKalaId);
+            Assert.Contains(LoyalKalaBonusDAL.SelectAllByDataSet().Tables[0].Rows.Cast<System.Data.DataRow>(), r => (Guid)r["LoyalKalaBonusId"] == id);
+            LoyalKalaBonusDAL.Delete(id);
+            Assert.Null(LoyalKalaBonusDAL.Select(id));
+        }
+
+        [Fact]
+        public void Gift_kardex_of_an_operation_and_later_use_of_its_cards()
+        {
+            Guid card = Guid.NewGuid(), issue = Guid.NewGuid(), use = Guid.NewGuid();
+            string cardNo = Unique("G");
+            StandInFixture.Execute("INSERT INTO CustomerGiftCard (CustomerGiftCardID, GiftCardNo, CreatedDate) VALUES (@Card, @No, N'1403/01/01')", ("@Card", card), ("@No", cardNo));
+            Guid id = GiftKardexDAL.Insert(new GiftKardexModel { CustomerGiftCardID = card, OperDate = "1403/01/01", OperKindCode = 1, GOperID = issue, Varede = 5, GiftUnitPrice = 100000m });
+            GiftKardexModel row = GiftKardexDAL.Select(id);
+            Assert.Equal((5, 100000m, "", Guid.Empty), (row.Varede, row.GiftUnitPrice, row.OperTime, row.GEshterakTypeId));
+            Assert.Equal(cardNo, GiftKardexDAL.SelectAllByGOperID(issue, 1).Single().GiftCardNo);
+            Assert.False(GiftKardexDAL.HaveNextOperation(issue, 1));
+
+            GiftKardexDAL.Insert(new GiftKardexModel { CustomerGiftCardID = card, OperKindCode = 2, GOperID = use, Sadere = 1, GiftUnitPrice = 100000m });
+            Assert.True(GiftKardexDAL.HaveNextOperation(issue, 1));
+            Assert.Equal(2, GiftKardexDAL.SelectAll(card).Count);
+            Assert.Contains(GiftKardexDAL.SelectAllByDataSet().Tables[0].Rows.Cast<System.Data.DataRow>(), r => (Guid)r["GGiftKardexID"] == id);
+
+            GiftKardexDAL.DeleteByGOperID(use);
+            Assert.Single(GiftKardexDAL.SelectAll(card));
+            GiftKardexDAL.DeleteCustomerGiftCardByGOperID(issue);
+            Assert.Empty(GiftKardexDAL.SelectAllByGOperID(issue, 1));
+        }
+
+        [Fact]
+        public void Customer_kardex_keeps_each_saved_state()
+        {
+            string custNo = Unique("C");
+            Guid customer = NewCustomer(custNo, "Before");
+            TblCustomerModel model = TblCustomerDAL.Select(customer);
+            model.CreatedBy = "creator";
+            model.LastUpdatedBy = "editor";
+            CustomerKardexDAL.Insert(model);
+            model.CustName = "After";
+            model.CardNo = "";
+            CustomerKardexDAL.Insert(model);
+            List<CustomerKardexModel> history = CustomerKardexDAL.SelectAll(customer);
+            Assert.Equal(new[] { "Before", "After" }, history.OrderBy(k => k.CustomerKardexID).Select(k => k.CustName));
+            Assert.All(history, k => Assert.Equal((custNo, model.CustomerID, DateTime.Today), (k.CustNo, k.CustomerID, k.RegisterDate.Date)));
+        }
 }
 }
