@@ -486,6 +486,8 @@ namespace SqlServerStandIn.Engine
                 case ColumnReferenceExpression c when c.ColumnType != ColumnType.Wildcard:
                     return S.Db.ColByName.TryGetValue(Last(c.MultiPartIdentifier), out var dc) ? dc : null;
                 case IntegerLiteral: return Types.Col(SqlType.Int);
+                case BinaryExpression b when Hint(b.FirstExpression)?.Type == SqlType.BigInt || Hint(b.SecondExpression)?.Type == SqlType.BigInt:
+                    return Types.Col(SqlType.BigInt);   // bigint arithmetic stays bigint: MAX(CAST(x AS BIGINT)) + 1
                 case CoalesceExpression c: return c.Expressions.Select(Hint).FirstOrDefault(h => h != null);
                 case SearchedCaseExpression c: return c.WhenClauses.Select(w => w.ThenExpression).Append(c.ElseExpression).Select(Hint).FirstOrDefault(h => h != null);
                 case SimpleCaseExpression c: return c.WhenClauses.Select(w => w.ThenExpression).Append(c.ElseExpression).Select(Hint).FirstOrDefault(h => h != null);
