@@ -16,6 +16,14 @@ namespace CaldaNia.Tests
             return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
         }
 
+        private static long seq = 10000000000L + new Random().Next(0, 1000000) * 1000L;
+
+        /// <summary>A new numeric code: customer and sub-detail codes are cast to numbers.</summary>
+        private static string Code()
+        {
+            return System.Threading.Interlocked.Increment(ref seq).ToString();
+        }
+
         private static int NewLanguage(string direction)
         {
             string name = Unique("Lang ");
@@ -153,7 +161,7 @@ namespace CaldaNia.Tests
         [Fact]
         public void Customer_credits_are_listed_with_their_creator()
         {
-            Guid user = Guid.NewGuid(), customer = NewCustomer(Unique("C"), "Credit");
+            Guid user = Guid.NewGuid(), customer = NewCustomer(Code(), "Credit");
             StandInFixture.Execute("INSERT INTO TUA_User (GuCode, uName) VALUES (@User, N'Clerk')", ("@User", user));
             CustomerCreditDAL.Insert(new CustomertCreditModel { GCustomerID = customer, CashCredit = 1000m, ChkdCredit = 250.5m, CreditDate = new DateTime(2024, 3, 20), CreatedBy = user, CreatedDate = DateTime.Now, CreditDesc = "limit" });
             CustomertCreditModel credit = CustomerCreditDAL.SelectByCustomerID(customer).Single();
@@ -166,7 +174,7 @@ namespace CaldaNia.Tests
         public void Customer_map_points_for_one_or_every_customer()
         {
             string name = Unique("Map ");
-            Guid first = NewCustomer(Unique("C"), name), second = NewCustomer(Unique("C"), name);
+            Guid first = NewCustomer(Code(), name), second = NewCustomer(Code(), name);
             CustomerToMapDAL.Insert(first, "35.7", "51.4");
             CustomerToMapDAL.Insert(second, "29.6", "52.5");
             CustomerToMapModel point = CustomerToMapDAL.SelectAll(new TblCustomerModel { GCustomerID = first }).Single();
@@ -180,7 +188,7 @@ namespace CaldaNia.Tests
         [Fact]
         public void Customer_person_types_are_stored_and_read_back()
         {
-            Guid customer = NewCustomer(Unique("C"), "Person");
+            Guid customer = NewCustomer(Code(), "Person");
             Guid link = CustomerToPersonDAL.Insert(2, customer);
             CustomerToPersoModel person = CustomerToPersonDAL.SelectByCustomerID(customer).Single();
             Assert.Equal((link, 2), (person.GCustomerToPersonTypeID, person.PersonTypeID));
@@ -232,7 +240,7 @@ namespace CaldaNia.Tests
         public void Visitor_customers_and_a_customer_taken_by_a_visitor()
         {
             Guid visitor = NewVisitor(Unique("V"));
-            string custNo = Unique("C");
+            string custNo = Code();
             Guid customer = NewCustomer(custNo, "Shop");
             Assert.False(VisitorToCustomerDAL.DuplicateCust(customer));
             VisitorToCustomerDAL.Insert(visitor, customer);
@@ -269,7 +277,7 @@ namespace CaldaNia.Tests
         [Fact]
         public void Visitor_insert_select_update_delete()
         {
-            Guid detail = Guid.NewGuid(), subDetail = NewSubDetail(detail, Unique("S"), "Visitor ledger");
+            Guid detail = Guid.NewGuid(), subDetail = NewSubDetail(detail, Code(), "Visitor ledger");
             string code = Unique("V");
             Guid visitor = NewVisitor(code, subDetail);
             VizitorModel model = VizitorDAL.Select(visitor);
@@ -312,7 +320,7 @@ namespace CaldaNia.Tests
         [Fact]
         public void Visitors_are_upserted_and_copied_and_listed_for_sync()
         {
-            Guid detail = Guid.NewGuid(), subDetail = NewSubDetail(detail, Unique("S"), "S");
+            Guid detail = Guid.NewGuid(), subDetail = NewSubDetail(detail, Code(), "S");
             Guid gVisitor = Guid.NewGuid();
             VizitorDAL.Insert_Update(gVisitor, "U1", "First", subDetail, "", "", "", "", "");
             VizitorDAL.Insert_Update(gVisitor, "U1", "Second", subDetail, "", "", "", "", "");
@@ -352,7 +360,7 @@ namespace CaldaNia.Tests
         [Fact]
         public void Loyal_kardex_rows_of_a_customer_club_card()
         {
-            Guid customer = NewCustomer(Unique("C"), "Club", cardNo: Unique("K"));
+            Guid customer = NewCustomer(Code(), "Club", cardNo: Unique("K"));
             TblCustomerDAL.NewCustomerToClub(customer);
             TblCustomerDAL.NewCustomerToClub(customer);
             Guid card = (Guid)StandInFixture.Execute("SELECT CustomerLoyalCardID FROM CustomerLoyalCard WHERE GCustomerID = @C", ("@C", customer));
@@ -430,7 +438,7 @@ namespace CaldaNia.Tests
         [Fact]
         public void Customer_kardex_keeps_each_saved_state()
         {
-            string custNo = Unique("C");
+            string custNo = Code();
             Guid customer = NewCustomer(custNo, "Before");
             TblCustomerModel model = TblCustomerDAL.Select(customer);
             model.CreatedBy = "creator";
@@ -442,6 +450,162 @@ namespace CaldaNia.Tests
             List<CustomerKardexModel> history = CustomerKardexDAL.SelectAll(customer);
             Assert.Equal(new[] { "Before", "After" }, history.OrderBy(k => k.CustomerKardexID).Select(k => k.CustName));
             Assert.All(history, k => Assert.Equal((custNo, model.CustomerID, DateTime.Today), (k.CustNo, k.CustomerID, k.RegisterDate.Date)));
+        }
+
+        [Fact]
+        public void Customer_insert_select_update_delete()
+        {
+            Guid province = ProvinceDAL.Insert(Unique("Province "), "", Guid.Empty);
+            Guid city = CitiesDAL.Insert(province, "Shahr", "City", "021", Guid.Empty);
+            Guid type = Guid.NewGuid(), detail = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO EshterakType (GEshterakTypeId, EshterakTypeCode, EshterakTypeName) VALUES (@T, N'S', N'Silver')", ("@T", type));
+            Guid subDetail = NewSubDetail(detail, Code(), "Ledger");
+            string custNo = Code(), mobile = Unique("09"), card = Unique("K");
+            Guid customer = TblCustomerDAL.Insert(custNo, "Mr", "Ali", null, "Street", "021", null, null, "0912", mobile, null, null, "", subDetail, "1", 2, "0001.00",
+                5m, 1m, "Co", "E1", "R1", "P1", province, city, "a@b.c", "", "", "021", 7m, "", 1, 0, 3, true, false, true, false, Guid.Empty, 1,
+                "creator", "1403/01/02", "", "", Guid.Empty, Guid.Empty, "", "N1", Guid.Empty, type, Guid.Empty, Guid.Empty, "1370/05/06", 14, card, 1, 2);
+
+            TblCustomerModel model = TblCustomerDAL.Select(customer);
+            Assert.Equal((custNo, "Ali", "", "Shahr", "Silver", detail, subDetail, (byte)3, true, 14), (model.CustNo, model.CustName, model.CustomerName, model.CityName, model.EshterakTypeName, model.GDetailID, model.GSubDetailID, model.Ranking, model.CallWithFax, model.VisitPriod));
+            Assert.Equal(("1370/05/06", (byte)1, (byte)2, 7m, DateTime.Today), (model.BirthDate, model.CustomerTypeCode, model.CustomerTaxType, model.CreditChkd, model.RegisterDate.Date));
+            // Status "1" is the default filter of Select; "3" matches any status.
+            Assert.Null(TblCustomerDAL.Select(customer, "2"));
+            Assert.NotNull(TblCustomerDAL.Select(customer, "3"));
+            Assert.Equal(customer, TblCustomerDAL.SelectByCustNo(custNo).GCustomerID);
+            Assert.Equal(customer, TblCustomerDAL.SelectByMobile(mobile).GCustomerID);
+            Assert.Null(TblCustomerDAL.SelectByMobile(mobile, "2"));
+            Assert.Equal(customer, TblCustomerDAL.SelectByCardNo(card).GCustomerID);
+            Assert.Equal(customer, TblCustomerDAL.SelectByGSubDetailID(subDetail).GCustomerID);
+            Assert.Equal(customer, TblCustomerDAL.SelectAllBySubDetailID(subDetail).Single().GCustomerID);
+            Assert.Equal(custNo, TblCustomerDAL.SelectDataSetByGSubDetailID(subDetail).Tables[0].Rows[0]["Code"]);
+
+            TblCustomerDAL.Update(customer, custNo, "Ms", "Sara", "Shop", "Street 2", "021", "", "", mobile, "", "", "", "", subDetail, "2", 1, "0001.00", 5m, 1m, "Co",
+                "E1", "R1", "P1", province, city, "", "", "", "021", 0m, "", 1, 0, 0, false, false, false, false, Guid.Empty, 1, "creator", "1403/01/02", "editor",
+                "1403/02/02", Guid.Empty, Guid.Empty, "", "N1", Guid.Empty, Guid.Empty, Guid.Empty);
+            model = TblCustomerDAL.Select(customer, "2");
+            Assert.Equal(("Sara", "Shop", "", "", Guid.Empty), (model.CustName, model.CustomerName, model.BirthDate, model.CardNo, model.GEshterakTypeID));
+
+            TblCustomerDAL.Delete(customer, Guid.NewGuid());
+            Assert.Null(TblCustomerDAL.Select(customer, "3"));
+            Guid other = NewCustomer(Code(), "Other", subDetail);
+            TblCustomerDAL.DeleteBySubDetailID(subDetail);
+            Assert.Null(TblCustomerDAL.Select(other, "3"));
+        }
+
+        [Fact]
+        public void Customer_duplicate_checks_exclude_the_customer_itself()
+        {
+            string custNo = Code(), name = Unique("Ali Reza ");
+            Guid customer = NewCustomer(custNo, name);
+            TblCustomerModel model = TblCustomerDAL.Select(customer);
+            Assert.True(TblCustomerDAL.TekrarCustomerCode(Guid.NewGuid(), custNo));
+            Assert.False(TblCustomerDAL.TekrarCustomerCode(customer, custNo));
+            Assert.True(TblCustomerDAL.SelectByNationalId(Guid.NewGuid(), model.NationalID));
+            Assert.False(TblCustomerDAL.SelectByNationalId(customer, model.NationalID));
+            Assert.True(TblCustomerDAL.SelectByEconomNo(Guid.NewGuid(), model.EconomNo));
+            Assert.False(TblCustomerDAL.SelectByEconomNo(customer, model.EconomNo));
+            Assert.False(TblCustomerDAL.recordCanDelete("tblCustomer", "CustNo", custNo));
+            Assert.True(TblCustomerDAL.recordCanDelete("tblCustomer", "CustNo", null));
+
+            // Names match with spaces removed, against customers and against sub-details without a customer.
+            Guid subDetail = NewSubDetail(Guid.NewGuid(), Code(), name + "x");
+            Assert.True(TblCustomerDAL.SelectByName(name.Replace(" ", "") + "x", Guid.NewGuid()));
+            Assert.False(TblCustomerDAL.SelectByName(name + "x", subDetail));
+            Guid customerLedger = NewSubDetail(Guid.NewGuid(), Code(), "ledger");
+            StandInFixture.Execute("UPDATE tblCustomer SET GSubDetailID = @S WHERE GCustomerID = @C", ("@S", customerLedger), ("@C", customer));
+            Assert.True(TblCustomerDAL.SelectByName(" " + name, Guid.NewGuid()));
+            Assert.False(TblCustomerDAL.SelectByName(name, customerLedger));
+        }
+
+        [Fact]
+        public void Customer_numbers_follow_the_largest_used()
+        {
+            string next = TblCustomerDAL.SelectNewCode();
+            NewCustomer(next, "Numbered");
+            Assert.Equal((long.Parse(next) + 1).ToString().PadLeft(4, '0'), TblCustomerDAL.SelectNewCode());
+
+            string prefix = "8" + new Random().Next(100000, 999999);
+            DetailGroupModel group = new DetailGroupModel { MinSubDetailCode = prefix + "000", MaxSubDetailCode = prefix + "999" };
+            Assert.Equal(prefix + "000", TblCustomerDAL.MaxCustomerNo(group));
+            NewCustomer(prefix + "005", "In range");
+            NewSubDetail(Guid.NewGuid(), prefix + "010", "In range");
+            Assert.Equal(prefix + "011", TblCustomerDAL.MaxCustomerNo(group));
+            NewCustomer(prefix + "999", "Last");
+            Assert.Equal("", TblCustomerDAL.MaxCustomerNo(group));
+
+            // Subscription numbers: digits without the dot, and the largest four-digit prefix.
+            string eshterak = TblCustomerDAL.GetNextEshterakNo();
+            Guid customer = NewCustomer(Code(), "Subscriber");
+            StandInFixture.Execute("UPDATE tblCustomer SET EshterakNo = @E WHERE GCustomerID = @C", ("@E", eshterak), ("@C", customer));
+            Assert.Equal((long.Parse(eshterak) + 1).ToString().PadLeft(6, '0'), TblCustomerDAL.GetNextEshterakNo());
+            StandInFixture.Execute("UPDATE tblCustomer SET EshterakNo = N'9999.50' WHERE GCustomerID = @C", ("@C", customer));
+            Assert.Equal("10000.00", TblCustomerDAL.SelectNextCustomer().EshterakNo);
+            Assert.Equal("10000", TblCustomerDAL.SelectNextCustomer("lead").EshterakNo);
+            StandInFixture.Execute("UPDATE tblCustomer SET EshterakNo = NULL WHERE GCustomerID = @C", ("@C", customer));
+        }
+
+        [Fact]
+        public void Customer_groups_and_sale_documents()
+        {
+            Guid customer = NewCustomer(Code(), "Grouped"), group = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO CustomerGroup (GCustomerGroupID, CustomerGroupName) VALUES (@G, N'Wholesale')", ("@G", group));
+            Assert.False(TblCustomerDAL.SelectCustomerGroupByCustomerID(customer));
+            TblCustomerDAL.InsertCustomerGroup(customer, group);
+            Assert.True(TblCustomerDAL.SelectCustomerGroupByCustomerID(customer));
+            Assert.Equal("Wholesale", TblCustomerDAL.Select(customer).CustomerGroupName);
+            TblCustomerDAL.DeleteCustomerGroup(customer);
+            Assert.False(TblCustomerDAL.SelectCustomerGroupByCustomerID(customer));
+
+            Assert.False(TblCustomerDAL.SelectSaleFactor(customer, false));
+            StandInFixture.Execute("INSERT INTO PreFactorMaster (GCustomerID, IsPersonal) VALUES (@C, 1)", ("@C", customer));
+            Assert.True(TblCustomerDAL.SelectSaleFactor(customer, true));
+            Assert.False(TblCustomerDAL.SelectSaleFactor(customer, false));
+        }
+
+        [Fact]
+        public void Customers_of_a_ledger_group_with_visitor_and_addresses()
+        {
+            Guid detail = Guid.NewGuid();
+            Guid shop = NewCustomer(Code(), "Shop", NewSubDetail(detail, Code(), "Shop"), custTypeCode: 1);
+            Guid person = NewCustomer(Code(), "Person", NewSubDetail(detail, Code(), "Person"), custTypeCode: 2);
+            Guid visitor = NewVisitor(Code());
+            VisitorToCustomerDAL.Insert(visitor, shop);
+            StandInFixture.Execute("INSERT INTO CustomerAddress (GCustomerID, Address1, Address2) VALUES (@C, N'Second', N'Third')", ("@C", shop));
+
+            foreach (Guid user in new[] { Guid.Empty, Guid.NewGuid() })
+            {
+                List<TblCustomerModel> all = TblCustomerDAL.SelectAllWithSubDetail(detail, user);
+                TblCustomerModel model = all.Single(c => c.GCustomerID == shop);
+                Assert.Equal((2, "Visitor " + VizitorDAL.Select(visitor).VizitorCode, "Second", "Third", ""), (all.Count, model.VisitorName, model.Address2, model.Address3, model.Address4));
+            }
+            List<TblCustomerModel> byType = TblCustomerDAL.SelectAllByCustTypeCode(Guid.NewGuid(), 2);
+            Assert.Contains(byType, c => c.GCustomerID == person);
+            Assert.DoesNotContain(byType, c => c.GCustomerID == shop);
+            Assert.Equal("Second", TblCustomerDAL.SelectAllByCustTypeCode(Guid.NewGuid(), 3).Single(c => c.GCustomerID == shop).Address2);
+        }
+
+        [Fact]
+        public void Customer_balances_select_debtors_and_creditors()
+        {
+            Guid detail = Guid.NewGuid(), user = Guid.NewGuid(), account = Guid.NewGuid(), entezam = Guid.NewGuid();
+            OrganDescModel organ = OrganDescDAL.Select();
+            organ.GEntezamAccID = organ.GBenefitAccID = organ.GResponseAccID = entezam;
+            OrganDescDAL.Update(organ);
+            Guid debtorLedger = NewSubDetail(detail, Code(), "D"), creditorLedger = NewSubDetail(detail, Code(), "C");
+            Guid debtor = NewCustomer(Code(), "Debtor", debtorLedger), creditor = NewCustomer(Code(), "Creditor", creditorLedger);
+            Guid sanad = Guid.NewGuid();
+            int year = 1300 + new Random().Next(0, 50);
+            StandInFixture.Execute(@"INSERT INTO tblSanad (GSanadID, FinancialYear) VALUES (@S, @Y)
+INSERT INTO tblSanadrad (GSanadID, GAccID, Debit, Credit, GSubDetailID) VALUES (@S, @A, 500, 0, @D), (@S, @A, 0, 800, @C), (@S, @E, 0, 900, @D)
+INSERT INTO tblSanadrad (GSanadID, GAccID, Debit, Credit, GSubDetailID5) VALUES (@S, @A, 0, 100, @C)",
+                ("@S", sanad), ("@Y", year), ("@A", account), ("@E", entezam), ("@D", debtorLedger), ("@C", creditorLedger));
+
+            Assert.Equal(0m, TblCustomerDAL.SelectAll(user).Single(c => c.GCustomerID == debtor).Debit);
+            TblCustomerModel due = TblCustomerDAL.SelectAll(user, "3", 1, year).Single();
+            Assert.Equal((debtor, 500m), (due.GCustomerID, due.Debit));
+            List<TblCustomerModel> owed = TblCustomerDAL.SelectAll(user, "3", 2, year);
+            Assert.Equal(new[] { 800m, 100m }.OrderBy(d => d), owed.Where(c => c.GCustomerID == creditor).Select(c => c.Debit).OrderBy(d => d));
+            Assert.Empty(TblCustomerDAL.SelectAll(user, "2", 1, year));
         }
 }
 }
