@@ -607,5 +607,82 @@ INSERT INTO tblSanadrad (GSanadID, GAccID, Debit, Credit, GSubDetailID5) VALUES 
             Assert.Equal(new[] { 800m, 100m }.OrderBy(d => d), owed.Where(c => c.GCustomerID == creditor).Select(c => c.Debit).OrderBy(d => d));
             Assert.Empty(TblCustomerDAL.SelectAll(user, "2", 1, year));
         }
+
+        [Fact]
+        public void Customers_are_marked_for_transfer_and_copied()
+        {
+            Guid branch = Guid.NewGuid();
+            TblCustomerModel customer = TblCustomerDAL.Select(NewCustomer(Code(), "Transfer"));
+            StandInFixture.Execute("INSERT INTO Customer2Branch (GCustomerID, GBranchID) VALUES (@C, @B)", ("@C", customer.GCustomerID), ("@B", branch));
+            Assert.Equal(branch, TblCustomerDAL.SelectAllForTransfer().Single(c => c.GCustomerID == customer.GCustomerID).GBranchID);
+            TblCustomerDAL.UpdateSentStatus(customer, 1);
+            Assert.DoesNotContain(TblCustomerDAL.SelectAllForTransfer(), c => c.GCustomerID == customer.GCustomerID);
+            TblCustomerDAL.UpdateSentStatus(customer, 0);
+            Assert.Contains(TblCustomerDAL.SelectAllForTransfer(), c => c.GCustomerID == customer.GCustomerID);
+
+            // Insert_Update marks a new row 4 and an updated row 5, so neither is listed for transfer.
+            customer.LastUpdatedBy = customer.CreatedBy = "";
+            customer.CustName = "Updated";
+            TblCustomerDAL.Insert_Update(customer);
+            TblCustomerModel copy = TblCustomerDAL.Select(customer.GCustomerID);
+            Assert.Equal(("Updated", 5), (copy.CustName, copy.SentStatusCode));
+            copy.GCustomerID = Guid.NewGuid();
+            copy.CustNo = Code();
+            copy.LastUpdatedBy = copy.CreatedBy = "";
+            TblCustomerDAL.Insert_Update(copy);
+            Assert.Equal(4, TblCustomerDAL.Select(copy.GCustomerID).SentStatusCode);
+            Assert.DoesNotContain(TblCustomerDAL.SelectAllForTransfer(), c => c.GCustomerID == copy.GCustomerID);
+
+            // Copying to another database updates only the number and name of a customer it has.
+            TblCustomerModel other = TblCustomerDAL.Select(customer.GCustomerID);
+            other.GCustomerID = Guid.NewGuid();
+            other.CustNo = Code();
+            other.LastUpdatedBy = other.CreatedBy = "";
+            copy.CustName = "Copied";
+            copy.Address = "Not copied";
+            TblCustomerDAL.InsertToOtherDB(new List<TblCustomerModel> { copy, other }, DpaConnectionManager.GetConnection().ConnectionString);
+            Assert.Equal(("Copied", "Street 1"), (TblCustomerDAL.Select(copy.GCustomerID).CustName, TblCustomerDAL.Select(copy.GCustomerID).Address));
+            Assert.Equal("Updated", TblCustomerDAL.Select(other.GCustomerID).CustName);
+        }
+
+        [Fact]
+        public void Customers_changed_since_a_moment_come_in_pages_of_a_hundred()
+        {
+            DateTime since = new DateTime(2090, 1, 1).AddMinutes(new Random().Next(0, 100000));
+            for (int i = 0; i < 101; i++)
+                StandInFixture.Execute("INSERT INTO SyncLastUpdate (GOperId, LastUpdatedDate) VALUES (@C, @D)", ("@C", NewCustomer(Code(), "Sync")), ("@D", since));
+            string moment = since.ToString("yyyy-MM-dd HH:mm:ss");
+            Assert.Equal(100, TblCustomerDAL.SelectByPartition(0, moment).Count);
+            Assert.Single(TblCustomerDAL.SelectByPartition(1, moment));
+            Assert.Empty(TblCustomerDAL.SelectByPartition(0, since.AddSeconds(1).ToString("yyyy-MM-dd HH:mm:ss")));
+        }
+
+        [Fact]
+        public void Created_customers_report_by_date_creator_and_type()
+        {
+            string creator = Unique("U");
+            Guid customer = TblCustomerDAL.Insert(Code(), "", "Reported", "", "", "", "", "", "", "", "", "", "", Guid.Empty, "1", 0, "0000.00", 0m, 0m, "", "", "", "",
+                Guid.Empty, Guid.Empty, "", "", "", "", 0m, "", 0, 0, 0, false, false, false, false, Guid.Empty, 2, creator, "1399/06/15", "", "",
+                Guid.Empty, Guid.Empty, "", "", Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty);
+            Assert.Equal(customer, TblCustomerDAL.SelectCreatedReport("1399/06/01", "1399/06/31", creator, 3).Single().GCustomerID);
+            Assert.Contains(TblCustomerDAL.SelectCreatedReport("1399/06/15", "1399/06/15", "", 2), c => c.GCustomerID == customer);
+            Assert.Empty(TblCustomerDAL.SelectCreatedReport("1399/06/01", "1399/06/31", creator, 1));
+            Assert.Empty(TblCustomerDAL.SelectCreatedReport("1399/07/01", "1399/07/31", creator, 3));
+        }
+
+        [Fact]
+        public void Spreadsheet_rows_become_customers_of_a_ledger_group()
+        {
+            TblCustomerDAL.EmptyCustomerExcel();
+            string existing = Code(), fresh = Code();
+            NewCustomer(existing, "Existing");
+            StandInFixture.Execute("INSERT INTO CustomerExcel (CustNo, CustName, Mobile) VALUES (@A, N'Again', N'1'), (@B, N'Fresh', N'0912')", ("@A", existing), ("@B", fresh));
+            Guid detail = Guid.NewGuid();
+            Assert.NotEqual(0, TblCustomerDAL.FillDataFromCustomerExcel(detail));
+            TblCustomerModel imported = TblCustomerDAL.SelectByCustNo(fresh);
+            Assert.Equal(("Fresh", "0912", detail), (imported.CustName, imported.Mobile, imported.GDetailID));
+            Assert.Equal("Existing", TblCustomerDAL.SelectByCustNo(existing).CustName);
+            Assert.Equal(0L, Convert.ToInt64(StandInFixture.Execute("SELECT COUNT(*) FROM CustomerExcel")));
+        }
 }
 }
