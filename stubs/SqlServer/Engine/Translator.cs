@@ -263,7 +263,14 @@ namespace SqlServerStandIn.Engine
         /// <summary>'True'/'False' compared with a bit column is 1/0.</summary>
         string BitLit(ScalarExpression e, ScalarExpression other) =>
             e is StringLiteral s && s.Value.Trim().ToLowerInvariant() is "true" or "false" && Hint(other)?.Type == SqlType.Bit
-                ? (s.Value.Trim().ToLowerInvariant() == "true" ? "1" : "0") : E(e);
+                ? (s.Value.Trim().ToLowerInvariant() == "true" ? "1" : "0") : BlankDate(e, other) ?? E(e);
+
+        /// <summary>An empty string compared with a date/time column is 1900-01-01, as SQL Server converts it.</summary>
+        string BlankDate(ScalarExpression e, ScalarExpression other)
+        {
+            object v = e is StringLiteral s ? s.Value : e is VariableReference r && inl == null && !Plpg ? S.FindVar(r.Name)?.Value : null;
+            return v is string t && t.Trim() == "" && Hint(other) is Column h && Types.Cat(h.Type) == 4 ? "'1900-01-01'::timestamp" : null;
+        }
 
         public string E(ScalarExpression e)
         {
