@@ -345,6 +345,8 @@ namespace CaldaNia.Tests
             Assert.Contains(synced, v => v.GVisitorID == gVisitor);
             Assert.DoesNotContain(synced, v => v.GVisitorID == other.GVisitorID);
             Assert.DoesNotContain(VizitorDAL.SelectAllForSync(DateTime.Now.AddMinutes(1).ToString("yyyy-MM-dd HH:mm:ss")), v => v.GVisitorID == gVisitor);
+            // No moment means every change.
+            Assert.Contains(VizitorDAL.SelectAllForSync(null), v => v.GVisitorID == gVisitor);
         }
 
         private static LoyalKardexModel NewLoyalRow(Guid card, Guid eshterakType, Guid oper, int year, string calcDate = null)
