@@ -132,7 +132,11 @@ CREATE OPERATOR - (LEFTARG = timestamp, RIGHTARG = numeric, FUNCTION = tsql_subd
 CREATE FUNCTION tsql_int(integer) RETURNS integer LANGUAGE sql IMMUTABLE AS 'SELECT $1';
 CREATE FUNCTION tsql_int(numeric) RETURNS integer LANGUAGE sql IMMUTABLE AS 'SELECT trunc($1)::int';
 CREATE FUNCTION tsql_int(double precision) RETURNS integer LANGUAGE sql IMMUTABLE AS 'SELECT trunc($1)::int';
-CREATE FUNCTION tsql_int(text) RETURNS integer LANGUAGE sql IMMUTABLE AS 'SELECT $1::int';
+CREATE FUNCTION tsql_int(text) RETURNS integer LANGUAGE sql IMMUTABLE AS 'SELECT CASE WHEN btrim($1) = '''' THEN 0 ELSE $1::int END';
+CREATE FUNCTION tsql_bigint(bigint) RETURNS bigint LANGUAGE sql IMMUTABLE AS 'SELECT $1';
+CREATE FUNCTION tsql_bigint(numeric) RETURNS bigint LANGUAGE sql IMMUTABLE AS 'SELECT trunc($1)::bigint';
+CREATE FUNCTION tsql_bigint(double precision) RETURNS bigint LANGUAGE sql IMMUTABLE AS 'SELECT trunc($1)::bigint';
+CREATE FUNCTION tsql_bigint(text) RETURNS bigint LANGUAGE sql IMMUTABLE AS 'SELECT CASE WHEN btrim($1) = '''' THEN 0 ELSE trunc($1::numeric)::bigint END';
 CREATE FUNCTION charindex(text, text, integer DEFAULT 1) RETURNS integer LANGUAGE sql IMMUTABLE AS
   $$SELECT CASE strpos(lower(substr($2, greatest($3, 1))), lower($1)) WHEN 0 THEN 0 ELSE strpos(lower(substr($2, greatest($3, 1))), lower($1)) + greatest($3, 1) - 1 END$$;
 CREATE FUNCTION isnumeric(text) RETURNS integer LANGUAGE sql IMMUTABLE AS

@@ -472,7 +472,7 @@ namespace SqlServerStandIn.Engine
             {
                 case SqlType.Bit: return "tsql_bit(" + v + ")";
                 case SqlType.TinyInt: case SqlType.SmallInt: case SqlType.Int: return "tsql_int(" + v + ")::" + Types.Pg(c);
-                case SqlType.BigInt: return "trunc((" + v + ")::numeric)::bigint";
+                case SqlType.BigInt: return "tsql_bigint(" + v + ")";
                 case SqlType.NVarChar: case SqlType.VarChar: case SqlType.NChar: case SqlType.Char: case SqlType.NText: case SqlType.Text:
                     return (style != null ? "tsql_fmt(" + v + ", " + E(style) + ")" : "(" + v + ")") + (c.Length > 0 && c.Type is SqlType.NVarChar or SqlType.VarChar ? $"::varchar({c.Length})" : "") + "::" + Types.Pg(c);
                 default: return "(" + v + ")::" + Types.Pg(c);
