@@ -539,6 +539,8 @@ namespace CaldaNia.Tests
             string eshterak = TblCustomerDAL.GetNextEshterakNo();
             Guid customer = NewCustomer(Code(), "Subscriber");
             StandInFixture.Execute("UPDATE tblCustomer SET EshterakNo = @E WHERE GCustomerID = @C", ("@E", eshterak), ("@C", customer));
+            // An empty number counts as 0.
+            StandInFixture.Execute("UPDATE tblCustomer SET EshterakNo = N'' WHERE GCustomerID = @C", ("@C", NewCustomer(Code(), "No subscription")));
             Assert.Equal((long.Parse(eshterak) + 1).ToString().PadLeft(6, '0'), TblCustomerDAL.GetNextEshterakNo());
             StandInFixture.Execute("UPDATE tblCustomer SET EshterakNo = N'9999.50' WHERE GCustomerID = @C", ("@C", customer));
             Assert.Equal("10000.00", TblCustomerDAL.SelectNextCustomer().EshterakNo);
