@@ -24,6 +24,15 @@ namespace CaldaNia.Tests
             return System.Threading.Interlocked.Increment(ref seq).ToString();
         }
 
+        /// <summary>The connection string of another database of the same server.</summary>
+        private static string OtherDatabase
+        {
+            get
+            {
+                return new System.Data.SqlClient.SqlConnectionStringBuilder(System.Configuration.ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString) { InitialCatalog = "Area7Copy" }.ConnectionString;
+            }
+        }
+
         private static int NewLanguage(string direction)
         {
             string name = Unique("Lang ");
@@ -333,11 +342,10 @@ namespace CaldaNia.Tests
             Assert.Equal(new[] { "Third", "Other" }, VizitorDAL.SelectAll(detail).Select(v => v.VizitorName));
 
             // Copying to another database adds only visitors it lacks.
-            other.VizitorName = "Changed";
-            other.GVisitorID = Guid.NewGuid();
-            other.VizitorCode = "U3";
-            VizitorDAL.InsertToOtherDB(new List<VizitorModel> { renamed, other }, DpaConnectionManager.GetConnection().ConnectionString);
-            Assert.Equal(new[] { "Third", "Other", "Changed" }, VizitorDAL.SelectAll(detail).Select(v => v.VizitorName));
+            VizitorDAL.InsertToOtherDB(new List<VizitorModel> { renamed }, OtherDatabase);
+            renamed.VizitorName = "Changed";
+            VizitorDAL.InsertToOtherDB(new List<VizitorModel> { renamed, other }, OtherDatabase);
+            Assert.Equal(("Third", false), (VizitorDAL.Select(gVisitor, DatabaseName: "Area7Copy").VizitorName, VizitorDAL.Select(other.GVisitorID, DatabaseName: "Area7Copy").Active));
 
             // Only active visitors changed since the moment are synced.
             StandInFixture.Execute("INSERT INTO SyncLastUpdate (GOperId, LastUpdatedDate) VALUES (@A, @Now), (@B, @Now)", ("@A", gVisitor), ("@B", other.GVisitorID), ("@Now", DateTime.Now));
@@ -463,13 +471,15 @@ namespace CaldaNia.Tests
             StandInFixture.Execute("INSERT INTO EshterakType (GEshterakTypeId, EshterakTypeCode, EshterakTypeName) VALUES (@T, N'S', N'Silver')", ("@T", type));
             Guid subDetail = NewSubDetail(detail, Code(), "Ledger");
             string custNo = Code(), mobile = Unique("09"), card = Unique("K");
+            Guid user = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO TUA_User (GuCode, uName) VALUES (@User, N'Owner')", ("@User", user));
             Guid customer = TblCustomerDAL.Insert(custNo, "Mr", "Ali", null, "Street", "021", null, null, "0912", mobile, null, null, "", subDetail, "1", 2, "0001.00",
                 5m, 1m, "Co", "E1", "R1", "P1", province, city, "a@b.c", "", "", "021", 7m, "", 1, 0, 3, true, false, true, false, Guid.Empty, 1,
-                "creator", "1403/01/02", "", "", Guid.Empty, Guid.Empty, "", "N1", Guid.Empty, type, Guid.Empty, Guid.Empty, "1370/05/06", 14, card, 1, 2);
+                "creator", "1403/01/02", "", "", Guid.Empty, Guid.Empty, user.ToString(), "N1", Guid.Empty, type, Guid.Empty, Guid.Empty, "1370/05/06", 14, card, 1, 2);
 
             TblCustomerModel model = TblCustomerDAL.Select(customer);
             Assert.Equal((custNo, "Ali", "", "Shahr", "Silver", detail, subDetail, (byte)3, true, 14), (model.CustNo, model.CustName, model.CustomerName, model.CityName, model.EshterakTypeName, model.GDetailID, model.GSubDetailID, model.Ranking, model.CallWithFax, model.VisitPriod));
-            Assert.Equal(("1370/05/06", (byte)1, (byte)2, 7m, DateTime.Today), (model.BirthDate, model.CustomerTypeCode, model.CustomerTaxType, model.CreditChkd, model.RegisterDate.Date));
+            Assert.Equal(("1370/05/06", (byte)1, (byte)2, 7m, DateTime.Today, "Owner"), (model.BirthDate, model.CustomerTypeCode, model.CustomerTaxType, model.CreditChkd, model.RegisterDate.Date, model.UserName));
             // Status "1" is the default filter of Select; "3" matches any status.
             Assert.Null(TblCustomerDAL.Select(customer, "2"));
             Assert.NotNull(TblCustomerDAL.Select(customer, "3"));
@@ -638,15 +648,14 @@ INSERT INTO tblSanadrad (GSanadID, GAccID, Debit, Credit, GSubDetailID5) VALUES 
             Assert.DoesNotContain(TblCustomerDAL.SelectAllForTransfer(), c => c.GCustomerID == copy.GCustomerID);
 
             // Copying to another database updates only the number and name of a customer it has.
-            TblCustomerModel other = TblCustomerDAL.Select(customer.GCustomerID);
-            other.GCustomerID = Guid.NewGuid();
-            other.CustNo = Code();
-            other.LastUpdatedBy = other.CreatedBy = "";
+            copy = TblCustomerDAL.Select(copy.GCustomerID);
+            copy.LastUpdatedBy = copy.CreatedBy = "";
+            TblCustomerDAL.InsertToOtherDB(new List<TblCustomerModel> { copy }, OtherDatabase);
             copy.CustName = "Copied";
             copy.Address = "Not copied";
-            TblCustomerDAL.InsertToOtherDB(new List<TblCustomerModel> { copy, other }, DpaConnectionManager.GetConnection().ConnectionString);
-            Assert.Equal(("Copied", "Street 1"), (TblCustomerDAL.Select(copy.GCustomerID).CustName, TblCustomerDAL.Select(copy.GCustomerID).Address));
-            Assert.Equal("Updated", TblCustomerDAL.Select(other.GCustomerID).CustName);
+            TblCustomerDAL.InsertToOtherDB(new List<TblCustomerModel> { copy }, OtherDatabase);
+            TblCustomerModel copied = TblCustomerDAL.Select(copy.GCustomerID, DatabaseName: "Area7Copy");
+            Assert.Equal(("Copied", "Street 1", copy.CustNo), (copied.CustName, copied.Address, copied.CustNo));
         }
 
         [Fact]
