@@ -90,15 +90,6 @@ CREATE TABLE Coding2CurrencyType (
     GCompanyID uniqueidentifier NULL
 )
 GO
--- Forms belongs to area 7 (FormsDAL); written here with only the columns View_FormsToTblCoding
--- and FormsToTblCodingDAL name, until area 7 defines it.
-CREATE TABLE Forms (
-    FormsID int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    FormName nvarchar(200) NULL,
-    GFormsID uniqueidentifier NOT NULL DEFAULT NEWID(),
-    FormCode nvarchar(50) NULL
-)
-GO
 CREATE TABLE FormsToTblCoding (
     FormsToTblCodingID int IDENTITY(1,1) NOT NULL,
     GFormsToTblCodingID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
@@ -252,6 +243,8 @@ CREATE TABLE ABCTashimOrderDetail (
 )
 GO
 
+-- Tables of later areas (and of no area of this library) that the jobs check or join: only the
+-- columns that their SQL names, until their owner defines them.
 CREATE TABLE tblChkd (
     GSubDetailId_Dar uniqueidentifier NULL,
     GSubDetailId_Par uniqueidentifier NULL,
@@ -307,27 +300,18 @@ CREATE TABLE KasrDetail (
     Price money NULL
 )
 GO
-CREATE TABLE Vizitor (
-    GVisitorID uniqueidentifier NOT NULL PRIMARY KEY,
-    VizitorName nvarchar(200) NULL,
-    GSubDetailID uniqueidentifier NOT NULL
-)
-GO
-CREATE TABLE Customer2Branch (
-    GCustomerID uniqueidentifier NOT NULL,
-    GBranchID uniqueidentifier NOT NULL
-)
-GO
 CREATE TABLE PreFactorMaster (
     GPreFactorMasterID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
     PreFactorNo nvarchar(20) NULL,
-    GCustomerID uniqueidentifier NULL
+    GCustomerID uniqueidentifier NULL,
+    IsPersonal bit NULL
 )
 GO
 CREATE TABLE SaleRequestMaster (
     GSaleRequestMasterID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
     SaleRequestNo nvarchar(20) NULL,
-    GCustomerID uniqueidentifier NULL
+    GCustomerID uniqueidentifier NULL,
+    IsPersonal bit NULL
 )
 GO
 CREATE TABLE BuyRequest (

@@ -252,7 +252,9 @@ CREATE TABLE SaleReturnFactorMaster (
     SaleReturnFactorDesc nvarchar(500) NULL,
     CreatedDate nvarchar(20) NULL,
     AccYear int NULL,
-    GSanadID uniqueidentifier NULL
+    GSanadID uniqueidentifier NULL,
+    GCustomerID uniqueidentifier NULL,
+    IsPersonal bit NULL
 )
 GO
 CREATE TABLE CRMFactorService (

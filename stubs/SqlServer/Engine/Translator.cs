@@ -309,7 +309,14 @@ namespace SqlServerStandIn.Engine
         /// <summary>'True'/'False' compared with a bit column is 1/0.</summary>
         string BitLit(ScalarExpression e, ScalarExpression other) =>
             e is StringLiteral s && s.Value.Trim().ToLowerInvariant() is "true" or "false" && Hint(other)?.Type == SqlType.Bit
-                ? (s.Value.Trim().ToLowerInvariant() == "true" ? "1" : "0") : E(e);
+                ? (s.Value.Trim().ToLowerInvariant() == "true" ? "1" : "0") : BlankDate(e, other) ?? E(e);
+
+        /// <summary>An empty string compared with a date/time column is 1900-01-01, as SQL Server converts it.</summary>
+        string BlankDate(ScalarExpression e, ScalarExpression other)
+        {
+            object v = e is StringLiteral s ? s.Value : e is VariableReference r && inl == null && !Plpg ? S.FindVar(r.Name)?.Value : null;
+            return v is string t && t.Trim() == "" && Hint(other) is Column h && Types.Cat(h.Type) == 4 ? "'1900-01-01'::timestamp" : null;
+        }
 
         public string E(ScalarExpression e)
         {
@@ -511,7 +518,7 @@ namespace SqlServerStandIn.Engine
             {
                 case SqlType.Bit: return "tsql_bit(" + v + ")";
                 case SqlType.TinyInt: case SqlType.SmallInt: case SqlType.Int: return "tsql_int(" + v + ")::" + Types.Pg(c);
-                case SqlType.BigInt: return "trunc((" + v + ")::numeric)::bigint";
+                case SqlType.BigInt: return "tsql_bigint(" + v + ")";
                 case SqlType.NVarChar: case SqlType.VarChar: case SqlType.NChar: case SqlType.Char: case SqlType.NText: case SqlType.Text:
                     return (style != null ? "tsql_fmt(" + v + ", " + E(style) + ")" : "(" + v + ")") + (c.Length > 0 && c.Type is SqlType.NVarChar or SqlType.VarChar ? $"::varchar({c.Length})" : "") + "::" + Types.Pg(c);
                 default: return "(" + v + ")::" + Types.Pg(c);
@@ -532,6 +539,8 @@ namespace SqlServerStandIn.Engine
                 case ColumnReferenceExpression c when c.ColumnType != ColumnType.Wildcard:
                     return S.Db.ColByName.TryGetValue(Last(c.MultiPartIdentifier), out var dc) ? dc : null;
                 case IntegerLiteral: return Types.Col(SqlType.Int);
+                case BinaryExpression b when Hint(b.FirstExpression)?.Type == SqlType.BigInt || Hint(b.SecondExpression)?.Type == SqlType.BigInt:
+                    return Types.Col(SqlType.BigInt);   // bigint arithmetic stays bigint: MAX(CAST(x AS BIGINT)) + 1
                 case CoalesceExpression c: return c.Expressions.Select(Hint).FirstOrDefault(h => h != null);
                 case SearchedCaseExpression c: return c.WhenClauses.Select(w => w.ThenExpression).Append(c.ElseExpression).Select(Hint).FirstOrDefault(h => h != null);
                 case SimpleCaseExpression c: return c.WhenClauses.Select(w => w.ThenExpression).Append(c.ElseExpression).Select(Hint).FirstOrDefault(h => h != null);
