@@ -137,7 +137,12 @@ namespace SqlServerStandIn.Engine
             {
                 var els = leaves.Select(l => l.SelectElements[i] as SelectScalarExpression).ToList();
                 if (els.Any(e => e == null)) continue;
-                var hints = els.Select(e => e.Expression is NullLiteral ? null : Hint(e.Expression)).ToList();
+                var hints = els.Select(e => e.Expression switch
+                {
+                    NullLiteral => null,
+                    StringLiteral s => Types.Col(s.IsNational ? SqlType.NVarChar : SqlType.VarChar),   // a string is (n)varchar
+                    _ => Hint(e.Expression)
+                }).ToList();
                 var typed = hints.Where(h => h != null && Rank(h.Type) >= 0).ToList();
                 if (typed.Count == 0) continue;
                 var top = typed.OrderByDescending(h => Rank(h.Type)).First();
