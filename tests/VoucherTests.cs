@@ -67,11 +67,22 @@ namespace CaldaNia.Tests
             return (kol, moin);
         }
 
+        /// <summary>A detail account in a detail group of its own (sub-details are seen through their group).</summary>
         static Guid NewSubDetail(string code)
         {
-            Guid g = Guid.NewGuid();
-            StandInFixture.Execute("INSERT INTO tblSubDetailGroup (GSubDetailID, SubDetailCode, SubDetailName) VALUES (@G, @C, @N)", ("@G", g), ("@C", code), ("@N", "Tafzil " + code));
+            Guid g = Guid.NewGuid(), group = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblDetailGroup (GDetailID, DetailName) VALUES (@D, @N)", ("@D", group), ("@N", "Group " + code));
+            StandInFixture.Execute("INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetailName) VALUES (@G, @D, @C, @N)",
+                ("@G", g), ("@D", group), ("@C", code), ("@N", "Tafzil " + code));
             return g;
+        }
+
+        /// <summary>A user who may see every detail group.</summary>
+        static Guid NewAdmin()
+        {
+            Guid user = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO TUA_User (GuCode, uName, isAdmin) VALUES (@G, @N, 1)", ("@G", user), ("@N", "admin " + user.ToString("N").Substring(0, 6)));
+            return user;
         }
 
         static string Code()
@@ -491,7 +502,7 @@ namespace CaldaNia.Tests
             string code = "3" + Code();
             var acc = NewAccount(code);
             Guid tafzil = NewSubDetail("T" + code);
-            Guid parent = Guid.NewGuid();
+            Guid parent = NewAdmin();
             SanadModel sanad = new SanadModel
             {
                 SanadDate = "1403/04/04", FinancialYear = year, CreatedBy = NewUser(parent),
@@ -623,9 +634,10 @@ namespace CaldaNia.Tests
         public void Account_turnover_runs_a_balance_from_the_opening()
         {
             var y = NewClosedYear();
+            Guid admin = NewAdmin();
             string kolCode = (string)StandInFixture.Execute("SELECT AccCode FROM tblCoding WHERE GAccID = @G", ("@G", y.Cash.Kol));
             MorrorModel main = new MorrorModel { GAccId = y.Cash.Kol, AccCode = kolCode };
-            DataTable rows = SanadData.SelectRizGardesh(main, null, 2, "GrdMoroor", kolCode.Length.ToString(), true, "1403/02/01", "1403/03/31", y.Year, Guid.NewGuid());
+            DataTable rows = SanadData.SelectRizGardesh(main, null, 2, "GrdMoroor", kolCode.Length.ToString(), true, "1403/02/01", "1403/03/31", y.Year, admin);
             // Brought forward 500, then +100, -40, +7.
             Assert.Equal(new[] { ("0", 500m), ("000002", 600m), ("000003", 560m), ("000004", 567m) },
                 rows.Rows.Cast<DataRow>().Select(r => ((string)r["SanadNo"], (decimal)r["Remain"])));
@@ -636,14 +648,14 @@ namespace CaldaNia.Tests
             StandInFixture.Execute("INSERT INTO CurrencyType (GCurrencyTypeID, CurrencyTypeName) VALUES (@G, 'EUR')", ("@G", currency));
             StandInFixture.Execute("UPDATE tblSanadrad SET GCurrencyTypeID = @C, CurrencyPrice = 2, GSubDetailID = @T WHERE GSanadID IN (@A, @S) AND GAccID = @M",
                 ("@C", currency), ("@T", tafzil), ("@A", y.A), ("@S", y.C), ("@M", y.Cash.Moin));
-            DataTable byTafzil = SanadData.SelectRizGardesh(new MorrorModel { GAccId = tafzil }, null, 4, "GrdMoroor", "", false, "1403/01/01", "1403/12/29", y.Year, Guid.NewGuid());
+            DataTable byTafzil = SanadData.SelectRizGardesh(new MorrorModel { GAccId = tafzil }, null, 4, "GrdMoroor", "", false, "1403/01/01", "1403/12/29", y.Year, admin);
             Assert.Equal(new[] { 100m, 107m }, byTafzil.Rows.Cast<DataRow>().Select(r => (decimal)r["Remain"]));
-            DataTable byCurrency = SanadData.SelectRizGardesh(new MorrorModel { GAccId = currency }, null, 7, "GrdMoroor", "", false, "1403/01/01", "1403/12/29", y.Year, Guid.NewGuid());
+            DataTable byCurrency = SanadData.SelectRizGardesh(new MorrorModel { GAccId = currency }, null, 7, "GrdMoroor", "", false, "1403/01/01", "1403/12/29", y.Year, admin);
             Assert.Equal(new[] { 2m, 4m }, byCurrency.Rows.Cast<DataRow>().Select(r => (decimal)r["RemainOfCurrency"]));
             // Drill-down rows: the Moin account under the Kol account, and the cash lines of one currency.
-            DataTable riz = SanadData.SelectRizGardesh(main, new MorrorModel { GAccId = y.Cash.Moin, AccCode = kolCode + "01" }, 3, "GrdRizMoin", (kolCode.Length + 2).ToString(), false, "1403/02/01", "1403/02/30", y.Year, Guid.NewGuid());
+            DataTable riz = SanadData.SelectRizGardesh(main, new MorrorModel { GAccId = y.Cash.Moin, AccCode = kolCode + "01" }, 3, "GrdRizMoin", (kolCode.Length + 2).ToString(), false, "1403/02/01", "1403/02/30", y.Year, admin);
             Assert.Equal(new[] { 100m, 60m }, riz.Rows.Cast<DataRow>().Select(r => (decimal)r["Remain"]));
-            DataTable rizCurrency = SanadData.SelectRizGardesh(new MorrorModel { GAccId = currency }, new MorrorModel { AccCode = kolCode }, 7, "GrdRizKol", kolCode.Length.ToString(), false, "1403/01/01", "1403/12/29", y.Year, Guid.NewGuid());
+            DataTable rizCurrency = SanadData.SelectRizGardesh(new MorrorModel { GAccId = currency }, new MorrorModel { AccCode = kolCode }, 7, "GrdRizKol", kolCode.Length.ToString(), false, "1403/01/01", "1403/12/29", y.Year, admin);
             Assert.Equal(2, rizCurrency.Rows.Count);
         }
 
@@ -689,7 +701,7 @@ namespace CaldaNia.Tests
             try
             {
                 Assert.Equal(6, SanadData.SelectAllWithOperKindName(y.Year, Guid.NewGuid()).Count);
-                DataTable byTafzil = SanadData.SelectRizGardesh(new MorrorModel { GAccId = tafzil }, null, 4, "GrdMoroor", "", false, "1403/01/01", "1403/12/29", y.Year, Guid.NewGuid());
+                DataTable byTafzil = SanadData.SelectRizGardesh(new MorrorModel { GAccId = tafzil }, null, 4, "GrdMoroor", "", false, "1403/01/01", "1403/12/29", y.Year, NewAdmin());
                 Assert.Equal(new[] { 100m }, byTafzil.Rows.Cast<DataRow>().Select(r => (decimal)r["Remain"]));
             }
             finally

@@ -369,6 +369,8 @@ GO
 -- comes from (OperKind) and the scratch list of daily-journal lines (Tmp_Snd).
 -- SanadNo is text, six digits padded with zeros ('000012'); dates are Shamsi text (yyyy/MM/dd).
 -- Status: 0 temporary, 1 approved, 2 final, 9 unbalanced (its debit and credit differ).
+-- GOperID is the empty Guid for a voucher of no operation (ControlAsnadDAL's NOT IN (SELECT GOperID
+-- FROM tblSanad) would find nothing if one were NULL), also when an insert does not name it.
 CREATE TABLE tblSanad (
     SanadID int IDENTITY(1,1) NOT NULL,
     GSanadID uniqueidentifier NOT NULL PRIMARY KEY,
@@ -379,7 +381,7 @@ CREATE TABLE tblSanad (
     SanadDesc nvarchar(500) NULL,
     OperKind tinyint NULL,
     OperID int NULL,
-    GOperID uniqueidentifier NULL,
+    GOperID uniqueidentifier NULL DEFAULT '00000000-0000-0000-0000-000000000000',
     Status tinyint NULL,
     CreatedBy uniqueidentifier NULL,
     CreatedDate nvarchar(20) NULL,
