@@ -14,7 +14,24 @@ GO
 CREATE TABLE tblAccountNo (
     AccountId int IDENTITY(1,1) NOT NULL,
     GAccountId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    BankTypeId int NULL
+    BankTypeId int NULL,
+    AccountNo nvarchar(50) NULL,
+    AccountName nvarchar(200) NULL,
+    Description nvarchar(500) NULL,
+    GAccID uniqueidentifier NULL,
+    GAccSubDetailID4 uniqueidentifier NULL,
+    GAccSubDetailID5 uniqueidentifier NULL,
+    GAccSubDetailID6 uniqueidentifier NULL,
+    GBankID uniqueidentifier NULL,
+    GBankSubDetailID4 uniqueidentifier NULL,
+    GBankSubDetailID5 uniqueidentifier NULL,
+    GBankSubDetailID6 uniqueidentifier NULL,
+    GDarjID uniqueidentifier NULL,
+    GDarjSubDetailID4 uniqueidentifier NULL,
+    GDarjSubDetailID5 uniqueidentifier NULL,
+    GDarjSubDetailID6 uniqueidentifier NULL,
+    AccFirstPrice decimal(18, 2) NULL,
+    AccPrice decimal(18, 2) NULL
 )
 GO
 CREATE TABLE Country (

@@ -47,7 +47,8 @@ GO
 CREATE TABLE tblSubDetailGroup (
     GSubDetailID uniqueidentifier NOT NULL PRIMARY KEY,
     SubDetailCode nvarchar(50) NULL,
-    SubDetailName nvarchar(200) NULL
+    SubDetailName nvarchar(200) NULL,
+    GDetailID uniqueidentifier NULL
 )
 GO
 -- Default accounts and switches of the treasury forms; a NULL Guid means "not chosen".
