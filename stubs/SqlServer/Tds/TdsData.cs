@@ -153,6 +153,16 @@ namespace SqlServerStandIn.Tds
                     if (b != null) v = bin ? b : (uni ? Encoding.Unicode : Ansi).GetString(b);
                     break;
                 }
+                case 0x63: case 0x23: case 0x22: // NTEXT, TEXT, IMAGE (SqlClient's type for text over 4000 characters)
+                {
+                    r.I32(); // max length
+                    if (t != 0x22) r.Bytes(5); // collation
+                    c.Type = t == 0x63 ? SqlType.NText : t == 0x23 ? SqlType.Text : SqlType.Image;
+                    c.Length = -1;
+                    n = r.I32();
+                    if (n >= 0) { var b = r.Bytes(n); v = t == 0x22 ? b : (object)(t == 0x63 ? Encoding.Unicode : Ansi).GetString(b); }
+                    break;
+                }
                 default:
                     throw new NotSupportedException($"parameter {p.Name}: TDS type 0x{t:X2} is not supported");
             }
