@@ -620,7 +620,10 @@ namespace SqlServerStandIn.Engine
                 if (sc is not AssignmentSetClause a || a.Column == null) throw new SqlError(50000, "The stand-in cannot translate this SET clause of UPDATE.");
                 string cn = Last(a.Column.MultiPartIdentifier);
                 var dc = (ti ?? S.InfoByPg(table))?.Col(cn);
-                sets.Add((Q(cn), Compound(a.Column, a.AssignmentKind, a.NewValue), dc == null ? "" : "::" + Types.Pg(dc)));
+                // SQL Server converts an empty or blank string to 0 for an integer column.
+                bool blankToInt = a.NewValue is StringLiteral bl && bl.Value.Trim() == "" && a.AssignmentKind == AssignmentKind.Equals
+                    && dc != null && dc.Type is SqlType.TinyInt or SqlType.SmallInt or SqlType.Int or SqlType.BigInt;
+                sets.Add((Q(cn), blankToInt ? "0" : Compound(a.Column, a.AssignmentKind, a.NewValue), dc == null ? "" : "::" + Types.Pg(dc)));
             }
             string with = With(st.WithCtesAndXmlNamespaces), where = u.WhereClause != null ? " WHERE " + B(u.WhereClause.SearchCondition) : "";
             string sql;
