@@ -168,6 +168,190 @@ namespace CaldaNia.Tests
             Assert.StartsWith(chkd.AccountNo.AccountNo, history[1].CustomerName);
         }
 
+        // A cheque book of a new bank account with blank leaves serial..serial+count-1.
+        private static (Guid Account, Guid Book, List<Guid> Leaves) NewBook(long serial, int count)
+        {
+            Guid gAccount = NewAccount(Unique("AC"));
+            Guid gBook = DastehCheckDAL.Insert(gAccount, 1, "1403/01/01", (byte)count, serial, serial + count - 1, "book", Guid.Empty);
+            List<Guid> leaves = new List<Guid>();
+            for (long s = serial; s < serial + count; s++)
+                leaves.Add(CheckDetailDAL.Insert(gBook, s, gAccount, "", 0, "", "", "0", Guid.Empty, Guid.Empty, 0, Guid.Empty, Guid.Empty, Guid.Empty, 0, 0, Guid.Empty));
+            return (gAccount, gBook, leaves);
+        }
+
+        private static long NewSerial()
+        {
+            return 100000000L + new Random().Next(1, 800000000);
+        }
+
+        // A leaf written on a payment: status '1', the payee's account and detail ledger.
+        private static void Issue(Guid gSerial, Guid gPardakht, string date, double price, Guid payee = default(Guid))
+        {
+            CheckDetailModel leaf = CheckDetailDAL.Select(gSerial);
+            CheckDetailDAL.Update(gSerial, leaf.GCheckId, leaf.CheckSerial, leaf.GAccountId, date, price, "Pay to", "Rent", "1", Guid.Empty, gPardakht, 101,
+                Guid.Empty, Guid.Empty, Guid.Empty, 0, 0, 1, payee, SayadNo: "S1", NationalId: "N1");
+        }
+
+        [Fact]
+        public void CheckDetail_leaves_of_a_book_are_issued_read_and_freed()
+        {
+            long serial = NewSerial();
+            var book = NewBook(serial, 3);
+            Assert.True(CheckDetailDAL.IsDuplicate(serial + 2));
+            Assert.False(CheckDetailDAL.IsDuplicate(serial + 3));
+            Assert.Equal(3, CheckDetailDAL.SelectAllByCheckID(book.Book).Count);
+            int checkId = DastehCheckDAL.Select(book.Book).CheckId;
+            Assert.Equal(3, CheckDetailDAL.SelectAllByCheckID(checkId).Count);
+            Assert.Equal("سفید", CheckDetailDAL.Fetch_CheckStatusName(book.Leaves[0]));
+
+            Guid gPardakht = Guid.NewGuid(), payee = NewSubDetail("2001", "Landlord");
+            Issue(book.Leaves[0], gPardakht, "1403/03/01", 2500.5, payee);
+            CheckDetailModel issued = CheckDetailDAL.SelectByPardakhtID(gPardakht, 101).Single();
+            Assert.Equal(2500.5, issued.CheckPrice);
+            Assert.Equal("Landlord", issued.Par_SubDetailName);
+            Assert.Equal("S1", issued.SayadNo);
+            Assert.Equal("Melli", issued.AccountName);
+            Assert.Single(CheckDetailDAL.SelectAll(101, gPardakht));
+            Assert.Equal(book.Leaves[0], CheckDetailDAL.SelectByCheckSerial("1", serial).GSerialId);
+            Assert.Null(CheckDetailDAL.SelectByCheckSerial("0", serial));
+            Assert.Contains(CheckDetailDAL.SelectAll(), c => c.GSerialId == book.Leaves[0]);
+            Assert.Single(CheckDetailDAL.SelectAllByChkps(book.Leaves[0] + "," + Guid.NewGuid()));
+
+            // The lookup offers the blank leaves of the account that the form has not taken yet.
+            List<CheckDetailModel> blank = CheckDetailDAL.SelectCheckDetailForLookUpChkP(book.Account, "0", new List<CheckDetailModel> { new CheckDetailModel { GSerialId = book.Leaves[1] } });
+            Assert.Equal(book.Leaves[2], blank.Single().GSerialId);
+
+            Guid gOther = Guid.NewGuid();
+            CheckDetailDAL.Update_PardakhtId(gOther, gPardakht);
+            Assert.Single(CheckDetailDAL.SelectByPardakhtID(gOther, 101));
+
+            CheckDetailDAL.FreeCheck(book.Leaves[0]);
+            CheckDetailModel freed = CheckDetailDAL.Select(book.Leaves[0]);
+            Assert.Equal("0", freed.CheckStatus);
+            Assert.Null(freed.CheckPrice);
+
+            Issue(book.Leaves[1], gPardakht, "1403/03/02", 10);
+            CheckDetailDAL.ReturnToBaseStatus(book.Leaves[1]);
+            freed = CheckDetailDAL.Select(book.Leaves[1]);
+            Assert.Equal("0", freed.CheckStatus);
+            Assert.Equal(Guid.Empty, freed.GOperID);
+
+            CheckDetailDAL.Delete(book.Leaves[2]);
+            Assert.Null(CheckDetailDAL.Select(book.Leaves[2]));
+            CheckDetailDAL.DeleteByCheckID(book.Book);
+            Assert.Empty(CheckDetailDAL.SelectAllByCheckID(book.Book));
+        }
+
+        [Fact]
+        public void CheckDetail_pass_void_and_their_returns()
+        {
+            long serial = NewSerial();
+            var book = NewBook(serial, 2);
+            Guid gPardakht = Guid.NewGuid();
+            Issue(book.Leaves[0], gPardakht, "1403/03/01", 100);
+            Issue(book.Leaves[1], gPardakht, "1403/03/01", 200);
+
+            // Pass at the bank.
+            ChkpPassModel pass = new ChkpPassModel { PassDate = "1403/03/05", GSerialID = book.Leaves[0], Description = "passed", ChkpTamin = 1, Chkp56 = true };
+            pass.GPassID = ChkpPassDAL.Insert(pass);
+            Guid level5 = NewSubDetail("5001", "Project");
+            CheckDetailDAL.ChkpPass(pass.GPassID, book.Leaves[0], level5, Guid.Empty);
+            CheckDetailModel passed = CheckDetailDAL.SelectByPassID(pass.GPassID).Single();
+            Assert.Equal("2", passed.CheckStatus);
+            Assert.Equal("Project", passed.PassSubDetailName5);
+            Assert.True(ChkpPassDAL.Select(pass.GPassID).Chkp56);
+            Assert.Contains(ChkpPassDAL.SelectAll(1403), p => p.GPassID == pass.GPassID);
+            pass.Description = "passed 2";
+            pass.ChkpTamin = 2;
+            ChkpPassDAL.Update(pass);
+            Assert.Equal(2, ChkpPassDAL.Select(pass.GPassID).ChkpTamin);
+
+            CheckDetailDAL.ReturnBaseFromChkpPass(pass.GPassID);
+            passed = CheckDetailDAL.Select(book.Leaves[0]);
+            Assert.Equal("1", passed.CheckStatus);
+            Assert.Equal(Guid.Empty, passed.GPassID);
+            CheckDetailDAL.ChkpPass(pass.GPassID, book.Leaves[0], Guid.Empty, Guid.Empty);
+            CheckDetailDAL.ReturnBaseFromChkpPassWhenDelete(pass.GPassID);
+            Assert.Empty(CheckDetailDAL.SelectByPassID(pass.GPassID));
+            ChkpPassDAL.Delete(pass.GPassID);
+            Assert.Null(ChkpPassDAL.Select(pass.GPassID));
+
+            // Voiding: the procedure links the leaf, a second call edits the same voiding.
+            Guid gAcc = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblCoding (GAccID, AccCode, AccName) VALUES (@G, N'7001', N'Other income')", ("@G", gAcc));
+            ChkpEbtalModel ebtal = new ChkpEbtalModel { EbtalDate = "1403/03/06", GSerialID = book.Leaves[1], Description = "void", GParAccID = gAcc };
+            ebtal.GEbtalID = ChkpEbtalDAL.EbtalChkp(ebtal);
+            Assert.NotEqual(Guid.Empty, ebtal.GEbtalID);
+            CheckDetailDAL.EbtalCheck(book.Leaves[1], "3");
+            ebtal.Description = "void 2";
+            Assert.Equal(ebtal.GEbtalID, ChkpEbtalDAL.EbtalChkp(ebtal));
+            ChkpEbtalModel voided = ChkpEbtalDAL.Select(ebtal.GEbtalID);
+            Assert.Equal("void 2", voided.Description);
+            Assert.Equal("Other income", voided.ParAccName);
+            Assert.Equal(1, voided.ParKind);
+            Assert.Equal(200, voided.CheckPrice);
+            Assert.Contains(ChkpEbtalDAL.SelectAll(101), e => e.GEbtalID == ebtal.GEbtalID);
+            CheckDetailModel leaf = CheckDetailDAL.Select(book.Leaves[1]);
+            Assert.Equal(ebtal.GEbtalID, leaf.GEbtalID);
+            Assert.Equal("3", leaf.CheckStatus);
+
+            CheckDetailDAL.ReturnEbtalChkp(ebtal.GEbtalID);
+            leaf = CheckDetailDAL.Select(book.Leaves[1]);
+            Assert.Equal("1", leaf.CheckStatus);
+            Assert.Equal(Guid.Empty, leaf.GEbtalID);
+            ChkpEbtalDAL.Delete(ebtal.GEbtalID);
+            Assert.Null(ChkpEbtalDAL.Select(ebtal.GEbtalID));
+        }
+
+        [Fact]
+        public void CheckDetail_first_check_and_collection_of_a_deposit_cheque()
+        {
+            var book = NewBook(NewSerial(), 1);
+            Guid payee = NewSubDetail("3001", "Opening payee");
+            CheckDetailModel first = CheckDetailDAL.Select(book.Leaves[0]);
+            first.CheckStatus = "1"; first.CheckPrice = 900; first.CheckFor = "X"; first.CheckSubject = "Opening"; first.CheckDate = "1403/01/20";
+            first.PardakhtTypeCode = 3; first.Par_GSubDetailID = payee;
+            CheckDetailDAL.FirstCheck(first);
+            CheckDetailModel read = CheckDetailDAL.Select(book.Leaves[0]);
+            Assert.Equal((byte)3, read.PardakhtTypeCode);
+            Assert.Equal("Opening payee", read.SubDetailName4);
+
+            CheckDetailDAL.PrevVosol(book.Leaves[0]);
+            Assert.Equal("7", CheckDetailDAL.Select(book.Leaves[0]).CheckStatus);
+
+            read.CheckStatus = "1"; read.CheckPrice = 50; read.CheckDate = "1403/01/21";
+            CheckDetailDAL.VosuleCheckForVariz(read);
+            Assert.Equal(50, CheckDetailDAL.Select(book.Leaves[0]).CheckPrice);
+            CheckDetailDAL.ReturnVosuleCheckForVariz(book.Leaves[0]);
+            read = CheckDetailDAL.Select(book.Leaves[0]);
+            Assert.Equal("0", read.CheckStatus);
+            Assert.Equal(0, read.CheckPrice);
+        }
+
+        [Fact]
+        public void DastehCheck_books_of_an_account()
+        {
+            long serial = NewSerial();
+            var book = NewBook(serial, 2);
+            Assert.Equal(serial + 1, Convert.ToInt64(DastehCheckDAL.SelectByAccountIdTop(book.Account)));
+            Assert.Null(DastehCheckDAL.SelectByAccountIdTop(Guid.NewGuid()));
+            Assert.True(DastehCheckDAL.SelectByAccountIdBool(book.Account));
+            DastehCheckModel read = DastehCheckDAL.SelectAllByAccountId(book.Account).Single();
+            Assert.Equal(serial, read.SerialFrom);
+            Assert.Equal(1, read.DasteCheckType);
+            Assert.Contains(DastehCheckDAL.SelectAll(), d => d.GCheckId == book.Book);
+            Assert.Equal(book.Book, DastehCheckDAL.SelectAllByChkps("'" + book.Leaves[1] + "'").Single().GCheckId);
+            Assert.Empty(DastehCheckDAL.SelectAllByChkps(""));
+            Assert.Equal("دسته چک فیزیکی", DastehCheckDAL.SelectByDataSet(book.Book).Tables[0].Rows[0]["نوع دسته چک"]);
+
+            Guid other = NewAccount(Unique("AC"));
+            DastehCheckDAL.UpdateAccountNo(book.Book, other);
+            Assert.Equal(other, DastehCheckDAL.Select(book.Book).GAccountId);
+            Assert.Equal(other, CheckDetailDAL.Select(book.Leaves[0]).GAccountId);
+            DastehCheckDAL.Delete(book.Book);
+            Assert.Null(DastehCheckDAL.Select(book.Book));
+        }
+
         [Fact]
         public void Chkd_received_cheque_is_inserted_read_updated_and_deleted()
         {
