@@ -26,7 +26,7 @@ namespace CaldaNia.Tests
         private static Guid NewAccount(string no)
         {
             Guid gAccount = Guid.NewGuid();
-            StandInFixture.Execute("INSERT INTO tblAccountNo (GAccountId, AccountNo, AccountName) VALUES (@G, @No, N'Melli')", ("@G", gAccount), ("@No", no));
+            StandInFixture.Execute("INSERT INTO tblAccountNo (GAccountId, AccountNo, AccountName, GBankID) VALUES (@G, @No, N'Melli', NEWID())", ("@G", gAccount), ("@No", no));
             return gAccount;
         }
 
@@ -350,6 +350,147 @@ namespace CaldaNia.Tests
             Assert.Equal(other, CheckDetailDAL.Select(book.Leaves[0]).GAccountId);
             DastehCheckDAL.Delete(book.Book);
             Assert.Null(DastehCheckDAL.Select(book.Book));
+        }
+
+        [Fact]
+        public void CheckType_insert_select_update_delete()
+        {
+            string name = Unique("Type ");
+            Assert.NotEqual(Guid.Empty, CheckTypeDAL.Insert(name, 25, "25 leaves", Guid.Empty));
+            CheckTypeModel type = CheckTypeDAL.SelectAll().Single(t => t.CheckName == name);
+            Assert.Equal((byte)25, CheckTypeDAL.Select(type.CheckType).CheckNo);
+            CheckTypeDAL.Update(type.CheckType, name, 50, "50 leaves");
+            Assert.Equal("50 leaves", CheckTypeDAL.Select(type.CheckType).Description);
+            CheckTypeDAL.Delete(type.CheckType);
+            Assert.Null(CheckTypeDAL.Select(type.CheckType));
+        }
+
+        [Fact]
+        public void ChkdExtraDesc_titles_by_type()
+        {
+            int type = new Random().Next(1000, 1000000);
+            int id = ChkdExtraDescDAL.Insert("Branch note", type);
+            ChkdExtraDescDAL.Insert("Other", type);
+            Assert.Equal(2, ChkdExtraDescDAL.SelectAll(type).Count);
+            ChkdExtraDescDAL.Update(id, "Branch note 2");
+            Assert.Equal("Branch note 2", ChkdExtraDescDAL.Select(id).ChkdExtraTitle);
+            Assert.Equal(type, ChkdExtraDescDAL.Select(id).ChkdExtraTypeCode);
+            ChkdExtraDescDAL.Delete(id);
+            Assert.Null(ChkdExtraDescDAL.Select(id));
+            Assert.Single(ChkdExtraDescDAL.SelectAll(type));
+        }
+
+        [Fact]
+        public void KasrDetail_lines_of_a_payment()
+        {
+            Guid gPardakht = Guid.NewGuid(), gAcc = Guid.NewGuid(), gTafzil = NewSubDetail("6001", "Bank fee"), gCurrency = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblCoding (GAccID, AccCode, AccName) VALUES (@G, N'8001', N'Fees')", ("@G", gAcc));
+            StandInFixture.Execute("INSERT INTO CurrencyType (GCurrencyTypeID, CurrencyTypeName) VALUES (@G, N'Rial')", ("@G", gCurrency));
+            Guid gKasr = KasrDetailDAL.Insert(gPardakht, 2, gAcc, gTafzil, Guid.Empty, Guid.Empty, 1200m, gCurrency, 1200m, 1m, "fee", Guid.Empty);
+            KasrDetailDAL.Insert(gPardakht, 3, gAcc, gTafzil, Guid.Empty, Guid.Empty, 50m, gCurrency, 50m, 1m, "tax", Guid.Empty);
+
+            KasrDetailModel line = KasrDetailDAL.SelectByParDarID(gPardakht, 2).Single();
+            Assert.Equal("Fees", line.AccName);
+            Assert.Equal("Bank fee", line.TafzilName);
+            Assert.Equal("Rial", line.CurrencyTypeName);
+            Assert.Equal(1200m, KasrDetailDAL.Select(gKasr).Price);
+            Assert.Contains(KasrDetailDAL.SelectAll(), k => k.GKasrDetailID == gKasr);
+
+            KasrDetailDAL.Update(gKasr, gPardakht, 2, gAcc, gTafzil, Guid.Empty, Guid.Empty, 1300m, gCurrency, 1300m, 1m, "fee 2");
+            Assert.Equal("fee 2", KasrDetailDAL.Select(gKasr).Description);
+
+            Guid gNew = Guid.NewGuid();
+            KasrDetailDAL.Update_PardakhtId(gNew, gPardakht);
+            Assert.Empty(KasrDetailDAL.SelectByParDarID(gPardakht, 2));
+            KasrDetailDAL.DeleteByOperKind_ParDarID(gNew, 2);
+            Assert.Empty(KasrDetailDAL.SelectByParDarID(gNew, 2));
+            Assert.Single(KasrDetailDAL.SelectByParDarID(gNew, 3));
+        }
+
+        [Fact]
+        public void PassChkd_settlement_of_an_operation()
+        {
+            Guid gCash = NewCash(Unique("Cash ")), gBank = NewAccount(Unique("AC")), gFeeAcc = Guid.NewGuid(), gTankhah = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblCoding (GAccID, AccCode, AccName) VALUES (@G, N'8101', N'Bank fees')", ("@G", gFeeAcc));
+            StandInFixture.Execute("INSERT INTO TanKhah (GTankhahID, TankhahName) VALUES (@G, N'Petty')", ("@G", gTankhah));
+            Guid gMaster = Guid.NewGuid(), gBankOnly = Guid.NewGuid();
+
+            Guid gPass = PassChkdDAL.Insert(new PassChkdModel
+            {
+                GTransChkdMasterID = gMaster, GCashId = gCash, CashPrice = 100m, GAccountID = gBank, BankPrice = 200m, FishNo = "F1",
+                GTankhahId = gTankhah, TankhahPrice = 50m, GKarmozdAccID = gFeeAcc, KarmozdPrice = 7m
+            });
+            PassChkdModel read = PassChkdDAL.SelectByTransChkdMasterId(gMaster);
+            Assert.Equal(gPass, read.GPassChkdID);
+            Assert.Equal(200m, read.BankPrice);
+            Assert.Equal("F1", read.FishNo);
+            Assert.Equal("Petty", read.Tankhah.TankhahName);
+            Assert.Equal("Bank fees", read.KarmozdAccName);
+            Assert.Equal(7m, read.KarmozdPrice);
+
+            // An unused payment method is stored as NULL and read back as not used.
+            PassChkdDAL.Insert(new PassChkdModel { GTransChkdMasterID = gBankOnly, GAccountID = gBank, BankPrice = 300m, FishNo = "F2" });
+            read = PassChkdDAL.SelectByTransChkdMasterId(gBankOnly);
+            Assert.Equal(Guid.Empty, read.GCashId);
+            Assert.Equal(Guid.Empty, read.GTankhahId);
+            Assert.Equal(300m, read.BankPrice);
+
+            PassChkdDAL.DeleteByTransChkdMasterId(gMaster);
+            Assert.Null(PassChkdDAL.SelectByTransChkdMasterId(gMaster));
+        }
+
+        [Fact]
+        public void BankToCashChkp_transfer_of_a_cheque_issued()
+        {
+            var book = NewBook(NewSerial(), 1);
+            Issue(book.Leaves[0], Guid.NewGuid(), "1403/03/01", 400);
+            Guid gCash = NewCash(Unique("Cash ")), gCash2 = NewCash(Unique("Cash "));
+            Guid gTransfer = BankToCashChkpDAL.Insert("1403/03/10", book.Leaves[0], "to cash", gCash, Guid.Empty);
+            StandInFixture.Execute("INSERT INTO tblSanad (GSanadID, SanadNo, GOperID, OperKind, FinancialYear) VALUES (@S, N'77', @G, 124, 1398)", ("@S", Guid.NewGuid()), ("@G", gTransfer));
+
+            BankToCashChkpModel read = BankToCashChkpDAL.Select(gTransfer);
+            Assert.Equal("77", read.SanadNo);
+            Assert.Equal(400, read.CheckPrice);
+            Assert.Equal(gCash, read.GCashID);
+            Assert.Contains(BankToCashChkpDAL.SelectAll(1398), t => t.GBankToCashID == gTransfer);
+
+            List<ChequeHistory> history = ChkpDAL.SelectHistoryByChkdID(book.Leaves[0]);
+            Assert.Empty(history);
+
+            BankToCashChkpDAL.Update(gTransfer, "1403/03/11", book.Leaves[0], "to cash 2", gCash2);
+            read = BankToCashChkpDAL.Select(gTransfer);
+            Assert.Equal("1403/03/11", read.BankToCashDate);
+            Assert.Equal(gCash2, read.GCashID);
+            BankToCashChkpDAL.Delete(gTransfer);
+            Assert.Null(BankToCashChkpDAL.Select(gTransfer));
+        }
+
+        [Fact]
+        public void Chkp_issued_cheques_by_date_status_and_history()
+        {
+            var book = NewBook(NewSerial(), 2);
+            Guid payee = NewSubDetail("2101", "Supplier");
+            Issue(book.Leaves[0], Guid.NewGuid(), "1392/06/01", 100, payee);
+            Issue(book.Leaves[1], Guid.NewGuid(), "1392/06/02", 200, payee);
+            CheckDetailDAL.EbtalCheck(book.Leaves[1], "3");
+
+            Assert.Single(ChkpDAL.SelectAllByDataSetByDate("1392/06/01", "1392/06/30").Tables[0].Rows);
+            Assert.True(ChkpDAL.ExistChkp("1392/06/01", "1392/06/01"));
+            Assert.False(ChkpDAL.ExistChkp("1392/06/02", "1392/06/30"));
+            Assert.Single(ChkpDAL.SelectByGSubDetailID(payee));
+
+            Guid user = Guid.NewGuid();
+            ChkpDAL.SaveUserStatus(new List<ChkdStatusModel> { new ChkdStatusModel { ChkdStatusCode = "1" }, new ChkdStatusModel { ChkdStatusCode = "2" } }, user);
+            ChkpDAL.SaveUserStatus(new List<ChkdStatusModel> { new ChkdStatusModel { ChkdStatusCode = "2" } }, user);
+            Assert.Equal("2", ChkpDAL.SelectAll_Status(user).Single().ChkdStatusCode);
+
+            // The pass shows in the history once its voucher is booked.
+            Guid gPass = ChkpPassDAL.Insert(new ChkpPassModel { PassDate = "1392/07/01", GSerialID = book.Leaves[0], Description = "pass" });
+            CheckDetailDAL.ChkpPass(gPass, book.Leaves[0], Guid.Empty, Guid.Empty);
+            StandInFixture.Execute("INSERT INTO tblSanad (GSanadID, SanadNo, GOperID, OperKind) VALUES (NEWID(), N'88', @G, 103)", ("@G", gPass));
+            ChequeHistory passed = ChkpDAL.SelectHistoryByChkdID(book.Leaves[0]).Single();
+            Assert.Equal("88", passed.OperNo);
+            Assert.Equal("1392/07/01", passed.OperDate);
         }
 
         [Fact]
