@@ -494,6 +494,126 @@ namespace CaldaNia.Tests
         }
 
         [Fact]
+        public void TransChkdMaster_documents_are_numbered_listed_and_sent()
+        {
+            Guid gCash = NewCash(Unique("Cash ")), gBank = NewAccount(Unique("AC")), gAcc = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblCoding (GAccID, AccCode, AccName) VALUES (@G, N'1301', N'Protested')", ("@G", gAcc));
+            const byte kind = 126;
+            int year = new Random().Next(2000, 100000);
+            Assert.Equal("000001", TransChkdMasterDAL.GetNewCodeByKind(kind, year));
+            TransChkdMasterModel master = new TransChkdMasterModel
+            {
+                TransChkdNo = "000009", TransDate = "1403/05/01", OperKind = kind, Description = "protest", GBankId = gBank, GCashId = gCash,
+                FinancialYear = year, GVakhastCustomerAccId = gAcc
+            };
+            master.GTransChkdMasterId = TransChkdMasterDAL.Insert(master);
+            TransChkdMasterDAL.Insert(new TransChkdMasterModel { TransChkdNo = "000010", TransDate = "1403/05/02", OperKind = kind, FinancialYear = year, Description = "" });
+            Assert.Equal("000011", TransChkdMasterDAL.GetNewCodeByKind(kind, year));
+
+            TransChkdMasterModel read = TransChkdMasterDAL.Select(master.GTransChkdMasterId);
+            Assert.Equal("Protested", read.VakhastCustomerAccName);
+            Assert.Equal("Melli", read.AccountName);
+            Assert.Equal(Guid.Empty, read.GReturnToCustomerAccId);
+            Assert.Equal(new[] { "000010", "000009" }, TransChkdMasterDAL.SelectAllByOperKind(kind, year).Select(m => m.TransChkdNo));
+            Assert.Contains(TransChkdMasterDAL.SelectAll(), m => m.GTransChkdMasterId == master.GTransChkdMasterId);
+
+            master.Description = "protest 2";
+            master.GParID = Guid.NewGuid();
+            TransChkdMasterDAL.Update(master);
+            Assert.Equal("protest 2", TransChkdMasterDAL.SelectByGParID(master.GParID).Description);
+            Assert.Equal(Guid.Empty, TransChkdMasterDAL.SelectByGParID(Guid.NewGuid()).GTransChkdMasterId);
+
+            Guid gSanad = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblSanad (GSanadID, SanadNo) VALUES (@G, N'501')", ("@G", gSanad));
+            master.GSanadId = gSanad;
+            TransChkdMasterDAL.UpdateSanadID(master);
+            Assert.Equal("501", TransChkdMasterDAL.Select(master.GTransChkdMasterId).SanadNo);
+
+            Assert.Contains(TransChkdMasterDAL.SelectForTransfer(), m => m.GTransChkdMasterId == master.GTransChkdMasterId);
+            TransChkdMasterDAL.UpdateSentStatus(master.GTransChkdMasterId, 1);
+            Assert.DoesNotContain(TransChkdMasterDAL.SelectForTransfer(), m => m.GTransChkdMasterId == master.GTransChkdMasterId);
+            TransChkdDAL.UpdateTransMasterStatus(master.GTransChkdMasterId);
+            Assert.Contains(TransChkdMasterDAL.SelectForTransfer(), m => m.GTransChkdMasterId == master.GTransChkdMasterId);
+
+            // InsertUpdate edits an existing document and inserts one under the caller's key.
+            master.TransChkdNo = "000012";
+            TransChkdMasterDAL.InsertUpdate(master);
+            Assert.Equal("000012", TransChkdMasterDAL.Select(master.GTransChkdMasterId).TransChkdNo);
+            TransChkdMasterModel copy = new TransChkdMasterModel { GTransChkdMasterId = Guid.NewGuid(), TransChkdNo = "000013", TransDate = "1403/05/03", OperKind = kind, FinancialYear = year, Description = "" };
+            TransChkdMasterDAL.InsertUpdate(copy);
+            Assert.Equal("000013", TransChkdMasterDAL.Select(copy.GTransChkdMasterId).TransChkdNo);
+
+            TransChkdMasterDAL.Delete(master.GTransChkdMasterId);
+            Assert.Null(TransChkdMasterDAL.Select(master.GTransChkdMasterId));
+        }
+
+        [Fact]
+        public void TransChkd_a_later_operation_blocks_editing_and_dates_clash()
+        {
+            Guid gCash = NewCash(Unique("Cash ")), gBank = NewAccount(Unique("AC"));
+            string checkNo = Unique("E");
+            Guid gChkd = Receive(checkNo, "1403/09/01", 9m, gCash, Guid.NewGuid(), Guid.Empty);
+            Guid gDeposit = Operate(120, "1403/06/10", gBank, Guid.Empty, "1", gChkd);
+            Assert.Single(TransChkdMasterDAL.CanEditCashChkd(gDeposit));
+            Guid gCollect = Operate(122, "1403/06/20", gBank, Guid.Empty, "3", gChkd);
+            List<DORSANEX.CommonLibrary.ErrorEntity> blocked = TransChkdMasterDAL.CanEditCashChkd(gDeposit);
+            Assert.Equal(2, blocked.Count);
+            Assert.Equal(checkNo, blocked[1].ECode);
+            Assert.Single(TransChkdMasterDAL.CanEditCashChkd(gCollect));
+
+            // The collection is dated by the cheque's VosolDate.
+            ChkdModel chkd = ChkdDAL.Select(gChkd);
+            chkd.VosolDate = "1403/06/20"; chkd.DarJarDate = "1403/06/10";
+            ChkdDAL.UpdateStatus(new List<ChkdModel> { chkd });
+            List<ChkdModel> asked = new List<ChkdModel> { new ChkdModel { CheckNo = checkNo, TransDate = "1403/06/15" } };
+            ChkdModel clash = TransChkdDAL.CheckCurrentDate(asked, gDeposit, "1403/06/01", "1403/06/30").Single();
+            Assert.Equal("1403/06/20", clash.OkDate);
+            Assert.Empty(TransChkdDAL.CheckCurrentDate(asked, gCollect, "1403/06/01", "1403/06/30"));
+
+            Assert.Single(TransChkdDAL.SelectAllForTransfer(gCollect));
+            TransChkdDAL.DeleteByTransChkdMasterId(gCollect);
+            Assert.Empty(TransChkdDAL.SelectAllForTransfer(gCollect));
+            Assert.Single(TransChkdMasterDAL.CanEditCashChkd(gDeposit));
+        }
+
+        [Fact]
+        public void TransChkd_numbers_opening_entries_and_upserts()
+        {
+            Guid gCash = NewCash(Unique("Cash "));
+            Guid gDaryaft = Guid.NewGuid();
+            Guid gChkd = Receive(Unique("O"), "1403/09/01", 9m, gCash, gDaryaft, Guid.Empty);
+            int rowId = TransChkdDAL.GetNewRowId(129);
+            string no = TransChkdDAL.GetNewCodeByKind(129);
+            Assert.Equal(6, no.Length);
+
+            // A cash-box change (129) written without touching the cheque.
+            Guid gMaster = TransChkdMasterDAL.Insert(new TransChkdMasterModel { TransChkdNo = no, TransDate = "1403/02/01", OperKind = 129, FinancialYear = 1403, Description = "" });
+            ChkdModel chkd = ChkdDAL.Select(gChkd);
+            chkd.RowId = 1;
+            Assert.Equal(Guid.Empty, TransChkdDAL.Insert_WithOut_Update(gChkd, "1403/02/01", 129, "move", Guid.Empty, gCash, gCash, no, 1403, "x", gMaster, chkd, Guid.Empty));
+            Assert.Equal("", ChkdDAL.Select(gChkd).CheckStatus);
+            Assert.True(TransChkdDAL.HaveAChangedCashCheque(gDaryaft));
+            Assert.False(TransChkdDAL.HaveAChangedCashCheque(Guid.NewGuid()));
+            Assert.Equal(rowId + 1, TransChkdDAL.GetNewRowId(129));
+            Assert.Equal((int.Parse(no) + 1).ToString().PadLeft(6, '0'), TransChkdDAL.GetNewCodeByKind(129));
+
+            TransChkdModel trans = TransChkdDAL.SelectAllByChkdID(gChkd).Single();
+            trans.Description = "moved";
+            Assert.True(TransChkdDAL.InsertUpdate(trans));
+            Assert.Equal("moved", TransChkdDAL.SelectAllByChkdID(gChkd).Single().Description);
+            trans.GTransID = Guid.NewGuid();
+            Assert.True(TransChkdDAL.InsertUpdate(trans));
+            Assert.Equal(2, TransChkdDAL.SelectAllByChkdID(gChkd).Count);
+            trans.GTransID = Guid.NewGuid();
+            trans.GChkdID = Guid.Empty;
+            trans.TransDate = null;
+            Assert.False(TransChkdDAL.InsertUpdate(trans));
+
+            TransChkdMasterDAL.Insert(new TransChkdMasterModel { TransChkdNo = "000001", TransDate = "1403/01/01", OperKind = 99, FinancialYear = 1403, Description = "" });
+            Assert.NotEqual(Guid.Empty, TransChkdDAL.GetMasterIdForFirst());
+        }
+
+        [Fact]
         public void Chkd_received_cheque_is_inserted_read_updated_and_deleted()
         {
             string cashName = Unique("Cash ");
