@@ -167,6 +167,13 @@ CREATE FUNCTION tsql_fmt(uuid, integer) RETURNS text LANGUAGE sql IMMUTABLE AS '
                 foreach (var (op, n) in ops)
                     sb.Append($"CREATE FUNCTION tsql_{n}_{l}_{r}({l}, {r}) RETURNS boolean LANGUAGE sql IMMUTABLE AS 'SELECT $1::{t} {op} $2::{t}';\n")
                       .Append($"CREATE OPERATOR {op} (LEFTARG = {l}, RIGHTARG = {r}, FUNCTION = tsql_{n}_{l}_{r});\n");
+            // A string compared with an integer is converted to the integer type, and an empty or blank string is 0.
+            sb.Append("CREATE FUNCTION tsql_intval(text) RETURNS numeric LANGUAGE sql IMMUTABLE AS $$SELECT CASE WHEN btrim($1) = '' THEN 0 ELSE $1::numeric END$$;\n");
+            foreach (var it in new[] { "integer", "smallint", "bigint" })
+                foreach (var (l, r) in new[] { ("text", it), (it, "text") })
+                    foreach (var (op, n) in ops)
+                        sb.Append($"CREATE FUNCTION tsql_{n}_{l}_{r}({l}, {r}) RETURNS boolean LANGUAGE sql IMMUTABLE AS 'SELECT {(l == "text" ? "tsql_intval($1)" : "$1")} {op} {(r == "text" ? "tsql_intval($2)" : "$2")}';\n")
+                          .Append($"CREATE OPERATOR {op} (LEFTARG = {l}, RIGHTARG = {r}, FUNCTION = tsql_{n}_{l}_{r});\n");
             return sb.ToString();
         }
     }

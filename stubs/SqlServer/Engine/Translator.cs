@@ -260,6 +260,12 @@ namespace SqlServerStandIn.Engine
             throw new SqlError(50000, "The stand-in cannot translate " + b.GetType().Name);
         }
 
+        /// <summary>A CASE result: when other results are integer literals, a text result is converted to int, as
+        /// SQL Server gives the CASE the type of higher precedence.</summary>
+        string CaseResult(ScalarExpression r, List<ScalarExpression> all) =>
+            r is not IntegerLiteral && r is not NullLiteral && Hint(r)?.Type is SqlType.NVarChar or SqlType.VarChar or SqlType.NChar or SqlType.Char
+                && all.Any(o => o is IntegerLiteral) ? "tsql_int((" + E(r) + ")::text)" : E(r);
+
         /// <summary>'True'/'False' compared with a bit column is 1/0.</summary>
         string BitLit(ScalarExpression e, ScalarExpression other) =>
             e is StringLiteral s && s.Value.Trim().ToLowerInvariant() is "true" or "false" && Hint(other)?.Type == SqlType.Bit
@@ -297,11 +303,17 @@ namespace SqlServerStandIn.Engine
                 case TryCastCall c: return Cast(c.Parameter, c.DataType, null);
                 case TryConvertCall c: return Cast(c.Parameter, c.DataType, c.Style);
                 case SearchedCaseExpression c:
-                    return "CASE" + string.Concat(c.WhenClauses.Select(w => " WHEN " + B(w.WhenExpression) + " THEN " + E(w.ThenExpression)))
-                        + (c.ElseExpression != null ? " ELSE " + E(c.ElseExpression) : "") + " END";
+                {
+                    var rs = c.WhenClauses.Select(w => w.ThenExpression).Append(c.ElseExpression).ToList();
+                    return "CASE" + string.Concat(c.WhenClauses.Select(w => " WHEN " + B(w.WhenExpression) + " THEN " + CaseResult(w.ThenExpression, rs)))
+                        + (c.ElseExpression != null ? " ELSE " + CaseResult(c.ElseExpression, rs) : "") + " END";
+                }
                 case SimpleCaseExpression c:
-                    return "CASE " + E(c.InputExpression) + string.Concat(c.WhenClauses.Select(w => " WHEN " + E(w.WhenExpression) + " THEN " + E(w.ThenExpression)))
-                        + (c.ElseExpression != null ? " ELSE " + E(c.ElseExpression) : "") + " END";
+                {
+                    var rs = c.WhenClauses.Select(w => w.ThenExpression).Append(c.ElseExpression).ToList();
+                    return "CASE " + E(c.InputExpression) + string.Concat(c.WhenClauses.Select(w => " WHEN " + E(w.WhenExpression) + " THEN " + CaseResult(w.ThenExpression, rs)))
+                        + (c.ElseExpression != null ? " ELSE " + CaseResult(c.ElseExpression, rs) : "") + " END";
+                }
                 case CoalesceExpression c: return "coalesce(" + string.Join(", ", c.Expressions.Select(E)) + ")";
                 case NullIfExpression n: return "nullif(" + E(n.FirstExpression) + ", " + E(n.SecondExpression) + ")";
                 case IIfCall i: return "(CASE WHEN " + B(i.Predicate) + " THEN " + E(i.ThenExpression) + " ELSE " + E(i.ElseExpression) + " END)";
