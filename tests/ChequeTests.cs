@@ -614,6 +614,172 @@ namespace CaldaNia.Tests
         }
 
         [Fact]
+        public void Chkd_spent_on_a_payment_and_returned_to_the_cash_box()
+        {
+            Guid gCash = NewCash(Unique("Cash ")), gCash2 = NewCash(Unique("Cash ")), gPardakht = Guid.NewGuid();
+            Guid supplier = NewSubDetail("2201", "Supplier");
+            Guid gChkd = Receive(Unique("K"), "1403/09/01", 30m, gCash, Guid.NewGuid(), Guid.Empty);
+            Guid gOther = Receive(Unique("K"), "1403/09/01", 40m, gCash, Guid.NewGuid(), Guid.Empty);
+            Operate(119, "1403/03/01", Guid.Empty, gPardakht, "0", gChkd);
+            ChkdModel spent = ChkdDAL.SelectAll_Kharj(119, gPardakht).Single();
+            Assert.Equal(gChkd, spent.GChkdID);
+            Assert.Equal(1, spent.RowId);
+            Assert.Empty(ChkdDAL.SelectAll_Kharj(120, gPardakht));
+
+            spent.CheckStatus = "";
+            StandInFixture.Execute("UPDATE tblChkd SET GParID = @P, GSubDetailId_Par = @S WHERE GChkdID = @G", ("@P", gPardakht), ("@S", supplier), ("@G", gChkd));
+            ChkdDAL.ReturnToBaseStatus(spent);
+            ChkdModel read = ChkdDAL.Select(gChkd);
+            Assert.Equal("", read.CheckStatus);
+            Assert.Equal(Guid.Empty, read.GParID);
+            Assert.Equal(Guid.Empty, read.GSubDetailId_Par);
+
+            read.GCashID = gCash2; read.CashDate = "1403/04/01"; read.LockDate = "1403/04/02";
+            ChkdDAL.UpdateCashDate(new List<ChkdModel> { read });
+            read = ChkdDAL.Select(gChkd);
+            Assert.Equal(gCash2, read.Cash.GCashID);
+            Assert.Equal("1403/04/02", read.LockDate);
+            Assert.Equal(40m, ChkdDAL.Select(gOther).CheckPrice);
+
+            read.ReturnToCustomerTasvie = true;
+            ChkdDAL.UpdateReturnToCustomerTasvie(read);
+            Assert.Equal(true, StandInFixture.Execute("SELECT ReturnToCustomerTasvie FROM tblChkd WHERE GChkdID = @G", ("@G", gChkd)));
+        }
+
+        [Fact]
+        public void Chkd_customer_totals_count_open_and_protested_cheques()
+        {
+            Guid gCash = NewCash(Unique("Cash ")), customer = NewSubDetail("1101", "Buyer");
+            Receive(Unique("P"), "1403/05/01", 100m, gCash, Guid.NewGuid(), customer);
+            Receive(Unique("P"), "1403/05/01", 200m, gCash, Guid.NewGuid(), customer, status: "6");
+            Receive(Unique("P"), "1403/05/10", 400m, gCash, Guid.NewGuid(), customer, status: "0");
+            Receive(Unique("P"), "1403/05/01", 800m, gCash, Guid.NewGuid(), customer, status: "2");
+
+            CustomerChequeStatusModel totals = ChkdDAL.SelectCustomerChequeStatus(customer, "1403/05/05");
+            Assert.Equal(1500m, totals.ChequePrice);
+            Assert.Equal(700m, totals.VosoolNashodePrice);
+            Assert.Equal(200m, totals.VakhastPrice);
+            Assert.Equal(300m, ChkdDAL.SelectChequePriceByDate(customer, "1403/05/10"));
+            Assert.Equal(0m, ChkdDAL.SelectChequePriceByDate(Guid.NewGuid(), "1403/05/10"));
+            Assert.Equal(new[] { 100m, 200m }, ChkdDAL.SelectByGSubDetailID(customer).Select(c => c.CheckPrice).OrderBy(p => p));
+
+            Guid invoice = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO SaleFactorMaster (GSaleFactorMasterID, GSubDetailID4, SaleFactorDate) VALUES (@G, @S, N'1403/05/05')", ("@G", invoice), ("@S", customer));
+            System.Data.DataRow printed = ChkdDAL.SelectCustomerChequeStatusForPrint("'" + invoice + "'").Tables[0].Rows[0];
+            Assert.Equal(700m, Convert.ToDecimal(printed["چک وصول نشده"]));
+            Assert.Equal(0m, Convert.ToDecimal(ChkdDAL.SelectCustomerChequeStatusForPrint("").Tables[0].Rows[0]["جمع چک"]));
+        }
+
+        [Fact]
+        public void Chkd_status_choices_of_a_user()
+        {
+            Guid user = Guid.NewGuid();
+            List<ChkdStatusModel> statuses = ChkdDAL.SelectAll_Status(user);
+            Assert.Equal(8, statuses.Count);
+            Assert.All(statuses, s => Assert.Equal("9", s.ChsU));
+            ChkdDAL.SaveUserStatus(new List<ChkdStatusModel> { new ChkdStatusModel { ChkdStatusCode = "1" }, new ChkdStatusModel { ChkdStatusCode = "5" } }, user);
+            ChkdDAL.SaveUserStatus(new List<ChkdStatusModel> { new ChkdStatusModel { ChkdStatusCode = "5" } }, user);
+            statuses = ChkdDAL.SelectAll_Status(user);
+            Assert.Equal("5", statuses.Single(s => s.ChkdStatusCode == "5").ChsU);
+            Assert.Equal("9", statuses.Single(s => s.ChkdStatusCode == "1").ChsU);
+            Assert.Equal("9", ChkdDAL.SelectAll_Status(Guid.NewGuid()).Single(s => s.ChkdStatusCode == "5").ChsU);
+        }
+
+        [Fact]
+        public void Chkd_lists_of_cash_boxes_accounts_and_date_range()
+        {
+            string cashName = Unique("Cash ");
+            Guid gCash = NewCash(cashName), gBank = NewAccount(Unique("AC"));
+            Receive(Unique("L"), "1403/05/01", 1m, gCash, Guid.NewGuid(), Guid.Empty);
+            Assert.Contains(ChkdDAL.SelectAllCash(), c => c.CashName == cashName);
+            Assert.Contains(ChkdDAL.SelectAllAccountNo(), a => a.GAccountId == gBank && a.AccountName == "Melli");
+            SanadCriteria dates = ChkdDAL.SelectDates();
+            Assert.True(string.CompareOrdinal(dates.MinDate, "1403/05/01") <= 0 && string.CompareOrdinal(dates.MaxDate, "1403/05/01") >= 0);
+        }
+
+        [Fact]
+        public void Chkd_opening_cheques_are_listed_apart()
+        {
+            Guid gCash = NewCash(Unique("Cash ")), customer = NewSubDetail("1201", "Old customer");
+            string checkNo = Unique("F");
+            Guid gFirst = ChkdDAL.InsertorUpdate(Guid.Empty, checkNo, "1403/01/20", 60m, "", "opening", "1402/12/29", Guid.Empty, 99, "نزد صندوق", "", "",
+                gCash, Guid.Empty, Guid.Empty, "", "", Guid.Empty, "", customer, Guid.Empty, "", "", "", "", Guid.Empty);
+            Operate(99, "1402/12/29", Guid.Empty, Guid.Empty, "نزد صندوق", gFirst);
+            ChkdModel first = ChkdDAL.SelectAll_First(Guid.NewGuid()).Single(c => c.GChkdID == gFirst);
+            Assert.Equal("Old customer", first.SubDetailName_Dar);
+            Assert.Equal(1, first.MaxRowId);
+            Assert.Contains(ChkdDAL.SelectAll_FirstByDataSet().Tables[0].Rows.Cast<System.Data.DataRow>(), r => (string)r["CheckNo"] == checkNo) ;
+        }
+
+        [Fact]
+        public void Chkd_open_cheques_by_due_date_and_by_status()
+        {
+            Guid gCash = NewCash(Unique("Cash ")), customer = NewSubDetail("1301", "Due customer"), gDaryaft = Guid.NewGuid();
+            StandInFixture.Execute(@"INSERT INTO tblDaryaft (GDaryaftID, DaryaftNo, DaryaftDate) VALUES (@G, N'5', N'1393/01/05')
+INSERT INTO DaryaftDetail (GDaryaftID, GTafzilID) VALUES (@G, @S)", ("@G", gDaryaft), ("@S", customer));
+            Guid open = Receive(Unique("S"), "1393/02/01", 10m, gCash, gDaryaft, customer);
+            Receive(Unique("S"), "1393/02/02", 20m, gCash, Guid.NewGuid(), customer, status: "2");
+            Receive(Unique("S"), "1393/02/03", 30m, gCash, Guid.NewGuid(), customer, status: "5");
+
+            List<ChkdModel> due = ChkdDAL.SelectAllBySarDate("1393/02/01", "1393/02/30", Guid.Empty, 0);
+            Assert.Equal(new[] { 10m, 30m }, due.Select(c => c.CheckPrice).OrderBy(p => p));
+            Assert.Equal("5", due.Single(c => c.CheckPrice == 30m).CheckStatus);
+
+            List<ChkdModel> inBox = ChkdDAL.SelectAllByStatus("ISNULL(tblChkd.CheckStatus, '') = '' AND tblChkd.SarDate LIKE '1393/02/%'", Guid.NewGuid(), gCash);
+            ChkdModel listed = inBox.Single();
+            Assert.Equal(open, listed.GChkdID);
+            Assert.Equal(1, listed.RowId);
+            Assert.Empty(ChkdDAL.SelectAllByStatus("ISNULL(tblChkd.CheckStatus, '') = ''", Guid.NewGuid(), Guid.NewGuid()));
+        }
+
+        [Fact]
+        public void Chkd_reports_by_status_on_a_date()
+        {
+            Guid gCash = NewCash(Unique("Cash ")), gBank = NewAccount(Unique("AC")), customer = NewSubDetail("1401", "Report customer");
+            Guid gCustomer = Guid.NewGuid(), gBranch = Guid.NewGuid();
+            StandInFixture.Execute(@"UPDATE Cash SET GDarTafzilID = @S WHERE GCashID = @C
+INSERT INTO tblCustomer (GCustomerId, CustName, GSubDetailID, EconomNo, NationalID) VALUES (@Cu, N'Report customer', @S, N'E1', N'N1')
+INSERT INTO Branches (GBranchId, BranchName) VALUES (@B, N'North')
+INSERT INTO Customer2Branch (GCustomerID, GBranchID) VALUES (@Cu, @B)", ("@S", customer), ("@C", gCash), ("@Cu", gCustomer), ("@B", gBranch));
+            Guid deposited = Receive(Unique("R"), "1394/03/01", 10m, gCash, Guid.NewGuid(), customer);
+            Guid returned = Receive(Unique("R"), "1394/03/02", 20m, gCash, Guid.NewGuid(), customer);
+            Operate(120, "1394/03/05", gBank, Guid.Empty, "1", deposited);
+            Operate(127, "1394/03/06", Guid.Empty, Guid.Empty, "4", returned);
+
+            // The status on 1394/03/05 is taken from the operations up to that date.
+            List<ChkdModel> report = ChkdDAL.SelectReport("1394/03/05", "1394/03/01", "1394/03/30", "", "9999/99/99", Guid.NewGuid(), "", customer, false);
+            Assert.Equal(2, report.Count);
+            Assert.Equal("1", report.Single(c => c.GChkdID == deposited).CheckStatus);
+            Assert.Equal("", report.Single(c => c.GChkdID == returned).CheckStatus);
+            Assert.Equal("4", report.Single(c => c.GChkdID == returned).EndStatusCode);
+            Assert.Equal("North", report[0].BranchesName);
+            Assert.Equal("E1", report[0].EconomNo_Dar);
+
+            ChkdModel bargashti = ChkdDAL.SelectReport_BargashtiByBranches("'" + gBranch + "'", "1394/03/01", "1394/03/30").Single();
+            Assert.Equal(returned, bargashti.GChkdID);
+            Assert.Equal("North", bargashti.BranchesName);
+            Assert.Empty(ChkdDAL.SelectReport_BargashtiByBranches("'" + Guid.NewGuid() + "'", "1394/03/01", "1394/03/30"));
+
+            ChkdModel inBank = ChkdDAL.SelectReport("1394/03/01", "1394/03/30", 120, Guid.NewGuid()).Single(c => c.GChkdID == deposited);
+            Assert.Equal("1", inBank.CheckStatus);
+            Assert.Equal(3, Convert.ToInt32(StandInFixture.Execute("SELECT StPriority FROM tblTransChkd WHERE GChkdID = @G", ("@G", deposited))));
+        }
+
+        [Fact]
+        public void Chkd_monthly_report_of_cheques_received_and_issued()
+        {
+            Guid gCash = NewCash(Unique("Cash "));
+            Receive(Unique("Y"), "1395/04/10", 500m, gCash, Guid.NewGuid(), Guid.Empty);
+            Receive(Unique("Y"), "1395/04/11", 300m, gCash, Guid.NewGuid(), Guid.Empty, status: "1");
+            var book = NewBook(NewSerial(), 1);
+            Issue(book.Leaves[0], Guid.NewGuid(), "1395/04/12", 600);
+            System.Data.DataRow row = ChkdDAL.SelectReportInMonth("1395/01/01", "1395/12/29").Tables[0].Rows.Cast<System.Data.DataRow>().Single();
+            Assert.Equal("تیر 1395", row["سال و ماه"]);
+            Assert.Equal(800m, Convert.ToDecimal(row["جمع چکهای دریافتی"]));
+            Assert.Equal(200m, Convert.ToDecimal(row["اختلاف مبلغ چکهای دریافتی و پرداختی"]));
+        }
+
+        [Fact]
         public void Chkd_received_cheque_is_inserted_read_updated_and_deleted()
         {
             string cashName = Unique("Cash ");

@@ -145,7 +145,10 @@ GO
 CREATE TABLE tblCustomer (
     GCustomerId uniqueidentifier NOT NULL PRIMARY KEY,
     CustNo nvarchar(50) NULL,
-    CustName nvarchar(200) NULL
+    CustName nvarchar(200) NULL,
+    GSubDetailID uniqueidentifier NULL,
+    EconomNo nvarchar(50) NULL,
+    NationalID nvarchar(20) NULL
 )
 GO
 CREATE TABLE tblOrganDesc (

@@ -97,3 +97,39 @@ RETURNS TABLE
 AS
 RETURN (SELECT GSubDetailID, GDetailID, SubDetailCode, SubDetailName FROM tblSubDetailGroup)
 GO
+-- Area 7 (customers): the branches a customer (by its detail-ledger item) belongs to.
+CREATE TABLE Branches (
+    BranchId int IDENTITY(1,1) NOT NULL,
+    GBranchId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    BranchName nvarchar(200) NULL
+)
+GO
+CREATE TABLE Customer2Branch (
+    Customer2BranchID int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    GCustomerID uniqueidentifier NOT NULL,
+    GBranchID uniqueidentifier NOT NULL
+)
+GO
+-- Sales (no area of this library): an invoice's customer and date.
+CREATE TABLE SaleFactorMaster (
+    SaleFactorMasterID int IDENTITY(1,1) NOT NULL,
+    GSaleFactorMasterID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GSubDetailID4 uniqueidentifier NULL,
+    SaleFactorDate nvarchar(10) NULL
+)
+GO
+-- Area 7: the names of the branches of the customer whose detail-ledger item is @GSubDetailID,
+-- separated by commas; NULL when it has none.
+CREATE FUNCTION GetBranchesNameByCustomer (@GSubDetailID uniqueidentifier)
+RETURNS nvarchar(1000)
+AS
+BEGIN
+    DECLARE @Names nvarchar(1000)
+    SELECT @Names = STRING_AGG(B.BranchName, N', ')
+    FROM tblCustomer AS C
+        INNER JOIN Customer2Branch AS CB ON C.GCustomerId = CB.GCustomerID
+        INNER JOIN Branches AS B ON CB.GBranchID = B.GBranchId
+    WHERE C.GSubDetailID = @GSubDetailID
+    RETURN @Names
+END
+GO

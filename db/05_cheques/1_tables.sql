@@ -264,3 +264,9 @@ CREATE TABLE KasrDetail (
     GCompanyID uniqueidentifier NULL
 )
 GO
+-- Solar months: MonthCode '01'..'12' as SUBSTRING(date, 6, 2) gives it.
+CREATE TABLE Month (
+    MonthCode nvarchar(2) NOT NULL PRIMARY KEY,
+    MonthName nvarchar(20) NULL
+)
+GO

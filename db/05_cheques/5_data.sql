@@ -18,3 +18,16 @@ INSERT INTO ChkpStatus (ChkpStatusCode, ChkpStatusName) VALUES ('2', N'پاس ش
 INSERT INTO ChkpStatus (ChkpStatusCode, ChkpStatusName) VALUES ('3', N'باطل شده')
 INSERT INTO ChkpStatus (ChkpStatusCode, ChkpStatusName) VALUES ('7', N'برگشت از وصول')
 GO
+INSERT INTO Month (MonthCode, MonthName) VALUES ('01', N'فروردین')
+INSERT INTO Month (MonthCode, MonthName) VALUES ('02', N'اردیبهشت')
+INSERT INTO Month (MonthCode, MonthName) VALUES ('03', N'خرداد')
+INSERT INTO Month (MonthCode, MonthName) VALUES ('04', N'تیر')
+INSERT INTO Month (MonthCode, MonthName) VALUES ('05', N'مرداد')
+INSERT INTO Month (MonthCode, MonthName) VALUES ('06', N'شهریور')
+INSERT INTO Month (MonthCode, MonthName) VALUES ('07', N'مهر')
+INSERT INTO Month (MonthCode, MonthName) VALUES ('08', N'آبان')
+INSERT INTO Month (MonthCode, MonthName) VALUES ('09', N'آذر')
+INSERT INTO Month (MonthCode, MonthName) VALUES ('10', N'دی')
+INSERT INTO Month (MonthCode, MonthName) VALUES ('11', N'بهمن')
+INSERT INTO Month (MonthCode, MonthName) VALUES ('12', N'اسفند')
+GO
