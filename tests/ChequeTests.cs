@@ -780,6 +780,68 @@ INSERT INTO Customer2Branch (GCustomerID, GBranchID) VALUES (@Cu, @B)", ("@S", c
         }
 
         [Fact]
+        public void CheckDetail_reports_of_cheques_issued()
+        {
+            var book = NewBook(NewSerial(), 3);
+            Guid gPardakht = Guid.NewGuid(), payee = NewSubDetail("2301", "Report payee");
+            StandInFixture.Execute(@"INSERT INTO tblPardakht (GPardakhtID, PardakhtNo, PardakhtDate, Description) VALUES (@G, N'31', N'1396/02/01', N'rent')
+INSERT INTO PardakhtDetail (GPardakhtID, GTafzilID) VALUES (@G, @S)", ("@G", gPardakht), ("@S", payee));
+            Issue(book.Leaves[0], gPardakht, "1396/03/01", 100, payee);
+            Issue(book.Leaves[1], gPardakht, "1396/03/02", 200, payee);
+            Guid gPass = ChkpPassDAL.Insert(new ChkpPassModel { PassDate = "1396/03/05", GSerialID = book.Leaves[1], Description = "" });
+            CheckDetailDAL.ChkpPass(gPass, book.Leaves[1], Guid.Empty, Guid.Empty);
+
+            System.Data.DataTable issued = CheckDetailDAL.SelectReport("1396/03/01", "1396/03/31", "1396/01/01", "1396/12/29", 0m, 1000000m, 1, false, Guid.NewGuid(), false).Tables[0];
+            System.Data.DataRow row = issued.Rows.Cast<System.Data.DataRow>().Single(r => (Guid)r["GSerialId"] == book.Leaves[0]);
+            Assert.Equal("Report payee", row["PardakhtName"]);
+            Assert.Equal("31", row["PardakhtNo"]);
+            Assert.DoesNotContain(issued.Rows.Cast<System.Data.DataRow>(), r => (Guid)r["GSerialId"] == book.Leaves[1]);
+
+            System.Data.DataTable all = CheckDetailDAL.SelectReport("1396/03/01", "1396/03/31", "1396/01/01", "1396/12/29", 0m, 1000000m, 0, false, Guid.NewGuid(), false).Tables[0];
+            row = all.Rows.Cast<System.Data.DataRow>().Single(r => (Guid)r["GSerialId"] == book.Leaves[1]);
+            Assert.Equal("1396/03/05", row["PassDate"]);
+            Assert.Equal("پاس شده", row["EndStatusName"]);
+            Assert.DoesNotContain(all.Rows.Cast<System.Data.DataRow>(), r => (Guid)r["GSerialId"] == book.Leaves[2]);
+
+            System.Data.DataTable byCodes = CheckDetailDAL.SelectReport("1396/03/01", "1396/03/31", "1396/01/01", "1396/12/29", 150m, 1000000m,
+                " OR tblCheckDetail.CheckStatus IN ('1', '2')", false, Guid.NewGuid(), false).Tables[0];
+            Assert.Equal(book.Leaves[1], (Guid)byCodes.Rows.Cast<System.Data.DataRow>().Single(r => (Guid)r["GCheckId"] == book.Book)["GSerialId"]);
+
+            System.Data.DataTable printed = CheckDetailDAL.SelectForReport(book.Book).Tables[0];
+            Assert.Equal(3, printed.Rows.Count);
+            Assert.Equal("سفید", printed.Rows[2]["وضعیت چک"]);
+            Assert.Equal("Report payee", printed.Rows[0]["نام دریافت کننده"]);
+            Assert.Equal("31", printed.Rows[1]["شماره پرداخت"]);
+        }
+
+        [Fact]
+        public void Chkd_history_names_the_party_of_each_operation()
+        {
+            string cash2Name = Unique("Cash ");
+            Guid gCash = NewCash(Unique("Cash ")), gCash2 = NewCash(cash2Name), customer = NewSubDetail("1501", "Drawer"), supplier = NewSubDetail("2501", "Payee");
+            Guid gChkd = Receive(Unique("W"), "1397/06/01", 5m, gCash, Guid.NewGuid(), customer);
+            Guid gPardakht = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblPardakht (GPardakhtID, PardakhtNo, PardakhtDate) VALUES (@G, N'41', N'1397/02/01')", ("@G", gPardakht));
+
+            Guid gMove = Operate(129, "1397/01/15", Guid.Empty, Guid.Empty, "", gChkd);
+            StandInFixture.Execute("UPDATE tblTransChkd SET GCashId = @C WHERE GTransChkdMasterId = @M", ("@C", gCash2), ("@M", gMove));
+            Guid gSpend = Operate(119, "1397/02/01", Guid.Empty, gPardakht, "0", gChkd);
+            StandInFixture.Execute("UPDATE tblTransChkd SET GSubDetailID_Par = @S WHERE GTransChkdMasterId = @M", ("@S", supplier), ("@M", gSpend));
+            Guid gBack = Operate(128, "1397/03/01", Guid.Empty, Guid.Empty, "", gChkd);
+            Guid gReturn = Operate(127, "1397/04/01", Guid.Empty, Guid.Empty, "4", gChkd);
+            foreach ((Guid m, int k) in new[] { (gBack, 128), (gReturn, 127) })
+                StandInFixture.Execute("INSERT INTO tblSanad (GSanadID, GOperID, OperKind) VALUES (NEWID(), @M, @K)", ("@M", m), ("@K", k));
+
+            List<ChequeHistory> history = ChkdDAL.SelectHistoryByChkdID(gChkd);
+            Assert.Equal(new[] { "1397/01/15", "1397/02/01", "1397/03/01", "1397/04/01" }, history.Select(h => h.OperDate));
+            Assert.Equal(cash2Name, history[0].CustomerName);
+            Assert.Equal("Drawer", history[3].CustomerName);
+            Assert.Equal("Payee", history[1].CustomerName);
+            Assert.EndsWith("41", history[1].Description);
+            Assert.Equal("Drawer", history[2].CustomerName);
+        }
+
+        [Fact]
         public void Chkd_received_cheque_is_inserted_read_updated_and_deleted()
         {
             string cashName = Unique("Cash ");
