@@ -842,6 +842,71 @@ INSERT INTO PardakhtDetail (GPardakhtID, GTafzilID) VALUES (@G, @S)", ("@G", gPa
         }
 
         [Fact]
+        public void Cheques_and_their_operations_are_copied_into_another_database()
+        {
+            const string copyDb = "cheque_copy";
+            var csb = new System.Data.SqlClient.SqlConnectionStringBuilder(System.Configuration.ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString) { InitialCatalog = copyDb };
+            string destination = csb.ConnectionString;
+
+            // Cheques issued: the book, its leaves, a pass and a voiding.
+            var book = NewBook(NewSerial(), 2);
+            Guid gPardakht = Guid.NewGuid();
+            Issue(book.Leaves[0], gPardakht, "1403/03/01", 100);
+            Issue(book.Leaves[1], gPardakht, "1403/03/02", 200);
+            DastehCheckModel dasteh = DastehCheckDAL.Select(book.Book);
+            DastehCheckDAL.InsertInOtherDB(new List<DastehCheckModel> { dasteh }, destination);
+            DastehCheckDAL.InsertToOtherDB(new List<DastehCheckModel> { dasteh }, destination);
+            Assert.Single(DastehCheckDAL.SelectAll(DatabaseName: copyDb), d => d.GCheckId == book.Book);
+            List<CheckDetailModel> leaves = CheckDetailDAL.SelectAllByCheckID(book.Book);
+            CheckDetailDAL.InsertInOtherDB(leaves.Take(1).ToList(), destination);
+            CheckDetailDAL.InsertToOtherDB(leaves, destination);
+            Assert.Equal(2, CheckDetailDAL.SelectAllByCheckID(book.Book, DatabaseName: copyDb).Count);
+
+            ChkpPassModel pass = new ChkpPassModel { PassDate = "1403/03/05", GSerialID = book.Leaves[0], Description = "pass", Chkp56 = true };
+            pass.GPassID = ChkpPassDAL.Insert(pass);
+            ChkpPassDAL.InsertInOtherDB(ChkpPassDAL.Select(pass.GPassID), destination);
+            Assert.True(ChkpPassDAL.Select(pass.GPassID, DatabaseName: copyDb).Chkp56);
+            ChkpEbtalModel ebtal = new ChkpEbtalModel { EbtalDate = "1403/03/06", GSerialID = book.Leaves[1], Description = "void" };
+            ebtal.GEbtalID = ChkpEbtalDAL.EbtalChkp(ebtal);
+            ChkpEbtalDAL.InsertInOtherDB(ebtal, destination);
+            ebtal.Description = "void 2";
+            ChkpEbtalDAL.InsertInOtherDB(ebtal, destination);
+            Assert.Equal("void 2", ChkpEbtalDAL.Select(ebtal.GEbtalID, DatabaseName: copyDb).Description);
+
+            // A cheque received and its deposit: the copy updates a cheque already there.
+            Guid gCash = NewCash(Unique("Cash ")), gBank = NewAccount(Unique("AC"));
+            Guid gChkd = Receive(Unique("Z"), "1403/07/01", 70m, gCash, Guid.NewGuid(), Guid.Empty);
+            ChkdModel chkd = ChkdDAL.Select(gChkd);
+            ChkdDAL.InsertorUpdate(gChkd, chkd.CheckNo, chkd.SarDate, chkd.CheckPrice, "", "", chkd.DaryaftDate, chkd.GOperID, 100, "", "", "", gCash,
+                Guid.Empty, Guid.Empty, "", "", Guid.Empty, "", Guid.Empty, Guid.Empty, "", "", "", "", Guid.Empty, DatabaseName: copyDb);
+            Guid gDeposit = Operate(120, "1403/03/10", gBank, Guid.Empty, "1", gChkd);
+            chkd = ChkdDAL.Select(gChkd);
+            chkd.GCompanyID = Guid.Empty;
+            ChkdDAL.InsertInOtherDB(new List<ChkdModel> { chkd }, destination);
+            Assert.Equal("1", ChkdDAL.Select(gChkd, DatabaseName: copyDb).CheckStatus);
+            ChkdModel absent = ChkdDAL.Select(Receive(Unique("Z"), "1403/07/01", 1m, gCash, Guid.NewGuid(), Guid.Empty));
+            ChkdDAL.InsertInOtherDB(new List<ChkdModel> { absent }, destination);
+            Assert.Equal(Guid.Empty, ChkdDAL.Select(absent.GChkdID, DatabaseName: copyDb).GChkdID);
+
+            TransChkdMasterModel master = TransChkdMasterDAL.Select(gDeposit);
+            TransChkdMasterDAL.InsertInOtherDB(master, destination);
+            chkd.RowId = 1;
+            TransChkdDAL.InsertInOtherDB(new List<ChkdModel> { chkd }, master, destination);
+            TransChkdDAL.InsertInOtherDB(new List<ChkdModel> { chkd }, master, destination);
+            Assert.Equal(120, TransChkdDAL.SelectAllByChkdID(gChkd, DatabaseName: copyDb).Single().OperKind);
+            Assert.Equal(master.TransChkdNo, TransChkdMasterDAL.Select(gDeposit, DatabaseName: copyDb).TransChkdNo);
+
+            PassChkdDAL.Insert(new PassChkdModel { GTransChkdMasterID = gDeposit, GAccountID = gBank, BankPrice = 70m, FishNo = "F" });
+            PassChkdModel settlement = PassChkdDAL.SelectByTransChkdMasterId(gDeposit);
+            PassChkdDAL.InsertInOtherDB(settlement, destination);
+            Assert.Equal(settlement.GPassChkdID, PassChkdDAL.SelectByTransChkdMasterId(gDeposit, DatabaseName: copyDb).GPassChkdID);
+
+            Guid gKasr = KasrDetailDAL.Insert(gPardakht, 2, Guid.NewGuid(), Guid.Empty, Guid.Empty, Guid.Empty, 5m, Guid.Empty, 5m, 1m, "fee", Guid.Empty);
+            KasrDetailDAL.InsertInOtherDB(KasrDetailDAL.SelectByParDarID(gPardakht, 2), destination);
+            Assert.Equal(5m, KasrDetailDAL.Select(gKasr, DatabaseName: copyDb).Price);
+        }
+
+        [Fact]
         public void Chkd_received_cheque_is_inserted_read_updated_and_deleted()
         {
             string cashName = Unique("Cash ");
