@@ -52,7 +52,7 @@ ORDER BY Ckd.GChkdID";
 
             sqlCom.Parameters.AddWithValue("@FromDate", FromDate);
             sqlCom.Parameters.AddWithValue("@ToDate", ToDate);
-            sqlCom.Parameters.AddWithValue("@ChkdStatusCode", 120);
+            sqlCom.Parameters.AddWithValue("@ChkdStatusCode", ChkdStatusCode);
 
             IDataReader reader = sqlCom.ExecuteReader();
 
