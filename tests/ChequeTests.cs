@@ -763,6 +763,9 @@ INSERT INTO Customer2Branch (GCustomerID, GBranchID) VALUES (@Cu, @B)", ("@S", c
             ChkdModel inBank = ChkdDAL.SelectReport("1394/03/01", "1394/03/30", 120, Guid.NewGuid()).Single(c => c.GChkdID == deposited);
             Assert.Equal("1", inBank.CheckStatus);
             Assert.Equal(3, Convert.ToInt32(StandInFixture.Execute("SELECT StPriority FROM tblTransChkd WHERE GChkdID = @G", ("@G", deposited))));
+            ChkdModel back = ChkdDAL.SelectReport("1394/03/01", "1394/03/30", 127, Guid.NewGuid()).Single(c => c.GSubDetailId_Dar == customer);
+            Assert.Equal(returned, back.GChkdID);
+            Assert.Equal("4", back.CheckStatus);
         }
 
         [Fact]
