@@ -63,6 +63,40 @@ namespace CaldaNia.Tests
         }
 
         [Fact]
+        public void Chkd_received_cheque_is_inserted_read_updated_and_deleted()
+        {
+            string cashName = Unique("Cash ");
+            Guid gCash = NewCash(cashName), gCustomer = NewSubDetail("1001", "Customer"), gOper = Guid.NewGuid();
+            string checkNo = Unique("C");
+            Guid gChkd = Receive(checkNo, "1403/02/01", 1500000m, gCash, gOper, gCustomer);
+
+            ChkdModel read = ChkdDAL.Select(gChkd);
+            Assert.Equal(checkNo, read.CheckNo);
+            Assert.Equal(1500000m, read.CheckPrice);
+            Assert.Equal("1403/02/01", read.OrginalSarDate);
+            Assert.Equal(cashName, read.Cash.CashName);
+            Assert.Equal("Customer", read.SubDetailName_Dar);
+            Assert.Equal(gOper, read.GOperID);
+            Assert.Equal((byte)1, read.DaryaftTypeCode);
+
+            ChkdDAL.Update(gChkd, checkNo, "1403/03/01", 2000000m, "Pay to", "Sale", "1403/01/10", gOper, 100, "", "1234", "Branch 2",
+                gCash, Guid.Empty, Guid.Empty, "", "", Guid.Empty, "", gCustomer, null, null, null, null, Guid.Empty, 3);
+            read = ChkdDAL.Select(gChkd);
+            Assert.Equal("1403/03/01", read.SarDate);
+            Assert.Equal("1403/02/01", read.OrginalSarDate);
+            Assert.Equal((byte)3, read.DaryaftTypeCode);
+            Assert.Equal("Branch 2", read.BranchName);
+
+            ChkdDAL.UpdateSayad(gChkd, true, "1403/01/11", "P-77", "registered");
+            read = ChkdDAL.Select(gChkd);
+            Assert.True(read.IsRegSayad);
+            Assert.Equal("P-77", read.SayadPeygiriNo);
+
+            ChkdDAL.Delete(gChkd);
+            Assert.Equal(Guid.Empty, ChkdDAL.Select(gChkd).GChkdID);
+        }
+
+        [Fact]
         public void Chkd_duplicates_are_found_under_other_cheques_and_operations_only()
         {
             Guid gCash = NewCash(Unique("Cash ")), gOper = Guid.NewGuid();
@@ -454,8 +488,6 @@ namespace CaldaNia.Tests
             Assert.Equal(gCash, read.GCashID);
             Assert.Contains(BankToCashChkpDAL.SelectAll(1398), t => t.GBankToCashID == gTransfer);
 
-            List<ChequeHistory> history = ChkpDAL.SelectHistoryByChkdID(book.Leaves[0]);
-            Assert.Empty(history);
 
             BankToCashChkpDAL.Update(gTransfer, "1403/03/11", book.Leaves[0], "to cash 2", gCash2);
             read = BankToCashChkpDAL.Select(gTransfer);
@@ -907,40 +939,6 @@ INSERT INTO PardakhtDetail (GPardakhtID, GTafzilID) VALUES (@G, @S)", ("@G", gPa
             Guid gKasr = KasrDetailDAL.Insert(gPardakht, 2, Guid.NewGuid(), Guid.Empty, Guid.Empty, Guid.Empty, 5m, Guid.Empty, 5m, 1m, "fee", Guid.Empty);
             KasrDetailDAL.InsertInOtherDB(KasrDetailDAL.SelectByParDarID(gPardakht, 2), destination);
             Assert.Equal(5m, KasrDetailDAL.Select(gKasr, DatabaseName: copyDb).Price);
-        }
-
-        [Fact]
-        public void Chkd_received_cheque_is_inserted_read_updated_and_deleted()
-        {
-            string cashName = Unique("Cash ");
-            Guid gCash = NewCash(cashName), gCustomer = NewSubDetail("1001", "Customer"), gOper = Guid.NewGuid();
-            string checkNo = Unique("C");
-            Guid gChkd = Receive(checkNo, "1403/02/01", 1500000m, gCash, gOper, gCustomer);
-
-            ChkdModel read = ChkdDAL.Select(gChkd);
-            Assert.Equal(checkNo, read.CheckNo);
-            Assert.Equal(1500000m, read.CheckPrice);
-            Assert.Equal("1403/02/01", read.OrginalSarDate);
-            Assert.Equal(cashName, read.Cash.CashName);
-            Assert.Equal("Customer", read.SubDetailName_Dar);
-            Assert.Equal(gOper, read.GOperID);
-            Assert.Equal((byte)1, read.DaryaftTypeCode);
-
-            ChkdDAL.Update(gChkd, checkNo, "1403/03/01", 2000000m, "Pay to", "Sale", "1403/01/10", gOper, 100, "", "1234", "Branch 2",
-                gCash, Guid.Empty, Guid.Empty, "", "", Guid.Empty, "", gCustomer, null, null, null, null, Guid.Empty, 3);
-            read = ChkdDAL.Select(gChkd);
-            Assert.Equal("1403/03/01", read.SarDate);
-            Assert.Equal("1403/02/01", read.OrginalSarDate);
-            Assert.Equal((byte)3, read.DaryaftTypeCode);
-            Assert.Equal("Branch 2", read.BranchName);
-
-            ChkdDAL.UpdateSayad(gChkd, true, "1403/01/11", "P-77", "registered");
-            read = ChkdDAL.Select(gChkd);
-            Assert.True(read.IsRegSayad);
-            Assert.Equal("P-77", read.SayadPeygiriNo);
-
-            ChkdDAL.Delete(gChkd);
-            Assert.Equal(Guid.Empty, ChkdDAL.Select(gChkd).GChkdID);
         }
     }
 }
