@@ -235,6 +235,8 @@ namespace SqlServerStandIn.Engine
                         BooleanComparisonType.IsDistinctFrom => "IS DISTINCT FROM", BooleanComparisonType.IsNotDistinctFrom => "IS NOT DISTINCT FROM",
                         _ => "<>",
                     };
+                    if ((op == "=" || op == "<>") && (PadLit(c.FirstExpression) || PadLit(c.SecondExpression)))
+                        return "(" + Padded(c.FirstExpression) + " " + op + " " + Padded(c.SecondExpression) + ")";
                     return "(" + BitLit(c.FirstExpression, c.SecondExpression) + " " + op + " " + BitLit(c.SecondExpression, c.FirstExpression) + ")";
                 case BooleanBinaryExpression bb:
                     return "(" + B(bb.FirstExpression) + (bb.BinaryExpressionType == BooleanBinaryExpressionType.And ? " AND " : " OR ") + B(bb.SecondExpression) + ")";
@@ -242,6 +244,8 @@ namespace SqlServerStandIn.Engine
                 case BooleanParenthesisExpression p: return "(" + B(p.Expression) + ")";
                 case BooleanIsNullExpression n:
                     return "(" + E(n.Expression) + (n.Expression is VariableReference ? "::text" : "") + (n.IsNot ? " IS NOT NULL)" : " IS NULL)");
+                case InPredicate i when i.Subquery == null && i.Values.Any(PadLit):
+                    return "(" + Padded(i.Expression) + (i.NotDefined ? " NOT IN (" : " IN (") + string.Join(", ", i.Values.Select(Padded)) + "))";
                 case InPredicate i:
                     return "(" + E(i.Expression) + (i.NotDefined ? " NOT IN (" : " IN (")
                         + (i.Subquery != null ? Query(i.Subquery.QueryExpression, false) : string.Join(", ", i.Values.Select(E))) + "))";
@@ -265,6 +269,12 @@ namespace SqlServerStandIn.Engine
         string CaseResult(ScalarExpression r, List<ScalarExpression> all) =>
             r is not IntegerLiteral && r is not NullLiteral && Hint(r)?.Type is SqlType.NVarChar or SqlType.VarChar or SqlType.NChar or SqlType.Char
                 && all.Any(o => o is IntegerLiteral) ? "tsql_int((" + E(r) + ")::text)" : E(r);
+
+        /// <summary>SQL Server compares strings ignoring trailing spaces (' ' equals ''): a comparison with a literal that
+        /// ends in a space compares both sides without their trailing spaces.</summary>
+        static bool PadLit(ScalarExpression e) => e is StringLiteral s && s.Value.EndsWith(" ");
+
+        string Padded(ScalarExpression e) => e is StringLiteral s ? Lit(s.Value.TrimEnd(' ')) : "rtrim((" + E(e) + ")::text)::citext";
 
         /// <summary>'True'/'False' compared with a bit column is 1/0.</summary>
         string BitLit(ScalarExpression e, ScalarExpression other) =>
