@@ -685,7 +685,7 @@ namespace CaldaNia.Tests
             Receive(Unique("P"), "1403/05/01", 100m, gCash, Guid.NewGuid(), customer);
             Receive(Unique("P"), "1403/05/01", 200m, gCash, Guid.NewGuid(), customer, status: "6");
             Receive(Unique("P"), "1403/05/10", 400m, gCash, Guid.NewGuid(), customer, status: "0");
-            Receive(Unique("P"), "1403/05/01", 800m, gCash, Guid.NewGuid(), customer, status: "2");
+            Guid cashed = Receive(Unique("P"), "1403/05/01", 800m, gCash, Guid.NewGuid(), customer, status: "2");
 
             CustomerChequeStatusModel totals = ChkdDAL.SelectCustomerChequeStatus(customer, "1403/05/05");
             Assert.Equal(1500m, totals.ChequePrice);
@@ -693,12 +693,17 @@ namespace CaldaNia.Tests
             Assert.Equal(200m, totals.VakhastPrice);
             Assert.Equal(300m, ChkdDAL.SelectChequePriceByDate(customer, "1403/05/10"));
             Assert.Equal(0m, ChkdDAL.SelectChequePriceByDate(Guid.NewGuid(), "1403/05/10"));
-            Assert.Equal(new[] { 100m, 200m }, ChkdDAL.SelectByGSubDetailID(customer).Select(c => c.CheckPrice).OrderBy(p => p));
+            // A cheque whose status is set back to blank is outstanding again.
+            ChkdModel back = ChkdDAL.Select(cashed);
+            back.CheckStatus = "";
+            ChkdDAL.UpdateStatus(new List<ChkdModel> { back });
+            Assert.Equal(1100m, ChkdDAL.SelectChequePriceByDate(customer, "1403/05/10"));
+            Assert.Equal(new[] { 100m, 200m, 800m }, ChkdDAL.SelectByGSubDetailID(customer).Select(c => c.CheckPrice).OrderBy(p => p));
 
             Guid invoice = Guid.NewGuid();
             StandInFixture.Execute("INSERT INTO SaleFactorMaster (GSaleFactorMasterID, GSubDetailID4, SaleFactorDate) VALUES (@G, @S, N'1403/05/05')", ("@G", invoice), ("@S", customer));
             System.Data.DataRow printed = ChkdDAL.SelectCustomerChequeStatusForPrint("'" + invoice + "'").Tables[0].Rows[0];
-            Assert.Equal(700m, Convert.ToDecimal(printed["چک وصول نشده"]));
+            Assert.Equal(1500m, Convert.ToDecimal(printed["چک وصول نشده"]));
             Assert.Equal(0m, Convert.ToDecimal(ChkdDAL.SelectCustomerChequeStatusForPrint("").Tables[0].Rows[0]["جمع چک"]));
         }
 
