@@ -2,8 +2,6 @@
 -- CheckDetailDAL, CheckTypeDAL, DastehCheckDAL, ChkpPassDAL, ChkpEbtalDAL, BankToCashChkpDAL,
 -- KasrDetailDAL. Insert procedures whose result the DAL reads as a Guid select the new row's key.
 
--- A blank status (a cheque in the cash box) is stored as NULL, which every reader takes as blank.
-
 -- ChkdDAL.InsertorUpdate: the caller gives the key; an existing cheque is overwritten.
 CREATE PROCEDURE stp_tblChkdInsert
     @GChkdID uniqueidentifier, @CheckNo nvarchar(50), @SarDate nvarchar(10), @CheckPrice decimal(18, 2),
@@ -21,7 +19,7 @@ BEGIN
     IF EXISTS (SELECT 1 FROM tblChkd WHERE GChkdID = @GChkdID)
         UPDATE tblChkd SET CheckNo = @CheckNo, SarDate = @SarDate, CheckPrice = @CheckPrice, CheckFor = @CheckFor,
             CheckSubject = @CheckSubject, DaryaftDate = @DaryaftDate, CashDate = @CashDate, LockDate = @LockDate,
-            GOperID = @GOperID, OperKind = @OperKind, CheckStatus = NULLIF(@CheckStatus, ''), HesabNo = @HesabNo,
+            GOperID = @GOperID, OperKind = @OperKind, CheckStatus = @CheckStatus, HesabNo = @HesabNo,
             BranchName = @BranchName, GCashID = @GCashID, GParID = @GParID, GDarJarID = @GDarJarID,
             DarJarDate = @DarJarDate, BackNumber = @BackNumber, GAccountId = @GAccountID, VosolDate = @VosolDate,
             GSubDetailId_Dar = @GSubDetailId_Dar, GSubDetailId5_Dar = @GSubDetailId5_Dar,
@@ -37,7 +35,7 @@ BEGIN
             GCompanyID, DaryaftTypeCode, OwnerNationalId, OwnerChkdType, ChkdBabat, OwnerMantaghe, IsRegSayad, SayadDate,
             SayadDesc, SayadPeygiriNo)
         VALUES (@GChkdID, @CheckNo, @SarDate, @SarDate, @CheckPrice, @CheckFor, @CheckSubject, @DaryaftDate,
-            @CashDate, @LockDate, @GOperID, @OperKind, NULLIF(@CheckStatus, ''), @HesabNo, @BranchName, @GCashID, @GParID, @GDarJarID,
+            @CashDate, @LockDate, @GOperID, @OperKind, @CheckStatus, @HesabNo, @BranchName, @GCashID, @GParID, @GDarJarID,
             @DarJarDate, @BackNumber, @GAccountID, @VosolDate, @GSubDetailId_Dar, @GSubDetailId5_Dar, @GSubDetailId6_Dar,
             @GSubDetailId_Par, @GCompanyID, @DaryaftTypeCode, @OwnerNationalId, @OwnerChkdType, @ChkdBabat, @OwnerMantaghe,
             @IsRegSayad, @SayadDate, @SayadDesc, @SayadPeygiriNo)
@@ -57,7 +55,7 @@ AS
 BEGIN
     UPDATE tblChkd SET CheckNo = @CheckNo, SarDate = @SarDate, CheckPrice = @CheckPrice, CheckFor = @CheckFor,
         CheckSubject = @CheckSubject, DaryaftDate = @DaryaftDate, GOperID = @GOperID, OperKind = @OperKind,
-        CheckStatus = NULLIF(@CheckStatus, ''), HesabNo = @HesabNo, BranchName = @BranchName, GCashID = @GCashID, GParID = @GParID,
+        CheckStatus = @CheckStatus, HesabNo = @HesabNo, BranchName = @BranchName, GCashID = @GCashID, GParID = @GParID,
         GDarJarID = @GDarJarID, DarJarDate = @DarJarDate, BackNumber = @BackNumber, GAccountId = @GAccountID,
         VosolDate = @VosolDate, GSubDetailId_Dar = @GSubDetailId_Dar, GSubDetailId5_Dar = @GSubDetailID5_Dar,
         GSubDetailId6_Dar = @GSubDetailID6_Dar, GSubDetailId_Par = @GSubDetailId_Par, DaryaftTypeCode = @DaryaftTypeCode,
@@ -100,7 +98,7 @@ BEGIN
         @GSrcCashId, @TransNo, @FinancialYear, @CheckStatus,
         (SELECT TransChkdMasterId FROM TransChkdMaster WHERE GTransChkdMasterId = @GTransChkdMasterId),
         @GTransChkdMasterId, @GCompanyID, @GSubDetailID_Par)
-    UPDATE tblChkd SET CheckStatus = NULLIF(@CheckStatus, ''), DarJarDate = @DarJarDate, VosolDate = @VosolDate, GAccountId = @GAccountId
+    UPDATE tblChkd SET CheckStatus = @CheckStatus, DarJarDate = @DarJarDate, VosolDate = @VosolDate, GAccountId = @GAccountId
     WHERE GChkdID = @GChkdID
     SELECT @GTransID AS GTransID
 END
