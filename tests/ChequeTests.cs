@@ -117,6 +117,7 @@ namespace CaldaNia.Tests
             ChkdModel byOper = ChkdDAL.SelectByOperID(gOper).Single();
             Assert.Equal(1, byOper.RowId);
             Assert.Single(ChkdDAL.SelectAllByChkds("'" + gChkd + "'"));
+            Assert.Throws<System.Data.SqlClient.SqlException>(() => ChkdDAL.SelectAllByChkds(""));
             Assert.True(ChkdDAL.SelectByCash(gCash));
             ChkdDAL.DeleteByOperID(gOper);
             Assert.Empty(ChkdDAL.SelectByOperID(gOper));
@@ -132,6 +133,9 @@ namespace CaldaNia.Tests
             Receive(Unique("M"), "1391/05/01", 1m, gCash, Guid.NewGuid(), Guid.Empty, backNumber: "10", daryaftDate: "1391/02/02");
             Receive(Unique("M"), "1391/05/01", 1m, gCash, Guid.NewGuid(), Guid.Empty, backNumber: "50", daryaftDate: "1392/01/01");
             Assert.Equal("11", ChkdDAL.SelectMaxBackNumber("1391/01/01", "1391/12/29"));
+            // A back number that is not a number makes the query fail, and the caller gets "".
+            Receive(Unique("M"), "1390/05/01", 1m, gCash, Guid.NewGuid(), Guid.Empty, backNumber: "A7", daryaftDate: "1390/02/01");
+            Assert.Equal("", ChkdDAL.SelectMaxBackNumber("1390/01/01", "1390/12/29"));
 
             Assert.True(ChkdDAL.ExistChkdCash("1391/05/01", "1391/05/01"));
             Assert.False(ChkdDAL.ExistChkdCash("1391/05/02", "1391/12/29"));
