@@ -243,23 +243,6 @@ CREATE TABLE ABCTashimOrderDetail (
 )
 GO
 
--- Tables of later areas (and of no area of this library) that the jobs check or join: only the
--- columns that their SQL names, until their owner defines them.
-CREATE TABLE tblChkd (
-    GSubDetailId_Dar uniqueidentifier NULL,
-    GSubDetailId_Par uniqueidentifier NULL,
-    GChkdID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    CheckNo nvarchar(50) NULL,
-    SarDate nvarchar(10) NULL,
-    CheckPrice decimal(18, 2) NULL,
-    CheckStatus nvarchar(2) NULL,
-    GCashID uniqueidentifier NULL,
-    GOperID uniqueidentifier NULL,
-    CheckFor nvarchar(200) NULL,
-    CheckSubject nvarchar(200) NULL,
-    GDarJarID uniqueidentifier NULL
-)
-GO
 CREATE TABLE FOKalaOrder (
     GSubDetailID uniqueidentifier NULL
 )
@@ -267,37 +250,6 @@ GO
 CREATE TABLE tblChange (
     GSubDetailID5 uniqueidentifier NULL,
     GSubDetailID6 uniqueidentifier NULL
-)
-GO
-CREATE TABLE tblTransChkd (
-    GTransChkdID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    GChkdID uniqueidentifier NOT NULL,
-    OperKind tinyint NULL,
-    GBankId uniqueidentifier NULL
-)
-GO
-CREATE TABLE tblCheckDetail (
-    GCheckDetailID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    CheckSerial bigint NULL,
-    CheckDate nvarchar(10) NULL,
-    CheckPrice decimal(18, 2) NULL,
-    CheckStatus nvarchar(2) NULL,
-    GAccountId uniqueidentifier NULL,
-    GSerialId uniqueidentifier NOT NULL DEFAULT NEWID(),
-    GOperID uniqueidentifier NULL,
-    PardakhtTypeCode int NULL,
-    GSubDetailID uniqueidentifier NULL,
-    GSubDetailID5 uniqueidentifier NULL,
-    GSubDetailID6 uniqueidentifier NULL,
-    CheckFor nvarchar(200) NULL,
-    CheckSubject nvarchar(200) NULL
-)
-GO
-CREATE TABLE KasrDetail (
-    GKasrDetailID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    GPardakhtDaryaftID uniqueidentifier NULL,
-    OperKindID int NULL,
-    Price money NULL
 )
 GO
 CREATE TABLE PreFactorMaster (

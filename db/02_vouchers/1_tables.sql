@@ -173,44 +173,13 @@ CREATE TABLE Years (
 )
 GO
 
--- tblChkpPass, tblChkpEbtal, TransChkdMaster, tblBankToCashChkp (minimal, merge with area 5's)
-CREATE TABLE tblChkpPass (
-    PassID int IDENTITY(1,1) NOT NULL,
-    GPassID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    PassDate nvarchar(10) NULL,
-    Description nvarchar(500) NULL
-)
-GO
-CREATE TABLE tblChkpEbtal (
-    EbtalID int IDENTITY(1,1) NOT NULL,
-    GEbtalID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    EbtalDate nvarchar(10) NULL,
-    Description nvarchar(500) NULL
-)
-GO
-CREATE TABLE TransChkdMaster (
-    GTransChkdMasterId uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    TransChkdNo nvarchar(20) NULL,
-    TransDate nvarchar(10) NULL,
-    Description nvarchar(500) NULL,
-    OperKind tinyint NULL,
-    FinancialYear int NULL,
-    GSanadID uniqueidentifier NULL
-)
-GO
-CREATE TABLE tblBankToCashChkp (
-    BankToCashID int IDENTITY(1,1) NOT NULL,
-    GBankToCashID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
-    BankToCashDate nvarchar(10) NULL,
-    Description nvarchar(500) NULL
-)
-GO
 -- The sales, purchase, service and stock operations (no DAL class of this library writes them).
 CREATE TABLE Branches (
     GBranchId uniqueidentifier NOT NULL PRIMARY KEY,
     BranchName nvarchar(100) NULL,
     BranchCode nvarchar(20) NULL,
-    CloseOperationDate nvarchar(10) NULL
+    CloseOperationDate nvarchar(10) NULL,
+    BranchId int IDENTITY(1,1) NOT NULL
 )
 GO
 CREATE TABLE BuyFacture (
@@ -242,7 +211,8 @@ CREATE TABLE SaleFactorMaster (
     AccYear int NULL,
     GSanadID uniqueidentifier NULL,
     GSubDetailID4 uniqueidentifier NULL,
-    GSubDetailID5 uniqueidentifier NULL
+    GSubDetailID5 uniqueidentifier NULL,
+    SaleFactorMasterID int IDENTITY(1,1) NOT NULL
 )
 GO
 CREATE TABLE SaleReturnFactorMaster (

@@ -243,7 +243,3 @@ FROM MoghayeratBankiMaster AS M
     LEFT OUTER JOIN TUA_User AS UO ON M.OkBy = UO.GuCode
     LEFT OUTER JOIN tblAccountNo AS Acn ON M.GAccountID = Acn.GAccountId
 GO
--- (minimal, merge with area 5's View_KasrDetail)
-CREATE VIEW View_KasrDetail AS
-SELECT GKasrDetailID, GPardakhtDaryaftID, OperKindID, Price FROM KasrDetail
-GO

@@ -349,6 +349,7 @@ CREATE TABLE GiftKardex (
 GO
 CREATE TABLE Customer2Branch (
     GCustomerID uniqueidentifier NOT NULL,
-    GBranchID uniqueidentifier NOT NULL
+    GBranchID uniqueidentifier NOT NULL,
+    Customer2BranchID int IDENTITY(1,1) NOT NULL PRIMARY KEY
 )
 GO

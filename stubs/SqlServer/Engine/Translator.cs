@@ -286,6 +286,8 @@ namespace SqlServerStandIn.Engine
                         BooleanComparisonType.IsDistinctFrom => "IS DISTINCT FROM", BooleanComparisonType.IsNotDistinctFrom => "IS NOT DISTINCT FROM",
                         _ => "<>",
                     };
+                    if ((op == "=" || op == "<>") && (PadLit(c.FirstExpression) || PadLit(c.SecondExpression)))
+                        return "(" + Padded(c.FirstExpression) + " " + op + " " + Padded(c.SecondExpression) + ")";
                     return "(" + BitLit(c.FirstExpression, c.SecondExpression) + " " + op + " " + BitLit(c.SecondExpression, c.FirstExpression) + ")";
                 case BooleanBinaryExpression bb:
                     return "(" + B(bb.FirstExpression) + (bb.BinaryExpressionType == BooleanBinaryExpressionType.And ? " AND " : " OR ") + B(bb.SecondExpression) + ")";
@@ -293,6 +295,8 @@ namespace SqlServerStandIn.Engine
                 case BooleanParenthesisExpression p: return "(" + B(p.Expression) + ")";
                 case BooleanIsNullExpression n:
                     return "(" + E(n.Expression) + (n.Expression is VariableReference ? "::text" : "") + (n.IsNot ? " IS NOT NULL)" : " IS NULL)");
+                case InPredicate i when i.Subquery == null && i.Values.Any(PadLit):
+                    return "(" + Padded(i.Expression) + (i.NotDefined ? " NOT IN (" : " IN (") + string.Join(", ", i.Values.Select(Padded)) + "))";
                 case InPredicate i:
                     return "(" + E(i.Expression) + (i.NotDefined ? " NOT IN (" : " IN (")
                         + (i.Subquery != null ? Query(i.Subquery.QueryExpression, false) : string.Join(", ", i.Values.Select(E))) + "))";
@@ -310,6 +314,18 @@ namespace SqlServerStandIn.Engine
             }
             throw new SqlError(50000, "The stand-in cannot translate " + b.GetType().Name);
         }
+
+        /// <summary>A CASE result: when other results are integer literals, a text result is converted to int, as
+        /// SQL Server gives the CASE the type of higher precedence.</summary>
+        string CaseResult(ScalarExpression r, List<ScalarExpression> all) =>
+            r is not IntegerLiteral && r is not NullLiteral && Hint(r)?.Type is SqlType.NVarChar or SqlType.VarChar or SqlType.NChar or SqlType.Char
+                && all.Any(o => o is IntegerLiteral) ? "tsql_int((" + E(r) + ")::text)" : E(r);
+
+        /// <summary>SQL Server compares strings ignoring trailing spaces (' ' equals ''): a comparison with a literal that
+        /// ends in a space compares both sides without their trailing spaces.</summary>
+        static bool PadLit(ScalarExpression e) => e is StringLiteral s && s.Value.EndsWith(" ");
+
+        string Padded(ScalarExpression e) => e is StringLiteral s ? Lit(s.Value.TrimEnd(' ')) : "rtrim((" + E(e) + ")::text)::citext";
 
         /// <summary>'True'/'False' compared with a bit column is 1/0.</summary>
         string BitLit(ScalarExpression e, ScalarExpression other) =>
@@ -355,11 +371,17 @@ namespace SqlServerStandIn.Engine
                 case TryCastCall c: return Cast(c.Parameter, c.DataType, null);
                 case TryConvertCall c: return Cast(c.Parameter, c.DataType, c.Style);
                 case SearchedCaseExpression c:
-                    return "CASE" + string.Concat(c.WhenClauses.Select(w => " WHEN " + B(w.WhenExpression) + " THEN " + E(w.ThenExpression)))
-                        + (c.ElseExpression != null ? " ELSE " + E(c.ElseExpression) : "") + " END";
+                {
+                    var rs = c.WhenClauses.Select(w => w.ThenExpression).Append(c.ElseExpression).ToList();
+                    return "CASE" + string.Concat(c.WhenClauses.Select(w => " WHEN " + B(w.WhenExpression) + " THEN " + CaseResult(w.ThenExpression, rs)))
+                        + (c.ElseExpression != null ? " ELSE " + CaseResult(c.ElseExpression, rs) : "") + " END";
+                }
                 case SimpleCaseExpression c:
-                    return "CASE " + E(c.InputExpression) + string.Concat(c.WhenClauses.Select(w => " WHEN " + E(w.WhenExpression) + " THEN " + E(w.ThenExpression)))
-                        + (c.ElseExpression != null ? " ELSE " + E(c.ElseExpression) : "") + " END";
+                {
+                    var rs = c.WhenClauses.Select(w => w.ThenExpression).Append(c.ElseExpression).ToList();
+                    return "CASE " + E(c.InputExpression) + string.Concat(c.WhenClauses.Select(w => " WHEN " + E(w.WhenExpression) + " THEN " + CaseResult(w.ThenExpression, rs)))
+                        + (c.ElseExpression != null ? " ELSE " + CaseResult(c.ElseExpression, rs) : "") + " END";
+                }
                 case CoalesceExpression c: return "coalesce(" + string.Join(", ", c.Expressions.Select(E)) + ")";
                 case NullIfExpression n: return "nullif(" + E(n.FirstExpression) + ", " + E(n.SecondExpression) + ")";
                 case IIfCall i: return "(CASE WHEN " + B(i.Predicate) + " THEN " + E(i.ThenExpression) + " ELSE " + E(i.ElseExpression) + " END)";
@@ -694,7 +716,10 @@ namespace SqlServerStandIn.Engine
                 if (sc is not AssignmentSetClause a || a.Column == null) throw new SqlError(50000, "The stand-in cannot translate this SET clause of UPDATE.");
                 string cn = Last(a.Column.MultiPartIdentifier);
                 var dc = (ti ?? S.InfoByPg(table))?.Col(cn);
-                sets.Add((Q(cn), a.AssignmentKind == AssignmentKind.Equals ? ToCol(a.NewValue, dc) : Compound(a.Column, a.AssignmentKind, a.NewValue), dc == null ? "" : "::" + Types.Pg(dc)));
+                // SQL Server converts an empty or blank string to 0 for an integer column.
+                bool blankToInt = a.NewValue is StringLiteral bl && bl.Value.Trim() == "" && a.AssignmentKind == AssignmentKind.Equals
+                    && dc != null && dc.Type is SqlType.TinyInt or SqlType.SmallInt or SqlType.Int or SqlType.BigInt;
+                sets.Add((Q(cn), blankToInt ? "0" : a.AssignmentKind == AssignmentKind.Equals ? ToCol(a.NewValue, dc) : Compound(a.Column, a.AssignmentKind, a.NewValue), dc == null ? "" : "::" + Types.Pg(dc)));
             }
             string with = With(st.WithCtesAndXmlNamespaces), where = u.WhereClause != null ? " WHERE " + B(u.WhereClause.SearchCondition) : "";
             string sql;
