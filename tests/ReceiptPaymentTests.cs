@@ -16,7 +16,7 @@ namespace CaldaNia.Tests
             return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
         }
 
-        // tblCoding and tblSubDetailGroup rows are written by area 1's classes.
+        // tblCoding, tblDetailGroup and tblSubDetailGroup rows are written by area 1's classes.
         private static Guid Coding(string code, string name)
         {
             Guid id = Guid.NewGuid();
@@ -26,8 +26,10 @@ namespace CaldaNia.Tests
 
         private static Guid SubDetail(string code, string name)
         {
-            Guid id = Guid.NewGuid();
-            StandInFixture.Execute("INSERT INTO tblSubDetailGroup (GSubDetailID, SubDetailCode, SubDetailName) VALUES (@Id, @Code, @Name)", ("@Id", id), ("@Code", code), ("@Name", name));
+            Guid id = Guid.NewGuid(), group = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblDetailGroup (GDetailID, DetailName) VALUES (@Group, @Name)", ("@Group", group), ("@Name", name));
+            StandInFixture.Execute("INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetailName) VALUES (@Id, @Group, @Code, @Name)",
+                ("@Id", id), ("@Group", group), ("@Code", code), ("@Name", name));
             return id;
         }
 
@@ -222,7 +224,8 @@ namespace CaldaNia.Tests
             Assert.Equal(gAccount, AccountNoDAL.SelectByChkp(serial).GAccountId);
             Assert.Equal(gAccount, AccountNoDAL.SelectForVosulChkp(serial3).GAccountId);
             Assert.Equal(gAccount, AccountNoDAL.SelectAllByChkps(serial + "," + serial3).Single().GAccountId);
-            Assert.Contains(AccountNoDAL.SelectByGuCodeForLookUpChkP(Guid.NewGuid()), x => x.GAccountId == gAccount);
+            Assert.Contains(AccountNoDAL.SelectByGuCodeForLookUpChkP(User("Admin", true)), x => x.GAccountId == gAccount);
+            Assert.DoesNotContain(AccountNoDAL.SelectByGuCodeForLookUpChkP(User("Clerk")), x => x.GAccountId == gAccount);
         }
 
         [Fact]
@@ -263,10 +266,10 @@ namespace CaldaNia.Tests
             };
         }
 
-        private static Guid User(string name)
+        private static Guid User(string name, bool isAdmin = false)
         {
             Guid id = Guid.NewGuid();
-            StandInFixture.Execute("INSERT INTO TUA_User (GuCode, uName) VALUES (@Id, @Name)", ("@Id", id), ("@Name", name));
+            StandInFixture.Execute("INSERT INTO TUA_User (GuCode, uName, isAdmin) VALUES (@Id, @Name, @Admin)", ("@Id", id), ("@Name", name), ("@Admin", isAdmin));
             return id;
         }
 

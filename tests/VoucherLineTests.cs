@@ -827,7 +827,7 @@ INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetail
             SanadradData.Insert(Line(sanad, bank, 0, 99, SubDetail(Unique("K"), Guid.NewGuid())));   // another detail-ledger item
             SanadradData.Insert(Line(late, bank, 0, 7, item));
             Guid resolvedLine = SanadradData.SelectAll(sanad).Single(l => l.Credit == 40).GSanadradID, resolve = Guid.NewGuid();
-            StandInFixture.Execute("INSERT INTO MoghayeratResolve (GResolveID, GSanadRadID, RegDate) VALUES (@R, @L, @D)", ("@R", resolve), ("@L", resolvedLine), ("@D", DateTime.Now));
+            MoghayeratResolveDAL.Insert(new MoghayeratResolveModel { GResolveID = resolve, GSanadRadID = resolvedLine, Description = "" });
 
             MoghayeratSanadradModel open = SanadradData.SelectForMoghayerat(account, "1403/07/01", "1403/07/31").Single();
             Assert.Equal(300m, open.Debit);

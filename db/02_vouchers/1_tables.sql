@@ -334,7 +334,7 @@ CREATE TABLE MoghayeratResolve (
     GResolveID uniqueidentifier NULL,
     GSanadRadID uniqueidentifier NULL,
     GMoghayeratDetailID uniqueidentifier NULL,
-    RegDate datetime NULL,
+    RegDate datetime NULL DEFAULT GETDATE(),
     Description nvarchar(500) NULL,
     GuCode uniqueidentifier NULL,
     isSystem bit NULL
