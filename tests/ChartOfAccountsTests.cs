@@ -301,6 +301,21 @@ namespace CaldaNia.Tests
         }
 
         [Fact]
+        public void Accounts_on_voucher_lines_are_found_by_the_group_type_of_any_of_their_details()
+        {
+            int groupType;
+            lock (random)
+                groupType = random.Next(1000, int.MaxValue - 1);
+            Guid used = Account(Code(), null, "1"), elsewhere = Account(Code(), null, "1");
+            Guid detail = SubDetail(DetailGroup(Code(), groupType), Code()), other = SubDetail(DetailGroup(Code(), groupType + 1), Code());
+            // Voucher lines are area 2's; here they are test data. The detail stands at level 5 on both lines.
+            StandInFixture.Execute("INSERT INTO tblSanadrad (GSanadID, GAccID, GSubDetailID5) VALUES (@Sanad, @Used, @Detail), (@Sanad, @Used, @Detail), (@Sanad, @Elsewhere, @Other)",
+                ("@Sanad", Guid.NewGuid()), ("@Used", used), ("@Detail", detail), ("@Elsewhere", elsewhere), ("@Other", other));
+
+            Assert.Equal(new[] { used }, AccountCodeData.SelectAllBySanadGroupTypeCode(groupType).Select(a => a.GAccID));
+        }
+
+        [Fact]
         public void Accounting_coding_is_listed_with_kind_titles_by_range_level_and_parent()
         {
             string code = Code();
