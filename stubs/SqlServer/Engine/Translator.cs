@@ -27,6 +27,7 @@ namespace SqlServerStandIn.Engine
         string fnName, retTable;
         public List<Column> RetCols;              // columns of a multi-statement table-valued function
         bool returning;
+        readonly List<QuerySpecification> specs = new List<QuerySpecification>();   // the SELECTs being translated, innermost last
 
         static int lenChecks;                     // names of the CHECKs that stand for nvarchar(n)'s length
 
@@ -168,6 +169,26 @@ namespace SqlServerStandIn.Engine
         }));
 
         string Spec(QuerySpecification qs, bool outer)
+        {
+            specs.Add(qs);
+            try { return SpecIn(qs, outer); }
+            finally { specs.RemoveAt(specs.Count - 1); }
+        }
+
+        /// <summary>The column a reference names in the tables of the SELECTs being translated (innermost first), so
+        /// that a name several tables declare with different types is typed by the table the query reads.</summary>
+        Column InScope(ColumnReferenceExpression c)
+        {
+            var ids = c.MultiPartIdentifier.Identifiers;
+            string name = ids[ids.Count - 1].Value, qual = ids.Count > 1 ? ids[ids.Count - 2].Value : null;
+            for (int i = specs.Count - 1; i >= 0; i--)
+                foreach (var r in Refs(specs[i].FromClause?.TableReferences ?? new List<TableReference>()).OfType<NamedTableReference>())
+                    if ((qual == null || Eq(r.Alias?.Value ?? r.SchemaObject.BaseIdentifier.Value, qual)) && S.Info(r.SchemaObject.BaseIdentifier.Value)?.Col(name) is Column col)
+                        return col;
+            return null;
+        }
+
+        string SpecIn(QuerySpecification qs, bool outer)
         {
             var items = new List<string>();
             if (outer) { Out = new List<OutItem>(); outerNames = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase); }
@@ -542,7 +563,7 @@ namespace SqlServerStandIn.Engine
                 case ParenthesisExpression p: return Hint(p.Expression);
                 case VariableReference v: return inl == null && !Plpg ? S.FindVar(v.Name)?.Type : null;
                 case ColumnReferenceExpression c when c.ColumnType != ColumnType.Wildcard:
-                    return S.Db.ColByName.TryGetValue(Last(c.MultiPartIdentifier), out var dc) ? dc : null;
+                    return InScope(c) ?? (S.Db.ColByName.TryGetValue(Last(c.MultiPartIdentifier), out var dc) ? dc : null);
                 case IntegerLiteral: return Types.Col(SqlType.Int);
                 case BinaryExpression b when Hint(b.FirstExpression)?.Type == SqlType.BigInt || Hint(b.SecondExpression)?.Type == SqlType.BigInt:
                     return Types.Col(SqlType.BigInt);   // bigint arithmetic stays bigint: MAX(CAST(x AS BIGINT)) + 1
