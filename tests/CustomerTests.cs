@@ -152,19 +152,50 @@ namespace CaldaNia.Tests
             Assert.Single(FormGridPropertiesDAL.SelectAllTemplate("Acc", form, user));
         }
     
-        private static Guid NewSubDetail(Guid detail, string code, string name)
+        /// <summary>Test data in the database named, or in the test database when none is named.</summary>
+        private static void Execute(string databaseName, string sql, params (string Name, object Value)[] parameters)
+        {
+            if (databaseName == null)
+            {
+                StandInFixture.Execute(sql, parameters);
+                return;
+            }
+            string connectionString = new System.Data.SqlClient.SqlConnectionStringBuilder(System.Configuration.ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString) { InitialCatalog = databaseName }.ConnectionString;
+            using (var connection = new System.Data.SqlClient.SqlConnection(connectionString))
+            using (var command = new System.Data.SqlClient.SqlCommand(sql, connection))
+            {
+                connection.Open();
+                foreach ((string name, object value) in parameters)
+                    command.Parameters.AddWithValue(name, value);
+                command.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>A sub-detail of the detail group, which is added when it does not exist (sub-details are seen through their group).</summary>
+        private static Guid NewSubDetail(Guid detail, string code, string name, string databaseName = null)
         {
             Guid id = Guid.NewGuid();
-            StandInFixture.Execute("INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetailName) VALUES (@Id, @Detail, @Code, @Name)",
+            Execute(databaseName, @"IF NOT EXISTS (SELECT 1 FROM tblDetailGroup WHERE GDetailID = @Detail)
+    INSERT INTO tblDetailGroup (GDetailID, DetailName) VALUES (@Detail, @Name)
+INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetailName) VALUES (@Id, @Detail, @Code, @Name)",
                 ("@Id", id), ("@Detail", detail), ("@Code", code), ("@Name", name));
             return id;
         }
 
-        private static Guid NewCustomer(string custNo, string name, Guid subDetail = default, string mobile = "", string cardNo = "", string status = "1", byte custTypeCode = 1)
+        /// <summary>A user who is granted one detail group.</summary>
+        private static Guid NewUser(Guid detail)
+        {
+            Guid user = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO TUA_User (GuCode, uName) VALUES (@User, N'Clerk') INSERT INTO TUA_UserDetailGroup (GuCode, GDetailID) VALUES (@User, @Detail)",
+                ("@User", user), ("@Detail", detail));
+            return user;
+        }
+
+        private static Guid NewCustomer(string custNo, string name, Guid subDetail = default, string mobile = "", string cardNo = "", string status = "1", byte custTypeCode = 1, string databaseName = "")
         {
             return TblCustomerDAL.Insert(custNo, "Mr", name, name + " Co", "Street 1", "021", "", "", mobile, "", "", "", "", subDetail, status, 0, "0041.00", 10m, 0m,
                 "", "E" + custNo, "", "", Guid.Empty, Guid.Empty, "", "", "", "", 0m, "", 0, 0, 0, false, false, false, false, Guid.Empty, custTypeCode,
-                "creator", "1403/01/01", "", "", Guid.Empty, Guid.Empty, "", "N" + custNo, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, CardNo: cardNo);
+                "creator", "1403/01/01", "", "", Guid.Empty, Guid.Empty, "", "N" + custNo, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, CardNo: cardNo, DatabaseName: databaseName);
         }
 
         [Fact]
@@ -295,7 +326,8 @@ namespace CaldaNia.Tests
             Assert.Equal(visitor, VizitorDAL.SelectAll(detail).Single().GVisitorID);
             Assert.Contains(VizitorDAL.SelectAll(), v => v.GVisitorID == visitor);
             Assert.Equal(visitor, VizitorDAL.SelectAllWithSubDetail(detail, Guid.Empty).Single().GVisitorID);
-            Assert.Equal(visitor, VizitorDAL.SelectAllWithSubDetail(detail, Guid.NewGuid()).Single().GVisitorID);
+            Assert.Equal(visitor, VizitorDAL.SelectAllWithSubDetail(detail, NewUser(detail)).Single().GVisitorID);
+            Assert.Empty(VizitorDAL.SelectAllWithSubDetail(detail, NewUser(Guid.NewGuid())));
 
             VizitorDAL.Update(visitor, code, "Renamed", subDetail, "", "", "", "", "", false);
             Assert.Equal(("Renamed", false), (VizitorDAL.Select(visitor).VizitorName, VizitorDAL.Select(visitor).Active));
@@ -532,30 +564,33 @@ namespace CaldaNia.Tests
         [Fact]
         public void Customer_numbers_follow_the_largest_used()
         {
-            string next = TblCustomerDAL.SelectNewCode();
-            NewCustomer(next, "Numbered");
-            Assert.Equal((long.Parse(next) + 1).ToString().PadLeft(4, '0'), TblCustomerDAL.SelectNewCode());
+            // These jobs cast every customer number and sub-detail code to a number, as the program makes them; other
+            // areas' tests keep text codes in the test database, so the numbers are taken in a database of their own.
+            const string db = "Area7Copy";
+            string next = TblCustomerDAL.SelectNewCode(DatabaseName: db);
+            NewCustomer(next, "Numbered", databaseName: db);
+            Assert.Equal((long.Parse(next) + 1).ToString().PadLeft(4, '0'), TblCustomerDAL.SelectNewCode(DatabaseName: db));
 
             string prefix = "8" + new Random().Next(100000, 999999);
             DetailGroupModel group = new DetailGroupModel { MinSubDetailCode = prefix + "000", MaxSubDetailCode = prefix + "999" };
-            Assert.Equal(prefix + "000", TblCustomerDAL.MaxCustomerNo(group));
-            NewCustomer(prefix + "005", "In range");
-            NewSubDetail(Guid.NewGuid(), prefix + "010", "In range");
-            Assert.Equal(prefix + "011", TblCustomerDAL.MaxCustomerNo(group));
-            NewCustomer(prefix + "999", "Last");
-            Assert.Equal("", TblCustomerDAL.MaxCustomerNo(group));
+            Assert.Equal(prefix + "000", TblCustomerDAL.MaxCustomerNo(group, DatabaseName: db));
+            NewCustomer(prefix + "005", "In range", databaseName: db);
+            NewSubDetail(Guid.NewGuid(), prefix + "010", "In range", db);
+            Assert.Equal(prefix + "011", TblCustomerDAL.MaxCustomerNo(group, DatabaseName: db));
+            NewCustomer(prefix + "999", "Last", databaseName: db);
+            Assert.Equal("", TblCustomerDAL.MaxCustomerNo(group, DatabaseName: db));
 
             // Subscription numbers: digits without the dot, and the largest four-digit prefix.
-            string eshterak = TblCustomerDAL.GetNextEshterakNo();
-            Guid customer = NewCustomer(Code(), "Subscriber");
-            StandInFixture.Execute("UPDATE tblCustomer SET EshterakNo = @E WHERE GCustomerID = @C", ("@E", eshterak), ("@C", customer));
+            string eshterak = TblCustomerDAL.GetNextEshterakNo(DatabaseName: db);
+            Guid customer = NewCustomer(Code(), "Subscriber", databaseName: db);
+            Execute(db, "UPDATE tblCustomer SET EshterakNo = @E WHERE GCustomerID = @C", ("@E", eshterak), ("@C", customer));
             // An empty number counts as 0.
-            StandInFixture.Execute("UPDATE tblCustomer SET EshterakNo = N'' WHERE GCustomerID = @C", ("@C", NewCustomer(Code(), "No subscription")));
-            Assert.Equal((long.Parse(eshterak) + 1).ToString().PadLeft(6, '0'), TblCustomerDAL.GetNextEshterakNo());
-            StandInFixture.Execute("UPDATE tblCustomer SET EshterakNo = N'9999.50' WHERE GCustomerID = @C", ("@C", customer));
-            Assert.Equal("10000.00", TblCustomerDAL.SelectNextCustomer().EshterakNo);
-            Assert.Equal("10000", TblCustomerDAL.SelectNextCustomer("lead").EshterakNo);
-            StandInFixture.Execute("UPDATE tblCustomer SET EshterakNo = NULL WHERE GCustomerID = @C", ("@C", customer));
+            Execute(db, "UPDATE tblCustomer SET EshterakNo = N'' WHERE GCustomerID = @C", ("@C", NewCustomer(Code(), "No subscription", databaseName: db)));
+            Assert.Equal((long.Parse(eshterak) + 1).ToString().PadLeft(6, '0'), TblCustomerDAL.GetNextEshterakNo(DatabaseName: db));
+            Execute(db, "UPDATE tblCustomer SET EshterakNo = N'9999.50' WHERE GCustomerID = @C", ("@C", customer));
+            Assert.Equal("10000.00", TblCustomerDAL.SelectNextCustomer(DatabaseName: db).EshterakNo);
+            Assert.Equal("10000", TblCustomerDAL.SelectNextCustomer("lead", DatabaseName: db).EshterakNo);
+            Execute(db, "UPDATE tblCustomer SET EshterakNo = NULL WHERE GCustomerID = @C", ("@C", customer));
         }
 
         [Fact]
@@ -586,22 +621,23 @@ namespace CaldaNia.Tests
             VisitorToCustomerDAL.Insert(visitor, shop);
             StandInFixture.Execute("INSERT INTO CustomerAddress (GCustomerID, Address1, Address2) VALUES (@C, N'Second', N'Third')", ("@C", shop));
 
-            foreach (Guid user in new[] { Guid.Empty, Guid.NewGuid() })
+            Guid clerk = NewUser(detail);
+            foreach (Guid user in new[] { Guid.Empty, clerk })
             {
                 List<TblCustomerModel> all = TblCustomerDAL.SelectAllWithSubDetail(detail, user);
                 TblCustomerModel model = all.Single(c => c.GCustomerID == shop);
                 Assert.Equal((2, "Visitor " + VizitorDAL.Select(visitor).VizitorCode, "Second", "Third", ""), (all.Count, model.VisitorName, model.Address2, model.Address3, model.Address4));
             }
-            List<TblCustomerModel> byType = TblCustomerDAL.SelectAllByCustTypeCode(Guid.NewGuid(), 2);
+            List<TblCustomerModel> byType = TblCustomerDAL.SelectAllByCustTypeCode(clerk, 2);
             Assert.Contains(byType, c => c.GCustomerID == person);
             Assert.DoesNotContain(byType, c => c.GCustomerID == shop);
-            Assert.Equal("Second", TblCustomerDAL.SelectAllByCustTypeCode(Guid.NewGuid(), 3).Single(c => c.GCustomerID == shop).Address2);
+            Assert.Equal("Second", TblCustomerDAL.SelectAllByCustTypeCode(clerk, 3).Single(c => c.GCustomerID == shop).Address2);
         }
 
         [Fact]
         public void Customer_balances_select_debtors_and_creditors()
         {
-            Guid detail = Guid.NewGuid(), user = Guid.NewGuid(), account = Guid.NewGuid(), entezam = Guid.NewGuid();
+            Guid detail = Guid.NewGuid(), user = NewUser(detail), account = Guid.NewGuid(), entezam = Guid.NewGuid();
             OrganDescModel organ = OrganDescDAL.Select();
             organ.GEntezamAccID = organ.GBenefitAccID = organ.GResponseAccID = entezam;
             OrganDescDAL.Update(organ);
