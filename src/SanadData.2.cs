@@ -363,7 +363,7 @@ ORDER BY SanadDate, OperKind";
                 DailySanadModel mdl = new DailySanadModel();
                 mdl.FinancialYear = year;
                 mdl.SanadDate = dataRowReader["SanadDate"].ToString();
-                mdl.OperKind = byte.Parse(dataRowReader["OperKind"].ToString());
+                mdl.OperKind = int.Parse(dataRowReader["OperKind"].ToString());
                 mdl.OperKindNameFromTable = dataRowReader["OperKindName"].ToString();
                 mdl.GSanadID = new Guid(dataRowReader["GSanadID"].ToString());
                 mdl.SanadDesc = "";

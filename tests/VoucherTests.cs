@@ -480,18 +480,19 @@ namespace CaldaNia.Tests
         [Fact]
         public void Daily_summary_by_kind_numbers_each_kind_of_a_day_apart()
         {
-            // The closing vouchers' kinds (300, 310) do not fit DailySanadModel.OperKind (a byte): a year without them.
             int year = NewYear();
             Guid open = NewSanad(year, "1403/01/01");
             NewSanad(year, "1403/02/10", operKind: 10);
             NewSanad(year, "1403/02/10", operKind: 20);
             NewSanad(year, "1403/02/10", operKind: 20);
             NewSanad(year, "1403/03/05", operKind: 10);
-            StandInFixture.Execute("INSERT INTO tblGlobalValue (FinancialYear, AccYear, GFirstSanadID) VALUES (@Y, @Y, @O)", ("@Y", year), ("@O", open));
+            Guid closing = NewSanad(year, "1403/12/29");
+            StandInFixture.Execute("INSERT INTO tblGlobalValue (FinancialYear, AccYear, GFirstSanadID, GCloseYearSanadID) VALUES (@Y, @Y, @O, @C)", ("@Y", year), ("@O", open), ("@C", closing));
 
+            // The closing voucher's kind (310) is past a byte.
             List<DailySanadModel> byType = SanadData.SelectAllDailySanadType(year, "");
-            Assert.Equal(new[] { (1, "0001", open), (10, "0002", Guid.Empty), (20, "0003", Guid.Empty), (10, "0004", Guid.Empty) },
-                byType.Select(d => ((int)d.OperKind, d.SanadNo, d.GSanadID)));
+            Assert.Equal(new[] { (1, "0001", open), (10, "0002", Guid.Empty), (20, "0003", Guid.Empty), (10, "0004", Guid.Empty), (310, "0005", closing) },
+                byType.Select(d => (d.OperKind, d.SanadNo, d.GSanadID)));
             Assert.Equal("دریافت", byType[1].OperKindNameFromTable);
         }
 

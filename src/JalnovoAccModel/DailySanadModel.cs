@@ -10,7 +10,7 @@ namespace JalnovoAccModel
         public Guid GSanadID { get; set; }
         public string SanadDesc { get; set; }
         public string SanadNo { get; set; }
-        public byte OperKind { get; set; }
+        public int OperKind { get; set; }
         public string OperKindNameFromTable { get; set; }
     }
 }

@@ -828,7 +828,9 @@ namespace SqlServerStandIn.Engine
                 var pg = Types.FromPg(f.Type);
                 bool Fits(Column c) => c != null && Types.Cat(c.Type) == Types.Cat(pg.Type);
                 Column c = Fits(origins[i]) ? origins[i] : null;
-                if (c == null && Fits(item?.Hint)) c = item.Hint;
+                // A bit, tinyint or smallint hint does not hold what PostgreSQL computed as a wider integer (a UNION with int, say).
+                bool widened = pg.Type is SqlType.Int or SqlType.BigInt && item?.Hint?.Type is SqlType.Bit or SqlType.TinyInt or SqlType.SmallInt;
+                if (c == null && Fits(item?.Hint) && !widened) c = item.Hint;
                 if (c == null && item != null && !item.Star && pg.Type == SqlType.BigInt) c = Types.Col(SqlType.Int);   // SUM(int)
                 if (c == null && item == null && Db.ColByName.TryGetValue(f.Name, out var byName) && Fits(byName)) c = byName;
                 c ??= pg;
