@@ -30,11 +30,43 @@ namespace CaldaNia.Tests
             return gAccount;
         }
 
+        // A sub-detail is seen through its detail group (area 1's DetailGroupData, SubDetailGroupDAL).
         private static Guid NewSubDetail(string code, string name)
         {
-            Guid g = Guid.NewGuid();
-            StandInFixture.Execute("INSERT INTO tblSubDetailGroup (GSubDetailID, SubDetailCode, SubDetailName) VALUES (@G, @Code, @Name)", ("@G", g), ("@Code", code), ("@Name", name));
-            return g;
+            Guid gDetail = DetailGroupData.Insert(name, "", "", "", 1, Guid.Empty);
+            return SubDetailGroupDAL.Insert(gDetail, name, "", "1", code, 0, Guid.Empty);
+        }
+
+        // A user who may see every detail group.
+        private static Guid NewAdmin()
+        {
+            Guid user = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO TUA_User (GuCode, uName, isAdmin) VALUES (@U, N'Admin', 1)", ("@U", user));
+            return user;
+        }
+
+        // Receipts and payments are area 4's: written through their DAL classes.
+        private static Guid NewDaryaft(string no, string date, int financialYear, Guid payer, decimal price)
+        {
+            Guid gDaryaft = DaryaftDAL.Insert(new DaryaftModel
+            {
+                RegDate = date, DaryaftNo = no, DaryaftDate = date, FinancialYear = financialYear, TotPrice = price, Description = "", FishNo = "",
+                DaryaftKind = "1", AtfNo = "", CreatedDate = date
+            });
+            DaryaftDetailDAL.Insert(gDaryaft, Guid.Empty, payer, Guid.Empty, Guid.Empty, price, Guid.Empty, 0, 1, "", Guid.Empty);
+            return gDaryaft;
+        }
+
+        private static Guid NewPardakht(string no, string date, int financialYear, string description, Guid payee)
+        {
+            Guid gPardakht = PardakhtDAL.Insert(new PardakhtModel
+            {
+                RegDate = date, PardakhtNo = no, PardakhtDate = date, FinancialYear = financialYear, Description = description, PardakhtKind = "1",
+                PeygiriNo = "", AtfNo = "", CreatedDate = date
+            });
+            if (payee != Guid.Empty)
+                PardakhtDetailDAL.Insert(new PardakhtDetailModel { GPardakhtID = gPardakht, GTafzilID = payee, Price = 1, pDescription = "" });
+            return gPardakht;
         }
 
         // A cheque received on a receipt: status '' (in the cash box), due date sarDate.
@@ -746,7 +778,7 @@ namespace CaldaNia.Tests
             Guid gFirst = ChkdDAL.InsertorUpdate(Guid.Empty, checkNo, "1403/01/20", 60m, "", "opening", "1402/12/29", Guid.Empty, 99, "نزد صندوق", "", "",
                 gCash, Guid.Empty, Guid.Empty, "", "", Guid.Empty, "", customer, Guid.Empty, "", "", "", "", Guid.Empty);
             Operate(99, "1402/12/29", Guid.Empty, Guid.Empty, "نزد صندوق", gFirst);
-            ChkdModel first = ChkdDAL.SelectAll_First(Guid.NewGuid()).Single(c => c.GChkdID == gFirst);
+            ChkdModel first = ChkdDAL.SelectAll_First(NewAdmin()).Single(c => c.GChkdID == gFirst);
             Assert.Equal("Old customer", first.SubDetailName_Dar);
             Assert.Equal(1, first.MaxRowId);
             Assert.Contains(ChkdDAL.SelectAll_FirstByDataSet().Tables[0].Rows.Cast<System.Data.DataRow>(), r => (string)r["CheckNo"] == checkNo) ;
@@ -755,9 +787,8 @@ namespace CaldaNia.Tests
         [Fact]
         public void Chkd_open_cheques_by_due_date_and_by_status()
         {
-            Guid gCash = NewCash(Unique("Cash ")), customer = NewSubDetail("1301", "Due customer"), gDaryaft = Guid.NewGuid();
-            StandInFixture.Execute(@"INSERT INTO tblDaryaft (GDaryaftID, DaryaftNo, DaryaftDate) VALUES (@G, N'5', N'1393/01/05')
-INSERT INTO DaryaftDetail (GDaryaftID, GTafzilID) VALUES (@G, @S)", ("@G", gDaryaft), ("@S", customer));
+            Guid gCash = NewCash(Unique("Cash ")), customer = NewSubDetail("1301", "Due customer");
+            Guid gDaryaft = NewDaryaft("5", "1393/01/05", 1393, customer, 10m);
             Guid open = Receive(Unique("S"), "1393/02/01", 10m, gCash, gDaryaft, customer);
             Receive(Unique("S"), "1393/02/02", 20m, gCash, Guid.NewGuid(), customer, status: "2");
             Receive(Unique("S"), "1393/02/03", 30m, gCash, Guid.NewGuid(), customer, status: "5");
@@ -788,13 +819,15 @@ INSERT INTO Customer2Branch (GCustomerID, GBranchID) VALUES (@Cu, @B)", ("@S", c
             Operate(127, "1394/03/06", Guid.Empty, Guid.Empty, "4", returned);
 
             // The status on 1394/03/05 is taken from the operations up to that date.
-            List<ChkdModel> report = ChkdDAL.SelectReport("1394/03/05", "1394/03/01", "1394/03/30", "", "9999/99/99", Guid.NewGuid(), "", customer, false);
+            List<ChkdModel> report = ChkdDAL.SelectReport("1394/03/05", "1394/03/01", "1394/03/30", "", "9999/99/99", NewAdmin(), "", customer, false);
             Assert.Equal(2, report.Count);
             Assert.Equal("1", report.Single(c => c.GChkdID == deposited).CheckStatus);
             Assert.Equal("", report.Single(c => c.GChkdID == returned).CheckStatus);
             Assert.Equal("4", report.Single(c => c.GChkdID == returned).EndStatusCode);
             Assert.Equal("North", report[0].BranchesName);
             Assert.Equal("E1", report[0].EconomNo_Dar);
+            // A GuCode that is no user sees no cash box's detail, so no cheque.
+            Assert.Empty(ChkdDAL.SelectReport("1394/03/05", "1394/03/01", "1394/03/30", "", "9999/99/99", Guid.NewGuid(), "", customer, false));
 
             ChkdModel bargashti = ChkdDAL.SelectReport_BargashtiByBranches("'" + gBranch + "'", "1394/03/01", "1394/03/30").Single();
             Assert.Equal(returned, bargashti.GChkdID);
@@ -827,28 +860,27 @@ INSERT INTO Customer2Branch (GCustomerID, GBranchID) VALUES (@Cu, @B)", ("@S", c
         public void CheckDetail_reports_of_cheques_issued()
         {
             var book = NewBook(NewSerial(), 3);
-            Guid gPardakht = Guid.NewGuid(), payee = NewSubDetail("2301", "Report payee");
-            StandInFixture.Execute(@"INSERT INTO tblPardakht (GPardakhtID, PardakhtNo, PardakhtDate, Description, FinancialYear) VALUES (@G, N'31', N'1396/02/01', N'rent', 1396)
-INSERT INTO PardakhtDetail (GPardakhtID, GTafzilID) VALUES (@G, @S)", ("@G", gPardakht), ("@S", payee));
+            Guid payee = NewSubDetail("2301", "Report payee"), admin = NewAdmin();
+            Guid gPardakht = NewPardakht("31", "1396/02/01", 1396, "rent", payee);
             Issue(book.Leaves[0], gPardakht, "1396/03/01", 100, payee);
             Issue(book.Leaves[1], gPardakht, "1396/03/02", 200, payee);
             Guid gPass = ChkpPassDAL.Insert(new ChkpPassModel { PassDate = "1396/03/05", GSerialID = book.Leaves[1], Description = "" });
             CheckDetailDAL.ChkpPass(gPass, book.Leaves[1], Guid.Empty, Guid.Empty);
 
-            System.Data.DataTable issued = CheckDetailDAL.SelectReport("1396/03/01", "1396/03/31", "1396/01/01", "1396/12/29", 0m, 1000000m, 1, false, Guid.NewGuid(), false).Tables[0];
+            System.Data.DataTable issued = CheckDetailDAL.SelectReport("1396/03/01", "1396/03/31", "1396/01/01", "1396/12/29", 0m, 1000000m, 1, false, admin, false).Tables[0];
             System.Data.DataRow row = issued.Rows.Cast<System.Data.DataRow>().Single(r => (Guid)r["GSerialId"] == book.Leaves[0]);
             Assert.Equal("Report payee", row["PardakhtName"]);
             Assert.Equal("31", row["PardakhtNo"]);
             Assert.DoesNotContain(issued.Rows.Cast<System.Data.DataRow>(), r => (Guid)r["GSerialId"] == book.Leaves[1]);
 
-            System.Data.DataTable all = CheckDetailDAL.SelectReport("1396/03/01", "1396/03/31", "1396/01/01", "1396/12/29", 0m, 1000000m, 0, false, Guid.NewGuid(), false).Tables[0];
+            System.Data.DataTable all = CheckDetailDAL.SelectReport("1396/03/01", "1396/03/31", "1396/01/01", "1396/12/29", 0m, 1000000m, 0, false, admin, false).Tables[0];
             row = all.Rows.Cast<System.Data.DataRow>().Single(r => (Guid)r["GSerialId"] == book.Leaves[1]);
             Assert.Equal("1396/03/05", row["PassDate"]);
             Assert.Equal("پاس شده", row["EndStatusName"]);
             Assert.DoesNotContain(all.Rows.Cast<System.Data.DataRow>(), r => (Guid)r["GSerialId"] == book.Leaves[2]);
 
             System.Data.DataTable byCodes = CheckDetailDAL.SelectReport("1396/03/01", "1396/03/31", "1396/01/01", "1396/12/29", 150m, 1000000m,
-                " OR tblCheckDetail.CheckStatus IN ('1', '2')", false, Guid.NewGuid(), false).Tables[0];
+                " OR tblCheckDetail.CheckStatus IN ('1', '2')", false, admin, false).Tables[0];
             Assert.Equal(book.Leaves[1], (Guid)byCodes.Rows.Cast<System.Data.DataRow>().Single(r => (Guid)r["GCheckId"] == book.Book)["GSerialId"]);
 
             System.Data.DataTable printed = CheckDetailDAL.SelectForReport(book.Book).Tables[0];
@@ -864,8 +896,7 @@ INSERT INTO PardakhtDetail (GPardakhtID, GTafzilID) VALUES (@G, @S)", ("@G", gPa
             string cash2Name = Unique("Cash ");
             Guid gCash = NewCash(Unique("Cash ")), gCash2 = NewCash(cash2Name), customer = NewSubDetail("1501", "Drawer"), supplier = NewSubDetail("2501", "Payee");
             Guid gChkd = Receive(Unique("W"), "1397/06/01", 5m, gCash, Guid.NewGuid(), customer);
-            Guid gPardakht = Guid.NewGuid();
-            StandInFixture.Execute("INSERT INTO tblPardakht (GPardakhtID, PardakhtNo, PardakhtDate, FinancialYear) VALUES (@G, N'41', N'1397/02/01', 1397)", ("@G", gPardakht));
+            Guid gPardakht = NewPardakht("41", "1397/02/01", 1397, "", Guid.Empty);
 
             Guid gMove = Operate(129, "1397/01/15", Guid.Empty, Guid.Empty, "", gChkd);
             StandInFixture.Execute("UPDATE tblTransChkd SET GCashId = @C WHERE GTransChkdMasterId = @M", ("@C", gCash2), ("@M", gMove));
