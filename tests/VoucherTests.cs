@@ -710,5 +710,177 @@ namespace CaldaNia.Tests
                 DPA.CommonLibrary.AHelper.SystemType = saved;
             }
         }
+
+        // ---------- ExchangeCodingSanadByData, CheckCredSanad ----------
+
+        /// <summary>A saved voucher of the given lines, whose lines are put in Tmp_Snd (the daily-journal selection).</summary>
+        static Guid SelectedSanad(int year, string date, params SanadradModel[] lines)
+        {
+            Guid g = SanadData.Insert(new SanadModel { SanadDate = date, FinancialYear = year, lstSanadrad = lines.ToList() });
+            SanadData.InsertTmp_Snd(SanadradData.SelectAll(g).Select(l => new DaftarRoozModel { GSanadID = g, GSanadradId = l.GSanadradID }).ToList());
+            return g;
+        }
+
+        static SanadradModel SavedLine(Guid gSanad, decimal debit, decimal credit = 0)
+        {
+            return SanadradData.SelectAll(gSanad).Single(l => l.Debit == debit && l.Credit == credit);
+        }
+
+        static object Cell(string sql, Guid g)
+        {
+            return StandInFixture.Execute(sql, ("@G", g));
+        }
+
+        [Fact]
+        public void Exchange_coding_moves_the_debit_side_of_selected_lines_and_operations()
+        {
+            int year = NewYear();
+            var src = NewAccount("6" + Code());
+            var dest = NewAccount("6" + Code());
+            Guid tafzil = NewSubDetail(Code()), destTafzil = NewSubDetail(Code()), customer = Guid.NewGuid();
+            Guid g = SelectedSanad(year, "1403/03/10", Line(src.Moin, 500, 0, tafzil), Line(src.Moin, 0, 500, tafzil));
+            Guid sale = Guid.NewGuid(), saleReturn = Guid.NewGuid(), order = Guid.NewGuid(), orderItem = Guid.NewGuid();
+            StandInFixture.Execute(@"INSERT INTO SaleFactorMaster (GSaleFactorMasterID, SaleFactorDate, AccYear, GSanadID, GMDaryaftAccID, GSubDetailID4) VALUES (@F, N'1403/03/10', @Y, @S, @A, @T)
+INSERT INTO SaleReturnFactorMaster (GSaleReturnFactorMasterID, SaleReturnFactorDate, AccYear, GSanadID, GMDaryaftAccID, GSubDetailID4) VALUES (@R, N'1403/03/10', @Y, @S, @A, @T)
+INSERT INTO tblOrderStock (GOrderStockID, OrderStockDate, FinancialYear) VALUES (@O, N'1403/03/10', @Y)
+INSERT INTO tblOrderStockItems (GOrderStockItemsID, GOrderStockID, GAccID, GSubDetailID) VALUES (@I, @O, @A, @T)",
+                ("@F", sale), ("@R", saleReturn), ("@O", order), ("@I", orderItem), ("@Y", year), ("@S", g), ("@A", src.Moin), ("@T", tafzil));
+            Guid payment = PardakhtDAL.Insert(new PardakhtModel { PardakhtNo = "1", PardakhtDate = "1403/03/10", FinancialYear = year, Description = "p", PardakhtKind = "1", PeygiriNo = "", AtfNo = "", RegDate = "", CreatedDate = "" });
+            PardakhtDetailDAL.Insert(new PardakhtDetailModel { GPardakhtID = payment, GAccID = src.Moin, GTafzilID = tafzil, Price = 500, pDescription = "" });
+            DaryaftModel receiptModel = new DaryaftModel { DaryaftNo = "1", DaryaftDate = "1403/03/10", FinancialYear = year, Description = "r", DaryaftKind = "1", FishNo = "", AtfNo = "", RegDate = "", CreatedDate = "", GSanadID = g };
+            Guid receipt = DaryaftDAL.Insert(receiptModel);
+            DaryaftDetailDAL.Insert(receipt, src.Moin, tafzil, Guid.Empty, Guid.Empty, 500, Guid.Empty, 500, 1, "", Guid.Empty);
+
+            SanadData.ExchangeCodingSanadByData(year, "1403/03/01", "1403/03/31", 100, 1000, true, false,
+                src.Moin, tafzil, Guid.Empty, Guid.Empty, dest.Moin, destTafzil, Guid.Empty, Guid.Empty, true, true, true, customer);
+
+            SanadradModel debit = SavedLine(g, 500), credit = SavedLine(g, 0, 500);
+            Assert.Equal((dest.Moin, destTafzil), (debit.GAccID, debit.GSubDetailID));
+            Assert.Equal((src.Moin, tafzil), (credit.GAccID, credit.GSubDetailID));
+            Assert.Equal(dest.Moin, Cell("SELECT GMDaryaftAccID FROM SaleFactorMaster WHERE GSaleFactorMasterID = @G", sale));
+            Assert.Equal(customer, Cell("SELECT GCustomerID FROM SaleFactorMaster WHERE GSaleFactorMasterID = @G", sale));
+            Assert.Equal(destTafzil, Cell("SELECT GSubDetailID FROM tblOrderStockItems WHERE GOrderStockItemsID = @G", orderItem));
+            Assert.Equal(dest.Moin, Cell("SELECT GAccID FROM PardakhtDetail WHERE GPardakhtID = @G", payment));
+            // Sale returns and receipts are the credit side, which was not chosen.
+            Assert.Equal(src.Moin, Cell("SELECT GMDaryaftAccID FROM SaleReturnFactorMaster WHERE GSaleReturnFactorMasterID = @G", saleReturn));
+            Assert.Equal(src.Moin, Cell("SELECT GAccID FROM DaryaftDetail WHERE GDaryaftID = @G", receipt));
+        }
+
+        [Fact]
+        public void Exchange_coding_credit_side_keeps_or_clears_empty_destinations_by_the_tafzil_flag()
+        {
+            int year = NewYear();
+            var src = NewAccount("6" + Code());
+            var dest = NewAccount("6" + Code());
+            Guid tafzil = NewSubDetail(Code()), customer = Guid.NewGuid(), saleReturn = Guid.NewGuid(), stock = Guid.NewGuid();
+            Guid g = SelectedSanad(year, "1403/04/10", Line(src.Moin, 500, 0, tafzil), Line(src.Moin, 0, 500, tafzil));
+            StandInFixture.Execute(@"INSERT INTO SaleReturnFactorMaster (GSaleReturnFactorMasterID, SaleReturnFactorDate, AccYear, GSanadID, GMDaryaftAccID, GSubDetailID4, GCustomerID) VALUES (@R, N'1403/04/10', @Y, @S, @A, @T, @C)
+INSERT INTO tblReceiptStock (GReceiptStockID, ReceiptStockDate, FinancialYear, GSanadID, GMoinId, GCustID) VALUES (@K, N'1403/04/10', @Y, @S, @A, @T)",
+                ("@R", saleReturn), ("@K", stock), ("@Y", year), ("@S", g), ("@A", src.Moin), ("@T", tafzil), ("@C", customer));
+
+            // Tafzil set and the destinations empty: only the account changes.
+            SanadData.ExchangeCodingSanadByData(year, "1403/04/01", "1403/04/31", 100, 1000, false, true,
+                src.Moin, tafzil, Guid.Empty, Guid.Empty, dest.Moin, Guid.Empty, Guid.Empty, Guid.Empty, true, true, true, Guid.Empty);
+            SanadradModel credit = SavedLine(g, 0, 500);
+            Assert.Equal((dest.Moin, tafzil), (credit.GAccID, credit.GSubDetailID));
+            Assert.Equal(src.Moin, SavedLine(g, 500).GAccID);
+            Assert.Equal(customer, Cell("SELECT GCustomerID FROM SaleReturnFactorMaster WHERE GSaleReturnFactorMasterID = @G", saleReturn));
+            Assert.Equal(dest.Moin, Cell("SELECT GMoinId FROM tblReceiptStock WHERE GReceiptStockID = @G", stock));
+            Assert.Equal(tafzil, Cell("SELECT GCustID FROM tblReceiptStock WHERE GReceiptStockID = @G", stock));
+
+            // Tafzil not set: the empty destination and customer are written as they are.
+            SanadData.ExchangeCodingSanadByData(year, "1403/04/01", "1403/04/31", 100, 1000, false, true,
+                dest.Moin, tafzil, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, false, true, true, Guid.Empty);
+            Assert.Equal(Guid.Empty, Cell("SELECT GCustomerID FROM SaleReturnFactorMaster WHERE GSaleReturnFactorMasterID = @G", saleReturn));
+            Assert.Equal(Guid.Empty, Cell("SELECT GCustID FROM tblReceiptStock WHERE GReceiptStockID = @G", stock));
+            Assert.Equal(Guid.Empty, SavedLine(g, 0, 500).GSubDetailID);
+        }
+
+        [Fact]
+        public void Exchange_coding_only_touches_selected_lines_in_the_dates_and_price_range()
+        {
+            int year = NewYear();
+            var src = NewAccount("6" + Code());
+            var dest = NewAccount("6" + Code());
+            Guid t1 = NewSubDetail(Code()), t2 = NewSubDetail(Code());
+            Guid inRange = SelectedSanad(year, "1403/05/10", Line(src.Moin, 300, 0, t1), Line(src.Moin, 0, 300, t2), Line(src.Moin, 900, 0, t1), Line(Guid.NewGuid(), 0, 900));
+            Guid later = SelectedSanad(year, "1403/06/10", Line(src.Moin, 300, 0, t1), Line(Guid.NewGuid(), 0, 300));
+            Guid notSelected = SanadData.Insert(new SanadModel { SanadDate = "1403/05/10", FinancialYear = year, lstSanadrad = new List<SanadradModel> { Line(src.Moin, 300, 0, t1), Line(Guid.NewGuid(), 0, 300) } });
+
+            // Both sides chosen: Debit + Credit is checked; an empty source sub-detail matches any.
+            SanadData.ExchangeCodingSanadByData(year, "1403/05/01", "1403/05/31", 100, 400, true, true,
+                src.Moin, Guid.Empty, Guid.Empty, Guid.Empty, dest.Moin, Guid.Empty, Guid.Empty, Guid.Empty, true, true, true, Guid.Empty);
+
+            SanadradModel debit = SavedLine(inRange, 300), credit = SavedLine(inRange, 0, 300);
+            Assert.Equal(new[] { (dest.Moin, t1), (dest.Moin, t2) }, new[] { (debit.GAccID, debit.GSubDetailID), (credit.GAccID, credit.GSubDetailID) });
+            Assert.Equal(src.Moin, SavedLine(inRange, 900).GAccID);
+            Assert.Equal(src.Moin, SavedLine(later, 300).GAccID);
+            Assert.Equal(src.Moin, SavedLine(notSelected, 300).GAccID);
+        }
+
+        [Fact]
+        public void Check_cred_sanad_refuses_lines_against_the_accounts_nature()
+        {
+            int year = NewYear();
+            string code = "7" + Code();
+            Guid debitNatured = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblCoding (GAccID, AccCode, AccName, CredKind) VALUES (@G, @C, N'debit natured', N'1')", ("@G", debitNatured), ("@C", code));
+            NewSanad(year, "1403/02/01", 100, gDebit: debitNatured);
+            bool checkMahiat = CGolobalValueModel.CheckMahiat;
+            int financialYear = DPA.CommonLibrary.AHelper.FinancialYear;
+            Guid guCode = DPA.CommonLibrary.AHelper.GuCode;
+            CGolobalValueModel.CheckMahiat = true;
+            DPA.CommonLibrary.AHelper.FinancialYear = year;
+            DPA.CommonLibrary.AHelper.GuCode = Guid.NewGuid();
+            try
+            {
+                SanadModel sanad = new SanadModel { GSanadID = Guid.NewGuid(), SanadDate = "1403/03/01", lstSanadrad = new List<SanadradModel> { Line(debitNatured, 0, 80), Line(Guid.NewGuid(), 80, 0) } };
+                SanadData.CheckCredSanad(sanad, 3);
+                Assert.All(sanad.lstSanadrad, l => Assert.Equal((byte)3, l.AccKind));
+
+                sanad.lstSanadrad[0].Credit = 130;
+                var ex = Assert.Throws<InvalidExpressionException>(() => SanadData.CheckCredSanad(sanad, 3));
+                Assert.Contains("1403/03/01", ex.Message);
+                Assert.Contains(code + " - ", ex.Message);
+                Assert.Contains("-30.0", ex.Message);
+
+                CGolobalValueModel.CheckMahiat = false;
+                SanadData.CheckCredSanad(sanad, 3);
+            }
+            finally
+            {
+                CGolobalValueModel.CheckMahiat = checkMahiat;
+                DPA.CommonLibrary.AHelper.FinancialYear = financialYear;
+                DPA.CommonLibrary.AHelper.GuCode = guCode;
+            }
+        }
+
+        [Fact]
+        public void Check_cred_sanad_by_id_checks_the_saved_lines_at_the_given_date()
+        {
+            int year = NewYear();
+            Guid debitNatured = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblCoding (GAccID, AccCode, AccName, CredKind) VALUES (@G, @C, N'debit natured', N'1')", ("@G", debitNatured), ("@C", "7" + Code()));
+            NewSanad(year, "1403/02/01", 100, gDebit: debitNatured);
+            Guid g = NewSanad(year, "1403/03/01", 80, gCredit: debitNatured);
+            bool checkMahiat = CGolobalValueModel.CheckMahiat;
+            int financialYear = DPA.CommonLibrary.AHelper.FinancialYear;
+            Guid guCode = DPA.CommonLibrary.AHelper.GuCode;
+            CGolobalValueModel.CheckMahiat = true;
+            DPA.CommonLibrary.AHelper.FinancialYear = year;
+            DPA.CommonLibrary.AHelper.GuCode = Guid.NewGuid();
+            try
+            {
+                SanadData.CheckCredSanad(g, "1403/03/01", 0);
+                // Before the debit of 1403/02/01 the same saved credit overdraws the account.
+                Assert.Throws<InvalidExpressionException>(() => SanadData.CheckCredSanad(g, "1403/01/15", 0));
+            }
+            finally
+            {
+                CGolobalValueModel.CheckMahiat = checkMahiat;
+                DPA.CommonLibrary.AHelper.FinancialYear = financialYear;
+                DPA.CommonLibrary.AHelper.GuCode = guCode;
+            }
+        }
     }
 }

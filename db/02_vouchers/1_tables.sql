@@ -212,7 +212,8 @@ CREATE TABLE SaleFactorMaster (
     GSanadID uniqueidentifier NULL,
     GSubDetailID4 uniqueidentifier NULL,
     GSubDetailID5 uniqueidentifier NULL,
-    SaleFactorMasterID int IDENTITY(1,1) NOT NULL
+    SaleFactorMasterID int IDENTITY(1,1) NOT NULL,
+    GMDaryaftAccID uniqueidentifier NULL
 )
 GO
 CREATE TABLE SaleReturnFactorMaster (
@@ -224,7 +225,9 @@ CREATE TABLE SaleReturnFactorMaster (
     AccYear int NULL,
     GSanadID uniqueidentifier NULL,
     GCustomerID uniqueidentifier NULL,
-    IsPersonal bit NULL
+    IsPersonal bit NULL,
+    GMDaryaftAccID uniqueidentifier NULL,
+    GSubDetailID4 uniqueidentifier NULL
 )
 GO
 CREATE TABLE CRMFactorService (
@@ -277,7 +280,8 @@ CREATE TABLE tblReceiptStock (
     FinancialYear int NULL,
     GSanadID uniqueidentifier NULL,
     GTafzil5Id uniqueidentifier NULL,
-    GTafzil6Id uniqueidentifier NULL
+    GTafzil6Id uniqueidentifier NULL,
+    GMoinId uniqueidentifier NULL
 )
 GO
 CREATE TABLE tblOrderStock (
@@ -506,4 +510,14 @@ CREATE TABLE Tmp_Snd (
 )
 GO
 
-
+-- ===== SanadData.ExchangeCodingSanadByData =====
+-- The items of a stock order (tblOrderStock), each posted to an account and detail-ledger items.
+CREATE TABLE tblOrderStockItems (
+    GOrderStockItemsID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GOrderStockID uniqueidentifier NOT NULL,
+    GAccID uniqueidentifier NULL,
+    GSubDetailID uniqueidentifier NULL,
+    GSubDetailID5 uniqueidentifier NULL,
+    GSubDetailID6 uniqueidentifier NULL
+)
+GO
