@@ -77,6 +77,11 @@ namespace CaldaNia.Tests
             Assert.Equal("026", CitiesDAL.SelectAllByProvince(gProvince).Single().CityTelCode);
             Assert.Contains(CitiesDAL.SelectAll(), c => c.GCitiesID == gCity);
 
+            Guid gOther = CitiesDAL.Insert(gProvince, "Shahr 3", "City 3", "031", Guid.Empty);
+            CitiesDAL.Delete(gOther);
+            Assert.Null(CitiesDAL.Select(gOther));
+            Assert.NotNull(CitiesDAL.Select(gCity));
+
             // Insert always stores country 1, whose Guid the base data gives.
             CitiesDAL.DeleteByCountryID(new Guid("00000000-0000-0000-0000-000000000001"));
             Assert.Null(CitiesDAL.Select(gCity));
@@ -127,6 +132,16 @@ namespace CaldaNia.Tests
             Assert.Equal("09:00", HolidaysDAL.Select(request.HolidaysID).FromTime);
             HolidaysDAL.Delete(request.HolidaysID);
             Assert.Null(HolidaysDAL.Select(request.HolidaysID));
+
+            // DeleteByDate takes the days from one date to another, both included.
+            request.HoliDate = "1499/07/07";
+            Guid inRange = HolidaysDAL.Insert(request);
+            request.HoliDate = "1499/07/09";
+            Guid after = HolidaysDAL.Insert(request);
+            HolidaysDAL.DeleteByDate("1499/07/01", "1499/07/08");
+            Assert.Null(HolidaysDAL.Select(inRange));
+            Assert.NotNull(HolidaysDAL.Select(after));
+            HolidaysDAL.Delete(after);
         }
 
         [Fact]
@@ -186,6 +201,13 @@ namespace CaldaNia.Tests
             StandInFixture.Execute("INSERT INTO tblGlobalValue (FinancialYear, AccYear) VALUES (1390, 1390)");
             OrganDescDAL.UpdateGlobalFirstSanad(firstSanad, 1390, true);
             Assert.Equal(firstSanad, StandInFixture.Execute("SELECT GFirstSanadID FROM tblGlobalValue WHERE AccYear = @Year AND CheckMahiat = 1", ("@Year", 1390)));
+
+            // UpdateConfig writes the company's row in the database its connection string names.
+            Guid company = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO Company (GCompanyID, CompName) VALUES (@Company, N'Old')", ("@Company", company));
+            OrganDescDAL.UpdateConfig(new OrganDescModel { GCompanyID = company, OrganName = "New", Phone = "021", Address = "Street", CompStaf = "Staff", Fax = "022" },
+                System.Configuration.ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString);
+            Assert.Equal("New", StandInFixture.Execute("SELECT CompName FROM Company WHERE GCompanyID = @Company AND CompFax = N'022'", ("@Company", company)));
         }
 
         [Fact]
