@@ -1,6 +1,6 @@
 -- Area 2 (vouchers): the tables of the voucher classes.
 
--- OperKind (minimal, merge with SanadData's): the operation kinds that produce vouchers.
+-- OperKind: the operation kinds that produce vouchers.
 CREATE TABLE OperKind (
     Code tinyint NOT NULL PRIMARY KEY,
     Title nvarchar(100) NULL
@@ -303,7 +303,7 @@ CREATE TABLE tblOrderStock (
     GTafzilID6 uniqueidentifier NULL
 )
 GO
--- MoghayeratResolve (minimal, merge with area 4's): bank-statement differences resolved against
+-- MoghayeratResolve: bank-statement differences resolved against
 -- voucher lines (SanadradData.SelectForMoghayerat, SelectForMoghayeratResolve).
 CREATE TABLE MoghayeratResolve (
     GID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,

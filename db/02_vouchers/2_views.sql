@@ -75,7 +75,7 @@ FROM OkNokDesc AS O
     LEFT OUTER JOIN TUA_User AS Cr ON O.GCreatedBy = Cr.GuCode
     LEFT OUTER JOIN TUA_User AS Lu ON O.LastUpdatedBy = Lu.GuCode
 GO
--- View_OperNo (minimal, merge with SanadData's): every operation that posts a voucher, by its
+-- View_OperNo (SanadData, SanadradData): every operation that posts a voucher, by its
 -- Guid, with its number as text.
 CREATE VIEW View_OperNo AS
 SELECT GDaryaftID AS GOperID, CAST(DaryaftNo AS nvarchar(50)) AS OperNo FROM tblDaryaft

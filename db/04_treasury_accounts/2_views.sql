@@ -134,9 +134,8 @@ GO
 CREATE VIEW View_RequestPardakht AS
 SELECT * FROM View_AllPardakht WHERE IsRequest = 1
 GO
--- Minimal definition of a sales view (pre-invoices with their customer's name), to be merged
--- into its owner's definition; it is here rather than in 0_shared_minimal.sql because it joins
--- tblCustomer, which loads after that file.
+-- Pre-invoices of the sales system (no area of this library) with their customer's name, as
+-- area 4's SQL reads them.
 CREATE VIEW View_PreFactorMaster AS
 SELECT Pf.GPreFactorMasterID, Pf.PreFactorNo, Pf.GCustomerID, C.CustName
 FROM PreFactorMaster AS Pf LEFT OUTER JOIN tblCustomer AS C ON Pf.GCustomerID = C.GCustomerId
