@@ -835,6 +835,13 @@ namespace SqlServerStandIn.Engine
                 string name = item != null ? item.Name : c.Name != null && Eq(c.Name, f.Name) ? c.Name : f.Name;
                 rs.Columns.Add(Types.Named(c, name));
             }
+            // A length guessed from a same-named column elsewhere (a derived table's alias) never cuts a value
+            // PostgreSQL returned: such a column takes max length (casts are cut in PostgreSQL already).
+            foreach (var c in rs.Columns.Where(c => c.Length > 0 && Types.IsString(c.Type)))
+            {
+                int i = rs.Columns.IndexOf(c);
+                if (r.Rows.Any(row => row[i] is string sv && sv.Length > c.Length)) c.Length = -1;
+            }
             foreach (var row in r.Rows)
                 rs.Rows.Add(row.Select((v, i) => Types.To(v, rs.Columns[i])).ToArray());
             foreach (var c in rs.Columns.Where(c => c.Type == SqlType.Decimal && c.Scale == 255 && !shapeOnly))
