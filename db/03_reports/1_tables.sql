@@ -1,0 +1,94 @@
+-- Area 3: ledgers, reports and year-end.
+
+-- SMData, ProfitData: lines of the financial statements (balance sheet lines, and the profit and
+-- loss lines whose codes start with SZ), each with its formula over account codes.
+CREATE TABLE SMTaraz (
+    TCode nvarchar(30) NOT NULL PRIMARY KEY,
+    TName nvarchar(250) NULL,
+    TFormulaFar nvarchar(4000) NULL,
+    TFormulaEng nvarchar(4000) NULL,
+    TType int NULL
+)
+GO
+-- ProfitData: the rows of the last profit reports, kept for printing (each report replaces its rows).
+CREATE TABLE ProfitReport (
+    AccCode nvarchar(50) NULL,
+    AccName nvarchar(200) NULL,
+    SumDebit1 money NULL,
+    SumCredit1 money NULL,
+    SumDebit2 money NULL,
+    SumCredit2 money NULL,
+    SumDebit3 money NULL,
+    SumCredit3 money NULL
+)
+GO
+CREATE TABLE SmSodZian (
+    TCode nvarchar(30) NULL,
+    TName nvarchar(250) NULL,
+    FirstPrice money NULL,
+    EndPrice money NULL
+)
+GO
+CREATE TABLE SaleCost (
+    Radif int NULL,
+    ProfitTitle nvarchar(250) NULL,
+    SalePrice_In money NULL,
+    SalePrice_Out money NULL,
+    SumSalePrice money NULL
+)
+GO
+-- Report12MahDAL: the detail entries a twelve-month report is limited to (one column per detail
+-- level; the caller fills it before each report).
+CREATE TABLE TmpTafzil (
+    TafzilId4 uniqueidentifier NULL,
+    TafzilId5 uniqueidentifier NULL,
+    TafzilId6 uniqueidentifier NULL
+)
+GO
+-- ReportGroupDAL, ReportGroupDetailDAL: user-defined report groups, each made of accounts (with
+-- details; the empty Guid stands for any), the side it is shown on (DebitKind) and which amounts
+-- count: opening debit/credit (FDebit, FCredit) and period debit/credit (PDebit, PCredit).
+CREATE TABLE ReportGroupType (
+    ReportGroupTypeCode int NOT NULL PRIMARY KEY,
+    ReportGroupTypeName nvarchar(100) NULL
+)
+GO
+CREATE TABLE ReportGroup (
+    ReportGroupID int IDENTITY(1,1) NOT NULL,
+    GReportGroupID uniqueidentifier NOT NULL PRIMARY KEY,
+    ReportGroupNo nvarchar(20) NULL,
+    ReportGroupName nvarchar(200) NULL,
+    ReportGroupType int NULL,
+    GCompanyID uniqueidentifier NULL
+)
+GO
+CREATE TABLE ReportGroupDetail (
+    ReportGroupDetailID int IDENTITY(1,1) NOT NULL,
+    GReportGroupDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GReportGroupID uniqueidentifier NULL,
+    GAccID uniqueidentifier NULL,
+    GSubDetailID uniqueidentifier NULL,
+    GSubDetailID5 uniqueidentifier NULL,
+    GSubDetailID6 uniqueidentifier NULL,
+    DebitKind tinyint NULL,
+    GCompanyID uniqueidentifier NULL,
+    FDebit bit NULL,
+    FCredit bit NULL,
+    PDebit bit NULL,
+    PCredit bit NULL
+)
+GO
+-- The rows of the report groups a user's report runs on (ReportGroupDAL.SelectReport).
+CREATE TABLE ReportGroupDetailForReport (
+    GReportGroupID uniqueidentifier NULL,
+    GuCode uniqueidentifier NULL,
+    GAccID uniqueidentifier NULL,
+    GSubDetailID uniqueidentifier NULL,
+    GSubDetailID5 uniqueidentifier NULL,
+    GSubDetailID6 uniqueidentifier NULL,
+    FDebit bit NULL,
+    FCredit bit NULL,
+    PDebit bit NULL,
+    PCredit bit NULL
+)
+GO

@@ -1,0 +1,379 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using JalnovoAccModel;
+using Xunit;
+
+namespace CaldaNia.Tests
+{
+    /// <summary>Area 3: ledgers, reports and year-end.</summary>
+    [Collection("db")]
+    public class ReportTests
+    {
+        static int lastYear = new Random().Next(100000, 900000);
+
+        /// <summary>A financial year no other test uses.</summary>
+        static int NewYear()
+        {
+            return System.Threading.Interlocked.Add(ref lastYear, 1);
+        }
+
+        /// <summary>An 8-character code no other test uses (the group level of the trial balance).</summary>
+        static string Code()
+        {
+            return Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
+        /// <summary>An account written by AccountCodeData (temp kind "1" permanent, "2" temporary).</summary>
+        static Guid Account(string code, Guid? parent, string level, string tempKind = "1", byte accKind = 1)
+        {
+            return AccountCodeData.Insert(code, "Acc " + code, null, tempKind, "1", accKind, parent, level, "1", Guid.Empty, 0, false, false);
+        }
+
+        /// <summary>A group, a kol under it and a moin under that: codes g, g+"01", g+"0101".</summary>
+        static (Guid Group, Guid Kol, Guid Moin) Accounts(string g, string tempKind = "1")
+        {
+            Guid group = Account(g, null, "1", tempKind);
+            Guid kol = Account(g + "01", group, "2", tempKind);
+            Guid moin = Account(g + "0101", kol, "3", tempKind);
+            return (group, kol, moin);
+        }
+
+        /// <summary>A detail entry in a detail group of its own, written by DetailGroupData and SubDetailGroupDAL.</summary>
+        static Guid SubDetail(string code)
+        {
+            Guid group = DetailGroupData.Insert("Group " + code, "1", "9", "", 1, Guid.Empty);
+            return SubDetailGroupDAL.Insert(group, "Tafzil " + code, "", "1", code, 0, Guid.Empty);
+        }
+
+        static SanadradModel Line(Guid gAcc, decimal debit, decimal credit, Guid sub4 = default(Guid), Guid sub5 = default(Guid), Guid sub6 = default(Guid))
+        {
+            return new SanadradModel { GAccID = gAcc, Debit = debit, Credit = credit, Description = "line", GSubDetailID = sub4, GSubDetailID5 = sub5, GSubDetailID6 = sub6 };
+        }
+
+        /// <summary>A voucher saved through SanadData.Insert.</summary>
+        static Guid Sanad(int year, string date, params SanadradModel[] lines)
+        {
+            SanadModel sanad = new SanadModel { SanadDate = date, SanadDesc = "voucher " + date, FinancialYear = year, CreatedDate = date, lstSanadrad = lines.ToList() };
+            return SanadData.Insert(sanad);
+        }
+
+        static void Lengths()
+        {
+            CGolobalValueModel.lenGroup = 8;
+            CGolobalValueModel.lenKol = 2;
+            CGolobalValueModel.lenMoe = 2;
+            CGolobalValueModel.lenJoz = 0;
+            CGolobalValueModel.FirstSanadID = 0;
+            CGolobalValueModel.GFirstSanadID = Guid.Empty;
+        }
+
+        // ---- TarazDAL ----
+
+        [Fact]
+        public void Taraz_sums_opening_and_period_by_level()
+        {
+            Lengths();
+            int year = NewYear();
+            string a = Code(), b = Code();
+            var x = Accounts(a);
+            var y = Accounts(b);
+            Sanad(year, "1403/01/10", Line(x.Moin, 1200, 0), Line(y.Moin, 0, 1200));
+            Sanad(year, "1403/02/10", Line(x.Moin, 0, 500), Line(y.Moin, 500, 0));
+            Sanad(year, "1403/03/10", Line(x.Moin, 0, 900), Line(y.Moin, 900, 0));
+            Sanad(year + 1, "1403/02/15", Line(x.Moin, 77, 0), Line(y.Moin, 0, 77));
+
+            TarazModel kol = TarazDAL.SelectAll(2, "1403/02/01", "1403/02/29", year).Single(t => t.AccCode == a + "01");
+            Assert.Equal("Acc " + a + "01", kol.AccName);
+            Assert.Equal((1200m, 0m, 0m, 500m), (kol.SumDebitBefore, kol.SumCreditBefore, kol.SumDebitDuring, kol.SumCreditDuring));
+            TarazModel group = TarazDAL.SelectAll(1, "1403/02/01", "1403/03/29", year).Single(t => t.AccCode == b);
+            Assert.Equal((0m, 1200m, 1400m, 0m), (group.SumDebitBefore, group.SumCreditBefore, group.SumDebitDuring, group.SumCreditDuring));
+            Assert.Empty(TarazDAL.SelectAll(4, "1403/01/01", "1403/12/29", year));
+        }
+
+        [Fact]
+        public void Taraz_by_detail_filters_on_each_given_detail()
+        {
+            Lengths();
+            int year = NewYear();
+            string a = Code();
+            var x = Accounts(a);
+            var y = Accounts(Code());
+            Guid s4 = SubDetail(Code()), s5 = SubDetail(Code());
+            Sanad(year, "1402/05/01", Line(x.Moin, 300, 0, s4, s5), Line(y.Moin, 0, 300));
+            Sanad(year, "1402/05/02", Line(x.Moin, 0, 1000, s4), Line(y.Moin, 1000, 0));
+
+            TarazModel both = TarazDAL.SelectAll("1402/05/01", "1402/05/02", s4, Guid.Empty, Guid.Empty).Single();
+            Assert.Equal((a + "0101", 300m, 1000m, -700m), (both.AccCode, both.SumDebit, both.SumCredit, both.Creditrem));
+            TarazModel one = TarazDAL.SelectAll("1402/05/01", "1402/05/02", s4, s5, Guid.Empty).Single();
+            Assert.Equal((300m, 0m, 300m), (one.SumDebit, one.SumCredit, one.Debitrem));
+            Assert.Contains(TarazDAL.SelectAll("1402/05/01", "1402/05/02", Guid.Empty, Guid.Empty, Guid.Empty), t => t.AccCode == a + "0101");
+        }
+
+        [Fact]
+        public void Taraz_with_combo_levels_breaks_accounts_down_by_detail_and_details_by_account()
+        {
+            Lengths();
+            int year = NewYear();
+            var x = Accounts(Code());
+            var y = Accounts(Code());
+            string c4 = Code(), c5 = Code();
+            Guid s4 = SubDetail(c4), s5 = SubDetail(c5);
+            Sanad(year, "1403/01/10", Line(x.Moin, 400, 0, s4), Line(y.Moin, 0, 400, sub5: s5));
+            Sanad(year, "1403/02/10", Line(x.Moin, 600, 0, s4), Line(x.Moin, 0, 1500, s4, s5), Line(y.Moin, 900, 0, sub5: s5));
+            Sanad(year, "1403/02/11", Line(x.Moin, 50, 0), Line(y.Moin, 0, 50));
+
+            // Accounts (level 3) broken down by level-4 detail: lines without one drop out.
+            List<TarazModel> accounts = TarazDAL.SelectAll_WithComboNo(3, "1403/02/01", "1403/02/29", 2, 4, 0, 0, 0, year);
+            TarazModel row = accounts.Single(t => t.GAccID == x.Moin);
+            Assert.Equal((400m, 0m, 600m, 1500m), (row.SumDebitBefore, row.SumCreditBefore, row.SumDebitDuring, row.SumCreditDuring));
+            Assert.Equal((0m, 500m, s4, c4), (row.Debitrem, row.Creditrem, row.GSubDetailID, row.SubDetailCode4));
+            Assert.DoesNotContain(accounts, t => t.GAccID == y.Moin);
+            // Without a combo level every line of the account counts.
+            Assert.Equal(1050m, TarazDAL.SelectAll_WithComboNo(3, "1403/02/01", "1403/02/29", 1, 0, 0, 0, 0, year).Single(t => t.GAccID == x.Moin).SumDebit);
+
+            // Level-5 details broken down by account.
+            List<TarazModel> details = TarazDAL.SelectAll_WithComboNo(5, "1403/02/01", "1403/02/29", 2, 3, 0, 0, 0, year);
+            TarazModel d = details.Single(t => t.GSubID == s5 && t.GAccID == y.Moin);
+            Assert.Equal((c5, 0m, 400m, 900m, 0m), (d.Code, d.SumDebitBefore, d.SumCreditBefore, d.SumDebitDuring, d.SumCreditDuring));
+            Assert.Equal((500m, 0m), (d.Debitrem, d.Creditrem));
+            Assert.Equal(1500m, details.Single(t => t.GSubID == s5 && t.GAccID == x.Moin).Creditrem);
+            TarazModel whole = TarazDAL.SelectAll_WithComboNo(4, "1403/01/01", "1403/02/29", 1, 0, 0, 0, 0, year).Single(t => t.GSubID == s4);
+            Assert.Equal((1000m, 1500m, 500m), (whole.SumDebitDuring, whole.SumCreditDuring, whole.Creditrem));
+        }
+
+        // ---- CloseTempAccountsGridDAL ----
+
+        [Fact]
+        public void Close_temp_grid_lists_open_balances_of_temporary_accounts_by_detail()
+        {
+            int year = NewYear();
+            var temp = Accounts(Code(), "2");
+            var perm = Accounts(Code());
+            string c4 = Code();
+            Guid s4 = SubDetail(c4);
+            Sanad(year, "1403/04/01", Line(temp.Moin, 0, 800, s4), Line(temp.Moin, 0, 200), Line(perm.Moin, 1000, 0));
+            Sanad(year, "1403/04/02", Line(temp.Moin, 300, 0, s4), Line(temp.Moin, 200, 0), Line(perm.Moin, 0, 500));
+            Sanad(year + 1, "1403/04/02", Line(temp.Moin, 5, 0), Line(perm.Moin, 0, 5));
+
+            // The line without a detail is settled (200 - 200) and the permanent account is not listed.
+            CloseTempAccountGridRow row = CloseTempAccountsGridDAL.SelectSanadForCloseAccountGrid(year).Single();
+            Assert.Equal((temp.Moin, s4, c4, "Tafzil " + c4), (row.GAccID, row.GSubDetailID, row.SubDetailCode, row.SubDetailName));
+            Assert.Equal((300m, 800m, -500m, Guid.Empty, ""), (row.Debit, row.Credit, row.Balance, row.GSubDetailID5, row.SubDetailCode5));
+        }
+
+        // ---- SMData ----
+
+        [Fact]
+        public void SM_statement_lines_are_read_and_their_formula_updated()
+        {
+            Assert.Equal(new[] { "SZ01", "SZ02", "SZ03" }, SMData.SelectSZ().Select(m => m.TCode).ToArray());
+            Assert.Contains(SMData.SelectAll(), m => m.TCode == "SM01");
+            DataTable table = SMData.SelectSMTaraz();
+            Assert.Equal(0m, table.Rows[0]["EndPrice"]);
+            Assert.Equal(1, table.Rows[0]["TType"]);
+
+            SMTarazModel line = SMData.Select("SZ02");
+            string name = line.TName;
+            line.TName = "Cost of sales";
+            line.TFormulaEng = "[5101]+[5102]";
+            SMData.Update(line);
+            Assert.Equal(("Cost of sales", "[5101]+[5102]"), (SMData.Select("SZ02").TName, SMData.Select("SZ02").TFormulaEng));
+            line.TName = name;
+            line.TFormulaEng = "";
+            SMData.Update(line);
+            Assert.Null(SMData.Select("none").TCode);
+        }
+
+        [Fact]
+        public void SM_taraz_sums_the_period_apart_from_the_opening_voucher()
+        {
+            int year = NewYear();
+            var x = Accounts(Code());
+            var y = Accounts(Code());
+            Guid first = Sanad(year, "1403/01/01", Line(x.Moin, 700, 0), Line(y.Moin, 0, 700));
+            EndYearDAL.UpdateTblGlobalValue_FirstSanad(first, year);
+            Sanad(year, "1403/05/01", Line(x.Moin, 0, 250), Line(y.Moin, 250, 0));
+            Guid close = Sanad(year, "1403/12/29", Line(x.Moin, 0, 450), Line(y.Moin, 450, 0));
+            EndYearDAL.UpdateTblGlobalValue_CloseYear(close, year);
+            Sanad(year, "1403/05/02", Line(x.Moin, 0, 90));   // unbalanced: status 9
+
+            DataRow row = SMData.SelectTaraz("1403/02/01", "1403/12/29", year).Rows.Cast<DataRow>().Single(r => (string)r["AccCode"] == Code(x.Moin));
+            Assert.Equal((0m, 250m, 700m, 0m), ((decimal)row["Debit"], (decimal)row["Credit"], (decimal)row["DebitAvalDore"], (decimal)row["CreditAvalDore"]));
+            SMTarazModel y1 = SMData.SelectSmSodZian("1403/02/01", "1403/12/29", year).Single(m => m.AccCode == Code(y.Moin));
+            Assert.Equal((250m, 0m, 0m, 700m), (y1.Debit, y1.Credit, y1.DebitAvaldore, y1.CreditAvaldore));
+        }
+
+        static string Code(Guid gAcc)
+        {
+            return AccountCodeData.Select(gAcc).AccCode;
+        }
+
+        // ---- ProfitData ----
+
+        [Fact]
+        public void Profit_in_three_periods_sums_temporary_accounts_without_the_closing_voucher()
+        {
+            int year = NewYear();
+            var income = Accounts(Code(), "2");
+            var cash = Accounts(Code());
+            Guid s4 = SubDetail(Code());
+            Sanad(year, "1301/01/10", Line(cash.Moin, 100, 0), Line(income.Moin, 0, 100, s4));
+            Sanad(year, "1301/02/10", Line(cash.Moin, 40, 0), Line(income.Moin, 0, 40));
+            Sanad(year, "1301/03/10", Line(income.Moin, 15, 0), Line(cash.Moin, 0, 15));
+            Guid close = Sanad(year, "1301/03/11", Line(income.Moin, 125, 0), Line(cash.Moin, 0, 125));
+            EndYearDAL.UpdateTblGlobalValue_CloseSanad(close, year);
+
+            Func<Guid, ProfitReport> report = sub => ProfitData.SelectForProfitSanadIn3Year("1301/01/01", "1301/02/01", "1301/03/01",
+                "1301/01/31", "1301/02/31", "1301/03/31", sub).Single(p => p.AccCode == Code(income.Moin));
+            ProfitReport all = report(Guid.Empty);
+            Assert.Equal((0m, 100m, 0m, 40m, 15m, 0m), (all.SumDebit1, all.SumCredit1, all.SumDebit2, all.SumCredit2, all.SumDebit3, all.SumCredit3));
+            Assert.Equal((100m, 0m), (report(s4).SumCredit1, report(s4).SumCredit2));
+            Assert.DoesNotContain(ProfitData.SelectForProfitSanadIn3Year("1301/01/01", "1301/02/01", "1301/03/01", "1301/01/31", "1301/02/31", "1301/03/31", Guid.Empty),
+                p => p.AccCode == Code(cash.Moin));
+
+            // The report's rows are kept for printing, each report replacing the last.
+            ProfitData.DeleteProfitReport();
+            ProfitData.InsertProfitReport(new List<ProfitReport> { all });
+            ProfitReport kept = ProfitData.SelectProfitReport().Single();
+            Assert.Equal((all.AccName, 40m, 15m), (kept.AccName, kept.SumCredit2, kept.SumDebit3));
+            ProfitData.DeleteSmSoodZian();
+            ProfitData.InsertSmSoodZian(new List<SMTarazModel> { new SMTarazModel { TCode = "SZ01", TName = "Sales", FirstPrice = 10, EndPrice = 25 } });
+            Assert.Equal(("Sales", 25m), (ProfitData.SelectSmSoodZian().Single().TName, ProfitData.SelectSmSoodZian().Single().EndPrice));
+            ProfitData.DeleteSaleCost();
+            ProfitData.InsertSaleCost(new List<SaleCostModel> { new SaleCostModel { Radif = 1, ProfitTitle = "Goods", SalePrice_In = 5, SalePrice_Out = 7, SumSalePrice = 12 } });
+            Assert.Equal((1, 12m), (ProfitData.RetriveSaleCost().Single().Radif, ProfitData.RetriveSaleCost().Single().SumSalePrice));
+        }
+
+        /// <summary>A sale (or sale-return) invoice with its voucher; no DAL of this library writes invoices.</summary>
+        static void Invoice(bool sale, string date, int year, Guid gSanad)
+        {
+            if (sale)
+                StandInFixture.Execute("INSERT INTO SaleFactorMaster (SaleFactorNo, SaleFactorDate, AccYear, GSanadID) VALUES (@N, @D, @Y, @S)",
+                    ("@N", Code()), ("@D", date), ("@Y", year), ("@S", gSanad));
+            else
+                StandInFixture.Execute("INSERT INTO SaleReturnFactorMaster (SaleReturnFactorNo, SaleReturnFactorDate, AccYear, GSanadID) VALUES (@N, @D, @Y, @S)",
+                    ("@N", Code()), ("@D", date), ("@Y", year), ("@S", gSanad));
+        }
+
+        [Fact]
+        public void Sale_cost_and_sale_profit_split_invoice_sales_returns_and_last_year()
+        {
+            int year = NewYear();
+            var sales = Accounts(Code(), "2");
+            var customer = Accounts(Code());
+            Invoice(true, "1302/02/01", year, Sanad(year, "1302/02/01", Line(customer.Moin, 500, 0), Line(sales.Moin, 0, 500)));
+            Invoice(true, "1301/02/01", year - 1, Sanad(year - 1, "1301/02/01", Line(customer.Moin, 300, 0), Line(sales.Moin, 0, 300)));
+            Invoice(false, "1302/02/05", year, Sanad(year, "1302/02/05", Line(sales.Moin, 80, 0), Line(customer.Moin, 0, 80)));
+            Sanad(year, "1302/02/06", Line(customer.Moin, 20, 0), Line(sales.Moin, 0, 20));
+
+            SaleCostModel cost = ProfitData.SelectSaleCost(year, "1302/01/01", "1302/12/29").Single(c => c.ProfitTitle == "Acc " + Code(sales.Moin));
+            Assert.Equal((500m, -60m, 440m), (cost.SalePrice_In, cost.SalePrice_Out, cost.SumSalePrice));
+            SaleProfitModel profit = ProfitData.SelectSaleProfit("1302/01/01", "1301/01/01", "1302/12/29", "1301/12/29").Single(c => c.ProfitTitle == "Acc " + Code(sales.Moin));
+            Assert.Equal((500m, 80m, 420m, 300m), (profit.SalePrice, profit.RetSalePrice, profit.SumSalePrice, profit.SumSalePrice_LastYear));
+            Assert.True(profit.Radif > 0);
+        }
+
+        // ---- Report12MahDAL ----
+
+        [Fact]
+        public void Twelve_month_report_nets_each_month_at_the_level_asked()
+        {
+            int year = NewYear();
+            string g = Code();
+            var x = Accounts(g);
+            Guid moin2 = Account(g + "0102", x.Kol, "3");
+            var other = Accounts(Code());
+            Guid a = SubDetail(Code()), b = SubDetail(Code());
+            Sanad(year, "1403/01/05", Line(x.Moin, 100, 0, a), Line(other.Moin, 0, 100));
+            Sanad(year, "1403/01/20", Line(moin2, 0, 30, b), Line(other.Moin, 30, 0));
+            Sanad(year, "1403/03/01", Line(moin2, 70, 0, a, b), Line(other.Moin, 0, 70));
+
+            Func<DataTable, string, DataRow> row = (t, code) => t.Rows.Cast<DataRow>().Single(r => (string)r["AccCode"] == code);
+            DataRow kol = row(Report12MahDAL.SelectByData(2, 0, 0, 0, "", "", "", year, 0, Guid.Empty), g + "01");
+            Assert.Equal((70m, 0m, 70m, 140m), ((decimal)kol["Mah01"], (decimal)kol["Mah02"], (decimal)kol["Mah03"], (decimal)kol["Total"]));
+            DataTable moins = Report12MahDAL.SelectByData(3, 0, 0, 0, "", "", "", year, 0, Guid.Empty);
+            Assert.Equal((100m, -30m), ((decimal)row(moins, g + "0101")["Mah01"], (decimal)row(moins, g + "0102")["Mah01"]));
+
+            // Limited to listed details (the caller gives the rows to insert), or to one detail of a level.
+            DataTable listed = Report12MahDAL.SelectByData(1, 1, 0, 0, "VALUES ('" + a + "')", "", "", year, 0, Guid.Empty);
+            Assert.Equal((100m, 70m), ((decimal)row(listed, g)["Mah01"], (decimal)row(listed, g)["Mah03"]));
+            DataTable one = Report12MahDAL.SelectByData(1, 0, 0, 0, "", "", "", year, 5, b);
+            Assert.Equal((0m, 70m, 70m), ((decimal)row(one, g)["Mah01"], (decimal)row(one, g)["Mah03"], (decimal)row(one, g)["Total"]));
+            Assert.DoesNotContain(one.Rows.Cast<DataRow>(), r => (string)r["AccCode"] == Code(other.Group));
+        }
+
+        // ---- ReportGroupDAL, ReportGroupDetailDAL ----
+
+        static string NewGroupNo()
+        {
+            return ReportGroupDAL.NextCode();
+        }
+
+        [Fact]
+        public void Report_groups_are_kept_with_their_type_and_numbered()
+        {
+            string no = NewGroupNo();
+            Guid id = ReportGroupDAL.Insert(no, "Liquid", 1, Guid.Empty);
+            ReportGroupModel group = ReportGroupDAL.Select(id);
+            Assert.Equal((no, "Liquid", 1, "دارایی"), (group.ReportGroupNo, group.ReportGroupName, group.ReportGroupType, group.ReportGroupTypeName));
+            Assert.Equal((long.Parse(no) + 1).ToString(), ReportGroupDAL.NextCode());
+            Assert.True(ReportGroupDAL.IsDuplicateCode(no, Guid.Empty));
+            Assert.False(ReportGroupDAL.IsDuplicateCode(no, id));
+
+            ReportGroupDAL.Update(id, no, "Cash and banks", 4);
+            Assert.Equal(("Cash and banks", "هزینه"), (ReportGroupDAL.Select(id).ReportGroupName, ReportGroupDAL.SelectAll().Single(g => g.GReportGroupID == id).ReportGroupTypeName));
+            Assert.Equal(4, ReportGroupDAL.SelectAllType().Count);
+            ReportGroupDAL.Delete(id);
+            Assert.Null(ReportGroupDAL.Select(id));
+        }
+
+        [Fact]
+        public void Report_group_rows_are_listed_by_side_and_deleted()
+        {
+            var x = Accounts(Code());
+            string c5 = Code();
+            Guid s5 = SubDetail(c5);
+            Guid group = ReportGroupDAL.Insert(NewGroupNo(), "Rows", 2, Guid.Empty);
+            Guid debit = ReportGroupDetailDAL.Insert(group, new ReportGroupDetailModel { GAccID = x.Moin, GSubDetailID5 = s5, DebitKind = 1, FDebit = true, PCredit = true });
+            Guid credit = ReportGroupDetailDAL.Insert(group, new ReportGroupDetailModel { GAccID = x.Kol, DebitKind = 2 });
+
+            ReportGroupDetailModel row = ReportGroupDetailDAL.SelectByReportGroupID(group, 1).Single();
+            Assert.Equal((debit, x.Moin, Code(x.Moin), s5, c5), (row.GReportGroupDetailID, row.GAccID, row.AccCode, row.GSubDetailID5, row.SubDetailCode5));
+            Assert.Equal((true, false, false, true, (byte)1), (row.FDebit, row.FCredit, row.PDebit, row.PCredit, row.DebitKind));
+            Assert.Equal(2, ReportGroupDetailDAL.SelectByReportGroupID(group).Count);
+            ReportGroupDetailDAL.Delete(debit);
+            Assert.Equal(credit, ReportGroupDetailDAL.SelectByReportGroupID(group).Single().GReportGroupDetailID);
+            ReportGroupDetailDAL.DeleteByReportGroupID(group);
+            Assert.Empty(ReportGroupDetailDAL.SelectByReportGroupID(group));
+        }
+
+        [Fact]
+        public void Report_group_report_counts_the_amounts_each_row_asks_for()
+        {
+            int year = NewYear();
+            var x = Accounts(Code());
+            var y = Accounts(Code());
+            Guid s4 = SubDetail(Code());
+            Sanad(year, "1403/01/10", Line(x.Moin, 1000, 0, s4), Line(x.Moin, 50, 0), Line(y.Moin, 0, 1050));
+            Sanad(year, "1403/02/10", Line(x.Moin, 0, 300, s4), Line(x.Moin, 200, 0, s4), Line(y.Moin, 100, 0));
+            Sanad(year, "1403/03/10", Line(x.Moin, 0, 999, s4), Line(y.Moin, 999, 0));
+            Guid cash = ReportGroupDAL.Insert(NewGroupNo(), "Cash", 1, Guid.Empty);
+            ReportGroupDetailDAL.Insert(cash, new ReportGroupDetailModel { GAccID = x.Moin, GSubDetailID = s4, DebitKind = 1, FDebit = true, FCredit = true, PCredit = true });
+            Guid other = ReportGroupDAL.Insert(NewGroupNo(), "Other", 2, Guid.Empty);
+            ReportGroupDetailDAL.Insert(other, new ReportGroupDetailModel { GAccID = y.Moin, DebitKind = 2, PDebit = true });
+            Guid user = Guid.NewGuid();
+
+            DataTable result = ReportGroupDAL.SelectReport(new List<ReportGroupModel> { ReportGroupDAL.Select(cash), ReportGroupDAL.Select(other) }, year, "1403/02/01", "1403/02/31", user).Tables[0];
+            DataRow c = result.Rows.Cast<DataRow>().Single(r => (Guid)r["GReportGroupID"] == cash);
+            Assert.Equal((1000m, 0m, 0m, 300m, 700m), ((decimal)c["FDebit"], (decimal)c["FCredit"], (decimal)c["PDebit"], (decimal)c["PCredit"], (decimal)c["Remain"]));
+            DataRow o = result.Rows.Cast<DataRow>().Single(r => (Guid)r["GReportGroupID"] == other);
+            Assert.Equal((100m, 100m), ((decimal)o["PDebit"], (decimal)o["Remain"]));
+
+            // A second run of the same user replaces the rows of the first.
+            result = ReportGroupDAL.SelectReport(new List<ReportGroupModel> { ReportGroupDAL.Select(other) }, year, "1403/02/01", "1403/02/31", user).Tables[0];
+            Assert.Equal(other, (Guid)result.Rows.Cast<DataRow>().Single()["GReportGroupID"]);
+        }
+    }
+}
