@@ -375,5 +375,185 @@ namespace CaldaNia.Tests
             result = ReportGroupDAL.SelectReport(new List<ReportGroupModel> { ReportGroupDAL.Select(other) }, year, "1403/02/01", "1403/02/31", user).Tables[0];
             Assert.Equal(other, (Guid)result.Rows.Cast<DataRow>().Single()["GReportGroupID"]);
         }
+
+        // ---- EndYearDAL ----
+
+        [Fact]
+        public void EndYear_keeps_the_closing_and_opening_vouchers_of_a_year_and_deletes_them()
+        {
+            int year = NewYear();
+            var x = Accounts(Code());
+            var y = Accounts(Code());
+            Guid close = Sanad(year, "1403/12/29", Line(x.Moin, 10, 0), Line(y.Moin, 0, 10));
+            Guid closeYear = Sanad(year, "1403/12/30", Line(x.Moin, 0, 20), Line(y.Moin, 20, 0));
+            Guid first = Sanad(year, "1403/01/01", Line(x.Moin, 30, 0), Line(y.Moin, 0, 30));
+            Assert.Null(EndYearDAL.SelectFirstSanad(year));
+            // The year's row is made by the first write; the closing voucher of the year only updates it.
+            EndYearDAL.UpdateTblGlobalValue_CloseYear(closeYear, year);
+            Assert.Null(EndYearDAL.SelectCloseYearSanad(year));
+            EndYearDAL.UpdateTblGlobalValue_CloseSanad(close, year);
+            EndYearDAL.UpdateTblGlobalValue_FirstSanad(first, year);
+            EndYearDAL.UpdateTblGlobalValue_CloseYear(closeYear, year);
+            Assert.Equal((close, closeYear, first), ((Guid)EndYearDAL.SelectCloseAccountSanad(year), (Guid)EndYearDAL.SelectCloseYearSanad(year), (Guid)EndYearDAL.SelectFirstSanad(year)));
+
+            EndYearDAL.DeleteCloseTempSanad(close, year);
+            EndYearDAL.DeleteCloseYearSanad(closeYear, year);
+            EndYearDAL.DeleteFirstSanad(first, year);
+            Assert.Equal(DBNull.Value, EndYearDAL.SelectCloseAccountSanad(year));
+            Assert.Equal(DBNull.Value, EndYearDAL.SelectCloseYearSanad(year));
+            Assert.Equal(DBNull.Value, EndYearDAL.SelectFirstSanad(year));
+            Assert.Null(SanadData.Select(first));
+            Assert.Equal(0, Convert.ToInt32(StandInFixture.Execute("SELECT COUNT(*) FROM tblSanadrad WHERE GSanadID IN (@A, @B, @C)", ("@A", close), ("@B", closeYear), ("@C", first))));
+        }
+
+        [Fact]
+        public void EndYear_keeps_the_monthly_closing_vouchers()
+        {
+            int year = NewYear();
+            var x = Accounts(Code());
+            var y = Accounts(Code());
+            Guid temp = Sanad(year, "1403/03/31", Line(x.Moin, 10, 0), Line(y.Moin, 0, 10));
+            Guid ok = Guid.NewGuid();
+            EndYearDAL.UpdateCloseOkAcc(ok, year, 3);
+            Assert.Equal(DBNull.Value, EndYearDAL.SelectCloseAccountSanadTemp(year, 3));
+            EndYearDAL.UpdateCloseTempAcc(temp, year, 3);
+            Assert.Equal((temp, ok, ok), ((Guid)EndYearDAL.SelectCloseAccountSanadTemp(year, 3), (Guid)EndYearDAL.SelectCloseAccountSanadOk(year, 3), (Guid)EndYearDAL.SelectCloseYearSanad(year, 3)));
+            Assert.Null(EndYearDAL.SelectCloseAccountSanadOk(year, 4));
+
+            EndYearDAL.DeleteCloseTempSanad(temp, year, 3);
+            Assert.Equal(DBNull.Value, EndYearDAL.SelectCloseAccountSanadTemp(year, 3));
+            Assert.Equal(ok, (Guid)EndYearDAL.SelectCloseAccountSanadOk(year, 3));
+            Assert.Null(SanadData.Select(temp));
+        }
+
+        [Fact]
+        public void EndYear_checks_for_pending_unbalanced_and_open_temporary_vouchers()
+        {
+            int year = NewYear();
+            var temp = Accounts(Code(), "2");
+            var perm = Accounts(Code());
+            Guid a = Sanad(year, "1403/02/01", Line(temp.Moin, 100, 0), Line(perm.Moin, 0, 100));
+            Assert.True(EndYearDAL.SanadHaveTemp(year));
+            SanadData.UpdateStatus(SanadData.Select(a), "1");
+            Assert.False(EndYearDAL.SanadHaveTemp(year));
+            Assert.True(EndYearDAL.HaveSanadForCloseAccount(year));
+            Assert.False(EndYearDAL.SanadHaventAlign(year));
+
+            Guid b = Sanad(year, "1403/05/01", Line(temp.Moin, 0, 100), Line(perm.Moin, 70, 0));
+            Assert.True(EndYearDAL.SanadHaveTemp(year));
+            Assert.False(EndYearDAL.SanadHaveTemp(year, "1403/04/31"));
+            Assert.True(EndYearDAL.SanadHaventAlign(year));
+            Assert.True(EndYearDAL.SanadHaventAlign(year, "1403/05/01"));
+            Assert.False(EndYearDAL.SanadHaventAlign(year, "1403/04/31"));
+            Assert.False(EndYearDAL.HaveSanadForCloseAccount(year));
+            Assert.False(EndYearDAL.HaveSanadForCloseAccount(year + 1));
+        }
+
+        [Fact]
+        public void EndYear_lists_open_temporary_balances_to_close()
+        {
+            int year = NewYear();
+            var temp = Accounts(Code(), "2");
+            var perm = Accounts(Code());
+            Guid s4 = SubDetail(Code()), s5 = SubDetail(Code()), other = SubDetail(Code());
+            Sanad(year, "1403/02/01", Line(temp.Moin, 0, 700, s4, s5), Line(perm.Moin, 700, 0));
+            Sanad(year, "1403/03/01", Line(temp.Moin, 0, 300, other), Line(temp.Moin, 300, 0, other), Line(temp.Moin, 50, 0, s4), Line(perm.Moin, 0, 50));
+            Sanad(year, "1403/06/01", Line(temp.Moin, 0, 40, s4, s5), Line(perm.Moin, 40, 0));
+
+            SanadradModel row = EndYearDAL.SelectSanadForCloseAccount(year).Where(r => r.GAccID == temp.Moin).OrderBy(r => r.Credit).Last();
+            Assert.Equal((0m, 740m, s4, s5, Guid.Empty, (byte)1), (row.Debit, row.Credit, row.GSubDetailID, row.GSubDetailID5, row.GCurrencyTypeID, row.AccKind));
+            Assert.Equal(2, EndYearDAL.SelectSanadForCloseAccount(year).Count);
+            Assert.Equal(700m, EndYearDAL.SelectSanadForCloseAccount(year, "1403/05/31").Single(r => r.GSubDetailID5 == s5).Credit);
+            // By level-4 detail only, balanced groups included.
+            List<SanadradModel> lvl4 = EndYearDAL.SelectSanadForCloseAccount_4Lvl(year);
+            Assert.Equal((50m, 740m, Guid.Empty), (lvl4.Single(r => r.GSubDetailID == s4).Debit, lvl4.Single(r => r.GSubDetailID == s4).Credit, lvl4.Single(r => r.GSubDetailID == s4).GSubDetailID5));
+            Assert.Equal(300m, lvl4.Single(r => r.GSubDetailID == other).Credit);
+
+            // A given detail folds every line of the level into it; an enabled level without one keeps each line's own.
+            SanadradModel folded = EndYearDAL.SelectSanadForCloseAccount(year, true, other, false, Guid.Empty, false, Guid.Empty).Single();
+            Assert.Equal((350m, 1040m, other, Guid.Empty), (folded.Debit, folded.Credit, folded.GSubDetailID, folded.GSubDetailID5));
+            Assert.Equal(2, EndYearDAL.SelectSanadForCloseAccount(year, true, Guid.Empty, true, Guid.Empty, false, Guid.Empty).Count);
+        }
+
+        [Fact]
+        public void EndYear_lists_permanent_balances_for_the_closing_and_opening_vouchers()
+        {
+            int year = NewYear();
+            var perm = Accounts(Code());
+            var bank = Accounts(Code());
+            var rest = Accounts(Code(), "3");
+            Guid s4 = SubDetail(Code()), s5 = SubDetail(Code()), s6 = SubDetail(Code());
+            Guid currency = Guid.NewGuid();
+            SanadradModel foreign = Line(bank.Moin, 500, 0, s4, s5);
+            foreign.GCurrencyTypeID = currency;
+            foreign.CurrencyPrice = 5;
+            Sanad(year, "1403/02/01", foreign, Line(perm.Moin, 0, 500, s4, sub6: s6));
+            Sanad(year, "1403/07/01", Line(perm.Moin, 200, 0, s4), Line(rest.Moin, 0, 200, sub6: s6));
+            Sanad(year, "1403/08/01", Line(perm.Moin, 100, 0), Line(perm.Moin, 0, 100));
+
+            SanadradModel b6 = EndYearDAL.SelectSanadForCloseYear(year, 6).Single(r => r.GAccID == bank.Moin);
+            Assert.Equal((500m, 5m, s5, currency), (b6.Debit, b6.DebitCurrency, b6.GSubDetailID5, b6.GCurrencyTypeID));
+            // Below six levels only the level-4 detail groups, and balanced groups stay.
+            List<SanadradModel> p4 = EndYearDAL.SelectSanadForCloseYear(year, 4).Where(r => r.GAccID == perm.Moin).ToList();
+            Assert.Equal((200m, 500m, Guid.Empty), (p4.Single(r => r.GSubDetailID == s4).Debit, p4.Single(r => r.GSubDetailID == s4).Credit, p4.Single(r => r.GSubDetailID == s4).GSubDetailID6));
+            Assert.Equal((100m, 100m), (p4.Single(r => r.GSubDetailID == Guid.Empty).Debit, p4.Single(r => r.GSubDetailID == Guid.Empty).Credit));
+            Assert.Equal(0m, EndYearDAL.SelectSanadForCloseYear(year, 6, "1403/06/31").Single(r => r.GAccID == perm.Moin).Debit);
+            Assert.Single(EndYearDAL.SelectSanadForCloseYear(year, 4, "1403/06/31"), r => r.GAccID == perm.Moin);
+
+            // With levels and currency: temp kind 1 and 3 accounts, unbalanced groups only.
+            List<SanadradModel> all = EndYearDAL.SelectSanadForCloseYear(year, false, Guid.Empty, false, Guid.Empty, false, Guid.Empty, true);
+            Assert.Equal((500m, 5m, currency), (all.Single(r => r.GAccID == bank.Moin).Debit, all.Single(r => r.GAccID == bank.Moin).DebitCurrency, all.Single(r => r.GAccID == bank.Moin).GCurrencyTypeID));
+            Assert.Equal((200m, s6), (all.Single(r => r.GAccID == rest.Moin).Credit, all.Single(r => r.GAccID == rest.Moin).GSubDetailID6));
+            SanadradModel p = all.Single(r => r.GAccID == perm.Moin);
+            Assert.Equal((300m, 600m, Guid.Empty), (p.Debit, p.Credit, p.GSubDetailID));
+            List<SanadradModel> kept = EndYearDAL.SelectSanadForCloseYear(year, true, Guid.Empty, false, Guid.Empty, false, Guid.Empty, false);
+            Assert.Equal((200m, 500m, Guid.Empty), (kept.Single(r => r.GAccID == perm.Moin).Debit, kept.Single(r => r.GAccID == perm.Moin).Credit, kept.Single(r => r.GAccID == perm.Moin).GCurrencyTypeID));
+        }
+
+        // ---- GardeshTafzilReportDAL ----
+
+        /// <summary>A user who may see every detail group.</summary>
+        static Guid Admin()
+        {
+            Guid user = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO TUA_User (GuCode, uName, isAdmin) VALUES (@G, @N, 1)", ("@G", user), ("@N", "admin " + user.ToString("N").Substring(0, 6)));
+            return user;
+        }
+
+        [Fact]
+        public void Gardesh_turnover_of_details_at_any_level_by_date_or_number()
+        {
+            int year = NewYear();
+            Guid admin = Admin();
+            var x = Accounts(Code());
+            var y = Accounts(Code());
+            string c = Code();
+            Guid s = SubDetail(c);
+            SanadradModel foreign = Line(x.Moin, 100, 0, s);
+            foreign.CurrencyPrice = 4;
+            Guid first = Sanad(year, "1403/01/01", foreign, Line(y.Moin, 0, 100));
+            EndYearDAL.UpdateTblGlobalValue_FirstSanad(first, year);
+            Sanad(year, "1403/02/01", Line(x.Moin, 0, 30, sub5: s), Line(y.Moin, 30, 0, sub6: s));
+            Sanad(year, "1403/02/02", Line(x.Moin, 0, 9, s));   // unbalanced: status 9
+
+            GardeshTafzilReportModel all = GardeshTafzilReportDAL.SelectSubDetailGardeshNew(year, "1403/01/01", "1403/12/29", "", "", admin, true, true, true).Single(g => g.GSubDetailID == s);
+            Assert.Equal((130m, 30m, 4m, c, "Tafzil " + c), (all.SumDebit, all.SumCredit, all.SumDebit_Arzi, all.SubDetailCode, all.SubDetailName));
+            GardeshTafzilReportModel noOpening = GardeshTafzilReportDAL.SelectSubDetailGardeshNew(year, "", "", "000001", "000009", admin, false, true, true).Single(g => g.GSubDetailID == s);
+            Assert.Equal((30m, 30m), (noOpening.SumDebit, noOpening.SumCredit));
+            Assert.DoesNotContain(GardeshTafzilReportDAL.SelectSubDetailGardeshNew(year, "1403/01/01", "1403/12/29", "", "", Guid.NewGuid(), true, true, true), g => g.GSubDetailID == s);
+
+            // The accounts a detail moved on, and the lines themselves.
+            AccountCodeReportModel acc = GardeshTafzilReportDAL.SelectAccountCodeGardeshNew(year, s, "", "", "1403/01/01", "1403/12/29", true, true, true).Single(a => a.GAccID == x.Moin);
+            Assert.Equal((100m, 30m, 4m), (acc.SumDebit, acc.SumCredit, acc.SumDebit_Arzi));
+            Assert.Single(GardeshTafzilReportDAL.SelectAccountCodeGardeshNew(year, s, "000001", "000009", "", "", false, true, true), a => a.GAccID == x.Moin && a.SumDebit == 0);
+            Assert.Equal(39m, GardeshTafzilReportDAL.SelectAccountCodeGardesh(s, "1403/01/01", "1403/12/29").Single(a => a.GAccID == x.Moin).SumCredit);
+
+            List<SanadradReportModel> lines = GardeshTafzilReportDAL.SelectSanadGardesh(year, x.Moin, s, "1403/01/01", "1403/12/29", "", "", true, true, true, admin);
+            Assert.Equal(new[] { "1403/01/01", "1403/02/01" }, lines.Select(l => l.SanadDate).ToArray());
+            Assert.Equal(("Acc " + Code(x.Moin) + " / Tafzil " + c, c, 4m), (lines[0].AccName, lines[0].SubDetailCode, lines[0].Debit_Arzi));
+            Assert.Equal(("", c), (lines[1].SubDetailCode, lines[1].SubDetailCode5));
+            Assert.Equal(3, GardeshTafzilReportDAL.SelectSanadGardeshNew(x.Moin, s, "", "", "1403/01/01", "1403/12/29").Count);
+            Assert.Equal(2, GardeshTafzilReportDAL.SelectSanadGardeshNew(x.Moin, s, "000001", "000002", "", "").Count);
+        }
     }
 }

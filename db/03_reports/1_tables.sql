@@ -92,3 +92,13 @@ CREATE TABLE ReportGroupDetailForReport (
     PCredit bit NULL
 )
 GO
+-- EndYearDAL: the vouchers that close the temporary accounts of a month: the temporary one and
+-- the approved one.
+CREATE TABLE CloseAccSanadNo (
+    AccYear int NOT NULL,
+    AccMonth int NOT NULL,
+    GSanadIDTemp uniqueidentifier NULL,
+    GSanadIDOk uniqueidentifier NULL,
+    PRIMARY KEY (AccYear, AccMonth)
+)
+GO
