@@ -13,10 +13,10 @@ namespace CaldaNia.Tests
     {
         static int lastYear = new Random().Next(100000, 900000);
 
-        /// <summary>A financial year no other test uses.</summary>
+        /// <summary>A financial year no other test uses (nor the years either side of it).</summary>
         static int NewYear()
         {
-            return System.Threading.Interlocked.Add(ref lastYear, 1);
+            return System.Threading.Interlocked.Add(ref lastYear, 10);
         }
 
         /// <summary>An 8-character code no other test uses (the group level of the trial balance).</summary>
@@ -554,6 +554,103 @@ namespace CaldaNia.Tests
             Assert.Equal(("", c), (lines[1].SubDetailCode, lines[1].SubDetailCode5));
             Assert.Equal(3, GardeshTafzilReportDAL.SelectSanadGardeshNew(x.Moin, s, "", "", "1403/01/01", "1403/12/29").Count);
             Assert.Equal(2, GardeshTafzilReportDAL.SelectSanadGardeshNew(x.Moin, s, "000001", "000002", "", "").Count);
+        }
+
+        [Fact]
+        public void Gardesh_of_chosen_accounts_by_detail_group_with_running_remain()
+        {
+            int year = NewYear();
+            Guid admin = Admin();
+            var x = Accounts(Code());
+            var y = Accounts(Code());
+            var z = Accounts(Code());
+            string c = Code();
+            Guid s = SubDetail(c), t = SubDetail(Code());
+            Guid group = SubDetailGroupDAL.Select(s).GDetailID;
+            Sanad(year, "1403/01/10", Line(x.Moin, 100, 0, s), Line(z.Moin, 0, 100, t));
+            Sanad(year, "1403/02/10", Line(y.Moin, 0, 250, t, s), Line(z.Moin, 250, 0));
+            Sanad(year, "1403/03/10", Line(x.Moin, 0, 100, sub6: s), Line(z.Moin, 100, 0));
+            List<AccountCodeView> chosen = new List<AccountCodeView> { AccountCodeData.Select(x.Moin), AccountCodeData.Select(y.Moin) };
+
+            List<GardeshTafzilReportModel> details = GardeshTafzilReportDAL.SelectAccountCodeGardeshNew(Guid.Empty, chosen, "", "", "1403/01/01", "1403/12/29", year, true, true, true, admin);
+            GardeshTafzilReportModel d = details.Single(g => g.GSubDetailID == s);
+            Assert.Equal((100m, 350m, 0m, 250m, c), (d.SumDebit, d.SumCredit, d.DebitRem, d.CreditRem, d.SubDetailCode));
+            Assert.Equal(250m, details.Single(g => g.GSubDetailID == t).CreditRem);
+            Assert.Equal(s, GardeshTafzilReportDAL.SelectAccountCodeGardeshNew(group, chosen, "000001", "000002", "", "", year, true, true, true, admin).Single().GSubDetailID);
+            Assert.Empty(GardeshTafzilReportDAL.SelectAccountCodeGardeshNew(group, new List<AccountCodeView>(), "", "", "1403/01/01", "1403/12/29", year, true, true, true, admin));
+
+            List<SanadradReportModel> lines = GardeshTafzilReportDAL.SelectSanadGardesh(s, chosen, "1403/01/01", "1403/12/29", year);
+            Assert.Equal(new[] { 100m, 150m, 250m }, lines.Select(l => l.Remain).ToArray());
+            Assert.Equal(new[] { "بد", "بس", "بس" }, lines.Select(l => l.Tashkhis).ToArray());
+            List<SanadradReportModel> named = GardeshTafzilReportDAL.SelectSanadGardeshNew(s, chosen, "", "", "1403/01/01", "1403/12/29", year, true, true, true, admin);
+            Assert.Equal(("Tafzil " + c, c, c, 250m), (named[0].SubDetailName, named[1].SubDetailCode5, named[2].SubDetailCode6, named[2].Remain));
+            Assert.Equal(2, GardeshTafzilReportDAL.SelectSanadGardeshNew(s, chosen, "000002", "000003", "", "", year, true, true, true, admin).Count);
+        }
+
+        [Fact]
+        public void Gardesh_koli_turnover_of_details_accounts_lines_and_remain()
+        {
+            int year = NewYear();
+            Guid admin = Admin();
+            var x = Accounts(Code());
+            var y = Accounts(Code());
+            Guid s = SubDetail(Code()), t = SubDetail(Code());
+            Sanad(year, "1403/01/10", Line(x.Moin, 100, 0, s, t), Line(y.Moin, 0, 100, sub6: s));
+            Sanad(year, "1403/02/10", Line(x.Moin, 0, 40, s), Line(y.Moin, 40, 0, t));
+            Sanad(year + 1, "1403/02/10", Line(x.Moin, 7, 0, s), Line(y.Moin, 0, 7));
+
+            GardeshTafzil_KoliReportModel d = GardeshTafzilReportDAL.SelectSubDetailGardesh_Koli(year, "1403/01/01", "1403/12/29", "", "", admin).Single(g => g.GSubDetailID == s);
+            Assert.Equal((100m, 140m), (d.SumDebit, d.SumCredit));
+            Assert.Equal((100m, 100m), (GardeshTafzilReportDAL.SelectSubDetailGardesh_Koli(year, "", "", "000001", "000001", admin).Single(g => g.GSubDetailID == s).SumDebit,
+                GardeshTafzilReportDAL.SelectSubDetailGardesh_Koli(year, "", "", "000001", "000001", admin).Single(g => g.GSubDetailID == s).SumCredit));
+
+            List<AccountCode_KoliReportModel> accounts = GardeshTafzilReportDAL.SelectAccountCodeGardesh_Koli(year, s, "", "", "1403/01/01", "1403/12/29");
+            Assert.Equal((100m, 40m, 100m), (accounts.Single(a => a.GAccID == x.Moin).SumDebit, accounts.Single(a => a.GAccID == x.Moin).SumCredit, accounts.Single(a => a.GAccID == y.Moin).SumCredit));
+            Assert.Single(GardeshTafzilReportDAL.SelectAccountCodeGardesh_Koli(year, t, "000002", "000002", "", ""), a => a.GAccID == y.Moin);
+
+            List<Sanadrad_KoliReportModel> lines = GardeshTafzilReportDAL.SelectSanadGardesh_Koli(s, new List<AccountCodeView> { AccountCodeData.Select(x.Moin) }, "", "", "1403/01/01", "1403/12/29", year);
+            Assert.Equal((100m, "بد", 60m, "بد"), (lines[0].Remain, lines[0].Tashkhis, lines[1].Remain, lines[1].Tashkhis));
+            Assert.Single(GardeshTafzilReportDAL.SelectSanadGardesh_Koli(s, new List<AccountCodeView> { AccountCodeData.Select(x.Moin) }, "000002", "000002", "", "", year));
+
+            // The other details that moved with a detail, by account.
+            List<GardeshTafzil_KoliReportModel> others = GardeshTafzilReportDAL.SelectTafzilGardeshByAccountCode(year, s, "", "", "1403/01/01", "1403/12/29", admin);
+            GardeshTafzil_KoliReportModel o = others.Single();
+            Assert.Equal((t, x.Moin, 100m, 0m), (o.GSubDetailID, o.GAccID, o.SumDebit, o.SumCredit));
+
+            string ids = "'" + s + "', '" + t + "'";
+            Assert.Equal(0m, GardeshTafzilReportDAL.SelectRemainByGSubDetailId("", ids, "1403/12/29", year));
+            Assert.Equal(60m, GardeshTafzilReportDAL.SelectRemainByGSubDetailId(" AND GAccID = '" + x.Moin + "'", ids, "1403/12/29", year));
+            Assert.Equal(100m, GardeshTafzilReportDAL.SelectRemainByGSubDetailId(" AND GAccID = '" + x.Moin + "'", ids, "1403/01/31", year));
+        }
+
+        [Fact]
+        public void Gardesh_by_group_type_shows_each_customer_with_its_levels_and_last_invoice()
+        {
+            int year = NewYear();
+            Guid admin = Admin();
+            var x = Accounts(Code());
+            var y = Accounts(Code());
+            string c = Code();
+            Guid group = DetailGroupData.Insert("Customers " + c, "1", "9", "", 6, Guid.Empty);
+            Guid s = SubDetailGroupDAL.Insert(group, "Tafzil " + c, "", "1", c, 0, Guid.Empty);
+            Guid customer = TblCustomerDAL.Insert(c, "Mr", "Cust", "Cust Co", "Street 1", "021", "", "", "0912" + c.Substring(0, 4), "", "", "", "", s, "1", 0, "0041.00", 10m, 0m,
+                "", "E" + c, "", "", Guid.Empty, Guid.Empty, "", "", "", "", 0m, "", 0, 0, 0, false, false, false, false, Guid.Empty, 1,
+                "creator", "1403/01/01", "", "", Guid.Empty, Guid.Empty, "", "N" + c, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty);
+            Guid invoice = Guid.NewGuid(), sent = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO SaleFactorMaster (GSaleFactorMasterID, SaleFactorNo, SaleFactorDate, GCustomerID) VALUES (@G, @N, '1403/02/20', @C)", ("@G", invoice), ("@N", c), ("@C", customer));
+            StandInFixture.Execute("INSERT INTO SaleGroup (GSaleGroupID, SaleGroupDate) VALUES (@G, '1403/02/22')", ("@G", sent));
+            StandInFixture.Execute("INSERT INTO SaleGroupDetail (GSaleGroupID, GSaleFactorMasterID) VALUES (@G, @F)", ("@G", sent), ("@F", invoice));
+            Sanad(year, "1403/02/01", Line(x.Moin, 100, 0, s), Line(y.Moin, 0, 100));
+            Sanad(year, "1403/03/01", Line(x.Moin, 0, 30, sub5: s), Line(y.Moin, 30, 0));
+            Sanad(year, "1403/04/01", Line(y.Moin, 0, 5, s), Line(x.Moin, 5, 0));
+            List<AccountCodeView> chosen = new List<AccountCodeView> { AccountCodeData.Select(x.Moin) };
+
+            GardeshTafzilReportModel row = GardeshTafzilReportDAL.SelectAccountCodeGardeshNewByGroupTypeCode(6, chosen, "", "", "1403/01/01", "1403/12/29", year, admin).Single(r => r.GSubDetailID == s);
+            Assert.Equal((100m, 0m, 0m, 30m, 70m, 0m), (row.SumDebit, row.SumCredit, row.SumDebit5, row.SumCredit5, row.DebitRemAll, row.CreditRemAll));
+            Assert.Equal(("0912" + c.Substring(0, 4), "فعال", "1403/02/20", "1403/02/22", 10m), (row.CustMobile, row.CustomerStatusName, row.LastFactDate, row.LastFactSent, row.CustomerCredit));
+            Assert.Equal(70m, row.RemainWithNoVosool);
+            Assert.Equal(100m, GardeshTafzilReportDAL.SelectAccountCodeGardeshNewByGroupTypeCode(6, chosen, "000001", "000001", "", "", year, admin).Single(r => r.GSubDetailID == s).SumDebit);
+            Assert.Empty(GardeshTafzilReportDAL.SelectAccountCodeGardeshNewByGroupTypeCode(6, new List<AccountCodeView>(), "", "", "1403/01/01", "1403/12/29", year, admin));
         }
     }
 }

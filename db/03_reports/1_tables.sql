@@ -102,3 +102,15 @@ CREATE TABLE CloseAccSanadNo (
     PRIMARY KEY (AccYear, AccMonth)
 )
 GO
+-- GardeshTafzilReportDAL: sale invoices sent out together (a dispatch), for the date a customer's
+-- last invoice was sent.
+CREATE TABLE SaleGroup (
+    GSaleGroupID uniqueidentifier NOT NULL PRIMARY KEY,
+    SaleGroupDate nvarchar(10) NULL
+)
+GO
+CREATE TABLE SaleGroupDetail (
+    GSaleGroupID uniqueidentifier NOT NULL,
+    GSaleFactorMasterID uniqueidentifier NOT NULL
+)
+GO

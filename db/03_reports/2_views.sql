@@ -12,3 +12,14 @@ FROM ReportGroupDetail AS D
     LEFT OUTER JOIN tblSubDetailGroup AS S5 ON S5.GSubDetailID = D.GSubDetailID5
     LEFT OUTER JOIN tblSubDetailGroup AS S6 ON S6.GSubDetailID = D.GSubDetailID6
 GO
+-- GardeshTafzilReportDAL: one customer for each detail entry (the first by id), with what its
+-- received cheques still have to bring in (VosolNashodePrice: cheques neither collected nor given
+-- back, bounced ones included).
+CREATE VIEW View_UniqueCustomerBySubDetailID AS
+SELECT C.GCustomerId AS GCustomerID, C.GSubDetailID, ISNULL(Chk.VosolNashodePrice, 0) AS VosolNashodePrice
+FROM tblCustomer AS C
+    OUTER APPLY (SELECT SUM(CheckPrice) AS VosolNashodePrice FROM tblChkd
+                 WHERE tblChkd.GSubDetailId_Dar = C.GSubDetailID AND ISNULL(tblChkd.CheckStatus, '') NOT IN ('2', '3', '4')) AS Chk
+WHERE C.GSubDetailID IS NOT NULL
+    AND C.GCustomerId = (SELECT TOP 1 C2.GCustomerId FROM tblCustomer AS C2 WHERE C2.GSubDetailID = C.GSubDetailID ORDER BY C2.GCustomerId)
+GO

@@ -99,7 +99,8 @@ CREATE TABLE Route (
 GO
 CREATE TABLE CustomerGroup (
     GCustomerGroupID uniqueidentifier NOT NULL PRIMARY KEY,
-    CustomerGroupName nvarchar(100) NULL
+    CustomerGroupName nvarchar(100) NULL,
+    GroupName nvarchar(100) NULL
 )
 GO
 CREATE TABLE Customer2Group (
