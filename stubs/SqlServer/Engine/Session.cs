@@ -725,6 +725,11 @@ namespace SqlServerStandIn.Engine
             using var b = new NpgsqlBatch(C);
             if (sp) b.BatchCommands.Add(new NpgsqlBatchCommand("SAVEPOINT s"));
             var cmd = new NpgsqlBatchCommand(sql);
+            // A string parameter the statement never uses (an inline function's unused argument) is sent as
+            // text: PostgreSQL cannot type an unused parameter of unknown type.
+            for (int i = 0; i < args.Count; i++)
+                if (args[i].NpgsqlDbType == NpgsqlDbType.Unknown && !Regex.IsMatch(sql, @"\$" + (i + 1) + @"(?!\d)"))
+                    args[i] = new NpgsqlParameter { Value = args[i].Value, NpgsqlDbType = NpgsqlDbType.Text };
             foreach (var a in args) cmd.Parameters.Add(a);
             b.BatchCommands.Add(cmd);
             if (sp) b.BatchCommands.Add(new NpgsqlBatchCommand("RELEASE SAVEPOINT s"));
