@@ -652,5 +652,67 @@ namespace CaldaNia.Tests
             Assert.Equal(100m, GardeshTafzilReportDAL.SelectAccountCodeGardeshNewByGroupTypeCode(6, chosen, "000001", "000001", "", "", year, admin).Single(r => r.GSubDetailID == s).SumDebit);
             Assert.Empty(GardeshTafzilReportDAL.SelectAccountCodeGardeshNewByGroupTypeCode(6, new List<AccountCodeView>(), "", "", "1403/01/01", "1403/12/29", year, admin));
         }
+
+        // ---- DaftarDAL ----
+
+        [Fact]
+        public void Daftar_taraz_by_level_with_opening_status_and_code_range()
+        {
+            int year = NewYear();
+            Guid admin = Admin();
+            string a = Code();
+            var x = Accounts(a);
+            var y = Accounts(Code());
+            Guid s = SubDetail(Code());
+            Guid first = Sanad(year, "1403/01/01", Line(x.Moin, 500, 0, s), Line(y.Moin, 0, 500));
+            Guid second = Sanad(year, "1403/02/01", Line(x.Moin, 0, 200, s), Line(x.Moin, 0, 100), Line(y.Moin, 300, 0));
+            SanadData.UpdateStatus(SanadData.Select(second), "1");
+            Sanad(year, "1403/03/01", Line(x.Moin, 40, 0), Line(y.Moin, 0, 40));
+            int len = a.Length + 4;
+
+            List<TarazModel> rows = DaftarDAL.SelectTarazNew("", "", "1403/02/01", "1403/12/29", "", "", 2, len, -1, first, year, true, admin);
+            TarazModel moin = rows.Single(t => t.AccCode == a + "0101");
+            Assert.Equal((500m, 0m, 40m, 300m, 240m, 0m), (moin.SumDebitBefore, moin.SumCreditBefore, moin.SumDebitDuring, moin.SumCreditDuring, moin.Debitrem, moin.Creditrem));
+            Assert.Equal((a + "01", "Acc " + a + "01", "سایر", (byte)0, 1, 1), (moin.KolAccCode, moin.KolAccName, moin.TaraznameTitle, moin.TarazKind, moin.GardeshStatus, moin.MandeStatus));
+            // Level 3 splits by level-4 detail; status 1 keeps only approved vouchers; no opening without FirstPrice.
+            List<TarazModel> bySub = DaftarDAL.SelectTarazNew("", "", "1403/02/01", "1403/12/29", a, a + "9999", 3, len, 1, first, year, false, admin);
+            Assert.Equal(new[] { (0m, 100m), (0m, 200m) }, bySub.OrderBy(t => t.SubDetailCode4).Select(t => (t.SumDebitBefore, t.SumCreditDuring)).ToArray());
+            Assert.DoesNotContain(bySub, t => t.AccCode != a + "0101");
+            // A number period: the opening is every voucher numbered before it.
+            TarazModel byNo = DaftarDAL.SelectTarazNew("000002", "000003", "", "", a, a + "9999", 2, a.Length + 2, -1, Guid.Empty, year, true, admin).Single();
+            Assert.Equal((a + "01", 500m, 540m, 300m), (byNo.AccCode, byNo.SumDebitBefore, byNo.SumDebit, byNo.SumCredit));
+        }
+
+        [Fact]
+        public void Daftar_ledger_of_an_account_with_opening_row_and_running_remain()
+        {
+            int year = NewYear();
+            Guid admin = Admin();
+            string a = Code();
+            var x = Accounts(a);
+            var y = Accounts(Code());
+            string c = Code();
+            Guid s = SubDetail(c);
+            Sanad(year, "1403/01/10", Line(x.Moin, 1000, 0, s), Line(y.Moin, 0, 1000));
+            Sanad(year, "1403/02/10", Line(x.Moin, 0, 1500, s), Line(y.Moin, 1500, 0));
+            Sanad(year, "1403/02/11", Line(x.Moin, 0, 200), Line(y.Moin, 200, 0));
+
+            List<DafaterReportModel> rows = DaftarDAL.SelectDafaterNew(a + "01", "Kol", "", "", "", "", "1403/02/01", "1403/12/29", year, 2, a.Length + 2, true, admin, false);
+            Assert.Equal(new[] { 0, 1, 2 }, rows.Select(r => r.RowNo).ToArray());
+            Assert.Equal((0, 1000m, "قبل از دوره"), (rows[0].PriceKind, rows[0].DebitPrice, rows[0].Description));
+            Assert.Equal((2, 500m, "بس", a + "01"), (rows[1].PriceKind, rows[1].RemainPrice, rows[1].Tashkhis, rows[1].AccCode));
+            Assert.Equal(700m, rows[2].RemainPrice);
+            // By a level-4 detail, without the opening row; by voucher number.
+            List<DafaterReportModel> bySub = DaftarDAL.SelectDafaterNew(a + "0101", "Moin", c, "T", "", "", "1403/01/01", "1403/12/29", year, 4, a.Length + 4, false, admin, false);
+            Assert.Equal(new[] { 1000m, 500m }, bySub.Select(r => r.RemainPrice).ToArray());
+            Assert.Single(DaftarDAL.SelectDafaterNew(a + "0101", "Moin", "", "", "000003", "000003", "", "", year, 3, a.Length + 4, false, admin, false));
+            // Lines of another user's detail group are not shown to a user who may not see it.
+            Assert.Single(DaftarDAL.SelectDafaterNew(a + "0101", "Moin", "", "", "", "", "1403/01/01", "1403/12/29", year, 3, a.Length + 4, false, Guid.NewGuid(), false));
+
+            // The N-level ledger: by account and details, from the opening row on.
+            List<DafaterReportModel> n = DaftarDAL.SelectDafaterNSathi(x.Moin, s, Guid.Empty, Guid.Empty, "", "", "1403/02/01", "1403/12/29", year, admin);
+            Assert.Equal(new[] { ("", 1000m, 0m), ("1403/02/10", 0m, 1500m) }, n.Select(r => (r.SanadDate, r.DebitPrice, r.CreditPrice)).ToArray());
+            Assert.Equal(("بس", 500m), (n[1].Tashkhis, n[1].RemainPrice));
+        }
     }
 }

@@ -114,3 +114,11 @@ CREATE TABLE SaleGroupDetail (
     GSaleFactorMasterID uniqueidentifier NOT NULL
 )
 GO
+-- DaftarDAL: the balance-sheet and profit-and-loss headings an account is reported under
+-- (tblCoding.TaraznameId); TarazKind 1 balance sheet, 2 profit and loss, 0 neither.
+CREATE TABLE Tarazname (
+    TaraznameId int NOT NULL PRIMARY KEY,
+    TaraznameTitle nvarchar(100) NULL,
+    TarazKind tinyint NULL
+)
+GO

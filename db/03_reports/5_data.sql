@@ -18,3 +18,14 @@ INSERT INTO ReportGroupType (ReportGroupTypeCode, ReportGroupTypeName) VALUES
     (3, N'درآمد'),
     (4, N'هزینه')
 GO
+-- DaftarDAL: headings of the trial balance (tblCoding.TaraznameId).
+INSERT INTO Tarazname (TaraznameId, TaraznameTitle, TarazKind) VALUES
+    (0, N'سایر', 0),
+    (1, N'دارایی های جاری', 1),
+    (2, N'دارایی های غیر جاری', 1),
+    (3, N'بدهی های جاری', 1),
+    (4, N'بدهی های غیر جاری', 1),
+    (5, N'حقوق صاحبان سهام', 1),
+    (6, N'درآمدها', 2),
+    (7, N'هزینه ها', 2)
+GO
