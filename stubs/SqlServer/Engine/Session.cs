@@ -725,6 +725,11 @@ namespace SqlServerStandIn.Engine
             using var b = new NpgsqlBatch(C);
             if (sp) b.BatchCommands.Add(new NpgsqlBatchCommand("SAVEPOINT s"));
             var cmd = new NpgsqlBatchCommand(sql);
+            // A string parameter the statement never uses (an inline function's unused argument) is sent as
+            // text: PostgreSQL cannot type an unused parameter of unknown type.
+            for (int i = 0; i < args.Count; i++)
+                if (args[i].NpgsqlDbType == NpgsqlDbType.Unknown && !Regex.IsMatch(sql, @"\$" + (i + 1) + @"(?!\d)"))
+                    args[i] = new NpgsqlParameter { Value = args[i].Value, NpgsqlDbType = NpgsqlDbType.Text };
             foreach (var a in args) cmd.Parameters.Add(a);
             b.BatchCommands.Add(cmd);
             if (sp) b.BatchCommands.Add(new NpgsqlBatchCommand("RELEASE SAVEPOINT s"));
@@ -836,6 +841,13 @@ namespace SqlServerStandIn.Engine
                 c ??= pg;
                 string name = item != null ? item.Name : c.Name != null && Eq(c.Name, f.Name) ? c.Name : f.Name;
                 rs.Columns.Add(Types.Named(c, name));
+            }
+            // A length guessed from a same-named column elsewhere (a derived table's alias) never cuts a value
+            // PostgreSQL returned: such a column takes max length (casts are cut in PostgreSQL already).
+            foreach (var c in rs.Columns.Where(c => c.Length > 0 && Types.IsString(c.Type)))
+            {
+                int i = rs.Columns.IndexOf(c);
+                if (r.Rows.Any(row => row[i] is string sv && sv.Length > c.Length)) c.Length = -1;
             }
             foreach (var row in r.Rows)
                 rs.Rows.Add(row.Select((v, i) => Types.To(v, rs.Columns[i])).ToArray());
