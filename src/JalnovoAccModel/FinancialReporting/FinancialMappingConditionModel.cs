@@ -12,6 +12,6 @@ namespace JalnovoAccModel.FinancialReporting
         public string FieldCode { get; set; }
         public string OperatorCode { get; set; }
         public bool Negate { get; set; }
-        public List<FinancialMappingConditionValueModel> Values { get; set; }
+        public List<FinancialMappingConditionValueModel> Values { get; set; } = new List<FinancialMappingConditionValueModel>();
     }
 }

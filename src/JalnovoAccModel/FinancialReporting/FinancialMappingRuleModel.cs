@@ -6,7 +6,7 @@ namespace JalnovoAccModel.FinancialReporting
     public class FinancialMappingRuleModel
     {
         public Guid MappingRuleID { get; set; }
-        public List<FinancialMappingConditionModel> Conditions { get; set; }
+        public List<FinancialMappingConditionModel> Conditions { get; set; } = new List<FinancialMappingConditionModel>();
         public Guid MappingSetID { get; set; }
         public Guid TaxonomyLineID { get; set; }
         public string LineCode { get; set; }

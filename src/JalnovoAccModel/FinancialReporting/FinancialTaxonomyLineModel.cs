@@ -7,7 +7,7 @@ namespace JalnovoAccModel.FinancialReporting
     {
         public Guid TaxonomyLineID { get; set; }
         public Guid? ParentTaxonomyLineID { get; set; }
-        public List<FinancialTaxonomyLineModel> Children { get; set; }
+        public List<FinancialTaxonomyLineModel> Children { get; set; } = new List<FinancialTaxonomyLineModel>();
         public Guid TaxonomyVersionID { get; set; }
         public string LineCode { get; set; }
         public string StatementCode { get; set; }

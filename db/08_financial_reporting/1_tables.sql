@@ -1,0 +1,268 @@
+-- Area 8 (financial reporting): FinancialReportingTaxonomyDAL, FinancialReportingMappingDAL,
+-- FinancialReportingMappingCommandDAL, FinancialReportingRunDAL, FinancialReportingCalculationDAL.
+-- RowVer stands for the row version the DAL carries back (read as bytes, never NULL).
+
+-- The taxonomy: a family (IR-GPFS), its versions by financial year, their statement lines,
+-- formulas, validation rules and presentation profiles (StatusCode 10 = active).
+CREATE TABLE FR_TaxonomyFamily (
+    TaxonomyFamilyID uniqueidentifier NOT NULL PRIMARY KEY,
+    FamilyCode varchar(30) NOT NULL,
+    FamilyNameFa nvarchar(250) NULL,
+    IsActive bit NOT NULL DEFAULT 1
+)
+GO
+CREATE TABLE FR_TaxonomyVersion (
+    TaxonomyVersionID uniqueidentifier NOT NULL PRIMARY KEY,
+    TaxonomyFamilyID uniqueidentifier NOT NULL,
+    VersionCode varchar(30) NOT NULL,
+    EffectiveFromYear int NOT NULL,
+    EffectiveToYear int NULL,
+    StatusCode tinyint NOT NULL DEFAULT 0,
+    IsLocked bit NOT NULL DEFAULT 0,
+    ContentHash varbinary(32) NULL,
+    Description nvarchar(1000) NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedAt datetime NOT NULL DEFAULT GETDATE(),
+    ActivatedBy uniqueidentifier NULL,
+    ActivatedAt datetime NULL,
+    RetiredBy uniqueidentifier NULL,
+    RetiredAt datetime NULL,
+    RowVer varbinary(8) NOT NULL DEFAULT 0x0000000000000001
+)
+GO
+-- NodeTypeCode: 1 heading, 2 line item, 3 total. CalculationTypeCode: 1 mapped from the books,
+-- 2 sum of the children, 3 formula (FR_Formula). NormalBalanceCode: 1 debit, 2 credit, 3 either.
+CREATE TABLE FR_TaxonomyLine (
+    TaxonomyLineID uniqueidentifier NOT NULL PRIMARY KEY,
+    TaxonomyVersionID uniqueidentifier NOT NULL,
+    ParentTaxonomyLineID uniqueidentifier NULL,
+    LineCode varchar(120) NOT NULL,
+    StatementCode varchar(10) NOT NULL,
+    DisplayOrder int NOT NULL DEFAULT 0,
+    TitleFa nvarchar(300) NOT NULL,
+    TitleEn nvarchar(300) NULL,
+    NodeTypeCode tinyint NOT NULL DEFAULT 2,
+    CalculationTypeCode tinyint NOT NULL DEFAULT 1,
+    NormalBalanceCode tinyint NOT NULL DEFAULT 1,
+    CurrentNonCurrentCode tinyint NOT NULL DEFAULT 0,
+    DisclosureCode varchar(30) NULL,
+    IsCore bit NOT NULL DEFAULT 1,
+    IsActive bit NOT NULL DEFAULT 1,
+    AllowMapping bit NOT NULL DEFAULT 1,
+    AllowAdjustment bit NOT NULL DEFAULT 1,
+    ZeroDisplayPolicyCode tinyint NOT NULL DEFAULT 1,
+    PrintPolicyCode tinyint NOT NULL DEFAULT 1,
+    RowVer varbinary(8) NOT NULL DEFAULT 0x0000000000000001
+)
+GO
+-- A formula of an owner line (purpose 1: its amount): a root node whose children add the final
+-- amount of a line (node type 2) or a constant (node type 3), each times MultiplyBy.
+CREATE TABLE FR_Formula (
+    FormulaID uniqueidentifier NOT NULL PRIMARY KEY,
+    TaxonomyVersionID uniqueidentifier NOT NULL,
+    OwnerTaxonomyLineID uniqueidentifier NOT NULL,
+    FormulaPurposeCode tinyint NOT NULL DEFAULT 1,
+    IsActive bit NOT NULL DEFAULT 1
+)
+GO
+CREATE TABLE FR_FormulaNode (
+    FormulaNodeID uniqueidentifier NOT NULL PRIMARY KEY,
+    FormulaID uniqueidentifier NOT NULL,
+    ParentFormulaNodeID uniqueidentifier NULL,
+    NodeOrder int NOT NULL DEFAULT 0,
+    NodeTypeCode tinyint NOT NULL,
+    RefTaxonomyLineID uniqueidentifier NULL,
+    ConstantValue decimal(28, 6) NULL,
+    MultiplyBy decimal(18, 8) NOT NULL DEFAULT 1
+)
+GO
+-- RuleTypeCode 1: the two lines named in ParameterJson must be equal within ToleranceAmount.
+CREATE TABLE FR_ValidationRule (
+    ValidationRuleID uniqueidentifier NOT NULL PRIMARY KEY,
+    TaxonomyVersionID uniqueidentifier NULL,
+    RuleCode varchar(50) NOT NULL,
+    RuleTitleFa nvarchar(300) NULL,
+    RuleTypeCode tinyint NOT NULL DEFAULT 1,
+    SeverityCode tinyint NOT NULL DEFAULT 1,
+    IsBlocking bit NOT NULL DEFAULT 0,
+    ToleranceAmount decimal(28, 2) NOT NULL DEFAULT 0,
+    ParameterJson nvarchar(max) NULL,
+    IsActive bit NOT NULL DEFAULT 1,
+    RowVer varbinary(8) NOT NULL DEFAULT 0x0000000000000001
+)
+GO
+CREATE TABLE FR_PresentationProfile (
+    PresentationProfileID uniqueidentifier NOT NULL PRIMARY KEY,
+    TaxonomyVersionID uniqueidentifier NOT NULL,
+    ProfileCode varchar(50) NOT NULL,
+    VersionNo int NOT NULL DEFAULT 1,
+    ProfileNameFa nvarchar(250) NULL,
+    ProfileNameEn nvarchar(250) NULL,
+    StatusCode tinyint NOT NULL DEFAULT 0,
+    IsDefault bit NOT NULL DEFAULT 0,
+    Description nvarchar(1000) NULL,
+    RowVer varbinary(8) NOT NULL DEFAULT 0x0000000000000001
+)
+GO
+-- Mapping: a set of rules (StatusCode 0 draft, 10 active) assigned to a financial year; each rule
+-- maps the voucher lines its conditions match to one taxonomy line.
+CREATE TABLE FR_MappingSet (
+    MappingSetID uniqueidentifier NOT NULL PRIMARY KEY,
+    TaxonomyVersionID uniqueidentifier NOT NULL,
+    BasedOnMappingSetID uniqueidentifier NULL,
+    SetCode varchar(50) NOT NULL,
+    VersionNo int NOT NULL,
+    SetNameFa nvarchar(250) NULL,
+    StatusCode tinyint NOT NULL DEFAULT 0,
+    IsLocked bit NOT NULL DEFAULT 0,
+    ContentHash varbinary(32) NULL,
+    Description nvarchar(1000) NULL,
+    CreatedAt datetime NOT NULL DEFAULT GETDATE(),
+    ActivatedAt datetime NULL,
+    UpdatedAt datetime NULL,
+    RowVer varbinary(8) NOT NULL DEFAULT 0x0000000000000001
+)
+GO
+CREATE TABLE FR_MappingAssignment (
+    FinancialYear int NOT NULL PRIMARY KEY,
+    MappingSetID uniqueidentifier NOT NULL,
+    PresentationProfileID uniqueidentifier NULL,
+    ChangedBy uniqueidentifier NULL,
+    ChangedAt datetime NOT NULL DEFAULT SYSUTCDATETIME()
+)
+GO
+-- AmountBasisCode: 1 movement of the period, 2 balance at the period end, 6 cash flow of the
+-- period. IncludeOpening counts opening vouchers (OperKind 1).
+CREATE TABLE FR_MappingRule (
+    MappingRuleID uniqueidentifier NOT NULL PRIMARY KEY,
+    MappingSetID uniqueidentifier NOT NULL,
+    TaxonomyLineID uniqueidentifier NOT NULL,
+    RuleCode varchar(80) NOT NULL,
+    Priority int NOT NULL DEFAULT 100,
+    AmountBasisCode tinyint NOT NULL DEFAULT 1,
+    NormalBalanceOverrideCode tinyint NULL,
+    Multiplier decimal(18, 8) NOT NULL DEFAULT 1,
+    PeriodFrom char(10) NULL,
+    PeriodTo char(10) NULL,
+    IncludeOpening bit NOT NULL DEFAULT 0,
+    IncludeTempClose bit NOT NULL DEFAULT 0,
+    IncludeYearClose bit NOT NULL DEFAULT 0,
+    MatchModeCode tinyint NOT NULL DEFAULT 1,
+    StopProcessing bit NOT NULL DEFAULT 0,
+    IsActive bit NOT NULL DEFAULT 1,
+    Description nvarchar(1000) NULL,
+    RowVer varbinary(8) NOT NULL DEFAULT 0x0000000000000001
+)
+GO
+-- Conditions of a group must all hold; a rule matches when one of its groups holds. A condition
+-- holds when the field equals one of its values (EQ, IN), negated by Negate.
+CREATE TABLE FR_MappingCondition (
+    MappingConditionID bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    MappingRuleID uniqueidentifier NOT NULL,
+    ConditionGroupNo smallint NOT NULL DEFAULT 1,
+    ConditionOrder smallint NOT NULL DEFAULT 1,
+    FieldCode varchar(40) NOT NULL,
+    OperatorCode varchar(20) NOT NULL,
+    Negate bit NOT NULL DEFAULT 0
+)
+GO
+CREATE TABLE FR_MappingConditionValue (
+    MappingConditionValueID bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    MappingConditionID bigint NOT NULL,
+    ValueOrder smallint NOT NULL DEFAULT 1,
+    GuidValue uniqueidentifier NULL,
+    IntValue int NULL,
+    DecimalValue decimal(28, 6) NULL,
+    StringValue nvarchar(250) NULL,
+    BitValue bit NULL
+)
+GO
+CREATE TABLE FR_MappingExclusion (
+    MappingSetID uniqueidentifier NOT NULL,
+    GAccID uniqueidentifier NOT NULL,
+    Reason nvarchar(500) NULL,
+    CreatedAt datetime NOT NULL DEFAULT SYSUTCDATETIME(),
+    UpdatedAt datetime NULL
+)
+GO
+-- Old SMTaraz report lines (by TCode) and the taxonomy line each stands for.
+CREATE TABLE FR_LegacyLineMap (
+    LegacyCode nvarchar(30) NOT NULL,
+    TaxonomyLineID uniqueidentifier NOT NULL
+)
+GO
+-- A calculation of a period: StatusCode 10 calculated, 99 cancelled.
+CREATE TABLE FR_ReportingRun (
+    ReportingRunID uniqueidentifier NOT NULL PRIMARY KEY,
+    FinancialYear int NOT NULL,
+    PeriodStart char(10) NOT NULL,
+    PeriodEnd char(10) NOT NULL,
+    TaxonomyVersionID uniqueidentifier NOT NULL,
+    MappingSetID uniqueidentifier NOT NULL,
+    PresentationProfileID uniqueidentifier NULL,
+    ComparativeRunID uniqueidentifier NULL,
+    RevisionNo int NOT NULL DEFAULT 1,
+    StatusCode tinyint NOT NULL DEFAULT 0,
+    CalculationModeCode tinyint NOT NULL DEFAULT 1,
+    TraceModeCode tinyint NOT NULL DEFAULT 1,
+    TraceMaterialized bit NOT NULL DEFAULT 1,
+    TaxonomyHash varbinary(32) NULL,
+    MappingHash varbinary(32) NULL,
+    BookSourceHash varbinary(32) NULL,
+    ResultHash varbinary(32) NULL,
+    Description nvarchar(1000) NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedAt datetime NOT NULL DEFAULT GETDATE(),
+    CalculatedAt datetime NULL,
+    SubmittedAt datetime NULL,
+    ApprovedAt datetime NULL,
+    LockedAt datetime NULL,
+    RowVer varbinary(8) NOT NULL DEFAULT 0x0000000000000001
+)
+GO
+CREATE TABLE FR_ReportingRunLine (
+    ReportingRunLineID bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    ReportingRunID uniqueidentifier NOT NULL,
+    TaxonomyLineID uniqueidentifier NOT NULL,
+    BookAmount decimal(28, 2) NOT NULL DEFAULT 0,
+    AdjustmentAmount decimal(28, 2) NOT NULL DEFAULT 0,
+    FormulaAmount decimal(28, 2) NOT NULL DEFAULT 0,
+    FinalAmount decimal(28, 2) NOT NULL DEFAULT 0,
+    MatchedArticleCount bigint NOT NULL DEFAULT 0,
+    CalculationStatusCode tinyint NOT NULL DEFAULT 0,
+    TraceHash varbinary(32) NULL,
+    CalculatedAt datetime NOT NULL DEFAULT GETDATE()
+)
+GO
+-- The voucher lines a run's rules matched, with the amount each gave its taxonomy line.
+CREATE TABLE FR_ReportingRunSource (
+    ReportingRunSourceID bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    ReportingRunID uniqueidentifier NOT NULL,
+    TaxonomyLineID uniqueidentifier NOT NULL,
+    MappingRuleID uniqueidentifier NULL,
+    GSanadradID uniqueidentifier NULL,
+    GSanadID uniqueidentifier NULL,
+    GAccID uniqueidentifier NULL,
+    Debit decimal(28, 2) NOT NULL DEFAULT 0,
+    Credit decimal(28, 2) NOT NULL DEFAULT 0,
+    AppliedAmount decimal(28, 2) NOT NULL DEFAULT 0,
+    MatchPriority int NULL
+)
+GO
+CREATE TABLE FR_ValidationResult (
+    ValidationResultID bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    ReportingRunID uniqueidentifier NOT NULL,
+    ValidationRuleID uniqueidentifier NULL,
+    RuleCode varchar(50) NOT NULL,
+    SeverityCode tinyint NOT NULL DEFAULT 1,
+    IsPassed bit NOT NULL,
+    IsBlocking bit NOT NULL DEFAULT 0,
+    DifferenceAmount decimal(28, 2) NULL,
+    TaxonomyLineID uniqueidentifier NULL,
+    TaxonomyLineID2 uniqueidentifier NULL,
+    GSanadradID uniqueidentifier NULL,
+    ReportingAdjustmentID uniqueidentifier NULL,
+    ResultMessage nvarchar(1000) NULL,
+    CreatedAt datetime NOT NULL DEFAULT GETDATE()
+)
+GO

@@ -1,0 +1,278 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Linq;
+using CaldaNia.FinancialReporting;
+using JalnovoAccModel;
+using JalnovoAccModel.FinancialReporting;
+using Xunit;
+
+namespace CaldaNia.Tests
+{
+    /// <summary>Area 8: financial reporting (taxonomy, mapping, runs and their calculation).</summary>
+    [Collection("db")]
+    public class FinancialReportingTests
+    {
+        static readonly Guid CurrentVersion = new Guid("F8000000-0000-0000-0000-000000000011");
+        static readonly Guid OldVersion = new Guid("F8000000-0000-0000-0000-000000000010");
+        static int lastYear = new Random().Next(100000, 900000);
+
+        /// <summary>A financial year no other test uses (the current taxonomy version is open-ended).</summary>
+        static int NewYear()
+        {
+            return System.Threading.Interlocked.Add(ref lastYear, 1);
+        }
+
+        static Guid Line(string lineCode)
+        {
+            return FinancialReportingTaxonomyDAL.SelectLines(CurrentVersion, "", false).Single(l => l.LineCode == lineCode).TaxonomyLineID;
+        }
+
+        static Guid Account(Guid? parent = null)
+        {
+            string code = Guid.NewGuid().ToString("N").Substring(0, 10);
+            return AccountCodeData.Insert(code, "Acc " + code, 0, "1", "2", 1, parent, parent == null ? "1" : "2", "1", Guid.Empty, 7, false, false);
+        }
+
+        static Guid Voucher(int year, string date, Guid debit, Guid credit, decimal amount, int operKind = 0)
+        {
+            return SanadData.Insert(new SanadModel
+            {
+                SanadDate = date, SanadDesc = "fr " + date, FinancialYear = year, OperKind = operKind, CreatedDate = date,
+                lstSanadrad = new List<SanadradModel>
+                {
+                    new SanadradModel { GAccID = debit, Debit = amount, Credit = 0, Description = "dr" },
+                    new SanadradModel { GAccID = credit, Debit = 0, Credit = amount, Description = "cr" },
+                },
+            });
+        }
+
+        static void Map(Guid set, Guid account, string lineCode, bool tree = false)
+        {
+            FinancialReportingMappingCommandDAL.SaveSimpleAccountMappings(set, new List<FinancialSimpleAccountMappingModel>
+            {
+                new FinancialSimpleAccountMappingModel { GAccID = account, TaxonomyLineID = Line(lineCode), IncludeDescendants = tree },
+            });
+        }
+
+        [Fact]
+        public void Taxonomy_foundation_versions_lines_and_profiles()
+        {
+            FinancialFoundationStatusModel status = FinancialReportingTaxonomyDAL.GetFoundationStatus();
+            Assert.True(status.IsReady);
+            Assert.Equal("IR-GPFS", status.FamilyCode);
+            Assert.Equal(CurrentVersion, status.TaxonomyVersionID);
+            Assert.Equal(12, status.TaxonomyLineCount);
+            Assert.Equal(2, status.FormulaCount);
+            Assert.Equal(1, status.ValidationRuleCount);
+            Assert.Equal(1, status.PresentationProfileCount);
+
+            // The year picks the version whose range covers it; an open end covers every later year.
+            Assert.Equal(OldVersion, FinancialReportingTaxonomyDAL.SelectActiveVersion(1397).TaxonomyVersionID);
+            Assert.Equal("1400", FinancialReportingTaxonomyDAL.SelectActiveVersion(1405).VersionCode);
+            Assert.Null(FinancialReportingTaxonomyDAL.SelectActiveVersion(1390));
+
+            List<FinancialTaxonomyLineModel> pl = FinancialReportingTaxonomyDAL.SelectLines(CurrentVersion, "PL");
+            Assert.Equal(new[] { "FS.PL.REV", "FS.PL.EXP", "FS.PL.NET" }, pl.Select(l => l.LineCode));
+            Assert.Equal(4, FinancialReportingTaxonomyDAL.SelectLines(CurrentVersion, "PL", false).Count);
+
+            List<FinancialTaxonomyLineModel> tree = FinancialReportingTaxonomyDAL.SelectLineTree(CurrentVersion, "SFP");
+            Assert.Equal(new[] { "FS.SFP.A.TOTAL", "FS.SFP.LE.TOTAL" }, tree.Select(l => l.LineCode));
+            Assert.Equal(new[] { "FS.SFP.L.TOTAL", "FS.SFP.E.TOTAL" }, tree[1].Children.Select(l => l.LineCode));
+
+            Assert.Equal("STANDARD", FinancialReportingTaxonomyDAL.SelectPresentationProfiles(CurrentVersion).Single().ProfileCode);
+            Assert.Equal(2, FinancialReportingTaxonomyDAL.SelectPresentationProfiles(CurrentVersion, false).Count);
+        }
+
+        [Fact]
+        public void Mapping_draft_rules_exclusions_and_activation()
+        {
+            int year = NewYear();
+            Guid profile = new Guid("F8000000-0000-0000-0000-000000000501");
+            FinancialMappingSetModel draft = FinancialReportingMappingCommandDAL.EnsureEditableMappingSet(year, CurrentVersion, profile);
+            Assert.Equal("BATIZ-FY" + year, draft.SetCode);
+            Assert.Equal(1, draft.VersionNo);
+            Assert.Equal(0, draft.StatusCode);
+            // A draft already assigned to the year is reused.
+            Assert.Equal(draft.MappingSetID, FinancialReportingMappingCommandDAL.EnsureEditableMappingSet(year, CurrentVersion, null).MappingSetID);
+            Assert.Equal(profile, FinancialReportingMappingDAL.SelectAssignment(year).PresentationProfileID);
+
+            Guid cash = Account(), kol = Account(), moin = Account(kol), other = Account();
+            Map(draft.MappingSetID, cash, "FS.SFP.A.CASH");
+            Map(draft.MappingSetID, kol, "FS.SFP.L.PAY", tree: true);
+            Map(draft.MappingSetID, cash, "FS.SFP.A.RECV");   // replaces the first rule of the account
+
+            List<FinancialMappingRuleModel> rules = FinancialReportingMappingDAL.SelectRules(draft.MappingSetID);
+            Assert.Equal(2, rules.Count);
+            FinancialMappingRuleModel cashRule = rules.Single(r => r.LineCode == "FS.SFP.A.RECV");
+            Assert.Equal(2, cashRule.AmountBasisCode);
+            Assert.True(cashRule.IncludeOpening);
+            Assert.Equal((byte)1, cashRule.NormalBalanceOverrideCode);
+            Assert.Equal(cash, cashRule.Conditions.Single().Values.Single().GuidValue);
+            Assert.Equal("GAccAncestorID", rules.Single(r => r.LineCode == "FS.SFP.L.PAY").Conditions.Single().FieldCode);
+            Assert.Equal(0, FinancialReportingMappingDAL.SelectComplexRuleCount(draft.MappingSetID));
+
+            FinancialReportingMappingCommandDAL.ExcludeAccount(draft.MappingSetID, other, "  not reported ");
+            List<FinancialAccountMappingViewModel> overview = FinancialReportingMappingDAL.SelectAccountMappingOverview(draft.MappingSetID, year, "1403/01/01", "1403/12/29");
+            Assert.Equal("FS.SFP.L.PAY", overview.Single(a => a.GAccID == moin).MappingLineCode);
+            Assert.Equal(1, overview.Single(a => a.GAccID == cash).MappingCount);
+            Assert.Equal("not reported", overview.Single(a => a.GAccID == other).ExclusionReason);
+            // Mapping an excluded account lifts its exclusion; removing the mapping leaves it unmapped.
+            Map(draft.MappingSetID, other, "FS.SFP.E.CAP");
+            FinancialReportingMappingCommandDAL.RemoveSimpleAccountMapping(draft.MappingSetID, other);
+            FinancialAccountMappingViewModel otherRow = FinancialReportingMappingDAL.SelectAccountMappingOverview(draft.MappingSetID, year, "1403/01/01", "1403/12/29").Single(a => a.GAccID == other);
+            Assert.False(otherRow.IsExcluded);
+            Assert.Equal(0, otherRow.MappingCount);
+
+            // A line that does not take mappings is refused, and nothing of the batch is kept.
+            Assert.Throws<InvalidOperationException>(() => Map(draft.MappingSetID, other, "FS.SFP.A.TOTAL"));
+
+            FinancialReportingMappingCommandDAL.ActivateMappingSet(draft.MappingSetID);
+            FinancialMappingSetModel active = FinancialReportingMappingDAL.SelectMappingSet(draft.MappingSetID);
+            Assert.Equal(10, active.StatusCode);
+            Assert.True(active.IsLocked);
+            SqlException notDraft = Assert.Throws<SqlException>(() => FinancialReportingMappingCommandDAL.ExcludeAccount(draft.MappingSetID, other, null));
+            Assert.Equal(51231, notDraft.Number);
+            Assert.Equal(51230, Assert.Throws<SqlException>(() => FinancialReportingMappingCommandDAL.ActivateMappingSet(draft.MappingSetID)).Number);
+
+            // The next draft of the year clones the active set's rules and exclusions as version 2.
+            FinancialMappingSetModel next = FinancialReportingMappingCommandDAL.EnsureEditableMappingSet(year, CurrentVersion, null);
+            Assert.Equal(2, next.VersionNo);
+            Assert.Equal(draft.MappingSetID, next.BasedOnMappingSetID);
+            Assert.Equal(2, FinancialReportingMappingDAL.SelectRules(next.MappingSetID).Count);
+            Assert.Null(FinancialReportingMappingDAL.SelectAssignment(year).PresentationProfileID);
+            Assert.Equal(new[] { 2, 1 }, FinancialReportingMappingDAL.SelectMappingSets(CurrentVersion).Where(s => s.SetCode == "BATIZ-FY" + year).Select(s => s.VersionNo));
+
+            // Another year starts from an active, locked set of the same taxonomy.
+            FinancialMappingSetModel comparative = FinancialReportingMappingCommandDAL.EnsureEditableMappingSetFromSource(year + 500000, draft.MappingSetID, CurrentVersion, null);
+            Assert.Equal(2, FinancialReportingMappingDAL.SelectRules(comparative.MappingSetID).Count);
+            Assert.Throws<InvalidOperationException>(() => FinancialReportingMappingCommandDAL.EnsureEditableMappingSetFromSource(year + 600000, next.MappingSetID, CurrentVersion, null));
+            FinancialReportingMappingCommandDAL.RemoveAccountExclusion(next.MappingSetID, other);
+            Assert.False(FinancialReportingMappingDAL.SelectAccountMappingOverviewForCalculation(next.MappingSetID, year, "1403/12/29").Single(a => a.GAccID == other).IsExcluded);
+        }
+
+        [Fact]
+        public void Account_tree_with_movement_sums_the_range()
+        {
+            int year = NewYear();
+            Guid a = Account(), b = Account();
+            Voucher(year, "1403/02/01", a, b, 1500);
+            Voucher(year, "1403/03/01", b, a, 400);
+            Voucher(year, "1403/09/01", a, b, 99);
+
+            List<FinancialAccountTreeItemModel> tree = FinancialReportingMappingDAL.SelectAccountTreeWithMovement(year, "1403/01/01", "1403/06/31");
+            FinancialAccountTreeItemModel row = tree.Single(x => x.GAccID == a);
+            Assert.True(row.HasMovement);
+            Assert.Equal(1500, row.Debit);
+            Assert.Equal(400, row.Credit);
+            Assert.Equal(1100, row.NetMovement);
+            Assert.Equal(1, row.AccLevel);
+            Assert.False(tree.Single(x => x.GAccID == a).GParentID.HasValue);
+            Assert.False(FinancialReportingMappingDAL.SelectAccountTreeWithMovement(year + 1, "1403/01/01", "1403/06/31").Single(x => x.GAccID == a).HasMovement);
+            Assert.Empty(FinancialReportingMappingDAL.SelectLegacyFormulaMappings(CurrentVersion));
+        }
+    
+        /// <summary>A year with an active mapping: cash and capital (balance), revenue and expenses (period), payables by tree.</summary>
+        static (int Year, Guid Set, Guid Cash, Guid Capital, Guid Revenue, Guid Expense, Guid PayKol, Guid PayMoin) MappedYear()
+        {
+            int year = NewYear();
+            FinancialMappingSetModel set = FinancialReportingMappingCommandDAL.EnsureEditableMappingSet(year, CurrentVersion, null);
+            Guid cash = Account(), capital = Account(), revenue = Account(), expense = Account(), payKol = Account(), payMoin = Account(payKol);
+            Map(set.MappingSetID, cash, "FS.SFP.A.CASH");
+            Map(set.MappingSetID, capital, "FS.SFP.E.CAP");
+            Map(set.MappingSetID, revenue, "FS.PL.REV");
+            Map(set.MappingSetID, expense, "FS.PL.EXP");
+            Map(set.MappingSetID, payKol, "FS.SFP.L.PAY", tree: true);
+            FinancialReportingMappingCommandDAL.ActivateMappingSet(set.MappingSetID);
+            return (year, set.MappingSetID, cash, capital, revenue, expense, payKol, payMoin);
+        }
+
+        [Fact]
+        public void Calculation_maps_voucher_lines_to_a_balanced_statement()
+        {
+            var y = MappedYear();
+            Voucher(y.Year, "1403/01/01", y.Cash, y.Capital, 1000, operKind: 1);   // opening
+            Voucher(y.Year, "1403/02/10", y.Expense, y.PayMoin, 200);
+            Voucher(y.Year, "1403/04/15", y.Cash, y.Revenue, 500);
+            Voucher(y.Year, "1403/01/20", y.Cash, y.Revenue, 70);                  // before the period
+            Voucher(y.Year, "1403/09/01", y.Cash, y.Revenue, 999);                 // after the period
+
+            FinancialCalculationResultModel result = FinancialReportingCalculationDAL.CalculateCore(y.Year, "1403/02/01", "1403/06/31");
+            Assert.Equal(1, result.RevisionNo);
+            Assert.Equal(y.Set, result.MappingSetID);
+            // Cash is a balance from the year's start, revenue only the period's movement.
+            Assert.Equal(1570, result.AssetsTotal);
+            Assert.Equal(200, result.LiabilitiesTotal);
+            Assert.Equal(1300, result.EquityTotal);
+            Assert.Equal(70, result.BalanceDifference);
+            Assert.Equal(12, result.CalculatedLineCount);
+
+            List<FinancialStatementLineViewModel> pl = FinancialReportingCalculationDAL.SelectStatementLines(result.ReportingRunID, "PL");
+            Assert.Equal(new decimal[] { 500, 200, 300 }, pl.Select(l => l.FinalAmount));
+            Assert.Equal(300, pl.Single(l => l.LineCode == "FS.PL.NET").FormulaAmount);
+            List<FinancialStatementLineViewModel> sfp = FinancialReportingCalculationDAL.SelectStatementLines(result.ReportingRunID, "SFP");
+            Assert.Equal(2, sfp.Single(l => l.LineCode == "FS.SFP.L.PAY").Depth);
+            Assert.Equal(3, sfp.Single(l => l.LineCode == "FS.SFP.A.CASH").MatchedArticleCount);
+
+            List<FinancialRunSourceDetailModel> pay = FinancialReportingCalculationDAL.SelectDrilldown(result.ReportingRunID, Line("FS.SFP.L.PAY"));
+            Assert.Equal(y.PayMoin, pay.Single().GAccID);
+            Assert.Equal(200, pay.Single().AppliedAmount);
+            Assert.Equal("1403/02/10", pay.Single().SanadDate);
+            List<FinancialFormulaDrilldownItemModel> net = FinancialReportingCalculationDAL.SelectFormulaDrilldown(result.ReportingRunID, Line("FS.PL.NET"));
+            Assert.Equal(new decimal[] { 500, -200 }, net.Select(n => n.ContributionAmount));
+
+            // The balance check fails by the revenue outside the period; the run's rules and results are listed.
+            FinancialValidationResultModel check = FinancialReportingRunDAL.SelectValidationResults(result.ReportingRunID).Single();
+            Assert.False(check.IsPassed);
+            Assert.Equal(70, check.DifferenceAmount);
+            Assert.Equal("FR-V-SFP-BAL", FinancialReportingRunDAL.SelectValidationRules(CurrentVersion).Single().RuleCode);
+            Assert.Equal(12, FinancialReportingRunDAL.SelectRunLines(result.ReportingRunID).Count);
+            Assert.Equal(3, FinancialReportingRunDAL.SelectRunLines(result.ReportingRunID, "PL").Count);
+        }
+
+        [Fact]
+        public void Recalculation_revises_the_run_and_the_latest_is_found()
+        {
+            var y = MappedYear();
+            Voucher(y.Year, "1403/03/01", y.Cash, y.Capital, 800);
+            FinancialCalculationResultModel first = FinancialReportingCalculationDAL.CalculateCore(y.Year, "1403/01/01", "1403/12/29");
+            Assert.Equal(0, first.BalanceDifference);
+            Assert.True(FinancialReportingRunDAL.SelectValidationResults(first.ReportingRunID).Single().IsPassed);
+
+            Voucher(y.Year, "1403/05/01", y.Cash, y.Capital, 200);
+            FinancialCalculationResultModel second = FinancialReportingCalculationDAL.CalculateWithMapping(y.Year, "1403/01/01", "1403/12/29", y.Set, null);
+            Assert.Equal(2, second.RevisionNo);
+            Assert.Equal(1000, second.AssetsTotal);
+
+            FinancialCalculationResultModel latest = FinancialReportingCalculationDAL.SelectLatestResult(y.Year, "1403/01/01", "1403/12/29");
+            Assert.Equal(second.ReportingRunID, latest.ReportingRunID);
+            Assert.Equal(1000, latest.LiabilitiesEquityTotal);
+            Assert.Null(FinancialReportingCalculationDAL.SelectLatestResult(y.Year, "1403/01/01", "1403/06/31"));
+            Assert.Equal(new[] { 2, 1 }, FinancialReportingRunDAL.SelectRuns(y.Year).Select(r => r.RevisionNo));
+            Assert.Equal("STANDARD", FinancialReportingCalculationDAL.SelectPresentationProfiles(second.ReportingRunID).Single().ProfileCode);
+
+            // Excluded accounts and cancelled vouchers give nothing; a year without mapping is refused.
+            FinancialMappingSetModel draft = FinancialReportingMappingCommandDAL.EnsureEditableMappingSet(y.Year, CurrentVersion, null);
+            FinancialReportingMappingCommandDAL.ExcludeAccount(draft.MappingSetID, y.Cash, null);
+            Assert.Equal(0, FinancialReportingCalculationDAL.CalculateCore(y.Year, "1403/01/01", "1403/12/29").AssetsTotal);
+            Assert.Equal(51242, Assert.Throws<SqlException>(() => FinancialReportingCalculationDAL.CalculateCore(NewYear(), "1403/01/01", "1403/12/29")).Number);
+        }
+
+        [Fact]
+        public void Stop_processing_keeps_later_rules_off_a_voucher_line()
+        {
+            var y = MappedYear();
+            Voucher(y.Year, "1403/03/01", y.PayMoin, y.Revenue, 40);
+            // The tree rule on the parent account (priority 100, stops) wins over a later rule on the child.
+            FinancialMappingSetModel draft = FinancialReportingMappingCommandDAL.EnsureEditableMappingSet(y.Year, CurrentVersion, null);
+            FinancialReportingMappingCommandDAL.SaveSimpleAccountMappings(draft.MappingSetID, new List<FinancialSimpleAccountMappingModel>
+            {
+                new FinancialSimpleAccountMappingModel { GAccID = y.PayMoin, TaxonomyLineID = Line("FS.SFP.A.RECV"), Priority = 200 },
+            });
+            FinancialCalculationResultModel run = FinancialReportingCalculationDAL.CalculateWithMapping(y.Year, "1403/01/01", "1403/12/29", draft.MappingSetID, null);
+            List<FinancialReportingRunLineModel> lines = FinancialReportingRunDAL.SelectRunLines(run.ReportingRunID, "SFP");
+            Assert.Equal(-40, lines.Single(l => l.LineCode == "FS.SFP.L.PAY").FinalAmount);
+            Assert.Equal(0, lines.Single(l => l.LineCode == "FS.SFP.A.RECV").FinalAmount);
+        }
+}
+}
