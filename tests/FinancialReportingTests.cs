@@ -62,7 +62,7 @@ namespace CaldaNia.Tests
             Assert.True(status.IsReady);
             Assert.Equal("IR-GPFS", status.FamilyCode);
             Assert.Equal(CurrentVersion, status.TaxonomyVersionID);
-            Assert.Equal(12, status.TaxonomyLineCount);
+            Assert.Equal(16, status.TaxonomyLineCount);
             Assert.Equal(2, status.FormulaCount);
             Assert.Equal(1, status.ValidationRuleCount);
             Assert.Equal(1, status.PresentationProfileCount);
@@ -205,7 +205,7 @@ namespace CaldaNia.Tests
             Assert.Equal(200, result.LiabilitiesTotal);
             Assert.Equal(1300, result.EquityTotal);
             Assert.Equal(70, result.BalanceDifference);
-            Assert.Equal(12, result.CalculatedLineCount);
+            Assert.Equal(16, result.CalculatedLineCount);
 
             List<FinancialStatementLineViewModel> pl = FinancialReportingCalculationDAL.SelectStatementLines(result.ReportingRunID, "PL");
             Assert.Equal(new decimal[] { 500, 200, 300 }, pl.Select(l => l.FinalAmount));
@@ -226,7 +226,7 @@ namespace CaldaNia.Tests
             Assert.False(check.IsPassed);
             Assert.Equal(70, check.DifferenceAmount);
             Assert.Equal("FR-V-SFP-BAL", FinancialReportingRunDAL.SelectValidationRules(CurrentVersion).Single().RuleCode);
-            Assert.Equal(12, FinancialReportingRunDAL.SelectRunLines(result.ReportingRunID).Count);
+            Assert.Equal(16, FinancialReportingRunDAL.SelectRunLines(result.ReportingRunID).Count);
             Assert.Equal(3, FinancialReportingRunDAL.SelectRunLines(result.ReportingRunID, "PL").Count);
         }
 
@@ -273,6 +273,62 @@ namespace CaldaNia.Tests
             List<FinancialReportingRunLineModel> lines = FinancialReportingRunDAL.SelectRunLines(run.ReportingRunID, "SFP");
             Assert.Equal(-40, lines.Single(l => l.LineCode == "FS.SFP.L.PAY").FinalAmount);
             Assert.Equal(0, lines.Single(l => l.LineCode == "FS.SFP.A.RECV").FinalAmount);
+        }
+
+        [Fact]
+        public void Cash_flow_classification_covers_the_cash_movements_before_activation()
+        {
+            var y = MappedYear();
+            Voucher(y.Year, "1403/01/01", y.Cash, y.Capital, 1000, operKind: 1);   // opening: no cash flow
+            Voucher(y.Year, "1403/02/01", y.Cash, y.Revenue, 500);
+            Voucher(y.Year, "1403/03/01", y.Expense, y.Cash, 120);
+            Voucher(y.Year, "1403/04/01", y.Expense, y.PayMoin, 200);               // no cash
+            FinancialReportingCalculationDAL.CalculateCore(y.Year, "1403/01/01", "1403/12/29");
+
+            FinancialCashFlowClassificationSetModel draft = FinancialReportingCashFlowClassificationDAL.CreateDraft(y.Year);
+            Assert.Equal(1, draft.VersionNo);
+            Assert.Equal(draft.CashFlowClassificationSetID, FinancialReportingCashFlowClassificationDAL.SelectCurrentSet(y.Year).CashFlowClassificationSetID);
+            Assert.Equal(new[] { "FS.CF.OP.IN", "FS.CF.OP.OUT", "FS.CF.INV", "FS.CF.FIN" },
+                FinancialReportingCashFlowClassificationDAL.SelectTargets(draft.CashFlowClassificationSetID).Select(t => t.LineCode));
+
+            List<FinancialCashFlowAccountCandidateModel> candidates = FinancialReportingCashFlowClassificationDAL.SelectCandidates(y.Year, draft.CashFlowClassificationSetID);
+            Assert.Equal(2, candidates.Count);
+            FinancialCashFlowAccountCandidateModel sales = candidates.Single(c => c.GAccID == y.Revenue);
+            Assert.Equal(1, sales.DirectionCode);
+            Assert.Equal(500, sales.NetAmount);
+            Assert.Equal("FS.PL.REV", sales.CounterpartLineCode);
+            FinancialCashFlowAccountCandidateModel costs = candidates.Single(c => c.GAccID == y.Expense);
+            Assert.Equal(2, costs.DirectionCode);
+            Assert.Equal(-120, costs.NetAmount);
+            Assert.Equal(120, costs.AbsoluteAmount);
+            Assert.Null(costs.CashFlowAccountClassificationID);
+
+            Guid id = draft.CashFlowClassificationSetID;
+            Assert.False(FinancialReportingCashFlowClassificationDAL.Validate(y.Year, id).CanActivate);
+            Assert.Equal(51253, Assert.Throws<SqlException>(() => FinancialReportingCashFlowClassificationDAL.Activate(y.Year, id)).Number);
+            Assert.Equal(51252, Assert.Throws<SqlException>(() => FinancialReportingCashFlowClassificationDAL.SaveClassification(id, y.Revenue, 1, Line("FS.PL.REV"), null)).Number);
+            FinancialReportingCashFlowClassificationDAL.SaveClassification(id, y.Revenue, 1, Line("FS.CF.INV"), null);
+            FinancialReportingCashFlowClassificationDAL.SaveClassification(id, y.Revenue, 1, Line("FS.CF.OP.IN"), "  sales ");
+            FinancialReportingCashFlowClassificationDAL.SaveClassification(id, y.Expense, 2, Line("FS.CF.OP.OUT"), null);
+            sales = FinancialReportingCashFlowClassificationDAL.SelectCandidates(y.Year, id).Single(c => c.GAccID == y.Revenue);
+            Assert.Equal("FS.CF.OP.IN", sales.CurrentTargetLineCode);
+            Assert.Equal("sales", sales.CurrentReason);
+
+            FinancialCashFlowClassificationValidationModel check = FinancialReportingCashFlowClassificationDAL.Validate(y.Year, id);
+            Assert.Equal(2, check.ResolvedCandidateCount);
+            Assert.True(check.CanActivate);
+            FinancialReportingCashFlowClassificationDAL.Activate(y.Year, id);
+            FinancialCashFlowClassificationSetModel active = FinancialReportingCashFlowClassificationDAL.SelectCurrentSet(y.Year);
+            Assert.Equal(10, active.StatusCode);
+            Assert.True(active.IsLocked);
+            Assert.Equal(51250, Assert.Throws<SqlException>(() => FinancialReportingCashFlowClassificationDAL.DeleteClassification(id, y.Expense, 2)).Number);
+
+            // A new draft copies the active classifications; removing one leaves a movement unclassified.
+            FinancialCashFlowClassificationSetModel next = FinancialReportingCashFlowClassificationDAL.CreateDraft(y.Year);
+            Assert.Equal(2, next.VersionNo);
+            Assert.Equal(id, next.BasedOnCashFlowClassificationSetID);
+            FinancialReportingCashFlowClassificationDAL.DeleteClassification(next.CashFlowClassificationSetID, y.Expense, 2);
+            Assert.Equal(1, FinancialReportingCashFlowClassificationDAL.Validate(y.Year, next.CashFlowClassificationSetID).UnresolvedCandidateCount);
         }
 }
 }

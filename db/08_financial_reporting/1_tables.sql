@@ -266,3 +266,33 @@ CREATE TABLE FR_ValidationResult (
     CreatedAt datetime NOT NULL DEFAULT GETDATE()
 )
 GO
+
+-- FinancialReportingCashFlowClassificationDAL: versioned sets per financial year (StatusCode 0
+-- draft, 10 active, 90 retired) that send the cash movements of an account, by direction (1 cash
+-- received, 2 cash paid), to a cash-flow (CF) taxonomy line.
+CREATE TABLE FR_CashFlowClassificationSet (
+    CashFlowClassificationSetID uniqueidentifier NOT NULL PRIMARY KEY,
+    FinancialYear int NOT NULL,
+    TaxonomyVersionID uniqueidentifier NOT NULL,
+    BasedOnCashFlowClassificationSetID uniqueidentifier NULL,
+    VersionNo int NOT NULL,
+    SetNameFa nvarchar(250) NULL,
+    StatusCode tinyint NOT NULL DEFAULT 0,
+    IsLocked bit NOT NULL DEFAULT 0,
+    Description nvarchar(1000) NULL,
+    CreatedAt datetime NOT NULL DEFAULT GETDATE(),
+    ActivatedAt datetime NULL,
+    UpdatedAt datetime NULL
+)
+GO
+CREATE TABLE FR_CashFlowAccountClassification (
+    CashFlowAccountClassificationID uniqueidentifier NOT NULL PRIMARY KEY,
+    CashFlowClassificationSetID uniqueidentifier NOT NULL,
+    GAccID uniqueidentifier NOT NULL,
+    DirectionCode tinyint NOT NULL,
+    TargetTaxonomyLineID uniqueidentifier NOT NULL,
+    Reason nvarchar(500) NULL,
+    CreatedAt datetime NOT NULL DEFAULT GETDATE(),
+    UpdatedAt datetime NULL
+)
+GO

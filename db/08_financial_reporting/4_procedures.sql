@@ -259,3 +259,209 @@ BEGIN
     ORDER BY h.SanadDate, h.SanadNo, s.ReportingRunSourceID;
 END
 GO
+
+-- FinancialReportingCashFlowClassificationDAL.
+
+-- The year's current set: its draft when there is one, else its active set.
+CREATE PROCEDURE usp_FR_CashFlowClass_SelectCurrent
+    @FinancialYear int
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT TOP (1) CashFlowClassificationSetID, FinancialYear, TaxonomyVersionID, BasedOnCashFlowClassificationSetID,
+           VersionNo, SetNameFa, StatusCode, IsLocked, Description, CreatedAt, ActivatedAt, UpdatedAt
+    FROM FR_CashFlowClassificationSet
+    WHERE FinancialYear = @FinancialYear AND StatusCode IN (0, 10)
+    ORDER BY CASE WHEN StatusCode = 0 THEN 0 ELSE 1 END, VersionNo DESC;
+END
+GO
+-- The year's draft: the open one, or a new version on the taxonomy of the year that copies the
+-- classifications of the year's active set.
+CREATE PROCEDURE usp_FR_CashFlowClass_CreateDraft
+    @FinancialYear int
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @SetID uniqueidentifier, @BaseID uniqueidentifier, @TaxonomyVersionID uniqueidentifier, @VersionNo int;
+
+    SELECT TOP (1) @SetID = CashFlowClassificationSetID
+    FROM FR_CashFlowClassificationSet
+    WHERE FinancialYear = @FinancialYear AND StatusCode = 0 AND IsLocked = 0
+    ORDER BY VersionNo DESC;
+
+    IF @SetID IS NULL
+    BEGIN
+        SELECT TOP (1) @TaxonomyVersionID = v.TaxonomyVersionID
+        FROM FR_TaxonomyVersion v
+        INNER JOIN FR_TaxonomyFamily f ON f.TaxonomyFamilyID = v.TaxonomyFamilyID
+        WHERE f.FamilyCode = 'IR-GPFS' AND f.IsActive = 1 AND v.StatusCode = 10
+          AND v.EffectiveFromYear <= @FinancialYear
+          AND (v.EffectiveToYear IS NULL OR v.EffectiveToYear >= @FinancialYear)
+        ORDER BY v.EffectiveFromYear DESC, v.VersionCode DESC;
+        IF @TaxonomyVersionID IS NULL
+            THROW 51241, 'No active taxonomy version covers the financial year.', 1;
+
+        SELECT TOP (1) @BaseID = CashFlowClassificationSetID
+        FROM FR_CashFlowClassificationSet
+        WHERE FinancialYear = @FinancialYear AND StatusCode = 10
+        ORDER BY VersionNo DESC;
+        SELECT @VersionNo = ISNULL(MAX(VersionNo), 0) + 1 FROM FR_CashFlowClassificationSet WHERE FinancialYear = @FinancialYear;
+
+        SET @SetID = NEWID();
+        INSERT INTO FR_CashFlowClassificationSet (CashFlowClassificationSetID, FinancialYear, TaxonomyVersionID,
+                    BasedOnCashFlowClassificationSetID, VersionNo, SetNameFa, StatusCode, IsLocked, Description)
+        VALUES (@SetID, @FinancialYear, @TaxonomyVersionID, @BaseID, @VersionNo,
+                N'طبقه‌بندی جریان‌های نقدی سال ' + CONVERT(nvarchar(10), @FinancialYear), 0, 0,
+                CASE WHEN @BaseID IS NULL THEN N'New cash-flow classification' ELSE N'Draft cloned from the active classification' END);
+
+        INSERT INTO FR_CashFlowAccountClassification (CashFlowAccountClassificationID, CashFlowClassificationSetID, GAccID,
+                    DirectionCode, TargetTaxonomyLineID, Reason)
+        SELECT NEWID(), @SetID, GAccID, DirectionCode, TargetTaxonomyLineID, Reason
+        FROM FR_CashFlowAccountClassification
+        WHERE CashFlowClassificationSetID = @BaseID;
+    END
+
+    SELECT CashFlowClassificationSetID, FinancialYear, TaxonomyVersionID, BasedOnCashFlowClassificationSetID,
+           VersionNo, SetNameFa, StatusCode, IsLocked, Description, CreatedAt, ActivatedAt, UpdatedAt
+    FROM FR_CashFlowClassificationSet
+    WHERE CashFlowClassificationSetID = @SetID;
+END
+GO
+-- The cash-flow lines of the set's taxonomy that take classifications.
+CREATE PROCEDURE usp_FR_CashFlowClass_SelectTargets
+    @CashFlowClassificationSetID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT l.TaxonomyLineID, l.LineCode, l.TitleFa, l.DisplayOrder
+    FROM FR_CashFlowClassificationSet s
+    INNER JOIN FR_TaxonomyLine l ON l.TaxonomyVersionID = s.TaxonomyVersionID
+    WHERE s.CashFlowClassificationSetID = @CashFlowClassificationSetID
+      AND l.StatementCode = 'CF' AND l.IsActive = 1 AND l.AllowMapping = 1
+    ORDER BY l.DisplayOrder, l.LineCode;
+END
+GO
+-- Each counterpart account and direction of the year's cash movements, with the line the run
+-- mapped the account to and its classification in the set.
+CREATE PROCEDURE usp_FR_CashFlowClass_SelectCandidates
+    @FinancialYear int,
+    @CashFlowClassificationSetID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT m.ReportingRunID, m.GAccID, c.AccCode, c.AccName, m.DirectionCode,
+           CASE m.DirectionCode WHEN 1 THEN N'دریافت وجه نقد' ELSE N'پرداخت وجه نقد' END AS DirectionTitle,
+           cp.TaxonomyLineID AS CounterpartTaxonomyLineID, cpl.LineCode AS CounterpartLineCode, cpl.TitleFa AS CounterpartLineTitle,
+           m.AllocationCount, m.DocumentCount, m.NetAmount, ABS(m.NetAmount) AS AbsoluteAmount,
+           k.CashFlowAccountClassificationID, k.TargetTaxonomyLineID AS CurrentTargetTaxonomyLineID,
+           tl.LineCode AS CurrentTargetLineCode, tl.TitleFa AS CurrentTargetLineTitle, k.Reason AS CurrentReason
+    FROM (SELECT ReportingRunID, GAccID, DirectionCode, COUNT_BIG(*) AS AllocationCount,
+                 COUNT(DISTINCT GSanadID) AS DocumentCount, SUM(NetAmount) AS NetAmount
+          FROM dbo.fn_FR_CashFlowMovement(@FinancialYear)
+          GROUP BY ReportingRunID, GAccID, DirectionCode) m
+    INNER JOIN tblCoding c ON c.GAccID = m.GAccID
+    OUTER APPLY (SELECT TOP (1) s.TaxonomyLineID FROM FR_ReportingRunSource s
+                 WHERE s.ReportingRunID = m.ReportingRunID AND s.GAccID = m.GAccID
+                 ORDER BY s.MatchPriority, s.ReportingRunSourceID) cp
+    LEFT JOIN FR_TaxonomyLine cpl ON cpl.TaxonomyLineID = cp.TaxonomyLineID
+    LEFT JOIN FR_CashFlowAccountClassification k ON k.CashFlowClassificationSetID = @CashFlowClassificationSetID
+                                                AND k.GAccID = m.GAccID AND k.DirectionCode = m.DirectionCode
+    LEFT JOIN FR_TaxonomyLine tl ON tl.TaxonomyLineID = k.TargetTaxonomyLineID
+    ORDER BY c.AccCode, m.DirectionCode;
+END
+GO
+CREATE PROCEDURE usp_FR_CashFlowClass_Save
+    @CashFlowClassificationSetID uniqueidentifier,
+    @GAccID uniqueidentifier,
+    @DirectionCode tinyint,
+    @TargetTaxonomyLineID uniqueidentifier,
+    @Reason nvarchar(500)
+AS
+BEGIN
+    SET NOCOUNT ON;
+    IF NOT EXISTS (SELECT 1 FROM FR_CashFlowClassificationSet WHERE CashFlowClassificationSetID = @CashFlowClassificationSetID AND StatusCode = 0 AND IsLocked = 0)
+        THROW 51250, 'Cash-flow classification set is not an editable draft.', 1;
+    IF @DirectionCode NOT IN (1, 2)
+        THROW 51251, 'Cash-flow direction is not valid.', 1;
+    IF NOT EXISTS (SELECT 1 FROM FR_CashFlowClassificationSet s
+                   INNER JOIN FR_TaxonomyLine l ON l.TaxonomyVersionID = s.TaxonomyVersionID
+                   WHERE s.CashFlowClassificationSetID = @CashFlowClassificationSetID AND l.TaxonomyLineID = @TargetTaxonomyLineID
+                     AND l.StatementCode = 'CF' AND l.IsActive = 1 AND l.AllowMapping = 1)
+        THROW 51252, 'Target is not a cash-flow line of the set''s taxonomy.', 1;
+
+    IF EXISTS (SELECT 1 FROM FR_CashFlowAccountClassification
+               WHERE CashFlowClassificationSetID = @CashFlowClassificationSetID AND GAccID = @GAccID AND DirectionCode = @DirectionCode)
+        UPDATE FR_CashFlowAccountClassification
+        SET TargetTaxonomyLineID = @TargetTaxonomyLineID, Reason = @Reason, UpdatedAt = GETDATE()
+        WHERE CashFlowClassificationSetID = @CashFlowClassificationSetID AND GAccID = @GAccID AND DirectionCode = @DirectionCode;
+    ELSE
+        INSERT INTO FR_CashFlowAccountClassification (CashFlowAccountClassificationID, CashFlowClassificationSetID, GAccID,
+                    DirectionCode, TargetTaxonomyLineID, Reason)
+        VALUES (NEWID(), @CashFlowClassificationSetID, @GAccID, @DirectionCode, @TargetTaxonomyLineID, @Reason);
+
+    UPDATE FR_CashFlowClassificationSet SET UpdatedAt = GETDATE() WHERE CashFlowClassificationSetID = @CashFlowClassificationSetID;
+END
+GO
+CREATE PROCEDURE usp_FR_CashFlowClass_Delete
+    @CashFlowClassificationSetID uniqueidentifier,
+    @GAccID uniqueidentifier,
+    @DirectionCode tinyint
+AS
+BEGIN
+    SET NOCOUNT ON;
+    IF NOT EXISTS (SELECT 1 FROM FR_CashFlowClassificationSet WHERE CashFlowClassificationSetID = @CashFlowClassificationSetID AND StatusCode = 0 AND IsLocked = 0)
+        THROW 51250, 'Cash-flow classification set is not an editable draft.', 1;
+    DELETE FROM FR_CashFlowAccountClassification
+    WHERE CashFlowClassificationSetID = @CashFlowClassificationSetID AND GAccID = @GAccID AND DirectionCode = @DirectionCode;
+    UPDATE FR_CashFlowClassificationSet SET UpdatedAt = GETDATE() WHERE CashFlowClassificationSetID = @CashFlowClassificationSetID;
+END
+GO
+-- How many of the year's candidates the set classifies; a draft of the year with none left
+-- unclassified can be activated.
+CREATE PROCEDURE usp_FR_CashFlowClass_Validate
+    @FinancialYear int,
+    @CashFlowClassificationSetID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @Total int, @Resolved int;
+    SELECT @Total = COUNT(*),
+           @Resolved = ISNULL(SUM(CASE WHEN EXISTS (SELECT 1 FROM FR_CashFlowAccountClassification k
+                                                    WHERE k.CashFlowClassificationSetID = @CashFlowClassificationSetID
+                                                      AND k.GAccID = m.GAccID AND k.DirectionCode = m.DirectionCode)
+                                       THEN 1 ELSE 0 END), 0)
+    FROM (SELECT DISTINCT GAccID, DirectionCode FROM dbo.fn_FR_CashFlowMovement(@FinancialYear)) m;
+
+    SELECT @Total AS TotalCandidateCount, @Resolved AS ResolvedCandidateCount, @Total - @Resolved AS UnresolvedCandidateCount,
+           CAST(CASE WHEN @Total = @Resolved
+                      AND EXISTS (SELECT 1 FROM FR_CashFlowClassificationSet
+                                  WHERE CashFlowClassificationSetID = @CashFlowClassificationSetID AND FinancialYear = @FinancialYear
+                                    AND StatusCode = 0 AND IsLocked = 0)
+                     THEN 1 ELSE 0 END AS bit) AS CanActivate;
+END
+GO
+-- Activates a complete draft of the year and retires the set it replaces.
+CREATE PROCEDURE usp_FR_CashFlowClass_Activate
+    @FinancialYear int,
+    @CashFlowClassificationSetID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    IF NOT EXISTS (SELECT 1 FROM FR_CashFlowClassificationSet
+                   WHERE CashFlowClassificationSetID = @CashFlowClassificationSetID AND FinancialYear = @FinancialYear
+                     AND StatusCode = 0 AND IsLocked = 0)
+        THROW 51250, 'Cash-flow classification set is not an editable draft.', 1;
+    IF EXISTS (SELECT 1 FROM (SELECT DISTINCT GAccID, DirectionCode FROM dbo.fn_FR_CashFlowMovement(@FinancialYear)) m
+               WHERE NOT EXISTS (SELECT 1 FROM FR_CashFlowAccountClassification k
+                                 WHERE k.CashFlowClassificationSetID = @CashFlowClassificationSetID
+                                   AND k.GAccID = m.GAccID AND k.DirectionCode = m.DirectionCode))
+        THROW 51253, 'Some cash movements of the year are not classified.', 1;
+
+    UPDATE FR_CashFlowClassificationSet
+    SET StatusCode = 90, UpdatedAt = GETDATE()
+    WHERE FinancialYear = @FinancialYear AND StatusCode = 10;
+    UPDATE FR_CashFlowClassificationSet
+    SET StatusCode = 10, IsLocked = 1, ActivatedAt = GETDATE(), UpdatedAt = GETDATE()
+    WHERE CashFlowClassificationSetID = @CashFlowClassificationSetID;
+END
+GO
