@@ -17,15 +17,30 @@ namespace CaldaNia.Tests
         static readonly Guid OldVersion = new Guid("F8000000-0000-0000-0000-000000000010");
         static int lastYear = new Random().Next(100000, 900000);
 
+        /// <summary>
+        /// The DAL's reads leave the connections they open for the pool to reclaim once they are
+        /// collected; collect them before each test so these many calls do not run the pool dry.
+        /// </summary>
+        public FinancialReportingTests()
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+        }
+
         /// <summary>A financial year no other test uses (the current taxonomy version is open-ended).</summary>
         static int NewYear()
         {
             return System.Threading.Interlocked.Add(ref lastYear, 1);
         }
 
+        static Dictionary<string, Guid> lines;
+
+        /// <summary>A line of the current taxonomy version by its code (the lines are read once).</summary>
         static Guid Line(string lineCode)
         {
-            return FinancialReportingTaxonomyDAL.SelectLines(CurrentVersion, "", false).Single(l => l.LineCode == lineCode).TaxonomyLineID;
+            if (lines == null)
+                lines = FinancialReportingTaxonomyDAL.SelectLines(CurrentVersion, "", false).ToDictionary(l => l.LineCode, l => l.TaxonomyLineID);
+            return lines[lineCode];
         }
 
         static Guid Account(Guid? parent = null)
@@ -34,15 +49,16 @@ namespace CaldaNia.Tests
             return AccountCodeData.Insert(code, "Acc " + code, 0, "1", "2", 1, parent, parent == null ? "1" : "2", "1", Guid.Empty, 7, false, false);
         }
 
-        static Guid Voucher(int year, string date, Guid debit, Guid credit, decimal amount, int operKind = 0)
+        static Guid Voucher(int year, string date, Guid debit, Guid credit, decimal amount, int operKind = 0,
+            Guid debitSubDetail = default(Guid), Guid creditSubDetail = default(Guid))
         {
             return SanadData.Insert(new SanadModel
             {
                 SanadDate = date, SanadDesc = "fr " + date, FinancialYear = year, OperKind = operKind, CreatedDate = date,
                 lstSanadrad = new List<SanadradModel>
                 {
-                    new SanadradModel { GAccID = debit, Debit = amount, Credit = 0, Description = "dr" },
-                    new SanadradModel { GAccID = credit, Debit = 0, Credit = amount, Description = "cr" },
+                    new SanadradModel { GAccID = debit, Debit = amount, Credit = 0, Description = "dr", GSubDetailID = debitSubDetail },
+                    new SanadradModel { GAccID = credit, Debit = 0, Credit = amount, Description = "cr", GSubDetailID = creditSubDetail },
                 },
             });
         }
@@ -62,7 +78,7 @@ namespace CaldaNia.Tests
             Assert.True(status.IsReady);
             Assert.Equal("IR-GPFS", status.FamilyCode);
             Assert.Equal(CurrentVersion, status.TaxonomyVersionID);
-            Assert.Equal(16, status.TaxonomyLineCount);
+            Assert.Equal(20, status.TaxonomyLineCount);
             Assert.Equal(2, status.FormulaCount);
             Assert.Equal(1, status.ValidationRuleCount);
             Assert.Equal(1, status.PresentationProfileCount);
@@ -205,7 +221,7 @@ namespace CaldaNia.Tests
             Assert.Equal(200, result.LiabilitiesTotal);
             Assert.Equal(1300, result.EquityTotal);
             Assert.Equal(70, result.BalanceDifference);
-            Assert.Equal(16, result.CalculatedLineCount);
+            Assert.Equal(20, result.CalculatedLineCount);
 
             List<FinancialStatementLineViewModel> pl = FinancialReportingCalculationDAL.SelectStatementLines(result.ReportingRunID, "PL");
             Assert.Equal(new decimal[] { 500, 200, 300 }, pl.Select(l => l.FinalAmount));
@@ -226,7 +242,7 @@ namespace CaldaNia.Tests
             Assert.False(check.IsPassed);
             Assert.Equal(70, check.DifferenceAmount);
             Assert.Equal("FR-V-SFP-BAL", FinancialReportingRunDAL.SelectValidationRules(CurrentVersion).Single().RuleCode);
-            Assert.Equal(16, FinancialReportingRunDAL.SelectRunLines(result.ReportingRunID).Count);
+            Assert.Equal(20, FinancialReportingRunDAL.SelectRunLines(result.ReportingRunID).Count);
             Assert.Equal(3, FinancialReportingRunDAL.SelectRunLines(result.ReportingRunID, "PL").Count);
         }
 
@@ -329,6 +345,135 @@ namespace CaldaNia.Tests
             Assert.Equal(id, next.BasedOnCashFlowClassificationSetID);
             FinancialReportingCashFlowClassificationDAL.DeleteClassification(next.CashFlowClassificationSetID, y.Expense, 2);
             Assert.Equal(1, FinancialReportingCashFlowClassificationDAL.Validate(y.Year, next.CashFlowClassificationSetID).UnresolvedCandidateCount);
+        }
+
+        [Fact]
+        public void Changes_in_equity_split_opening_profit_other_changes_and_closing()
+        {
+            var y = MappedYear();
+            Voucher(y.Year, "1403/01/01", y.Cash, y.Capital, 1000, operKind: 1);
+            Voucher(y.Year, "1403/03/01", y.Cash, y.Capital, 400);
+            Voucher(y.Year, "1403/04/01", y.Cash, y.Revenue, 500);
+            Voucher(y.Year, "1403/05/01", y.Expense, y.PayMoin, 200);
+            FinancialCalculationResultModel run = FinancialReportingCalculationDAL.CalculateCore(y.Year, "1403/02/01", "1403/12/29");
+
+            List<FinancialEquityChangeRowModel> matrix = FinancialReportingEquityChangesDAL.SelectMatrix(run.ReportingRunID);
+            Assert.Equal(new[] { "FS.SOCE.OPEN", "FS.SOCE.PROFIT", "FS.SOCE.MOVE", "FS.SOCE.CLOSE" }, matrix.Select(m => m.RowCode));
+            Assert.Equal(1000, matrix[0].Capital);
+            Assert.Equal(300, matrix[1].RetainedEarnings);
+            Assert.Equal(400, matrix[2].Capital);
+            Assert.Equal(0, matrix[2].RetainedEarnings);
+            Assert.Equal(1400, matrix[3].Capital);
+            Assert.Equal(1700, matrix[3].Total);
+            Assert.Equal(run.EquityTotal, matrix[3].Total);
+
+            List<FinancialEquityChangeTraceModel> trace = FinancialReportingEquityChangesDAL.SelectTrace(run.ReportingRunID, matrix[3].RowTaxonomyLineID);
+            Assert.Equal(new[] { "1403/01/01", "1403/03/01" }, trace.Where(t => t.ColumnCode == "CAPITAL").Select(t => t.SanadDate));
+            FinancialEquityChangeTraceModel profit = trace.Single(t => t.ColumnCode == "RETAINED_EARNINGS");
+            Assert.Equal(2, profit.TraceTypeCode);
+            Assert.Equal("FS.PL.NET", profit.SourceLineCode);
+            Assert.Equal(300, profit.Amount);
+            Assert.Empty(FinancialReportingEquityChangesDAL.SelectTrace(Guid.NewGuid(), matrix[3].RowTaxonomyLineID));
+        }
+
+        [Fact]
+        public void Presentation_snapshot_freezes_statements_and_manual_disclosures_for_print()
+        {
+            var y = MappedYear();
+            Guid profile = new Guid("F8000000-0000-0000-0000-000000000501");
+            Voucher(y.Year, "1403/02/01", y.Cash, y.Revenue, 400);
+            FinancialCalculationResultModel half = FinancialReportingCalculationDAL.CalculateCore(y.Year, "1403/01/01", "1403/06/31");
+            Voucher(y.Year, "1403/08/01", y.Cash, y.Revenue, 100);
+            FinancialCalculationResultModel full = FinancialReportingCalculationDAL.CalculateCore(y.Year, "1403/01/01", "1403/12/29");
+
+            List<FinancialPresentationLineViewModel> pl = FinancialReportingCalculationDAL.SelectPresentationLines(full.ReportingRunID, half.ReportingRunID, profile, "PL");
+            FinancialPresentationLineViewModel revenue = pl.Single(l => l.LineCode == "FS.PL.REV");
+            Assert.Equal(500, revenue.CurrentAmount);
+            Assert.Equal(400, revenue.ComparativeAmount);
+            Assert.Equal(25, revenue.ChangePercent);
+            Assert.True(pl.Single(l => l.LineCode == "FS.PL.NET").IsBold);
+            Assert.Null(FinancialReportingCalculationDAL.SelectPresentationLines(full.ReportingRunID, null, profile, "PL")[0].ComparativeAmount);
+
+            FinancialBorrowingManualRowModel loan = FinancialReportingDisclosureDAL.SaveBorrowingManualRow(new FinancialBorrowingManualRowModel
+            {
+                ReportingRunID = full.ReportingRunID, SortOrder = 1, LenderName = "Bank", CurrentClosingBalance = 900, IsActive = true,
+            });
+            Assert.NotEqual(Guid.Empty, loan.BorrowingRowID);
+            loan.ContractNo = "C-1";
+            FinancialReportingDisclosureDAL.SaveBorrowingManualRow(loan);
+            Assert.Equal("C-1", FinancialReportingDisclosureDAL.SelectBorrowingManualRows(full.ReportingRunID).Single().ContractNo);
+            FinancialTaxManualRowModel tax = FinancialReportingDisclosureDAL.SaveTaxManualRow(new FinancialTaxManualRowModel
+            {
+                ReportingRunID = full.ReportingRunID, SectionCode = "CURRENT", RowTitleFa = "Income tax", CurrentAmount = 75, ComparativeAmount = 60, IsActive = true,
+            });
+            Assert.Equal("CURRENT", FinancialReportingDisclosureDAL.SelectTaxManualRows(full.ReportingRunID).Single().SectionCode);
+
+            FinancialPresentationSnapshotModel snapshot = FinancialReportingCalculationDAL.CreatePresentationSnapshot(full.ReportingRunID, half.ReportingRunID, profile, 1, "  Annual ");
+            Assert.Equal(1, snapshot.SnapshotNo);
+            Assert.Equal("Annual", snapshot.SnapshotTitleFa);
+            Assert.Equal(20, snapshot.LineCount);
+            Assert.Equal(snapshot.PresentationSnapshotID, FinancialReportingCalculationDAL.SelectLatestPresentationSnapshot(full.ReportingRunID).PresentationSnapshotID);
+            Assert.Null(FinancialReportingCalculationDAL.SelectLatestPresentationSnapshot(half.ReportingRunID));
+
+            // The run's manual rows can change afterwards; the snapshot keeps them as they were.
+            FinancialReportingDisclosureDAL.DeleteBorrowingManualRow(loan.BorrowingRowID, full.ReportingRunID);
+            FinancialReportingDisclosureDAL.DeleteTaxManualRow(tax.TaxManualRowID, full.ReportingRunID);
+            Assert.Empty(FinancialReportingDisclosureDAL.SelectBorrowingManualRows(full.ReportingRunID));
+            Assert.Empty(FinancialReportingDisclosureDAL.SelectTaxManualRows(full.ReportingRunID));
+
+            FinancialPresentationPrintSnapshotModel header = FinancialReportingPrintDAL.SelectSnapshot(snapshot.PresentationSnapshotID);
+            Assert.Equal("1403/06/31", header.ComparativePeriodEnd);
+            Assert.Equal("1403/12/29", header.PeriodEnd);
+            Assert.Contains(FinancialReportingPrintDAL.SelectSnapshots(y.Year), h => h.PresentationSnapshotID == snapshot.PresentationSnapshotID);
+            Assert.Null(FinancialReportingPrintDAL.SelectSnapshot(Guid.NewGuid()));
+            FinancialPresentationPrintLineModel printed = FinancialReportingPrintDAL.SelectLines(snapshot.PresentationSnapshotID, "PL").Single(l => l.LineCode == "FS.PL.REV");
+            Assert.Equal(100, printed.ChangeAmount);
+            Assert.Equal(900, FinancialReportingPrintDAL.SelectBorrowingSchedule(snapshot.PresentationSnapshotID).Single().CurrentClosingBalance);
+            Assert.Equal(60, FinancialReportingPrintDAL.SelectTaxSchedule(snapshot.PresentationSnapshotID).Single().ComparativeAmount);
+        }
+
+        [Fact]
+        public void Snapshot_freezes_related_party_balances_and_prints_equity_by_period_role()
+        {
+            var y = MappedYear();
+            Guid profile = new Guid("F8000000-0000-0000-0000-000000000501");
+            string code = Guid.NewGuid().ToString("N").Substring(0, 12);
+            Guid group = DetailGroupData.Insert("FR group " + code, "1", "999", "", 2, Guid.Empty);
+            Guid party = SubDetailGroupDAL.Insert(group, "Party " + code, "", "1", code, 0, Guid.Empty);
+            FinancialReportingDisclosureDAL.SaveRelatedParty(party, "Shareholder", null, null, true);
+            FinancialRelatedPartyCandidateModel candidate = FinancialReportingDisclosureDAL.SelectRelatedPartyCandidates(code).Single();
+            Assert.True(candidate.IsRegistered);
+            Assert.Equal("Shareholder", candidate.RelationTitleFa);
+
+            Voucher(y.Year, "1403/01/10", y.PayMoin, y.Cash, 300, debitSubDetail: party);
+            Voucher(y.Year, "1403/03/01", y.PayMoin, y.Cash, 200, debitSubDetail: party);
+            Voucher(y.Year, "1403/04/01", y.Cash, y.PayMoin, 50, creditSubDetail: party);
+            Voucher(y.Year, "1403/05/01", y.Cash, y.Capital, 1000);
+            FinancialCalculationResultModel january = FinancialReportingCalculationDAL.CalculateCore(y.Year, "1403/01/01", "1403/01/31");
+            FinancialCalculationResultModel rest = FinancialReportingCalculationDAL.CalculateCore(y.Year, "1403/02/01", "1403/12/29");
+            FinancialPresentationSnapshotModel snapshot = FinancialReportingCalculationDAL.CreatePresentationSnapshot(rest.ReportingRunID, january.ReportingRunID, profile, 1, null);
+            Assert.Null(snapshot.SnapshotTitleFa);
+
+            List<FinancialPresentationPrintRelatedPartyRowModel> parties = FinancialReportingPrintDAL.SelectRelatedPartySchedule(snapshot.PresentationSnapshotID);
+            FinancialPresentationPrintRelatedPartyRowModel row = parties.Single(p => p.GSubDetailID == party);
+            Assert.Equal("Party " + code, row.PartyName);
+            Assert.Equal(300, row.CurrentOpeningBalance);
+            Assert.Equal(200, row.CurrentDebit);
+            Assert.Equal(50, row.CurrentCredit);
+            Assert.Equal(450, row.CurrentReceivable);
+            Assert.Equal(2, row.CurrentMovementCount);
+            Assert.Equal(300, row.ComparativeClosingBalance);
+            Assert.True(parties.Last().IsTotalRow);
+
+            List<FinancialPresentationPrintEquityRowModel> current = FinancialReportingPrintDAL.SelectEquityMatrix(snapshot.PresentationSnapshotID, 1);
+            Assert.Equal(1000, current.Single(r => r.RowCode == "FS.SOCE.MOVE").Capital);
+            Assert.Equal(0, FinancialReportingPrintDAL.SelectEquityMatrix(snapshot.PresentationSnapshotID, 2).Single(r => r.RowCode == "FS.SOCE.CLOSE").Total);
+
+            // A party made inactive is left out of the next snapshot.
+            FinancialReportingDisclosureDAL.SaveRelatedParty(party, "Shareholder", null, null, false);
+            FinancialPresentationSnapshotModel second = FinancialReportingCalculationDAL.CreatePresentationSnapshot(rest.ReportingRunID, null, profile, 1, "again");
+            Assert.Equal(2, second.SnapshotNo);
+            Assert.DoesNotContain(FinancialReportingPrintDAL.SelectRelatedPartySchedule(second.PresentationSnapshotID), p => p.GSubDetailID == party);
         }
 }
 }

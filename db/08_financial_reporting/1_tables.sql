@@ -296,3 +296,163 @@ CREATE TABLE FR_CashFlowAccountClassification (
     UpdatedAt datetime NULL
 )
 GO
+
+-- FinancialReportingEquityChangesDAL: the equity line of the statement of financial position
+-- behind each column of the statement of changes in equity (ColumnCode CAPITAL, SHARE_PREMIUM,
+-- TREASURY, LEGAL_RESERVE, OTHER_RESERVE, REVALUATION, FX_RESERVE, OCI_RESERVE,
+-- RETAINED_EARNINGS, OTHER_EQUITY).
+CREATE TABLE FR_EquityComponent (
+    TaxonomyLineID uniqueidentifier NOT NULL PRIMARY KEY,
+    ColumnCode varchar(30) NOT NULL,
+    ColumnTitleFa nvarchar(200) NOT NULL
+)
+GO
+
+-- FinancialReportingCalculationDAL (presentation) and FinancialReportingPrintDAL: the lines a
+-- presentation profile shows (with indent, bold and note reference), and the snapshots that
+-- freeze a run's presented statements (StatusCode 10 frozen, 90 withdrawn) with the manual
+-- disclosure rows of the run at that time.
+CREATE TABLE FR_PresentationLine (
+    PresentationLineID uniqueidentifier NOT NULL PRIMARY KEY,
+    PresentationProfileID uniqueidentifier NOT NULL,
+    TaxonomyLineID uniqueidentifier NOT NULL,
+    DisplayOrder int NOT NULL DEFAULT 0,
+    IndentLevel tinyint NOT NULL DEFAULT 0,
+    IsBold bit NOT NULL DEFAULT 0,
+    NoteReference nvarchar(30) NULL,
+    IsVisible bit NOT NULL DEFAULT 1
+)
+GO
+CREATE TABLE FR_PresentationSnapshot (
+    PresentationSnapshotID uniqueidentifier NOT NULL PRIMARY KEY,
+    ReportingRunID uniqueidentifier NOT NULL,
+    ComparativeRunID uniqueidentifier NULL,
+    PresentationProfileID uniqueidentifier NOT NULL,
+    SnapshotNo int NOT NULL,
+    StatusCode tinyint NOT NULL DEFAULT 10,
+    ScaleCode tinyint NOT NULL DEFAULT 1,
+    SnapshotTitleFa nvarchar(300) NULL,
+    CreatedAt datetime NOT NULL DEFAULT GETDATE()
+)
+GO
+CREATE TABLE FR_PresentationSnapshotLine (
+    PresentationSnapshotLineID bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    PresentationSnapshotID uniqueidentifier NOT NULL,
+    TaxonomyLineID uniqueidentifier NOT NULL,
+    StatementCode varchar(10) NOT NULL,
+    LineCode varchar(120) NOT NULL,
+    TitleFa nvarchar(300) NULL,
+    NoteReference nvarchar(30) NULL,
+    DisplayOrder int NOT NULL,
+    IndentLevel tinyint NOT NULL,
+    IsBold bit NOT NULL,
+    CurrentAmount decimal(28, 2) NOT NULL,
+    ComparativeAmount decimal(28, 2) NULL
+)
+GO
+-- FinancialReportingDisclosureDAL (manual borrowing and tax rows of a run) and their frozen copies.
+CREATE TABLE FR_DisclosureBorrowingManual (
+    BorrowingRowID uniqueidentifier NOT NULL PRIMARY KEY,
+    ReportingRunID uniqueidentifier NOT NULL,
+    SortOrder int NOT NULL DEFAULT 0,
+    LenderName nvarchar(250) NOT NULL,
+    FacilityTypeTitle nvarchar(150) NULL,
+    ContractNo nvarchar(100) NULL,
+    ReceiveDate char(10) NULL,
+    MaturityDate char(10) NULL,
+    InterestRateTitle nvarchar(100) NULL,
+    CurrentOpeningBalance decimal(28, 2) NOT NULL DEFAULT 0,
+    CurrentDrawdownAmount decimal(28, 2) NOT NULL DEFAULT 0,
+    CurrentPrincipalRepayment decimal(28, 2) NOT NULL DEFAULT 0,
+    CurrentClosingBalance decimal(28, 2) NOT NULL DEFAULT 0,
+    CurrentFinanceCost decimal(28, 2) NOT NULL DEFAULT 0,
+    CurrentPortion decimal(28, 2) NOT NULL DEFAULT 0,
+    CurrentNonCurrentPortion decimal(28, 2) NOT NULL DEFAULT 0,
+    ComparativeOpeningBalance decimal(28, 2) NOT NULL DEFAULT 0,
+    ComparativeDrawdownAmount decimal(28, 2) NOT NULL DEFAULT 0,
+    ComparativePrincipalRepayment decimal(28, 2) NOT NULL DEFAULT 0,
+    ComparativeClosingBalance decimal(28, 2) NOT NULL DEFAULT 0,
+    ComparativeFinanceCost decimal(28, 2) NOT NULL DEFAULT 0,
+    ComparativeCurrentPortion decimal(28, 2) NOT NULL DEFAULT 0,
+    ComparativeNonCurrentPortion decimal(28, 2) NOT NULL DEFAULT 0,
+    CollateralDescription nvarchar(1000) NULL,
+    Notes nvarchar(2000) NULL,
+    IsActive bit NOT NULL DEFAULT 1,
+    PresentationSnapshotID uniqueidentifier NULL
+)
+GO
+CREATE TABLE FR_DisclosureTaxManual (
+    TaxManualRowID uniqueidentifier NOT NULL PRIMARY KEY,
+    ReportingRunID uniqueidentifier NOT NULL,
+    SectionCode varchar(30) NOT NULL,
+    RowCode varchar(80) NULL,
+    RowTitleFa nvarchar(300) NOT NULL,
+    SortOrder int NOT NULL DEFAULT 0,
+    IsPercent bit NOT NULL DEFAULT 0,
+    CurrentAmount decimal(28, 6) NOT NULL DEFAULT 0,
+    ComparativeAmount decimal(28, 6) NOT NULL DEFAULT 0,
+    Notes nvarchar(1000) NULL,
+    IsSystemRow bit NOT NULL DEFAULT 0,
+    IsActive bit NOT NULL DEFAULT 1,
+    PresentationSnapshotID uniqueidentifier NULL
+)
+GO
+-- Disclosure notes of a run (FinancialReportingDisclosureDAL's packages) and related parties
+-- (detail accounts), as a snapshot freezes them.
+CREATE TABLE FR_DisclosurePackage (
+    DisclosurePackageID uniqueidentifier NOT NULL PRIMARY KEY,
+    ReportingRunID uniqueidentifier NOT NULL,
+    ComparativeRunID uniqueidentifier NULL,
+    PresentationProfileID uniqueidentifier NOT NULL,
+    CreatedAt datetime NOT NULL DEFAULT GETDATE()
+)
+GO
+CREATE TABLE FR_DisclosurePackageNote (
+    DisclosurePackageNoteID uniqueidentifier NOT NULL PRIMARY KEY,
+    DisclosurePackageID uniqueidentifier NOT NULL,
+    NoteCode varchar(30) NOT NULL,
+    TitleFa nvarchar(300) NULL,
+    DisplayOrder int NOT NULL DEFAULT 0,
+    NarrativeText nvarchar(max) NULL,
+    ContentStatusCode tinyint NOT NULL DEFAULT 0,
+    UpdatedBy uniqueidentifier NULL,
+    UpdatedAt datetime NULL
+)
+GO
+CREATE TABLE FR_PresentationSnapshotNote (
+    PresentationSnapshotNoteID bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    PresentationSnapshotID uniqueidentifier NOT NULL,
+    NoteCode varchar(30) NOT NULL,
+    TitleFa nvarchar(300) NULL,
+    DisplayOrder int NOT NULL,
+    NarrativeText nvarchar(max) NULL
+)
+GO
+CREATE TABLE FR_RelatedParty (
+    RelatedPartyID uniqueidentifier NOT NULL PRIMARY KEY,
+    GSubDetailID uniqueidentifier NOT NULL,
+    RelationTitleFa nvarchar(200) NULL,
+    PartyTitleOverride nvarchar(250) NULL,
+    Notes nvarchar(1000) NULL,
+    IsActive bit NOT NULL DEFAULT 1
+)
+GO
+-- Balances of each active related party's detail account over the run's year: before the
+-- period (opening), in it (debit, credit, movements); the same over the comparative run.
+CREATE TABLE FR_PresentationSnapshotRelatedParty (
+    PresentationSnapshotID uniqueidentifier NOT NULL,
+    RelatedPartyID uniqueidentifier NOT NULL,
+    GSubDetailID uniqueidentifier NOT NULL,
+    RelationTitleFa nvarchar(200) NULL,
+    PartyName nvarchar(250) NULL,
+    SubDetailCode nvarchar(50) NULL,
+    CurrentOpeningBalance decimal(28, 2) NOT NULL,
+    CurrentDebit decimal(28, 2) NOT NULL,
+    CurrentCredit decimal(28, 2) NOT NULL,
+    CurrentMovementCount bigint NOT NULL,
+    ComparativeOpeningBalance decimal(28, 2) NULL,
+    ComparativeDebit decimal(28, 2) NULL,
+    ComparativeCredit decimal(28, 2) NULL,
+    ComparativeMovementCount bigint NULL
+)
+GO

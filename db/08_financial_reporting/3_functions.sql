@@ -29,3 +29,41 @@ RETURN (
                       WHERE cs.ReportingRunID = r.ReportingRunID AND cs.GSanadradID = sr.GSanadradID AND cl.LineCode = 'FS.SFP.A.CASH')
 )
 GO
+
+-- Area 8 (financial reporting): FinancialReportingEquityChangesDAL.
+
+-- What makes up each cell of a run's statement of changes in equity: the run's voucher-line
+-- sources of an equity column's line (trace type 1; before the period in the opening row,
+-- within it in the other-changes row, all in the closing row), and the statement lines that a
+-- formula brings into an equity column (trace type 2; in the profit and closing rows).
+CREATE FUNCTION fn_FR_SOCETrace (@ReportingRunID uniqueidentifier)
+RETURNS TABLE
+AS
+RETURN (
+    SELECT r.ReportingRunID, rowl.TaxonomyLineID AS RowTaxonomyLineID, ec.ColumnCode, ec.ColumnTitleFa,
+           CAST(1 AS tinyint) AS TraceTypeCode, s.ReportingRunSourceID AS SourceID, s.GSanadradID, s.GSanadID, s.GAccID,
+           s.TaxonomyLineID AS SourceTaxonomyLineID, s.AppliedAmount AS Amount
+    FROM FR_ReportingRun r
+    INNER JOIN FR_ReportingRunSource s ON s.ReportingRunID = r.ReportingRunID
+    INNER JOIN FR_EquityComponent ec ON ec.TaxonomyLineID = s.TaxonomyLineID
+    INNER JOIN tblSanad h ON h.GSanadID = s.GSanadID
+    INNER JOIN FR_TaxonomyLine rowl ON rowl.TaxonomyVersionID = r.TaxonomyVersionID AND rowl.StatementCode = 'SOCE'
+                                   AND ((rowl.LineCode = 'FS.SOCE.OPEN' AND h.SanadDate < r.PeriodStart)
+                                     OR (rowl.LineCode = 'FS.SOCE.MOVE' AND h.SanadDate >= r.PeriodStart)
+                                     OR rowl.LineCode = 'FS.SOCE.CLOSE')
+    WHERE r.ReportingRunID = @ReportingRunID
+    UNION ALL
+    SELECT r.ReportingRunID, rowl.TaxonomyLineID, ec.ColumnCode, ec.ColumnTitleFa,
+           CAST(2 AS tinyint), rr.ReportingRunLineID, NULL, NULL, NULL,
+           n.RefTaxonomyLineID, CAST(rr.FinalAmount * n.MultiplyBy AS decimal(28, 2))
+    FROM FR_ReportingRun r
+    INNER JOIN FR_Formula f ON f.TaxonomyVersionID = r.TaxonomyVersionID AND f.FormulaPurposeCode = 1 AND f.IsActive = 1
+    INNER JOIN FR_EquityComponent ec ON ec.TaxonomyLineID = f.OwnerTaxonomyLineID
+    INNER JOIN FR_FormulaNode root ON root.FormulaID = f.FormulaID AND root.ParentFormulaNodeID IS NULL
+    INNER JOIN FR_FormulaNode n ON n.ParentFormulaNodeID = root.FormulaNodeID AND n.NodeTypeCode = 2
+    INNER JOIN FR_ReportingRunLine rr ON rr.ReportingRunID = r.ReportingRunID AND rr.TaxonomyLineID = n.RefTaxonomyLineID
+    INNER JOIN FR_TaxonomyLine rowl ON rowl.TaxonomyVersionID = r.TaxonomyVersionID AND rowl.StatementCode = 'SOCE'
+                                   AND rowl.LineCode IN ('FS.SOCE.PROFIT', 'FS.SOCE.CLOSE')
+    WHERE r.ReportingRunID = @ReportingRunID
+)
+GO

@@ -465,3 +465,557 @@ BEGIN
     WHERE CashFlowClassificationSetID = @CashFlowClassificationSetID;
 END
 GO
+
+-- FinancialReportingEquityChangesDAL.
+
+-- One row per SOCE line of the run's taxonomy, one amount per equity column and their total.
+CREATE PROCEDURE usp_FR_SOCE_SelectMatrix
+    @ReportingRunID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT r.ReportingRunID, r.FinancialYear, r.RevisionNo,
+           l.TaxonomyLineID AS RowTaxonomyLineID, l.LineCode AS RowCode, l.TitleFa AS RowTitleFa, l.DisplayOrder,
+           ISNULL(SUM(CASE WHEN t.ColumnCode = 'CAPITAL' THEN t.Amount END), 0) AS Capital,
+           ISNULL(SUM(CASE WHEN t.ColumnCode = 'SHARE_PREMIUM' THEN t.Amount END), 0) AS SharePremium,
+           ISNULL(SUM(CASE WHEN t.ColumnCode = 'TREASURY' THEN t.Amount END), 0) AS Treasury,
+           ISNULL(SUM(CASE WHEN t.ColumnCode = 'LEGAL_RESERVE' THEN t.Amount END), 0) AS LegalReserve,
+           ISNULL(SUM(CASE WHEN t.ColumnCode = 'OTHER_RESERVE' THEN t.Amount END), 0) AS OtherReserve,
+           ISNULL(SUM(CASE WHEN t.ColumnCode = 'REVALUATION' THEN t.Amount END), 0) AS Revaluation,
+           ISNULL(SUM(CASE WHEN t.ColumnCode = 'FX_RESERVE' THEN t.Amount END), 0) AS FxReserve,
+           ISNULL(SUM(CASE WHEN t.ColumnCode = 'OCI_RESERVE' THEN t.Amount END), 0) AS OciReserve,
+           ISNULL(SUM(CASE WHEN t.ColumnCode = 'RETAINED_EARNINGS' THEN t.Amount END), 0) AS RetainedEarnings,
+           ISNULL(SUM(CASE WHEN t.ColumnCode = 'OTHER_EQUITY' THEN t.Amount END), 0) AS OtherEquity,
+           ISNULL(SUM(t.Amount), 0) AS Total
+    FROM FR_ReportingRun r
+    INNER JOIN FR_TaxonomyLine l ON l.TaxonomyVersionID = r.TaxonomyVersionID AND l.StatementCode = 'SOCE' AND l.IsActive = 1
+    LEFT JOIN dbo.fn_FR_SOCETrace(@ReportingRunID) t ON t.RowTaxonomyLineID = l.TaxonomyLineID
+    WHERE r.ReportingRunID = @ReportingRunID
+    GROUP BY r.ReportingRunID, r.FinancialYear, r.RevisionNo, l.TaxonomyLineID, l.LineCode, l.TitleFa, l.DisplayOrder
+    ORDER BY l.DisplayOrder, l.LineCode;
+END
+GO
+-- What makes up one row of the matrix, column by column.
+CREATE PROCEDURE usp_FR_SOCE_SelectTrace
+    @ReportingRunID uniqueidentifier,
+    @RowTaxonomyLineID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT CAST(ROW_NUMBER() OVER (ORDER BY t.ColumnCode, t.TraceTypeCode, h.SanadDate, h.SanadNo, t.SourceID) AS bigint) AS EquityChangeTraceID,
+           t.ReportingRunID, t.RowTaxonomyLineID, t.ColumnCode, t.ColumnTitleFa, t.TraceTypeCode,
+           CASE t.TraceTypeCode WHEN 1 THEN N'آرتیکل سند' ELSE N'قلم صورت مالی' END AS TraceTypeTitleFa,
+           h.SanadNo, h.SanadDate, c.AccCode, c.AccName, sr.Description AS ArticleDescription,
+           sl.LineCode AS SourceLineCode, sl.TitleFa AS SourceLineTitleFa, t.Amount,
+           CASE t.TraceTypeCode WHEN 1 THEN N'Voucher line mapped to ' + sl.LineCode ELSE N'Formula reference to ' + sl.LineCode END AS TraceDescription
+    FROM dbo.fn_FR_SOCETrace(@ReportingRunID) t
+    LEFT JOIN tblSanad h ON h.GSanadID = t.GSanadID
+    LEFT JOIN tblSanadrad sr ON sr.GSanadradID = t.GSanadradID
+    LEFT JOIN tblCoding c ON c.GAccID = t.GAccID
+    LEFT JOIN FR_TaxonomyLine sl ON sl.TaxonomyLineID = t.SourceTaxonomyLineID
+    WHERE t.RowTaxonomyLineID = @RowTaxonomyLineID
+    ORDER BY t.ColumnCode, t.TraceTypeCode, h.SanadDate, h.SanadNo, t.SourceID;
+END
+GO
+
+-- FinancialReportingCalculationDAL (presentation and snapshots), FinancialReportingPrintDAL and
+-- FinancialReportingDisclosureDAL (manual borrowing and tax rows, related parties).
+
+-- A statement as a profile presents it: the profile's visible lines of the statement with the
+-- run's final amount, the comparative run's when one is given, the change and its percentage of
+-- the comparative amount (NULL when that is 0).
+CREATE PROCEDURE usp_FR_Presentation_Select
+    @ReportingRunID uniqueidentifier,
+    @ComparativeRunID uniqueidentifier = NULL,
+    @PresentationProfileID uniqueidentifier,
+    @StatementCode varchar(10)
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT pl.PresentationLineID, l.TaxonomyLineID, l.StatementCode, l.LineCode, l.TitleFa, pl.NoteReference,
+           pl.DisplayOrder, CONVERT(int, pl.IndentLevel) AS IndentLevel, pl.IsBold, l.NodeTypeCode,
+           ISNULL(cur.FinalAmount, 0) AS CurrentAmount,
+           CASE WHEN @ComparativeRunID IS NULL THEN NULL ELSE ISNULL(cmp.FinalAmount, 0) END AS ComparativeAmount,
+           CASE WHEN @ComparativeRunID IS NULL THEN NULL ELSE ISNULL(cur.FinalAmount, 0) - ISNULL(cmp.FinalAmount, 0) END AS ChangeAmount,
+           CASE WHEN @ComparativeRunID IS NULL OR ISNULL(cmp.FinalAmount, 0) = 0 THEN NULL
+                ELSE CAST((ISNULL(cur.FinalAmount, 0) - cmp.FinalAmount) * 100 / ABS(cmp.FinalAmount) AS decimal(18, 2)) END AS ChangePercent
+    FROM FR_PresentationLine pl
+    INNER JOIN FR_TaxonomyLine l ON l.TaxonomyLineID = pl.TaxonomyLineID
+    INNER JOIN FR_ReportingRun r ON r.ReportingRunID = @ReportingRunID AND r.TaxonomyVersionID = l.TaxonomyVersionID
+    LEFT JOIN FR_ReportingRunLine cur ON cur.ReportingRunID = @ReportingRunID AND cur.TaxonomyLineID = l.TaxonomyLineID
+    LEFT JOIN FR_ReportingRunLine cmp ON cmp.ReportingRunID = @ComparativeRunID AND cmp.TaxonomyLineID = l.TaxonomyLineID
+    WHERE pl.PresentationProfileID = @PresentationProfileID
+      AND pl.IsVisible = 1
+      AND l.StatementCode = @StatementCode
+    ORDER BY pl.DisplayOrder, l.LineCode;
+END
+GO
+-- Freezes the profile's lines of every statement with the run's (and the comparative run's)
+-- amounts as the run's next snapshot, and returns it.
+CREATE PROCEDURE usp_FR_Presentation_CreateSnapshot
+    @ReportingRunID uniqueidentifier,
+    @ComparativeRunID uniqueidentifier = NULL,
+    @PresentationProfileID uniqueidentifier,
+    @ScaleCode tinyint,
+    @SnapshotTitleFa nvarchar(300) = NULL
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @SnapshotID uniqueidentifier, @SnapshotNo int;
+    IF NOT EXISTS (SELECT 1 FROM FR_ReportingRun WHERE ReportingRunID = @ReportingRunID AND StatusCode >= 10 AND StatusCode <> 99)
+        THROW 51260, 'The run is not calculated.', 1;
+    IF NOT EXISTS (SELECT 1 FROM FR_PresentationProfile p INNER JOIN FR_ReportingRun r ON r.TaxonomyVersionID = p.TaxonomyVersionID
+                   WHERE r.ReportingRunID = @ReportingRunID AND p.PresentationProfileID = @PresentationProfileID)
+        THROW 51261, 'The presentation profile does not belong to the run''s taxonomy.', 1;
+
+    SELECT @SnapshotNo = ISNULL(MAX(SnapshotNo), 0) + 1 FROM FR_PresentationSnapshot WHERE ReportingRunID = @ReportingRunID;
+    SET @SnapshotID = NEWID();
+    INSERT INTO FR_PresentationSnapshot (PresentationSnapshotID, ReportingRunID, ComparativeRunID, PresentationProfileID,
+                                         SnapshotNo, StatusCode, ScaleCode, SnapshotTitleFa)
+    VALUES (@SnapshotID, @ReportingRunID, @ComparativeRunID, @PresentationProfileID, @SnapshotNo, 10, @ScaleCode, @SnapshotTitleFa);
+
+    INSERT INTO FR_PresentationSnapshotLine (PresentationSnapshotID, TaxonomyLineID, StatementCode, LineCode, TitleFa, NoteReference,
+                                             DisplayOrder, IndentLevel, IsBold, CurrentAmount, ComparativeAmount)
+    SELECT @SnapshotID, l.TaxonomyLineID, l.StatementCode, l.LineCode, l.TitleFa, pl.NoteReference,
+           pl.DisplayOrder, pl.IndentLevel, pl.IsBold, ISNULL(cur.FinalAmount, 0),
+           CASE WHEN @ComparativeRunID IS NULL THEN NULL ELSE ISNULL(cmp.FinalAmount, 0) END
+    FROM FR_PresentationLine pl
+    INNER JOIN FR_TaxonomyLine l ON l.TaxonomyLineID = pl.TaxonomyLineID
+    LEFT JOIN FR_ReportingRunLine cur ON cur.ReportingRunID = @ReportingRunID AND cur.TaxonomyLineID = l.TaxonomyLineID
+    LEFT JOIN FR_ReportingRunLine cmp ON cmp.ReportingRunID = @ComparativeRunID AND cmp.TaxonomyLineID = l.TaxonomyLineID
+    WHERE pl.PresentationProfileID = @PresentationProfileID AND pl.IsVisible = 1;
+
+    SELECT s.PresentationSnapshotID, s.ReportingRunID, s.ComparativeRunID, s.PresentationProfileID, s.SnapshotNo,
+           s.StatusCode, s.ScaleCode, s.SnapshotTitleFa, s.CreatedAt,
+           (SELECT COUNT(*) FROM FR_PresentationSnapshotLine x WHERE x.PresentationSnapshotID = s.PresentationSnapshotID) AS LineCount
+    FROM FR_PresentationSnapshot s
+    WHERE s.PresentationSnapshotID = @SnapshotID;
+END
+GO
+-- The notes of the newest disclosure package of the snapshot's run and profile, as they read now.
+CREATE PROCEDURE usp_FR_DisclosureNoteContent_FreezeSnapshot
+    @PresentationSnapshotID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DELETE FROM FR_PresentationSnapshotNote WHERE PresentationSnapshotID = @PresentationSnapshotID;
+    INSERT INTO FR_PresentationSnapshotNote (PresentationSnapshotID, NoteCode, TitleFa, DisplayOrder, NarrativeText)
+    SELECT s.PresentationSnapshotID, n.NoteCode, n.TitleFa, n.DisplayOrder, n.NarrativeText
+    FROM FR_PresentationSnapshot s
+    INNER JOIN FR_DisclosurePackageNote n ON n.DisclosurePackageID =
+        (SELECT TOP (1) p.DisclosurePackageID FROM FR_DisclosurePackage p
+         WHERE p.ReportingRunID = s.ReportingRunID AND p.PresentationProfileID = s.PresentationProfileID
+         ORDER BY p.CreatedAt DESC)
+    WHERE s.PresentationSnapshotID = @PresentationSnapshotID;
+END
+GO
+-- Each active related party's balances over the snapshot run's year.
+CREATE PROCEDURE usp_FR_DisclosureRelatedParty_FreezeSnapshot
+    @PresentationSnapshotID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DELETE FROM FR_PresentationSnapshotRelatedParty WHERE PresentationSnapshotID = @PresentationSnapshotID;
+    INSERT INTO FR_PresentationSnapshotRelatedParty (PresentationSnapshotID, RelatedPartyID, GSubDetailID, RelationTitleFa, PartyName,
+                SubDetailCode, CurrentOpeningBalance, CurrentDebit, CurrentCredit, CurrentMovementCount)
+    SELECT s.PresentationSnapshotID, rp.RelatedPartyID, rp.GSubDetailID, rp.RelationTitleFa,
+           ISNULL(rp.PartyTitleOverride, d.SubDetailName), d.SubDetailCode,
+           ISNULL(SUM(CASE WHEN h.SanadDate < r.PeriodStart THEN sr.Debit - sr.Credit END), 0),
+           ISNULL(SUM(CASE WHEN h.SanadDate >= r.PeriodStart THEN sr.Debit END), 0),
+           ISNULL(SUM(CASE WHEN h.SanadDate >= r.PeriodStart THEN sr.Credit END), 0),
+           COUNT_BIG(CASE WHEN h.SanadDate >= r.PeriodStart THEN sr.GSanadradID END)
+    FROM FR_PresentationSnapshot s
+    INNER JOIN FR_ReportingRun r ON r.ReportingRunID = s.ReportingRunID
+    CROSS JOIN FR_RelatedParty rp
+    LEFT JOIN tblSubDetailGroup d ON d.GSubDetailID = rp.GSubDetailID
+    LEFT JOIN tblSanadrad sr ON sr.GSubDetailID = rp.GSubDetailID
+    LEFT JOIN tblSanad h ON h.GSanadID = sr.GSanadID AND h.FinancialYear = r.FinancialYear AND h.SanadDate <= r.PeriodEnd
+                        AND ISNULL(h.Status, 0) < 9 AND h.DeletedBy IS NULL
+    WHERE s.PresentationSnapshotID = @PresentationSnapshotID AND rp.IsActive = 1
+    GROUP BY s.PresentationSnapshotID, rp.RelatedPartyID, rp.GSubDetailID, rp.RelationTitleFa, rp.PartyTitleOverride, d.SubDetailName, d.SubDetailCode;
+
+    UPDATE f
+    SET ComparativeOpeningBalance = ISNULL(x.Opening, 0), ComparativeDebit = ISNULL(x.Debit, 0),
+        ComparativeCredit = ISNULL(x.Credit, 0), ComparativeMovementCount = ISNULL(x.Movements, 0)
+    FROM FR_PresentationSnapshotRelatedParty f
+    INNER JOIN FR_PresentationSnapshot s ON s.PresentationSnapshotID = f.PresentationSnapshotID
+    INNER JOIN FR_ReportingRun c ON c.ReportingRunID = s.ComparativeRunID
+    LEFT JOIN (SELECT sr.GSubDetailID,
+                      SUM(CASE WHEN h.SanadDate < c2.PeriodStart THEN sr.Debit - sr.Credit END) AS Opening,
+                      SUM(CASE WHEN h.SanadDate >= c2.PeriodStart THEN sr.Debit END) AS Debit,
+                      SUM(CASE WHEN h.SanadDate >= c2.PeriodStart THEN sr.Credit END) AS Credit,
+                      COUNT_BIG(CASE WHEN h.SanadDate >= c2.PeriodStart THEN sr.GSanadradID END) AS Movements
+               FROM FR_PresentationSnapshot s2
+               INNER JOIN FR_ReportingRun c2 ON c2.ReportingRunID = s2.ComparativeRunID
+               INNER JOIN tblSanad h ON h.FinancialYear = c2.FinancialYear AND h.SanadDate <= c2.PeriodEnd
+                                    AND ISNULL(h.Status, 0) < 9 AND h.DeletedBy IS NULL
+               INNER JOIN tblSanadrad sr ON sr.GSanadID = h.GSanadID
+               WHERE s2.PresentationSnapshotID = @PresentationSnapshotID
+               GROUP BY sr.GSubDetailID) x ON x.GSubDetailID = f.GSubDetailID
+    WHERE f.PresentationSnapshotID = @PresentationSnapshotID;
+END
+GO
+-- Copies of the run's active manual borrowing rows, kept under the snapshot.
+CREATE PROCEDURE usp_FR_DisclosureBorrowingManual_FreezeSnapshot
+    @PresentationSnapshotID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DELETE FROM FR_DisclosureBorrowingManual WHERE PresentationSnapshotID = @PresentationSnapshotID;
+    INSERT INTO FR_DisclosureBorrowingManual (BorrowingRowID, ReportingRunID, SortOrder, LenderName, FacilityTypeTitle, ContractNo,
+                ReceiveDate, MaturityDate, InterestRateTitle, CurrentOpeningBalance, CurrentDrawdownAmount, CurrentPrincipalRepayment,
+                CurrentClosingBalance, CurrentFinanceCost, CurrentPortion, CurrentNonCurrentPortion, ComparativeOpeningBalance,
+                ComparativeDrawdownAmount, ComparativePrincipalRepayment, ComparativeClosingBalance, ComparativeFinanceCost,
+                ComparativeCurrentPortion, ComparativeNonCurrentPortion, CollateralDescription, Notes, IsActive, PresentationSnapshotID)
+    SELECT NEWID(), b.ReportingRunID, b.SortOrder, b.LenderName, b.FacilityTypeTitle, b.ContractNo,
+           b.ReceiveDate, b.MaturityDate, b.InterestRateTitle, b.CurrentOpeningBalance, b.CurrentDrawdownAmount, b.CurrentPrincipalRepayment,
+           b.CurrentClosingBalance, b.CurrentFinanceCost, b.CurrentPortion, b.CurrentNonCurrentPortion, b.ComparativeOpeningBalance,
+           b.ComparativeDrawdownAmount, b.ComparativePrincipalRepayment, b.ComparativeClosingBalance, b.ComparativeFinanceCost,
+           b.ComparativeCurrentPortion, b.ComparativeNonCurrentPortion, b.CollateralDescription, b.Notes, b.IsActive, s.PresentationSnapshotID
+    FROM FR_PresentationSnapshot s
+    INNER JOIN FR_DisclosureBorrowingManual b ON b.ReportingRunID = s.ReportingRunID AND b.PresentationSnapshotID IS NULL AND b.IsActive = 1
+    WHERE s.PresentationSnapshotID = @PresentationSnapshotID;
+END
+GO
+-- Copies of the run's active manual tax rows, kept under the snapshot.
+CREATE PROCEDURE usp_FR_DisclosureTax_FreezeSnapshot
+    @PresentationSnapshotID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DELETE FROM FR_DisclosureTaxManual WHERE PresentationSnapshotID = @PresentationSnapshotID;
+    INSERT INTO FR_DisclosureTaxManual (TaxManualRowID, ReportingRunID, SectionCode, RowCode, RowTitleFa, SortOrder, IsPercent,
+                CurrentAmount, ComparativeAmount, Notes, IsSystemRow, IsActive, PresentationSnapshotID)
+    SELECT NEWID(), t.ReportingRunID, t.SectionCode, t.RowCode, t.RowTitleFa, t.SortOrder, t.IsPercent,
+           t.CurrentAmount, t.ComparativeAmount, t.Notes, t.IsSystemRow, t.IsActive, s.PresentationSnapshotID
+    FROM FR_PresentationSnapshot s
+    INNER JOIN FR_DisclosureTaxManual t ON t.ReportingRunID = s.ReportingRunID AND t.PresentationSnapshotID IS NULL AND t.IsActive = 1
+    WHERE s.PresentationSnapshotID = @PresentationSnapshotID;
+END
+GO
+-- The manual borrowing rows of a run (not the frozen copies).
+CREATE PROCEDURE usp_FR_DisclosureBorrowingManual_Select
+    @ReportingRunID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT BorrowingRowID, ReportingRunID, SortOrder, LenderName, FacilityTypeTitle, ContractNo, ReceiveDate, MaturityDate,
+           InterestRateTitle, CurrentOpeningBalance, CurrentDrawdownAmount, CurrentPrincipalRepayment, CurrentClosingBalance,
+           CurrentFinanceCost, CurrentPortion, CurrentNonCurrentPortion, ComparativeOpeningBalance, ComparativeDrawdownAmount,
+           ComparativePrincipalRepayment, ComparativeClosingBalance, ComparativeFinanceCost, ComparativeCurrentPortion,
+           ComparativeNonCurrentPortion, CollateralDescription, Notes, IsActive
+    FROM FR_DisclosureBorrowingManual
+    WHERE ReportingRunID = @ReportingRunID AND PresentationSnapshotID IS NULL
+    ORDER BY SortOrder, LenderName;
+END
+GO
+-- Inserts (no key) or updates a manual borrowing row of the run and returns its key.
+CREATE PROCEDURE usp_FR_DisclosureBorrowingManual_Save
+    @BorrowingRowID uniqueidentifier = NULL,
+    @ReportingRunID uniqueidentifier,
+    @SortOrder int,
+    @LenderName nvarchar(250),
+    @FacilityTypeTitle nvarchar(150) = NULL,
+    @ContractNo nvarchar(100) = NULL,
+    @ReceiveDate char(10) = NULL,
+    @MaturityDate char(10) = NULL,
+    @InterestRateTitle nvarchar(100) = NULL,
+    @CurrentOpeningBalance decimal(28, 2),
+    @CurrentDrawdownAmount decimal(28, 2),
+    @CurrentPrincipalRepayment decimal(28, 2),
+    @CurrentClosingBalance decimal(28, 2),
+    @CurrentFinanceCost decimal(28, 2),
+    @CurrentPortion decimal(28, 2),
+    @CurrentNonCurrentPortion decimal(28, 2),
+    @ComparativeOpeningBalance decimal(28, 2),
+    @ComparativeDrawdownAmount decimal(28, 2),
+    @ComparativePrincipalRepayment decimal(28, 2),
+    @ComparativeClosingBalance decimal(28, 2),
+    @ComparativeFinanceCost decimal(28, 2),
+    @ComparativeCurrentPortion decimal(28, 2),
+    @ComparativeNonCurrentPortion decimal(28, 2),
+    @CollateralDescription nvarchar(1000) = NULL,
+    @Notes nvarchar(2000) = NULL,
+    @IsActive bit
+AS
+BEGIN
+    SET NOCOUNT ON;
+    IF LTRIM(RTRIM(ISNULL(@LenderName, ''))) = ''
+        THROW 51270, 'The lender is required.', 1;
+    IF NOT EXISTS (SELECT 1 FROM FR_ReportingRun WHERE ReportingRunID = @ReportingRunID)
+        THROW 51271, 'The reporting run does not exist.', 1;
+    IF @BorrowingRowID IS NULL
+    BEGIN
+        SET @BorrowingRowID = NEWID();
+        INSERT INTO FR_DisclosureBorrowingManual (BorrowingRowID, ReportingRunID, SortOrder, LenderName, IsActive)
+        VALUES (@BorrowingRowID, @ReportingRunID, @SortOrder, @LenderName, @IsActive);
+    END
+    ELSE IF NOT EXISTS (SELECT 1 FROM FR_DisclosureBorrowingManual
+                        WHERE BorrowingRowID = @BorrowingRowID AND ReportingRunID = @ReportingRunID AND PresentationSnapshotID IS NULL)
+        THROW 51272, 'The borrowing row does not belong to the run.', 1;
+
+    UPDATE FR_DisclosureBorrowingManual
+    SET SortOrder = @SortOrder, LenderName = LTRIM(RTRIM(@LenderName)), FacilityTypeTitle = @FacilityTypeTitle, ContractNo = @ContractNo,
+        ReceiveDate = @ReceiveDate, MaturityDate = @MaturityDate, InterestRateTitle = @InterestRateTitle,
+        CurrentOpeningBalance = @CurrentOpeningBalance, CurrentDrawdownAmount = @CurrentDrawdownAmount,
+        CurrentPrincipalRepayment = @CurrentPrincipalRepayment, CurrentClosingBalance = @CurrentClosingBalance,
+        CurrentFinanceCost = @CurrentFinanceCost, CurrentPortion = @CurrentPortion, CurrentNonCurrentPortion = @CurrentNonCurrentPortion,
+        ComparativeOpeningBalance = @ComparativeOpeningBalance, ComparativeDrawdownAmount = @ComparativeDrawdownAmount,
+        ComparativePrincipalRepayment = @ComparativePrincipalRepayment, ComparativeClosingBalance = @ComparativeClosingBalance,
+        ComparativeFinanceCost = @ComparativeFinanceCost, ComparativeCurrentPortion = @ComparativeCurrentPortion,
+        ComparativeNonCurrentPortion = @ComparativeNonCurrentPortion, CollateralDescription = @CollateralDescription,
+        Notes = @Notes, IsActive = @IsActive
+    WHERE BorrowingRowID = @BorrowingRowID;
+
+    SELECT @BorrowingRowID AS BorrowingRowID;
+END
+GO
+CREATE PROCEDURE usp_FR_DisclosureBorrowingManual_Delete
+    @BorrowingRowID uniqueidentifier,
+    @ReportingRunID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DELETE FROM FR_DisclosureBorrowingManual
+    WHERE BorrowingRowID = @BorrowingRowID AND ReportingRunID = @ReportingRunID AND PresentationSnapshotID IS NULL;
+END
+GO
+-- The manual tax rows of a run (not the frozen copies), by section.
+CREATE PROCEDURE usp_FR_DisclosureTaxManual_Select
+    @ReportingRunID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT TaxManualRowID, ReportingRunID, SectionCode,
+           CASE SectionCode WHEN 'CURRENT' THEN N'مالیات جاری' WHEN 'DEFERRED' THEN N'مالیات انتقالی'
+                            WHEN 'RECON' THEN N'تطبیق نرخ مؤثر مالیات' ELSE N'سایر' END AS SectionTitleFa,
+           RowCode, RowTitleFa, SortOrder, IsPercent, CurrentAmount, ComparativeAmount, Notes, IsSystemRow, IsActive
+    FROM FR_DisclosureTaxManual
+    WHERE ReportingRunID = @ReportingRunID AND PresentationSnapshotID IS NULL
+    ORDER BY SectionCode, SortOrder, RowTitleFa;
+END
+GO
+-- Inserts (no key) or updates a manual tax row of the run and returns its key.
+CREATE PROCEDURE usp_FR_DisclosureTaxManual_Save
+    @TaxManualRowID uniqueidentifier = NULL,
+    @ReportingRunID uniqueidentifier,
+    @SectionCode varchar(30),
+    @RowCode varchar(80) = NULL,
+    @RowTitleFa nvarchar(300),
+    @SortOrder int,
+    @IsPercent bit,
+    @CurrentAmount decimal(28, 6),
+    @ComparativeAmount decimal(28, 6),
+    @Notes nvarchar(1000) = NULL,
+    @IsActive bit
+AS
+BEGIN
+    SET NOCOUNT ON;
+    IF LTRIM(RTRIM(ISNULL(@RowTitleFa, ''))) = ''
+        THROW 51275, 'The row title is required.', 1;
+    IF NOT EXISTS (SELECT 1 FROM FR_ReportingRun WHERE ReportingRunID = @ReportingRunID)
+        THROW 51271, 'The reporting run does not exist.', 1;
+    IF @TaxManualRowID IS NULL
+    BEGIN
+        SET @TaxManualRowID = NEWID();
+        INSERT INTO FR_DisclosureTaxManual (TaxManualRowID, ReportingRunID, SectionCode, RowTitleFa, IsActive)
+        VALUES (@TaxManualRowID, @ReportingRunID, @SectionCode, @RowTitleFa, @IsActive);
+    END
+    ELSE IF NOT EXISTS (SELECT 1 FROM FR_DisclosureTaxManual
+                        WHERE TaxManualRowID = @TaxManualRowID AND ReportingRunID = @ReportingRunID AND PresentationSnapshotID IS NULL)
+        THROW 51276, 'The tax row does not belong to the run.', 1;
+
+    UPDATE FR_DisclosureTaxManual
+    SET SectionCode = @SectionCode, RowCode = @RowCode, RowTitleFa = LTRIM(RTRIM(@RowTitleFa)), SortOrder = @SortOrder,
+        IsPercent = @IsPercent, CurrentAmount = @CurrentAmount, ComparativeAmount = @ComparativeAmount, Notes = @Notes, IsActive = @IsActive
+    WHERE TaxManualRowID = @TaxManualRowID;
+
+    SELECT @TaxManualRowID AS TaxManualRowID;
+END
+GO
+-- System rows stay.
+CREATE PROCEDURE usp_FR_DisclosureTaxManual_Delete
+    @TaxManualRowID uniqueidentifier,
+    @ReportingRunID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DELETE FROM FR_DisclosureTaxManual
+    WHERE TaxManualRowID = @TaxManualRowID AND ReportingRunID = @ReportingRunID AND PresentationSnapshotID IS NULL AND IsSystemRow = 0;
+END
+GO
+-- Marks a detail account as a related party (one row per detail account).
+CREATE PROCEDURE usp_FR_RelatedParty_Save
+    @GSubDetailID uniqueidentifier,
+    @RelationTitleFa nvarchar(200) = NULL,
+    @PartyTitleOverride nvarchar(250) = NULL,
+    @Notes nvarchar(1000) = NULL,
+    @IsActive bit
+AS
+BEGIN
+    SET NOCOUNT ON;
+    IF EXISTS (SELECT 1 FROM FR_RelatedParty WHERE GSubDetailID = @GSubDetailID)
+        UPDATE FR_RelatedParty
+        SET RelationTitleFa = @RelationTitleFa, PartyTitleOverride = @PartyTitleOverride, Notes = @Notes, IsActive = @IsActive
+        WHERE GSubDetailID = @GSubDetailID;
+    ELSE
+        INSERT INTO FR_RelatedParty (RelatedPartyID, GSubDetailID, RelationTitleFa, PartyTitleOverride, Notes, IsActive)
+        VALUES (NEWID(), @GSubDetailID, @RelationTitleFa, @PartyTitleOverride, @Notes, @IsActive);
+END
+GO
+-- Snapshot headers: one snapshot by id, or every snapshot of a year's runs (newest first).
+CREATE PROCEDURE usp_FR_PresentationSnapshot_SelectPrintHeader
+    @FinancialYear int = NULL,
+    @PresentationSnapshotID uniqueidentifier = NULL
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT s.PresentationSnapshotID, s.SnapshotNo, s.ScaleCode, s.SnapshotTitleFa, s.CreatedAt,
+           r.ReportingRunID, r.FinancialYear, r.RevisionNo, r.PeriodStart, r.PeriodEnd,
+           s.ComparativeRunID, c.FinancialYear AS ComparativeFinancialYear, c.RevisionNo AS ComparativeRevisionNo,
+           c.PeriodStart AS ComparativePeriodStart, c.PeriodEnd AS ComparativePeriodEnd, p.ProfileNameFa
+    FROM FR_PresentationSnapshot s
+    INNER JOIN FR_ReportingRun r ON r.ReportingRunID = s.ReportingRunID
+    LEFT JOIN FR_ReportingRun c ON c.ReportingRunID = s.ComparativeRunID
+    LEFT JOIN FR_PresentationProfile p ON p.PresentationProfileID = s.PresentationProfileID
+    WHERE s.StatusCode <> 90
+      AND (@PresentationSnapshotID IS NULL OR s.PresentationSnapshotID = @PresentationSnapshotID)
+      AND (@FinancialYear IS NULL OR r.FinancialYear = @FinancialYear)
+    ORDER BY r.PeriodEnd DESC, r.RevisionNo DESC, s.SnapshotNo DESC;
+END
+GO
+-- A statement's frozen lines with the change against the comparative amount.
+CREATE PROCEDURE usp_FR_PresentationSnapshot_SelectPrintLines
+    @PresentationSnapshotID uniqueidentifier,
+    @StatementCode varchar(10)
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT StatementCode, LineCode, DisplayOrder, IndentLevel, IsBold, TitleFa, NoteReference, CurrentAmount, ComparativeAmount,
+           CurrentAmount - ComparativeAmount AS ChangeAmount,
+           CASE WHEN ISNULL(ComparativeAmount, 0) = 0 THEN NULL
+                ELSE CAST((CurrentAmount - ComparativeAmount) * 100 / ABS(ComparativeAmount) AS decimal(18, 2)) END AS ChangePercent
+    FROM FR_PresentationSnapshotLine
+    WHERE PresentationSnapshotID = @PresentationSnapshotID AND StatementCode = @StatementCode
+    ORDER BY DisplayOrder, LineCode;
+END
+GO
+-- The frozen manual borrowing rows of a snapshot.
+CREATE PROCEDURE usp_FR_PresentationSnapshot_SelectBorrowings
+    @PresentationSnapshotID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT SortOrder, BorrowingRowID, LenderName, FacilityTypeTitle, ContractNo, ReceiveDate, MaturityDate, InterestRateTitle,
+           CurrentOpeningBalance, CurrentDrawdownAmount, CurrentPrincipalRepayment, CurrentClosingBalance, CurrentFinanceCost,
+           CurrentPortion, CurrentNonCurrentPortion, ComparativeOpeningBalance, ComparativeDrawdownAmount, ComparativePrincipalRepayment,
+           ComparativeClosingBalance, ComparativeFinanceCost, ComparativeCurrentPortion, ComparativeNonCurrentPortion,
+           CollateralDescription, Notes
+    FROM FR_DisclosureBorrowingManual
+    WHERE PresentationSnapshotID = @PresentationSnapshotID
+    ORDER BY SortOrder, LenderName;
+END
+GO
+-- The frozen manual tax rows of a snapshot; the comparative amount only when it has a comparative run.
+CREATE PROCEDURE usp_FR_PresentationSnapshot_SelectTaxSchedule
+    @PresentationSnapshotID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT t.SectionCode,
+           CASE t.SectionCode WHEN 'CURRENT' THEN N'مالیات جاری' WHEN 'DEFERRED' THEN N'مالیات انتقالی'
+                              WHEN 'RECON' THEN N'تطبیق نرخ مؤثر مالیات' ELSE N'سایر' END AS SectionTitleFa,
+           t.SortOrder, t.RowCode, t.RowTitleFa, t.IsPercent, t.IsSystemRow AS IsAuto, CAST(t.CurrentAmount AS decimal(28, 6)) AS CurrentAmount,
+           CASE WHEN s.ComparativeRunID IS NULL THEN NULL ELSE t.ComparativeAmount END AS ComparativeAmount, t.Notes
+    FROM FR_DisclosureTaxManual t
+    INNER JOIN FR_PresentationSnapshot s ON s.PresentationSnapshotID = t.PresentationSnapshotID
+    WHERE t.PresentationSnapshotID = @PresentationSnapshotID
+    ORDER BY t.SectionCode, t.SortOrder, t.RowTitleFa;
+END
+GO
+-- Detail accounts that may be marked as related parties (matching the search text in code or
+-- name), with their related-party settings when they are registered.
+CREATE PROCEDURE usp_FR_RelatedParty_SelectCandidates
+    @SearchText nvarchar(200) = NULL
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT rp.RelatedPartyID, d.GSubDetailID, d.SubDetailCode, d.SubDetailName, rp.RelationTitleFa, rp.PartyTitleOverride,
+           CAST(ISNULL(rp.IsActive, 0) AS bit) AS IsActive,
+           CAST(CASE WHEN rp.RelatedPartyID IS NULL THEN 0 ELSE 1 END AS bit) AS IsRegistered
+    FROM tblSubDetailGroup d
+    LEFT JOIN FR_RelatedParty rp ON rp.GSubDetailID = d.GSubDetailID
+    WHERE @SearchText IS NULL
+       OR d.SubDetailCode LIKE N'%' + @SearchText + N'%'
+       OR d.SubDetailName LIKE N'%' + @SearchText + N'%'
+    ORDER BY CASE WHEN rp.RelatedPartyID IS NULL THEN 1 ELSE 0 END, d.SubDetailCode;
+END
+GO
+-- A snapshot's frozen related-party balances (closing = opening + debit - credit; a debit
+-- closing balance is a receivable, a credit one a payable) and their total row.
+CREATE PROCEDURE usp_FR_PresentationSnapshot_SelectRelatedParties
+    @PresentationSnapshotID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT CONVERT(int, ROW_NUMBER() OVER (ORDER BY SortKey, SubDetailCode)) AS SortOrder,
+           RowKey, RelatedPartyID, GSubDetailID, RelationTitleFa, PartyName, SubDetailCode,
+           CurrentOpeningBalance, CurrentDebit, CurrentCredit, CurrentClosingBalance,
+           CASE WHEN CurrentClosingBalance > 0 THEN CurrentClosingBalance ELSE 0 END AS CurrentReceivable,
+           CASE WHEN CurrentClosingBalance < 0 THEN -CurrentClosingBalance ELSE 0 END AS CurrentPayable,
+           CurrentMovementCount,
+           ComparativeOpeningBalance, ComparativeDebit, ComparativeCredit, ComparativeClosingBalance,
+           CASE WHEN ComparativeClosingBalance > 0 THEN ComparativeClosingBalance WHEN ComparativeClosingBalance IS NULL THEN NULL ELSE 0 END AS ComparativeReceivable,
+           CASE WHEN ComparativeClosingBalance < 0 THEN -ComparativeClosingBalance WHEN ComparativeClosingBalance IS NULL THEN NULL ELSE 0 END AS ComparativePayable,
+           ComparativeMovementCount, IsTotalRow
+    FROM (SELECT CONVERT(nvarchar(36), RelatedPartyID) AS RowKey, RelatedPartyID, GSubDetailID, RelationTitleFa, PartyName, SubDetailCode,
+                 CurrentOpeningBalance, CurrentDebit, CurrentCredit, CurrentOpeningBalance + CurrentDebit - CurrentCredit AS CurrentClosingBalance,
+                 CurrentMovementCount, ComparativeOpeningBalance, ComparativeDebit, ComparativeCredit,
+                 ComparativeOpeningBalance + ComparativeDebit - ComparativeCredit AS ComparativeClosingBalance,
+                 ComparativeMovementCount, CAST(0 AS bit) AS IsTotalRow, 0 AS SortKey
+          FROM FR_PresentationSnapshotRelatedParty
+          WHERE PresentationSnapshotID = @PresentationSnapshotID
+          UNION ALL
+          SELECT N'TOTAL', NULL, NULL, NULL, N'جمع', NULL,
+                 SUM(CurrentOpeningBalance), SUM(CurrentDebit), SUM(CurrentCredit), SUM(CurrentOpeningBalance + CurrentDebit - CurrentCredit),
+                 SUM(CurrentMovementCount), SUM(ComparativeOpeningBalance), SUM(ComparativeDebit), SUM(ComparativeCredit),
+                 SUM(ComparativeOpeningBalance + ComparativeDebit - ComparativeCredit), SUM(ComparativeMovementCount), CAST(1 AS bit), 1
+          FROM FR_PresentationSnapshotRelatedParty
+          WHERE PresentationSnapshotID = @PresentationSnapshotID
+          HAVING COUNT(*) > 0) x
+    ORDER BY SortKey, SubDetailCode;
+END
+GO
+-- The statement of changes in equity of a snapshot's run (period role 1) or of its comparative
+-- run (period role 2).
+CREATE PROCEDURE usp_FR_PresentationSnapshot_SelectEquityMatrix
+    @PresentationSnapshotID uniqueidentifier,
+    @PeriodRoleCode tinyint
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @RunID uniqueidentifier;
+    SELECT @RunID = CASE WHEN @PeriodRoleCode = 2 THEN ComparativeRunID ELSE ReportingRunID END
+    FROM FR_PresentationSnapshot
+    WHERE PresentationSnapshotID = @PresentationSnapshotID;
+
+    SELECT @PeriodRoleCode AS PeriodRoleCode, l.LineCode AS RowCode, l.TitleFa AS RowTitleFa, l.DisplayOrder,
+           ISNULL(SUM(CASE WHEN t.ColumnCode = 'CAPITAL' THEN t.Amount END), 0) AS Capital,
+           ISNULL(SUM(CASE WHEN t.ColumnCode = 'SHARE_PREMIUM' THEN t.Amount END), 0) AS SharePremium,
+           ISNULL(SUM(CASE WHEN t.ColumnCode = 'TREASURY' THEN t.Amount END), 0) AS Treasury,
+           ISNULL(SUM(CASE WHEN t.ColumnCode = 'LEGAL_RESERVE' THEN t.Amount END), 0) AS LegalReserve,
+           ISNULL(SUM(CASE WHEN t.ColumnCode = 'OTHER_RESERVE' THEN t.Amount END), 0) AS OtherReserve,
+           ISNULL(SUM(CASE WHEN t.ColumnCode = 'REVALUATION' THEN t.Amount END), 0) AS Revaluation,
+           ISNULL(SUM(CASE WHEN t.ColumnCode = 'FX_RESERVE' THEN t.Amount END), 0) AS FxReserve,
+           ISNULL(SUM(CASE WHEN t.ColumnCode = 'OCI_RESERVE' THEN t.Amount END), 0) AS OciReserve,
+           ISNULL(SUM(CASE WHEN t.ColumnCode = 'RETAINED_EARNINGS' THEN t.Amount END), 0) AS RetainedEarnings,
+           ISNULL(SUM(CASE WHEN t.ColumnCode = 'OTHER_EQUITY' THEN t.Amount END), 0) AS OtherEquity,
+           ISNULL(SUM(t.Amount), 0) AS Total
+    FROM FR_ReportingRun r
+    INNER JOIN FR_TaxonomyLine l ON l.TaxonomyVersionID = r.TaxonomyVersionID AND l.StatementCode = 'SOCE' AND l.IsActive = 1
+    LEFT JOIN dbo.fn_FR_SOCETrace(@RunID) t ON t.RowTaxonomyLineID = l.TaxonomyLineID
+    WHERE r.ReportingRunID = @RunID
+    GROUP BY l.LineCode, l.TitleFa, l.DisplayOrder
+    ORDER BY l.DisplayOrder, l.LineCode;
+END
+GO

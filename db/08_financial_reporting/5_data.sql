@@ -1,7 +1,7 @@
 -- Area 8 (financial reporting): FinancialReportingTaxonomyDAL, FinancialReportingRunDAL,
 -- FinancialReportingCalculationDAL. The IR-GPFS taxonomy that no DAL method writes: a retired
 -- range (1395-1399) and the current open-ended version (from 1400) with the statement of
--- financial position (SFP), profit or loss (PL), cash flows (CF), their formulas, the balance check and the
+-- financial position (SFP), profit or loss (PL), cash flows (CF), changes in equity (SOCE), their formulas, the balance check and the
 -- presentation profiles.
 INSERT INTO FR_TaxonomyFamily (TaxonomyFamilyID, FamilyCode, FamilyNameFa, IsActive) VALUES ('F8000000-0000-0000-0000-000000000001', 'IR-GPFS', N'صورت‌های مالی اساسی', 1)
 INSERT INTO FR_TaxonomyVersion (TaxonomyVersionID, TaxonomyFamilyID, VersionCode, EffectiveFromYear, EffectiveToYear, StatusCode, IsLocked, Description) VALUES ('F8000000-0000-0000-0000-000000000010', 'F8000000-0000-0000-0000-000000000001', '1395', 1395, 1399, 10, 1, N'IR-GPFS 1395-1399')
@@ -26,6 +26,15 @@ INSERT INTO FR_TaxonomyLine (TaxonomyLineID, TaxonomyVersionID, ParentTaxonomyLi
 INSERT INTO FR_TaxonomyLine (TaxonomyLineID, TaxonomyVersionID, ParentTaxonomyLineID, LineCode, StatementCode, DisplayOrder, TitleFa, TitleEn, NodeTypeCode, CalculationTypeCode, NormalBalanceCode, CurrentNonCurrentCode, AllowMapping) VALUES ('F8000000-0000-0000-0000-000000000122', 'F8000000-0000-0000-0000-000000000011', NULL, 'FS.CF.OP.OUT', 'CF', 20, N'پرداخت‌های عملیاتی', 'Operating payments', 2, 1, 3, 0, 1)
 INSERT INTO FR_TaxonomyLine (TaxonomyLineID, TaxonomyVersionID, ParentTaxonomyLineID, LineCode, StatementCode, DisplayOrder, TitleFa, TitleEn, NodeTypeCode, CalculationTypeCode, NormalBalanceCode, CurrentNonCurrentCode, AllowMapping) VALUES ('F8000000-0000-0000-0000-000000000123', 'F8000000-0000-0000-0000-000000000011', NULL, 'FS.CF.INV', 'CF', 30, N'جریان نقدی سرمایه‌گذاری', 'Investing cash flows', 2, 1, 3, 0, 1)
 INSERT INTO FR_TaxonomyLine (TaxonomyLineID, TaxonomyVersionID, ParentTaxonomyLineID, LineCode, StatementCode, DisplayOrder, TitleFa, TitleEn, NodeTypeCode, CalculationTypeCode, NormalBalanceCode, CurrentNonCurrentCode, AllowMapping) VALUES ('F8000000-0000-0000-0000-000000000124', 'F8000000-0000-0000-0000-000000000011', NULL, 'FS.CF.FIN', 'CF', 40, N'جریان نقدی تأمین مالی', 'Financing cash flows', 2, 1, 3, 0, 1)
+-- Statement of changes in equity (SOCE) rows: opening balance (voucher lines before the period),
+-- profit (lines that enter an equity column by formula), other changes (voucher lines of the
+-- period) and closing balance (all of them); columns come from FR_EquityComponent.
+INSERT INTO FR_TaxonomyLine (TaxonomyLineID, TaxonomyVersionID, ParentTaxonomyLineID, LineCode, StatementCode, DisplayOrder, TitleFa, TitleEn, NodeTypeCode, CalculationTypeCode, NormalBalanceCode, CurrentNonCurrentCode, AllowMapping) VALUES ('F8000000-0000-0000-0000-000000000131', 'F8000000-0000-0000-0000-000000000011', NULL, 'FS.SOCE.OPEN', 'SOCE', 10, N'مانده در ابتدای دوره', 'Opening balance', 3, 1, 2, 0, 0)
+INSERT INTO FR_TaxonomyLine (TaxonomyLineID, TaxonomyVersionID, ParentTaxonomyLineID, LineCode, StatementCode, DisplayOrder, TitleFa, TitleEn, NodeTypeCode, CalculationTypeCode, NormalBalanceCode, CurrentNonCurrentCode, AllowMapping) VALUES ('F8000000-0000-0000-0000-000000000132', 'F8000000-0000-0000-0000-000000000011', NULL, 'FS.SOCE.PROFIT', 'SOCE', 20, N'سود خالص دوره', 'Profit for the period', 2, 1, 2, 0, 0)
+INSERT INTO FR_TaxonomyLine (TaxonomyLineID, TaxonomyVersionID, ParentTaxonomyLineID, LineCode, StatementCode, DisplayOrder, TitleFa, TitleEn, NodeTypeCode, CalculationTypeCode, NormalBalanceCode, CurrentNonCurrentCode, AllowMapping) VALUES ('F8000000-0000-0000-0000-000000000133', 'F8000000-0000-0000-0000-000000000011', NULL, 'FS.SOCE.MOVE', 'SOCE', 30, N'سایر تغییرات حقوق مالکانه', 'Other changes in equity', 2, 1, 2, 0, 0)
+INSERT INTO FR_TaxonomyLine (TaxonomyLineID, TaxonomyVersionID, ParentTaxonomyLineID, LineCode, StatementCode, DisplayOrder, TitleFa, TitleEn, NodeTypeCode, CalculationTypeCode, NormalBalanceCode, CurrentNonCurrentCode, AllowMapping) VALUES ('F8000000-0000-0000-0000-000000000134', 'F8000000-0000-0000-0000-000000000011', NULL, 'FS.SOCE.CLOSE', 'SOCE', 40, N'مانده در پایان دوره', 'Closing balance', 3, 1, 2, 0, 0)
+INSERT INTO FR_EquityComponent (TaxonomyLineID, ColumnCode, ColumnTitleFa) VALUES ('F8000000-0000-0000-0000-000000000108', 'CAPITAL', N'سرمایه')
+INSERT INTO FR_EquityComponent (TaxonomyLineID, ColumnCode, ColumnTitleFa) VALUES ('F8000000-0000-0000-0000-000000000109', 'RETAINED_EARNINGS', N'سود انباشته')
 GO
 -- Net profit = revenue - expenses; retained earnings = net profit.
 INSERT INTO FR_Formula (FormulaID, TaxonomyVersionID, OwnerTaxonomyLineID, FormulaPurposeCode, IsActive) VALUES ('F8000000-0000-0000-0000-000000000301', 'F8000000-0000-0000-0000-000000000011', 'F8000000-0000-0000-0000-000000000113', 1, 1)
@@ -42,4 +51,12 @@ INSERT INTO FR_ValidationRule (ValidationRuleID, TaxonomyVersionID, RuleCode, Ru
 GO
 INSERT INTO FR_PresentationProfile (PresentationProfileID, TaxonomyVersionID, ProfileCode, VersionNo, ProfileNameFa, ProfileNameEn, StatusCode, IsDefault) VALUES ('F8000000-0000-0000-0000-000000000501', 'F8000000-0000-0000-0000-000000000011', 'STANDARD', 1, N'نمایش استاندارد', 'Standard', 10, 1)
 INSERT INTO FR_PresentationProfile (PresentationProfileID, TaxonomyVersionID, ProfileCode, VersionNo, ProfileNameFa, ProfileNameEn, StatusCode, IsDefault) VALUES ('F8000000-0000-0000-0000-000000000502', 'F8000000-0000-0000-0000-000000000011', 'SUMMARY', 1, N'نمایش خلاصه', 'Summary', 0, 0)
+GO
+-- The standard profile shows every active line of the current version: totals in bold, lines
+-- indented under their parent.
+INSERT INTO FR_PresentationLine (PresentationLineID, PresentationProfileID, TaxonomyLineID, DisplayOrder, IndentLevel, IsBold, NoteReference)
+SELECT NEWID(), 'F8000000-0000-0000-0000-000000000501', l.TaxonomyLineID, l.DisplayOrder,
+       CASE WHEN l.ParentTaxonomyLineID IS NULL THEN 0 ELSE 1 END, CASE WHEN l.NodeTypeCode = 3 THEN 1 ELSE 0 END, l.DisclosureCode
+FROM FR_TaxonomyLine l
+WHERE l.TaxonomyVersionID = 'F8000000-0000-0000-0000-000000000011' AND l.IsActive = 1
 GO
