@@ -714,5 +714,90 @@ namespace CaldaNia.Tests
             Assert.Equal(new[] { ("", 1000m, 0m), ("1403/02/10", 0m, 1500m) }, n.Select(r => (r.SanadDate, r.DebitPrice, r.CreditPrice)).ToArray());
             Assert.Equal(("بس", 500m), (n[1].Tashkhis, n[1].RemainPrice));
         }
+
+        [Fact]
+        public void Daftar_daily_operations_lists_debit_lines_of_operation_vouchers_by_user()
+        {
+            int year = NewYear();
+            Guid admin = Admin(), other = Admin();
+            var x = Accounts(Code());
+            var y = Accounts(Code());
+            string c = Code();
+            Guid s = SubDetail(c);
+            Func<Guid, int, string, decimal, Guid> post = (user, kind, date, amount) => SanadData.Insert(new SanadModel
+            {
+                SanadDate = date, SanadDesc = "op", FinancialYear = year, OperKind = kind, GOperID = Guid.NewGuid(), CreatedBy = user, CreatedDate = date,
+                lstSanadrad = new List<SanadradModel> { Line(x.Moin, amount, 0, s), Line(y.Moin, 0, amount) },
+            });
+            Guid receipt = post(admin, 10, "1403/04/02", 300);
+            post(other, 20, "1403/04/01", 50);
+            post(admin, 0, "1403/04/03", 70);   // entered by hand: no operation
+
+            DataTable all = DaftarDAL.SelectOperDaily(year, "1403/04/01", "1403/04/30", "", admin).Tables["tblDafRooz2"];
+            Assert.Equal(new[] { 50.0, 300.0 }, all.Rows.Cast<DataRow>().Select(r => (double)r["DocPrice"]).ToArray());
+            DataRow row = all.Rows.Cast<DataRow>().Last();
+            Assert.Equal((receipt, "1403/04/02", "دریافت", c), ((Guid)row["GSanadID"], (string)row["DocDate"], (string)row["OperKindName"], (string)row["TafzilCode4"]));
+            DataTable mine = DaftarDAL.SelectOperDaily(year, "1403/04/01", "1403/04/30", "'" + admin + "'", admin).Tables[0];
+            Assert.Equal(receipt, (Guid)mine.Rows.Cast<DataRow>().Single()["GSanadID"]);
+            Assert.Equal(0, DaftarDAL.SelectOperDaily(year, "1403/04/01", "1403/04/30", "nobody", admin).Tables[0].Rows.Count);
+        }
+
+        [Fact]
+        public void Daftar_journals_list_lines_by_voucher_kol_day_and_month()
+        {
+            int year = NewYear();
+            Guid admin = Admin();
+            string a = Code(), b = Code();
+            var x = Accounts(a);
+            Guid moin2 = Account(a + "0102", x.Kol, "3");
+            var y = Accounts(b);
+            Guid first = Sanad(year, "1388/01/01", Line(x.Moin, 900, 0), Line(y.Moin, 0, 900));
+            EndYearDAL.UpdateTblGlobalValue_FirstSanad(first, year);
+            Sanad(year, "1388/01/05", Line(x.Moin, 100, 0), Line(moin2, 50, 0), Line(y.Moin, 0, 150));
+            Sanad(year, "1388/02/07", Line(y.Moin, 20, 0), Line(moin2, 0, 20));
+            Func<DataTable, List<DataRow>> mine = t => t.Rows.Cast<DataRow>().Where(r => r.Table.Columns.Contains("AccCode")
+                ? ((string)r["AccCode"]).StartsWith(a) || ((string)r["AccCode"]).StartsWith(b) : ((string)r["KolCode"]).StartsWith(a) || ((string)r["KolCode"]).StartsWith(b)).ToList();
+
+            DataSet journal = DaftarDAL.SelectDaftarRoozname("1388/01/01", "1388/01/31", true, admin);
+            Assert.Equal("tblDafRooz", journal.Tables[0].TableName);
+            Assert.Equal(5, mine(journal.Tables[0]).Count);
+            Assert.Equal(3, mine(DaftarDAL.SelectDaftarRoozname("1388/01/01", "1388/01/31", false, admin).Tables[0]).Count);
+            List<DataRow> chosen = mine(DaftarDAL.SelectDaftarRoozname(new List<AccountCodeView> { AccountCodeData.Select(moin2) }, "1388/01/01", "1388/12/29", false, admin).Tables[0]);
+            Assert.Equal(new[] { (50m, 0m), (0m, 20m) }, chosen.Select(r => ((decimal)r["Debit"], (decimal)r["Credit"])).ToArray());
+
+            // At kol level the two moin accounts of a voucher add up.
+            DataRow kol = mine(DaftarDAL.SelectDaftarRoozname_Kol(year, "1388/01/02", "1388/01/31", false, admin).Tables[0]).Single(r => (string)r["KolCode"] == a + "01");
+            Assert.Equal((150m, 0m), ((decimal)kol["Debit"], (decimal)kol["Credit"]));
+            List<DataRow> kolChosen = mine(DaftarDAL.SelectDaftarRoozname_Kol(new List<AccountCodeView> { AccountCodeData.Select(x.Kol) }, year, "1388/01/01", "1388/12/29", true, admin).Tables[0]);
+            Assert.Equal(new[] { 900m, 150m, 0m }, kolChosen.Select(r => (decimal)r["Debit"]).ToArray());
+
+            // Summaries by day and by month.
+            DataTable days = DaftarDAL.SelectDaftarRoozname_tajmii(year, "1388/01/01", "1388/12/29").Tables[0];
+            Assert.Equal(new long[] { 1, 2, 3 }, days.Rows.Cast<DataRow>().Where(r => (string)r["KolCode"] == a + "01").Select(r => Convert.ToInt64(r["RowNo"])).ToArray());
+            DataSet months = DaftarDAL.SelectDaftarMonthly_tajmii(year, "1388/01/01", "1388/12/29", false);
+            Assert.Equal("tblDafMonth", months.Tables[0].TableName);
+            DataRow farvardin = months.Tables[0].Rows.Cast<DataRow>().Single(r => (string)r["KolCode"] == a + "01" && (string)r["DocMonth"] == "1388/01");
+            Assert.Equal((1050m, 0m), ((decimal)farvardin["Debit"], (decimal)farvardin["Credit"]));
+            Assert.Equal(20m, (decimal)DaftarDAL.SelectDaftarMonthly_tajmii(year, "1388/01/01", "1388/12/29", true).Tables[0].Rows.Cast<DataRow>()
+                .Single(r => (string)r["KolCode"] == a + "01" && (string)r["DocMonth"] == "1388/02")["Credit"]);
+        }
+
+        [Fact]
+        public void Daftar_perfect_ledger_of_an_account_and_its_details()
+        {
+            int year = NewYear();
+            Guid admin = Admin();
+            var x = Accounts(Code());
+            var y = Accounts(Code());
+            Guid s = SubDetail(Code()), t = SubDetail(Code());
+            Sanad(year, "1403/01/10", Line(x.Moin, 800, 0, s), Line(y.Moin, 0, 800));
+            Sanad(year, "1403/02/10", Line(x.Moin, 0, 300, s), Line(x.Moin, 0, 600, t), Line(y.Moin, 900, 0));
+
+            List<DafaterReportModel> rows = DaftarDAL.SelectDafaterPerfect(x.Moin, s, Guid.Empty, Guid.Empty, "", "", "1403/02/01", "1403/12/29", year, true, admin);
+            Assert.Equal(new[] { (800m, 0m, 800m), (0m, 300m, 500m) }, rows.Select(r => (r.DebitPrice, r.CreditPrice, r.RemainPrice)).ToArray());
+            List<DafaterReportModel> all = DaftarDAL.SelectDafaterPerfect(x.Moin, Guid.Empty, Guid.Empty, Guid.Empty, "000002", "000002", "", "", year, false, admin);
+            Assert.Equal(2, all.Count);
+            Assert.Equal(("بس", 900m), (all[1].Tashkhis, all[1].RemainPrice));
+        }
     }
 }

@@ -122,3 +122,25 @@ CREATE TABLE Tarazname (
     TarazKind tinyint NULL
 )
 GO
+-- DaftarDAL.SelectOperDaily: rows of the daily operations journal as last printed.
+CREATE TABLE tmpPrintRooz (
+    RowNo int NULL,
+    DocDate nvarchar(10) NULL,
+    OperKindCode tinyint NULL,
+    OperKindName nvarchar(100) NULL,
+    OperNo nvarchar(10) NULL,
+    DocNote nvarchar(1500) NULL,
+    DocPrice float NULL,
+    TafzilCode4 nvarchar(500) NULL,
+    TafzilName4 nvarchar(500) NULL,
+    GSanadID uniqueidentifier NULL,
+    GOperID uniqueidentifier NULL,
+    CreatedByName nvarchar(150) NULL
+)
+GO
+-- DaftarDAL: the accounts a user chose for a journal (usp_PrintRooz, usp_PrintRooz_Kol).
+CREATE TABLE Tmp_Acc (
+    GAccID uniqueidentifier NOT NULL,
+    GuCode uniqueidentifier NOT NULL
+)
+GO

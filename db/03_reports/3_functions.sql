@@ -21,3 +21,16 @@ RETURN (
             OR Srad.GSubDetailID6 IN (SELECT GSubDetailID FROM dbo.fun_SubDetailGroup(@GuCode)))
 )
 GO
+-- DaftarDAL.SelectOperDaily: the number of the operation (receipt, payment, ...) a voucher was
+-- posted from (View_OperNo), else its older integer id when one is given.
+CREATE FUNCTION GetOperNoByOperKind (@OperKind tinyint, @OperID int, @GOperID uniqueidentifier)
+RETURNS nvarchar(50)
+AS
+BEGIN
+    DECLARE @OperNo nvarchar(50)
+    SELECT TOP 1 @OperNo = OperNo FROM View_OperNo WHERE GOperID = @GOperID
+    IF @OperNo IS NULL AND ISNULL(@OperID, 0) <> 0
+        SET @OperNo = CAST(@OperID AS nvarchar(50))
+    RETURN @OperNo
+END
+GO

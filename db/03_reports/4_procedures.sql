@@ -149,3 +149,167 @@ BEGIN
     ORDER BY G.ReportGroupNo
 END
 GO
+-- DaftarDAL.SelectDaftarRoozname: the journal: every line of the vouchers dated @DocDate1 to
+-- @DocDate2 (status 9 left out) that @GuCode may see (created by its child users or by no one),
+-- in date and voucher-number order; the opening vouchers (tblGlobalValue.GFirstSanadID) only with
+-- @FirstPrice = 1.
+CREATE PROCEDURE Stp_PrintRooz
+    @GuCode uniqueidentifier,
+    @DocDate1 nvarchar(10),
+    @DocDate2 nvarchar(10),
+    @FirstPrice bit
+AS
+BEGIN
+    SELECT ROW_NUMBER() OVER (ORDER BY S.SanadDate, S.SanadNo, R.SanadradID) AS RowNo, S.SanadDate AS DocDate, S.SanadNo, S.GSanadID,
+        C.AccCode, C.AccName, K.AccCode AS KolCode, K.AccName AS KolName, R.Description AS DocNote, R.Debit, R.Credit
+    FROM tblSanadrad AS R
+        INNER JOIN tblSanad AS S ON S.GSanadID = R.GSanadID
+        INNER JOIN tblCoding AS C ON C.GAccID = R.GAccID
+        LEFT OUTER JOIN tblCoding AS K ON K.GAccID = C.GParentID
+    WHERE S.SanadDate BETWEEN @DocDate1 AND @DocDate2 AND S.Status <> 9
+        AND (S.CreatedBy IS NULL OR S.CreatedBy = '00000000-0000-0000-0000-000000000000'
+            OR S.CreatedBy IN (SELECT GuCode FROM TUA_ChildUser WHERE ParentGuCode = @GuCode))
+        AND (@FirstPrice = 1 OR S.GSanadID NOT IN (SELECT GFirstSanadID FROM tblGlobalValue WHERE GFirstSanadID IS NOT NULL))
+    ORDER BY RowNo
+END
+GO
+-- DaftarDAL.SelectDaftarRoozname with accounts: the same journal, limited to the lines of the
+-- accounts @GuCode chose (Tmp_Acc).
+CREATE PROCEDURE usp_PrintRooz
+    @GuCode uniqueidentifier,
+    @DocDate1 nvarchar(10),
+    @DocDate2 nvarchar(10),
+    @FirstPrice bit
+AS
+BEGIN
+    SELECT ROW_NUMBER() OVER (ORDER BY S.SanadDate, S.SanadNo, R.SanadradID) AS RowNo, S.SanadDate AS DocDate, S.SanadNo, S.GSanadID,
+        C.AccCode, C.AccName, K.AccCode AS KolCode, K.AccName AS KolName, R.Description AS DocNote, R.Debit, R.Credit
+    FROM tblSanadrad AS R
+        INNER JOIN tblSanad AS S ON S.GSanadID = R.GSanadID
+        INNER JOIN tblCoding AS C ON C.GAccID = R.GAccID
+        LEFT OUTER JOIN tblCoding AS K ON K.GAccID = C.GParentID
+    WHERE S.SanadDate BETWEEN @DocDate1 AND @DocDate2 AND S.Status <> 9
+        AND R.GAccID IN (SELECT GAccID FROM Tmp_Acc WHERE GuCode = @GuCode)
+        AND (S.CreatedBy IS NULL OR S.CreatedBy = '00000000-0000-0000-0000-000000000000'
+            OR S.CreatedBy IN (SELECT GuCode FROM TUA_ChildUser WHERE ParentGuCode = @GuCode))
+        AND (@FirstPrice = 1 OR S.GSanadID NOT IN (SELECT GFirstSanadID FROM tblGlobalValue WHERE GFirstSanadID IS NOT NULL))
+    ORDER BY RowNo
+END
+GO
+-- DaftarDAL.SelectDaftarRoozname_Kol: the journal of @FinancialYear at kol level: each voucher's
+-- lines summed by the kol account above their account (the account itself when it has none).
+CREATE PROCEDURE Stp_PrintRooz_Kol
+    @GuCode uniqueidentifier,
+    @FinancialYear int,
+    @DocDate1 nvarchar(10),
+    @DocDate2 nvarchar(10),
+    @FirstPrice bit
+AS
+BEGIN
+    SELECT ROW_NUMBER() OVER (ORDER BY S.SanadDate, S.SanadNo, ISNULL(K.AccCode, C.AccCode)) AS RowNo, S.SanadDate AS DocDate, S.SanadNo, S.GSanadID,
+        ISNULL(K.AccCode, C.AccCode) AS KolCode, ISNULL(K.AccName, C.AccName) AS KolName,
+        CAST(SUM(R.Debit) AS money) AS Debit, CAST(SUM(R.Credit) AS money) AS Credit
+    FROM tblSanadrad AS R
+        INNER JOIN tblSanad AS S ON S.GSanadID = R.GSanadID
+        INNER JOIN tblCoding AS C ON C.GAccID = R.GAccID
+        LEFT OUTER JOIN tblCoding AS K ON K.GAccID = C.GParentID
+    WHERE S.FinancialYear = @FinancialYear AND S.SanadDate BETWEEN @DocDate1 AND @DocDate2 AND S.Status <> 9
+        AND (S.CreatedBy IS NULL OR S.CreatedBy = '00000000-0000-0000-0000-000000000000'
+            OR S.CreatedBy IN (SELECT GuCode FROM TUA_ChildUser WHERE ParentGuCode = @GuCode))
+        AND (@FirstPrice = 1 OR S.GSanadID NOT IN (SELECT GFirstSanadID FROM tblGlobalValue WHERE GFirstSanadID IS NOT NULL))
+    GROUP BY S.SanadDate, S.SanadNo, S.GSanadID, ISNULL(K.AccCode, C.AccCode), ISNULL(K.AccName, C.AccName)
+    ORDER BY RowNo
+END
+GO
+-- DaftarDAL.SelectDaftarRoozname_Kol with accounts: the same, limited to the kol accounts @GuCode
+-- chose (Tmp_Acc; a chosen account stands for itself and for the accounts under it).
+CREATE PROCEDURE usp_PrintRooz_Kol
+    @GuCode uniqueidentifier,
+    @FinancialYear int,
+    @DocDate1 nvarchar(10),
+    @DocDate2 nvarchar(10),
+    @FirstPrice bit
+AS
+BEGIN
+    SELECT ROW_NUMBER() OVER (ORDER BY S.SanadDate, S.SanadNo, ISNULL(K.AccCode, C.AccCode)) AS RowNo, S.SanadDate AS DocDate, S.SanadNo, S.GSanadID,
+        ISNULL(K.AccCode, C.AccCode) AS KolCode, ISNULL(K.AccName, C.AccName) AS KolName,
+        CAST(SUM(R.Debit) AS money) AS Debit, CAST(SUM(R.Credit) AS money) AS Credit
+    FROM tblSanadrad AS R
+        INNER JOIN tblSanad AS S ON S.GSanadID = R.GSanadID
+        INNER JOIN tblCoding AS C ON C.GAccID = R.GAccID
+        LEFT OUTER JOIN tblCoding AS K ON K.GAccID = C.GParentID
+    WHERE S.FinancialYear = @FinancialYear AND S.SanadDate BETWEEN @DocDate1 AND @DocDate2 AND S.Status <> 9
+        AND (R.GAccID IN (SELECT GAccID FROM Tmp_Acc WHERE GuCode = @GuCode) OR C.GParentID IN (SELECT GAccID FROM Tmp_Acc WHERE GuCode = @GuCode))
+        AND (S.CreatedBy IS NULL OR S.CreatedBy = '00000000-0000-0000-0000-000000000000'
+            OR S.CreatedBy IN (SELECT GuCode FROM TUA_ChildUser WHERE ParentGuCode = @GuCode))
+        AND (@FirstPrice = 1 OR S.GSanadID NOT IN (SELECT GFirstSanadID FROM tblGlobalValue WHERE GFirstSanadID IS NOT NULL))
+    GROUP BY S.SanadDate, S.SanadNo, S.GSanadID, ISNULL(K.AccCode, C.AccCode), ISNULL(K.AccName, C.AccName)
+    ORDER BY RowNo
+END
+GO
+-- DaftarDAL.SelectDaftarRoozname_tajmii: the summary journal of @FinancialYear: the lines of each
+-- day summed by kol account; RowNo numbers the days.
+CREATE PROCEDURE usp_PrintRoozTajmi
+    @FinancialYear int,
+    @DocDate1 nvarchar(10),
+    @DocDate2 nvarchar(10)
+AS
+BEGIN
+    SELECT DENSE_RANK() OVER (ORDER BY S.SanadDate) AS RowNo, S.SanadDate AS DocDate,
+        ISNULL(K.AccCode, C.AccCode) AS KolCode, ISNULL(K.AccName, C.AccName) AS KolName,
+        CAST(SUM(R.Debit) AS money) AS Debit, CAST(SUM(R.Credit) AS money) AS Credit
+    FROM tblSanadrad AS R
+        INNER JOIN tblSanad AS S ON S.GSanadID = R.GSanadID
+        INNER JOIN tblCoding AS C ON C.GAccID = R.GAccID
+        LEFT OUTER JOIN tblCoding AS K ON K.GAccID = C.GParentID
+    WHERE S.FinancialYear = @FinancialYear AND S.SanadDate BETWEEN @DocDate1 AND @DocDate2 AND S.Status <> 9
+    GROUP BY S.SanadDate, ISNULL(K.AccCode, C.AccCode), ISNULL(K.AccName, C.AccName)
+    ORDER BY S.SanadDate, KolCode
+END
+GO
+-- DaftarDAL.SelectDaftarMonthly_tajmii: the same summed by month (DocMonth, yyyy/mm).
+CREATE PROCEDURE usp_PrintMonthTajmi
+    @FinancialYear int,
+    @DocDate1 nvarchar(10),
+    @DocDate2 nvarchar(10)
+AS
+BEGIN
+    SELECT DENSE_RANK() OVER (ORDER BY SUBSTRING(S.SanadDate, 1, 7)) AS RowNo, SUBSTRING(S.SanadDate, 1, 7) AS DocMonth,
+        ISNULL(K.AccCode, C.AccCode) AS KolCode, ISNULL(K.AccName, C.AccName) AS KolName,
+        CAST(SUM(R.Debit) AS money) AS Debit, CAST(SUM(R.Credit) AS money) AS Credit
+    FROM tblSanadrad AS R
+        INNER JOIN tblSanad AS S ON S.GSanadID = R.GSanadID
+        INNER JOIN tblCoding AS C ON C.GAccID = R.GAccID
+        LEFT OUTER JOIN tblCoding AS K ON K.GAccID = C.GParentID
+    WHERE S.FinancialYear = @FinancialYear AND S.SanadDate BETWEEN @DocDate1 AND @DocDate2 AND S.Status <> 9
+    GROUP BY SUBSTRING(S.SanadDate, 1, 7), ISNULL(K.AccCode, C.AccCode), ISNULL(K.AccName, C.AccName)
+    ORDER BY DocMonth, KolCode
+END
+GO
+-- The monthly summary with merged vouchers (Edgham) counted as they were before the merge: a
+-- voucher that received merged lines counts only its own lines, and the merged vouchers' lines
+-- (tblEdghamSanadrad) count in the month of their own date (tblEdghamSanad).
+CREATE PROCEDURE usp_PrintMonthTajmi_WithEdgham
+    @FinancialYear int,
+    @DocDate1 nvarchar(10),
+    @DocDate2 nvarchar(10)
+AS
+BEGIN
+    SELECT DENSE_RANK() OVER (ORDER BY SUBSTRING(L.SanadDate, 1, 7)) AS RowNo, SUBSTRING(L.SanadDate, 1, 7) AS DocMonth,
+        ISNULL(K.AccCode, C.AccCode) AS KolCode, ISNULL(K.AccName, C.AccName) AS KolName,
+        CAST(SUM(L.Debit) AS money) AS Debit, CAST(SUM(L.Credit) AS money) AS Credit
+    FROM (SELECT S.SanadDate, R.GAccID, R.Debit, R.Credit
+          FROM tblSanadrad AS R INNER JOIN tblSanad AS S ON S.GSanadID = R.GSanadID
+          WHERE S.FinancialYear = @FinancialYear AND S.Status <> 9
+              AND R.GSanadradID NOT IN (SELECT GSanadradID FROM tblEdghamSanadrad)
+          UNION ALL
+          SELECT ES.SanadDate, ER.GAccID, ER.Debit, ER.Credit
+          FROM tblEdghamSanadrad AS ER INNER JOIN tblEdghamSanad AS ES ON ES.GSanadID = ER.GSanadID
+          WHERE ES.FinancialYear = @FinancialYear) AS L
+        INNER JOIN tblCoding AS C ON C.GAccID = L.GAccID
+        LEFT OUTER JOIN tblCoding AS K ON K.GAccID = C.GParentID
+    WHERE L.SanadDate BETWEEN @DocDate1 AND @DocDate2
+    GROUP BY SUBSTRING(L.SanadDate, 1, 7), ISNULL(K.AccCode, C.AccCode), ISNULL(K.AccName, C.AccName)
+    ORDER BY DocMonth, KolCode
+END
+GO
