@@ -25,7 +25,7 @@ namespace DPA.CommonLibrary
         /// Prefix of a batch that takes @GuCode: fills #Sdtl with the sub-detail rows that the user
         /// may see, with the columns the batches join on and read.
         /// </summary>
-        public const string SdtlCond = "SELECT DISTINCT GSubDetailID, GDetailID, SubDetailCode, SubDetailName INTO #Sdtl FROM dbo.fun_SubDetailGroup(@GuCode)\r\n";
+        public const string SdtlCond = "SELECT DISTINCT GSubDetailID, GDetailID, SubDetailCode, SubDetailName, SubDetailID INTO #Sdtl FROM dbo.fun_SubDetailGroup(@GuCode)\r\n";
 
         /// <summary>
         /// The Persian-calendar date as yyyy/MM/dd, the form dates are stored and compared in.
