@@ -799,5 +799,39 @@ namespace CaldaNia.Tests
             Assert.Equal(2, all.Count);
             Assert.Equal(("بس", 900m), (all[1].Tashkhis, all[1].RemainPrice));
         }
+
+        [Fact]
+        public void Daftar_summary_ledgers_turnover_of_details_and_year_comparison()
+        {
+            int year = NewYear();
+            Guid admin = Admin();
+            string a = Code();
+            var x = Accounts(a);
+            var y = Accounts(Code());
+            Guid s = SubDetail(Code()), s5 = SubDetail(Code()), s6 = SubDetail(Code());
+            Sanad(year, "1403/01/10", Line(x.Moin, 800, 0, s, s5, s6), Line(y.Moin, 0, 800, s, s5, s6));
+            Sanad(year, "1403/02/10", Line(x.Moin, 0, 300, s, s5, s6), Line(y.Moin, 300, 0, s, s5, s6));
+            Sanad(year, "1403/02/12", Line(x.Moin, 0, 100, s, s5, s6), Line(y.Moin, 100, 0, s, s5, s6));
+
+            // Lines summed by day, each day numbered in the year.
+            List<DafaterReportModel> days = DaftarDAL.SelectDafaterTajmi(a + "0101", "M", "", "", "", "", "1403/02/01", "1403/12/29", year, 3, a.Length + 4, false, admin);
+            Assert.Equal(new[] { ("2", 300m, 300m), ("3", 100m, 400m) }, days.Select(d => (d.SanadNo, d.CreditPrice, d.RemainPrice)).ToArray());
+            Assert.Equal("   //\t\t//", days[1].Description);
+            Assert.Equal("به شرح دفتر روزنامه", DaftarDAL.SelectDafaterTajmi(a + "0101", "M", "", "", "", "", "1403/02/01", "1403/12/29", year, 3, a.Length + 4, true, admin)[1].Description);
+
+            // The review of an account from its opening row on.
+            List<DafaterReportModel> review = DaftarDAL.SelectMororRizGardesh(x.Moin, Guid.Empty, Guid.Empty, Guid.Empty, "", "", "1403/02/01", "1403/12/29", year, true, admin, false);
+            Assert.Equal(new[] { ("", 800m, 800m), ("000002", 0m, 500m), ("000003", 0m, 400m) }, review.Select(r => (r.SanadNo, r.DebitPrice, r.RemainPrice)).ToArray());
+
+            // Turnover of one detail pair, in total and by account.
+            TarazModel pair = DaftarDAL.SelectGardesh1Hesab("", "", "1403/02/01", "1403/12/29", s, s5, Guid.Empty, year, admin).Single();
+            Assert.Equal((800m, 400m), (pair.SumDebitBefore, pair.SumCreditDuring));
+            TarazModel byAcc = DaftarDAL.SelectGardesh1Hesab_Detail("", "", "1403/02/01", "1403/12/29", s, s5, Guid.Empty, year).Single(t => t.AccCode == a + "0101");
+            Assert.Equal((800m, 400m), (byAcc.SumDebitBefore, byAcc.SumCreditDuring));
+
+            // This year's period against last year's, each netted to one side.
+            TarazModel cmp = DaftarDAL.SelectTarazCompare("", "", "1403/02/01", "1403/12/29", year - 1, "", "", "1402/01/01", "1402/12/29", a, a + "9999", 3, a.Length + 4, -1, year).Single();
+            Assert.Equal((a + "0101", 0m, 400m, 400m), (cmp.AccCode, cmp.SumDebitBefore, cmp.SumCreditDuring, cmp.Creditrem));
+        }
     }
 }
