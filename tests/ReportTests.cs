@@ -833,5 +833,64 @@ namespace CaldaNia.Tests
             TarazModel cmp = DaftarDAL.SelectTarazCompare("", "", "1403/02/01", "1403/12/29", year - 1, "", "", "1402/01/01", "1402/12/29", a, a + "9999", 3, a.Length + 4, -1, year).Single();
             Assert.Equal((a + "0101", 0m, 400m, 400m), (cmp.AccCode, cmp.SumDebitBefore, cmp.SumCreditDuring, cmp.Creditrem));
         }
+
+        [Fact]
+        public void Daftar_account_analysis_lines_are_saved_listed_and_deleted_by_master_line()
+        {
+            int year = NewYear();
+            Guid admin = Admin();
+            var x = Accounts(Code());
+            var y = Accounts(Code());
+            string c = Code();
+            Guid s = SubDetail(c);
+            Guid invoice = Sanad(year, "1403/03/01", Line(x.Moin, 1000, 0, s), Line(y.Moin, 0, 1000));
+            Guid payment = Sanad(year, "1403/03/20", Line(x.Moin, 0, 400, s), Line(y.Moin, 400, 0));
+            Guid master = (Guid)StandInFixture.Execute("SELECT GSanadradID FROM tblSanadrad WHERE GSanadID = @S AND Debit > 0", ("@S", invoice));
+            TahlilHesabModel settle = new TahlilHesabModel
+            {
+                GSanadId = payment, GMasterSanadradId = master, GSanadradId = Guid.NewGuid(), CreditPrice = 400, Description = "paid",
+                CreditCurrencyPrice = 2, GAccID = x.Moin, GSubdetailId4 = s, CreateByUser = true, GuCode = admin,
+            };
+            DaftarDAL.InsertTahlilHesab(new List<TahlilHesabModel> { settle });
+
+            TahlilHesabModel row = DaftarDAL.SelectTahlilHesab(x.Moin, s, Guid.Empty, Guid.Empty, "", "", "1403/03/01", "1403/03/31", year).Single();
+            Assert.Equal((master, 400m, "paid", "1403/03/20", c, true), (row.GMasterSanadradId, row.CreditPrice, row.Description, row.SanadDate, row.SubDetailCode4, row.CreateByUser));
+            Assert.StartsWith("admin ", row.uName);
+            Assert.Single(DaftarDAL.SelectTahlilHesab(x.Moin, Guid.Empty, Guid.Empty, Guid.Empty, "000002", "000002", "", "", year));
+            Assert.Empty(DaftarDAL.SelectTahlilHesab(x.Moin, Guid.Empty, Guid.Empty, Guid.Empty, "", "", "1403/04/01", "1403/04/31", year));
+            Assert.Equal(0.005m, (decimal)StandInFixture.Execute("SELECT CurrencyRate FROM TalilSanad WHERE GMasterSanadradID = @M", ("@M", master)));
+
+            // Tracing lists the account's lines that nothing settles yet; the older form lists them all with the opening.
+            List<RahgiriHesabModel> open = DaftarDAL.SelectRahgiriHesab(x.Moin, s, Guid.Empty, Guid.Empty, "", "", "1403/03/01", "1403/03/31", year);
+            Assert.Equal(new[] { 400m }, open.Select(r => r.CreditPrice).ToArray());
+            List<DafaterReportModel> old = DaftarDAL.SelectRahgiriHesab_Old(x.Moin, Guid.Empty, Guid.Empty, Guid.Empty, "", "", "1403/03/15", "1403/03/31", year);
+            Assert.Equal((1000m, 400m, 1), (old.Single().FirstDebitPrice, old.Single().CreditPrice, old.Single().RowNo));
+
+            DaftarDAL.DeleteTahlilHesab(master);
+            Assert.Equal(2, DaftarDAL.SelectRahgiriHesab(x.Moin, Guid.Empty, Guid.Empty, Guid.Empty, "000001", "000002", "", "", year).Count);
+            Assert.Empty(DaftarDAL.SelectTahlilHesab(x.Moin, Guid.Empty, Guid.Empty, Guid.Empty, "", "", "1403/03/01", "1403/03/31", year));
+        }
+
+        [Fact]
+        public void Daftar_account_analysis_is_filled_first_in_first_out()
+        {
+            int year = NewYear();
+            var x = Accounts(Code());
+            var y = Accounts(Code());
+            Guid first = Sanad(year, "1403/05/01", Line(x.Moin, 300, 0), Line(y.Moin, 0, 300));
+            Guid second = Sanad(year, "1403/05/02", Line(x.Moin, 500, 0), Line(y.Moin, 0, 500));
+            Sanad(year, "1403/05/10", Line(x.Moin, 0, 300), Line(y.Moin, 300, 0));
+            Sanad(year, "1403/05/11", Line(x.Moin, 0, 200), Line(y.Moin, 200, 0));
+            Func<Guid, Guid> debitLine = g => (Guid)StandInFixture.Execute("SELECT GSanadradID FROM tblSanadrad WHERE GSanadID = @S AND Debit > 0", ("@S", g));
+
+            List<RahgiriHesabModel> matched = DaftarDAL.FillTalilHesab(x.Moin, Guid.Empty, Guid.Empty, Guid.Empty, "", "", "1403/05/01", "1403/05/31", year);
+            Assert.Equal(new[] { (1, 300m), (2, 200m) }, matched.Select(m => (m.RowNo, m.CreditPrice)).ToArray());
+            List<TahlilHesabModel> analysis = DaftarDAL.SelectTahlilHesab(x.Moin, Guid.Empty, Guid.Empty, Guid.Empty, "", "", "1403/05/01", "1403/05/31", year);
+            Assert.Equal(new[] { debitLine(first), debitLine(second) }, analysis.Select(a => a.GMasterSanadradId).ToArray());
+            Assert.All(analysis, a => Assert.False(a.CreateByUser));
+            // A second fill finds nothing left to match.
+            DaftarDAL.FillTahlilHesab(x.Moin, Guid.Empty, Guid.Empty, Guid.Empty, "", "", "1403/05/01", "1403/05/31", year);
+            Assert.Equal(2, DaftarDAL.SelectTahlilHesab(x.Moin, Guid.Empty, Guid.Empty, Guid.Empty, "", "", "1403/05/01", "1403/05/31", year).Count);
+        }
     }
 }

@@ -144,3 +144,26 @@ CREATE TABLE Tmp_Acc (
     GuCode uniqueidentifier NOT NULL
 )
 GO
+-- DaftarDAL's account analysis: the lines (GSanadradID) that settle a master line
+-- (GMasterSanadradID) of an account, matched by a user (CreateByUser = 1) or by the program.
+CREATE TABLE TalilSanad (
+    GTahlilSanadID uniqueidentifier NOT NULL PRIMARY KEY,
+    GSanadID uniqueidentifier NULL,
+    GMasterSanadradID uniqueidentifier NULL,
+    GSanadradID uniqueidentifier NULL,
+    Debit money NULL,
+    Credit money NULL,
+    AccKind tinyint NULL,
+    Description nvarchar(500) NULL,
+    CurrencyPrice decimal(18, 4) NULL,
+    CurrencyRate decimal(18, 4) NULL,
+    GCompanyID uniqueidentifier NULL,
+    GAccID uniqueidentifier NULL,
+    GSubDetailID uniqueidentifier NULL,
+    GSubDetailID5 uniqueidentifier NULL,
+    GSubDetailID6 uniqueidentifier NULL,
+    GCurrencyTypeID uniqueidentifier NULL,
+    CreateByUser bit NULL,
+    GuCode uniqueidentifier NULL
+)
+GO

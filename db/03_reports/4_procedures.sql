@@ -313,3 +313,222 @@ BEGIN
     ORDER BY DocMonth, KolCode
 END
 GO
+-- DaftarDAL.InsertTahlilHesab: one analysis line.
+CREATE PROCEDURE usp_TalilSanadInsert
+    @GTahlilSanadID uniqueidentifier,
+    @GSanadID uniqueidentifier,
+    @GMasterSanadradID uniqueidentifier,
+    @GSanadradID uniqueidentifier,
+    @Debit money,
+    @Credit money,
+    @AccKind tinyint,
+    @Description nvarchar(500),
+    @CurrencyPrice decimal(18, 4),
+    @CurrencyRate decimal(18, 4),
+    @GCompanyID uniqueidentifier,
+    @GAccID uniqueidentifier,
+    @GSubDetailID uniqueidentifier,
+    @GSubDetailID5 uniqueidentifier,
+    @GSubDetailID6 uniqueidentifier,
+    @GCurrencyTypeID uniqueidentifier,
+    @CreateByUser bit,
+    @GuCode uniqueidentifier
+AS
+BEGIN
+    INSERT INTO TalilSanad (GTahlilSanadID, GSanadID, GMasterSanadradID, GSanadradID, Debit, Credit, AccKind, Description, CurrencyPrice,
+        CurrencyRate, GCompanyID, GAccID, GSubDetailID, GSubDetailID5, GSubDetailID6, GCurrencyTypeID, CreateByUser, GuCode)
+    VALUES (@GTahlilSanadID, @GSanadID, @GMasterSanadradID, @GSanadradID, @Debit, @Credit, @AccKind, @Description, @CurrencyPrice,
+        @CurrencyRate, @GCompanyID, @GAccID, @GSubDetailID, @GSubDetailID5, @GSubDetailID6, @GCurrencyTypeID, @CreateByUser, @GuCode)
+END
+GO
+-- DaftarDAL.DeleteTahlilHesab: the analysis lines of a master line.
+CREATE PROCEDURE usp_TalilSanadDeleteByGMasterSanadradID
+    @GMasterSanadradID uniqueidentifier
+AS
+BEGIN
+    DELETE FROM TalilSanad WHERE GMasterSanadradID = @GMasterSanadradID
+END
+GO
+-- DaftarDAL.SelectTahlilHesab: the analysis lines of an account (and of the given details; NULL
+-- is any) whose vouchers fall in the period (dates when @FromDate is given, else voucher numbers)
+-- of @FinancialYear, with their voucher, account, details and the user who matched them.
+CREATE PROCEDURE usp_TahlilHesabSelectReport
+    @GAccId uniqueidentifier,
+    @GSubDetailId uniqueidentifier,
+    @GSubDetailId5 uniqueidentifier,
+    @GSubDetailId6 uniqueidentifier,
+    @FromSanadNo nvarchar(20),
+    @ToSanadNo nvarchar(20),
+    @FromDate nvarchar(10),
+    @ToDate nvarchar(10),
+    @FinancialYear int
+AS
+BEGIN
+    SELECT C.AccCode, C.AccName, S4.SubDetailCode, S4.SubDetailName, S5.SubDetailCode AS SubDetailCode5, S5.SubDetailName AS SubDetailName5,
+        S6.SubDetailCode AS SubDetailCode6, S6.SubDetailName AS SubDetailName6, T.Debit, T.Credit, T.Description, S.SanadDate, S.SanadNo,
+        T.GSanadID AS GSanadId, T.GMasterSanadradID AS GMasterSanadradId, T.GSanadradID AS GSanadradId, S.OperKind, T.GuCode, U.uName, T.CreateByUser
+    FROM TalilSanad AS T
+        INNER JOIN tblSanad AS S ON S.GSanadID = T.GSanadID
+        LEFT OUTER JOIN tblCoding AS C ON C.GAccID = T.GAccID
+        LEFT OUTER JOIN tblSubDetailGroup AS S4 ON S4.GSubDetailID = T.GSubDetailID
+        LEFT OUTER JOIN tblSubDetailGroup AS S5 ON S5.GSubDetailID = T.GSubDetailID5
+        LEFT OUTER JOIN tblSubDetailGroup AS S6 ON S6.GSubDetailID = T.GSubDetailID6
+        LEFT OUTER JOIN TUA_User AS U ON U.GuCode = T.GuCode
+    WHERE T.GAccID = @GAccId AND S.FinancialYear = @FinancialYear
+        AND (@GSubDetailId IS NULL OR T.GSubDetailID = @GSubDetailId)
+        AND (@GSubDetailId5 IS NULL OR T.GSubDetailID5 = @GSubDetailId5)
+        AND (@GSubDetailId6 IS NULL OR T.GSubDetailID6 = @GSubDetailId6)
+        AND ((ISNULL(@FromDate, '') <> '' AND S.SanadDate BETWEEN @FromDate AND @ToDate)
+            OR (ISNULL(@FromDate, '') = '' AND S.SanadNo BETWEEN @FromSanadNo AND @ToSanadNo))
+    ORDER BY S.SanadDate, S.SanadNo
+END
+GO
+-- DaftarDAL.SelectRahgiriHesab: tracing an account: its lines (and of the given details; NULL is
+-- any) in the period (dates when @FromDate is given, else voucher numbers) of @FinancialYear that
+-- no analysis line settles yet (TalilSanad, as master line or as settling line); status 9 left out.
+CREATE PROCEDURE usp_SelectRahgiriHesab
+    @GAccId uniqueidentifier,
+    @GSubDetailId uniqueidentifier,
+    @GSubDetailId5 uniqueidentifier,
+    @GSubDetailId6 uniqueidentifier,
+    @FromSanadNo nvarchar(20),
+    @ToSanadNo nvarchar(20),
+    @FromDate nvarchar(10),
+    @ToDate nvarchar(10),
+    @FinancialYear int
+AS
+BEGIN
+    SELECT ROW_NUMBER() OVER (ORDER BY S.SanadDate, S.SanadNo, R.SanadradID) AS RowNo, S.GSanadID AS GSanadId, R.GSanadradID AS GSanadradId,
+        S.OperKind, S.GOperID AS GOperId, S.SanadDate, S.SanadNo, C.AccCode, C.AccName, S4.SubDetailCode, S4.SubDetailName,
+        S5.SubDetailCode AS SubDetailCode5, S5.SubDetailName AS SubDetailName5, S6.SubDetailCode AS SubDetailCode6, S6.SubDetailName AS SubDetailName6,
+        R.Debit, R.Credit, R.Description
+    FROM tblSanadrad AS R
+        INNER JOIN tblSanad AS S ON S.GSanadID = R.GSanadID
+        INNER JOIN tblCoding AS C ON C.GAccID = R.GAccID
+        LEFT OUTER JOIN tblSubDetailGroup AS S4 ON S4.GSubDetailID = R.GSubDetailID
+        LEFT OUTER JOIN tblSubDetailGroup AS S5 ON S5.GSubDetailID = R.GSubDetailID5
+        LEFT OUTER JOIN tblSubDetailGroup AS S6 ON S6.GSubDetailID = R.GSubDetailID6
+    WHERE R.GAccID = @GAccId AND S.FinancialYear = @FinancialYear AND S.Status <> 9
+        AND (@GSubDetailId IS NULL OR R.GSubDetailID = @GSubDetailId)
+        AND (@GSubDetailId5 IS NULL OR R.GSubDetailID5 = @GSubDetailId5)
+        AND (@GSubDetailId6 IS NULL OR R.GSubDetailID6 = @GSubDetailId6)
+        AND ((ISNULL(@FromDate, '') <> '' AND S.SanadDate BETWEEN @FromDate AND @ToDate)
+            OR (ISNULL(@FromDate, '') = '' AND S.SanadNo BETWEEN @FromSanadNo AND @ToSanadNo))
+        AND R.GSanadradID NOT IN (SELECT GMasterSanadradID FROM TalilSanad WHERE GMasterSanadradID IS NOT NULL)
+        AND R.GSanadradID NOT IN (SELECT GSanadradID FROM TalilSanad WHERE GSanadradID IS NOT NULL)
+    ORDER BY RowNo
+END
+GO
+-- DaftarDAL.SelectRahgiriHesab_Old: every line of the account (and details) in the period, each
+-- with the opening debit and credit (the lines of the year before the period).
+CREATE PROCEDURE usp_SelectRahgiriHesab_Old
+    @GAccId uniqueidentifier,
+    @GSubDetailId uniqueidentifier,
+    @GSubDetailId5 uniqueidentifier,
+    @GSubDetailId6 uniqueidentifier,
+    @FromSanadNo nvarchar(20),
+    @ToSanadNo nvarchar(20),
+    @FromDate nvarchar(10),
+    @ToDate nvarchar(10),
+    @FinancialYear int
+AS
+BEGIN
+    DECLARE @FirstDebit money, @FirstCredit money
+    SELECT @FirstDebit = ISNULL(SUM(R.Debit), 0), @FirstCredit = ISNULL(SUM(R.Credit), 0)
+    FROM tblSanadrad AS R INNER JOIN tblSanad AS S ON S.GSanadID = R.GSanadID
+    WHERE R.GAccID = @GAccId AND S.FinancialYear = @FinancialYear AND S.Status <> 9
+        AND (@GSubDetailId IS NULL OR R.GSubDetailID = @GSubDetailId)
+        AND (@GSubDetailId5 IS NULL OR R.GSubDetailID5 = @GSubDetailId5)
+        AND (@GSubDetailId6 IS NULL OR R.GSubDetailID6 = @GSubDetailId6)
+        AND ((ISNULL(@FromDate, '') <> '' AND S.SanadDate < @FromDate) OR (ISNULL(@FromDate, '') = '' AND S.SanadNo < @FromSanadNo))
+
+    SELECT ROW_NUMBER() OVER (ORDER BY S.SanadDate, S.SanadNo, R.SanadradID) AS RowNo, S.GSanadID AS GSanadId, S.OperKind, S.SanadDate, S.SanadNo,
+        C.AccCode, C.AccName, S4.SubDetailCode, S4.SubDetailName, S5.SubDetailCode AS SubDetailCode5, S5.SubDetailName AS SubDetailName5,
+        S6.SubDetailCode AS SubDetailCode6, S6.SubDetailName AS SubDetailName6, R.Debit, R.Credit, R.Description,
+        @FirstDebit AS FirstDebitPrice, @FirstCredit AS FirstCreditPrice
+    FROM tblSanadrad AS R
+        INNER JOIN tblSanad AS S ON S.GSanadID = R.GSanadID
+        INNER JOIN tblCoding AS C ON C.GAccID = R.GAccID
+        LEFT OUTER JOIN tblSubDetailGroup AS S4 ON S4.GSubDetailID = R.GSubDetailID
+        LEFT OUTER JOIN tblSubDetailGroup AS S5 ON S5.GSubDetailID = R.GSubDetailID5
+        LEFT OUTER JOIN tblSubDetailGroup AS S6 ON S6.GSubDetailID = R.GSubDetailID6
+    WHERE R.GAccID = @GAccId AND S.FinancialYear = @FinancialYear AND S.Status <> 9
+        AND (@GSubDetailId IS NULL OR R.GSubDetailID = @GSubDetailId)
+        AND (@GSubDetailId5 IS NULL OR R.GSubDetailID5 = @GSubDetailId5)
+        AND (@GSubDetailId6 IS NULL OR R.GSubDetailID6 = @GSubDetailId6)
+        AND ((ISNULL(@FromDate, '') <> '' AND S.SanadDate BETWEEN @FromDate AND @ToDate)
+            OR (ISNULL(@FromDate, '') = '' AND S.SanadNo BETWEEN @FromSanadNo AND @ToSanadNo))
+    ORDER BY RowNo
+END
+GO
+-- DaftarDAL.FillTalilHesab / FillTahlilHesab: matches the account's lines (and details; NULL is
+-- any) of the period that no analysis line holds yet, first in first out: each credit line settles
+-- the earliest debit line (the master) still open, i.e. whose debit exceeds what settles it so
+-- far; the matches go to TalilSanad as the program's (CreateByUser = 0). Returns the lines
+-- matched now, with their master line's voucher.
+CREATE PROCEDURE usp_FillTalilHesab
+    @GAccId uniqueidentifier,
+    @GSubDetailId uniqueidentifier,
+    @GSubDetailId5 uniqueidentifier,
+    @GSubDetailId6 uniqueidentifier,
+    @FromSanadNo nvarchar(20),
+    @ToSanadNo nvarchar(20),
+    @FromDate nvarchar(10),
+    @ToDate nvarchar(10),
+    @FinancialYear int
+AS
+BEGIN
+    SELECT R.GSanadradID, R.GSanadID, R.Debit, R.Credit, R.Description, R.GSubDetailID, R.GSubDetailID5, R.GSubDetailID6,
+        R.CurrencyPrice, S.SanadDate, S.SanadNo, R.SanadradID
+    INTO #Lines
+    FROM tblSanadrad AS R INNER JOIN tblSanad AS S ON S.GSanadID = R.GSanadID
+    WHERE R.GAccID = @GAccId AND S.FinancialYear = @FinancialYear AND S.Status <> 9
+        AND (@GSubDetailId IS NULL OR R.GSubDetailID = @GSubDetailId)
+        AND (@GSubDetailId5 IS NULL OR R.GSubDetailID5 = @GSubDetailId5)
+        AND (@GSubDetailId6 IS NULL OR R.GSubDetailID6 = @GSubDetailId6)
+        AND ((ISNULL(@FromDate, '') <> '' AND S.SanadDate BETWEEN @FromDate AND @ToDate)
+            OR (ISNULL(@FromDate, '') = '' AND S.SanadNo BETWEEN @FromSanadNo AND @ToSanadNo))
+        AND R.GSanadradID NOT IN (SELECT GSanadradID FROM TalilSanad WHERE GSanadradID IS NOT NULL)
+
+    CREATE TABLE #Matched (GTahlilSanadID uniqueidentifier)
+    DECLARE @GSanadradID uniqueidentifier, @GSanadID uniqueidentifier, @Credit money, @Description nvarchar(500),
+        @G4 uniqueidentifier, @G5 uniqueidentifier, @G6 uniqueidentifier, @CurrencyPrice decimal(18, 4), @Master uniqueidentifier, @NewID uniqueidentifier
+    DECLARE Crd CURSOR FOR
+        SELECT GSanadradID, GSanadID, Credit, Description, GSubDetailID, GSubDetailID5, GSubDetailID6, CurrencyPrice
+        FROM #Lines WHERE Credit > 0 ORDER BY SanadDate, SanadNo, SanadradID
+    OPEN Crd
+    FETCH NEXT FROM Crd INTO @GSanadradID, @GSanadID, @Credit, @Description, @G4, @G5, @G6, @CurrencyPrice
+    WHILE @@FETCH_STATUS = 0
+    BEGIN
+        SET @Master = NULL
+        SELECT TOP 1 @Master = L.GSanadradID FROM #Lines AS L
+        WHERE L.Debit > 0 AND L.Debit > ISNULL((SELECT SUM(T.Credit) FROM TalilSanad AS T WHERE T.GMasterSanadradID = L.GSanadradID), 0)
+        ORDER BY L.SanadDate, L.SanadNo, L.SanadradID
+        IF @Master IS NOT NULL
+        BEGIN
+            SET @NewID = NEWID()
+            INSERT INTO TalilSanad (GTahlilSanadID, GSanadID, GMasterSanadradID, GSanadradID, Debit, Credit, AccKind, Description, CurrencyPrice,
+                CurrencyRate, GAccID, GSubDetailID, GSubDetailID5, GSubDetailID6, CreateByUser)
+            VALUES (@NewID, @GSanadID, @Master, @GSanadradID, 0, @Credit, 1, @Description, ISNULL(@CurrencyPrice, 0),
+                CASE WHEN @Credit = 0 THEN 0 ELSE ISNULL(@CurrencyPrice, 0) / @Credit END, @GAccId, @G4, @G5, @G6, 0)
+            INSERT INTO #Matched (GTahlilSanadID) VALUES (@NewID)
+        END
+        FETCH NEXT FROM Crd INTO @GSanadradID, @GSanadID, @Credit, @Description, @G4, @G5, @G6, @CurrencyPrice
+    END
+    CLOSE Crd
+    DEALLOCATE Crd
+
+    SELECT ROW_NUMBER() OVER (ORDER BY S.SanadDate, S.SanadNo) AS RowNo, T.GSanadID AS GSanadId, T.GSanadradID AS GSanadradId, S.OperKind,
+        S.GOperID AS GOperId, S.SanadDate, S.SanadNo, C.AccCode, C.AccName, S4.SubDetailCode, S4.SubDetailName,
+        S5.SubDetailCode AS SubDetailCode5, S5.SubDetailName AS SubDetailName5, S6.SubDetailCode AS SubDetailCode6, S6.SubDetailName AS SubDetailName6,
+        T.Debit, T.Credit, T.Description
+    FROM TalilSanad AS T
+        INNER JOIN #Matched AS M ON M.GTahlilSanadID = T.GTahlilSanadID
+        INNER JOIN tblSanad AS S ON S.GSanadID = T.GSanadID
+        LEFT OUTER JOIN tblCoding AS C ON C.GAccID = T.GAccID
+        LEFT OUTER JOIN tblSubDetailGroup AS S4 ON S4.GSubDetailID = T.GSubDetailID
+        LEFT OUTER JOIN tblSubDetailGroup AS S5 ON S5.GSubDetailID = T.GSubDetailID5
+        LEFT OUTER JOIN tblSubDetailGroup AS S6 ON S6.GSubDetailID = T.GSubDetailID6
+    ORDER BY RowNo
+END
+GO
