@@ -122,3 +122,48 @@ CREATE TABLE Tarazname (
     TarazKind tinyint NULL
 )
 GO
+-- DaftarDAL.SelectOperDaily: rows of the daily operations journal as last printed.
+CREATE TABLE tmpPrintRooz (
+    RowNo int NULL,
+    DocDate nvarchar(10) NULL,
+    OperKindCode tinyint NULL,
+    OperKindName nvarchar(100) NULL,
+    OperNo nvarchar(10) NULL,
+    DocNote nvarchar(1500) NULL,
+    DocPrice float NULL,
+    TafzilCode4 nvarchar(500) NULL,
+    TafzilName4 nvarchar(500) NULL,
+    GSanadID uniqueidentifier NULL,
+    GOperID uniqueidentifier NULL,
+    CreatedByName nvarchar(150) NULL
+)
+GO
+-- DaftarDAL: the accounts a user chose for a journal (usp_PrintRooz, usp_PrintRooz_Kol).
+CREATE TABLE Tmp_Acc (
+    GAccID uniqueidentifier NOT NULL,
+    GuCode uniqueidentifier NOT NULL
+)
+GO
+-- DaftarDAL's account analysis: the lines (GSanadradID) that settle a master line
+-- (GMasterSanadradID) of an account, matched by a user (CreateByUser = 1) or by the program.
+CREATE TABLE TalilSanad (
+    GTahlilSanadID uniqueidentifier NOT NULL PRIMARY KEY,
+    GSanadID uniqueidentifier NULL,
+    GMasterSanadradID uniqueidentifier NULL,
+    GSanadradID uniqueidentifier NULL,
+    Debit money NULL,
+    Credit money NULL,
+    AccKind tinyint NULL,
+    Description nvarchar(500) NULL,
+    CurrencyPrice decimal(18, 4) NULL,
+    CurrencyRate decimal(18, 4) NULL,
+    GCompanyID uniqueidentifier NULL,
+    GAccID uniqueidentifier NULL,
+    GSubDetailID uniqueidentifier NULL,
+    GSubDetailID5 uniqueidentifier NULL,
+    GSubDetailID6 uniqueidentifier NULL,
+    GCurrencyTypeID uniqueidentifier NULL,
+    CreateByUser bit NULL,
+    GuCode uniqueidentifier NULL
+)
+GO
