@@ -475,5 +475,123 @@ namespace CaldaNia.Tests
             Assert.Equal(2, second.SnapshotNo);
             Assert.DoesNotContain(FinancialReportingPrintDAL.SelectRelatedPartySchedule(second.PresentationSnapshotID), p => p.GSubDetailID == party);
         }
+
+        [Fact]
+        public void Disclosure_package_notes_keep_their_content_across_rebuilds_and_snapshots()
+        {
+            var y = MappedYear();
+            Guid profile = new Guid("F8000000-0000-0000-0000-000000000501");
+            Voucher(y.Year, "1403/02/01", y.Cash, y.Revenue, 500);
+            Voucher(y.Year, "1403/03/01", y.Cash, y.Revenue, 250);
+            FinancialCalculationResultModel run = FinancialReportingCalculationDAL.CalculateCore(y.Year, "1403/01/01", "1403/12/29");
+
+            FinancialDisclosurePackageModel package = FinancialReportingDisclosureDAL.EnsurePackage(run.ReportingRunID, null, profile, false);
+            Assert.Equal(run.ReportingRunID, package.ReportingRunID);
+            Assert.Equal(package.DisclosurePackageID, FinancialReportingDisclosureDAL.EnsurePackage(run.ReportingRunID, null, profile, false).DisclosurePackageID);
+            List<FinancialDisclosureNoteModel> notes = FinancialReportingDisclosureDAL.SelectNotes(package.DisclosurePackageID);
+            Assert.Equal(new[] { "N-POLICY", "N-CASH", "N-REV" }, notes.Select(n => n.DisclosureCode));
+            Assert.Equal(2, notes[1].NoteNo);
+            Assert.Equal(2, notes[1].SourceArticleCount);
+            Assert.True(notes[1].ScheduleAvailable);
+            FinancialDisclosureCoverageAuditRowModel missing = FinancialReportingDisclosureDAL.SelectCoverageAudit(package.DisclosurePackageID)[0];
+            Assert.Equal("CONTENT_MISSING", missing.CompletionState);
+            Assert.False(missing.IsComplete);
+
+            FinancialDisclosureLineModel revenue = FinancialReportingDisclosureDAL.SelectNoteLines(notes[2].DisclosurePackageNoteID).Single();
+            Assert.Equal("FS.PL.REV", revenue.LineCode);
+            Assert.Equal(750, revenue.CurrentAmount);
+
+            Guid user = Guid.NewGuid();
+            FinancialDisclosureNarrativeModel policy = FinancialReportingDisclosureDAL.SaveNoteContent(notes[0].DisclosurePackageNoteID, "Historical cost.", 2, user);
+            Assert.Equal("Historical cost.", policy.NarrativeText);
+            Assert.Equal(user, policy.LastUpdatedBy);
+            Assert.True(policy.ManualContentRequired);
+
+            // A rebuilt package has new notes that get the content written for the run's notes back.
+            FinancialDisclosurePackageModel rebuilt = FinancialReportingDisclosureDAL.EnsurePackage(run.ReportingRunID, null, profile, true);
+            Assert.NotEqual(package.DisclosurePackageID, rebuilt.DisclosurePackageID);
+            Assert.Equal(2, rebuilt.VersionNo);
+            Assert.Equal(3, rebuilt.NoteCount);
+            Assert.Null(FinancialReportingDisclosureDAL.SelectPackage(package.DisclosurePackageID));
+            FinancialDisclosureNoteModel rebuiltPolicy = FinancialReportingDisclosureDAL.SelectNotes(rebuilt.DisclosurePackageID)[0];
+            Assert.Equal(2, rebuiltPolicy.ContentStatusCode);
+            Assert.Equal("Historical cost.", FinancialReportingDisclosureDAL.SelectNoteContent(rebuiltPolicy.DisclosurePackageNoteID).NarrativeText);
+            Assert.All(FinancialReportingDisclosureDAL.SelectCoverageAudit(rebuilt.DisclosurePackageID), a => Assert.Equal("PRINTABLE", a.PrintState));
+
+            FinancialPresentationSnapshotModel snapshot = FinancialReportingCalculationDAL.CreatePresentationSnapshot(run.ReportingRunID, null, profile, 1, null);
+            Assert.Equal("Historical cost.", StandInFixture.Execute("SELECT NarrativeText FROM FR_PresentationSnapshotNote WHERE PresentationSnapshotID = @S AND NoteCode = 'N-POLICY'",
+                ("@S", snapshot.PresentationSnapshotID)));
+        }
+
+        [Fact]
+        public void Disclosure_note_schedule_and_traces_by_account_and_period()
+        {
+            var y = MappedYear();
+            Guid profile = new Guid("F8000000-0000-0000-0000-000000000501");
+            FinancialMappingSetModel draft = FinancialReportingMappingCommandDAL.EnsureEditableMappingSet(y.Year, CurrentVersion, null);
+            Guid till = Account();
+            Map(draft.MappingSetID, till, "FS.SFP.A.CASH");
+            Voucher(y.Year, "1403/01/15", y.Cash, y.Capital, 100);
+            FinancialCalculationResultModel january = FinancialReportingCalculationDAL.CalculateCore(y.Year, "1403/01/01", "1403/01/31");
+            Voucher(y.Year, "1403/02/15", y.Cash, y.Capital, 200);
+            Voucher(y.Year, "1403/03/15", till, y.Capital, 50);
+            FinancialCalculationResultModel year = FinancialReportingCalculationDAL.CalculateCore(y.Year, "1403/01/01", "1403/12/29");
+
+            FinancialDisclosurePackageModel package = FinancialReportingDisclosureDAL.EnsurePackage(year.ReportingRunID, january.ReportingRunID, profile, false);
+            Guid cashNote = FinancialReportingDisclosureDAL.SelectNotes(package.DisclosurePackageID).Single(n => n.DisclosureCode == "N-CASH").DisclosurePackageNoteID;
+
+            List<FinancialDisclosureScheduleRowModel> schedule = FinancialReportingDisclosureDAL.SelectNoteSchedule(cashNote);
+            FinancialDisclosureScheduleRowModel cash = schedule.Single(r => r.GAccID == y.Cash);
+            Assert.Equal(300, cash.CurrentAmount);
+            Assert.Equal(100, cash.ComparativeAmount);
+            Assert.Equal(200, cash.ChangeAmount);
+            Assert.Equal(350, schedule.Single(r => r.IsTotalRow).CurrentAmount);
+
+            Assert.Equal(2, FinancialReportingDisclosureDAL.SelectNoteTrace(cashNote, 2).Count);
+            List<FinancialDisclosureTraceModel> cashTrace = FinancialReportingDisclosureDAL.SelectNoteScheduleTrace(cashNote, y.Cash, 10);
+            Assert.Equal(new[] { 1, 1, 2 }, cashTrace.Select(t => (int)t.PeriodRoleCode));
+
+            FinancialDisclosureTracePageModel page = FinancialReportingDisclosureDAL.SelectNoteTracePage(cashNote, null, 0, 2, 3);
+            Assert.Equal(4, page.AllRows);
+            Assert.Equal(3, page.CurrentRows);
+            Assert.Equal(1, page.ComparativeRows);
+            Assert.Single(page.Rows);
+            FinancialDisclosureTracePageModel tillPage = FinancialReportingDisclosureDAL.SelectNoteTracePage(cashNote, till, 1, 1, 10);
+            Assert.Equal(1, tillPage.FilteredRows);
+            Assert.Equal("1403/03/15", tillPage.Rows.Single().SanadDate);
+        }
+
+        [Fact]
+        public void Related_party_note_summarises_and_pages_the_party_lines_of_both_periods()
+        {
+            var y = MappedYear();
+            Guid profile = new Guid("F8000000-0000-0000-0000-000000000501");
+            string code = Guid.NewGuid().ToString("N").Substring(0, 12);
+            Guid group = DetailGroupData.Insert("FR group " + code, "1", "999", "", 2, Guid.Empty);
+            Guid party = SubDetailGroupDAL.Insert(group, "Party " + code, "", "1", code, 0, Guid.Empty);
+            FinancialReportingDisclosureDAL.SaveRelatedParty(party, "Director", "Mr. Party", null, true);
+            Guid partyID = FinancialReportingDisclosureDAL.SelectRelatedPartyCandidates(code).Single().RelatedPartyID.Value;
+
+            Voucher(y.Year, "1403/01/10", y.PayMoin, y.Cash, 300, debitSubDetail: party);
+            FinancialCalculationResultModel january = FinancialReportingCalculationDAL.CalculateCore(y.Year, "1403/01/01", "1403/01/31");
+            Voucher(y.Year, "1403/03/01", y.PayMoin, y.Cash, 200, debitSubDetail: party);
+            Voucher(y.Year, "1403/04/01", y.Cash, y.PayMoin, 600, creditSubDetail: party);
+            FinancialCalculationResultModel rest = FinancialReportingCalculationDAL.CalculateCore(y.Year, "1403/02/01", "1403/12/29");
+            FinancialDisclosurePackageModel package = FinancialReportingDisclosureDAL.EnsurePackage(rest.ReportingRunID, january.ReportingRunID, profile, false);
+            Guid note = FinancialReportingDisclosureDAL.SelectNotes(package.DisclosurePackageID)[0].DisclosurePackageNoteID;
+
+            FinancialRelatedPartySummaryRowModel row = FinancialReportingDisclosureDAL.SelectRelatedPartySummary(note).Single(r => r.RelatedPartyID == partyID);
+            Assert.Equal("Mr. Party", row.PartyName);
+            Assert.Equal(300, row.CurrentOpeningBalance);
+            Assert.Equal(-100, row.CurrentClosingBalance);
+            Assert.Equal(100, row.CurrentPayable);
+            Assert.Equal(300, row.ComparativeReceivable);
+
+            FinancialRelatedPartyDetailPageModel page = FinancialReportingDisclosureDAL.SelectRelatedPartyDetailPage(note, partyID, 0, 1, 10);
+            Assert.Equal(3, page.FilteredRows);
+            Assert.Equal(new[] { 1, 1, 2 }, page.Rows.Select(r => (int)r.PeriodRoleCode));
+            Assert.Equal(-600, page.Rows[1].NetAmount);
+            Assert.Equal(1, FinancialReportingDisclosureDAL.SelectRelatedPartyDetailPage(note, partyID, 2, 1, 10).FilteredRows);
+        }
 }
 }

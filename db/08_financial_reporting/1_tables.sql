@@ -397,26 +397,52 @@ CREATE TABLE FR_DisclosureTaxManual (
     PresentationSnapshotID uniqueidentifier NULL
 )
 GO
--- Disclosure notes of a run (FinancialReportingDisclosureDAL's packages) and related parties
--- (detail accounts), as a snapshot freezes them.
+-- Disclosure notes (FinancialReportingDisclosureDAL): the notes a taxonomy version defines (a
+-- note's statement lines carry its DisclosureCode), a run's package of them (StatusCode 0 open),
+-- the content written for a run's note (kept apart so a rebuilt package gets it back), and related
+-- parties (detail accounts), as a snapshot freezes them.
+CREATE TABLE FR_DisclosureDefinition (
+    DisclosureDefinitionID uniqueidentifier NOT NULL PRIMARY KEY,
+    TaxonomyVersionID uniqueidentifier NOT NULL,
+    DisclosureCode varchar(30) NOT NULL,
+    TitleFa nvarchar(300) NOT NULL,
+    NoteTypeCode tinyint NOT NULL DEFAULT 1,
+    SourceModeCode tinyint NOT NULL DEFAULT 1,
+    ManualContentRequired bit NOT NULL DEFAULT 0,
+    DisplayOrder int NOT NULL DEFAULT 0,
+    ScheduleTitleFa nvarchar(300) NULL,
+    IsActive bit NOT NULL DEFAULT 1
+)
+GO
 CREATE TABLE FR_DisclosurePackage (
     DisclosurePackageID uniqueidentifier NOT NULL PRIMARY KEY,
     ReportingRunID uniqueidentifier NOT NULL,
     ComparativeRunID uniqueidentifier NULL,
     PresentationProfileID uniqueidentifier NOT NULL,
+    VersionNo int NOT NULL DEFAULT 1,
+    StatusCode tinyint NOT NULL DEFAULT 0,
+    IsLocked bit NOT NULL DEFAULT 0,
     CreatedAt datetime NOT NULL DEFAULT GETDATE()
 )
 GO
 CREATE TABLE FR_DisclosurePackageNote (
     DisclosurePackageNoteID uniqueidentifier NOT NULL PRIMARY KEY,
     DisclosurePackageID uniqueidentifier NOT NULL,
-    NoteCode varchar(30) NOT NULL,
-    TitleFa nvarchar(300) NULL,
-    DisplayOrder int NOT NULL DEFAULT 0,
+    DisclosureDefinitionID uniqueidentifier NOT NULL,
+    NoteNo int NOT NULL,
+    ContentStatusCode tinyint NOT NULL DEFAULT 0,
+    NarrativeText nvarchar(max) NULL,
+    LastUpdatedAt datetime NULL,
+    LastUpdatedBy uniqueidentifier NULL
+)
+GO
+CREATE TABLE FR_DisclosureNoteContent (
+    ReportingRunID uniqueidentifier NOT NULL,
+    DisclosureCode varchar(30) NOT NULL,
     NarrativeText nvarchar(max) NULL,
     ContentStatusCode tinyint NOT NULL DEFAULT 0,
-    UpdatedBy uniqueidentifier NULL,
-    UpdatedAt datetime NULL
+    UpdatedAt datetime NOT NULL DEFAULT GETDATE(),
+    UpdatedBy uniqueidentifier NULL
 )
 GO
 CREATE TABLE FR_PresentationSnapshotNote (
@@ -425,7 +451,8 @@ CREATE TABLE FR_PresentationSnapshotNote (
     NoteCode varchar(30) NOT NULL,
     TitleFa nvarchar(300) NULL,
     DisplayOrder int NOT NULL,
-    NarrativeText nvarchar(max) NULL
+    NarrativeText nvarchar(max) NULL,
+    ContentStatusCode tinyint NOT NULL DEFAULT 0
 )
 GO
 CREATE TABLE FR_RelatedParty (

@@ -67,3 +67,47 @@ RETURN (
     WHERE r.ReportingRunID = @ReportingRunID
 )
 GO
+
+-- Area 8 (financial reporting): FinancialReportingDisclosureDAL.
+
+-- The voucher lines behind a disclosure note: the sources of the note's statement lines in the
+-- package's run (period role 1) and in its comparative run (period role 2).
+CREATE FUNCTION fn_FR_DisclosureNoteTrace (@DisclosurePackageNoteID uniqueidentifier)
+RETURNS TABLE
+AS
+RETURN (
+    SELECT CAST(CASE WHEN s.ReportingRunID = p.ReportingRunID THEN 1 ELSE 2 END AS tinyint) AS PeriodRoleCode,
+           l.LineCode, l.TitleFa AS LineTitleFa, s.ReportingRunSourceID, s.GAccID, s.GSanadradID, s.GSanadID,
+           s.Debit, s.Credit, s.AppliedAmount
+    FROM FR_DisclosurePackageNote n
+    INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
+    INNER JOIN FR_DisclosureDefinition d ON d.DisclosureDefinitionID = n.DisclosureDefinitionID
+    INNER JOIN FR_TaxonomyLine l ON l.TaxonomyVersionID = d.TaxonomyVersionID AND l.DisclosureCode = d.DisclosureCode
+    INNER JOIN FR_ReportingRunSource s ON s.TaxonomyLineID = l.TaxonomyLineID
+                                      AND (s.ReportingRunID = p.ReportingRunID OR s.ReportingRunID = p.ComparativeRunID)
+    WHERE n.DisclosurePackageNoteID = @DisclosurePackageNoteID
+)
+GO
+
+-- The voucher lines of the active related parties in a run's year up to its period end: period
+-- role 1 for the lines of the period, 0 before it; MatchLevel tells which detail slot of the line
+-- names the party (1 GSubDetailID, 2 GSubDetailID5, 3 GSubDetailID6).
+CREATE FUNCTION fn_FR_RelatedPartyMovement (@ReportingRunID uniqueidentifier)
+RETURNS TABLE
+AS
+RETURN (
+    SELECT rp.RelatedPartyID, rp.GSubDetailID, rp.RelationTitleFa, ISNULL(rp.PartyTitleOverride, d.SubDetailName) AS PartyName,
+           d.SubDetailCode, sr.GSanadradID, h.SanadNo, h.SanadDate, sr.GAccID, sr.Description AS ArticleDescription,
+           sr.Debit, sr.Credit,
+           CAST(CASE WHEN h.SanadDate >= r.PeriodStart THEN 1 ELSE 0 END AS tinyint) AS InPeriod,
+           CASE WHEN sr.GSubDetailID = rp.GSubDetailID THEN 1 WHEN sr.GSubDetailID5 = rp.GSubDetailID THEN 2 ELSE 3 END AS MatchLevel
+    FROM FR_ReportingRun r
+    CROSS JOIN FR_RelatedParty rp
+    LEFT JOIN tblSubDetailGroup d ON d.GSubDetailID = rp.GSubDetailID
+    INNER JOIN tblSanad h ON h.FinancialYear = r.FinancialYear AND h.SanadDate <= r.PeriodEnd
+                         AND ISNULL(h.Status, 0) < 9 AND h.DeletedBy IS NULL
+    INNER JOIN tblSanadrad sr ON sr.GSanadID = h.GSanadID
+                             AND (sr.GSubDetailID = rp.GSubDetailID OR sr.GSubDetailID5 = rp.GSubDetailID OR sr.GSubDetailID6 = rp.GSubDetailID)
+    WHERE r.ReportingRunID = @ReportingRunID AND rp.IsActive = 1
+)
+GO

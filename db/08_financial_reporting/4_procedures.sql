@@ -599,13 +599,14 @@ AS
 BEGIN
     SET NOCOUNT ON;
     DELETE FROM FR_PresentationSnapshotNote WHERE PresentationSnapshotID = @PresentationSnapshotID;
-    INSERT INTO FR_PresentationSnapshotNote (PresentationSnapshotID, NoteCode, TitleFa, DisplayOrder, NarrativeText)
-    SELECT s.PresentationSnapshotID, n.NoteCode, n.TitleFa, n.DisplayOrder, n.NarrativeText
+    INSERT INTO FR_PresentationSnapshotNote (PresentationSnapshotID, NoteCode, TitleFa, DisplayOrder, NarrativeText, ContentStatusCode)
+    SELECT s.PresentationSnapshotID, d.DisclosureCode, d.TitleFa, n.NoteNo, n.NarrativeText, n.ContentStatusCode
     FROM FR_PresentationSnapshot s
     INNER JOIN FR_DisclosurePackageNote n ON n.DisclosurePackageID =
         (SELECT TOP (1) p.DisclosurePackageID FROM FR_DisclosurePackage p
          WHERE p.ReportingRunID = s.ReportingRunID AND p.PresentationProfileID = s.PresentationProfileID
          ORDER BY p.CreatedAt DESC)
+    INNER JOIN FR_DisclosureDefinition d ON d.DisclosureDefinitionID = n.DisclosureDefinitionID
     WHERE s.PresentationSnapshotID = @PresentationSnapshotID;
 END
 GO
@@ -1017,5 +1018,447 @@ BEGIN
     WHERE r.ReportingRunID = @RunID
     GROUP BY l.LineCode, l.TitleFa, l.DisplayOrder
     ORDER BY l.DisplayOrder, l.LineCode;
+END
+GO
+-- The run's disclosure package for the profile (and comparative run): the open one, or, when
+-- there is none or a rebuild is asked for an unlocked one, a new package with a note for each
+-- active note definition of the run's taxonomy, numbered in their order.
+CREATE PROCEDURE usp_FR_DisclosurePackage_Ensure
+    @ReportingRunID uniqueidentifier,
+    @ComparativeRunID uniqueidentifier = NULL,
+    @PresentationProfileID uniqueidentifier,
+    @ForceRebuild bit = 0,
+    @DisclosurePackageID uniqueidentifier = NULL OUTPUT
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @Locked bit, @VersionNo int;
+    IF NOT EXISTS (SELECT 1 FROM FR_ReportingRun WHERE ReportingRunID = @ReportingRunID AND StatusCode >= 10 AND StatusCode <> 99)
+        THROW 51260, 'The run is not calculated.', 1;
+    SELECT @VersionNo = ISNULL(MAX(VersionNo), 0) + 1
+    FROM FR_DisclosurePackage
+    WHERE ReportingRunID = @ReportingRunID AND PresentationProfileID = @PresentationProfileID;
+
+    SET @DisclosurePackageID = NULL;
+    SELECT TOP (1) @DisclosurePackageID = DisclosurePackageID, @Locked = IsLocked
+    FROM FR_DisclosurePackage
+    WHERE ReportingRunID = @ReportingRunID AND PresentationProfileID = @PresentationProfileID
+      AND ((ComparativeRunID IS NULL AND @ComparativeRunID IS NULL) OR ComparativeRunID = @ComparativeRunID)
+    ORDER BY CreatedAt DESC;
+
+    IF @DisclosurePackageID IS NOT NULL AND @ForceRebuild = 1
+    BEGIN
+        IF @Locked = 1
+            THROW 51280, 'The disclosure package is locked.', 1;
+        DELETE FROM FR_DisclosurePackageNote WHERE DisclosurePackageID = @DisclosurePackageID;
+        DELETE FROM FR_DisclosurePackage WHERE DisclosurePackageID = @DisclosurePackageID;
+        SET @DisclosurePackageID = NULL;
+    END
+
+    IF @DisclosurePackageID IS NULL
+    BEGIN
+        SET @DisclosurePackageID = NEWID();
+        INSERT INTO FR_DisclosurePackage (DisclosurePackageID, ReportingRunID, ComparativeRunID, PresentationProfileID, VersionNo, StatusCode, IsLocked)
+        VALUES (@DisclosurePackageID, @ReportingRunID, @ComparativeRunID, @PresentationProfileID, @VersionNo, 0, 0);
+        INSERT INTO FR_DisclosurePackageNote (DisclosurePackageNoteID, DisclosurePackageID, DisclosureDefinitionID, NoteNo, ContentStatusCode)
+        SELECT NEWID(), @DisclosurePackageID, d.DisclosureDefinitionID,
+               CONVERT(int, ROW_NUMBER() OVER (ORDER BY d.DisplayOrder, d.DisclosureCode)), 0
+        FROM FR_DisclosureDefinition d
+        INNER JOIN FR_ReportingRun r ON r.TaxonomyVersionID = d.TaxonomyVersionID
+        WHERE r.ReportingRunID = @ReportingRunID AND d.IsActive = 1;
+    END
+END
+GO
+-- The content written for the package run's notes goes onto the package's notes.
+CREATE PROCEDURE usp_FR_DisclosureNoteContent_ApplyToPackage
+    @DisclosurePackageID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    UPDATE n
+    SET NarrativeText = c.NarrativeText, ContentStatusCode = c.ContentStatusCode,
+        LastUpdatedAt = c.UpdatedAt, LastUpdatedBy = c.UpdatedBy
+    FROM FR_DisclosurePackageNote n
+    INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
+    INNER JOIN FR_DisclosureDefinition d ON d.DisclosureDefinitionID = n.DisclosureDefinitionID
+    INNER JOIN FR_DisclosureNoteContent c ON c.ReportingRunID = p.ReportingRunID AND c.DisclosureCode = d.DisclosureCode
+    WHERE n.DisclosurePackageID = @DisclosurePackageID AND p.IsLocked = 0;
+END
+GO
+CREATE PROCEDURE usp_FR_DisclosurePackage_SelectHeader
+    @DisclosurePackageID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT p.DisclosurePackageID, p.ReportingRunID, p.ComparativeRunID, p.PresentationProfileID, p.VersionNo, p.StatusCode, p.IsLocked,
+           r.FinancialYear, r.RevisionNo, c.FinancialYear AS ComparativeFinancialYear, c.RevisionNo AS ComparativeRevisionNo,
+           (SELECT COUNT(*) FROM FR_DisclosurePackageNote n WHERE n.DisclosurePackageID = p.DisclosurePackageID) AS NoteCount, p.CreatedAt
+    FROM FR_DisclosurePackage p
+    INNER JOIN FR_ReportingRun r ON r.ReportingRunID = p.ReportingRunID
+    LEFT JOIN FR_ReportingRun c ON c.ReportingRunID = p.ComparativeRunID
+    WHERE p.DisclosurePackageID = @DisclosurePackageID;
+END
+GO
+-- The package's notes with how many statement lines and run sources stand behind each.
+CREATE PROCEDURE usp_FR_DisclosurePackage_SelectNotes
+    @DisclosurePackageID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT n.DisclosurePackageNoteID, n.DisclosurePackageID, n.DisclosureDefinitionID, n.NoteNo, d.DisclosureCode, d.TitleFa,
+           d.NoteTypeCode, d.SourceModeCode, d.ManualContentRequired, n.ContentStatusCode,
+           (SELECT COUNT(*) FROM FR_TaxonomyLine l
+            WHERE l.TaxonomyVersionID = d.TaxonomyVersionID AND l.DisclosureCode = d.DisclosureCode AND l.IsActive = 1) AS LinkedLineCount,
+           (SELECT COUNT_BIG(*) FROM FR_ReportingRunSource s
+            INNER JOIN FR_TaxonomyLine l ON l.TaxonomyLineID = s.TaxonomyLineID
+            WHERE s.ReportingRunID = p.ReportingRunID AND l.DisclosureCode = d.DisclosureCode) AS SourceArticleCount,
+           CAST(CASE WHEN d.ScheduleTitleFa IS NULL THEN 0 ELSE 1 END AS bit) AS ScheduleAvailable, d.ScheduleTitleFa
+    FROM FR_DisclosurePackageNote n
+    INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
+    INNER JOIN FR_DisclosureDefinition d ON d.DisclosureDefinitionID = n.DisclosureDefinitionID
+    WHERE n.DisclosurePackageID = @DisclosurePackageID
+    ORDER BY n.NoteNo;
+END
+GO
+CREATE PROCEDURE usp_FR_DisclosureNote_SelectContent
+    @DisclosurePackageNoteID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT n.DisclosurePackageNoteID, d.DisclosureCode, n.NoteNo, d.TitleFa, d.ManualContentRequired, d.SourceModeCode, n.ContentStatusCode,
+           n.NarrativeText, n.LastUpdatedAt, n.LastUpdatedBy
+    FROM FR_DisclosurePackageNote n
+    INNER JOIN FR_DisclosureDefinition d ON d.DisclosureDefinitionID = n.DisclosureDefinitionID
+    WHERE n.DisclosurePackageNoteID = @DisclosurePackageNoteID;
+END
+GO
+-- Writes a note's text and status on an unlocked package, and keeps them for the run's note so
+-- that a rebuilt package gets them back.
+CREATE PROCEDURE usp_FR_DisclosureNote_SaveContent
+    @DisclosurePackageNoteID uniqueidentifier,
+    @NarrativeText nvarchar(max) = NULL,
+    @ContentStatusCode tinyint,
+    @UpdatedBy uniqueidentifier = NULL
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @RunID uniqueidentifier, @Code varchar(30), @Locked bit;
+    SELECT @RunID = p.ReportingRunID, @Code = d.DisclosureCode, @Locked = p.IsLocked
+    FROM FR_DisclosurePackageNote n
+    INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
+    INNER JOIN FR_DisclosureDefinition d ON d.DisclosureDefinitionID = n.DisclosureDefinitionID
+    WHERE n.DisclosurePackageNoteID = @DisclosurePackageNoteID;
+    IF @RunID IS NULL
+        THROW 51281, 'The disclosure note does not exist.', 1;
+    IF @Locked = 1
+        THROW 51280, 'The disclosure package is locked.', 1;
+
+    UPDATE FR_DisclosurePackageNote
+    SET NarrativeText = @NarrativeText, ContentStatusCode = @ContentStatusCode, LastUpdatedAt = GETDATE(), LastUpdatedBy = @UpdatedBy
+    WHERE DisclosurePackageNoteID = @DisclosurePackageNoteID;
+
+    IF EXISTS (SELECT 1 FROM FR_DisclosureNoteContent WHERE ReportingRunID = @RunID AND DisclosureCode = @Code)
+        UPDATE FR_DisclosureNoteContent
+        SET NarrativeText = @NarrativeText, ContentStatusCode = @ContentStatusCode, UpdatedAt = GETDATE(), UpdatedBy = @UpdatedBy
+        WHERE ReportingRunID = @RunID AND DisclosureCode = @Code;
+    ELSE
+        INSERT INTO FR_DisclosureNoteContent (ReportingRunID, DisclosureCode, NarrativeText, ContentStatusCode, UpdatedBy)
+        VALUES (@RunID, @Code, @NarrativeText, @ContentStatusCode, @UpdatedBy);
+END
+GO
+-- The statement lines behind a note, with the package run's and comparative run's amounts.
+CREATE PROCEDURE usp_FR_DisclosureNote_SelectLines
+    @DisclosurePackageNoteID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT l.StatementCode,
+           CASE l.StatementCode WHEN 'SFP' THEN N'صورت وضعیت مالی' WHEN 'PL' THEN N'صورت سود و زیان'
+                                WHEN 'CF' THEN N'صورت جریان‌های نقدی' WHEN 'SOCE' THEN N'صورت تغییرات در حقوق مالکانه'
+                                ELSE l.StatementCode END AS StatementTitle,
+           l.LineCode, l.TitleFa, ISNULL(cur.FinalAmount, 0) AS CurrentAmount,
+           CASE WHEN p.ComparativeRunID IS NULL THEN NULL ELSE ISNULL(cmp.FinalAmount, 0) END AS ComparativeAmount
+    FROM FR_DisclosurePackageNote n
+    INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
+    INNER JOIN FR_DisclosureDefinition d ON d.DisclosureDefinitionID = n.DisclosureDefinitionID
+    INNER JOIN FR_TaxonomyLine l ON l.TaxonomyVersionID = d.TaxonomyVersionID AND l.DisclosureCode = d.DisclosureCode AND l.IsActive = 1
+    LEFT JOIN FR_ReportingRunLine cur ON cur.ReportingRunID = p.ReportingRunID AND cur.TaxonomyLineID = l.TaxonomyLineID
+    LEFT JOIN FR_ReportingRunLine cmp ON cmp.ReportingRunID = p.ComparativeRunID AND cmp.TaxonomyLineID = l.TaxonomyLineID
+    WHERE n.DisclosurePackageNoteID = @DisclosurePackageNoteID
+    ORDER BY l.StatementCode, l.DisplayOrder, l.LineCode;
+END
+GO
+-- A note's schedule: one row per account behind it with the current and comparative amounts,
+-- then the total row.
+CREATE PROCEDURE usp_FR_DisclosureNote_SelectSchedule
+    @DisclosurePackageNoteID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @HasComparative bit;
+    SELECT @HasComparative = CASE WHEN p.ComparativeRunID IS NULL THEN 0 ELSE 1 END
+    FROM FR_DisclosurePackageNote n
+    INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
+    WHERE n.DisclosurePackageNoteID = @DisclosurePackageNoteID;
+
+    SELECT RowKey, GAccID, AccCode, RowTitleFa, CONVERT(int, ROW_NUMBER() OVER (ORDER BY IsTotalRow, AccCode)) AS SortOrder,
+           CurrentAmount,
+           CASE WHEN @HasComparative = 1 THEN ComparativeAmount END AS ComparativeAmount,
+           CASE WHEN @HasComparative = 1 THEN CurrentAmount - ComparativeAmount END AS ChangeAmount,
+           CAST(0 AS bit) AS IsReconciliationRow, IsTotalRow
+    FROM (SELECT CONVERT(nvarchar(36), t.GAccID) AS RowKey, t.GAccID, c.AccCode, c.AccName AS RowTitleFa,
+                 SUM(CASE WHEN t.PeriodRoleCode = 1 THEN t.AppliedAmount ELSE 0 END) AS CurrentAmount,
+                 SUM(CASE WHEN t.PeriodRoleCode = 2 THEN t.AppliedAmount ELSE 0 END) AS ComparativeAmount,
+                 CAST(0 AS bit) AS IsTotalRow
+          FROM dbo.fn_FR_DisclosureNoteTrace(@DisclosurePackageNoteID) t
+          LEFT JOIN tblCoding c ON c.GAccID = t.GAccID
+          GROUP BY t.GAccID, c.AccCode, c.AccName
+          UNION ALL
+          SELECT N'TOTAL', NULL, NULL, N'جمع',
+                 SUM(CASE WHEN t.PeriodRoleCode = 1 THEN t.AppliedAmount ELSE 0 END),
+                 SUM(CASE WHEN t.PeriodRoleCode = 2 THEN t.AppliedAmount ELSE 0 END),
+                 CAST(1 AS bit)
+          FROM dbo.fn_FR_DisclosureNoteTrace(@DisclosurePackageNoteID) t
+          HAVING COUNT(*) > 0) x
+    ORDER BY IsTotalRow, AccCode;
+END
+GO
+-- The first @MaxRows voucher lines behind a note in the current period.
+CREATE PROCEDURE usp_FR_DisclosureNote_SelectTrace
+    @DisclosurePackageNoteID uniqueidentifier,
+    @MaxRows int
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT TOP (@MaxRows) t.LineCode, t.LineTitleFa, t.ReportingRunSourceID, h.SanadNo, h.SanadDate, c.AccCode, c.AccName,
+           sr.Description AS ArticleDescription, d.SubDetailName, d5.SubDetailName AS SubDetailName5, d6.SubDetailName AS SubDetailName6,
+           t.Debit, t.Credit, t.AppliedAmount
+    FROM dbo.fn_FR_DisclosureNoteTrace(@DisclosurePackageNoteID) t
+    LEFT JOIN tblSanad h ON h.GSanadID = t.GSanadID
+    LEFT JOIN tblSanadrad sr ON sr.GSanadradID = t.GSanadradID
+    LEFT JOIN tblCoding c ON c.GAccID = t.GAccID
+    LEFT JOIN tblSubDetailGroup d ON d.GSubDetailID = sr.GSubDetailID
+    LEFT JOIN tblSubDetailGroup d5 ON d5.GSubDetailID = sr.GSubDetailID5
+    LEFT JOIN tblSubDetailGroup d6 ON d6.GSubDetailID = sr.GSubDetailID6
+    WHERE t.PeriodRoleCode = 1
+    ORDER BY h.SanadDate, h.SanadNo, t.ReportingRunSourceID;
+END
+GO
+-- The first @MaxRows voucher lines of one account behind a note, both periods.
+CREATE PROCEDURE usp_FR_DisclosureNote_SelectScheduleTrace
+    @DisclosurePackageNoteID uniqueidentifier,
+    @GAccID uniqueidentifier,
+    @MaxRows int
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT TOP (@MaxRows) t.PeriodRoleCode, CASE t.PeriodRoleCode WHEN 1 THEN N'دوره جاری' ELSE N'دوره مقایسه‌ای' END AS PeriodTitle,
+           t.LineCode, t.LineTitleFa, t.ReportingRunSourceID, h.SanadNo, h.SanadDate, c.AccCode, c.AccName,
+           sr.Description AS ArticleDescription, d.SubDetailName, d5.SubDetailName AS SubDetailName5, d6.SubDetailName AS SubDetailName6,
+           t.Debit, t.Credit, t.AppliedAmount
+    FROM dbo.fn_FR_DisclosureNoteTrace(@DisclosurePackageNoteID) t
+    LEFT JOIN tblSanad h ON h.GSanadID = t.GSanadID
+    LEFT JOIN tblSanadrad sr ON sr.GSanadradID = t.GSanadradID
+    LEFT JOIN tblCoding c ON c.GAccID = t.GAccID
+    LEFT JOIN tblSubDetailGroup d ON d.GSubDetailID = sr.GSubDetailID
+    LEFT JOIN tblSubDetailGroup d5 ON d5.GSubDetailID = sr.GSubDetailID5
+    LEFT JOIN tblSubDetailGroup d6 ON d6.GSubDetailID = sr.GSubDetailID6
+    WHERE t.GAccID = @GAccID
+    ORDER BY t.PeriodRoleCode, h.SanadDate, h.SanadNo, t.ReportingRunSourceID;
+END
+GO
+-- One page of the voucher lines behind a note (optionally of one account; period filter 0 both,
+-- 1 current, 2 comparative), each row carrying the counts of all, current, comparative and
+-- filtered rows.
+CREATE PROCEDURE usp_FR_DisclosureNote_SelectTracePaged
+    @DisclosurePackageNoteID uniqueidentifier,
+    @GAccID uniqueidentifier = NULL,
+    @PeriodFilterCode tinyint = 0,
+    @PageNumber int = 1,
+    @PageSize int = 50
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @All bigint, @Current bigint, @Comparative bigint, @Filtered bigint;
+    IF @PageNumber < 1 SET @PageNumber = 1;
+    IF @PageSize < 1 SET @PageSize = 50;
+
+    SELECT @All = COUNT_BIG(*),
+           @Current = ISNULL(SUM(CASE WHEN PeriodRoleCode = 1 THEN 1 ELSE 0 END), 0),
+           @Comparative = ISNULL(SUM(CASE WHEN PeriodRoleCode = 2 THEN 1 ELSE 0 END), 0),
+           @Filtered = ISNULL(SUM(CASE WHEN (@GAccID IS NULL OR GAccID = @GAccID)
+                                        AND (@PeriodFilterCode = 0 OR PeriodRoleCode = @PeriodFilterCode) THEN 1 ELSE 0 END), 0)
+    FROM dbo.fn_FR_DisclosureNoteTrace(@DisclosurePackageNoteID);
+
+    SELECT @All AS AllRows, @Current AS CurrentRows, @Comparative AS ComparativeRows, @Filtered AS FilteredRows,
+           x.PeriodRoleCode, CASE x.PeriodRoleCode WHEN 1 THEN N'دوره جاری' ELSE N'دوره مقایسه‌ای' END AS PeriodTitle,
+           x.LineCode, x.LineTitleFa, x.ReportingRunSourceID, x.SanadNo, x.SanadDate, x.AccCode, x.AccName,
+           x.ArticleDescription, x.SubDetailName, x.SubDetailName5, x.SubDetailName6, x.Debit, x.Credit, x.AppliedAmount
+    FROM (SELECT t.PeriodRoleCode, t.LineCode, t.LineTitleFa, t.ReportingRunSourceID, h.SanadNo, h.SanadDate, c.AccCode, c.AccName,
+                 sr.Description AS ArticleDescription, d.SubDetailName, d5.SubDetailName AS SubDetailName5, d6.SubDetailName AS SubDetailName6,
+                 t.Debit, t.Credit, t.AppliedAmount,
+                 ROW_NUMBER() OVER (ORDER BY t.PeriodRoleCode, h.SanadDate, h.SanadNo, t.ReportingRunSourceID) AS RowNo
+          FROM dbo.fn_FR_DisclosureNoteTrace(@DisclosurePackageNoteID) t
+          LEFT JOIN tblSanad h ON h.GSanadID = t.GSanadID
+          LEFT JOIN tblSanadrad sr ON sr.GSanadradID = t.GSanadradID
+          LEFT JOIN tblCoding c ON c.GAccID = t.GAccID
+          LEFT JOIN tblSubDetailGroup d ON d.GSubDetailID = sr.GSubDetailID
+          LEFT JOIN tblSubDetailGroup d5 ON d5.GSubDetailID = sr.GSubDetailID5
+          LEFT JOIN tblSubDetailGroup d6 ON d6.GSubDetailID = sr.GSubDetailID6
+          WHERE (@GAccID IS NULL OR t.GAccID = @GAccID)
+            AND (@PeriodFilterCode = 0 OR t.PeriodRoleCode = @PeriodFilterCode)) x
+    WHERE x.RowNo > (@PageNumber - 1) * @PageSize AND x.RowNo <= @PageNumber * @PageSize
+    ORDER BY x.RowNo;
+END
+GO
+-- Each active related party's balances over the package's run (and comparative run): opening
+-- (before the period), debit and credit of the period, closing, as receivable or payable, then
+-- the total row.
+CREATE PROCEDURE usp_FR_DisclosureRelatedParty_SelectSummary
+    @DisclosurePackageNoteID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @RunID uniqueidentifier, @ComparativeRunID uniqueidentifier;
+    SELECT @RunID = p.ReportingRunID, @ComparativeRunID = p.ComparativeRunID
+    FROM FR_DisclosurePackageNote n
+    INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
+    WHERE n.DisclosurePackageNoteID = @DisclosurePackageNoteID;
+
+    CREATE TABLE #Party (RelatedPartyID uniqueidentifier, GSubDetailID uniqueidentifier, RelationTitleFa nvarchar(200), PartyName nvarchar(250),
+                         SubDetailCode nvarchar(50), CurOpen decimal(28, 2), CurDebit decimal(28, 2), CurCredit decimal(28, 2), CurCount bigint,
+                         CmpOpen decimal(28, 2), CmpDebit decimal(28, 2), CmpCredit decimal(28, 2), CmpCount bigint);
+    INSERT INTO #Party (RelatedPartyID, GSubDetailID, RelationTitleFa, PartyName, SubDetailCode, CurOpen, CurDebit, CurCredit, CurCount)
+    SELECT rp.RelatedPartyID, rp.GSubDetailID, rp.RelationTitleFa, ISNULL(rp.PartyTitleOverride, d.SubDetailName), d.SubDetailCode,
+           ISNULL(SUM(CASE WHEN m.InPeriod = 0 THEN m.Debit - m.Credit END), 0),
+           ISNULL(SUM(CASE WHEN m.InPeriod = 1 THEN m.Debit END), 0),
+           ISNULL(SUM(CASE WHEN m.InPeriod = 1 THEN m.Credit END), 0),
+           COUNT_BIG(CASE WHEN m.InPeriod = 1 THEN m.GSanadradID END)
+    FROM FR_RelatedParty rp
+    LEFT JOIN tblSubDetailGroup d ON d.GSubDetailID = rp.GSubDetailID
+    LEFT JOIN dbo.fn_FR_RelatedPartyMovement(@RunID) m ON m.RelatedPartyID = rp.RelatedPartyID
+    WHERE rp.IsActive = 1
+    GROUP BY rp.RelatedPartyID, rp.GSubDetailID, rp.RelationTitleFa, rp.PartyTitleOverride, d.SubDetailName, d.SubDetailCode;
+
+    IF @ComparativeRunID IS NOT NULL
+        UPDATE p
+        SET CmpOpen = ISNULL(x.Opening, 0), CmpDebit = ISNULL(x.Debit, 0), CmpCredit = ISNULL(x.Credit, 0), CmpCount = ISNULL(x.Movements, 0)
+        FROM #Party p
+        LEFT JOIN (SELECT RelatedPartyID,
+                          SUM(CASE WHEN InPeriod = 0 THEN Debit - Credit END) AS Opening,
+                          SUM(CASE WHEN InPeriod = 1 THEN Debit END) AS Debit,
+                          SUM(CASE WHEN InPeriod = 1 THEN Credit END) AS Credit,
+                          COUNT_BIG(CASE WHEN InPeriod = 1 THEN GSanadradID END) AS Movements
+                   FROM dbo.fn_FR_RelatedPartyMovement(@ComparativeRunID)
+                   GROUP BY RelatedPartyID) x ON x.RelatedPartyID = p.RelatedPartyID;
+
+    SELECT RowKey, RelatedPartyID, GSubDetailID, RelationTitleFa, PartyName, SubDetailCode,
+           CurOpen AS CurrentOpeningBalance, CurDebit AS CurrentDebit, CurCredit AS CurrentCredit, CurClose AS CurrentClosingBalance,
+           CASE WHEN CurClose > 0 THEN CurClose ELSE 0 END AS CurrentReceivable,
+           CASE WHEN CurClose < 0 THEN -CurClose ELSE 0 END AS CurrentPayable, CurCount AS CurrentMovementCount,
+           CmpOpen AS ComparativeOpeningBalance, CmpDebit AS ComparativeDebit, CmpCredit AS ComparativeCredit, CmpClose AS ComparativeClosingBalance,
+           CASE WHEN CmpClose IS NULL THEN NULL WHEN CmpClose > 0 THEN CmpClose ELSE 0 END AS ComparativeReceivable,
+           CASE WHEN CmpClose IS NULL THEN NULL WHEN CmpClose < 0 THEN -CmpClose ELSE 0 END AS ComparativePayable,
+           CmpCount AS ComparativeMovementCount, IsTotalRow
+    FROM (SELECT CONVERT(nvarchar(36), RelatedPartyID) AS RowKey, RelatedPartyID, GSubDetailID, RelationTitleFa, PartyName, SubDetailCode,
+                 CurOpen, CurDebit, CurCredit, CurOpen + CurDebit - CurCredit AS CurClose, CurCount,
+                 CmpOpen, CmpDebit, CmpCredit, CmpOpen + CmpDebit - CmpCredit AS CmpClose, CmpCount, CAST(0 AS bit) AS IsTotalRow
+          FROM #Party
+          UNION ALL
+          SELECT N'TOTAL', NULL, NULL, NULL, N'جمع', NULL,
+                 SUM(CurOpen), SUM(CurDebit), SUM(CurCredit), SUM(CurOpen + CurDebit - CurCredit), SUM(CurCount),
+                 SUM(CmpOpen), SUM(CmpDebit), SUM(CmpCredit), SUM(CmpOpen + CmpDebit - CmpCredit), SUM(CmpCount), CAST(1 AS bit)
+          FROM #Party
+          HAVING COUNT(*) > 0) x
+    ORDER BY IsTotalRow, SubDetailCode;
+END
+GO
+-- One page of the related parties' voucher lines in the package's run (role 1) and comparative
+-- run (role 2), optionally of one party; each row carries the counts of all, current,
+-- comparative and filtered rows.
+CREATE PROCEDURE usp_FR_DisclosureRelatedParty_SelectDetailPaged
+    @DisclosurePackageNoteID uniqueidentifier,
+    @RelatedPartyID uniqueidentifier = NULL,
+    @PeriodFilterCode tinyint = 0,
+    @PageNumber int = 1,
+    @PageSize int = 50
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @RunID uniqueidentifier, @ComparativeRunID uniqueidentifier;
+    DECLARE @All bigint, @Current bigint, @Comparative bigint, @Filtered bigint;
+    IF @PageNumber < 1 SET @PageNumber = 1;
+    IF @PageSize < 1 SET @PageSize = 50;
+    SELECT @RunID = p.ReportingRunID, @ComparativeRunID = p.ComparativeRunID
+    FROM FR_DisclosurePackageNote n
+    INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
+    WHERE n.DisclosurePackageNoteID = @DisclosurePackageNoteID;
+
+    CREATE TABLE #Rows (PeriodRoleCode tinyint, RelatedPartyID uniqueidentifier, RelationTitleFa nvarchar(200), GSubDetailID uniqueidentifier,
+                        SubDetailCode nvarchar(50), PartyName nvarchar(250), GSanadradID uniqueidentifier, SanadNo nvarchar(20),
+                        SanadDate nvarchar(10), GAccID uniqueidentifier, ArticleDescription nvarchar(500), Debit decimal(28, 2),
+                        Credit decimal(28, 2), MatchLevel int);
+    INSERT INTO #Rows
+    SELECT 1, RelatedPartyID, RelationTitleFa, GSubDetailID, SubDetailCode, PartyName, GSanadradID, SanadNo, SanadDate, GAccID,
+           ArticleDescription, Debit, Credit, MatchLevel
+    FROM dbo.fn_FR_RelatedPartyMovement(@RunID) WHERE InPeriod = 1;
+    IF @ComparativeRunID IS NOT NULL
+        INSERT INTO #Rows
+        SELECT 2, RelatedPartyID, RelationTitleFa, GSubDetailID, SubDetailCode, PartyName, GSanadradID, SanadNo, SanadDate, GAccID,
+               ArticleDescription, Debit, Credit, MatchLevel
+        FROM dbo.fn_FR_RelatedPartyMovement(@ComparativeRunID) WHERE InPeriod = 1;
+
+    SELECT @All = COUNT_BIG(*),
+           @Current = ISNULL(SUM(CASE WHEN PeriodRoleCode = 1 THEN 1 ELSE 0 END), 0),
+           @Comparative = ISNULL(SUM(CASE WHEN PeriodRoleCode = 2 THEN 1 ELSE 0 END), 0),
+           @Filtered = ISNULL(SUM(CASE WHEN (@RelatedPartyID IS NULL OR RelatedPartyID = @RelatedPartyID)
+                                        AND (@PeriodFilterCode = 0 OR PeriodRoleCode = @PeriodFilterCode) THEN 1 ELSE 0 END), 0)
+    FROM #Rows;
+
+    SELECT @All AS AllRows, @Current AS CurrentRows, @Comparative AS ComparativeRows, @Filtered AS FilteredRows,
+           x.PeriodRoleCode, CASE x.PeriodRoleCode WHEN 1 THEN N'دوره جاری' ELSE N'دوره مقایسه‌ای' END AS PeriodTitle,
+           x.RelatedPartyID, x.RelationTitleFa, x.GSubDetailID, x.SubDetailCode, x.PartyName, x.SanadNo, x.SanadDate,
+           x.GAccID, c.AccCode, c.AccName, x.ArticleDescription, x.Debit, x.Credit, x.Debit - x.Credit AS NetAmount, x.MatchLevel
+    FROM (SELECT r.*, ROW_NUMBER() OVER (ORDER BY r.PeriodRoleCode, r.SanadDate, r.SanadNo, r.GSanadradID) AS RowNo
+          FROM #Rows r
+          WHERE (@RelatedPartyID IS NULL OR r.RelatedPartyID = @RelatedPartyID)
+            AND (@PeriodFilterCode = 0 OR r.PeriodRoleCode = @PeriodFilterCode)) x
+    LEFT JOIN tblCoding c ON c.GAccID = x.GAccID
+    WHERE x.RowNo > (@PageNumber - 1) * @PageSize AND x.RowNo <= @PageNumber * @PageSize
+    ORDER BY x.RowNo;
+END
+GO
+-- Whether each note of a package can be printed: a note written by hand needs its text, a note
+-- drawn from statement lines needs linked lines; CoverageMode, CompletionState and PrintState
+-- say which and how far.
+CREATE PROCEDURE usp_FR_DisclosurePackage_CoverageAudit
+    @DisclosurePackageID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT NoteNo, DisclosureCode, TitleFa,
+           CASE WHEN ManualContentRequired = 1 THEN 'MANUAL' WHEN LinkedLines > 0 THEN 'STATEMENT_LINES' ELSE 'NONE' END AS CoverageMode,
+           CASE WHEN ManualContentRequired = 1 AND HasText = 0 THEN 'CONTENT_MISSING'
+                WHEN ManualContentRequired = 0 AND LinkedLines = 0 THEN 'NOT_SUPPORTED'
+                ELSE 'COMPLETE' END AS CompletionState,
+           CASE WHEN (ManualContentRequired = 1 AND HasText = 0) OR (ManualContentRequired = 0 AND LinkedLines = 0) THEN 'BLOCKED'
+                ELSE 'PRINTABLE' END AS PrintState,
+           CAST(CASE WHEN ManualContentRequired = 1 OR LinkedLines > 0 THEN 1 ELSE 0 END AS bit) AS IsSupported,
+           CAST(CASE WHEN (ManualContentRequired = 1 AND HasText = 0) OR (ManualContentRequired = 0 AND LinkedLines = 0) THEN 0 ELSE 1 END AS bit) AS IsComplete,
+           CASE WHEN ManualContentRequired = 1 AND HasText = 0 THEN N'The note needs its text.'
+                WHEN ManualContentRequired = 0 AND LinkedLines = 0 THEN N'No statement line carries the note.'
+                ELSE N'Lines: ' + CONVERT(nvarchar(10), LinkedLines) + N', sources: ' + CONVERT(nvarchar(20), Sources) END AS Details
+    FROM (SELECT n.NoteNo, d.DisclosureCode, d.TitleFa, d.ManualContentRequired,
+                 CASE WHEN LTRIM(RTRIM(ISNULL(n.NarrativeText, N''))) = N'' THEN 0 ELSE 1 END AS HasText,
+                 (SELECT COUNT(*) FROM FR_TaxonomyLine l
+                  WHERE l.TaxonomyVersionID = d.TaxonomyVersionID AND l.DisclosureCode = d.DisclosureCode AND l.IsActive = 1) AS LinkedLines,
+                 (SELECT COUNT_BIG(*) FROM FR_ReportingRunSource s
+                  INNER JOIN FR_TaxonomyLine l ON l.TaxonomyLineID = s.TaxonomyLineID
+                  WHERE s.ReportingRunID = p.ReportingRunID AND l.DisclosureCode = d.DisclosureCode) AS Sources
+          FROM FR_DisclosurePackageNote n
+          INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
+          INNER JOIN FR_DisclosureDefinition d ON d.DisclosureDefinitionID = n.DisclosureDefinitionID
+          WHERE n.DisclosurePackageID = @DisclosurePackageID) x
+    ORDER BY NoteNo;
 END
 GO

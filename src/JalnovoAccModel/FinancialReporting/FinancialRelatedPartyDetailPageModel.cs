@@ -11,6 +11,6 @@ namespace JalnovoAccModel.FinancialReporting
         public long CurrentRows { get; set; }
         public long ComparativeRows { get; set; }
         public long FilteredRows { get; set; }
-        public List<FinancialRelatedPartyDetailRowModel> Rows { get; set; }
+        public List<FinancialRelatedPartyDetailRowModel> Rows { get; set; } = new List<FinancialRelatedPartyDetailRowModel>();
     }
 }
