@@ -892,5 +892,25 @@ namespace CaldaNia.Tests
             DaftarDAL.FillTahlilHesab(x.Moin, Guid.Empty, Guid.Empty, Guid.Empty, "", "", "1403/05/01", "1403/05/31", year);
             Assert.Equal(2, DaftarDAL.SelectTahlilHesab(x.Moin, Guid.Empty, Guid.Empty, Guid.Empty, "", "", "1403/05/01", "1403/05/31", year).Count);
         }
+
+        [Fact]
+        public void Daftar_taraz_review_of_an_account_by_level()
+        {
+            int year = NewYear();
+            Guid admin = Admin();
+            string a = Code();
+            var x = Accounts(a);
+            var y = Accounts(Code());
+            string c = Code();
+            Guid s = SubDetail(c);
+            Sanad(year, "1403/01/10", Line(x.Moin, 800, 0, s), Line(y.Moin, 0, 800));
+            Sanad(year, "1403/02/10", Line(x.Moin, 0, 300, s), Line(x.Moin, 0, 100), Line(y.Moin, 400, 0));
+
+            TarazModel moin = DaftarDAL.SelectTarazMoroor(x.Moin, Guid.Empty, Guid.Empty, "", "", "1403/02/01", "1403/12/29", 3, a.Length + 4, -1, Guid.Empty, year, true, admin, true, true, false).Single();
+            Assert.Equal((a + "0101", 800m, 400m, 400m, ""), (moin.AccCode, moin.SumDebitBefore, moin.SumCreditDuring, moin.Debitrem, moin.SubDetailCode4));
+            List<TarazModel> bySub = DaftarDAL.SelectTarazMoroor(x.Moin, Guid.Empty, Guid.Empty, "", "", "1403/02/01", "1403/12/29", 4, a.Length + 4, -1, Guid.Empty, year, true, admin, true, true, false);
+            // At level 4 each detail of the account is a row of its own.
+            Assert.Equal(new[] { ("", 0m, 100m), (c, 800m, 300m) }, bySub.OrderBy(t => t.SubDetailCode4).Select(t => (t.SubDetailCode4, t.SumDebitBefore, t.SumCreditDuring)).ToArray());
+        }
     }
 }
