@@ -818,6 +818,9 @@ namespace CaldaNia.Tests
             Assert.Equal(new[] { ("2", 300m, 300m), ("3", 100m, 400m) }, days.Select(d => (d.SanadNo, d.CreditPrice, d.RemainPrice)).ToArray());
             Assert.Equal("   //\t\t//", days[1].Description);
             Assert.Equal("به شرح دفتر روزنامه", DaftarDAL.SelectDafaterTajmi(a + "0101", "M", "", "", "", "", "1403/02/01", "1403/12/29", year, 3, a.Length + 4, true, admin)[1].Description);
+            // Summed by month instead: the balance before the period, then the two days of month 2 in one row.
+            List<DafaterReportModel> months = DaftarDAL.SelectDafaterTajmiMonthly(a + "0101", "M", "", "", "", "", "1403/02/01", "1403/12/29", year, 3, a.Length + 4, false, admin);
+            Assert.Equal(new[] { (800m, 0m, 800m), (0m, 400m, 400m) }, months.Select(d => (d.DebitPrice, d.CreditPrice, d.RemainPrice)).ToArray());
 
             // The review of an account from its opening row on.
             List<DafaterReportModel> review = DaftarDAL.SelectMororRizGardesh(x.Moin, Guid.Empty, Guid.Empty, Guid.Empty, "", "", "1403/02/01", "1403/12/29", year, true, admin, false);

@@ -587,6 +587,7 @@ namespace SqlServerStandIn.Engine
                 case ColumnReferenceExpression c when c.ColumnType != ColumnType.Wildcard:
                     return InScope(c) ?? (S.Db.ColByName.TryGetValue(Last(c.MultiPartIdentifier), out var dc) ? dc : null);
                 case IntegerLiteral: return Types.Col(SqlType.Int);
+                case UnaryExpression u: return Hint(u.Expression);
                 case BinaryExpression b when Hint(b.FirstExpression)?.Type == SqlType.BigInt || Hint(b.SecondExpression)?.Type == SqlType.BigInt:
                     return Types.Col(SqlType.BigInt);   // bigint arithmetic stays bigint: MAX(CAST(x AS BIGINT)) + 1
                 case CoalesceExpression c: return c.Expressions.Select(Hint).FirstOrDefault(h => h != null);
@@ -613,6 +614,8 @@ namespace SqlServerStandIn.Engine
                             return h0.Type == SqlType.Decimal ? Types.Col(SqlType.Decimal, -1, 38, h0.Scale) : h0;
                         case "min": case "max": case "abs": case "floor": case "ceiling": case "round": return h0;
                         case "getdate": case "sysdatetime": case "getutcdate": return Types.Col(SqlType.DateTime);
+                        case "substring": case "replace": case "upper": case "lower": case "ltrim": case "rtrim": case "replicate": case "stuff":
+                            return Types.Col(SqlType.NVarChar);
                         case "dateadd": return Hint(f.Parameters[2]) ?? Types.Col(SqlType.DateTime);
                         case "newid": return Types.Col(SqlType.UniqueIdentifier);
                         case "scope_identity": case "ident_current": return Types.Col(SqlType.Decimal, -1, 38, 0);
