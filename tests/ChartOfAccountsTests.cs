@@ -326,7 +326,7 @@ namespace CaldaNia.Tests
 
             List<TblCodingAccountingModel> rows = TblCodingAccountingDAL.Select(code.Length + 1, code, code + "9");
             Assert.Equal(new[] { code, code + "1" }, rows.Select(r => r.AccCode));
-            Assert.Equal(("موقت", "بستانکار", 10), (rows[0].TempTitle, rows[0].CredKindTitle, rows[0].Credit));
+            Assert.Equal(("دائم", "بستانکار", 10), (rows[0].TempTitle, rows[0].CredKindTitle, rows[0].Credit));
             Assert.Equal('2', rows[1].AccLevel);
 
             DataTable table = TblCodingAccountingDAL.SelectDataSet(code.Length + 2, code, code + "99").Tables[0];

@@ -3,9 +3,10 @@
 -- section headed by its classes.
 
 -- ===== AccountCodeData, TblCodingAccountingDAL, AccountsDAL =====
--- tblCoding.TempKind: year-end closing (EndYearDAL) closes kinds 1 and 3.
-INSERT INTO TempKind (Code, Title) VALUES (N'1', N'موقت')
-INSERT INTO TempKind (Code, Title) VALUES (N'2', N'دائم')
+-- tblCoding.TempKind: closing the temporary accounts (EndYearDAL) takes kind 2; the year-end
+-- closing takes the permanent (1) and memo (3) accounts.
+INSERT INTO TempKind (Code, Title) VALUES (N'1', N'دائم')
+INSERT INTO TempKind (Code, Title) VALUES (N'2', N'موقت')
 INSERT INTO TempKind (Code, Title) VALUES (N'3', N'انتظامی')
 GO
 -- tblCoding.CredKind: the nature of an account's balance.
