@@ -500,6 +500,9 @@ namespace CaldaNia.Tests
             FinancialDisclosureLineModel revenue = FinancialReportingDisclosureDAL.SelectNoteLines(notes[2].DisclosurePackageNoteID).Single();
             Assert.Equal("FS.PL.REV", revenue.LineCode);
             Assert.Equal(750, revenue.CurrentAmount);
+            FinancialTaxStatementLineModel taxLine = FinancialReportingDisclosureDAL.SelectTaxStatementLines(notes[2].DisclosurePackageNoteID).Single();
+            Assert.Equal(750, taxLine.CurrentAmount);
+            Assert.Null(taxLine.ComparativeAmount);
 
             Guid user = Guid.NewGuid();
             FinancialDisclosureNarrativeModel policy = FinancialReportingDisclosureDAL.SaveNoteContent(notes[0].DisclosurePackageNoteID, "Historical cost.", 2, user);
@@ -559,6 +562,17 @@ namespace CaldaNia.Tests
             FinancialDisclosureTracePageModel tillPage = FinancialReportingDisclosureDAL.SelectNoteTracePage(cashNote, till, 1, 1, 10);
             Assert.Equal(1, tillPage.FilteredRows);
             Assert.Equal("1403/03/15", tillPage.Rows.Single().SanadDate);
+
+            // A snapshot freezes the note's schedule with the statement lines that carry it.
+            FinancialPresentationSnapshotModel snapshot = FinancialReportingCalculationDAL.CreatePresentationSnapshot(year.ReportingRunID, january.ReportingRunID, profile, 1, null);
+            Assert.Equal(3, FinancialReportingPrintDAL.SelectDisclosureNotes(snapshot.PresentationSnapshotID).Single(n => n.DisclosureCode == "N-CASH").ScheduleRowCount);
+            FinancialPresentationPrintDisclosureScheduleRowModel total = FinancialReportingPrintDAL.SelectDisclosureSchedule(snapshot.PresentationSnapshotID, "N-CASH").Last();
+            Assert.True(total.IsTotalRow);
+            Assert.Equal(350, total.CurrentAmount);
+            Assert.Equal(100, total.ComparativeAmount);
+            FinancialPresentationPrintDisclosureScheduleRowModel line = FinancialReportingPrintDAL.SelectDisclosureStatementLines(snapshot.PresentationSnapshotID, "N-CASH").Single();
+            Assert.Equal("FS.SFP.A.CASH", line.RowKey);
+            Assert.Equal(250, line.ChangeAmount);
         }
 
         [Fact]

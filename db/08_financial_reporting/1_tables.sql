@@ -483,3 +483,17 @@ CREATE TABLE FR_PresentationSnapshotRelatedParty (
     ComparativeMovementCount bigint NULL
 )
 GO
+-- The schedule rows of each frozen note (one per account behind it, then the total row).
+CREATE TABLE FR_PresentationSnapshotNoteRow (
+    PresentationSnapshotID uniqueidentifier NOT NULL,
+    NoteCode varchar(30) NOT NULL,
+    RowKey nvarchar(36) NOT NULL,
+    GAccID uniqueidentifier NULL,
+    AccCode nvarchar(50) NULL,
+    RowTitleFa nvarchar(300) NULL,
+    SortOrder int NOT NULL,
+    CurrentAmount decimal(28, 2) NOT NULL,
+    ComparativeAmount decimal(28, 2) NULL,
+    IsTotalRow bit NOT NULL
+)
+GO

@@ -598,16 +598,51 @@ CREATE PROCEDURE usp_FR_DisclosureNoteContent_FreezeSnapshot
 AS
 BEGIN
     SET NOCOUNT ON;
-    DELETE FROM FR_PresentationSnapshotNote WHERE PresentationSnapshotID = @PresentationSnapshotID;
-    INSERT INTO FR_PresentationSnapshotNote (PresentationSnapshotID, NoteCode, TitleFa, DisplayOrder, NarrativeText, ContentStatusCode)
-    SELECT s.PresentationSnapshotID, d.DisclosureCode, d.TitleFa, n.NoteNo, n.NarrativeText, n.ContentStatusCode
+    DECLARE @PackageID uniqueidentifier, @HasComparative bit;
+    SELECT TOP (1) @PackageID = p.DisclosurePackageID,
+           @HasComparative = CASE WHEN s.ComparativeRunID IS NULL THEN 0 ELSE 1 END
     FROM FR_PresentationSnapshot s
-    INNER JOIN FR_DisclosurePackageNote n ON n.DisclosurePackageID =
-        (SELECT TOP (1) p.DisclosurePackageID FROM FR_DisclosurePackage p
-         WHERE p.ReportingRunID = s.ReportingRunID AND p.PresentationProfileID = s.PresentationProfileID
-         ORDER BY p.CreatedAt DESC)
+    INNER JOIN FR_DisclosurePackage p ON p.ReportingRunID = s.ReportingRunID AND p.PresentationProfileID = s.PresentationProfileID
+    WHERE s.PresentationSnapshotID = @PresentationSnapshotID
+    ORDER BY p.CreatedAt DESC;
+
+    DELETE FROM FR_PresentationSnapshotNote WHERE PresentationSnapshotID = @PresentationSnapshotID;
+    DELETE FROM FR_PresentationSnapshotNoteRow WHERE PresentationSnapshotID = @PresentationSnapshotID;
+    IF @PackageID IS NULL
+        RETURN;
+
+    INSERT INTO FR_PresentationSnapshotNote (PresentationSnapshotID, NoteCode, TitleFa, DisplayOrder, NarrativeText, ContentStatusCode)
+    SELECT @PresentationSnapshotID, d.DisclosureCode, d.TitleFa, n.NoteNo, n.NarrativeText, n.ContentStatusCode
+    FROM FR_DisclosurePackageNote n
     INNER JOIN FR_DisclosureDefinition d ON d.DisclosureDefinitionID = n.DisclosureDefinitionID
-    WHERE s.PresentationSnapshotID = @PresentationSnapshotID;
+    WHERE n.DisclosurePackageID = @PackageID;
+
+    -- The schedule of each note that has one: a row per account behind it, then the total row.
+    INSERT INTO FR_PresentationSnapshotNoteRow (PresentationSnapshotID, NoteCode, RowKey, GAccID, AccCode, RowTitleFa, SortOrder,
+                                                CurrentAmount, ComparativeAmount, IsTotalRow)
+    SELECT @PresentationSnapshotID, x.DisclosureCode, CONVERT(nvarchar(36), x.GAccID), x.GAccID, c.AccCode, c.AccName,
+           CONVERT(int, ROW_NUMBER() OVER (PARTITION BY x.DisclosureCode ORDER BY c.AccCode)),
+           x.CurrentAmount, CASE WHEN @HasComparative = 1 THEN x.ComparativeAmount END, 0
+    FROM (SELECT d.DisclosureCode, src.GAccID,
+                 SUM(CASE WHEN src.ReportingRunID = p.ReportingRunID THEN src.AppliedAmount ELSE 0 END) AS CurrentAmount,
+                 SUM(CASE WHEN src.ReportingRunID = p.ReportingRunID THEN 0 ELSE src.AppliedAmount END) AS ComparativeAmount
+          FROM FR_DisclosurePackage p
+          INNER JOIN FR_DisclosurePackageNote n ON n.DisclosurePackageID = p.DisclosurePackageID
+          INNER JOIN FR_DisclosureDefinition d ON d.DisclosureDefinitionID = n.DisclosureDefinitionID
+          INNER JOIN FR_TaxonomyLine l ON l.TaxonomyVersionID = d.TaxonomyVersionID AND l.DisclosureCode = d.DisclosureCode
+          INNER JOIN FR_ReportingRunSource src ON src.TaxonomyLineID = l.TaxonomyLineID
+                                              AND (src.ReportingRunID = p.ReportingRunID OR src.ReportingRunID = p.ComparativeRunID)
+          WHERE p.DisclosurePackageID = @PackageID AND d.ScheduleTitleFa IS NOT NULL
+          GROUP BY d.DisclosureCode, src.GAccID) x
+    LEFT JOIN tblCoding c ON c.GAccID = x.GAccID;
+
+    INSERT INTO FR_PresentationSnapshotNoteRow (PresentationSnapshotID, NoteCode, RowKey, GAccID, AccCode, RowTitleFa, SortOrder,
+                                                CurrentAmount, ComparativeAmount, IsTotalRow)
+    SELECT @PresentationSnapshotID, NoteCode, N'TOTAL', NULL, NULL, N'جمع', MAX(SortOrder) + 1,
+           SUM(CurrentAmount), SUM(ComparativeAmount), 1
+    FROM FR_PresentationSnapshotNoteRow
+    WHERE PresentationSnapshotID = @PresentationSnapshotID
+    GROUP BY NoteCode;
 END
 GO
 -- Each active related party's balances over the snapshot run's year.
@@ -1460,5 +1495,73 @@ BEGIN
           INNER JOIN FR_DisclosureDefinition d ON d.DisclosureDefinitionID = n.DisclosureDefinitionID
           WHERE n.DisclosurePackageID = @DisclosurePackageID) x
     ORDER BY NoteNo;
+END
+GO
+-- The statement lines behind a tax note, in statement order, with the package run's and
+-- comparative run's amounts.
+CREATE PROCEDURE usp_FR_DisclosureTax_SelectStatementLines
+    @DisclosurePackageNoteID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT l.StatementCode, l.LineCode, l.TitleFa, l.DisplayOrder, ISNULL(cur.FinalAmount, 0) AS CurrentAmount,
+           CASE WHEN p.ComparativeRunID IS NULL THEN NULL ELSE ISNULL(cmp.FinalAmount, 0) END AS ComparativeAmount
+    FROM FR_DisclosurePackageNote n
+    INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
+    INNER JOIN FR_DisclosureDefinition d ON d.DisclosureDefinitionID = n.DisclosureDefinitionID
+    INNER JOIN FR_TaxonomyLine l ON l.TaxonomyVersionID = d.TaxonomyVersionID AND l.DisclosureCode = d.DisclosureCode AND l.IsActive = 1
+    LEFT JOIN FR_ReportingRunLine cur ON cur.ReportingRunID = p.ReportingRunID AND cur.TaxonomyLineID = l.TaxonomyLineID
+    LEFT JOIN FR_ReportingRunLine cmp ON cmp.ReportingRunID = p.ComparativeRunID AND cmp.TaxonomyLineID = l.TaxonomyLineID
+    WHERE n.DisclosurePackageNoteID = @DisclosurePackageNoteID
+    ORDER BY l.StatementCode, l.DisplayOrder, l.LineCode;
+END
+GO
+-- A snapshot's frozen notes with the number of their frozen schedule rows.
+CREATE PROCEDURE usp_FR_PresentationSnapshot_SelectDisclosureNotes
+    @PresentationSnapshotID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT n.NoteCode AS DisclosureCode, n.DisplayOrder AS NoteNo, n.TitleFa, n.ContentStatusCode,
+           (SELECT COUNT(*) FROM FR_PresentationSnapshotNoteRow r
+            WHERE r.PresentationSnapshotID = n.PresentationSnapshotID AND r.NoteCode = n.NoteCode) AS ScheduleRowCount,
+           n.NarrativeText
+    FROM FR_PresentationSnapshotNote n
+    WHERE n.PresentationSnapshotID = @PresentationSnapshotID
+    ORDER BY n.DisplayOrder;
+END
+GO
+-- A frozen note's schedule rows.
+CREATE PROCEDURE usp_FR_PresentationSnapshot_SelectDisclosureSchedule
+    @PresentationSnapshotID uniqueidentifier,
+    @DisclosureCode varchar(30)
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT n.NoteCode AS DisclosureCode, n.DisplayOrder AS NoteNo, n.TitleFa AS NoteTitleFa, n.ContentStatusCode,
+           r.RowKey, r.GAccID, r.AccCode, r.RowTitleFa, r.SortOrder, r.CurrentAmount, r.ComparativeAmount,
+           r.CurrentAmount - r.ComparativeAmount AS ChangeAmount, CAST(0 AS bit) AS IsReconciliationRow, r.IsTotalRow
+    FROM FR_PresentationSnapshotNote n
+    INNER JOIN FR_PresentationSnapshotNoteRow r ON r.PresentationSnapshotID = n.PresentationSnapshotID AND r.NoteCode = n.NoteCode
+    WHERE n.PresentationSnapshotID = @PresentationSnapshotID AND n.NoteCode = @DisclosureCode
+    ORDER BY r.SortOrder;
+END
+GO
+-- The frozen statement lines that carry a note.
+CREATE PROCEDURE usp_FR_PresentationSnapshot_SelectDisclosureStatementLines
+    @PresentationSnapshotID uniqueidentifier,
+    @DisclosureCode varchar(30)
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT n.NoteCode AS DisclosureCode, n.DisplayOrder AS NoteNo, n.TitleFa AS NoteTitleFa, n.ContentStatusCode,
+           sl.LineCode AS RowKey, CAST(NULL AS uniqueidentifier) AS GAccID, CAST(NULL AS nvarchar(50)) AS AccCode,
+           sl.TitleFa AS RowTitleFa, sl.DisplayOrder AS SortOrder, sl.CurrentAmount, sl.ComparativeAmount,
+           sl.CurrentAmount - sl.ComparativeAmount AS ChangeAmount, CAST(0 AS bit) AS IsReconciliationRow, CAST(0 AS bit) AS IsTotalRow
+    FROM FR_PresentationSnapshotNote n
+    INNER JOIN FR_PresentationSnapshotLine sl ON sl.PresentationSnapshotID = n.PresentationSnapshotID
+    INNER JOIN FR_TaxonomyLine l ON l.TaxonomyLineID = sl.TaxonomyLineID AND l.DisclosureCode = n.NoteCode
+    WHERE n.PresentationSnapshotID = @PresentationSnapshotID AND n.NoteCode = @DisclosureCode
+    ORDER BY sl.StatementCode, sl.DisplayOrder, sl.LineCode;
 END
 GO
