@@ -29,6 +29,7 @@ namespace SqlServerStandIn.Engine
         bool returning;
         readonly List<QuerySpecification> specs = new List<QuerySpecification>();   // the SELECTs being translated, innermost last
 
+        int inlined;                              // inlined table-valued functions, each with its own argument row
         static int lenChecks;                     // names of the CHECKs that stand for nvarchar(n)'s length
 
         public Tr(PgSession s) { S = s; }
@@ -275,15 +276,24 @@ namespace SqlServerStandIn.Engine
                     if (!S.Db.Funcs.TryGetValue(fname, out var fn) || fn.ReturnType is not SelectFunctionReturnType sel)
                         return Q(fname) + "(" + (fn == null ? string.Join(", ", f.Parameters.Select(E)) : CallArgs(fn, f.Parameters)) + ")"
                             + Alias(f.Alias ?? f.SchemaObject.BaseIdentifier, f.Columns);
+                    // The arguments are evaluated once, outside the body, so that an alias of the body cannot capture a column they name.
                     var args = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                    var vals = new List<string>();
+                    string argRow = Q("_args" + ++inlined);
                     for (int i = 0; i < fn.Parameters.Count; i++)
                     {
                         var p = fn.Parameters[i];
                         var a = i < f.Parameters.Count && f.Parameters[i] is not DefaultLiteral ? f.Parameters[i] : p.Value;
-                        args[p.VariableName.Value] = "(" + E(a) + ")::" + Types.Pg(Types.FromTsql(p.DataType));
+                        vals.Add("(" + E(a) + ")::" + Types.Pg(Types.FromTsql(p.DataType)) + " AS " + Q("_p" + i));
+                        args[p.VariableName.Value] = argRow + "." + Q("_p" + i);
                     }
                     var save = inl; inl = args;
-                    try { return "(" + With(sel.SelectStatement.WithCtesAndXmlNamespaces) + Query(sel.SelectStatement.QueryExpression, false) + ")" + Alias(f.Alias ?? f.SchemaObject.BaseIdentifier, f.Columns); }
+                    try
+                    {
+                        string body = "(" + With(sel.SelectStatement.WithCtesAndXmlNamespaces) + Query(sel.SelectStatement.QueryExpression, false) + ")";
+                        if (vals.Count > 0) body = "(SELECT \"_f\".* FROM (SELECT " + string.Join(", ", vals) + ") AS " + argRow + " CROSS JOIN LATERAL " + body + " AS \"_f\")";
+                        return body + Alias(f.Alias ?? f.SchemaObject.BaseIdentifier, f.Columns);
+                    }
                     finally { inl = save; }
             }
             throw new SqlError(50000, "The stand-in cannot translate " + t.GetType().Name);
