@@ -607,5 +607,116 @@ namespace CaldaNia.Tests
             Assert.Equal(-600, page.Rows[1].NetAmount);
             Assert.Equal(1, FinancialReportingDisclosureDAL.SelectRelatedPartyDetailPage(note, partyID, 2, 1, 10).FilteredRows);
         }
+
+        static Guid Warehouse(string code)
+        {
+            Guid id = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblInv (GInvID, InvName, InvCode) VALUES (@ID, @Name, @Code)",
+                ("@ID", id), ("@Name", "Store " + code), ("@Code", code));
+            return id;
+        }
+
+        static Guid Goods(string code, int kalaType)
+        {
+            Guid id = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblKala (GKalaID, KalaNo, KalaName, Vahed1, InvKalaTypeID, GroupName) VALUES (@ID, @No, @Name, N'kg', @Type, N'FR')",
+                ("@ID", id), ("@No", code), ("@Name", "Goods " + code), ("@Type", kalaType));
+            return id;
+        }
+
+        /// <summary>A stock receipt (positive quantity) or issue (negative) of one goods line.</summary>
+        static void Stock(int year, string date, Guid warehouse, Guid goods, decimal quantity, decimal amount)
+        {
+            Guid id = Guid.NewGuid();
+            if (quantity > 0)
+            {
+                StandInFixture.Execute("INSERT INTO tblReceiptStock (GReceiptStockID, ReceiptStockDate, GInvID, FinancialYear) VALUES (@ID, @Date, @Inv, @Year)",
+                    ("@ID", id), ("@Date", date), ("@Inv", warehouse), ("@Year", year));
+                StandInFixture.Execute("INSERT INTO tblReceiptStockItems (GReceiptStockID, GKalaID, Quantity, Amount) VALUES (@ID, @Kala, @Qty, @Amount)",
+                    ("@ID", id), ("@Kala", goods), ("@Qty", quantity), ("@Amount", amount));
+            }
+            else
+            {
+                StandInFixture.Execute("INSERT INTO tblOrderStock (GOrderStockID, OrderStockDate, GInvID, FinancialYear) VALUES (@ID, @Date, @Inv, @Year)",
+                    ("@ID", id), ("@Date", date), ("@Inv", warehouse), ("@Year", year));
+                StandInFixture.Execute("INSERT INTO tblOrderStockItems (GOrderStockID, GKalaID, Quantity, Amount) VALUES (@ID, @Kala, @Qty, @Amount)",
+                    ("@ID", id), ("@Kala", goods), ("@Qty", -quantity), ("@Amount", amount));
+            }
+        }
+
+        /// <summary>The first note of a package over the year's run and its January run.</summary>
+        static Guid NoteOfYearAndJanuary(int year)
+        {
+            FinancialCalculationResultModel january = FinancialReportingCalculationDAL.CalculateCore(year, "1403/01/01", "1403/01/31");
+            FinancialCalculationResultModel rest = FinancialReportingCalculationDAL.CalculateCore(year, "1403/01/01", "1403/12/29");
+            FinancialDisclosurePackageModel package = FinancialReportingDisclosureDAL.EnsurePackage(rest.ReportingRunID, january.ReportingRunID,
+                new Guid("F8000000-0000-0000-0000-000000000501"), false);
+            return FinancialReportingDisclosureDAL.SelectNotes(package.DisclosurePackageID)[0].DisclosurePackageNoteID;
+        }
+
+        [Fact]
+        public void Inventory_note_sums_stock_positions_by_kind_of_goods_at_each_period_end()
+        {
+            var y = MappedYear();
+            string code = Guid.NewGuid().ToString("N").Substring(0, 10);
+            Guid w1 = Warehouse("1" + code), w2 = Warehouse("2" + code);
+            Guid raw = Goods("A" + code, 1), made = Goods("B" + code, 3);
+            Stock(y.Year, "1403/01/10", w1, raw, 10, 1000);
+            Stock(y.Year, "1403/02/10", w1, raw, -4, 400);
+            Stock(y.Year, "1403/03/01", w2, made, 5, 500);
+            Stock(y.Year, "1403/03/05", w1, made, -2, 200);
+            Guid note = NoteOfYearAndJanuary(y.Year);
+
+            List<FinancialInventorySummaryRowModel> summary = FinancialReportingDisclosureDAL.SelectInventorySummary(note);
+            FinancialInventorySummaryRowModel rawRow = summary.Single(r => r.InvKalaTypeID == 1);
+            Assert.Equal(600, rawRow.CurrentAmount);
+            Assert.Equal(1000, rawRow.ComparativeAmount);
+            Assert.Equal(-400, rawRow.ChangeAmount);
+            FinancialInventorySummaryRowModel madeRow = summary.Single(r => r.InvKalaTypeID == 3);
+            Assert.Equal(300, madeRow.CurrentAmount);
+            Assert.Equal(2, madeRow.CurrentWarehouseCount);
+            Assert.Equal(1, madeRow.CurrentNegativePositionCount);
+            Assert.Equal(0, madeRow.ComparativePositionCount);
+            FinancialInventorySummaryRowModel total = summary.Last();
+            Assert.True(total.IsTotalRow);
+            Assert.Null(total.InvKalaTypeID);
+            Assert.Equal(900, total.CurrentAmount);
+            Assert.Equal(2, total.CurrentItemCount);
+            Assert.Equal(3, total.CurrentPositionCount);
+            Assert.Equal(1, total.ComparativePositionCount);
+        }
+
+        [Fact]
+        public void Inventory_note_pages_the_positions_by_kind_and_period()
+        {
+            var y = MappedYear();
+            string code = Guid.NewGuid().ToString("N").Substring(0, 10);
+            Guid w1 = Warehouse("1" + code), w2 = Warehouse("2" + code);
+            Guid raw = Goods("A" + code, 1), made = Goods("B" + code, 3);
+            Stock(y.Year, "1403/01/10", w1, raw, 10, 1000);
+            Stock(y.Year, "1403/02/10", w1, raw, -10, 1000);   // used up: no position left
+            Stock(y.Year, "1403/03/01", w2, made, 5, 500);
+            Stock(y.Year, "1403/03/05", w1, made, -2, 200);
+            Stock(y.Year, "1403/03/09", w2, made, -1, 100);
+            Guid note = NoteOfYearAndJanuary(y.Year);
+
+            FinancialInventoryDetailPageModel page = FinancialReportingDisclosureDAL.SelectInventoryDetailPage(note, 3, 1, 1, 1);
+            Assert.Equal(3, page.AllRows);
+            Assert.Equal(2, page.CurrentRows);
+            Assert.Equal(1, page.ComparativeRows);
+            Assert.Equal(2, page.FilteredRows);
+            FinancialInventoryDetailRowModel first = page.Rows.Single();
+            Assert.Equal("1" + code, first.InvCode);
+            Assert.Equal(-2, first.ClosingQuantity);
+            Assert.Equal("kg", first.UnitName);
+            FinancialInventoryDetailRowModel second = FinancialReportingDisclosureDAL.SelectInventoryDetailPage(note, 3, 1, 2, 1).Rows.Single();
+            Assert.Equal(4, second.ClosingQuantity);
+            Assert.Equal(400, second.ClosingValue);
+            Assert.Equal("1403/03/09", second.LastMovementDate);
+            Assert.Equal(2, second.MovementCount);
+            FinancialInventoryDetailRowModel january = FinancialReportingDisclosureDAL.SelectInventoryDetailPage(note, null, 2, 1, 10).Rows.Single();
+            Assert.Equal(raw, january.GKalaID);
+            Assert.Equal(1000, january.ClosingValue);
+        }
 }
 }

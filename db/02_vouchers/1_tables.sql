@@ -245,7 +245,8 @@ CREATE TABLE tblInv (
     InvName nvarchar(100) NULL,
     GTafzilID uniqueidentifier NULL,
     GTafzilID5 uniqueidentifier NULL,
-    GTafzilID6 uniqueidentifier NULL
+    GTafzilID6 uniqueidentifier NULL,
+    InvCode nvarchar(20) NULL
 )
 GO
 CREATE TABLE FinalStatus (
@@ -518,6 +519,9 @@ CREATE TABLE tblOrderStockItems (
     GAccID uniqueidentifier NULL,
     GSubDetailID uniqueidentifier NULL,
     GSubDetailID5 uniqueidentifier NULL,
-    GSubDetailID6 uniqueidentifier NULL
+    GSubDetailID6 uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantity decimal(18, 3) NULL,
+    Amount decimal(28, 2) NULL
 )
 GO

@@ -264,7 +264,9 @@ CREATE TABLE tblKala (
     GKalaID uniqueidentifier NOT NULL PRIMARY KEY,
     KalaNo nvarchar(50) NULL,
     KalaName nvarchar(200) NULL,
-    Vahed1 nvarchar(50) NULL
+    Vahed1 nvarchar(50) NULL,
+    InvKalaTypeID int NULL,
+    GroupName nvarchar(100) NULL
 )
 GO
 CREATE TABLE Visitor2Kala (

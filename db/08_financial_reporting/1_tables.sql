@@ -497,3 +497,19 @@ CREATE TABLE FR_PresentationSnapshotNoteRow (
     IsTotalRow bit NOT NULL
 )
 GO
+
+-- FinancialReportingDisclosureDAL (inventory note): the kinds of goods the inventory schedule is
+-- grouped by, and the goods lines of a stock receipt (tblReceiptStock).
+CREATE TABLE FR_InvKalaType (
+    InvKalaTypeID int NOT NULL PRIMARY KEY,
+    InvKalaTypeName nvarchar(100) NOT NULL
+)
+GO
+CREATE TABLE tblReceiptStockItems (
+    GReceiptStockItemsID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GReceiptStockID uniqueidentifier NOT NULL,
+    GKalaID uniqueidentifier NOT NULL,
+    Quantity decimal(18, 3) NOT NULL,
+    Amount decimal(28, 2) NOT NULL
+)
+GO

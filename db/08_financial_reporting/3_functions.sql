@@ -111,3 +111,24 @@ RETURN (
     WHERE r.ReportingRunID = @ReportingRunID AND rp.IsActive = 1
 )
 GO
+
+-- FinancialReportingDisclosureDAL (inventory note).
+-- The goods lines of a run's year up to its period end: receipts in, issues out (negative
+-- quantity and amount), each with its warehouse, goods and date.
+CREATE FUNCTION fn_FR_InventoryMovement (@ReportingRunID uniqueidentifier)
+RETURNS TABLE
+AS
+RETURN (
+    SELECT h.GInvID, i.GKalaID, h.ReceiptStockDate AS MoveDate, i.Quantity, i.Amount
+    FROM FR_ReportingRun r
+    INNER JOIN tblReceiptStock h ON h.FinancialYear = r.FinancialYear AND h.ReceiptStockDate <= r.PeriodEnd
+    INNER JOIN tblReceiptStockItems i ON i.GReceiptStockID = h.GReceiptStockID
+    WHERE r.ReportingRunID = @ReportingRunID
+    UNION ALL
+    SELECT h.GInvID, i.GKalaID, h.OrderStockDate, -ISNULL(i.Quantity, 0), -ISNULL(i.Amount, 0)
+    FROM FR_ReportingRun r
+    INNER JOIN tblOrderStock h ON h.FinancialYear = r.FinancialYear AND h.OrderStockDate <= r.PeriodEnd
+    INNER JOIN tblOrderStockItems i ON i.GOrderStockID = h.GOrderStockID
+    WHERE r.ReportingRunID = @ReportingRunID AND i.GKalaID IS NOT NULL
+)
+GO

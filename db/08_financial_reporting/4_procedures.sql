@@ -1565,3 +1565,138 @@ BEGIN
     ORDER BY sl.StatementCode, sl.DisplayOrder, sl.LineCode;
 END
 GO
+-- FinancialReportingDisclosureDAL (inventory note).
+
+-- The stock positions (warehouse and goods with a quantity or value left) at the end of the
+-- package's run (period role 1) and comparative run (period role 2), kept in #Pos by the callers.
+CREATE PROCEDURE usp_FR_DisclosureInventory_FillPositions
+    @DisclosurePackageNoteID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @RunID uniqueidentifier, @ComparativeRunID uniqueidentifier;
+    SELECT @RunID = p.ReportingRunID, @ComparativeRunID = p.ComparativeRunID
+    FROM FR_DisclosurePackageNote n
+    INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
+    WHERE n.DisclosurePackageNoteID = @DisclosurePackageNoteID;
+
+    INSERT INTO #Pos (PeriodRoleCode, GInvID, GKalaID, ClosingQuantity, ClosingValue, LastMovementDate, MovementCount)
+    SELECT 1, GInvID, GKalaID, SUM(Quantity), SUM(Amount), MAX(MoveDate), COUNT_BIG(*)
+    FROM dbo.fn_FR_InventoryMovement(@RunID)
+    GROUP BY GInvID, GKalaID
+    HAVING SUM(Quantity) <> 0 OR SUM(Amount) <> 0;
+    IF @ComparativeRunID IS NOT NULL
+        INSERT INTO #Pos (PeriodRoleCode, GInvID, GKalaID, ClosingQuantity, ClosingValue, LastMovementDate, MovementCount)
+        SELECT 2, GInvID, GKalaID, SUM(Quantity), SUM(Amount), MAX(MoveDate), COUNT_BIG(*)
+        FROM dbo.fn_FR_InventoryMovement(@ComparativeRunID)
+        GROUP BY GInvID, GKalaID
+        HAVING SUM(Quantity) <> 0 OR SUM(Amount) <> 0;
+
+    UPDATE p SET InvKalaTypeID = ISNULL(k.InvKalaTypeID, 0)
+    FROM #Pos p
+    LEFT JOIN tblKala k ON k.GKalaID = p.GKalaID;
+END
+GO
+-- The inventory note: per kind of goods the closing value of the positions at the end of each
+-- period, with the number of goods, warehouses, positions and negative positions, then the total
+-- row; comparative figures only when the package has a comparative run.
+CREATE PROCEDURE usp_FR_DisclosureInventory_SelectSummary
+    @DisclosurePackageNoteID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @HasComparative bit;
+    SELECT @HasComparative = CASE WHEN p.ComparativeRunID IS NULL THEN 0 ELSE 1 END
+    FROM FR_DisclosurePackageNote n
+    INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
+    WHERE n.DisclosurePackageNoteID = @DisclosurePackageNoteID;
+
+    CREATE TABLE #Pos (PeriodRoleCode tinyint, GInvID uniqueidentifier, GKalaID uniqueidentifier, InvKalaTypeID int,
+                       ClosingQuantity decimal(18, 3), ClosingValue decimal(28, 2), LastMovementDate nvarchar(10), MovementCount bigint);
+    EXEC dbo.usp_FR_DisclosureInventory_FillPositions @DisclosurePackageNoteID;
+
+    SELECT RowKey, InvKalaTypeID, RowTitleFa, CONVERT(int, ROW_NUMBER() OVER (ORDER BY IsTotalRow, InvKalaTypeID)) AS SortOrder,
+           CurrentAmount,
+           CASE WHEN @HasComparative = 1 THEN ComparativeAmount END AS ComparativeAmount,
+           CASE WHEN @HasComparative = 1 THEN CurrentAmount - ComparativeAmount END AS ChangeAmount,
+           CurrentItemCount, ComparativeItemCount, CurrentWarehouseCount, ComparativeWarehouseCount,
+           CurrentPositionCount, ComparativePositionCount, CurrentNegativePositionCount, ComparativeNegativePositionCount,
+           CAST(0 AS bit) AS IsReconciliationRow, IsTotalRow
+    FROM (SELECT CONVERT(nvarchar(36), p.InvKalaTypeID) AS RowKey, p.InvKalaTypeID, ISNULL(t.InvKalaTypeName, N'سایر') AS RowTitleFa,
+                 ISNULL(SUM(CASE WHEN p.PeriodRoleCode = 1 THEN p.ClosingValue END), 0) AS CurrentAmount,
+                 ISNULL(SUM(CASE WHEN p.PeriodRoleCode = 2 THEN p.ClosingValue END), 0) AS ComparativeAmount,
+                 COUNT(DISTINCT CASE WHEN p.PeriodRoleCode = 1 THEN p.GKalaID END) AS CurrentItemCount,
+                 COUNT(DISTINCT CASE WHEN p.PeriodRoleCode = 2 THEN p.GKalaID END) AS ComparativeItemCount,
+                 COUNT(DISTINCT CASE WHEN p.PeriodRoleCode = 1 THEN p.GInvID END) AS CurrentWarehouseCount,
+                 COUNT(DISTINCT CASE WHEN p.PeriodRoleCode = 2 THEN p.GInvID END) AS ComparativeWarehouseCount,
+                 SUM(CASE WHEN p.PeriodRoleCode = 1 THEN 1 ELSE 0 END) AS CurrentPositionCount,
+                 SUM(CASE WHEN p.PeriodRoleCode = 2 THEN 1 ELSE 0 END) AS ComparativePositionCount,
+                 SUM(CASE WHEN p.PeriodRoleCode = 1 AND p.ClosingQuantity < 0 THEN 1 ELSE 0 END) AS CurrentNegativePositionCount,
+                 SUM(CASE WHEN p.PeriodRoleCode = 2 AND p.ClosingQuantity < 0 THEN 1 ELSE 0 END) AS ComparativeNegativePositionCount,
+                 CAST(0 AS bit) AS IsTotalRow
+          FROM #Pos p
+          LEFT JOIN FR_InvKalaType t ON t.InvKalaTypeID = p.InvKalaTypeID
+          GROUP BY p.InvKalaTypeID, t.InvKalaTypeName
+          UNION ALL
+          SELECT N'TOTAL', NULL, N'جمع',
+                 ISNULL(SUM(CASE WHEN PeriodRoleCode = 1 THEN ClosingValue END), 0),
+                 ISNULL(SUM(CASE WHEN PeriodRoleCode = 2 THEN ClosingValue END), 0),
+                 COUNT(DISTINCT CASE WHEN PeriodRoleCode = 1 THEN GKalaID END),
+                 COUNT(DISTINCT CASE WHEN PeriodRoleCode = 2 THEN GKalaID END),
+                 COUNT(DISTINCT CASE WHEN PeriodRoleCode = 1 THEN GInvID END),
+                 COUNT(DISTINCT CASE WHEN PeriodRoleCode = 2 THEN GInvID END),
+                 SUM(CASE WHEN PeriodRoleCode = 1 THEN 1 ELSE 0 END),
+                 SUM(CASE WHEN PeriodRoleCode = 2 THEN 1 ELSE 0 END),
+                 SUM(CASE WHEN PeriodRoleCode = 1 AND ClosingQuantity < 0 THEN 1 ELSE 0 END),
+                 SUM(CASE WHEN PeriodRoleCode = 2 AND ClosingQuantity < 0 THEN 1 ELSE 0 END),
+                 CAST(1 AS bit)
+          FROM #Pos
+          HAVING COUNT(*) > 0) x
+    ORDER BY IsTotalRow, InvKalaTypeID;
+END
+GO
+-- One page of the stock positions at the end of each period (optionally of one kind of goods;
+-- period filter 0 both, 1 current, 2 comparative), each row carrying the counts of all, current,
+-- comparative and filtered rows.
+CREATE PROCEDURE usp_FR_DisclosureInventory_SelectDetailPaged
+    @DisclosurePackageNoteID uniqueidentifier,
+    @InvKalaTypeID int = NULL,
+    @PeriodFilterCode tinyint = 0,
+    @PageNumber int = 1,
+    @PageSize int = 50
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @All bigint, @Current bigint, @Comparative bigint, @Filtered bigint;
+    IF @PageNumber < 1 SET @PageNumber = 1;
+    IF @PageSize < 1 SET @PageSize = 50;
+
+    CREATE TABLE #Pos (PeriodRoleCode tinyint, GInvID uniqueidentifier, GKalaID uniqueidentifier, InvKalaTypeID int,
+                       ClosingQuantity decimal(18, 3), ClosingValue decimal(28, 2), LastMovementDate nvarchar(10), MovementCount bigint);
+    EXEC dbo.usp_FR_DisclosureInventory_FillPositions @DisclosurePackageNoteID;
+
+    SELECT @All = COUNT_BIG(*),
+           @Current = ISNULL(SUM(CASE WHEN PeriodRoleCode = 1 THEN 1 ELSE 0 END), 0),
+           @Comparative = ISNULL(SUM(CASE WHEN PeriodRoleCode = 2 THEN 1 ELSE 0 END), 0),
+           @Filtered = ISNULL(SUM(CASE WHEN (@InvKalaTypeID IS NULL OR InvKalaTypeID = @InvKalaTypeID)
+                                        AND (@PeriodFilterCode = 0 OR PeriodRoleCode = @PeriodFilterCode) THEN 1 ELSE 0 END), 0)
+    FROM #Pos;
+
+    SELECT @All AS AllRows, @Current AS CurrentRows, @Comparative AS ComparativeRows, @Filtered AS FilteredRows,
+           x.PeriodRoleCode, CASE x.PeriodRoleCode WHEN 1 THEN N'دوره جاری' ELSE N'دوره مقایسه‌ای' END AS PeriodTitle,
+           x.InvKalaTypeID, ISNULL(t.InvKalaTypeName, N'سایر') AS InvKalaTypeName, x.GInvID, i.InvCode, i.InvName,
+           x.GKalaID, k.KalaNo, k.KalaName, k.Vahed1 AS UnitName, k.GroupName,
+           x.ClosingQuantity, x.ClosingValue, x.LastMovementDate, x.MovementCount
+    FROM (SELECT p.*, ROW_NUMBER() OVER (ORDER BY p.PeriodRoleCode, p.InvKalaTypeID, i.InvCode, k.KalaNo) AS RowNo
+          FROM #Pos p
+          LEFT JOIN tblInv i ON i.GInvID = p.GInvID
+          LEFT JOIN tblKala k ON k.GKalaID = p.GKalaID
+          WHERE (@InvKalaTypeID IS NULL OR p.InvKalaTypeID = @InvKalaTypeID)
+            AND (@PeriodFilterCode = 0 OR p.PeriodRoleCode = @PeriodFilterCode)) x
+    LEFT JOIN FR_InvKalaType t ON t.InvKalaTypeID = x.InvKalaTypeID
+    LEFT JOIN tblInv i ON i.GInvID = x.GInvID
+    LEFT JOIN tblKala k ON k.GKalaID = x.GKalaID
+    WHERE x.RowNo > (@PageNumber - 1) * @PageSize AND x.RowNo <= @PageNumber * @PageSize
+    ORDER BY x.RowNo;
+END
+GO

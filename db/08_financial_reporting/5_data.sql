@@ -66,3 +66,9 @@ INSERT INTO FR_DisclosureDefinition (DisclosureDefinitionID, TaxonomyVersionID, 
 INSERT INTO FR_DisclosureDefinition (DisclosureDefinitionID, TaxonomyVersionID, DisclosureCode, TitleFa, NoteTypeCode, SourceModeCode, ManualContentRequired, DisplayOrder, ScheduleTitleFa) VALUES ('F8000000-0000-0000-0000-000000000602', 'F8000000-0000-0000-0000-000000000011', 'N-CASH', N'موجودی نقد', 2, 1, 0, 20, N'جزئیات موجودی نقد')
 INSERT INTO FR_DisclosureDefinition (DisclosureDefinitionID, TaxonomyVersionID, DisclosureCode, TitleFa, NoteTypeCode, SourceModeCode, ManualContentRequired, DisplayOrder, ScheduleTitleFa) VALUES ('F8000000-0000-0000-0000-000000000603', 'F8000000-0000-0000-0000-000000000011', 'N-REV', N'درآمد عملیاتی', 2, 1, 0, 30, NULL)
 GO
+-- FinancialReportingDisclosureDAL (inventory note): kinds of goods.
+INSERT INTO FR_InvKalaType (InvKalaTypeID, InvKalaTypeName) VALUES (1, N'مواد اولیه')
+INSERT INTO FR_InvKalaType (InvKalaTypeID, InvKalaTypeName) VALUES (2, N'کالای در جریان ساخت')
+INSERT INTO FR_InvKalaType (InvKalaTypeID, InvKalaTypeName) VALUES (3, N'کالای ساخته شده')
+INSERT INTO FR_InvKalaType (InvKalaTypeID, InvKalaTypeName) VALUES (4, N'کالای خریداری شده برای فروش')
+GO
