@@ -644,14 +644,14 @@ namespace CaldaNia.Tests
             }
         }
 
-        /// <summary>The first note of a package over the year's run and its January run.</summary>
-        static Guid NoteOfYearAndJanuary(int year)
+        /// <summary>The cash note of a package over a run from @from to the year's end and the January run.</summary>
+        static Guid NoteOfYearAndJanuary(int year, string from = "1403/01/01")
         {
             FinancialCalculationResultModel january = FinancialReportingCalculationDAL.CalculateCore(year, "1403/01/01", "1403/01/31");
-            FinancialCalculationResultModel rest = FinancialReportingCalculationDAL.CalculateCore(year, "1403/01/01", "1403/12/29");
+            FinancialCalculationResultModel rest = FinancialReportingCalculationDAL.CalculateCore(year, from, "1403/12/29");
             FinancialDisclosurePackageModel package = FinancialReportingDisclosureDAL.EnsurePackage(rest.ReportingRunID, january.ReportingRunID,
                 new Guid("F8000000-0000-0000-0000-000000000501"), false);
-            return FinancialReportingDisclosureDAL.SelectNotes(package.DisclosurePackageID)[0].DisclosurePackageNoteID;
+            return FinancialReportingDisclosureDAL.SelectNotes(package.DisclosurePackageID).Single(n => n.DisclosureCode == "N-CASH").DisclosurePackageNoteID;
         }
 
         [Fact]
@@ -717,6 +717,76 @@ namespace CaldaNia.Tests
             FinancialInventoryDetailRowModel january = FinancialReportingDisclosureDAL.SelectInventoryDetailPage(note, null, 2, 1, 10).Rows.Single();
             Assert.Equal(raw, january.GKalaID);
             Assert.Equal(1000, january.ClosingValue);
+        }
+
+        /// <summary>
+        /// A year whose cash note also carries a fixed asset's cost and accumulated-depreciation
+        /// accounts; the asset (of a new kind) is bought for 1000 and depreciated by 100 in
+        /// January, then depreciated by 50, added to by 300 and partly disposed of for 200.
+        /// </summary>
+        static (Guid Note, Guid Kind, Guid Asset, string Code) AssetYear()
+        {
+            var y = MappedYear();
+            string code = Guid.NewGuid().ToString("N").Substring(0, 10);
+            FinancialMappingSetModel draft = FinancialReportingMappingCommandDAL.EnsureEditableMappingSet(y.Year, CurrentVersion, null);
+            Guid cost = Account(), dep = Account();
+            Map(draft.MappingSetID, cost, "FS.SFP.A.CASH");
+            Map(draft.MappingSetID, dep, "FS.SFP.A.CASH");
+            Guid group = DetailGroupData.Insert("FR assets " + code, "1", "999", "", 2, Guid.Empty);
+            Guid detail = SubDetailGroupDAL.Insert(group, "Asset " + code, "", "1", code, 0, Guid.Empty);
+            Guid kind = Guid.NewGuid(), asset = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblChattelsKind (GChattelsKindID, ChattelsKindName, GDepreciationAccID) VALUES (@ID, @Name, @Dep)",
+                ("@ID", kind), ("@Name", "Kind " + code), ("@Dep", dep));
+            StandInFixture.Execute("INSERT INTO tblChattels (GChattelsID, GChattelsKindID, ChattelsNo, PlaqueNo, ChattelsName, AcquisitionDate, DisposalDate, GSubDetailID) " +
+                "VALUES (@ID, @Kind, @No, N'P1', N'Truck', N'1403/01/05', N'1403/05/01', @Detail)",
+                ("@ID", asset), ("@Kind", kind), ("@No", code), ("@Detail", detail));
+
+            Voucher(y.Year, "1403/01/05", cost, y.Capital, 1000, debitSubDetail: detail);
+            Voucher(y.Year, "1403/01/20", y.Expense, dep, 100, creditSubDetail: detail);
+            Voucher(y.Year, "1403/02/10", y.Expense, dep, 50, creditSubDetail: detail);
+            Voucher(y.Year, "1403/03/01", cost, y.Capital, 300, debitSubDetail: detail);
+            Voucher(y.Year, "1403/05/01", y.Cash, cost, 200, creditSubDetail: detail);
+            return (NoteOfYearAndJanuary(y.Year, "1403/02/01"), kind, asset, code);
+        }
+
+        [Fact]
+        public void Fixed_asset_note_moves_each_kind_from_opening_to_closing_net()
+        {
+            var a = AssetYear();
+            List<FinancialPpeSummaryRowModel> summary = FinancialReportingDisclosureDAL.SelectPpeSummary(a.Note);
+            FinancialPpeSummaryRowModel row = summary.Single(r => r.GChattelsKindID == a.Kind);
+            Assert.Equal(900, row.CurrentOpeningNet);
+            Assert.Equal(300, row.CurrentAdditions);
+            Assert.Equal(50, row.CurrentDepreciation);
+            Assert.Equal(200, row.CurrentDisposals);
+            Assert.Equal(950, row.CurrentClosingNet);
+            Assert.Equal(0, row.ComparativeOpeningNet);
+            Assert.Equal(1000, row.ComparativeAdditions);
+            Assert.Equal(900, row.ComparativeClosingNet);
+            Assert.Equal(1, row.CurrentDisposalCount);
+            Assert.Equal(0, row.ComparativeDisposalCount);
+            Assert.True(summary.Last().IsTotalRow);
+            Assert.Equal(950, summary.Last().CurrentClosingNet);
+        }
+
+        [Fact]
+        public void Fixed_asset_note_pages_each_asset_per_period_with_gross_depreciation_and_status()
+        {
+            var a = AssetYear();
+            FinancialPpeDetailPageModel page = FinancialReportingDisclosureDAL.SelectPpeDetailPage(a.Note, a.Kind, 0, 1, 10);
+            Assert.Equal(2, page.AllRows);
+            Assert.Equal(1, page.CurrentRows);
+            Assert.Equal(2, page.FilteredRows);
+            FinancialPpeDetailRowModel current = page.Rows[0], january = page.Rows[1];
+            Assert.Equal(a.Asset, current.GChattelsID);
+            Assert.Equal(a.Code, current.ChattelsNo);
+            Assert.Equal(1100, current.ClosingGross);
+            Assert.Equal(150, current.ClosingAccumDep);
+            Assert.Equal(950, current.ClosingNet);
+            Assert.NotEqual(current.StatusTitle, january.StatusTitle);   // disposed of in 1403/05, after January
+            Assert.Equal(100, january.Depreciation);
+            Assert.Single(FinancialReportingDisclosureDAL.SelectPpeDetailPage(a.Note, a.Kind, 2, 1, 10).Rows);
+            Assert.Empty(FinancialReportingDisclosureDAL.SelectPpeDetailPage(a.Note, Guid.NewGuid(), 0, 1, 10).Rows);
         }
 }
 }

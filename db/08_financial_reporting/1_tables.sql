@@ -513,3 +513,24 @@ CREATE TABLE tblReceiptStockItems (
     Amount decimal(28, 2) NOT NULL
 )
 GO
+
+-- FinancialReportingDisclosureDAL (fixed-asset note): kinds of fixed assets, each with its
+-- accumulated-depreciation account, and the assets, each carried on voucher lines by its detail
+-- ledger item (GSubDetailID).
+CREATE TABLE tblChattelsKind (
+    GChattelsKindID uniqueidentifier NOT NULL PRIMARY KEY,
+    ChattelsKindName nvarchar(100) NOT NULL,
+    GDepreciationAccID uniqueidentifier NULL
+)
+GO
+CREATE TABLE tblChattels (
+    GChattelsID uniqueidentifier NOT NULL PRIMARY KEY,
+    GChattelsKindID uniqueidentifier NULL,
+    ChattelsNo nvarchar(20) NULL,
+    PlaqueNo nvarchar(20) NULL,
+    ChattelsName nvarchar(200) NULL,
+    AcquisitionDate nvarchar(10) NULL,
+    DisposalDate nvarchar(10) NULL,
+    GSubDetailID uniqueidentifier NULL
+)
+GO

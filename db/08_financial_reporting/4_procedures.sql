@@ -1700,3 +1700,155 @@ BEGIN
     ORDER BY x.RowNo;
 END
 GO
+-- FinancialReportingDisclosureDAL (fixed-asset note).
+
+-- The movement of each fixed asset in the package's run (period role 1) and comparative run
+-- (period role 2), from the voucher lines behind the note that carry the asset's detail ledger
+-- item: before the run's period they make the opening net amount; in it, debits of the cost
+-- accounts are additions, their credits disposals, and credits less debits of the kind's
+-- accumulated-depreciation account the depreciation. Kept in #Asset by the callers.
+CREATE PROCEDURE usp_FR_DisclosurePPE_FillAssets
+    @DisclosurePackageNoteID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    INSERT INTO #Asset (PeriodRoleCode, GChattelsID, GChattelsKindID, PeriodEnd, OpeningNet, Additions, Depreciation, Disposals, ClosingGross, ClosingAccumDep)
+    SELECT PeriodRoleCode, GChattelsID, GChattelsKindID, MAX(PeriodEnd),
+           SUM(CASE WHEN InPeriod = 0 THEN Debit - Credit ELSE 0 END),
+           SUM(CASE WHEN InPeriod = 1 AND IsDep = 0 THEN Debit ELSE 0 END),
+           SUM(CASE WHEN InPeriod = 1 AND IsDep = 1 THEN Credit - Debit ELSE 0 END),
+           SUM(CASE WHEN InPeriod = 1 AND IsDep = 0 THEN Credit ELSE 0 END),
+           SUM(CASE WHEN IsDep = 0 THEN Debit - Credit ELSE 0 END),
+           SUM(CASE WHEN IsDep = 1 THEN Credit - Debit ELSE 0 END)
+    FROM (SELECT t.PeriodRoleCode, a.GChattelsID, a.GChattelsKindID, r.PeriodEnd, t.Debit, t.Credit,
+                 CASE WHEN h.SanadDate >= r.PeriodStart THEN 1 ELSE 0 END AS InPeriod,
+                 CASE WHEN k.GDepreciationAccID = t.GAccID THEN 1 ELSE 0 END AS IsDep
+          FROM dbo.fn_FR_DisclosureNoteTrace(@DisclosurePackageNoteID) t
+          INNER JOIN FR_DisclosurePackageNote n ON n.DisclosurePackageNoteID = @DisclosurePackageNoteID
+          INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
+          INNER JOIN FR_ReportingRun r ON r.ReportingRunID = CASE WHEN t.PeriodRoleCode = 1 THEN p.ReportingRunID ELSE p.ComparativeRunID END
+          INNER JOIN tblSanad h ON h.GSanadID = t.GSanadID
+          INNER JOIN tblSanadrad sr ON sr.GSanadradID = t.GSanadradID
+          INNER JOIN tblChattels a ON a.GSubDetailID = sr.GSubDetailID
+          LEFT JOIN tblChattelsKind k ON k.GChattelsKindID = a.GChattelsKindID) m
+    GROUP BY PeriodRoleCode, GChattelsID, GChattelsKindID;
+END
+GO
+-- The fixed-asset note: per kind of asset the opening net amount, additions, revaluation,
+-- depreciation, disposals and closing net amount of each period, with the number of assets and of
+-- those with additions and disposals, then the total row; comparative figures only when the
+-- package has a comparative run.
+CREATE PROCEDURE usp_FR_DisclosurePPE_SelectSummary
+    @DisclosurePackageNoteID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @HasComparative bit;
+    SELECT @HasComparative = CASE WHEN p.ComparativeRunID IS NULL THEN 0 ELSE 1 END
+    FROM FR_DisclosurePackageNote n
+    INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
+    WHERE n.DisclosurePackageNoteID = @DisclosurePackageNoteID;
+
+    CREATE TABLE #Asset (PeriodRoleCode tinyint, GChattelsID uniqueidentifier, GChattelsKindID uniqueidentifier, PeriodEnd char(10),
+                         OpeningNet decimal(28, 2), Additions decimal(28, 2), Depreciation decimal(28, 2), Disposals decimal(28, 2),
+                         ClosingGross decimal(28, 2), ClosingAccumDep decimal(28, 2));
+    EXEC dbo.usp_FR_DisclosurePPE_FillAssets @DisclosurePackageNoteID;
+
+    SELECT RowKey, GChattelsKindID, RowTitleFa, CONVERT(int, ROW_NUMBER() OVER (ORDER BY IsTotalRow, RowTitleFa)) AS SortOrder,
+           CurOpen AS CurrentOpeningNet, CurAdd AS CurrentAdditions, CAST(0 AS decimal(28, 2)) AS CurrentRevaluation,
+           CurDep AS CurrentDepreciation, CurDisp AS CurrentDisposals, CurOpen + CurAdd - CurDep - CurDisp AS CurrentClosingNet,
+           CASE WHEN @HasComparative = 1 THEN CmpOpen END AS ComparativeOpeningNet,
+           CASE WHEN @HasComparative = 1 THEN CmpAdd END AS ComparativeAdditions,
+           CASE WHEN @HasComparative = 1 THEN CAST(0 AS decimal(28, 2)) END AS ComparativeRevaluation,
+           CASE WHEN @HasComparative = 1 THEN CmpDep END AS ComparativeDepreciation,
+           CASE WHEN @HasComparative = 1 THEN CmpDisp END AS ComparativeDisposals,
+           CASE WHEN @HasComparative = 1 THEN CmpOpen + CmpAdd - CmpDep - CmpDisp END AS ComparativeClosingNet,
+           CurrentAssetCount, ComparativeAssetCount, CurrentAdditionCount, ComparativeAdditionCount,
+           CurrentDisposalCount, ComparativeDisposalCount, CAST(0 AS bit) AS IsReconciliationRow, IsTotalRow
+    FROM (SELECT CONVERT(nvarchar(36), a.GChattelsKindID) AS RowKey, a.GChattelsKindID, ISNULL(k.ChattelsKindName, N'سایر') AS RowTitleFa,
+                 ISNULL(SUM(CASE WHEN a.PeriodRoleCode = 1 THEN a.OpeningNet END), 0) AS CurOpen,
+                 ISNULL(SUM(CASE WHEN a.PeriodRoleCode = 1 THEN a.Additions END), 0) AS CurAdd,
+                 ISNULL(SUM(CASE WHEN a.PeriodRoleCode = 1 THEN a.Depreciation END), 0) AS CurDep,
+                 ISNULL(SUM(CASE WHEN a.PeriodRoleCode = 1 THEN a.Disposals END), 0) AS CurDisp,
+                 ISNULL(SUM(CASE WHEN a.PeriodRoleCode = 2 THEN a.OpeningNet END), 0) AS CmpOpen,
+                 ISNULL(SUM(CASE WHEN a.PeriodRoleCode = 2 THEN a.Additions END), 0) AS CmpAdd,
+                 ISNULL(SUM(CASE WHEN a.PeriodRoleCode = 2 THEN a.Depreciation END), 0) AS CmpDep,
+                 ISNULL(SUM(CASE WHEN a.PeriodRoleCode = 2 THEN a.Disposals END), 0) AS CmpDisp,
+                 SUM(CASE WHEN a.PeriodRoleCode = 1 THEN 1 ELSE 0 END) AS CurrentAssetCount,
+                 SUM(CASE WHEN a.PeriodRoleCode = 2 THEN 1 ELSE 0 END) AS ComparativeAssetCount,
+                 SUM(CASE WHEN a.PeriodRoleCode = 1 AND a.Additions <> 0 THEN 1 ELSE 0 END) AS CurrentAdditionCount,
+                 SUM(CASE WHEN a.PeriodRoleCode = 2 AND a.Additions <> 0 THEN 1 ELSE 0 END) AS ComparativeAdditionCount,
+                 SUM(CASE WHEN a.PeriodRoleCode = 1 AND a.Disposals <> 0 THEN 1 ELSE 0 END) AS CurrentDisposalCount,
+                 SUM(CASE WHEN a.PeriodRoleCode = 2 AND a.Disposals <> 0 THEN 1 ELSE 0 END) AS ComparativeDisposalCount,
+                 CAST(0 AS bit) AS IsTotalRow
+          FROM #Asset a
+          LEFT JOIN tblChattelsKind k ON k.GChattelsKindID = a.GChattelsKindID
+          GROUP BY a.GChattelsKindID, k.ChattelsKindName
+          UNION ALL
+          SELECT N'TOTAL', NULL, N'جمع',
+                 ISNULL(SUM(CASE WHEN PeriodRoleCode = 1 THEN OpeningNet END), 0),
+                 ISNULL(SUM(CASE WHEN PeriodRoleCode = 1 THEN Additions END), 0),
+                 ISNULL(SUM(CASE WHEN PeriodRoleCode = 1 THEN Depreciation END), 0),
+                 ISNULL(SUM(CASE WHEN PeriodRoleCode = 1 THEN Disposals END), 0),
+                 ISNULL(SUM(CASE WHEN PeriodRoleCode = 2 THEN OpeningNet END), 0),
+                 ISNULL(SUM(CASE WHEN PeriodRoleCode = 2 THEN Additions END), 0),
+                 ISNULL(SUM(CASE WHEN PeriodRoleCode = 2 THEN Depreciation END), 0),
+                 ISNULL(SUM(CASE WHEN PeriodRoleCode = 2 THEN Disposals END), 0),
+                 SUM(CASE WHEN PeriodRoleCode = 1 THEN 1 ELSE 0 END),
+                 SUM(CASE WHEN PeriodRoleCode = 2 THEN 1 ELSE 0 END),
+                 SUM(CASE WHEN PeriodRoleCode = 1 AND Additions <> 0 THEN 1 ELSE 0 END),
+                 SUM(CASE WHEN PeriodRoleCode = 2 AND Additions <> 0 THEN 1 ELSE 0 END),
+                 SUM(CASE WHEN PeriodRoleCode = 1 AND Disposals <> 0 THEN 1 ELSE 0 END),
+                 SUM(CASE WHEN PeriodRoleCode = 2 AND Disposals <> 0 THEN 1 ELSE 0 END),
+                 CAST(1 AS bit)
+          FROM #Asset
+          HAVING COUNT(*) > 0) x
+    ORDER BY IsTotalRow, RowTitleFa;
+END
+GO
+-- One page of the fixed assets' movement in each period (optionally of one kind of asset; period
+-- filter 0 both, 1 current, 2 comparative), each row carrying the counts of all, current,
+-- comparative and filtered rows. An asset disposed of by the period's end is shown as disposed.
+CREATE PROCEDURE usp_FR_DisclosurePPE_SelectDetailPaged
+    @DisclosurePackageNoteID uniqueidentifier,
+    @GChattelsKindID uniqueidentifier = NULL,
+    @PeriodFilterCode tinyint = 0,
+    @PageNumber int = 1,
+    @PageSize int = 50
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @All bigint, @Current bigint, @Comparative bigint, @Filtered bigint;
+    IF @PageNumber < 1 SET @PageNumber = 1;
+    IF @PageSize < 1 SET @PageSize = 50;
+
+    CREATE TABLE #Asset (PeriodRoleCode tinyint, GChattelsID uniqueidentifier, GChattelsKindID uniqueidentifier, PeriodEnd char(10),
+                         OpeningNet decimal(28, 2), Additions decimal(28, 2), Depreciation decimal(28, 2), Disposals decimal(28, 2),
+                         ClosingGross decimal(28, 2), ClosingAccumDep decimal(28, 2));
+    EXEC dbo.usp_FR_DisclosurePPE_FillAssets @DisclosurePackageNoteID;
+
+    SELECT @All = COUNT_BIG(*),
+           @Current = ISNULL(SUM(CASE WHEN PeriodRoleCode = 1 THEN 1 ELSE 0 END), 0),
+           @Comparative = ISNULL(SUM(CASE WHEN PeriodRoleCode = 2 THEN 1 ELSE 0 END), 0),
+           @Filtered = ISNULL(SUM(CASE WHEN (@GChattelsKindID IS NULL OR GChattelsKindID = @GChattelsKindID)
+                                        AND (@PeriodFilterCode = 0 OR PeriodRoleCode = @PeriodFilterCode) THEN 1 ELSE 0 END), 0)
+    FROM #Asset;
+
+    SELECT @All AS AllRows, @Current AS CurrentRows, @Comparative AS ComparativeRows, @Filtered AS FilteredRows,
+           x.PeriodRoleCode, CASE x.PeriodRoleCode WHEN 1 THEN N'دوره جاری' ELSE N'دوره مقایسه‌ای' END AS PeriodTitle,
+           x.GChattelsID, x.GChattelsKindID, ISNULL(k.ChattelsKindName, N'سایر') AS ChattelsKindName,
+           x.ChattelsNo, x.PlaqueNo, x.ChattelsName, x.AcquisitionDate, x.DisposalDate,
+           x.OpeningNet, x.Additions, CAST(0 AS decimal(28, 2)) AS Revaluation, x.Depreciation, x.Disposals,
+           x.ClosingGross, x.ClosingAccumDep, x.ClosingGross - x.ClosingAccumDep AS ClosingNet,
+           CASE WHEN x.DisposalDate IS NOT NULL AND x.DisposalDate <= x.PeriodEnd THEN N'واگذار شده' ELSE N'در حال بهره‌برداری' END AS StatusTitle
+    FROM (SELECT a.*, c.ChattelsNo, c.PlaqueNo, c.ChattelsName, c.AcquisitionDate, c.DisposalDate,
+                 ROW_NUMBER() OVER (ORDER BY a.PeriodRoleCode, c.ChattelsNo) AS RowNo
+          FROM #Asset a
+          INNER JOIN tblChattels c ON c.GChattelsID = a.GChattelsID
+          WHERE (@GChattelsKindID IS NULL OR a.GChattelsKindID = @GChattelsKindID)
+            AND (@PeriodFilterCode = 0 OR a.PeriodRoleCode = @PeriodFilterCode)) x
+    LEFT JOIN tblChattelsKind k ON k.GChattelsKindID = x.GChattelsKindID
+    WHERE x.RowNo > (@PageNumber - 1) * @PageSize AND x.RowNo <= @PageNumber * @PageSize
+    ORDER BY x.RowNo;
+END
+GO
