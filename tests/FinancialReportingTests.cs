@@ -645,13 +645,14 @@ namespace CaldaNia.Tests
         }
 
         /// <summary>The cash note of a package over a run from @from to the year's end and the January run.</summary>
-        static Guid NoteOfYearAndJanuary(int year, string from = "1403/01/01")
+        static (Guid Note, Guid Run, Guid January) NoteOfYearAndJanuary(int year, string from = "1403/01/01")
         {
             FinancialCalculationResultModel january = FinancialReportingCalculationDAL.CalculateCore(year, "1403/01/01", "1403/01/31");
             FinancialCalculationResultModel rest = FinancialReportingCalculationDAL.CalculateCore(year, from, "1403/12/29");
             FinancialDisclosurePackageModel package = FinancialReportingDisclosureDAL.EnsurePackage(rest.ReportingRunID, january.ReportingRunID,
                 new Guid("F8000000-0000-0000-0000-000000000501"), false);
-            return FinancialReportingDisclosureDAL.SelectNotes(package.DisclosurePackageID).Single(n => n.DisclosureCode == "N-CASH").DisclosurePackageNoteID;
+            return (FinancialReportingDisclosureDAL.SelectNotes(package.DisclosurePackageID).Single(n => n.DisclosureCode == "N-CASH").DisclosurePackageNoteID,
+                    rest.ReportingRunID, january.ReportingRunID);
         }
 
         [Fact]
@@ -665,7 +666,7 @@ namespace CaldaNia.Tests
             Stock(y.Year, "1403/02/10", w1, raw, -4, 400);
             Stock(y.Year, "1403/03/01", w2, made, 5, 500);
             Stock(y.Year, "1403/03/05", w1, made, -2, 200);
-            Guid note = NoteOfYearAndJanuary(y.Year);
+            Guid note = NoteOfYearAndJanuary(y.Year).Note;
 
             List<FinancialInventorySummaryRowModel> summary = FinancialReportingDisclosureDAL.SelectInventorySummary(note);
             FinancialInventorySummaryRowModel rawRow = summary.Single(r => r.InvKalaTypeID == 1);
@@ -698,7 +699,7 @@ namespace CaldaNia.Tests
             Stock(y.Year, "1403/03/01", w2, made, 5, 500);
             Stock(y.Year, "1403/03/05", w1, made, -2, 200);
             Stock(y.Year, "1403/03/09", w2, made, -1, 100);
-            Guid note = NoteOfYearAndJanuary(y.Year);
+            Guid note = NoteOfYearAndJanuary(y.Year).Note;
 
             FinancialInventoryDetailPageModel page = FinancialReportingDisclosureDAL.SelectInventoryDetailPage(note, 3, 1, 1, 1);
             Assert.Equal(3, page.AllRows);
@@ -724,7 +725,7 @@ namespace CaldaNia.Tests
         /// accounts; the asset (of a new kind) is bought for 1000 and depreciated by 100 in
         /// January, then depreciated by 50, added to by 300 and partly disposed of for 200.
         /// </summary>
-        static (Guid Note, Guid Kind, Guid Asset, string Code) AssetYear()
+        static ((Guid Note, Guid Run, Guid January) Package, Guid Kind, Guid Asset, string Code) AssetYear()
         {
             var y = MappedYear();
             string code = Guid.NewGuid().ToString("N").Substring(0, 10);
@@ -753,7 +754,7 @@ namespace CaldaNia.Tests
         public void Fixed_asset_note_moves_each_kind_from_opening_to_closing_net()
         {
             var a = AssetYear();
-            List<FinancialPpeSummaryRowModel> summary = FinancialReportingDisclosureDAL.SelectPpeSummary(a.Note);
+            List<FinancialPpeSummaryRowModel> summary = FinancialReportingDisclosureDAL.SelectPpeSummary(a.Package.Note);
             FinancialPpeSummaryRowModel row = summary.Single(r => r.GChattelsKindID == a.Kind);
             Assert.Equal(900, row.CurrentOpeningNet);
             Assert.Equal(300, row.CurrentAdditions);
@@ -773,7 +774,7 @@ namespace CaldaNia.Tests
         public void Fixed_asset_note_pages_each_asset_per_period_with_gross_depreciation_and_status()
         {
             var a = AssetYear();
-            FinancialPpeDetailPageModel page = FinancialReportingDisclosureDAL.SelectPpeDetailPage(a.Note, a.Kind, 0, 1, 10);
+            FinancialPpeDetailPageModel page = FinancialReportingDisclosureDAL.SelectPpeDetailPage(a.Package.Note, a.Kind, 0, 1, 10);
             Assert.Equal(2, page.AllRows);
             Assert.Equal(1, page.CurrentRows);
             Assert.Equal(2, page.FilteredRows);
@@ -785,8 +786,40 @@ namespace CaldaNia.Tests
             Assert.Equal(950, current.ClosingNet);
             Assert.NotEqual(current.StatusTitle, january.StatusTitle);   // disposed of in 1403/05, after January
             Assert.Equal(100, january.Depreciation);
-            Assert.Single(FinancialReportingDisclosureDAL.SelectPpeDetailPage(a.Note, a.Kind, 2, 1, 10).Rows);
-            Assert.Empty(FinancialReportingDisclosureDAL.SelectPpeDetailPage(a.Note, Guid.NewGuid(), 0, 1, 10).Rows);
+            Assert.Single(FinancialReportingDisclosureDAL.SelectPpeDetailPage(a.Package.Note, a.Kind, 2, 1, 10).Rows);
+            Assert.Empty(FinancialReportingDisclosureDAL.SelectPpeDetailPage(a.Package.Note, Guid.NewGuid(), 0, 1, 10).Rows);
+        }
+
+        [Fact]
+        public void Snapshot_freezes_the_fixed_asset_schedule_for_print()
+        {
+            var a = AssetYear();
+            FinancialPresentationSnapshotModel snapshot = FinancialReportingCalculationDAL.CreatePresentationSnapshot(a.Package.Run, a.Package.January,
+                new Guid("F8000000-0000-0000-0000-000000000501"), 1, null);
+            List<FinancialPresentationPrintPPERowModel> schedule = FinancialReportingPrintDAL.SelectPPESchedule(snapshot.PresentationSnapshotID);
+            FinancialPresentationPrintPPERowModel row = schedule.Single(r => r.GChattelsKindID == a.Kind);
+            Assert.Equal(950, row.CurrentClosingNet);
+            Assert.Equal(900, row.ComparativeClosingNet);
+            Assert.True(schedule.Last().IsTotalRow);
+        }
+
+        [Fact]
+        public void Snapshot_freezes_the_inventory_schedule_as_it_stood()
+        {
+            var y = MappedYear();
+            string code = Guid.NewGuid().ToString("N").Substring(0, 10);
+            Guid w = Warehouse(code), goods = Goods(code, 4);
+            Stock(y.Year, "1403/03/01", w, goods, 5, 500);
+            var p = NoteOfYearAndJanuary(y.Year);
+            FinancialPresentationSnapshotModel snapshot = FinancialReportingCalculationDAL.CreatePresentationSnapshot(p.Run, null,
+                new Guid("F8000000-0000-0000-0000-000000000501"), 1, null);
+            Stock(y.Year, "1403/03/02", w, goods, -1, 100);   // after the snapshot
+
+            List<FinancialInventorySummaryRowModel> schedule = FinancialReportingPrintDAL.SelectInventorySchedule(snapshot.PresentationSnapshotID);
+            Assert.Equal(new int?[] { 4, null }, schedule.Select(r => r.InvKalaTypeID));
+            Assert.Equal(500, schedule[0].CurrentAmount);
+            Assert.Null(schedule[0].ComparativeAmount);
+            Assert.Equal(400, FinancialReportingDisclosureDAL.SelectInventorySummary(p.Note)[0].CurrentAmount);
         }
 }
 }

@@ -534,3 +534,55 @@ CREATE TABLE tblChattels (
     GSubDetailID uniqueidentifier NULL
 )
 GO
+
+-- FinancialReportingPrintDAL (inventory and fixed-asset schedules): the inventory and fixed-asset
+-- note summaries as a snapshot froze them.
+CREATE TABLE FR_PresentationSnapshotInventoryRow (
+    PresentationSnapshotID uniqueidentifier NOT NULL,
+    RowKey nvarchar(36) NOT NULL,
+    InvKalaTypeID int NULL,
+    RowTitleFa nvarchar(300) NULL,
+    SortOrder int NOT NULL,
+    CurrentAmount decimal(28, 2) NOT NULL,
+    ComparativeAmount decimal(28, 2) NULL,
+    ChangeAmount decimal(28, 2) NULL,
+    CurrentItemCount int NOT NULL,
+    ComparativeItemCount int NOT NULL,
+    CurrentWarehouseCount int NOT NULL,
+    ComparativeWarehouseCount int NOT NULL,
+    CurrentPositionCount int NOT NULL,
+    ComparativePositionCount int NOT NULL,
+    CurrentNegativePositionCount int NOT NULL,
+    ComparativeNegativePositionCount int NOT NULL,
+    IsReconciliationRow bit NOT NULL,
+    IsTotalRow bit NOT NULL
+)
+GO
+CREATE TABLE FR_PresentationSnapshotPPERow (
+    PresentationSnapshotID uniqueidentifier NOT NULL,
+    RowKey nvarchar(36) NOT NULL,
+    GChattelsKindID uniqueidentifier NULL,
+    RowTitleFa nvarchar(300) NULL,
+    SortOrder int NOT NULL,
+    CurrentOpeningNet decimal(28, 2) NOT NULL,
+    CurrentAdditions decimal(28, 2) NOT NULL,
+    CurrentRevaluation decimal(28, 2) NOT NULL,
+    CurrentDepreciation decimal(28, 2) NOT NULL,
+    CurrentDisposals decimal(28, 2) NOT NULL,
+    CurrentClosingNet decimal(28, 2) NOT NULL,
+    ComparativeOpeningNet decimal(28, 2) NULL,
+    ComparativeAdditions decimal(28, 2) NULL,
+    ComparativeRevaluation decimal(28, 2) NULL,
+    ComparativeDepreciation decimal(28, 2) NULL,
+    ComparativeDisposals decimal(28, 2) NULL,
+    ComparativeClosingNet decimal(28, 2) NULL,
+    CurrentAssetCount int NOT NULL,
+    ComparativeAssetCount int NOT NULL,
+    CurrentAdditionCount int NOT NULL,
+    ComparativeAdditionCount int NOT NULL,
+    CurrentDisposalCount int NOT NULL,
+    ComparativeDisposalCount int NOT NULL,
+    IsReconciliationRow bit NOT NULL,
+    IsTotalRow bit NOT NULL
+)
+GO

@@ -592,7 +592,8 @@ BEGIN
     WHERE s.PresentationSnapshotID = @SnapshotID;
 END
 GO
--- The notes of the newest disclosure package of the snapshot's run and profile, as they read now.
+-- The notes of the newest disclosure package of the snapshot's run and profile, as they read now
+-- (with its inventory and fixed-asset schedules).
 CREATE PROCEDURE usp_FR_DisclosureNoteContent_FreezeSnapshot
     @PresentationSnapshotID uniqueidentifier
 AS
@@ -608,6 +609,8 @@ BEGIN
 
     DELETE FROM FR_PresentationSnapshotNote WHERE PresentationSnapshotID = @PresentationSnapshotID;
     DELETE FROM FR_PresentationSnapshotNoteRow WHERE PresentationSnapshotID = @PresentationSnapshotID;
+    DELETE FROM FR_PresentationSnapshotInventoryRow WHERE PresentationSnapshotID = @PresentationSnapshotID;
+    DELETE FROM FR_PresentationSnapshotPPERow WHERE PresentationSnapshotID = @PresentationSnapshotID;
     IF @PackageID IS NULL
         RETURN;
 
@@ -643,6 +646,8 @@ BEGIN
     FROM FR_PresentationSnapshotNoteRow
     WHERE PresentationSnapshotID = @PresentationSnapshotID
     GROUP BY NoteCode;
+
+    EXEC dbo.usp_FR_DisclosureSchedules_FreezeSnapshot @PresentationSnapshotID, @PackageID, @HasComparative;
 END
 GO
 -- Each active related party's balances over the snapshot run's year.
@@ -1597,24 +1602,12 @@ BEGIN
     LEFT JOIN tblKala k ON k.GKalaID = p.GKalaID;
 END
 GO
--- The inventory note: per kind of goods the closing value of the positions at the end of each
--- period, with the number of goods, warehouses, positions and negative positions, then the total
--- row; comparative figures only when the package has a comparative run.
-CREATE PROCEDURE usp_FR_DisclosureInventory_SelectSummary
-    @DisclosurePackageNoteID uniqueidentifier
+-- The summary rows of the positions in #Pos (see usp_FR_DisclosureInventory_SelectSummary).
+CREATE PROCEDURE usp_FR_DisclosureInventory_SummaryRows
+    @HasComparative bit
 AS
 BEGIN
     SET NOCOUNT ON;
-    DECLARE @HasComparative bit;
-    SELECT @HasComparative = CASE WHEN p.ComparativeRunID IS NULL THEN 0 ELSE 1 END
-    FROM FR_DisclosurePackageNote n
-    INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
-    WHERE n.DisclosurePackageNoteID = @DisclosurePackageNoteID;
-
-    CREATE TABLE #Pos (PeriodRoleCode tinyint, GInvID uniqueidentifier, GKalaID uniqueidentifier, InvKalaTypeID int,
-                       ClosingQuantity decimal(18, 3), ClosingValue decimal(28, 2), LastMovementDate nvarchar(10), MovementCount bigint);
-    EXEC dbo.usp_FR_DisclosureInventory_FillPositions @DisclosurePackageNoteID;
-
     SELECT RowKey, InvKalaTypeID, RowTitleFa, CONVERT(int, ROW_NUMBER() OVER (ORDER BY IsTotalRow, InvKalaTypeID)) AS SortOrder,
            CurrentAmount,
            CASE WHEN @HasComparative = 1 THEN ComparativeAmount END AS ComparativeAmount,
@@ -1653,6 +1646,27 @@ BEGIN
           FROM #Pos
           HAVING COUNT(*) > 0) x
     ORDER BY IsTotalRow, InvKalaTypeID;
+END
+GO
+-- The inventory note: per kind of goods the closing value of the positions at the end of each
+-- period, with the number of goods, warehouses, positions and negative positions, then the total
+-- row; comparative figures only when the package has a comparative run.
+CREATE PROCEDURE usp_FR_DisclosureInventory_SelectSummary
+    @DisclosurePackageNoteID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @HasComparative bit;
+    SELECT @HasComparative = CASE WHEN p.ComparativeRunID IS NULL THEN 0 ELSE 1 END
+    FROM FR_DisclosurePackageNote n
+    INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
+    WHERE n.DisclosurePackageNoteID = @DisclosurePackageNoteID;
+
+    CREATE TABLE #Pos (PeriodRoleCode tinyint, GInvID uniqueidentifier, GKalaID uniqueidentifier, InvKalaTypeID int,
+                       ClosingQuantity decimal(18, 3), ClosingValue decimal(28, 2), LastMovementDate nvarchar(10), MovementCount bigint);
+    EXEC dbo.usp_FR_DisclosureInventory_FillPositions @DisclosurePackageNoteID;
+
+    EXEC dbo.usp_FR_DisclosureInventory_SummaryRows @HasComparative;
 END
 GO
 -- One page of the stock positions at the end of each period (optionally of one kind of goods;
@@ -1734,26 +1748,12 @@ BEGIN
     GROUP BY PeriodRoleCode, GChattelsID, GChattelsKindID;
 END
 GO
--- The fixed-asset note: per kind of asset the opening net amount, additions, revaluation,
--- depreciation, disposals and closing net amount of each period, with the number of assets and of
--- those with additions and disposals, then the total row; comparative figures only when the
--- package has a comparative run.
-CREATE PROCEDURE usp_FR_DisclosurePPE_SelectSummary
-    @DisclosurePackageNoteID uniqueidentifier
+-- The summary rows of the assets in #Asset (see usp_FR_DisclosurePPE_SelectSummary).
+CREATE PROCEDURE usp_FR_DisclosurePPE_SummaryRows
+    @HasComparative bit
 AS
 BEGIN
     SET NOCOUNT ON;
-    DECLARE @HasComparative bit;
-    SELECT @HasComparative = CASE WHEN p.ComparativeRunID IS NULL THEN 0 ELSE 1 END
-    FROM FR_DisclosurePackageNote n
-    INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
-    WHERE n.DisclosurePackageNoteID = @DisclosurePackageNoteID;
-
-    CREATE TABLE #Asset (PeriodRoleCode tinyint, GChattelsID uniqueidentifier, GChattelsKindID uniqueidentifier, PeriodEnd char(10),
-                         OpeningNet decimal(28, 2), Additions decimal(28, 2), Depreciation decimal(28, 2), Disposals decimal(28, 2),
-                         ClosingGross decimal(28, 2), ClosingAccumDep decimal(28, 2));
-    EXEC dbo.usp_FR_DisclosurePPE_FillAssets @DisclosurePackageNoteID;
-
     SELECT RowKey, GChattelsKindID, RowTitleFa, CONVERT(int, ROW_NUMBER() OVER (ORDER BY IsTotalRow, RowTitleFa)) AS SortOrder,
            CurOpen AS CurrentOpeningNet, CurAdd AS CurrentAdditions, CAST(0 AS decimal(28, 2)) AS CurrentRevaluation,
            CurDep AS CurrentDepreciation, CurDisp AS CurrentDisposals, CurOpen + CurAdd - CurDep - CurDisp AS CurrentClosingNet,
@@ -1806,6 +1806,29 @@ BEGIN
     ORDER BY IsTotalRow, RowTitleFa;
 END
 GO
+-- The fixed-asset note: per kind of asset the opening net amount, additions, revaluation,
+-- depreciation, disposals and closing net amount of each period, with the number of assets and of
+-- those with additions and disposals, then the total row; comparative figures only when the
+-- package has a comparative run.
+CREATE PROCEDURE usp_FR_DisclosurePPE_SelectSummary
+    @DisclosurePackageNoteID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @HasComparative bit;
+    SELECT @HasComparative = CASE WHEN p.ComparativeRunID IS NULL THEN 0 ELSE 1 END
+    FROM FR_DisclosurePackageNote n
+    INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
+    WHERE n.DisclosurePackageNoteID = @DisclosurePackageNoteID;
+
+    CREATE TABLE #Asset (PeriodRoleCode tinyint, GChattelsID uniqueidentifier, GChattelsKindID uniqueidentifier, PeriodEnd char(10),
+                         OpeningNet decimal(28, 2), Additions decimal(28, 2), Depreciation decimal(28, 2), Disposals decimal(28, 2),
+                         ClosingGross decimal(28, 2), ClosingAccumDep decimal(28, 2));
+    EXEC dbo.usp_FR_DisclosurePPE_FillAssets @DisclosurePackageNoteID;
+
+    EXEC dbo.usp_FR_DisclosurePPE_SummaryRows @HasComparative;
+END
+GO
 -- One page of the fixed assets' movement in each period (optionally of one kind of asset; period
 -- filter 0 both, 1 current, 2 comparative), each row carrying the counts of all, current,
 -- comparative and filtered rows. An asset disposed of by the period's end is shown as disposed.
@@ -1850,5 +1873,102 @@ BEGIN
     LEFT JOIN tblChattelsKind k ON k.GChattelsKindID = x.GChattelsKindID
     WHERE x.RowNo > (@PageNumber - 1) * @PageSize AND x.RowNo <= @PageNumber * @PageSize
     ORDER BY x.RowNo;
+END
+GO
+-- FinancialReportingPrintDAL (inventory and fixed-asset schedules).
+
+-- Freezes the inventory and fixed-asset summaries of a snapshot's package (the fixed assets of
+-- all its notes); called by usp_FR_DisclosureNoteContent_FreezeSnapshot.
+CREATE PROCEDURE usp_FR_DisclosureSchedules_FreezeSnapshot
+    @PresentationSnapshotID uniqueidentifier,
+    @DisclosurePackageID uniqueidentifier,
+    @HasComparative bit
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @NoteID uniqueidentifier, @NoteNo int;
+    CREATE TABLE #Pos (PeriodRoleCode tinyint, GInvID uniqueidentifier, GKalaID uniqueidentifier, InvKalaTypeID int,
+                       ClosingQuantity decimal(18, 3), ClosingValue decimal(28, 2), LastMovementDate nvarchar(10), MovementCount bigint);
+    CREATE TABLE #Asset (PeriodRoleCode tinyint, GChattelsID uniqueidentifier, GChattelsKindID uniqueidentifier, PeriodEnd char(10),
+                         OpeningNet decimal(28, 2), Additions decimal(28, 2), Depreciation decimal(28, 2), Disposals decimal(28, 2),
+                         ClosingGross decimal(28, 2), ClosingAccumDep decimal(28, 2));
+
+    SELECT TOP (1) @NoteID = DisclosurePackageNoteID, @NoteNo = NoteNo FROM FR_DisclosurePackageNote
+    WHERE DisclosurePackageID = @DisclosurePackageID ORDER BY NoteNo;
+    IF @NoteID IS NOT NULL
+        EXEC dbo.usp_FR_DisclosureInventory_FillPositions @NoteID;
+    WHILE @NoteID IS NOT NULL
+    BEGIN
+        EXEC dbo.usp_FR_DisclosurePPE_FillAssets @NoteID;
+        SET @NoteID = NULL;
+        SELECT TOP (1) @NoteID = DisclosurePackageNoteID, @NoteNo = NoteNo FROM FR_DisclosurePackageNote
+        WHERE DisclosurePackageID = @DisclosurePackageID AND NoteNo > @NoteNo ORDER BY NoteNo;
+    END
+
+    CREATE TABLE #InvRow (RowKey nvarchar(36), InvKalaTypeID int, RowTitleFa nvarchar(300), SortOrder int, CurrentAmount decimal(28, 2),
+                          ComparativeAmount decimal(28, 2), ChangeAmount decimal(28, 2), CurrentItemCount int, ComparativeItemCount int,
+                          CurrentWarehouseCount int, ComparativeWarehouseCount int, CurrentPositionCount int, ComparativePositionCount int,
+                          CurrentNegativePositionCount int, ComparativeNegativePositionCount int, IsReconciliationRow bit, IsTotalRow bit);
+    INSERT INTO #InvRow EXEC dbo.usp_FR_DisclosureInventory_SummaryRows @HasComparative;
+    INSERT INTO FR_PresentationSnapshotInventoryRow (PresentationSnapshotID, RowKey, InvKalaTypeID, RowTitleFa, SortOrder, CurrentAmount,
+                ComparativeAmount, ChangeAmount, CurrentItemCount, ComparativeItemCount, CurrentWarehouseCount, ComparativeWarehouseCount,
+                CurrentPositionCount, ComparativePositionCount, CurrentNegativePositionCount, ComparativeNegativePositionCount,
+                IsReconciliationRow, IsTotalRow)
+    SELECT @PresentationSnapshotID, RowKey, InvKalaTypeID, RowTitleFa, SortOrder, CurrentAmount,
+           ComparativeAmount, ChangeAmount, CurrentItemCount, ComparativeItemCount, CurrentWarehouseCount, ComparativeWarehouseCount,
+           CurrentPositionCount, ComparativePositionCount, CurrentNegativePositionCount, ComparativeNegativePositionCount,
+           IsReconciliationRow, IsTotalRow
+    FROM #InvRow;
+
+    CREATE TABLE #PpeRow (RowKey nvarchar(36), GChattelsKindID uniqueidentifier, RowTitleFa nvarchar(300), SortOrder int,
+                          CurrentOpeningNet decimal(28, 2), CurrentAdditions decimal(28, 2), CurrentRevaluation decimal(28, 2),
+                          CurrentDepreciation decimal(28, 2), CurrentDisposals decimal(28, 2), CurrentClosingNet decimal(28, 2),
+                          ComparativeOpeningNet decimal(28, 2), ComparativeAdditions decimal(28, 2), ComparativeRevaluation decimal(28, 2),
+                          ComparativeDepreciation decimal(28, 2), ComparativeDisposals decimal(28, 2), ComparativeClosingNet decimal(28, 2),
+                          CurrentAssetCount int, ComparativeAssetCount int, CurrentAdditionCount int, ComparativeAdditionCount int,
+                          CurrentDisposalCount int, ComparativeDisposalCount int, IsReconciliationRow bit, IsTotalRow bit);
+    INSERT INTO #PpeRow EXEC dbo.usp_FR_DisclosurePPE_SummaryRows @HasComparative;
+    INSERT INTO FR_PresentationSnapshotPPERow (PresentationSnapshotID, RowKey, GChattelsKindID, RowTitleFa, SortOrder,
+                CurrentOpeningNet, CurrentAdditions, CurrentRevaluation, CurrentDepreciation, CurrentDisposals, CurrentClosingNet,
+                ComparativeOpeningNet, ComparativeAdditions, ComparativeRevaluation, ComparativeDepreciation, ComparativeDisposals,
+                ComparativeClosingNet, CurrentAssetCount, ComparativeAssetCount, CurrentAdditionCount, ComparativeAdditionCount,
+                CurrentDisposalCount, ComparativeDisposalCount, IsReconciliationRow, IsTotalRow)
+    SELECT @PresentationSnapshotID, RowKey, GChattelsKindID, RowTitleFa, SortOrder,
+           CurrentOpeningNet, CurrentAdditions, CurrentRevaluation, CurrentDepreciation, CurrentDisposals, CurrentClosingNet,
+           ComparativeOpeningNet, ComparativeAdditions, ComparativeRevaluation, ComparativeDepreciation, ComparativeDisposals,
+           ComparativeClosingNet, CurrentAssetCount, ComparativeAssetCount, CurrentAdditionCount, ComparativeAdditionCount,
+           CurrentDisposalCount, ComparativeDisposalCount, IsReconciliationRow, IsTotalRow
+    FROM #PpeRow;
+END
+GO
+-- The frozen inventory schedule of a snapshot.
+CREATE PROCEDURE usp_FR_PresentationSnapshot_SelectInventorySchedule
+    @PresentationSnapshotID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT RowKey, InvKalaTypeID, RowTitleFa, SortOrder, CurrentAmount, ComparativeAmount, ChangeAmount,
+           CurrentItemCount, ComparativeItemCount, CurrentWarehouseCount, ComparativeWarehouseCount,
+           CurrentPositionCount, ComparativePositionCount, CurrentNegativePositionCount, ComparativeNegativePositionCount,
+           IsReconciliationRow, IsTotalRow
+    FROM FR_PresentationSnapshotInventoryRow
+    WHERE PresentationSnapshotID = @PresentationSnapshotID
+    ORDER BY SortOrder;
+END
+GO
+-- The frozen fixed-asset schedule of a snapshot.
+CREATE PROCEDURE usp_FR_PresentationSnapshot_SelectPPESchedule
+    @PresentationSnapshotID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT RowKey, GChattelsKindID, RowTitleFa, SortOrder,
+           CurrentOpeningNet, CurrentAdditions, CurrentRevaluation, CurrentDepreciation, CurrentDisposals, CurrentClosingNet,
+           ComparativeOpeningNet, ComparativeAdditions, ComparativeRevaluation, ComparativeDepreciation, ComparativeDisposals,
+           ComparativeClosingNet, CurrentAssetCount, ComparativeAssetCount, CurrentAdditionCount, ComparativeAdditionCount,
+           CurrentDisposalCount, ComparativeDisposalCount, IsReconciliationRow, IsTotalRow
+    FROM FR_PresentationSnapshotPPERow
+    WHERE PresentationSnapshotID = @PresentationSnapshotID
+    ORDER BY SortOrder;
 END
 GO
