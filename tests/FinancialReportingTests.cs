@@ -821,5 +821,26 @@ namespace CaldaNia.Tests
             Assert.Null(schedule[0].ComparativeAmount);
             Assert.Equal(400, FinancialReportingDisclosureDAL.SelectInventorySummary(p.Note)[0].CurrentAmount);
         }
+
+        [Fact]
+        public void Inventory_counts_only_the_run_year_up_to_each_period_end_and_puts_goods_without_a_kind_under_other()
+        {
+            var y = MappedYear();
+            string code = Guid.NewGuid().ToString("N").Substring(0, 10);
+            Guid w = Warehouse(code), goods = Goods(code, 2);
+            Guid untyped = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblKala (GKalaID, KalaNo, KalaName) VALUES (@ID, @No, N'loose')", ("@ID", untyped), ("@No", "U" + code));
+            Stock(y.Year, "1403/01/10", w, goods, 5, 500);
+            Stock(-y.Year, "1403/01/10", w, goods, 7, 700);       // another year (one no test uses)
+            Stock(y.Year, "1403/02/10", w, untyped, 1, 30);        // after January
+            var p = NoteOfYearAndJanuary(y.Year);
+
+            List<FinancialInventorySummaryRowModel> summary = FinancialReportingDisclosureDAL.SelectInventorySummary(p.Note);
+            Assert.Equal(new int?[] { 0, 2, null }, summary.Select(r => r.InvKalaTypeID));
+            Assert.Equal(30, summary[0].CurrentAmount);
+            Assert.Equal(0, summary[0].ComparativeAmount);
+            Assert.Equal(500, summary[1].ComparativeAmount);
+            Assert.Equal(530, summary[2].CurrentAmount);
+        }
 }
 }
