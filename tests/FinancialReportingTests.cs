@@ -607,5 +607,240 @@ namespace CaldaNia.Tests
             Assert.Equal(-600, page.Rows[1].NetAmount);
             Assert.Equal(1, FinancialReportingDisclosureDAL.SelectRelatedPartyDetailPage(note, partyID, 2, 1, 10).FilteredRows);
         }
+
+        static Guid Warehouse(string code)
+        {
+            Guid id = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblInv (GInvID, InvName, InvCode) VALUES (@ID, @Name, @Code)",
+                ("@ID", id), ("@Name", "Store " + code), ("@Code", code));
+            return id;
+        }
+
+        static Guid Goods(string code, int kalaType)
+        {
+            Guid id = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblKala (GKalaID, KalaNo, KalaName, Vahed1, InvKalaTypeID, GroupName) VALUES (@ID, @No, @Name, N'kg', @Type, N'FR')",
+                ("@ID", id), ("@No", code), ("@Name", "Goods " + code), ("@Type", kalaType));
+            return id;
+        }
+
+        /// <summary>A stock receipt (positive quantity) or issue (negative) of one goods line.</summary>
+        static void Stock(int year, string date, Guid warehouse, Guid goods, decimal quantity, decimal amount)
+        {
+            Guid id = Guid.NewGuid();
+            if (quantity > 0)
+            {
+                StandInFixture.Execute("INSERT INTO tblReceiptStock (GReceiptStockID, ReceiptStockDate, GInvID, FinancialYear) VALUES (@ID, @Date, @Inv, @Year)",
+                    ("@ID", id), ("@Date", date), ("@Inv", warehouse), ("@Year", year));
+                StandInFixture.Execute("INSERT INTO tblReceiptStockItems (GReceiptStockID, GKalaID, Quantity, Amount) VALUES (@ID, @Kala, @Qty, @Amount)",
+                    ("@ID", id), ("@Kala", goods), ("@Qty", quantity), ("@Amount", amount));
+            }
+            else
+            {
+                StandInFixture.Execute("INSERT INTO tblOrderStock (GOrderStockID, OrderStockDate, GInvID, FinancialYear) VALUES (@ID, @Date, @Inv, @Year)",
+                    ("@ID", id), ("@Date", date), ("@Inv", warehouse), ("@Year", year));
+                StandInFixture.Execute("INSERT INTO tblOrderStockItems (GOrderStockID, GKalaID, Quantity, Amount) VALUES (@ID, @Kala, @Qty, @Amount)",
+                    ("@ID", id), ("@Kala", goods), ("@Qty", -quantity), ("@Amount", amount));
+            }
+        }
+
+        /// <summary>The cash note of a package over a run from @from to the year's end and the January run.</summary>
+        static (Guid Note, Guid Run, Guid January) NoteOfYearAndJanuary(int year, string from = "1403/01/01")
+        {
+            FinancialCalculationResultModel january = FinancialReportingCalculationDAL.CalculateCore(year, "1403/01/01", "1403/01/31");
+            FinancialCalculationResultModel rest = FinancialReportingCalculationDAL.CalculateCore(year, from, "1403/12/29");
+            FinancialDisclosurePackageModel package = FinancialReportingDisclosureDAL.EnsurePackage(rest.ReportingRunID, january.ReportingRunID,
+                new Guid("F8000000-0000-0000-0000-000000000501"), false);
+            return (FinancialReportingDisclosureDAL.SelectNotes(package.DisclosurePackageID).Single(n => n.DisclosureCode == "N-CASH").DisclosurePackageNoteID,
+                    rest.ReportingRunID, january.ReportingRunID);
+        }
+
+        [Fact]
+        public void Inventory_note_sums_stock_positions_by_kind_of_goods_at_each_period_end()
+        {
+            var y = MappedYear();
+            string code = Guid.NewGuid().ToString("N").Substring(0, 10);
+            Guid w1 = Warehouse("1" + code), w2 = Warehouse("2" + code);
+            Guid raw = Goods("A" + code, 1), made = Goods("B" + code, 3);
+            Stock(y.Year, "1403/01/10", w1, raw, 10, 1000);
+            Stock(y.Year, "1403/02/10", w1, raw, -4, 400);
+            Stock(y.Year, "1403/03/01", w2, made, 5, 500);
+            Stock(y.Year, "1403/03/05", w1, made, -2, 200);
+            Guid note = NoteOfYearAndJanuary(y.Year).Note;
+
+            List<FinancialInventorySummaryRowModel> summary = FinancialReportingDisclosureDAL.SelectInventorySummary(note);
+            FinancialInventorySummaryRowModel rawRow = summary.Single(r => r.InvKalaTypeID == 1);
+            Assert.Equal(600, rawRow.CurrentAmount);
+            Assert.Equal(1000, rawRow.ComparativeAmount);
+            Assert.Equal(-400, rawRow.ChangeAmount);
+            FinancialInventorySummaryRowModel madeRow = summary.Single(r => r.InvKalaTypeID == 3);
+            Assert.Equal(300, madeRow.CurrentAmount);
+            Assert.Equal(2, madeRow.CurrentWarehouseCount);
+            Assert.Equal(1, madeRow.CurrentNegativePositionCount);
+            Assert.Equal(0, madeRow.ComparativePositionCount);
+            FinancialInventorySummaryRowModel total = summary.Last();
+            Assert.True(total.IsTotalRow);
+            Assert.Null(total.InvKalaTypeID);
+            Assert.Equal(900, total.CurrentAmount);
+            Assert.Equal(2, total.CurrentItemCount);
+            Assert.Equal(3, total.CurrentPositionCount);
+            Assert.Equal(1, total.ComparativePositionCount);
+        }
+
+        [Fact]
+        public void Inventory_note_pages_the_positions_by_kind_and_period()
+        {
+            var y = MappedYear();
+            string code = Guid.NewGuid().ToString("N").Substring(0, 10);
+            Guid w1 = Warehouse("1" + code), w2 = Warehouse("2" + code);
+            Guid raw = Goods("A" + code, 1), made = Goods("B" + code, 3);
+            Stock(y.Year, "1403/01/10", w1, raw, 10, 1000);
+            Stock(y.Year, "1403/02/10", w1, raw, -10, 1000);   // used up: no position left
+            Stock(y.Year, "1403/03/01", w2, made, 5, 500);
+            Stock(y.Year, "1403/03/05", w1, made, -2, 200);
+            Stock(y.Year, "1403/03/09", w2, made, -1, 100);
+            Guid note = NoteOfYearAndJanuary(y.Year).Note;
+
+            FinancialInventoryDetailPageModel page = FinancialReportingDisclosureDAL.SelectInventoryDetailPage(note, 3, 1, 1, 1);
+            Assert.Equal(3, page.AllRows);
+            Assert.Equal(2, page.CurrentRows);
+            Assert.Equal(1, page.ComparativeRows);
+            Assert.Equal(2, page.FilteredRows);
+            FinancialInventoryDetailRowModel first = page.Rows.Single();
+            Assert.Equal("1" + code, first.InvCode);
+            Assert.Equal(-2, first.ClosingQuantity);
+            Assert.Equal("kg", first.UnitName);
+            FinancialInventoryDetailRowModel second = FinancialReportingDisclosureDAL.SelectInventoryDetailPage(note, 3, 1, 2, 1).Rows.Single();
+            Assert.Equal(4, second.ClosingQuantity);
+            Assert.Equal(400, second.ClosingValue);
+            Assert.Equal("1403/03/09", second.LastMovementDate);
+            Assert.Equal(2, second.MovementCount);
+            FinancialInventoryDetailRowModel january = FinancialReportingDisclosureDAL.SelectInventoryDetailPage(note, null, 2, 1, 10).Rows.Single();
+            Assert.Equal(raw, january.GKalaID);
+            Assert.Equal(1000, january.ClosingValue);
+        }
+
+        /// <summary>
+        /// A year whose cash note also carries a fixed asset's cost and accumulated-depreciation
+        /// accounts; the asset (of a new kind) is bought for 1000 and depreciated by 100 in
+        /// January, then depreciated by 50, added to by 300 and partly disposed of for 200.
+        /// </summary>
+        static ((Guid Note, Guid Run, Guid January) Package, Guid Kind, Guid Asset, string Code) AssetYear()
+        {
+            var y = MappedYear();
+            string code = Guid.NewGuid().ToString("N").Substring(0, 10);
+            FinancialMappingSetModel draft = FinancialReportingMappingCommandDAL.EnsureEditableMappingSet(y.Year, CurrentVersion, null);
+            Guid cost = Account(), dep = Account();
+            Map(draft.MappingSetID, cost, "FS.SFP.A.CASH");
+            Map(draft.MappingSetID, dep, "FS.SFP.A.CASH");
+            Guid group = DetailGroupData.Insert("FR assets " + code, "1", "999", "", 2, Guid.Empty);
+            Guid detail = SubDetailGroupDAL.Insert(group, "Asset " + code, "", "1", code, 0, Guid.Empty);
+            Guid kind = Guid.NewGuid(), asset = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblChattelsKind (GChattelsKindID, ChattelsKindName, GDepreciationAccID) VALUES (@ID, @Name, @Dep)",
+                ("@ID", kind), ("@Name", "Kind " + code), ("@Dep", dep));
+            StandInFixture.Execute("INSERT INTO tblChattels (GChattelsID, GChattelsKindID, ChattelsNo, PlaqueNo, ChattelsName, AcquisitionDate, DisposalDate, GSubDetailID) " +
+                "VALUES (@ID, @Kind, @No, N'P1', N'Truck', N'1403/01/05', N'1403/05/01', @Detail)",
+                ("@ID", asset), ("@Kind", kind), ("@No", code), ("@Detail", detail));
+
+            Voucher(y.Year, "1403/01/05", cost, y.Capital, 1000, debitSubDetail: detail);
+            Voucher(y.Year, "1403/01/20", y.Expense, dep, 100, creditSubDetail: detail);
+            Voucher(y.Year, "1403/02/10", y.Expense, dep, 50, creditSubDetail: detail);
+            Voucher(y.Year, "1403/03/01", cost, y.Capital, 300, debitSubDetail: detail);
+            Voucher(y.Year, "1403/05/01", y.Cash, cost, 200, creditSubDetail: detail);
+            return (NoteOfYearAndJanuary(y.Year, "1403/02/01"), kind, asset, code);
+        }
+
+        [Fact]
+        public void Fixed_asset_note_moves_each_kind_from_opening_to_closing_net()
+        {
+            var a = AssetYear();
+            List<FinancialPpeSummaryRowModel> summary = FinancialReportingDisclosureDAL.SelectPpeSummary(a.Package.Note);
+            FinancialPpeSummaryRowModel row = summary.Single(r => r.GChattelsKindID == a.Kind);
+            Assert.Equal(900, row.CurrentOpeningNet);
+            Assert.Equal(300, row.CurrentAdditions);
+            Assert.Equal(50, row.CurrentDepreciation);
+            Assert.Equal(200, row.CurrentDisposals);
+            Assert.Equal(950, row.CurrentClosingNet);
+            Assert.Equal(0, row.ComparativeOpeningNet);
+            Assert.Equal(1000, row.ComparativeAdditions);
+            Assert.Equal(900, row.ComparativeClosingNet);
+            Assert.Equal(1, row.CurrentDisposalCount);
+            Assert.Equal(0, row.ComparativeDisposalCount);
+            Assert.True(summary.Last().IsTotalRow);
+            Assert.Equal(950, summary.Last().CurrentClosingNet);
+        }
+
+        [Fact]
+        public void Fixed_asset_note_pages_each_asset_per_period_with_gross_depreciation_and_status()
+        {
+            var a = AssetYear();
+            FinancialPpeDetailPageModel page = FinancialReportingDisclosureDAL.SelectPpeDetailPage(a.Package.Note, a.Kind, 0, 1, 10);
+            Assert.Equal(2, page.AllRows);
+            Assert.Equal(1, page.CurrentRows);
+            Assert.Equal(2, page.FilteredRows);
+            FinancialPpeDetailRowModel current = page.Rows[0], january = page.Rows[1];
+            Assert.Equal(a.Asset, current.GChattelsID);
+            Assert.Equal(a.Code, current.ChattelsNo);
+            Assert.Equal(1100, current.ClosingGross);
+            Assert.Equal(150, current.ClosingAccumDep);
+            Assert.Equal(950, current.ClosingNet);
+            Assert.NotEqual(current.StatusTitle, january.StatusTitle);   // disposed of in 1403/05, after January
+            Assert.Equal(100, january.Depreciation);
+            Assert.Single(FinancialReportingDisclosureDAL.SelectPpeDetailPage(a.Package.Note, a.Kind, 2, 1, 10).Rows);
+            Assert.Empty(FinancialReportingDisclosureDAL.SelectPpeDetailPage(a.Package.Note, Guid.NewGuid(), 0, 1, 10).Rows);
+        }
+
+        [Fact]
+        public void Snapshot_freezes_the_fixed_asset_schedule_for_print()
+        {
+            var a = AssetYear();
+            FinancialPresentationSnapshotModel snapshot = FinancialReportingCalculationDAL.CreatePresentationSnapshot(a.Package.Run, a.Package.January,
+                new Guid("F8000000-0000-0000-0000-000000000501"), 1, null);
+            List<FinancialPresentationPrintPPERowModel> schedule = FinancialReportingPrintDAL.SelectPPESchedule(snapshot.PresentationSnapshotID);
+            FinancialPresentationPrintPPERowModel row = schedule.Single(r => r.GChattelsKindID == a.Kind);
+            Assert.Equal(950, row.CurrentClosingNet);
+            Assert.Equal(900, row.ComparativeClosingNet);
+            Assert.True(schedule.Last().IsTotalRow);
+        }
+
+        [Fact]
+        public void Snapshot_freezes_the_inventory_schedule_as_it_stood()
+        {
+            var y = MappedYear();
+            string code = Guid.NewGuid().ToString("N").Substring(0, 10);
+            Guid w = Warehouse(code), goods = Goods(code, 4);
+            Stock(y.Year, "1403/03/01", w, goods, 5, 500);
+            var p = NoteOfYearAndJanuary(y.Year);
+            FinancialPresentationSnapshotModel snapshot = FinancialReportingCalculationDAL.CreatePresentationSnapshot(p.Run, null,
+                new Guid("F8000000-0000-0000-0000-000000000501"), 1, null);
+            Stock(y.Year, "1403/03/02", w, goods, -1, 100);   // after the snapshot
+
+            List<FinancialInventorySummaryRowModel> schedule = FinancialReportingPrintDAL.SelectInventorySchedule(snapshot.PresentationSnapshotID);
+            Assert.Equal(new int?[] { 4, null }, schedule.Select(r => r.InvKalaTypeID));
+            Assert.Equal(500, schedule[0].CurrentAmount);
+            Assert.Null(schedule[0].ComparativeAmount);
+            Assert.Equal(400, FinancialReportingDisclosureDAL.SelectInventorySummary(p.Note)[0].CurrentAmount);
+        }
+
+        [Fact]
+        public void Inventory_counts_only_the_run_year_up_to_each_period_end_and_puts_goods_without_a_kind_under_other()
+        {
+            var y = MappedYear();
+            string code = Guid.NewGuid().ToString("N").Substring(0, 10);
+            Guid w = Warehouse(code), goods = Goods(code, 2);
+            Guid untyped = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblKala (GKalaID, KalaNo, KalaName) VALUES (@ID, @No, N'loose')", ("@ID", untyped), ("@No", "U" + code));
+            Stock(y.Year, "1403/01/10", w, goods, 5, 500);
+            Stock(-y.Year, "1403/01/10", w, goods, 7, 700);       // another year (one no test uses)
+            Stock(y.Year, "1403/02/10", w, untyped, 1, 30);        // after January
+            var p = NoteOfYearAndJanuary(y.Year);
+
+            List<FinancialInventorySummaryRowModel> summary = FinancialReportingDisclosureDAL.SelectInventorySummary(p.Note);
+            Assert.Equal(new int?[] { 0, 2, null }, summary.Select(r => r.InvKalaTypeID));
+            Assert.Equal(30, summary[0].CurrentAmount);
+            Assert.Equal(0, summary[0].ComparativeAmount);
+            Assert.Equal(500, summary[1].ComparativeAmount);
+            Assert.Equal(530, summary[2].CurrentAmount);
+        }
 }
 }

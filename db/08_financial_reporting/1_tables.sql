@@ -497,3 +497,92 @@ CREATE TABLE FR_PresentationSnapshotNoteRow (
     IsTotalRow bit NOT NULL
 )
 GO
+
+-- FinancialReportingDisclosureDAL (inventory note): the kinds of goods the inventory schedule is
+-- grouped by, and the goods lines of a stock receipt (tblReceiptStock).
+CREATE TABLE FR_InvKalaType (
+    InvKalaTypeID int NOT NULL PRIMARY KEY,
+    InvKalaTypeName nvarchar(100) NOT NULL
+)
+GO
+CREATE TABLE tblReceiptStockItems (
+    GReceiptStockItemsID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GReceiptStockID uniqueidentifier NOT NULL,
+    GKalaID uniqueidentifier NOT NULL,
+    Quantity decimal(18, 3) NOT NULL,
+    Amount decimal(28, 2) NOT NULL
+)
+GO
+
+-- FinancialReportingDisclosureDAL (fixed-asset note): kinds of fixed assets, each with its
+-- accumulated-depreciation account, and the assets, each carried on voucher lines by its detail
+-- ledger item (GSubDetailID).
+CREATE TABLE tblChattelsKind (
+    GChattelsKindID uniqueidentifier NOT NULL PRIMARY KEY,
+    ChattelsKindName nvarchar(100) NOT NULL,
+    GDepreciationAccID uniqueidentifier NULL
+)
+GO
+CREATE TABLE tblChattels (
+    GChattelsID uniqueidentifier NOT NULL PRIMARY KEY,
+    GChattelsKindID uniqueidentifier NULL,
+    ChattelsNo nvarchar(20) NULL,
+    PlaqueNo nvarchar(20) NULL,
+    ChattelsName nvarchar(200) NULL,
+    AcquisitionDate nvarchar(10) NULL,
+    DisposalDate nvarchar(10) NULL,
+    GSubDetailID uniqueidentifier NULL
+)
+GO
+
+-- FinancialReportingPrintDAL (inventory and fixed-asset schedules): the inventory and fixed-asset
+-- note summaries as a snapshot froze them.
+CREATE TABLE FR_PresentationSnapshotInventoryRow (
+    PresentationSnapshotID uniqueidentifier NOT NULL,
+    RowKey nvarchar(36) NOT NULL,
+    InvKalaTypeID int NULL,
+    RowTitleFa nvarchar(300) NULL,
+    SortOrder int NOT NULL,
+    CurrentAmount decimal(28, 2) NOT NULL,
+    ComparativeAmount decimal(28, 2) NULL,
+    ChangeAmount decimal(28, 2) NULL,
+    CurrentItemCount int NOT NULL,
+    ComparativeItemCount int NOT NULL,
+    CurrentWarehouseCount int NOT NULL,
+    ComparativeWarehouseCount int NOT NULL,
+    CurrentPositionCount int NOT NULL,
+    ComparativePositionCount int NOT NULL,
+    CurrentNegativePositionCount int NOT NULL,
+    ComparativeNegativePositionCount int NOT NULL,
+    IsReconciliationRow bit NOT NULL,
+    IsTotalRow bit NOT NULL
+)
+GO
+CREATE TABLE FR_PresentationSnapshotPPERow (
+    PresentationSnapshotID uniqueidentifier NOT NULL,
+    RowKey nvarchar(36) NOT NULL,
+    GChattelsKindID uniqueidentifier NULL,
+    RowTitleFa nvarchar(300) NULL,
+    SortOrder int NOT NULL,
+    CurrentOpeningNet decimal(28, 2) NOT NULL,
+    CurrentAdditions decimal(28, 2) NOT NULL,
+    CurrentRevaluation decimal(28, 2) NOT NULL,
+    CurrentDepreciation decimal(28, 2) NOT NULL,
+    CurrentDisposals decimal(28, 2) NOT NULL,
+    CurrentClosingNet decimal(28, 2) NOT NULL,
+    ComparativeOpeningNet decimal(28, 2) NULL,
+    ComparativeAdditions decimal(28, 2) NULL,
+    ComparativeRevaluation decimal(28, 2) NULL,
+    ComparativeDepreciation decimal(28, 2) NULL,
+    ComparativeDisposals decimal(28, 2) NULL,
+    ComparativeClosingNet decimal(28, 2) NULL,
+    CurrentAssetCount int NOT NULL,
+    ComparativeAssetCount int NOT NULL,
+    CurrentAdditionCount int NOT NULL,
+    ComparativeAdditionCount int NOT NULL,
+    CurrentDisposalCount int NOT NULL,
+    ComparativeDisposalCount int NOT NULL,
+    IsReconciliationRow bit NOT NULL,
+    IsTotalRow bit NOT NULL
+)
+GO

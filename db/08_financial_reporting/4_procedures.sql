@@ -592,7 +592,8 @@ BEGIN
     WHERE s.PresentationSnapshotID = @SnapshotID;
 END
 GO
--- The notes of the newest disclosure package of the snapshot's run and profile, as they read now.
+-- The notes of the newest disclosure package of the snapshot's run and profile, as they read now
+-- (with its inventory and fixed-asset schedules).
 CREATE PROCEDURE usp_FR_DisclosureNoteContent_FreezeSnapshot
     @PresentationSnapshotID uniqueidentifier
 AS
@@ -608,6 +609,8 @@ BEGIN
 
     DELETE FROM FR_PresentationSnapshotNote WHERE PresentationSnapshotID = @PresentationSnapshotID;
     DELETE FROM FR_PresentationSnapshotNoteRow WHERE PresentationSnapshotID = @PresentationSnapshotID;
+    DELETE FROM FR_PresentationSnapshotInventoryRow WHERE PresentationSnapshotID = @PresentationSnapshotID;
+    DELETE FROM FR_PresentationSnapshotPPERow WHERE PresentationSnapshotID = @PresentationSnapshotID;
     IF @PackageID IS NULL
         RETURN;
 
@@ -643,6 +646,8 @@ BEGIN
     FROM FR_PresentationSnapshotNoteRow
     WHERE PresentationSnapshotID = @PresentationSnapshotID
     GROUP BY NoteCode;
+
+    EXEC dbo.usp_FR_DisclosureSchedules_FreezeSnapshot @PresentationSnapshotID, @PackageID, @HasComparative;
 END
 GO
 -- Each active related party's balances over the snapshot run's year.
@@ -1563,5 +1568,407 @@ BEGIN
     INNER JOIN FR_TaxonomyLine l ON l.TaxonomyLineID = sl.TaxonomyLineID AND l.DisclosureCode = n.NoteCode
     WHERE n.PresentationSnapshotID = @PresentationSnapshotID AND n.NoteCode = @DisclosureCode
     ORDER BY sl.StatementCode, sl.DisplayOrder, sl.LineCode;
+END
+GO
+-- FinancialReportingDisclosureDAL (inventory note).
+
+-- The stock positions (warehouse and goods with a quantity or value left) at the end of the
+-- package's run (period role 1) and comparative run (period role 2), kept in #Pos by the callers.
+CREATE PROCEDURE usp_FR_DisclosureInventory_FillPositions
+    @DisclosurePackageNoteID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @RunID uniqueidentifier, @ComparativeRunID uniqueidentifier;
+    SELECT @RunID = p.ReportingRunID, @ComparativeRunID = p.ComparativeRunID
+    FROM FR_DisclosurePackageNote n
+    INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
+    WHERE n.DisclosurePackageNoteID = @DisclosurePackageNoteID;
+
+    INSERT INTO #Pos (PeriodRoleCode, GInvID, GKalaID, ClosingQuantity, ClosingValue, LastMovementDate, MovementCount)
+    SELECT 1, GInvID, GKalaID, SUM(Quantity), SUM(Amount), MAX(MoveDate), COUNT_BIG(*)
+    FROM dbo.fn_FR_InventoryMovement(@RunID)
+    GROUP BY GInvID, GKalaID
+    HAVING SUM(Quantity) <> 0 OR SUM(Amount) <> 0;
+    IF @ComparativeRunID IS NOT NULL
+        INSERT INTO #Pos (PeriodRoleCode, GInvID, GKalaID, ClosingQuantity, ClosingValue, LastMovementDate, MovementCount)
+        SELECT 2, GInvID, GKalaID, SUM(Quantity), SUM(Amount), MAX(MoveDate), COUNT_BIG(*)
+        FROM dbo.fn_FR_InventoryMovement(@ComparativeRunID)
+        GROUP BY GInvID, GKalaID
+        HAVING SUM(Quantity) <> 0 OR SUM(Amount) <> 0;
+
+    UPDATE p SET InvKalaTypeID = ISNULL(k.InvKalaTypeID, 0)
+    FROM #Pos p
+    LEFT JOIN tblKala k ON k.GKalaID = p.GKalaID;
+END
+GO
+-- The summary rows of the positions in #Pos (see usp_FR_DisclosureInventory_SelectSummary).
+CREATE PROCEDURE usp_FR_DisclosureInventory_SummaryRows
+    @HasComparative bit
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT RowKey, InvKalaTypeID, RowTitleFa, CONVERT(int, ROW_NUMBER() OVER (ORDER BY IsTotalRow, InvKalaTypeID)) AS SortOrder,
+           CurrentAmount,
+           CASE WHEN @HasComparative = 1 THEN ComparativeAmount END AS ComparativeAmount,
+           CASE WHEN @HasComparative = 1 THEN CurrentAmount - ComparativeAmount END AS ChangeAmount,
+           CurrentItemCount, ComparativeItemCount, CurrentWarehouseCount, ComparativeWarehouseCount,
+           CurrentPositionCount, ComparativePositionCount, CurrentNegativePositionCount, ComparativeNegativePositionCount,
+           CAST(0 AS bit) AS IsReconciliationRow, IsTotalRow
+    FROM (SELECT CONVERT(nvarchar(36), p.InvKalaTypeID) AS RowKey, p.InvKalaTypeID, ISNULL(t.InvKalaTypeName, N'سایر') AS RowTitleFa,
+                 ISNULL(SUM(CASE WHEN p.PeriodRoleCode = 1 THEN p.ClosingValue END), 0) AS CurrentAmount,
+                 ISNULL(SUM(CASE WHEN p.PeriodRoleCode = 2 THEN p.ClosingValue END), 0) AS ComparativeAmount,
+                 COUNT(DISTINCT CASE WHEN p.PeriodRoleCode = 1 THEN p.GKalaID END) AS CurrentItemCount,
+                 COUNT(DISTINCT CASE WHEN p.PeriodRoleCode = 2 THEN p.GKalaID END) AS ComparativeItemCount,
+                 COUNT(DISTINCT CASE WHEN p.PeriodRoleCode = 1 THEN p.GInvID END) AS CurrentWarehouseCount,
+                 COUNT(DISTINCT CASE WHEN p.PeriodRoleCode = 2 THEN p.GInvID END) AS ComparativeWarehouseCount,
+                 SUM(CASE WHEN p.PeriodRoleCode = 1 THEN 1 ELSE 0 END) AS CurrentPositionCount,
+                 SUM(CASE WHEN p.PeriodRoleCode = 2 THEN 1 ELSE 0 END) AS ComparativePositionCount,
+                 SUM(CASE WHEN p.PeriodRoleCode = 1 AND p.ClosingQuantity < 0 THEN 1 ELSE 0 END) AS CurrentNegativePositionCount,
+                 SUM(CASE WHEN p.PeriodRoleCode = 2 AND p.ClosingQuantity < 0 THEN 1 ELSE 0 END) AS ComparativeNegativePositionCount,
+                 CAST(0 AS bit) AS IsTotalRow
+          FROM #Pos p
+          LEFT JOIN FR_InvKalaType t ON t.InvKalaTypeID = p.InvKalaTypeID
+          GROUP BY p.InvKalaTypeID, t.InvKalaTypeName
+          UNION ALL
+          SELECT N'TOTAL', NULL, N'جمع',
+                 ISNULL(SUM(CASE WHEN PeriodRoleCode = 1 THEN ClosingValue END), 0),
+                 ISNULL(SUM(CASE WHEN PeriodRoleCode = 2 THEN ClosingValue END), 0),
+                 COUNT(DISTINCT CASE WHEN PeriodRoleCode = 1 THEN GKalaID END),
+                 COUNT(DISTINCT CASE WHEN PeriodRoleCode = 2 THEN GKalaID END),
+                 COUNT(DISTINCT CASE WHEN PeriodRoleCode = 1 THEN GInvID END),
+                 COUNT(DISTINCT CASE WHEN PeriodRoleCode = 2 THEN GInvID END),
+                 SUM(CASE WHEN PeriodRoleCode = 1 THEN 1 ELSE 0 END),
+                 SUM(CASE WHEN PeriodRoleCode = 2 THEN 1 ELSE 0 END),
+                 SUM(CASE WHEN PeriodRoleCode = 1 AND ClosingQuantity < 0 THEN 1 ELSE 0 END),
+                 SUM(CASE WHEN PeriodRoleCode = 2 AND ClosingQuantity < 0 THEN 1 ELSE 0 END),
+                 CAST(1 AS bit)
+          FROM #Pos
+          HAVING COUNT(*) > 0) x
+    ORDER BY IsTotalRow, InvKalaTypeID;
+END
+GO
+-- The inventory note: per kind of goods the closing value of the positions at the end of each
+-- period, with the number of goods, warehouses, positions and negative positions, then the total
+-- row; comparative figures only when the package has a comparative run.
+CREATE PROCEDURE usp_FR_DisclosureInventory_SelectSummary
+    @DisclosurePackageNoteID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @HasComparative bit;
+    SELECT @HasComparative = CASE WHEN p.ComparativeRunID IS NULL THEN 0 ELSE 1 END
+    FROM FR_DisclosurePackageNote n
+    INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
+    WHERE n.DisclosurePackageNoteID = @DisclosurePackageNoteID;
+
+    CREATE TABLE #Pos (PeriodRoleCode tinyint, GInvID uniqueidentifier, GKalaID uniqueidentifier, InvKalaTypeID int,
+                       ClosingQuantity decimal(18, 3), ClosingValue decimal(28, 2), LastMovementDate nvarchar(10), MovementCount bigint);
+    EXEC dbo.usp_FR_DisclosureInventory_FillPositions @DisclosurePackageNoteID;
+
+    EXEC dbo.usp_FR_DisclosureInventory_SummaryRows @HasComparative;
+END
+GO
+-- One page of the stock positions at the end of each period (optionally of one kind of goods;
+-- period filter 0 both, 1 current, 2 comparative), each row carrying the counts of all, current,
+-- comparative and filtered rows.
+CREATE PROCEDURE usp_FR_DisclosureInventory_SelectDetailPaged
+    @DisclosurePackageNoteID uniqueidentifier,
+    @InvKalaTypeID int = NULL,
+    @PeriodFilterCode tinyint = 0,
+    @PageNumber int = 1,
+    @PageSize int = 50
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @All bigint, @Current bigint, @Comparative bigint, @Filtered bigint;
+    IF @PageNumber < 1 SET @PageNumber = 1;
+    IF @PageSize < 1 SET @PageSize = 50;
+
+    CREATE TABLE #Pos (PeriodRoleCode tinyint, GInvID uniqueidentifier, GKalaID uniqueidentifier, InvKalaTypeID int,
+                       ClosingQuantity decimal(18, 3), ClosingValue decimal(28, 2), LastMovementDate nvarchar(10), MovementCount bigint);
+    EXEC dbo.usp_FR_DisclosureInventory_FillPositions @DisclosurePackageNoteID;
+
+    SELECT @All = COUNT_BIG(*),
+           @Current = ISNULL(SUM(CASE WHEN PeriodRoleCode = 1 THEN 1 ELSE 0 END), 0),
+           @Comparative = ISNULL(SUM(CASE WHEN PeriodRoleCode = 2 THEN 1 ELSE 0 END), 0),
+           @Filtered = ISNULL(SUM(CASE WHEN (@InvKalaTypeID IS NULL OR InvKalaTypeID = @InvKalaTypeID)
+                                        AND (@PeriodFilterCode = 0 OR PeriodRoleCode = @PeriodFilterCode) THEN 1 ELSE 0 END), 0)
+    FROM #Pos;
+
+    SELECT @All AS AllRows, @Current AS CurrentRows, @Comparative AS ComparativeRows, @Filtered AS FilteredRows,
+           x.PeriodRoleCode, CASE x.PeriodRoleCode WHEN 1 THEN N'دوره جاری' ELSE N'دوره مقایسه‌ای' END AS PeriodTitle,
+           x.InvKalaTypeID, ISNULL(t.InvKalaTypeName, N'سایر') AS InvKalaTypeName, x.GInvID, i.InvCode, i.InvName,
+           x.GKalaID, k.KalaNo, k.KalaName, k.Vahed1 AS UnitName, k.GroupName,
+           x.ClosingQuantity, x.ClosingValue, x.LastMovementDate, x.MovementCount
+    FROM (SELECT p.*, ROW_NUMBER() OVER (ORDER BY p.PeriodRoleCode, p.InvKalaTypeID, i.InvCode, k.KalaNo) AS RowNo
+          FROM #Pos p
+          LEFT JOIN tblInv i ON i.GInvID = p.GInvID
+          LEFT JOIN tblKala k ON k.GKalaID = p.GKalaID
+          WHERE (@InvKalaTypeID IS NULL OR p.InvKalaTypeID = @InvKalaTypeID)
+            AND (@PeriodFilterCode = 0 OR p.PeriodRoleCode = @PeriodFilterCode)) x
+    LEFT JOIN FR_InvKalaType t ON t.InvKalaTypeID = x.InvKalaTypeID
+    LEFT JOIN tblInv i ON i.GInvID = x.GInvID
+    LEFT JOIN tblKala k ON k.GKalaID = x.GKalaID
+    WHERE x.RowNo > (@PageNumber - 1) * @PageSize AND x.RowNo <= @PageNumber * @PageSize
+    ORDER BY x.RowNo;
+END
+GO
+-- FinancialReportingDisclosureDAL (fixed-asset note).
+
+-- The movement of each fixed asset in the package's run (period role 1) and comparative run
+-- (period role 2), from the voucher lines behind the note that carry the asset's detail ledger
+-- item: before the run's period they make the opening net amount; in it, debits of the cost
+-- accounts are additions, their credits disposals, and credits less debits of the kind's
+-- accumulated-depreciation account the depreciation. Kept in #Asset by the callers.
+CREATE PROCEDURE usp_FR_DisclosurePPE_FillAssets
+    @DisclosurePackageNoteID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    INSERT INTO #Asset (PeriodRoleCode, GChattelsID, GChattelsKindID, PeriodEnd, OpeningNet, Additions, Depreciation, Disposals, ClosingGross, ClosingAccumDep)
+    SELECT PeriodRoleCode, GChattelsID, GChattelsKindID, MAX(PeriodEnd),
+           SUM(CASE WHEN InPeriod = 0 THEN Debit - Credit ELSE 0 END),
+           SUM(CASE WHEN InPeriod = 1 AND IsDep = 0 THEN Debit ELSE 0 END),
+           SUM(CASE WHEN InPeriod = 1 AND IsDep = 1 THEN Credit - Debit ELSE 0 END),
+           SUM(CASE WHEN InPeriod = 1 AND IsDep = 0 THEN Credit ELSE 0 END),
+           SUM(CASE WHEN IsDep = 0 THEN Debit - Credit ELSE 0 END),
+           SUM(CASE WHEN IsDep = 1 THEN Credit - Debit ELSE 0 END)
+    FROM (SELECT t.PeriodRoleCode, a.GChattelsID, a.GChattelsKindID, r.PeriodEnd, t.Debit, t.Credit,
+                 CASE WHEN h.SanadDate >= r.PeriodStart THEN 1 ELSE 0 END AS InPeriod,
+                 CASE WHEN k.GDepreciationAccID = t.GAccID THEN 1 ELSE 0 END AS IsDep
+          FROM dbo.fn_FR_DisclosureNoteTrace(@DisclosurePackageNoteID) t
+          INNER JOIN FR_DisclosurePackageNote n ON n.DisclosurePackageNoteID = @DisclosurePackageNoteID
+          INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
+          INNER JOIN FR_ReportingRun r ON r.ReportingRunID = CASE WHEN t.PeriodRoleCode = 1 THEN p.ReportingRunID ELSE p.ComparativeRunID END
+          INNER JOIN tblSanad h ON h.GSanadID = t.GSanadID
+          INNER JOIN tblSanadrad sr ON sr.GSanadradID = t.GSanadradID
+          INNER JOIN tblChattels a ON a.GSubDetailID = sr.GSubDetailID
+          LEFT JOIN tblChattelsKind k ON k.GChattelsKindID = a.GChattelsKindID) m
+    GROUP BY PeriodRoleCode, GChattelsID, GChattelsKindID;
+END
+GO
+-- The summary rows of the assets in #Asset (see usp_FR_DisclosurePPE_SelectSummary).
+CREATE PROCEDURE usp_FR_DisclosurePPE_SummaryRows
+    @HasComparative bit
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT RowKey, GChattelsKindID, RowTitleFa, CONVERT(int, ROW_NUMBER() OVER (ORDER BY IsTotalRow, RowTitleFa)) AS SortOrder,
+           CurOpen AS CurrentOpeningNet, CurAdd AS CurrentAdditions, CAST(0 AS decimal(28, 2)) AS CurrentRevaluation,
+           CurDep AS CurrentDepreciation, CurDisp AS CurrentDisposals, CurOpen + CurAdd - CurDep - CurDisp AS CurrentClosingNet,
+           CASE WHEN @HasComparative = 1 THEN CmpOpen END AS ComparativeOpeningNet,
+           CASE WHEN @HasComparative = 1 THEN CmpAdd END AS ComparativeAdditions,
+           CASE WHEN @HasComparative = 1 THEN CAST(0 AS decimal(28, 2)) END AS ComparativeRevaluation,
+           CASE WHEN @HasComparative = 1 THEN CmpDep END AS ComparativeDepreciation,
+           CASE WHEN @HasComparative = 1 THEN CmpDisp END AS ComparativeDisposals,
+           CASE WHEN @HasComparative = 1 THEN CmpOpen + CmpAdd - CmpDep - CmpDisp END AS ComparativeClosingNet,
+           CurrentAssetCount, ComparativeAssetCount, CurrentAdditionCount, ComparativeAdditionCount,
+           CurrentDisposalCount, ComparativeDisposalCount, CAST(0 AS bit) AS IsReconciliationRow, IsTotalRow
+    FROM (SELECT CONVERT(nvarchar(36), a.GChattelsKindID) AS RowKey, a.GChattelsKindID, ISNULL(k.ChattelsKindName, N'سایر') AS RowTitleFa,
+                 ISNULL(SUM(CASE WHEN a.PeriodRoleCode = 1 THEN a.OpeningNet END), 0) AS CurOpen,
+                 ISNULL(SUM(CASE WHEN a.PeriodRoleCode = 1 THEN a.Additions END), 0) AS CurAdd,
+                 ISNULL(SUM(CASE WHEN a.PeriodRoleCode = 1 THEN a.Depreciation END), 0) AS CurDep,
+                 ISNULL(SUM(CASE WHEN a.PeriodRoleCode = 1 THEN a.Disposals END), 0) AS CurDisp,
+                 ISNULL(SUM(CASE WHEN a.PeriodRoleCode = 2 THEN a.OpeningNet END), 0) AS CmpOpen,
+                 ISNULL(SUM(CASE WHEN a.PeriodRoleCode = 2 THEN a.Additions END), 0) AS CmpAdd,
+                 ISNULL(SUM(CASE WHEN a.PeriodRoleCode = 2 THEN a.Depreciation END), 0) AS CmpDep,
+                 ISNULL(SUM(CASE WHEN a.PeriodRoleCode = 2 THEN a.Disposals END), 0) AS CmpDisp,
+                 SUM(CASE WHEN a.PeriodRoleCode = 1 THEN 1 ELSE 0 END) AS CurrentAssetCount,
+                 SUM(CASE WHEN a.PeriodRoleCode = 2 THEN 1 ELSE 0 END) AS ComparativeAssetCount,
+                 SUM(CASE WHEN a.PeriodRoleCode = 1 AND a.Additions <> 0 THEN 1 ELSE 0 END) AS CurrentAdditionCount,
+                 SUM(CASE WHEN a.PeriodRoleCode = 2 AND a.Additions <> 0 THEN 1 ELSE 0 END) AS ComparativeAdditionCount,
+                 SUM(CASE WHEN a.PeriodRoleCode = 1 AND a.Disposals <> 0 THEN 1 ELSE 0 END) AS CurrentDisposalCount,
+                 SUM(CASE WHEN a.PeriodRoleCode = 2 AND a.Disposals <> 0 THEN 1 ELSE 0 END) AS ComparativeDisposalCount,
+                 CAST(0 AS bit) AS IsTotalRow
+          FROM #Asset a
+          LEFT JOIN tblChattelsKind k ON k.GChattelsKindID = a.GChattelsKindID
+          GROUP BY a.GChattelsKindID, k.ChattelsKindName
+          UNION ALL
+          SELECT N'TOTAL', NULL, N'جمع',
+                 ISNULL(SUM(CASE WHEN PeriodRoleCode = 1 THEN OpeningNet END), 0),
+                 ISNULL(SUM(CASE WHEN PeriodRoleCode = 1 THEN Additions END), 0),
+                 ISNULL(SUM(CASE WHEN PeriodRoleCode = 1 THEN Depreciation END), 0),
+                 ISNULL(SUM(CASE WHEN PeriodRoleCode = 1 THEN Disposals END), 0),
+                 ISNULL(SUM(CASE WHEN PeriodRoleCode = 2 THEN OpeningNet END), 0),
+                 ISNULL(SUM(CASE WHEN PeriodRoleCode = 2 THEN Additions END), 0),
+                 ISNULL(SUM(CASE WHEN PeriodRoleCode = 2 THEN Depreciation END), 0),
+                 ISNULL(SUM(CASE WHEN PeriodRoleCode = 2 THEN Disposals END), 0),
+                 SUM(CASE WHEN PeriodRoleCode = 1 THEN 1 ELSE 0 END),
+                 SUM(CASE WHEN PeriodRoleCode = 2 THEN 1 ELSE 0 END),
+                 SUM(CASE WHEN PeriodRoleCode = 1 AND Additions <> 0 THEN 1 ELSE 0 END),
+                 SUM(CASE WHEN PeriodRoleCode = 2 AND Additions <> 0 THEN 1 ELSE 0 END),
+                 SUM(CASE WHEN PeriodRoleCode = 1 AND Disposals <> 0 THEN 1 ELSE 0 END),
+                 SUM(CASE WHEN PeriodRoleCode = 2 AND Disposals <> 0 THEN 1 ELSE 0 END),
+                 CAST(1 AS bit)
+          FROM #Asset
+          HAVING COUNT(*) > 0) x
+    ORDER BY IsTotalRow, RowTitleFa;
+END
+GO
+-- The fixed-asset note: per kind of asset the opening net amount, additions, revaluation,
+-- depreciation, disposals and closing net amount of each period, with the number of assets and of
+-- those with additions and disposals, then the total row; comparative figures only when the
+-- package has a comparative run.
+CREATE PROCEDURE usp_FR_DisclosurePPE_SelectSummary
+    @DisclosurePackageNoteID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @HasComparative bit;
+    SELECT @HasComparative = CASE WHEN p.ComparativeRunID IS NULL THEN 0 ELSE 1 END
+    FROM FR_DisclosurePackageNote n
+    INNER JOIN FR_DisclosurePackage p ON p.DisclosurePackageID = n.DisclosurePackageID
+    WHERE n.DisclosurePackageNoteID = @DisclosurePackageNoteID;
+
+    CREATE TABLE #Asset (PeriodRoleCode tinyint, GChattelsID uniqueidentifier, GChattelsKindID uniqueidentifier, PeriodEnd char(10),
+                         OpeningNet decimal(28, 2), Additions decimal(28, 2), Depreciation decimal(28, 2), Disposals decimal(28, 2),
+                         ClosingGross decimal(28, 2), ClosingAccumDep decimal(28, 2));
+    EXEC dbo.usp_FR_DisclosurePPE_FillAssets @DisclosurePackageNoteID;
+
+    EXEC dbo.usp_FR_DisclosurePPE_SummaryRows @HasComparative;
+END
+GO
+-- One page of the fixed assets' movement in each period (optionally of one kind of asset; period
+-- filter 0 both, 1 current, 2 comparative), each row carrying the counts of all, current,
+-- comparative and filtered rows. An asset disposed of by the period's end is shown as disposed.
+CREATE PROCEDURE usp_FR_DisclosurePPE_SelectDetailPaged
+    @DisclosurePackageNoteID uniqueidentifier,
+    @GChattelsKindID uniqueidentifier = NULL,
+    @PeriodFilterCode tinyint = 0,
+    @PageNumber int = 1,
+    @PageSize int = 50
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @All bigint, @Current bigint, @Comparative bigint, @Filtered bigint;
+    IF @PageNumber < 1 SET @PageNumber = 1;
+    IF @PageSize < 1 SET @PageSize = 50;
+
+    CREATE TABLE #Asset (PeriodRoleCode tinyint, GChattelsID uniqueidentifier, GChattelsKindID uniqueidentifier, PeriodEnd char(10),
+                         OpeningNet decimal(28, 2), Additions decimal(28, 2), Depreciation decimal(28, 2), Disposals decimal(28, 2),
+                         ClosingGross decimal(28, 2), ClosingAccumDep decimal(28, 2));
+    EXEC dbo.usp_FR_DisclosurePPE_FillAssets @DisclosurePackageNoteID;
+
+    SELECT @All = COUNT_BIG(*),
+           @Current = ISNULL(SUM(CASE WHEN PeriodRoleCode = 1 THEN 1 ELSE 0 END), 0),
+           @Comparative = ISNULL(SUM(CASE WHEN PeriodRoleCode = 2 THEN 1 ELSE 0 END), 0),
+           @Filtered = ISNULL(SUM(CASE WHEN (@GChattelsKindID IS NULL OR GChattelsKindID = @GChattelsKindID)
+                                        AND (@PeriodFilterCode = 0 OR PeriodRoleCode = @PeriodFilterCode) THEN 1 ELSE 0 END), 0)
+    FROM #Asset;
+
+    SELECT @All AS AllRows, @Current AS CurrentRows, @Comparative AS ComparativeRows, @Filtered AS FilteredRows,
+           x.PeriodRoleCode, CASE x.PeriodRoleCode WHEN 1 THEN N'دوره جاری' ELSE N'دوره مقایسه‌ای' END AS PeriodTitle,
+           x.GChattelsID, x.GChattelsKindID, ISNULL(k.ChattelsKindName, N'سایر') AS ChattelsKindName,
+           x.ChattelsNo, x.PlaqueNo, x.ChattelsName, x.AcquisitionDate, x.DisposalDate,
+           x.OpeningNet, x.Additions, CAST(0 AS decimal(28, 2)) AS Revaluation, x.Depreciation, x.Disposals,
+           x.ClosingGross, x.ClosingAccumDep, x.ClosingGross - x.ClosingAccumDep AS ClosingNet,
+           CASE WHEN x.DisposalDate IS NOT NULL AND x.DisposalDate <= x.PeriodEnd THEN N'واگذار شده' ELSE N'در حال بهره‌برداری' END AS StatusTitle
+    FROM (SELECT a.*, c.ChattelsNo, c.PlaqueNo, c.ChattelsName, c.AcquisitionDate, c.DisposalDate,
+                 ROW_NUMBER() OVER (ORDER BY a.PeriodRoleCode, c.ChattelsNo) AS RowNo
+          FROM #Asset a
+          INNER JOIN tblChattels c ON c.GChattelsID = a.GChattelsID
+          WHERE (@GChattelsKindID IS NULL OR a.GChattelsKindID = @GChattelsKindID)
+            AND (@PeriodFilterCode = 0 OR a.PeriodRoleCode = @PeriodFilterCode)) x
+    LEFT JOIN tblChattelsKind k ON k.GChattelsKindID = x.GChattelsKindID
+    WHERE x.RowNo > (@PageNumber - 1) * @PageSize AND x.RowNo <= @PageNumber * @PageSize
+    ORDER BY x.RowNo;
+END
+GO
+-- FinancialReportingPrintDAL (inventory and fixed-asset schedules).
+
+-- Freezes the inventory and fixed-asset summaries of a snapshot's package (the fixed assets of
+-- all its notes); called by usp_FR_DisclosureNoteContent_FreezeSnapshot.
+CREATE PROCEDURE usp_FR_DisclosureSchedules_FreezeSnapshot
+    @PresentationSnapshotID uniqueidentifier,
+    @DisclosurePackageID uniqueidentifier,
+    @HasComparative bit
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @NoteID uniqueidentifier, @NoteNo int;
+    CREATE TABLE #Pos (PeriodRoleCode tinyint, GInvID uniqueidentifier, GKalaID uniqueidentifier, InvKalaTypeID int,
+                       ClosingQuantity decimal(18, 3), ClosingValue decimal(28, 2), LastMovementDate nvarchar(10), MovementCount bigint);
+    CREATE TABLE #Asset (PeriodRoleCode tinyint, GChattelsID uniqueidentifier, GChattelsKindID uniqueidentifier, PeriodEnd char(10),
+                         OpeningNet decimal(28, 2), Additions decimal(28, 2), Depreciation decimal(28, 2), Disposals decimal(28, 2),
+                         ClosingGross decimal(28, 2), ClosingAccumDep decimal(28, 2));
+
+    SELECT TOP (1) @NoteID = DisclosurePackageNoteID, @NoteNo = NoteNo FROM FR_DisclosurePackageNote
+    WHERE DisclosurePackageID = @DisclosurePackageID ORDER BY NoteNo;
+    IF @NoteID IS NOT NULL
+        EXEC dbo.usp_FR_DisclosureInventory_FillPositions @NoteID;
+    WHILE @NoteID IS NOT NULL
+    BEGIN
+        EXEC dbo.usp_FR_DisclosurePPE_FillAssets @NoteID;
+        SET @NoteID = NULL;
+        SELECT TOP (1) @NoteID = DisclosurePackageNoteID, @NoteNo = NoteNo FROM FR_DisclosurePackageNote
+        WHERE DisclosurePackageID = @DisclosurePackageID AND NoteNo > @NoteNo ORDER BY NoteNo;
+    END
+
+    CREATE TABLE #InvRow (RowKey nvarchar(36), InvKalaTypeID int, RowTitleFa nvarchar(300), SortOrder int, CurrentAmount decimal(28, 2),
+                          ComparativeAmount decimal(28, 2), ChangeAmount decimal(28, 2), CurrentItemCount int, ComparativeItemCount int,
+                          CurrentWarehouseCount int, ComparativeWarehouseCount int, CurrentPositionCount int, ComparativePositionCount int,
+                          CurrentNegativePositionCount int, ComparativeNegativePositionCount int, IsReconciliationRow bit, IsTotalRow bit);
+    INSERT INTO #InvRow EXEC dbo.usp_FR_DisclosureInventory_SummaryRows @HasComparative;
+    INSERT INTO FR_PresentationSnapshotInventoryRow (PresentationSnapshotID, RowKey, InvKalaTypeID, RowTitleFa, SortOrder, CurrentAmount,
+                ComparativeAmount, ChangeAmount, CurrentItemCount, ComparativeItemCount, CurrentWarehouseCount, ComparativeWarehouseCount,
+                CurrentPositionCount, ComparativePositionCount, CurrentNegativePositionCount, ComparativeNegativePositionCount,
+                IsReconciliationRow, IsTotalRow)
+    SELECT @PresentationSnapshotID, RowKey, InvKalaTypeID, RowTitleFa, SortOrder, CurrentAmount,
+           ComparativeAmount, ChangeAmount, CurrentItemCount, ComparativeItemCount, CurrentWarehouseCount, ComparativeWarehouseCount,
+           CurrentPositionCount, ComparativePositionCount, CurrentNegativePositionCount, ComparativeNegativePositionCount,
+           IsReconciliationRow, IsTotalRow
+    FROM #InvRow;
+
+    CREATE TABLE #PpeRow (RowKey nvarchar(36), GChattelsKindID uniqueidentifier, RowTitleFa nvarchar(300), SortOrder int,
+                          CurrentOpeningNet decimal(28, 2), CurrentAdditions decimal(28, 2), CurrentRevaluation decimal(28, 2),
+                          CurrentDepreciation decimal(28, 2), CurrentDisposals decimal(28, 2), CurrentClosingNet decimal(28, 2),
+                          ComparativeOpeningNet decimal(28, 2), ComparativeAdditions decimal(28, 2), ComparativeRevaluation decimal(28, 2),
+                          ComparativeDepreciation decimal(28, 2), ComparativeDisposals decimal(28, 2), ComparativeClosingNet decimal(28, 2),
+                          CurrentAssetCount int, ComparativeAssetCount int, CurrentAdditionCount int, ComparativeAdditionCount int,
+                          CurrentDisposalCount int, ComparativeDisposalCount int, IsReconciliationRow bit, IsTotalRow bit);
+    INSERT INTO #PpeRow EXEC dbo.usp_FR_DisclosurePPE_SummaryRows @HasComparative;
+    INSERT INTO FR_PresentationSnapshotPPERow (PresentationSnapshotID, RowKey, GChattelsKindID, RowTitleFa, SortOrder,
+                CurrentOpeningNet, CurrentAdditions, CurrentRevaluation, CurrentDepreciation, CurrentDisposals, CurrentClosingNet,
+                ComparativeOpeningNet, ComparativeAdditions, ComparativeRevaluation, ComparativeDepreciation, ComparativeDisposals,
+                ComparativeClosingNet, CurrentAssetCount, ComparativeAssetCount, CurrentAdditionCount, ComparativeAdditionCount,
+                CurrentDisposalCount, ComparativeDisposalCount, IsReconciliationRow, IsTotalRow)
+    SELECT @PresentationSnapshotID, RowKey, GChattelsKindID, RowTitleFa, SortOrder,
+           CurrentOpeningNet, CurrentAdditions, CurrentRevaluation, CurrentDepreciation, CurrentDisposals, CurrentClosingNet,
+           ComparativeOpeningNet, ComparativeAdditions, ComparativeRevaluation, ComparativeDepreciation, ComparativeDisposals,
+           ComparativeClosingNet, CurrentAssetCount, ComparativeAssetCount, CurrentAdditionCount, ComparativeAdditionCount,
+           CurrentDisposalCount, ComparativeDisposalCount, IsReconciliationRow, IsTotalRow
+    FROM #PpeRow;
+END
+GO
+-- The frozen inventory schedule of a snapshot.
+CREATE PROCEDURE usp_FR_PresentationSnapshot_SelectInventorySchedule
+    @PresentationSnapshotID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT RowKey, InvKalaTypeID, RowTitleFa, SortOrder, CurrentAmount, ComparativeAmount, ChangeAmount,
+           CurrentItemCount, ComparativeItemCount, CurrentWarehouseCount, ComparativeWarehouseCount,
+           CurrentPositionCount, ComparativePositionCount, CurrentNegativePositionCount, ComparativeNegativePositionCount,
+           IsReconciliationRow, IsTotalRow
+    FROM FR_PresentationSnapshotInventoryRow
+    WHERE PresentationSnapshotID = @PresentationSnapshotID
+    ORDER BY SortOrder;
+END
+GO
+-- The frozen fixed-asset schedule of a snapshot.
+CREATE PROCEDURE usp_FR_PresentationSnapshot_SelectPPESchedule
+    @PresentationSnapshotID uniqueidentifier
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT RowKey, GChattelsKindID, RowTitleFa, SortOrder,
+           CurrentOpeningNet, CurrentAdditions, CurrentRevaluation, CurrentDepreciation, CurrentDisposals, CurrentClosingNet,
+           ComparativeOpeningNet, ComparativeAdditions, ComparativeRevaluation, ComparativeDepreciation, ComparativeDisposals,
+           ComparativeClosingNet, CurrentAssetCount, ComparativeAssetCount, CurrentAdditionCount, ComparativeAdditionCount,
+           CurrentDisposalCount, ComparativeDisposalCount, IsReconciliationRow, IsTotalRow
+    FROM FR_PresentationSnapshotPPERow
+    WHERE PresentationSnapshotID = @PresentationSnapshotID
+    ORDER BY SortOrder;
 END
 GO
