@@ -604,6 +604,7 @@ namespace CaldaNia
         {
             SqlCommand cmd = DpaConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
             cmd.CommandText = "usp_TolidReportNSathi";
+            cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.AddWithValue("@kalano", kalano);
             DataSet ds = DpaConnectionManager.ExecuteDataset(cmd);
             return ds.Tables[0];

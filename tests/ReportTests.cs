@@ -143,6 +143,33 @@ namespace CaldaNia.Tests
             Assert.Equal((1000m, 1500m, 500m), (whole.SumDebitDuring, whole.SumCreditDuring, whole.Creditrem));
         }
 
+        [Fact]
+        public void Production_report_explodes_the_formula_of_goods_level_by_level()
+        {
+            string no = Code();
+            Guid table = Goods(no), top = Goods(no + "T"), wood = Goods(no + "W"), other = Goods(no + "X");
+            Formula(table, top, 4m);
+            Formula(top, wood, 2.5m);
+            Formula(other, wood, 9m);
+
+            DataTable rows = TarazDAL.SelectTolidReportNSathi(no, NewYear());
+            Assert.Equal(new[] { (1, no, no + "T", 4m, 4m), (2, no + "T", no + "W", 2.5m, 10m) },
+                rows.Rows.Cast<DataRow>().Select(r => (Convert.ToInt32(r["Sath"]), (string)r["ParentKalaNo"], (string)r["KalaNo"], (decimal)r["Quantity"], (decimal)r["TotalQuantity"])));
+            Assert.Empty(TarazDAL.SelectTolidReportNSathi(no + "W", 0).Rows);
+        }
+
+        static Guid Goods(string no)
+        {
+            Guid id = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblKala (GKalaID, KalaNo, KalaName) VALUES (@ID, @No, @No)", ("@ID", id), ("@No", no));
+            return id;
+        }
+
+        static void Formula(Guid kala, Guid part, decimal quantity)
+        {
+            StandInFixture.Execute("INSERT INTO tblTolidFormula (GKalaID, GPartKalaID, Quantity) VALUES (@Kala, @Part, @Quantity)", ("@Kala", kala), ("@Part", part), ("@Quantity", quantity));
+        }
+
         // ---- CloseTempAccountsGridDAL ----
 
         [Fact]

@@ -167,3 +167,13 @@ CREATE TABLE TalilSanad (
     GuCode uniqueidentifier NULL
 )
 GO
+-- TarazDAL.SelectTolidReportNSathi (usp_TolidReportNSathi): the production formula of goods, each
+-- row one component (GPartKalaID) and the quantity of it that one unit of the goods (GKalaID)
+-- takes. No DAL line names this table; the multi-level production report explodes it.
+CREATE TABLE tblTolidFormula (
+    GTolidFormulaID uniqueidentifier NOT NULL DEFAULT NEWID() PRIMARY KEY,
+    GKalaID uniqueidentifier NOT NULL,
+    GPartKalaID uniqueidentifier NOT NULL,
+    Quantity decimal(18, 3) NOT NULL
+)
+GO

@@ -532,3 +532,29 @@ BEGIN
     ORDER BY RowNo
 END
 GO
+-- TarazDAL.SelectTolidReportNSathi: the multi-level (N-level) production report of the goods
+-- numbered @kalano: each component of its production formula, level (Sath) by level down to goods
+-- that have no formula, with the quantity one unit of its parent takes (Quantity) and the quantity
+-- one unit of @kalano takes (TotalQuantity).
+CREATE PROCEDURE usp_TolidReportNSathi
+    @kalano nvarchar(50)
+AS
+BEGIN
+    SET NOCOUNT ON;
+    WITH Parts AS (
+        SELECT 1 AS Sath, F.GKalaID, F.GPartKalaID, CAST(F.Quantity AS decimal(28, 6)) AS Quantity,
+               CAST(F.Quantity AS decimal(28, 6)) AS TotalQuantity
+        FROM tblTolidFormula AS F INNER JOIN tblKala AS K ON K.GKalaID = F.GKalaID
+        WHERE K.KalaNo = @kalano
+        UNION ALL
+        SELECT P.Sath + 1, F.GKalaID, F.GPartKalaID, CAST(F.Quantity AS decimal(28, 6)),
+               CAST(P.TotalQuantity * F.Quantity AS decimal(28, 6))
+        FROM Parts AS P INNER JOIN tblTolidFormula AS F ON F.GKalaID = P.GPartKalaID
+    )
+    SELECT P.Sath, PK.KalaNo AS ParentKalaNo, K.KalaNo, K.KalaName, K.Vahed1, P.Quantity, P.TotalQuantity
+    FROM Parts AS P
+        INNER JOIN tblKala AS PK ON PK.GKalaID = P.GKalaID
+        INNER JOIN tblKala AS K ON K.GKalaID = P.GPartKalaID
+    ORDER BY P.Sath, PK.KalaNo, K.KalaNo
+END
+GO
