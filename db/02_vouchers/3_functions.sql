@@ -61,3 +61,18 @@ RETURN (
         AND (@CloseYearSanad = 1 OR VM.GSanadID NOT IN (SELECT GCloseYearSanadID FROM tblGlobalValue WHERE GCloseYearSanadID IS NOT NULL))
 )
 GO
+-- The drill-downs (usp_MoroorRiz...): the lines of fun_MoroorLines that belong to row @GAccId of
+-- level @MainLevelCode: levels 1 to 3 the lines whose account code starts with that account's code,
+-- 4 to 6 the lines carrying that detail account in that detail column, 7 that currency.
+CREATE FUNCTION fun_MoroorRizLines (@FinancialYear int, @FDate nvarchar(10), @TDate nvarchar(10), @GuCode uniqueidentifier,
+    @GFirstSanadID uniqueidentifier, @CloseTempSanad bit, @CloseYearSanad bit, @GAccId uniqueidentifier, @MainLevelCode int)
+RETURNS TABLE
+AS
+RETURN (
+    SELECT L.*
+    FROM dbo.fun_MoroorLines(@FinancialYear, @FDate, @TDate, @GuCode, @GFirstSanadID, @CloseTempSanad, @CloseYearSanad) AS L
+    WHERE (@MainLevelCode < 4 AND L.AccCode LIKE ISNULL((SELECT AccCode FROM tblCoding WHERE GAccID = @GAccId), '') + '%')
+        OR (@MainLevelCode = 4 AND L.GSubDetailID = @GAccId) OR (@MainLevelCode = 5 AND L.GSubDetailID5 = @GAccId)
+        OR (@MainLevelCode = 6 AND L.GSubDetailID6 = @GAccId) OR (@MainLevelCode = 7 AND L.GCurrencyTypeID = @GAccId)
+)
+GO

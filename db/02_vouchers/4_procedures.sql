@@ -498,20 +498,13 @@ CREATE PROCEDURE usp_MoroorRizAcc
     @LenCode int
 AS
 BEGIN
-    DECLARE @MainCode nvarchar(50)
-    SELECT @MainCode = AccCode FROM tblCoding WHERE GAccID = @GAccId
-    SET @MainCode = ISNULL(@MainCode, '')
     SELECT A.GAccID AS GAccId, A.AccCode, A.AccName,
         SUM(CASE WHEN L.IsBefore = 1 THEN L.Debit ELSE 0 END) AS DebitBefore, SUM(CASE WHEN L.IsBefore = 1 THEN L.Credit ELSE 0 END) AS CreditBefore,
         SUM(CASE WHEN L.IsBefore = 1 THEN L.DebitArzi ELSE 0 END) AS DebitBefore_Arzi, SUM(CASE WHEN L.IsBefore = 1 THEN L.CreditArzi ELSE 0 END) AS CreditBefore_Arzi,
         SUM(CASE WHEN L.IsBefore = 0 THEN L.Debit ELSE 0 END) AS SumDebit, SUM(CASE WHEN L.IsBefore = 0 THEN L.Credit ELSE 0 END) AS SumCredit,
         SUM(CASE WHEN L.IsBefore = 0 THEN L.DebitArzi ELSE 0 END) AS SumDebit_Arzi, SUM(CASE WHEN L.IsBefore = 0 THEN L.CreditArzi ELSE 0 END) AS SumCredit_Arzi
-    FROM dbo.fun_MoroorLines(@FinancialYear, @FDate, @TDate, @GuCode, @GFirstSanadID, @CloseTempSanad, @CloseYearSanad) AS L
+    FROM dbo.fun_MoroorRizLines(@FinancialYear, @FDate, @TDate, @GuCode, @GFirstSanadID, @CloseTempSanad, @CloseYearSanad, @GAccId, @MainLevelCode) AS L
         INNER JOIN tblCoding AS A ON A.AccCode = LEFT(L.AccCode, @LenCode)
-    WHERE 1 = 1
-        AND ((@MainLevelCode < 4 AND L.AccCode LIKE @MainCode + '%') OR (@MainLevelCode = 4 AND L.GSubDetailID = @GAccId)
-            OR (@MainLevelCode = 5 AND L.GSubDetailID5 = @GAccId) OR (@MainLevelCode = 6 AND L.GSubDetailID6 = @GAccId)
-            OR (@MainLevelCode = 7 AND L.GCurrencyTypeID = @GAccId))
     GROUP BY A.GAccID, A.AccCode, A.AccName
     ORDER BY A.AccCode
 END
@@ -530,21 +523,14 @@ CREATE PROCEDURE usp_MoroorRizTafzil
     @levelCode int
 AS
 BEGIN
-    DECLARE @MainCode nvarchar(50)
-    SELECT @MainCode = AccCode FROM tblCoding WHERE GAccID = @GAccId
-    SET @MainCode = ISNULL(@MainCode, '')
     SELECT T.GSubDetailID AS GAccId, T.SubDetailCode AS AccCode, T.SubDetailName AS AccName,
         SUM(CASE WHEN L.IsBefore = 1 THEN L.Debit ELSE 0 END) AS DebitBefore, SUM(CASE WHEN L.IsBefore = 1 THEN L.Credit ELSE 0 END) AS CreditBefore,
         SUM(CASE WHEN L.IsBefore = 1 THEN L.DebitArzi ELSE 0 END) AS DebitBefore_Arzi, SUM(CASE WHEN L.IsBefore = 1 THEN L.CreditArzi ELSE 0 END) AS CreditBefore_Arzi,
         SUM(CASE WHEN L.IsBefore = 0 THEN L.Debit ELSE 0 END) AS SumDebit, SUM(CASE WHEN L.IsBefore = 0 THEN L.Credit ELSE 0 END) AS SumCredit,
         SUM(CASE WHEN L.IsBefore = 0 THEN L.DebitArzi ELSE 0 END) AS SumDebit_Arzi, SUM(CASE WHEN L.IsBefore = 0 THEN L.CreditArzi ELSE 0 END) AS SumCredit_Arzi
-    FROM dbo.fun_MoroorLines(@FinancialYear, @FDate, @TDate, @GuCode, @GFirstSanadID, @CloseTempSanad, @CloseYearSanad) AS L
+    FROM dbo.fun_MoroorRizLines(@FinancialYear, @FDate, @TDate, @GuCode, @GFirstSanadID, @CloseTempSanad, @CloseYearSanad, @GAccId, @MainLevelCode) AS L
         INNER JOIN tblSubDetailGroup AS T
             ON T.GSubDetailID = CASE @levelCode WHEN 5 THEN L.GSubDetailID5 WHEN 6 THEN L.GSubDetailID6 ELSE L.GSubDetailID END
-    WHERE 1 = 1
-        AND ((@MainLevelCode < 4 AND L.AccCode LIKE @MainCode + '%') OR (@MainLevelCode = 4 AND L.GSubDetailID = @GAccId)
-            OR (@MainLevelCode = 5 AND L.GSubDetailID5 = @GAccId) OR (@MainLevelCode = 6 AND L.GSubDetailID6 = @GAccId)
-            OR (@MainLevelCode = 7 AND L.GCurrencyTypeID = @GAccId))
     GROUP BY T.GSubDetailID, T.SubDetailCode, T.SubDetailName
     ORDER BY T.SubDetailCode
 END
@@ -562,19 +548,13 @@ CREATE PROCEDURE usp_MoroorRizArz
     @MainLevelCode int
 AS
 BEGIN
-    DECLARE @MainCode nvarchar(50)
-    SELECT @MainCode = AccCode FROM tblCoding WHERE GAccID = @GAccId
-    SET @MainCode = ISNULL(@MainCode, '')
     SELECT L.GCurrencyTypeID AS GAccId, '' AS AccCode, L.CurrencyTypeName AS AccName,
         SUM(CASE WHEN L.IsBefore = 1 THEN L.Debit ELSE 0 END) AS DebitBefore, SUM(CASE WHEN L.IsBefore = 1 THEN L.Credit ELSE 0 END) AS CreditBefore,
         SUM(CASE WHEN L.IsBefore = 1 THEN L.DebitArzi ELSE 0 END) AS DebitBefore_Arzi, SUM(CASE WHEN L.IsBefore = 1 THEN L.CreditArzi ELSE 0 END) AS CreditBefore_Arzi,
         SUM(CASE WHEN L.IsBefore = 0 THEN L.Debit ELSE 0 END) AS SumDebit, SUM(CASE WHEN L.IsBefore = 0 THEN L.Credit ELSE 0 END) AS SumCredit,
         SUM(CASE WHEN L.IsBefore = 0 THEN L.DebitArzi ELSE 0 END) AS SumDebit_Arzi, SUM(CASE WHEN L.IsBefore = 0 THEN L.CreditArzi ELSE 0 END) AS SumCredit_Arzi
-    FROM dbo.fun_MoroorLines(@FinancialYear, @FDate, @TDate, @GuCode, @GFirstSanadID, @CloseTempSanad, @CloseYearSanad) AS L
+    FROM dbo.fun_MoroorRizLines(@FinancialYear, @FDate, @TDate, @GuCode, @GFirstSanadID, @CloseTempSanad, @CloseYearSanad, @GAccId, @MainLevelCode) AS L
     WHERE L.GCurrencyTypeID IS NOT NULL
-        AND ((@MainLevelCode < 4 AND L.AccCode LIKE @MainCode + '%') OR (@MainLevelCode = 4 AND L.GSubDetailID = @GAccId)
-            OR (@MainLevelCode = 5 AND L.GSubDetailID5 = @GAccId) OR (@MainLevelCode = 6 AND L.GSubDetailID6 = @GAccId)
-            OR (@MainLevelCode = 7 AND L.GCurrencyTypeID = @GAccId))
     GROUP BY L.GCurrencyTypeID, L.CurrencyTypeName
     ORDER BY L.CurrencyTypeName
 END
