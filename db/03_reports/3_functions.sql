@@ -21,6 +21,26 @@ RETURN (
             OR Srad.GSubDetailID6 IN (SELECT GSubDetailID FROM dbo.fun_SubDetailGroup(@GuCode)))
 )
 GO
+-- DaftarDAL's journals (Stp_PrintRooz, usp_PrintRooz and their _Kol forms): every line of the
+-- vouchers dated @DocDate1 to @DocDate2 (status 9 left out) that @GuCode may see (created by its
+-- child users or by no one), with its account and the kol account above it; the opening vouchers
+-- (tblGlobalValue.GFirstSanadID) only with @FirstPrice = 1.
+CREATE FUNCTION fun_PrintRoozLines (@GuCode uniqueidentifier, @DocDate1 nvarchar(10), @DocDate2 nvarchar(10), @FirstPrice bit)
+RETURNS TABLE
+AS
+RETURN (
+    SELECT S.SanadDate, S.SanadNo, S.GSanadID, S.FinancialYear, R.SanadradID, R.GAccID, C.GParentID, C.AccCode, C.AccName,
+        K.AccCode AS KolCode, K.AccName AS KolName, R.Description, R.Debit, R.Credit
+    FROM tblSanadrad AS R
+        INNER JOIN tblSanad AS S ON S.GSanadID = R.GSanadID
+        INNER JOIN tblCoding AS C ON C.GAccID = R.GAccID
+        LEFT OUTER JOIN tblCoding AS K ON K.GAccID = C.GParentID
+    WHERE S.SanadDate BETWEEN @DocDate1 AND @DocDate2 AND S.Status <> 9
+        AND (S.CreatedBy IS NULL OR S.CreatedBy = '00000000-0000-0000-0000-000000000000'
+            OR S.CreatedBy IN (SELECT GuCode FROM TUA_ChildUser WHERE ParentGuCode = @GuCode))
+        AND (@FirstPrice = 1 OR S.GSanadID NOT IN (SELECT GFirstSanadID FROM tblGlobalValue WHERE GFirstSanadID IS NOT NULL))
+)
+GO
 -- DaftarDAL.SelectOperDaily: the number of the operation (receipt, payment, ...) a voucher was
 -- posted from (View_OperNo), else its older integer id when one is given.
 CREATE FUNCTION GetOperNoByOperKind (@OperKind tinyint, @OperID int, @GOperID uniqueidentifier)

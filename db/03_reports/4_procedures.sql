@@ -149,10 +149,8 @@ BEGIN
     ORDER BY G.ReportGroupNo
 END
 GO
--- DaftarDAL.SelectDaftarRoozname: the journal: every line of the vouchers dated @DocDate1 to
--- @DocDate2 (status 9 left out) that @GuCode may see (created by its child users or by no one),
--- in date and voucher-number order; the opening vouchers (tblGlobalValue.GFirstSanadID) only with
--- @FirstPrice = 1.
+-- DaftarDAL.SelectDaftarRoozname: the journal: the lines fun_PrintRoozLines gives, in date and
+-- voucher-number order.
 CREATE PROCEDURE Stp_PrintRooz
     @GuCode uniqueidentifier,
     @DocDate1 nvarchar(10),
@@ -160,16 +158,9 @@ CREATE PROCEDURE Stp_PrintRooz
     @FirstPrice bit
 AS
 BEGIN
-    SELECT ROW_NUMBER() OVER (ORDER BY S.SanadDate, S.SanadNo, R.SanadradID) AS RowNo, S.SanadDate AS DocDate, S.SanadNo, S.GSanadID,
-        C.AccCode, C.AccName, K.AccCode AS KolCode, K.AccName AS KolName, R.Description AS DocNote, R.Debit, R.Credit
-    FROM tblSanadrad AS R
-        INNER JOIN tblSanad AS S ON S.GSanadID = R.GSanadID
-        INNER JOIN tblCoding AS C ON C.GAccID = R.GAccID
-        LEFT OUTER JOIN tblCoding AS K ON K.GAccID = C.GParentID
-    WHERE S.SanadDate BETWEEN @DocDate1 AND @DocDate2 AND S.Status <> 9
-        AND (S.CreatedBy IS NULL OR S.CreatedBy = '00000000-0000-0000-0000-000000000000'
-            OR S.CreatedBy IN (SELECT GuCode FROM TUA_ChildUser WHERE ParentGuCode = @GuCode))
-        AND (@FirstPrice = 1 OR S.GSanadID NOT IN (SELECT GFirstSanadID FROM tblGlobalValue WHERE GFirstSanadID IS NOT NULL))
+    SELECT ROW_NUMBER() OVER (ORDER BY L.SanadDate, L.SanadNo, L.SanadradID) AS RowNo, L.SanadDate AS DocDate, L.SanadNo, L.GSanadID,
+        L.AccCode, L.AccName, L.KolCode, L.KolName, L.Description AS DocNote, L.Debit, L.Credit
+    FROM dbo.fun_PrintRoozLines(@GuCode, @DocDate1, @DocDate2, @FirstPrice) AS L
     ORDER BY RowNo
 END
 GO
@@ -182,17 +173,10 @@ CREATE PROCEDURE usp_PrintRooz
     @FirstPrice bit
 AS
 BEGIN
-    SELECT ROW_NUMBER() OVER (ORDER BY S.SanadDate, S.SanadNo, R.SanadradID) AS RowNo, S.SanadDate AS DocDate, S.SanadNo, S.GSanadID,
-        C.AccCode, C.AccName, K.AccCode AS KolCode, K.AccName AS KolName, R.Description AS DocNote, R.Debit, R.Credit
-    FROM tblSanadrad AS R
-        INNER JOIN tblSanad AS S ON S.GSanadID = R.GSanadID
-        INNER JOIN tblCoding AS C ON C.GAccID = R.GAccID
-        LEFT OUTER JOIN tblCoding AS K ON K.GAccID = C.GParentID
-    WHERE S.SanadDate BETWEEN @DocDate1 AND @DocDate2 AND S.Status <> 9
-        AND R.GAccID IN (SELECT GAccID FROM Tmp_Acc WHERE GuCode = @GuCode)
-        AND (S.CreatedBy IS NULL OR S.CreatedBy = '00000000-0000-0000-0000-000000000000'
-            OR S.CreatedBy IN (SELECT GuCode FROM TUA_ChildUser WHERE ParentGuCode = @GuCode))
-        AND (@FirstPrice = 1 OR S.GSanadID NOT IN (SELECT GFirstSanadID FROM tblGlobalValue WHERE GFirstSanadID IS NOT NULL))
+    SELECT ROW_NUMBER() OVER (ORDER BY L.SanadDate, L.SanadNo, L.SanadradID) AS RowNo, L.SanadDate AS DocDate, L.SanadNo, L.GSanadID,
+        L.AccCode, L.AccName, L.KolCode, L.KolName, L.Description AS DocNote, L.Debit, L.Credit
+    FROM dbo.fun_PrintRoozLines(@GuCode, @DocDate1, @DocDate2, @FirstPrice) AS L
+    WHERE L.GAccID IN (SELECT GAccID FROM Tmp_Acc WHERE GuCode = @GuCode)
     ORDER BY RowNo
 END
 GO
@@ -206,18 +190,12 @@ CREATE PROCEDURE Stp_PrintRooz_Kol
     @FirstPrice bit
 AS
 BEGIN
-    SELECT ROW_NUMBER() OVER (ORDER BY S.SanadDate, S.SanadNo, ISNULL(K.AccCode, C.AccCode)) AS RowNo, S.SanadDate AS DocDate, S.SanadNo, S.GSanadID,
-        ISNULL(K.AccCode, C.AccCode) AS KolCode, ISNULL(K.AccName, C.AccName) AS KolName,
-        CAST(SUM(R.Debit) AS money) AS Debit, CAST(SUM(R.Credit) AS money) AS Credit
-    FROM tblSanadrad AS R
-        INNER JOIN tblSanad AS S ON S.GSanadID = R.GSanadID
-        INNER JOIN tblCoding AS C ON C.GAccID = R.GAccID
-        LEFT OUTER JOIN tblCoding AS K ON K.GAccID = C.GParentID
-    WHERE S.FinancialYear = @FinancialYear AND S.SanadDate BETWEEN @DocDate1 AND @DocDate2 AND S.Status <> 9
-        AND (S.CreatedBy IS NULL OR S.CreatedBy = '00000000-0000-0000-0000-000000000000'
-            OR S.CreatedBy IN (SELECT GuCode FROM TUA_ChildUser WHERE ParentGuCode = @GuCode))
-        AND (@FirstPrice = 1 OR S.GSanadID NOT IN (SELECT GFirstSanadID FROM tblGlobalValue WHERE GFirstSanadID IS NOT NULL))
-    GROUP BY S.SanadDate, S.SanadNo, S.GSanadID, ISNULL(K.AccCode, C.AccCode), ISNULL(K.AccName, C.AccName)
+    SELECT ROW_NUMBER() OVER (ORDER BY L.SanadDate, L.SanadNo, ISNULL(L.KolCode, L.AccCode)) AS RowNo, L.SanadDate AS DocDate, L.SanadNo, L.GSanadID,
+        ISNULL(L.KolCode, L.AccCode) AS KolCode, ISNULL(L.KolName, L.AccName) AS KolName,
+        CAST(SUM(L.Debit) AS money) AS Debit, CAST(SUM(L.Credit) AS money) AS Credit
+    FROM dbo.fun_PrintRoozLines(@GuCode, @DocDate1, @DocDate2, @FirstPrice) AS L
+    WHERE L.FinancialYear = @FinancialYear
+    GROUP BY L.SanadDate, L.SanadNo, L.GSanadID, ISNULL(L.KolCode, L.AccCode), ISNULL(L.KolName, L.AccName)
     ORDER BY RowNo
 END
 GO
@@ -231,19 +209,13 @@ CREATE PROCEDURE usp_PrintRooz_Kol
     @FirstPrice bit
 AS
 BEGIN
-    SELECT ROW_NUMBER() OVER (ORDER BY S.SanadDate, S.SanadNo, ISNULL(K.AccCode, C.AccCode)) AS RowNo, S.SanadDate AS DocDate, S.SanadNo, S.GSanadID,
-        ISNULL(K.AccCode, C.AccCode) AS KolCode, ISNULL(K.AccName, C.AccName) AS KolName,
-        CAST(SUM(R.Debit) AS money) AS Debit, CAST(SUM(R.Credit) AS money) AS Credit
-    FROM tblSanadrad AS R
-        INNER JOIN tblSanad AS S ON S.GSanadID = R.GSanadID
-        INNER JOIN tblCoding AS C ON C.GAccID = R.GAccID
-        LEFT OUTER JOIN tblCoding AS K ON K.GAccID = C.GParentID
-    WHERE S.FinancialYear = @FinancialYear AND S.SanadDate BETWEEN @DocDate1 AND @DocDate2 AND S.Status <> 9
-        AND (R.GAccID IN (SELECT GAccID FROM Tmp_Acc WHERE GuCode = @GuCode) OR C.GParentID IN (SELECT GAccID FROM Tmp_Acc WHERE GuCode = @GuCode))
-        AND (S.CreatedBy IS NULL OR S.CreatedBy = '00000000-0000-0000-0000-000000000000'
-            OR S.CreatedBy IN (SELECT GuCode FROM TUA_ChildUser WHERE ParentGuCode = @GuCode))
-        AND (@FirstPrice = 1 OR S.GSanadID NOT IN (SELECT GFirstSanadID FROM tblGlobalValue WHERE GFirstSanadID IS NOT NULL))
-    GROUP BY S.SanadDate, S.SanadNo, S.GSanadID, ISNULL(K.AccCode, C.AccCode), ISNULL(K.AccName, C.AccName)
+    SELECT ROW_NUMBER() OVER (ORDER BY L.SanadDate, L.SanadNo, ISNULL(L.KolCode, L.AccCode)) AS RowNo, L.SanadDate AS DocDate, L.SanadNo, L.GSanadID,
+        ISNULL(L.KolCode, L.AccCode) AS KolCode, ISNULL(L.KolName, L.AccName) AS KolName,
+        CAST(SUM(L.Debit) AS money) AS Debit, CAST(SUM(L.Credit) AS money) AS Credit
+    FROM dbo.fun_PrintRoozLines(@GuCode, @DocDate1, @DocDate2, @FirstPrice) AS L
+    WHERE L.FinancialYear = @FinancialYear
+        AND (L.GAccID IN (SELECT GAccID FROM Tmp_Acc WHERE GuCode = @GuCode) OR L.GParentID IN (SELECT GAccID FROM Tmp_Acc WHERE GuCode = @GuCode))
+    GROUP BY L.SanadDate, L.SanadNo, L.GSanadID, ISNULL(L.KolCode, L.AccCode), ISNULL(L.KolName, L.AccName)
     ORDER BY RowNo
 END
 GO
