@@ -6,6 +6,7 @@ using System.Linq;
 using JalnovoAccModel;
 using UserAccessModel;
 using Xunit;
+using static CaldaNia.Tests.StandInFixture;
 
 namespace CaldaNia.Tests
 {
@@ -13,11 +14,6 @@ namespace CaldaNia.Tests
     [Collection("db")]
     public class BaseDataTests
     {
-        private static string Unique(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
-
         /// <summary>The program's own database, as the user-copy jobs name their destination.</summary>
         private static string DatabaseConnectionString()
         {

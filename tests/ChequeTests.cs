@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using JalnovoAccModel;
 using Xunit;
+using static CaldaNia.Tests.StandInFixture;
 
 namespace CaldaNia.Tests
 {
@@ -10,11 +11,6 @@ namespace CaldaNia.Tests
     [Collection("db")]
     public class ChequeTests
     {
-        private static string Unique(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
-
         // Test data that no DAL method of this area writes.
         private static Guid NewCash(string name)
         {
@@ -35,14 +31,6 @@ namespace CaldaNia.Tests
         {
             Guid gDetail = DetailGroupData.Insert(name, "", "", "", 1, Guid.Empty);
             return SubDetailGroupDAL.Insert(gDetail, name, "", "1", code, 0, Guid.Empty);
-        }
-
-        // A user who may see every detail group.
-        private static Guid NewAdmin()
-        {
-            Guid user = Guid.NewGuid();
-            StandInFixture.Execute("INSERT INTO TUA_User (GuCode, uName, isAdmin) VALUES (@U, N'Admin', 1)", ("@U", user));
-            return user;
         }
 
         // Receipts and payments are area 4's: written through their DAL classes.

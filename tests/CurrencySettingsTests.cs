@@ -5,6 +5,7 @@ using System.Linq;
 using ArgessAccModel;
 using JalnovoAccModel;
 using Xunit;
+using static CaldaNia.Tests.StandInFixture;
 
 namespace CaldaNia.Tests
 {
@@ -12,11 +13,6 @@ namespace CaldaNia.Tests
     [Collection("db")]
     public class CurrencySettingsTests
     {
-        private static string Unique(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
-
         // Accounts and forms are written by other areas' jobs; here they are test data.
         private static Guid Account(string code, string name)
         {

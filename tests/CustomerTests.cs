@@ -4,6 +4,7 @@ using System.Linq;
 using ArgessAccModel;
 using JalnovoAccModel;
 using Xunit;
+using static CaldaNia.Tests.StandInFixture;
 
 namespace CaldaNia.Tests
 {
@@ -11,11 +12,6 @@ namespace CaldaNia.Tests
     [Collection("db")]
     public class CustomerTests
     {
-        private static string Unique(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
-
         private static long seq = 10000000000L + new Random().Next(0, 1000000) * 1000L;
 
         /// <summary>A new numeric code: customer and sub-detail codes are cast to numbers.</summary>

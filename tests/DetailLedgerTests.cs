@@ -6,6 +6,7 @@ using System.Linq;
 using DPA.CommonLibrary;
 using JalnovoAccModel;
 using Xunit;
+using static CaldaNia.Tests.StandInFixture;
 
 namespace CaldaNia.Tests
 {
@@ -14,11 +15,6 @@ namespace CaldaNia.Tests
     public class DetailLedgerTests
     {
         private static readonly Random random = new Random();
-
-        private static string Unique(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
 
         /// <summary>A code range of 1000 codes, nine digits wide, that no other test uses.</summary>
         private static long NewRangeStart()

@@ -4,6 +4,7 @@ using System.Configuration;
 using System.Linq;
 using JalnovoAccModel;
 using Xunit;
+using static CaldaNia.Tests.StandInFixture;
 
 namespace CaldaNia.Tests
 {
@@ -11,11 +12,6 @@ namespace CaldaNia.Tests
     [Collection("db")]
     public class ReceiptPaymentTests
     {
-        private static string Unique(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
-
         // tblCoding, tblDetailGroup and tblSubDetailGroup rows are written by area 1's classes.
         private static Guid Coding(string code, string name)
         {

@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using JalnovoAccModel;
 using Xunit;
+using static CaldaNia.Tests.StandInFixture;
 
 namespace CaldaNia.Tests
 {
@@ -539,19 +540,11 @@ namespace CaldaNia.Tests
 
         // ---- GardeshTafzilReportDAL ----
 
-        /// <summary>A user who may see every detail group.</summary>
-        static Guid Admin()
-        {
-            Guid user = Guid.NewGuid();
-            StandInFixture.Execute("INSERT INTO TUA_User (GuCode, uName, isAdmin) VALUES (@G, @N, 1)", ("@G", user), ("@N", "admin " + user.ToString("N").Substring(0, 6)));
-            return user;
-        }
-
         [Fact]
         public void Gardesh_turnover_of_details_at_any_level_by_date_or_number()
         {
             int year = NewYear();
-            Guid admin = Admin();
+            Guid admin = NewAdmin();
             var x = Accounts(Code());
             var y = Accounts(Code());
             string c = Code();
@@ -587,7 +580,7 @@ namespace CaldaNia.Tests
         public void Gardesh_of_chosen_accounts_by_detail_group_with_running_remain()
         {
             int year = NewYear();
-            Guid admin = Admin();
+            Guid admin = NewAdmin();
             var x = Accounts(Code());
             var y = Accounts(Code());
             var z = Accounts(Code());
@@ -618,7 +611,7 @@ namespace CaldaNia.Tests
         public void Gardesh_koli_turnover_of_details_accounts_lines_and_remain()
         {
             int year = NewYear();
-            Guid admin = Admin();
+            Guid admin = NewAdmin();
             var x = Accounts(Code());
             var y = Accounts(Code());
             Guid s = SubDetail(Code()), t = SubDetail(Code());
@@ -654,7 +647,7 @@ namespace CaldaNia.Tests
         public void Gardesh_by_group_type_shows_each_customer_with_its_levels_and_last_invoice()
         {
             int year = NewYear();
-            Guid admin = Admin();
+            Guid admin = NewAdmin();
             var x = Accounts(Code());
             var y = Accounts(Code());
             string c = Code();
@@ -686,7 +679,7 @@ namespace CaldaNia.Tests
         public void Daftar_taraz_by_level_with_opening_status_and_code_range()
         {
             int year = NewYear();
-            Guid admin = Admin();
+            Guid admin = NewAdmin();
             string a = Code();
             var x = Accounts(a);
             var y = Accounts(Code());
@@ -714,7 +707,7 @@ namespace CaldaNia.Tests
         public void Daftar_ledger_of_an_account_with_opening_row_and_running_remain()
         {
             int year = NewYear();
-            Guid admin = Admin();
+            Guid admin = NewAdmin();
             string a = Code();
             var x = Accounts(a);
             var y = Accounts(Code());
@@ -746,7 +739,7 @@ namespace CaldaNia.Tests
         public void Daftar_daily_operations_lists_debit_lines_of_operation_vouchers_by_user()
         {
             int year = NewYear();
-            Guid admin = Admin(), other = Admin();
+            Guid admin = NewAdmin(), other = NewAdmin();
             var x = Accounts(Code());
             var y = Accounts(Code());
             string c = Code();
@@ -773,7 +766,7 @@ namespace CaldaNia.Tests
         public void Daftar_journals_list_lines_by_voucher_kol_day_and_month()
         {
             int year = NewYear();
-            Guid admin = Admin();
+            Guid admin = NewAdmin();
             string a = Code(), b = Code();
             var x = Accounts(a);
             Guid moin2 = Account(a + "0102", x.Kol, "3");
@@ -813,7 +806,7 @@ namespace CaldaNia.Tests
         public void Daftar_perfect_ledger_of_an_account_and_its_details()
         {
             int year = NewYear();
-            Guid admin = Admin();
+            Guid admin = NewAdmin();
             var x = Accounts(Code());
             var y = Accounts(Code());
             Guid s = SubDetail(Code()), t = SubDetail(Code());
@@ -831,7 +824,7 @@ namespace CaldaNia.Tests
         public void Daftar_summary_ledgers_turnover_of_details_and_year_comparison()
         {
             int year = NewYear();
-            Guid admin = Admin();
+            Guid admin = NewAdmin();
             string a = Code();
             var x = Accounts(a);
             var y = Accounts(Code());
@@ -868,7 +861,7 @@ namespace CaldaNia.Tests
         public void Daftar_account_analysis_lines_are_saved_listed_and_deleted_by_master_line()
         {
             int year = NewYear();
-            Guid admin = Admin();
+            Guid admin = NewAdmin();
             var x = Accounts(Code());
             var y = Accounts(Code());
             string c = Code();
@@ -927,7 +920,7 @@ namespace CaldaNia.Tests
         public void Daftar_taraz_review_of_an_account_by_level()
         {
             int year = NewYear();
-            Guid admin = Admin();
+            Guid admin = NewAdmin();
             string a = Code();
             var x = Accounts(a);
             var y = Accounts(Code());

@@ -42,6 +42,20 @@ namespace CaldaNia.Tests
             }
         }
 
+        /// <summary>The prefix and eight characters that no other call gives.</summary>
+        public static string Unique(string prefix)
+        {
+            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
+        /// <summary>A user who may see every detail group.</summary>
+        public static Guid NewAdmin()
+        {
+            Guid user = Guid.NewGuid();
+            Execute("INSERT INTO TUA_User (GuCode, uName, isAdmin) VALUES (@G, @N, 1)", ("@G", user), ("@N", "admin " + user.ToString("N").Substring(0, 6)));
+            return user;
+        }
+
         public void Dispose()
         {
             server.Dispose();

@@ -5,6 +5,7 @@ using System.Data;
 using System.Linq;
 using JalnovoAccModel;
 using Xunit;
+using static CaldaNia.Tests.StandInFixture;
 
 namespace CaldaNia.Tests
 {
@@ -12,11 +13,6 @@ namespace CaldaNia.Tests
     [Collection("db")]
     public class TreasuryTests
     {
-        private static string Unique(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
-
         /// <summary>An account and a sub-detail (detail ledger row) that no area-6 DAL method writes.</summary>
         private static (Guid Acc, Guid Sdtl) AccountAndSubDetail(string accCode, string sdtlCode)
         {
@@ -33,14 +29,6 @@ INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetail
             Guid group = Guid.NewGuid();
             StandInFixture.Execute("INSERT INTO tblDetailGroup (GDetailID, DetailName) VALUES (@Group, N'Group')", ("@Group", group));
             return group;
-        }
-
-        /// <summary>A user who may see every detail group.</summary>
-        private static Guid Admin()
-        {
-            Guid user = Guid.NewGuid();
-            StandInFixture.Execute("INSERT INTO TUA_User (GuCode, uName, isAdmin) VALUES (@User, N'Admin', 1)", ("@User", user));
-            return user;
         }
 
         private static string SqlCom => ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString;
@@ -704,7 +692,7 @@ VALUES (NEWID(), N'123', @Name, @S4, @Acc, @S4, @S5, @S6)", ("@Name", accountNam
             VoucherLine(year, "1403/02/10", bankAcc, s4, s5, s6, 0m, 400m);
             VoucherLine(year, "1403/05/10", bankAcc, s4, s5, s6, 0m, 100m);
 
-            BoudjectModel bank = BoudjectDAL.Select_Naghd("1403/03/01", year, Admin()).Single();
+            BoudjectModel bank = BoudjectDAL.Select_Naghd("1403/03/01", year, NewAdmin()).Single();
             Assert.Equal(accountName, bank.AccountName);
             Assert.Equal(1100m, bank.CalcPrice);
             Assert.Equal(1100m, bank.BankPrice);
@@ -719,11 +707,11 @@ INSERT INTO tblGlobalValue (FinancialYear, AccYear, GMDaryaftAccCodeID, GMPardak
             VoucherLine(year, "1403/01/01", receivable, debtor, Guid.Empty, Guid.Empty, 1000m, 300m);
             VoucherLine(year, "1403/01/01", payable, creditor, Guid.Empty, Guid.Empty, 200m, 900m);
 
-            Assert.Equal(700m, BoudjectDAL.Select_Debit("1403/12/29", year, Admin()).Single().CalcPrice);
-            BoudjectModel credit = BoudjectDAL.Select_Credit("1403/12/29", year, Admin()).Single();
+            Assert.Equal(700m, BoudjectDAL.Select_Debit("1403/12/29", year, NewAdmin()).Single().CalcPrice);
+            BoudjectModel credit = BoudjectDAL.Select_Credit("1403/12/29", year, NewAdmin()).Single();
             Assert.Equal(creditorName, credit.AccountName);
             Assert.Equal(700m, credit.CalcPrice);
-            Assert.Empty(BoudjectDAL.Select_Debit("1402/12/29", year, Admin()));
+            Assert.Empty(BoudjectDAL.Select_Debit("1402/12/29", year, NewAdmin()));
         }
 
         [Fact]
@@ -767,10 +755,10 @@ INSERT INTO tblTransChkd (GChkdID, OperKind, GBankId) VALUES (@Chkd, 120, @Accou
 INSERT INTO tblCheckDetail (CheckSerial, CheckDate, CheckPrice, CheckStatus, GAccountId) VALUES (@Serial, N'1403/04/02', 75, N'1', @Account), (@Serial + 1, N'1403/09/02', 75, N'1', @Account)",
                 ("@Account", account), ("@Name", accountName), ("@Sdtl", sdtl), ("@Chkd", chkd), ("@Other", other), ("@No", checkNo), ("@No2", checkNo + "x"), ("@Serial", serial));
 
-            BoudjectModel received = BoudjectDAL.Select_Chkd("1403/05/01", Admin()).Single(b => b.BankName == accountName);
+            BoudjectModel received = BoudjectDAL.Select_Chkd("1403/05/01", NewAdmin()).Single(b => b.BankName == accountName);
             Assert.Equal(checkNo, received.AccountName);
             Assert.Equal(250m, received.CalcPrice);
-            BoudjectModel issued = BoudjectDAL.Select_Chkp("1403/05/01", Admin()).Single(b => b.BankName == accountName);
+            BoudjectModel issued = BoudjectDAL.Select_Chkp("1403/05/01", NewAdmin()).Single(b => b.BankName == accountName);
             Assert.Equal(serial.ToString(), issued.AccountName);
             Assert.Equal("1403/04/02", issued.bDate);
 
@@ -779,9 +767,9 @@ INSERT INTO tblCheckDetail (CheckSerial, CheckDate, CheckPrice, CheckStatus, GAc
             StandInFixture.Execute(@"INSERT INTO tblEmploy (GEmpId, GSubDetailID) VALUES (@Emp, @Sdtl)
 INSERT INTO tblSalary (GEmpID, sYear, sMonth, sTotalPrice, sSumKosor, sKarfarInsurance, sTax) VALUES (@Emp, @Year, N'2', 900, 900, 0, 0), (@Emp, @Year, N'3', 1000, 200, 70, 30)",
                 ("@Emp", employee), ("@Sdtl", sdtl), ("@Year", year));
-            List<BoudjectModel> payroll = BoudjectDAL.Select_Payrol(6, year, Admin());
+            List<BoudjectModel> payroll = BoudjectDAL.Select_Payrol(6, year, NewAdmin());
             Assert.Equal(new[] { 2400m, 210m, 90m }, payroll.Select(b => b.CalcPrice));
-            DataTable table = BoudjectDAL.Select_Payrol_Dataset(6, year, Admin()).Tables[0];
+            DataTable table = BoudjectDAL.Select_Payrol_Dataset(6, year, NewAdmin()).Tables[0];
             Assert.Equal(2400m, table.Rows[0]["مبلغ"]);
         }
 
@@ -802,7 +790,7 @@ INSERT INTO tblSalary (GEmpID, sYear, sMonth, sTotalPrice, sSumKosor, sKarfarIns
             Assert.Equal("", stored.LcDate);
             Assert.Equal(2.5m, stored.KalaAmount);
             Assert.Equal(lc.GLcID, LCDAL.SelectAll(detail, Guid.Empty).Single().GLcID);
-            Assert.Equal(lc.GLcID, LCDAL.SelectAll(detail, Admin()).Single().GLcID);
+            Assert.Equal(lc.GLcID, LCDAL.SelectAll(detail, NewAdmin()).Single().GLcID);
             Assert.Contains(LCDAL.SelectAllByDataSet().Tables[0].Rows.Cast<DataRow>(), r => (Guid)r["GLcID"] == lc.GLcID && (string)r["کد تفصیل"] == lcCode);
 
             Assert.True(LCDAL.SelectTekrarCode(lcCode, Guid.Empty));

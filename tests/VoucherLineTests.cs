@@ -4,6 +4,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using JalnovoAccModel;
 using Xunit;
+using static CaldaNia.Tests.StandInFixture;
 
 namespace CaldaNia.Tests
 {
@@ -12,11 +13,6 @@ namespace CaldaNia.Tests
     public class VoucherLineTests
     {
         private static readonly Random random = new Random();
-
-        private static string Unique(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
 
         /// <summary>A financial year no other test uses, so per-year queries see only this test's rows.</summary>
         private static int Year()
@@ -109,14 +105,6 @@ INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetail
         {
             Guid id = Guid.NewGuid();
             StandInFixture.Execute("INSERT INTO TUA_User (GuCode, uName) VALUES (@G, @N)", ("@G", id), ("@N", name));
-            return id;
-        }
-
-        /// <summary>A user who may see every detail group.</summary>
-        private static Guid Admin()
-        {
-            Guid id = Guid.NewGuid();
-            StandInFixture.Execute("INSERT INTO TUA_User (GuCode, uName, isAdmin) VALUES (@G, N'Admin', 1)", ("@G", id));
             return id;
         }
 
@@ -627,7 +615,7 @@ INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetail
             Assert.Equal(itemCode, withItem.SubDetailCode);
             Assert.Equal(30m, SanadradData.SelectByData("1403/10/01", account, Guid.Empty, Guid.Empty, Guid.Empty).Single().Credit);
 
-            List<SanadradModel> lookup = SanadradData.SelectAllForLookup(year, Admin());
+            List<SanadradModel> lookup = SanadradData.SelectAllForLookup(year, NewAdmin());
             Assert.Equal(2, lookup.Count);                        // distinct account and detail-ledger combinations
             Assert.Equal(new[] { "", itemCode }, lookup.Select(l => l.SubDetailCode));
         }
@@ -749,11 +737,11 @@ INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetail
                     ("@N", no == "000001" ? "000003" : no), ("@I", inv), ("@C", customer), ("@Y", year));
             }
 
-            System.Data.DataRow[] receipts = Rows(ControlAsnadDAL.GetResidAnbarTartib(year, Admin()), r => true);
+            System.Data.DataRow[] receipts = Rows(ControlAsnadDAL.GetResidAnbarTartib(year, NewAdmin()), r => true);
             Assert.Equal(new[] { "1", "1", "0", "1" }, receipts.Select(r => r["STS"].ToString()));
             Assert.Equal("Main", receipts[0][7]);
             // The issues start at 000002, so the first is flagged as well.
-            System.Data.DataRow[] issues = Rows(ControlAsnadDAL.GetHavaleTartib(year, Admin()), r => true);
+            System.Data.DataRow[] issues = Rows(ControlAsnadDAL.GetHavaleTartib(year, NewAdmin()), r => true);
             Assert.Equal(new[] { "0", "1", "0", "1" }, issues.Select(r => r["STS"].ToString()));
         }
 
@@ -803,7 +791,7 @@ INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetail
             StandInFixture.Execute("INSERT INTO TankhahCost (GTankhahCostID, TankhahCostNo, Atf, CreateDate, GTankhahID, FinancialYear) VALUES (@G, '7', 7, '1403/06/03', @T, @Y)", ("@G", tankhahCost), ("@T", fund), ("@Y", year));
             StandInFixture.Execute("INSERT INTO TankhahCostDetail (GTankhahCostDetailID, GTankhahCostID, GAccID, Price, Description, TankhahCostTypeCode) VALUES (@G, @C, @A, 120, N'Taxi', 1)", ("@G", detail), ("@C", tankhahCost), ("@A", costAccount));
 
-            System.Data.DataRow[] report = Rows(SanadradData.SelectReportCostPayed("1403/06/01", "1403/06/31", year, Admin()), r => true);
+            System.Data.DataRow[] report = Rows(SanadradData.SelectReportCostPayed("1403/06/01", "1403/06/31", year, NewAdmin()), r => true);
             Assert.Equal(2, report.Length);
             System.Data.DataRow fromFund = report.Single(r => (Guid)r["GOperId"] == detail);
             Assert.Equal(120m, Convert.ToDecimal(fromFund[13]));

@@ -6,6 +6,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using JalnovoAccModel;
 using Xunit;
+using static CaldaNia.Tests.StandInFixture;
 
 namespace CaldaNia.Tests
 {
@@ -75,14 +76,6 @@ namespace CaldaNia.Tests
             StandInFixture.Execute("INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetailName) VALUES (@G, @D, @C, @N)",
                 ("@G", g), ("@D", group), ("@C", code), ("@N", "Tafzil " + code));
             return g;
-        }
-
-        /// <summary>A user who may see every detail group.</summary>
-        static Guid NewAdmin()
-        {
-            Guid user = Guid.NewGuid();
-            StandInFixture.Execute("INSERT INTO TUA_User (GuCode, uName, isAdmin) VALUES (@G, @N, 1)", ("@G", user), ("@N", "admin " + user.ToString("N").Substring(0, 6)));
-            return user;
         }
 
         static string Code()
