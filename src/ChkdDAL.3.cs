@@ -234,7 +234,7 @@ WHERE (" + Condition + @")
     '' AS GAccountId, DaryaftDetail.GTafzilID, ISNULL(dbo.tblSubDetailGroup.SubDetailName, dbo.tblChkd.CheckSubject) + 
     ISNULL(' / ' + Sdtl_1.SubDetailName, '') + ISNULL(' / ' + Sdtl_2.SubDetailName, '') AS SubDetailName, tblChkd.DaryaftTypeCode,
     IsRegSayad, SayadDate, SayadPeygiriNo, SayadDesc, OwnerNationalId, OwnerChkdType, ChkdBabat, OwnerMantaghe
-FROM  (SELECT Top 1 GDaryaftID, GTafzilID, GTafzilID5, GTafzilID6 FROM dbo.DaryaftDetail AS DaryaftDetail_1) AS DaryaftDetail INNER JOIN
+FROM  (SELECT GDaryaftID, GTafzilID, GTafzilID5, GTafzilID6 FROM dbo.DaryaftDetail AS DaryaftDetail_1 WHERE DaryaftDetailID = (SELECT MIN(DaryaftDetailID) FROM dbo.DaryaftDetail WHERE GDaryaftID = DaryaftDetail_1.GDaryaftID)) AS DaryaftDetail INNER JOIN
     dbo.tblDaryaft ON DaryaftDetail.GDaryaftID = dbo.tblDaryaft.GDaryaftID INNER JOIN
     dbo.tblSubDetailGroup ON DaryaftDetail.GTafzilID = dbo.tblSubDetailGroup.GSubDetailID LEFT OUTER JOIN
     dbo.tblSubDetailGroup AS Sdtl_2 ON DaryaftDetail.GTafzilID6 = Sdtl_2.GSubDetailID LEFT OUTER JOIN

@@ -363,7 +363,7 @@ namespace CaldaNia
             // MaxRowId from the OUTER APPLY; ConvertDataRowToObject reads both columns and would
             // throw if either were missing from the result.
             cmd.CommandText = @"SELECT View_Chkd.*, MaxRowId, 0 AS RowId
-FROM View_Chkd OUTER APPLY (SELECT TOP 1 RowId AS MaxRowId FROM tblTransChkd WHERE GChkdID = View_Chkd.GChkdID) AS Trns
+FROM View_Chkd OUTER APPLY (SELECT MAX(RowId) AS MaxRowId FROM tblTransChkd WHERE GChkdID = View_Chkd.GChkdID) AS Trns
 WHERE GChkdId = @GChkdID";
 
             // The parameter name differs in case from @GChkdID in the SQL text; SQL Server matches

@@ -40,12 +40,12 @@ FROM dbo.tblChkd AS Ckd LEFT OUTER JOIN dbo.Cash ON Ckd.GCashID = dbo.Cash.GCash
      dbo.tblSubDetailGroup AS SdtlD ON Ckd.GSubDetailId_Dar = SdtlD.GSubDetailID LEFT OUTER JOIN
 	 dbo.tblSubDetailGroup AS SdtlP ON Ckd.GSubDetailId_Par = SdtlP.GSubDetailID LEFT OUTER JOIN
      dbo.tblAccountNo AS Ta ON Ckd.GAccountId = Ta.GAccountId LEFT OUTER JOIN
-	(SELECT ChkdTrans.GTransID, ChkdTrans.GChkdID, Tch.TransDate, Tch.TransNo, Tch.FinancialYear, Tch.OperKind AS LastStatusInDateCode
-     FROM ( SELECT TOP (100) PERCENT MAX(Tchd.TransID) AS TransID, GTransID, Ch.GChkdID
+	(SELECT Tch.GTransID, ChkdTrans.GChkdID, Tch.TransDate, Tch.TransNo, Tch.FinancialYear, Tch.OperKind AS LastStatusInDateCode
+     FROM ( SELECT TOP (100) PERCENT MAX(Tchd.TransID) AS TransID, Ch.GChkdID
 			FROM  dbo.tblChkd AS Ch INNER JOIN dbo.tblTransChkd AS Tchd ON Ch.GChkdID = Tchd.GChkdID
 			WHERE Tchd.TransDate <= @ToDate
-			GROUP BY Ch.GChkdID, GTransID
-			ORDER BY Ch.GChkdID, TransID DESC) AS ChkdTrans INNER JOIN dbo.tblTransChkd AS Tch ON ChkdTrans.GTransID = Tch.GTransID
+			GROUP BY Ch.GChkdID
+			ORDER BY Ch.GChkdID, TransID DESC) AS ChkdTrans INNER JOIN dbo.tblTransChkd AS Tch ON ChkdTrans.TransID = Tch.TransID
      WHERE Tch.OperKind <> 99) AS ChkdStatus ON ChkdStatus.GChkdID = Ckd.GChkdID 
 WHERE  (Ckd.SarDate BETWEEN @FromDate AND @ToDate) AND ChkdStatus.LastStatusInDateCode = @ChkdStatusCode
 ORDER BY Ckd.GChkdID";
@@ -261,7 +261,7 @@ WHERE GSubDetailId_Dar = @GSubDetailID
 	AS [جمع چکهای پرداختی], SUM(Cheques.SumNearCash) + SUM(Cheques.SumNearBank) - SUM(Cheques.SumChkpPrice) AS [اختلاف مبلغ چکهای دریافتی و پرداختی] 
 FROM (SELECT SUBSTRING(SarDate, 1, 4) AS cYear, SUBSTRING(SarDate, 6, 2) AS cMonth, 
 			SUM(CASE ISNULL(LTRIM(RTRIM(CheckStatus)), '') WHEN '' THEN CheckPrice ELSE 0 END) AS SumNearCash,
-			SUM(CASE ISNULL(LTRIM(RTRIM(CheckStatus)), '') WHEN 1 THEN CheckPrice ELSE 0 END)  AS SumNearBank, 0 AS SumChkdPrice, 0 AS SumChkpPrice, 0 AS Remain
+			SUM(CASE ISNULL(LTRIM(RTRIM(CheckStatus)), '') WHEN '1' THEN CheckPrice ELSE 0 END)  AS SumNearBank, 0 AS SumChkdPrice, 0 AS SumChkpPrice, 0 AS Remain
 		FROM tblChkd
 		WHERE SarDate BETWEEN @FromDate AND @ToDate
 		GROUP BY SUBSTRING(SarDate, 1, 4), SUBSTRING(SarDate, 6, 2) 

@@ -58,8 +58,6 @@ namespace CaldaNia
                 PassChkd.AccountNo.AccountName = iDataReader["AccountName"].ToString();
             }
 
-            // The fee (Karmozd) fields are read only inside the petty-cash block, so a fee stored
-            // with no petty-cash key is not loaded into the model.
             if (iDataReader["GTankhahId"] != DBNull.Value)
             {
                 PassChkd.GTankhahId = new Guid(iDataReader["GTankhahId"].ToString());
@@ -78,7 +76,9 @@ namespace CaldaNia
                 if (iDataReader["GTankhahTafzilID6"] != DBNull.Value)
                     PassChkd.Tankhah.GTafzilID6 = new Guid(iDataReader["GTankhahTafzilID6"].ToString());
                 PassChkd.Tankhah.TankhahName = iDataReader["TankhahName"].ToString();
-                
+            }
+
+                // The fee (Karmozd) fields are read whether or not petty cash was used.
                 if (iDataReader["GKarmozdAccID"] != DBNull.Value)
                  PassChkd.GKarmozdAccID =new Guid(iDataReader["GKarmozdAccID"].ToString());
                 PassChkd.KarmozdAccCode = iDataReader["KarmozdAccCode"].ToString();
@@ -102,7 +102,6 @@ namespace CaldaNia
                 // would fail decimal.Parse.
                 if (iDataReader["KarmozdPrice"] != DBNull.Value)
                     PassChkd.KarmozdPrice = decimal.Parse(iDataReader["KarmozdPrice"].ToString());
-            }
 
             return PassChkd;
         }

@@ -498,6 +498,23 @@ namespace CaldaNia.Tests
         }
 
         [Fact]
+        public void PassChkd_fee_is_read_without_petty_cash()
+        {
+            Guid gCash = NewCash(Unique("Cash ")), gBank = NewAccount(Unique("AC")), gFeeAcc = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblCoding (GAccID, AccCode, AccName) VALUES (@G, N'8102', N'Collection fees')", ("@G", gFeeAcc));
+            Guid gChkd = Receive(Unique("V"), "1403/05/01", 5000000m, gCash, Guid.NewGuid(), Guid.Empty);
+            Operate(120, "1403/04/01", gBank, Guid.Empty, "1", gChkd);
+            Guid gCollect = Operate(122, "1403/05/01", gBank, Guid.Empty, "3", gChkd);
+            PassChkdDAL.Insert(new PassChkdModel { GTransChkdMasterID = gCollect, GAccountID = gBank, BankPrice = 4990000m, FishNo = "F3", GKarmozdAccID = gFeeAcc, KarmozdPrice = 10000m });
+
+            PassChkdModel read = PassChkdDAL.SelectByTransChkdMasterId(gCollect);
+            Assert.Equal(4990000m, read.BankPrice);
+            Assert.Equal(10000m, read.KarmozdPrice);
+            Assert.Equal(gFeeAcc, read.GKarmozdAccID);
+            Assert.Equal("Collection fees", read.KarmozdAccName);
+        }
+
+        [Fact]
         public void BankToCashChkp_transfer_of_a_cheque_issued()
         {
             var book = NewBook(NewSerial(), 1);
@@ -842,6 +859,65 @@ INSERT INTO Customer2Branch (GCustomerID, GBranchID) VALUES (@Cu, @B)", ("@S", c
             Assert.Equal("تیر 1395", row["سال و ماه"]);
             Assert.Equal(800m, Convert.ToDecimal(row["جمع چکهای دریافتی"]));
             Assert.Equal(200m, Convert.ToDecimal(row["اختلاف مبلغ چکهای دریافتی و پرداختی"]));
+        }
+
+        [Fact]
+        public void Chkd_next_operation_follows_the_cheques_largest_RowId()
+        {
+            Guid gCash = NewCash(Unique("Cash ")), gBank = NewAccount(Unique("AC"));
+            Guid gChkd = Receive(Unique("N"), "1403/05/01", 5000000m, gCash, Guid.NewGuid(), Guid.Empty);
+            Operate(120, "1403/02/10", gBank, Guid.Empty, "1", gChkd);
+            Operate(125, "1403/02/20", gBank, Guid.Empty, "6", gChkd);
+            Assert.Equal(2, ChkdDAL.Select(gChkd).MaxRowId);
+            Operate(127, "1403/02/25", Guid.Empty, Guid.Empty, "4", gChkd);
+            Assert.Equal(new[] { 3, 2, 1 }, TransChkdDAL.SelectAllByChkdID(gChkd).Select(t => t.RowId));
+        }
+
+        [Fact]
+        public void Chkd_due_cheques_carry_the_payer_of_their_own_receipt()
+        {
+            Guid gCash = NewCash(Unique("Cash ")), customerA = NewSubDetail("1601", "Customer A"), customerB = NewSubDetail("1602", "Customer B");
+            Guid gA = NewDaryaft("61", "1403/03/01", 1403, customerA, 8000000m), gB = NewDaryaft("62", "1403/03/02", 1403, customerB, 3000000m);
+            Guid a1 = Receive(Unique("G"), "1403/04/10", 5000000m, gCash, gA, customerA);
+            Receive(Unique("G"), "1403/05/10", 3000000m, gCash, gA, customerA);
+            Receive(Unique("G"), "1403/05/20", 2000000m, gCash, gB, customerB);
+            Receive(Unique("G"), "1403/06/20", 1000000m, gCash, gB, customerB);
+
+            List<ChkdModel> ofB = ChkdDAL.SelectAllBySarDate("1403/04/01", "1403/06/31", customerB, 0);
+            Assert.Equal(new[] { 1000000m, 2000000m }, ofB.Select(c => c.CheckPrice).OrderBy(p => p));
+            Assert.All(ofB, c => Assert.Equal("Customer B", c.SubDetailName));
+            Assert.Equal("Customer A", ChkdDAL.SelectAllBySarDate("1403/04/01", "1403/06/31", Guid.Empty, 0).Single(c => c.GChkdID == a1).SubDetailName);
+        }
+
+        [Fact]
+        public void Chkd_monthly_report_leaves_out_opening_cheques_with_a_title_status()
+        {
+            Guid gCash = NewCash(Unique("Cash "));
+            Receive(Unique("Y"), "1398/04/10", 500m, gCash, Guid.NewGuid(), Guid.Empty);
+            Receive(Unique("Y"), "1398/04/11", 300m, gCash, Guid.NewGuid(), Guid.Empty, status: "1");
+            ChkdDAL.InsertorUpdate(Guid.Empty, Unique("F"), "1398/04/12", 60m, "", "opening", "1397/12/29", Guid.Empty, 99, "نزد صندوق", "", "",
+                gCash, Guid.Empty, Guid.Empty, "", "", Guid.Empty, "", Guid.Empty, Guid.Empty, "", "", "", "", Guid.Empty);
+            System.Data.DataRow row = ChkdDAL.SelectReportInMonth("1398/01/01", "1398/12/29").Tables[0].Rows.Cast<System.Data.DataRow>().Single();
+            Assert.Equal(300m, Convert.ToDecimal(row["جمع چکهای درجریان وصول"]));
+            Assert.Equal(800m, Convert.ToDecimal(row["جمع چکهای دریافتی"]));
+        }
+
+        [Fact]
+        public void Chkd_report_by_status_takes_each_cheques_last_operation_up_to_the_date()
+        {
+            Guid gCash = NewCash(Unique("Cash ")), gBank = NewAccount(Unique("AC"));
+            Guid collected = Receive(Unique("Q"), "1403/04/10", 5000000m, gCash, Guid.NewGuid(), Guid.Empty);
+            Guid protested = Receive(Unique("Q"), "1403/04/20", 2000000m, gCash, Guid.NewGuid(), Guid.Empty);
+            Guid deposited = Receive(Unique("Q"), "1403/04/25", 1000000m, gCash, Guid.NewGuid(), Guid.Empty);
+            Operate(120, "1403/04/01", gBank, Guid.Empty, "1", collected, protested, deposited);
+            Operate(122, "1403/04/15", gBank, Guid.Empty, "3", collected);
+            Operate(125, "1403/04/22", gBank, Guid.Empty, "6", protested);
+
+            Guid admin = NewAdmin();
+            Guid[] ours = { collected, protested, deposited };
+            Assert.Equal(new[] { deposited }, ChkdDAL.SelectReport("1403/04/01", "1403/04/31", 120, admin).Select(c => c.GChkdID).Where(ours.Contains));
+            Assert.Equal(new[] { collected }, ChkdDAL.SelectReport("1403/04/01", "1403/04/31", 122, admin).Select(c => c.GChkdID).Where(ours.Contains));
+            Assert.Equal(new[] { protested }, ChkdDAL.SelectReport("1403/04/01", "1403/04/31", 125, admin).Select(c => c.GChkdID).Where(ours.Contains));
         }
 
         [Fact]
