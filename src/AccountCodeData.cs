@@ -647,7 +647,7 @@ namespace CaldaNia
                 Dcommand.Parameters.AddWithValue("AccName", item.AccName);
                 Dcommand.Parameters.AddWithValue("Credit", item.Credit);
                 Dcommand.Parameters.AddWithValue("CredKind", item.CredKind);
-                Dcommand.Parameters.AddWithValue("GParentID", item.GParentID);
+                if (item.GParentID != new Guid()) Dcommand.Parameters.AddWithValue("GParentID", item.GParentID); else Dcommand.Parameters.AddWithValue("GParentID", DBNull.Value);
                 Dcommand.Parameters.AddWithValue("Status", item.Status);
                 Dcommand.Parameters.AddWithValue("TempKind", item.TempKind);
 

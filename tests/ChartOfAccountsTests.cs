@@ -280,6 +280,18 @@ namespace CaldaNia.Tests
         }
 
         [Fact]
+        public void A_root_copied_to_another_catalog_is_a_root_there()
+        {
+            string database = StandInFixture.Unique("AccRoots");
+            AccountCodeView root = new AccountCodeView { GAccID = Guid.NewGuid(), AccCode = "1", AccName = "Root", TempKind = "1", CredKind = "1", AccLevel = "1", Status = "1" };
+            AccountCodeView kol = new AccountCodeView { GAccID = Guid.NewGuid(), GParentID = root.GAccID, AccCode = "11", AccName = "Kol", TempKind = "1", CredKind = "1", AccLevel = "2", Status = "1" };
+            AccountCodeView moein = new AccountCodeView { GAccID = Guid.NewGuid(), GParentID = kol.GAccID, AccCode = "1101", AccName = "Moein", TempKind = "1", CredKind = "1", AccLevel = "3", Status = "1" };
+
+            AccountCodeData.InsertToOtherDB(new List<AccountCodeView> { root, kol, moein }, Catalog(database));
+            Assert.Equal("2", AccountCodeData.GetNextAccCode(null, null, null, database));
+        }
+
+        [Fact]
         public void Offline_accounts_are_upserted_and_survive_the_cleanup()
         {
             const string database = "AccOffline";
