@@ -140,15 +140,14 @@ INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetail
         }
 
         [Fact]
-        public void Note_manual_status_table_is_made_on_first_read_then_upserted()
+        public void Note_manual_status_is_upserted_before_any_read()
         {
             Guid user = Guid.NewGuid();
-            using (System.Data.IDataReader reader = NoteDAL.SelectRahandazi(user))
-                Assert.False(reader.Read());
-
-            NoteDAL.UpSertBatizUsersManual("u1", user, true, 7, "1403/01/01", "10:00");
-            NoteDAL.UpSertBatizUsersManual("u1", user, false, 7, "1403/01/02", "11:00");
-            using (System.Data.IDataReader reader = NoteDAL.SelectRahandazi(user))
+            // A fresh catalog, where SelectRahandazi has never run.
+            using SqlConnection connection = new SqlConnection(new SqlConnectionStringBuilder(System.Configuration.ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString) { InitialCatalog = Unique("Notes") }.ConnectionString);
+            NoteDAL.UpSertBatizUsersManual("u1", user, true, 7, "1403/01/01", "10:00", connection);
+            NoteDAL.UpSertBatizUsersManual("u1", user, false, 7, "1403/01/02", "11:00", connection);
+            using (System.Data.IDataReader reader = NoteDAL.SelectRahandazi(user, connection))
             {
                 Assert.True(reader.Read());
                 Assert.Equal(0, Convert.ToInt32(reader["mStatus"]));

@@ -134,6 +134,16 @@ CREATE TABLE Notes (
     OKDate nvarchar(20) NULL
 )
 GO
+-- NoteDAL: the status a user has set on each manual entry (mCode).
+CREATE TABLE BatizUsersManual (
+    uID nvarchar(50) NULL,
+    GuCode uniqueidentifier NULL,
+    mCode int NULL,
+    mStatus int NULL,
+    mStatusDate nvarchar(10) NULL,
+    mStatusTime nchar(5) NULL
+)
+GO
 -- SharhDAL: stock descriptions of voucher lines, and the log of reports opened.
 CREATE TABLE tblSharh (
     sharhID tinyint IDENTITY(1,1) NOT NULL,
