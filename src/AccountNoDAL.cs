@@ -784,7 +784,7 @@ END";
             // Accepts a comma-separated list and tolerates null, empty entries, spaces and single
             // quotes around each id. For example, "'a', 'b',," yields two parameters holding a and
             // b.
-            string[] _ids = (GChkpIDs ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] _ids = (GChkpIDs ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
             List<string> _paramNames = new List<string>();
             for (int i = 0; i < _ids.Length; i++)
             {

@@ -26,8 +26,8 @@ namespace CaldaNia
       banktransmodel.AccountNo = iDataReader["AccountNo"].ToString();
       banktransmodel.AccountName = iDataReader["AccountName"].ToString();
       banktransmodel.BankTransNo = iDataReader["BankTransNo"].ToString();
-      // AtfNo is filled from the BankTransNo column, not from a separate AtfNo column.
-      banktransmodel.AtfNo = iDataReader["BankTransNo"].ToString();
+      banktransmodel.BankTransDesc = iDataReader["BankTransDesc"].ToString();
+      banktransmodel.AtfNo = iDataReader["AtfNo"].ToString();
       banktransmodel.BankTransDate = iDataReader["BankTransDate"].ToString();
       banktransmodel.BankTransCreatedDate = iDataReader["BankTransCreatedDate"].ToString();
       if(iDataReader["BankTransCreatedBy"] != DBNull.Value){banktransmodel.BankTransCreatedBy = new Guid(iDataReader["BankTransCreatedBy"].ToString());}

@@ -225,6 +225,17 @@ namespace CaldaNia.Tests
         }
 
         [Fact]
+        public void AccountNo_of_a_cheque_issued_through_CheckDetailDAL()
+        {
+            Guid acc = Guid.NewGuid();
+            Guid gAccount = NewAccount(Unique("Account "), acc, Guid.Empty);
+            Guid serial = CheckDetailDAL.Insert(Guid.NewGuid(), 1, gAccount, "1403/03/01", 100, "", "", "0", Guid.Empty, Guid.NewGuid(), 0, Guid.Empty, Guid.Empty, Guid.Empty, 0, 0, Guid.Empty);
+            Assert.Equal(acc, AccountNoDAL.SelectForEbtalChkp(serial).GAccID);
+            // Blank entries of the list are skipped.
+            Assert.Equal(gAccount, AccountNoDAL.SelectAllByChkps("'" + serial + "', ,").Single().GAccountId);
+        }
+
+        [Fact]
         public void AccountNo_by_config_sync_and_copies()
         {
             Guid gAccount = NewAccount(Unique("Account "), Guid.NewGuid(), Guid.NewGuid());
@@ -880,7 +891,7 @@ namespace CaldaNia.Tests
             string atf = BankTransDAL.GetBankTransAtfNo();
             BankTransModel trans = new BankTransModel
             {
-                BankTransNo = "3", GAccountID = account, BankTransDate = "1402/03/01", BankTransDesc = "fees", BankTransCreatedBy = child,
+                BankTransNo = "3", GAccountID = account, BankTransDate = "1402/03/01", BankTransDesc = "monthly fees", BankTransCreatedBy = child,
                 BankTransCreatedDate = "1402/03/01", AtfNo = atf, FinancialYear = fy, BankTransUpdatedDate = ""
             };
             Guid gTrans = BankTransDAL.Upsert(trans);
@@ -890,7 +901,7 @@ namespace CaldaNia.Tests
             BankTransModel read = BankTransDAL.Select(gTrans);
             Assert.Equal("Child", read.BankTransCreatedByName);
             Assert.Equal(AccountNoDAL.Select(account).AccountNo, read.AccountNo);
-            Assert.Equal("3", read.AtfNo);
+            Assert.Equal((atf, "monthly fees"), (read.AtfNo, read.BankTransDesc));
 
             trans.GBankTransID = gTrans;
             trans.BankTransNo = "4";

@@ -185,7 +185,7 @@ CREATE TABLE tblCheckDetail (
     CreateManualy bit NULL,
     NationalId nvarchar(20) NULL,
     SayadNo nvarchar(50) NULL,
-    PardakhtTypeCode tinyint NULL,
+    PardakhtTypeCode tinyint NULL DEFAULT 1,
     GAccID uniqueidentifier NULL,
     GSubDetailID uniqueidentifier NULL,
     GSubDetailID5 uniqueidentifier NULL,
