@@ -377,6 +377,33 @@ namespace CaldaNia.Tests
         }
 
         [Fact]
+        public void Without_a_comparative_run_comparatives_are_empty_rather_than_zero()
+        {
+            var y = MappedYear();
+            Guid profile = new Guid("F8000000-0000-0000-0000-000000000501");
+            Voucher(y.Year, "1403/02/01", y.Cash, y.Revenue, 500);
+            FinancialCalculationResultModel run = FinancialReportingCalculationDAL.CalculateCore(y.Year, "1403/01/01", "1403/12/29");
+            FinancialDisclosurePackageModel package = FinancialReportingDisclosureDAL.EnsurePackage(run.ReportingRunID, null, profile, false);
+            List<FinancialDisclosureNoteModel> notes = FinancialReportingDisclosureDAL.SelectNotes(package.DisclosurePackageID);
+
+            FinancialDisclosureLineModel revenue = FinancialReportingDisclosureDAL.SelectNoteLines(notes.Single(n => n.DisclosureCode == "N-REV").DisclosurePackageNoteID).Single();
+            Assert.Equal(500, revenue.CurrentAmount);
+            Assert.Null(revenue.ComparativeAmount);
+            FinancialDisclosureScheduleRowModel cash = FinancialReportingDisclosureDAL.SelectNoteSchedule(notes.Single(n => n.DisclosureCode == "N-CASH").DisclosurePackageNoteID).Single(r => r.GAccID == y.Cash);
+            Assert.Null(cash.ComparativeAmount);
+            Assert.Null(cash.ChangeAmount);
+
+            FinancialPresentationSnapshotModel snapshot = FinancialReportingCalculationDAL.CreatePresentationSnapshot(run.ReportingRunID, null, profile, 1, null);
+            FinancialPresentationPrintLineModel printed = FinancialReportingPrintDAL.SelectLines(snapshot.PresentationSnapshotID, "PL").Single(l => l.LineCode == "FS.PL.REV");
+            Assert.Null(printed.ComparativeAmount);
+            Assert.Null(printed.ChangeAmount);
+            Assert.Null(printed.ChangePercent);
+            FinancialPresentationPrintDisclosureScheduleRowModel row = FinancialReportingPrintDAL.SelectDisclosureSchedule(snapshot.PresentationSnapshotID, "N-CASH").First(r => r.GAccID == y.Cash);
+            Assert.Null(row.ComparativeAmount);
+            Assert.Null(row.ChangeAmount);
+        }
+
+        [Fact]
         public void Presentation_snapshot_freezes_statements_and_manual_disclosures_for_print()
         {
             var y = MappedYear();

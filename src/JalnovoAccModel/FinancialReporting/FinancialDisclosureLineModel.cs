@@ -10,6 +10,6 @@ namespace JalnovoAccModel.FinancialReporting
         public string LineCode { get; set; }
         public string TitleFa { get; set; }
         public decimal CurrentAmount { get; set; }
-        public decimal ComparativeAmount { get; set; }
+        public decimal? ComparativeAmount { get; set; }
     }
 }

@@ -15,8 +15,8 @@ namespace JalnovoAccModel.FinancialReporting
         public string RowTitleFa { get; set; }
         public int SortOrder { get; set; }
         public decimal CurrentAmount { get; set; }
-        public decimal ComparativeAmount { get; set; }
-        public decimal ChangeAmount { get; set; }
+        public decimal? ComparativeAmount { get; set; }
+        public decimal? ChangeAmount { get; set; }
         public bool IsReconciliationRow { get; set; }
         public bool IsTotalRow { get; set; }
     }

@@ -13,8 +13,8 @@ namespace JalnovoAccModel.FinancialReporting
         public string TitleFa { get; set; }
         public string NoteReference { get; set; }
         public decimal CurrentAmount { get; set; }
-        public decimal ComparativeAmount { get; set; }
-        public decimal ChangeAmount { get; set; }
-        public decimal ChangePercent { get; set; }
+        public decimal? ComparativeAmount { get; set; }
+        public decimal? ChangeAmount { get; set; }
+        public decimal? ChangePercent { get; set; }
     }
 }
