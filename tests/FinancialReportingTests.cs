@@ -377,6 +377,20 @@ namespace CaldaNia.Tests
         }
 
         [Fact]
+        public void Changes_in_equity_count_the_year_opening_voucher_as_opening()
+        {
+            var y = MappedYear();
+            Voucher(y.Year, "1403/01/01", y.Cash, y.Capital, 5000, operKind: 1);
+            Voucher(y.Year, "1403/03/01", y.Cash, y.Capital, 700);
+            FinancialCalculationResultModel run = FinancialReportingCalculationDAL.CalculateCore(y.Year, "1403/01/01", "1403/12/29");
+
+            List<FinancialEquityChangeRowModel> matrix = FinancialReportingEquityChangesDAL.SelectMatrix(run.ReportingRunID);
+            Assert.Equal(5000, matrix[0].Capital);
+            Assert.Equal(700, matrix[2].Capital);
+            Assert.Equal(5700, matrix[3].Capital);
+        }
+
+        [Fact]
         public void Without_a_comparative_run_comparatives_are_empty_rather_than_zero()
         {
             var y = MappedYear();

@@ -33,9 +33,10 @@ GO
 -- Area 8 (financial reporting): FinancialReportingEquityChangesDAL.
 
 -- What makes up each cell of a run's statement of changes in equity: the run's voucher-line
--- sources of an equity column's line (trace type 1; before the period in the opening row,
--- within it in the other-changes row, all in the closing row), and the statement lines that a
--- formula brings into an equity column (trace type 2; in the profit and closing rows).
+-- sources of an equity column's line (trace type 1; before the period or of the year's opening
+-- voucher (OperKind 1) in the opening row, the rest of the period in the other-changes row, all
+-- in the closing row), and the statement lines that a formula brings into an equity column
+-- (trace type 2; in the profit and closing rows).
 CREATE FUNCTION fn_FR_SOCETrace (@ReportingRunID uniqueidentifier)
 RETURNS TABLE
 AS
@@ -48,8 +49,8 @@ RETURN (
     INNER JOIN FR_EquityComponent ec ON ec.TaxonomyLineID = s.TaxonomyLineID
     INNER JOIN tblSanad h ON h.GSanadID = s.GSanadID
     INNER JOIN FR_TaxonomyLine rowl ON rowl.TaxonomyVersionID = r.TaxonomyVersionID AND rowl.StatementCode = 'SOCE'
-                                   AND ((rowl.LineCode = 'FS.SOCE.OPEN' AND h.SanadDate < r.PeriodStart)
-                                     OR (rowl.LineCode = 'FS.SOCE.MOVE' AND h.SanadDate >= r.PeriodStart)
+                                   AND ((rowl.LineCode = 'FS.SOCE.OPEN' AND (h.SanadDate < r.PeriodStart OR ISNULL(h.OperKind, 0) = 1))
+                                     OR (rowl.LineCode = 'FS.SOCE.MOVE' AND h.SanadDate >= r.PeriodStart AND ISNULL(h.OperKind, 0) <> 1)
                                      OR rowl.LineCode = 'FS.SOCE.CLOSE')
     WHERE r.ReportingRunID = @ReportingRunID
     UNION ALL
