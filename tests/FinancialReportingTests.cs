@@ -78,7 +78,7 @@ namespace CaldaNia.Tests
             Assert.True(status.IsReady);
             Assert.Equal("IR-GPFS", status.FamilyCode);
             Assert.Equal(CurrentVersion, status.TaxonomyVersionID);
-            Assert.Equal(20, status.TaxonomyLineCount);
+            Assert.Equal(22, status.TaxonomyLineCount);
             Assert.Equal(2, status.FormulaCount);
             Assert.Equal(1, status.ValidationRuleCount);
             Assert.Equal(1, status.PresentationProfileCount);
@@ -221,7 +221,7 @@ namespace CaldaNia.Tests
             Assert.Equal(200, result.LiabilitiesTotal);
             Assert.Equal(1300, result.EquityTotal);
             Assert.Equal(70, result.BalanceDifference);
-            Assert.Equal(20, result.CalculatedLineCount);
+            Assert.Equal(22, result.CalculatedLineCount);
 
             List<FinancialStatementLineViewModel> pl = FinancialReportingCalculationDAL.SelectStatementLines(result.ReportingRunID, "PL");
             Assert.Equal(new decimal[] { 500, 200, 300 }, pl.Select(l => l.FinalAmount));
@@ -242,7 +242,7 @@ namespace CaldaNia.Tests
             Assert.False(check.IsPassed);
             Assert.Equal(70, check.DifferenceAmount);
             Assert.Equal("FR-V-SFP-BAL", FinancialReportingRunDAL.SelectValidationRules(CurrentVersion).Single().RuleCode);
-            Assert.Equal(20, FinancialReportingRunDAL.SelectRunLines(result.ReportingRunID).Count);
+            Assert.Equal(22, FinancialReportingRunDAL.SelectRunLines(result.ReportingRunID).Count);
             Assert.Equal(3, FinancialReportingRunDAL.SelectRunLines(result.ReportingRunID, "PL").Count);
         }
 
@@ -452,7 +452,7 @@ namespace CaldaNia.Tests
             FinancialPresentationSnapshotModel snapshot = FinancialReportingCalculationDAL.CreatePresentationSnapshot(full.ReportingRunID, half.ReportingRunID, profile, 1, "  Annual ");
             Assert.Equal(1, snapshot.SnapshotNo);
             Assert.Equal("Annual", snapshot.SnapshotTitleFa);
-            Assert.Equal(20, snapshot.LineCount);
+            Assert.Equal(22, snapshot.LineCount);
             Assert.Equal(snapshot.PresentationSnapshotID, FinancialReportingCalculationDAL.SelectLatestPresentationSnapshot(full.ReportingRunID).PresentationSnapshotID);
             Assert.Null(FinancialReportingCalculationDAL.SelectLatestPresentationSnapshot(half.ReportingRunID));
 
@@ -530,7 +530,7 @@ namespace CaldaNia.Tests
             Assert.Equal(run.ReportingRunID, package.ReportingRunID);
             Assert.Equal(package.DisclosurePackageID, FinancialReportingDisclosureDAL.EnsurePackage(run.ReportingRunID, null, profile, false).DisclosurePackageID);
             List<FinancialDisclosureNoteModel> notes = FinancialReportingDisclosureDAL.SelectNotes(package.DisclosurePackageID);
-            Assert.Equal(new[] { "N-POLICY", "N-CASH", "N-REV" }, notes.Select(n => n.DisclosureCode));
+            Assert.Equal(new[] { "N-POLICY", "N-CASH", "N-REV", "N-INV", "N-PPE" }, notes.Select(n => n.DisclosureCode));
             Assert.Equal(2, notes[1].NoteNo);
             Assert.Equal(2, notes[1].SourceArticleCount);
             Assert.True(notes[1].ScheduleAvailable);
@@ -555,7 +555,7 @@ namespace CaldaNia.Tests
             FinancialDisclosurePackageModel rebuilt = FinancialReportingDisclosureDAL.EnsurePackage(run.ReportingRunID, null, profile, true);
             Assert.NotEqual(package.DisclosurePackageID, rebuilt.DisclosurePackageID);
             Assert.Equal(2, rebuilt.VersionNo);
-            Assert.Equal(3, rebuilt.NoteCount);
+            Assert.Equal(5, rebuilt.NoteCount);
             Assert.Null(FinancialReportingDisclosureDAL.SelectPackage(package.DisclosurePackageID));
             FinancialDisclosureNoteModel rebuiltPolicy = FinancialReportingDisclosureDAL.SelectNotes(rebuilt.DisclosurePackageID)[0];
             Assert.Equal(2, rebuiltPolicy.ContentStatusCode);
@@ -685,14 +685,14 @@ namespace CaldaNia.Tests
             }
         }
 
-        /// <summary>The cash note of a package over a run from @from to the year's end and the January run.</summary>
-        static (Guid Note, Guid Run, Guid January) NoteOfYearAndJanuary(int year, string from = "1403/01/01")
+        /// <summary>A note (the inventory note unless named) of a package over a run from @from to the year's end and the January run.</summary>
+        static (Guid Note, Guid Run, Guid January) NoteOfYearAndJanuary(int year, string from = "1403/01/01", string code = "N-INV")
         {
             FinancialCalculationResultModel january = FinancialReportingCalculationDAL.CalculateCore(year, "1403/01/01", "1403/01/31");
             FinancialCalculationResultModel rest = FinancialReportingCalculationDAL.CalculateCore(year, from, "1403/12/29");
             FinancialDisclosurePackageModel package = FinancialReportingDisclosureDAL.EnsurePackage(rest.ReportingRunID, january.ReportingRunID,
                 new Guid("F8000000-0000-0000-0000-000000000501"), false);
-            return (FinancialReportingDisclosureDAL.SelectNotes(package.DisclosurePackageID).Single(n => n.DisclosureCode == "N-CASH").DisclosurePackageNoteID,
+            return (FinancialReportingDisclosureDAL.SelectNotes(package.DisclosurePackageID).Single(n => n.DisclosureCode == code).DisclosurePackageNoteID,
                     rest.ReportingRunID, january.ReportingRunID);
         }
 
@@ -762,8 +762,8 @@ namespace CaldaNia.Tests
         }
 
         /// <summary>
-        /// A year whose cash note also carries a fixed asset's cost and accumulated-depreciation
-        /// accounts; the asset (of a new kind) is bought for 1000 and depreciated by 100 in
+        /// A year that maps a fixed asset's cost and accumulated-depreciation accounts to the
+        /// fixed-asset line, and that line's note; the asset (of a new kind) is bought for 1000 and depreciated by 100 in
         /// January, then depreciated by 50, added to by 300 and partly disposed of for 200.
         /// </summary>
         static ((Guid Note, Guid Run, Guid January) Package, Guid Kind, Guid Asset, string Code) AssetYear()
@@ -772,8 +772,8 @@ namespace CaldaNia.Tests
             string code = Guid.NewGuid().ToString("N").Substring(0, 10);
             FinancialMappingSetModel draft = FinancialReportingMappingCommandDAL.EnsureEditableMappingSet(y.Year, CurrentVersion, null);
             Guid cost = Account(), dep = Account();
-            Map(draft.MappingSetID, cost, "FS.SFP.A.CASH");
-            Map(draft.MappingSetID, dep, "FS.SFP.A.CASH");
+            Map(draft.MappingSetID, cost, "FS.SFP.A.PPE");
+            Map(draft.MappingSetID, dep, "FS.SFP.A.PPE");
             Guid group = DetailGroupData.Insert("FR assets " + code, "1", "999", "", 2, Guid.Empty);
             Guid detail = SubDetailGroupDAL.Insert(group, "Asset " + code, "", "1", code, 0, Guid.Empty);
             Guid kind = Guid.NewGuid(), asset = Guid.NewGuid();
@@ -788,7 +788,7 @@ namespace CaldaNia.Tests
             Voucher(y.Year, "1403/02/10", y.Expense, dep, 50, creditSubDetail: detail);
             Voucher(y.Year, "1403/03/01", cost, y.Capital, 300, debitSubDetail: detail);
             Voucher(y.Year, "1403/05/01", y.Cash, cost, 200, creditSubDetail: detail);
-            return (NoteOfYearAndJanuary(y.Year, "1403/02/01"), kind, asset, code);
+            return (NoteOfYearAndJanuary(y.Year, "1403/02/01", "N-PPE"), kind, asset, code);
         }
 
         [Fact]
