@@ -858,6 +858,29 @@ namespace CaldaNia.Tests
         }
 
         [Fact]
+        public void Daftar_review_and_detail_turnover_of_lines_without_level_5_and_6_details()
+        {
+            int year = NewYear();
+            Guid admin = NewAdmin();
+            var customers = Accounts(Code());
+            var capital = Accounts(Code());
+            Guid ali = SubDetail(Code());
+            Guid opening = Sanad(year, "1403/01/01", Line(customers.Moin, 1200000, 0, ali), Line(capital.Moin, 0, 1200000));
+            Sanad(year, "1403/03/01", Line(customers.Moin, 800000, 0, ali), Line(capital.Moin, 0, 800000));
+            Sanad(year, "1403/04/01", Line(customers.Moin, 0, 700000, ali), Line(capital.Moin, 700000, 0));
+            Sanad(year, "1403/05/01", Line(customers.Moin, 0, 250000, ali), Line(capital.Moin, 250000, 0));
+
+            List<DafaterReportModel> review = DaftarDAL.SelectMororRizGardesh(customers.Group, Guid.Empty, Guid.Empty, Guid.Empty, "", "", "1403/02/01", "1403/12/30", year, true, admin, false);
+            Assert.Equal(new[] { 1200000m, 2000000m, 1300000m, 1050000m }, review.Select(r => r.RemainPrice));
+            Assert.Equal(4, DaftarDAL.SelectMororRizGardesh(capital.Group, Guid.Empty, Guid.Empty, Guid.Empty, "", "", "1403/02/01", "1403/12/30", year, true, admin, false).Count);
+
+            TarazModel turnover = DaftarDAL.SelectGardesh1Hesab("", "", "1403/02/01", "1403/12/30", ali, Guid.Empty, opening, year, admin).Single();
+            Assert.Equal((1200000m, 800000m, 950000m, Guid.Empty), (turnover.SumDebitBefore, turnover.SumDebitDuring, turnover.SumCreditDuring, turnover.GSubDetailID5));
+            TarazModel byAcc = DaftarDAL.SelectGardesh1Hesab_Detail("", "", "1403/02/01", "1403/12/30", ali, Guid.Empty, opening, year).Single();
+            Assert.Equal((1200000m, 950000m), (byAcc.SumDebitBefore, byAcc.SumCreditDuring));
+        }
+
+        [Fact]
         public void Daftar_account_analysis_lines_are_saved_listed_and_deleted_by_master_line()
         {
             int year = NewYear();

@@ -83,6 +83,13 @@ INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetail
             Assert.False(TanKhahDAL.DuplicateCode(TanKhahDAL.Select(id)));
             other.GTafzilID6 = Guid.NewGuid();
             Assert.False(TanKhahDAL.DuplicateCode(other));
+            // Funds without level-5/6 details, as inserted and as updated.
+            Guid plain = TanKhahDAL.Insert(Unique("Fund "), 0m, acc, sdtl, Guid.Empty, Guid.Empty, Guid.Empty);
+            TanKhahModel same = new TanKhahModel { GTankhahID = Guid.NewGuid(), GAccID = acc, GTafzilID = sdtl };
+            Assert.True(TanKhahDAL.DuplicateCode(same));
+            TanKhahDAL.Update(plain, Unique("Fund "), 0m, acc, sdtl5, Guid.Empty, Guid.Empty);
+            same.GTafzilID = sdtl5;
+            Assert.True(TanKhahDAL.DuplicateCode(same));
 
             Assert.False(TanKhahDAL.SelectByGTankhahID(id));
             TankhahCostDAL.Insert(Sheet(id, "1"));
@@ -670,13 +677,12 @@ INSERT INTO tblSanad (GSanadID, SanadNo) VALUES (@Sanad, 88)", ("@Parent", paren
 
         // ---------- BoudjectDAL ----------
 
-        /// <summary>A voucher with one line (area 2's tables, which no area-6 method writes).</summary>
+        /// <summary>A voucher with one line (area 2's header, which no area-6 method writes; the line through SanadradData).</summary>
         private static void VoucherLine(int year, string date, Guid acc, Guid sdtl, Guid sdtl5, Guid sdtl6, decimal debit, decimal credit)
         {
-            StandInFixture.Execute(@"DECLARE @Sanad uniqueidentifier = NEWID()
-INSERT INTO tblSanad (GSanadID, SanadNo, FinancialYear, SanadDate) VALUES (@Sanad, 1, @Year, @Date)
-INSERT INTO tblSanadrad (GSanadID, GAccID, GSubDetailID, GSubDetailID5, GSubDetailID6, Debit, Credit) VALUES (@Sanad, @Acc, @Sdtl, @Sdtl5, @Sdtl6, @Debit, @Credit)",
-                ("@Year", year), ("@Date", date), ("@Acc", acc), ("@Sdtl", sdtl), ("@Sdtl5", sdtl5), ("@Sdtl6", sdtl6), ("@Debit", debit), ("@Credit", credit));
+            Guid sanad = Guid.NewGuid();
+            StandInFixture.Execute("INSERT INTO tblSanad (GSanadID, SanadNo, FinancialYear, SanadDate) VALUES (@Sanad, 1, @Year, @Date)", ("@Sanad", sanad), ("@Year", year), ("@Date", date));
+            SanadradData.Insert(new SanadradModel { GSanadID = sanad, GAccID = acc, GSubDetailID = sdtl, GSubDetailID5 = sdtl5, GSubDetailID6 = sdtl6, Debit = debit, Credit = credit, CreatedDate = DateTime.Now });
         }
 
         [Fact]
@@ -712,6 +718,19 @@ INSERT INTO tblGlobalValue (FinancialYear, AccYear, GMDaryaftAccCodeID, GMPardak
             Assert.Equal(creditorName, credit.AccountName);
             Assert.Equal(700m, credit.CalcPrice);
             Assert.Empty(BoudjectDAL.Select_Debit("1402/12/29", year, NewAdmin()));
+        }
+
+        [Fact]
+        public void Boudject_bank_balance_of_an_account_without_level_5_and_6_details()
+        {
+            int year = 1500 + new Random().Next(100000);
+            var (bankAcc, s4) = AccountAndSubDetail(Unique("A"), Unique("S"));
+            AccountNoDAL.Insert("456", Unique("Bank account "), 0, 0, "", Guid.Empty, bankAcc, Guid.Empty, s4, Guid.Empty, Guid.Empty,
+                s4, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, 0, true, false, Guid.Empty);
+            VoucherLine(year, "1403/01/10", bankAcc, s4, Guid.Empty, Guid.Empty, 1500000m, 0m);
+            VoucherLine(year, "1403/02/10", bankAcc, s4, Guid.Empty, Guid.Empty, 0m, 400000m);
+
+            Assert.Equal(1100000m, BoudjectDAL.Select_Naghd("1403/03/01", year, NewAdmin()).Single().CalcPrice);
         }
 
         [Fact]

@@ -317,6 +317,19 @@ INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetail
         }
 
         [Fact]
+        public void SanadForExcel_imported_line_without_level_5_and_6_items_is_summed_under_its_level_4_item()
+        {
+            int year = Year();
+            string code = Unique("36"), itemCode = Unique("T");
+            Guid cost = Account(code, "2");
+            Guid item = SubDetail(itemCode, Guid.NewGuid());
+            Guid sanad = Guid.NewGuid();
+            SanadForExcelDAL.InsertSanadradExcelTemp(ExcelRow(sanad, "91", year, code, 1000, 0, itemCode));
+            SanadForExcelDAL.ImportSanadFromExcel(Guid.NewGuid());
+            Assert.Equal(1000m, SanadradData.SelectProfitSanad(cost, item, Guid.Empty, Guid.Empty, "1403/01/01", "1403/12/29", year));
+        }
+
+        [Fact]
         public void SanadForExcel_delete_all_empties_the_staging_table_and_restarts_ids()
         {
             SanadForExcelDAL.InsertSanadradExcelTemp(ExcelRow(Guid.NewGuid(), "1", Year(), "1", 1, 0));
@@ -475,14 +488,14 @@ INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetail
             Assert.Equal(570m, viaProcedure.Credit);
             Assert.Equal(200m, viaProcedure.Debit);
 
-            // Summed only over lines that carry exactly the three given items; a line without them (NULL) never matches.
+            // Summed only over lines that carry exactly the three given items; empty ones match the lines without items.
             Guid i5 = SubDetail(Unique("P"), Guid.NewGuid()), i6 = SubDetail(Unique("P"), Guid.NewGuid());
             SanadradModel full = Line(sanad, cost, 45, 0, item);
             full.GSubDetailID5 = i5;
             full.GSubDetailID6 = i6;
             SanadradData.Insert(full);
             Assert.Equal(45m, SanadradData.SelectProfitSanad(cost, item, i5, i6, "1403/01/01", "1403/06/31", year));
-            Assert.Equal(0m, SanadradData.SelectProfitSanad(cost, Guid.Empty, Guid.Empty, Guid.Empty, "1403/01/01", "1403/06/31", year));
+            Assert.Equal(200m, SanadradData.SelectProfitSanad(cost, Guid.Empty, Guid.Empty, Guid.Empty, "1403/01/01", "1403/06/31", year));
         }
 
         [Fact]

@@ -1,7 +1,8 @@
 -- Area 2 (vouchers): stored procedures.
 
--- SanadradData.Insert: one voucher line; the line gets a new GSanadradID here. An empty Guid for a
--- detail-ledger item, the VAT item or the tax user means none and is stored as NULL.
+-- SanadradData.Insert: one voucher line; the line gets a new GSanadradID here. The detail-ledger
+-- items are stored as passed, the empty Guid for none (the DAL's readers compare with it); an
+-- empty Guid for the VAT item or the tax user means none and is stored as NULL.
 CREATE PROCEDURE stp_tblSanadrad
     @GSanadID uniqueidentifier,
     @GAccID uniqueidentifier,
@@ -33,8 +34,8 @@ BEGIN
     INSERT INTO tblSanadrad (GSanadradID, GSanadID, GAccID, Debit, Credit, AccKind, SerialId, Description, GSubDetailID,
         GSubDetailID5, GSubDetailID6, GCurrencyTypeID, CurrencyPrice, CurrencyRate, GCompanyID, VatKind, MashmolKind,
         GSubDetailIDVAT, CreatedBy, CreatedDate, ArticleTypeCode, TaxId, TaxIdUserId, TaxIdDateTime)
-    VALUES (NEWID(), @GSanadID, @GAccID, @Debit, @Credit, @AccKind, @SerialId, @Description, NULLIF(@GSubDetailID, @NG),
-        NULLIF(@GSubDetailID5, @NG), NULLIF(@GSubDetailID6, @NG), @GCurrencyTypeID, @CurrencyPrice, @CurrencyRate, @GCompanyID, @VatKind, @MashmolKind,
+    VALUES (NEWID(), @GSanadID, @GAccID, @Debit, @Credit, @AccKind, @SerialId, @Description, @GSubDetailID,
+        @GSubDetailID5, @GSubDetailID6, @GCurrencyTypeID, @CurrencyPrice, @CurrencyRate, @GCompanyID, @VatKind, @MashmolKind,
         NULLIF(@GSubDetailIDVAT, @NG), @CreatedBy, @CreatedDate, @ArticleTypeCode, @TaxId, NULLIF(@TaxIdUserId, @NG), @TaxIdDateTime)
 END
 GO
@@ -122,8 +123,8 @@ GO
 -- SanadForExcelDAL.ImportSanadFromExcel: posts the staged spreadsheet rows as vouchers created by
 -- @CreatedBy. Rows are grouped into vouchers by GSanadID and SanadNo (an empty GSanadID gets a new
 -- one); a voucher that tblSanad already holds under both is left alone, as are its rows. Codes are
--- resolved to the account, detail-ledger items and currency; a row whose account code is unknown
--- is not posted. The posted rows leave the staging table.
+-- resolved to the account, detail-ledger items (the empty Guid for none) and currency; a row whose
+-- account code is unknown is not posted. The posted rows leave the staging table.
 CREATE PROCEDURE usp_ImportSanadFromExcel
     @CreatedBy uniqueidentifier
 AS
@@ -149,7 +150,7 @@ BEGIN
     INSERT INTO tblSanadrad (GSanadradID, GSanadID, GAccID, Debit, Credit, SerialId, Description, GSubDetailID, GSubDetailID5,
         GSubDetailID6, GCurrencyTypeID, CurrencyPrice, CurrencyRate, CreatedBy, CreatedDate, ArticleTypeCode)
     SELECT NEWID(), S.NewGSanadID, Cd.GAccID, ISNULL(Tmp.Debit, 0), ISNULL(Tmp.Credit, 0), Tmp.Id, ISNULL(Tmp.Description, ''),
-        S4.GSubDetailID, S5.GSubDetailID, S6.GSubDetailID, Tmp.GCurrencyTypeID, Tmp.CurrencyPrice, Tmp.CurrencyRate,
+        ISNULL(S4.GSubDetailID, @NG), ISNULL(S5.GSubDetailID, @NG), ISNULL(S6.GSubDetailID, @NG), Tmp.GCurrencyTypeID, Tmp.CurrencyPrice, Tmp.CurrencyRate,
         @CreatedBy, GETDATE(), 0
     FROM #Posted AS P
         INNER JOIN #Snd AS S ON P.GSanadID = S.GSanadID AND P.SanadNo = S.SanadNo

@@ -3,7 +3,8 @@
 -- optional Guid that the DAL sends as Guid.Empty is stored as NULL, so views' joins and the
 -- mappers' DBNull checks see "none".
 
--- TanKhahDAL
+-- TanKhahDAL: a fund's account and detail-ledger items are stored as sent, the empty Guid for
+-- none, as TanKhahDAL.DuplicateCode compares them.
 CREATE PROCEDURE usp_TanKhahInsert
     @TankhahName nvarchar(200),
     @FirstPrice decimal(18, 2),
@@ -17,9 +18,7 @@ BEGIN
     DECLARE @GTankhahID uniqueidentifier
     SET @GTankhahID = NEWID()
     INSERT INTO TanKhah (GTankhahID, TankhahName, FirstPrice, GAccID, GTafzilID, GTafzilID5, GTafzilID6, GCompanyID)
-    VALUES (@GTankhahID, @TankhahName, @FirstPrice, NULLIF(@GAccID, '00000000-0000-0000-0000-000000000000'),
-        NULLIF(@GTafzilID, '00000000-0000-0000-0000-000000000000'), NULLIF(@GTafzilID5, '00000000-0000-0000-0000-000000000000'),
-        NULLIF(@GTafzilID6, '00000000-0000-0000-0000-000000000000'), @GCompanyID)
+    VALUES (@GTankhahID, @TankhahName, @FirstPrice, @GAccID, @GTafzilID, @GTafzilID5, @GTafzilID6, @GCompanyID)
     SELECT @GTankhahID AS GTankhahID
 END
 GO
@@ -34,10 +33,7 @@ CREATE PROCEDURE usp_TanKhahUpdate
 AS
 BEGIN
     UPDATE TanKhah SET TankhahName = @TankhahName, FirstPrice = @FirstPrice,
-        GAccID = NULLIF(@GAccID, '00000000-0000-0000-0000-000000000000'),
-        GTafzilID = NULLIF(@GTafzilID, '00000000-0000-0000-0000-000000000000'),
-        GTafzilID5 = NULLIF(@GTafzilID5, '00000000-0000-0000-0000-000000000000'),
-        GTafzilID6 = NULLIF(@GTafzilID6, '00000000-0000-0000-0000-000000000000')
+        GAccID = @GAccID, GTafzilID = @GTafzilID, GTafzilID5 = @GTafzilID5, GTafzilID6 = @GTafzilID6
     WHERE GTankhahID = @GTankhahID
 END
 GO
