@@ -426,6 +426,22 @@ INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetail
         }
 
         [Fact]
+        public void Sanadrad_fix_article_leaves_the_lines_that_have_an_item_at_the_level()
+        {
+            int year = Year();
+            Guid cash = Account(Unique("37"));
+            Guid ali = SubDetail(Unique("A"), Guid.NewGuid()), hasan = SubDetail(Unique("H"), Guid.NewGuid());
+            Guid sanad = Voucher(year, "1", "1403/02/05");
+            SanadradData.Insert(Line(sanad, cash, 10, 0));
+            SanadradData.Insert(Line(sanad, cash, 20, 0, hasan));
+
+            SanadradData.UpdateForFixArticle(cash, ali, 4);
+            Assert.Equal(new[] { (10m, ali), (20m, hasan) }, SanadradData.SelectAll(sanad).OrderBy(l => l.Debit).Select(l => (l.Debit, l.GSubDetailID)));
+            SanadradData.UpdateForFixArticle(cash, hasan, 4);     // the line it filled has an item now
+            Assert.Equal(ali, SanadradData.SelectAll(sanad).Single(l => l.Debit == 10).GSubDetailID);
+        }
+
+        [Fact]
         public void Sanadrad_change_account_and_detail_code_within_one_year()
         {
             int year = Year();

@@ -173,6 +173,27 @@ BEGIN
     SELECT sharhID, GsharhID, sharh, GCompanyID FROM tblSharh WHERE sharhID = @sharhID
 END
 GO
+-- The integer keys SubDetailID, SubDetailID5 and SubDetailID6 of every voucher line written are
+-- those of its detail-ledger items in tblSubDetailGroup, NULL for none
+-- (SanadradData.UpdateForFixArticle fills a level only on the lines whose key is empty). The
+-- keys are set only when one differs, so the trigger's own update leaves it nothing to do.
+CREATE TRIGGER trg_tblSanadrad_SubDetailID ON tblSanadrad
+AFTER INSERT, UPDATE
+AS
+BEGIN
+    IF EXISTS (SELECT 1 FROM inserted AS I
+            LEFT OUTER JOIN tblSubDetailGroup AS S4 ON S4.GSubDetailID = I.GSubDetailID
+            LEFT OUTER JOIN tblSubDetailGroup AS S5 ON S5.GSubDetailID = I.GSubDetailID5
+            LEFT OUTER JOIN tblSubDetailGroup AS S6 ON S6.GSubDetailID = I.GSubDetailID6
+        WHERE ISNULL(I.SubDetailID, 0) <> ISNULL(S4.SubDetailID, 0) OR ISNULL(I.SubDetailID5, 0) <> ISNULL(S5.SubDetailID, 0)
+            OR ISNULL(I.SubDetailID6, 0) <> ISNULL(S6.SubDetailID, 0))
+        UPDATE tblSanadrad SET
+            SubDetailID = (SELECT SubDetailID FROM tblSubDetailGroup WHERE tblSubDetailGroup.GSubDetailID = tblSanadrad.GSubDetailID),
+            SubDetailID5 = (SELECT SubDetailID FROM tblSubDetailGroup WHERE tblSubDetailGroup.GSubDetailID = tblSanadrad.GSubDetailID5),
+            SubDetailID6 = (SELECT SubDetailID FROM tblSubDetailGroup WHERE tblSubDetailGroup.GSubDetailID = tblSanadrad.GSubDetailID6)
+        WHERE GSanadradID IN (SELECT GSanadradID FROM inserted)
+END
+GO
 -- Keeps the lines of deleted vouchers (SanadradData.SelectAllDeleted, SelectDeletedBySanadID).
 CREATE TRIGGER trg_tblSanadrad_Delete ON tblSanadrad
 AFTER DELETE
