@@ -313,6 +313,7 @@ INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetail
             Assert.All(SanadradData.AllSanadrad(year), l => Assert.Equal("90", l.SanadNo));
             Assert.Equal(item, lines[0].GSubDetailID);
             Assert.Equal(creator, lines[1].CreatedBy);
+            Assert.Equal(0, SanadData.Select(sanad).OperKind);    // entered by hand, not the opening voucher (1)
             Assert.DoesNotContain(SanadForExcelDAL.SelectAll(), r => r.GSanadID == sanad);
         }
 

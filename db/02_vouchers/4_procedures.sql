@@ -124,7 +124,8 @@ GO
 -- @CreatedBy. Rows are grouped into vouchers by GSanadID and SanadNo (an empty GSanadID gets a new
 -- one); a voucher that tblSanad already holds under both is left alone, as are its rows. Codes are
 -- resolved to the account, detail-ledger items (the empty Guid for none) and currency; a row whose
--- account code is unknown is not posted. The posted rows leave the staging table.
+-- account code is unknown is not posted. An imported voucher is one entered by hand (OperKind 0).
+-- The posted rows leave the staging table.
 CREATE PROCEDURE usp_ImportSanadFromExcel
     @CreatedBy uniqueidentifier
 AS
@@ -140,7 +141,7 @@ BEGIN
     FROM (SELECT DISTINCT GSanadID, SanadNo FROM #Posted) AS P
 
     INSERT INTO tblSanad (GSanadID, SanadNo, SanadDate, SanadDesc, FinancialYear, OperKind, Status, CreatedBy, CreatedDate)
-    SELECT S.NewGSanadID, S.SanadNo, MIN(Tmp.SanadDate), MIN(Tmp.SanadDesc), MIN(Tmp.FinancialYear), 1, 0, @CreatedBy,
+    SELECT S.NewGSanadID, S.SanadNo, MIN(Tmp.SanadDate), MIN(Tmp.SanadDesc), MIN(Tmp.FinancialYear), 0, 0, @CreatedBy,
         CONVERT(nvarchar(20), GETDATE(), 120)
     FROM #Snd AS S
         INNER JOIN #Posted AS P ON P.GSanadID = S.GSanadID AND P.SanadNo = S.SanadNo
