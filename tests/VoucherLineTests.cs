@@ -312,7 +312,21 @@ INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetail
             Assert.All(SanadradData.AllSanadrad(year), l => Assert.Equal("90", l.SanadNo));
             Assert.Equal(item, lines[0].GSubDetailID);
             Assert.Equal(creator, lines[1].CreatedBy);
+            Assert.Equal(0, SanadData.Select(sanad).OperKind);    // entered by hand, not the opening voucher (1)
             Assert.DoesNotContain(SanadForExcelDAL.SelectAll(), r => r.GSanadID == sanad);
+        }
+
+        [Fact]
+        public void SanadForExcel_imported_line_without_level_5_and_6_items_is_summed_under_its_level_4_item()
+        {
+            int year = Year();
+            string code = Unique("36"), itemCode = Unique("T");
+            Guid cost = Account(code, "2");
+            Guid item = SubDetail(itemCode, Guid.NewGuid());
+            Guid sanad = Guid.NewGuid();
+            SanadForExcelDAL.InsertSanadradExcelTemp(ExcelRow(sanad, "91", year, code, 1000, 0, itemCode));
+            SanadForExcelDAL.ImportSanadFromExcel(Guid.NewGuid());
+            Assert.Equal(1000m, SanadradData.SelectProfitSanad(cost, item, Guid.Empty, Guid.Empty, "1403/01/01", "1403/12/29", year));
         }
 
         [Fact]
@@ -412,6 +426,22 @@ INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetail
         }
 
         [Fact]
+        public void Sanadrad_fix_article_leaves_the_lines_that_have_an_item_at_the_level()
+        {
+            int year = Year();
+            Guid cash = Account(Unique("37"));
+            Guid ali = SubDetail(Unique("A"), Guid.NewGuid()), hasan = SubDetail(Unique("H"), Guid.NewGuid());
+            Guid sanad = Voucher(year, "1", "1403/02/05");
+            SanadradData.Insert(Line(sanad, cash, 10, 0));
+            SanadradData.Insert(Line(sanad, cash, 20, 0, hasan));
+
+            SanadradData.UpdateForFixArticle(cash, ali, 4);
+            Assert.Equal(new[] { (10m, ali), (20m, hasan) }, SanadradData.SelectAll(sanad).OrderBy(l => l.Debit).Select(l => (l.Debit, l.GSubDetailID)));
+            SanadradData.UpdateForFixArticle(cash, hasan, 4);     // the line it filled has an item now
+            Assert.Equal(ali, SanadradData.SelectAll(sanad).Single(l => l.Debit == 10).GSubDetailID);
+        }
+
+        [Fact]
         public void Sanadrad_change_account_and_detail_code_within_one_year()
         {
             int year = Year();
@@ -474,14 +504,14 @@ INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetail
             Assert.Equal(570m, viaProcedure.Credit);
             Assert.Equal(200m, viaProcedure.Debit);
 
-            // Summed only over lines that carry exactly the three given items; a line without them (NULL) never matches.
+            // Summed only over lines that carry exactly the three given items; empty ones match the lines without items.
             Guid i5 = SubDetail(Unique("P"), Guid.NewGuid()), i6 = SubDetail(Unique("P"), Guid.NewGuid());
             SanadradModel full = Line(sanad, cost, 45, 0, item);
             full.GSubDetailID5 = i5;
             full.GSubDetailID6 = i6;
             SanadradData.Insert(full);
             Assert.Equal(45m, SanadradData.SelectProfitSanad(cost, item, i5, i6, "1403/01/01", "1403/06/31", year));
-            Assert.Equal(0m, SanadradData.SelectProfitSanad(cost, Guid.Empty, Guid.Empty, Guid.Empty, "1403/01/01", "1403/06/31", year));
+            Assert.Equal(200m, SanadradData.SelectProfitSanad(cost, Guid.Empty, Guid.Empty, Guid.Empty, "1403/01/01", "1403/06/31", year));
         }
 
         [Fact]

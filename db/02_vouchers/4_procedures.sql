@@ -1,7 +1,8 @@
 -- Area 2 (vouchers): stored procedures.
 
--- SanadradData.Insert: one voucher line; the line gets a new GSanadradID here. An empty Guid for a
--- detail-ledger item, the VAT item or the tax user means none and is stored as NULL.
+-- SanadradData.Insert: one voucher line; the line gets a new GSanadradID here. The detail-ledger
+-- items are stored as passed, the empty Guid for none (the DAL's readers compare with it); an
+-- empty Guid for the VAT item or the tax user means none and is stored as NULL.
 CREATE PROCEDURE stp_tblSanadrad
     @GSanadID uniqueidentifier,
     @GAccID uniqueidentifier,
@@ -33,8 +34,8 @@ BEGIN
     INSERT INTO tblSanadrad (GSanadradID, GSanadID, GAccID, Debit, Credit, AccKind, SerialId, Description, GSubDetailID,
         GSubDetailID5, GSubDetailID6, GCurrencyTypeID, CurrencyPrice, CurrencyRate, GCompanyID, VatKind, MashmolKind,
         GSubDetailIDVAT, CreatedBy, CreatedDate, ArticleTypeCode, TaxId, TaxIdUserId, TaxIdDateTime)
-    VALUES (NEWID(), @GSanadID, @GAccID, @Debit, @Credit, @AccKind, @SerialId, @Description, NULLIF(@GSubDetailID, @NG),
-        NULLIF(@GSubDetailID5, @NG), NULLIF(@GSubDetailID6, @NG), @GCurrencyTypeID, @CurrencyPrice, @CurrencyRate, @GCompanyID, @VatKind, @MashmolKind,
+    VALUES (NEWID(), @GSanadID, @GAccID, @Debit, @Credit, @AccKind, @SerialId, @Description, @GSubDetailID,
+        @GSubDetailID5, @GSubDetailID6, @GCurrencyTypeID, @CurrencyPrice, @CurrencyRate, @GCompanyID, @VatKind, @MashmolKind,
         NULLIF(@GSubDetailIDVAT, @NG), @CreatedBy, @CreatedDate, @ArticleTypeCode, @TaxId, NULLIF(@TaxIdUserId, @NG), @TaxIdDateTime)
 END
 GO
@@ -122,8 +123,9 @@ GO
 -- SanadForExcelDAL.ImportSanadFromExcel: posts the staged spreadsheet rows as vouchers created by
 -- @CreatedBy. Rows are grouped into vouchers by GSanadID and SanadNo (an empty GSanadID gets a new
 -- one); a voucher that tblSanad already holds under both is left alone, as are its rows. Codes are
--- resolved to the account, detail-ledger items and currency; a row whose account code is unknown
--- is not posted. The posted rows leave the staging table.
+-- resolved to the account, detail-ledger items (the empty Guid for none) and currency; a row whose
+-- account code is unknown is not posted. An imported voucher is one entered by hand (OperKind 0).
+-- The posted rows leave the staging table.
 CREATE PROCEDURE usp_ImportSanadFromExcel
     @CreatedBy uniqueidentifier
 AS
@@ -139,7 +141,7 @@ BEGIN
     FROM (SELECT DISTINCT GSanadID, SanadNo FROM #Posted) AS P
 
     INSERT INTO tblSanad (GSanadID, SanadNo, SanadDate, SanadDesc, FinancialYear, OperKind, Status, CreatedBy, CreatedDate)
-    SELECT S.NewGSanadID, S.SanadNo, MIN(Tmp.SanadDate), MIN(Tmp.SanadDesc), MIN(Tmp.FinancialYear), 1, 0, @CreatedBy,
+    SELECT S.NewGSanadID, S.SanadNo, MIN(Tmp.SanadDate), MIN(Tmp.SanadDesc), MIN(Tmp.FinancialYear), 0, 0, @CreatedBy,
         CONVERT(nvarchar(20), GETDATE(), 120)
     FROM #Snd AS S
         INNER JOIN #Posted AS P ON P.GSanadID = S.GSanadID AND P.SanadNo = S.SanadNo
@@ -149,7 +151,7 @@ BEGIN
     INSERT INTO tblSanadrad (GSanadradID, GSanadID, GAccID, Debit, Credit, SerialId, Description, GSubDetailID, GSubDetailID5,
         GSubDetailID6, GCurrencyTypeID, CurrencyPrice, CurrencyRate, CreatedBy, CreatedDate, ArticleTypeCode)
     SELECT NEWID(), S.NewGSanadID, Cd.GAccID, ISNULL(Tmp.Debit, 0), ISNULL(Tmp.Credit, 0), Tmp.Id, ISNULL(Tmp.Description, ''),
-        S4.GSubDetailID, S5.GSubDetailID, S6.GSubDetailID, Tmp.GCurrencyTypeID, Tmp.CurrencyPrice, Tmp.CurrencyRate,
+        ISNULL(S4.GSubDetailID, @NG), ISNULL(S5.GSubDetailID, @NG), ISNULL(S6.GSubDetailID, @NG), Tmp.GCurrencyTypeID, Tmp.CurrencyPrice, Tmp.CurrencyRate,
         @CreatedBy, GETDATE(), 0
     FROM #Posted AS P
         INNER JOIN #Snd AS S ON P.GSanadID = S.GSanadID AND P.SanadNo = S.SanadNo
@@ -170,6 +172,27 @@ CREATE PROCEDURE usp_tblSharhSelect
 AS
 BEGIN
     SELECT sharhID, GsharhID, sharh, GCompanyID FROM tblSharh WHERE sharhID = @sharhID
+END
+GO
+-- The integer keys SubDetailID, SubDetailID5 and SubDetailID6 of every voucher line written are
+-- those of its detail-ledger items in tblSubDetailGroup, NULL for none
+-- (SanadradData.UpdateForFixArticle fills a level only on the lines whose key is empty). The
+-- keys are set only when one differs, so the trigger's own update leaves it nothing to do.
+CREATE TRIGGER trg_tblSanadrad_SubDetailID ON tblSanadrad
+AFTER INSERT, UPDATE
+AS
+BEGIN
+    IF EXISTS (SELECT 1 FROM inserted AS I
+            LEFT OUTER JOIN tblSubDetailGroup AS S4 ON S4.GSubDetailID = I.GSubDetailID
+            LEFT OUTER JOIN tblSubDetailGroup AS S5 ON S5.GSubDetailID = I.GSubDetailID5
+            LEFT OUTER JOIN tblSubDetailGroup AS S6 ON S6.GSubDetailID = I.GSubDetailID6
+        WHERE ISNULL(I.SubDetailID, 0) <> ISNULL(S4.SubDetailID, 0) OR ISNULL(I.SubDetailID5, 0) <> ISNULL(S5.SubDetailID, 0)
+            OR ISNULL(I.SubDetailID6, 0) <> ISNULL(S6.SubDetailID, 0))
+        UPDATE tblSanadrad SET
+            SubDetailID = (SELECT SubDetailID FROM tblSubDetailGroup WHERE tblSubDetailGroup.GSubDetailID = tblSanadrad.GSubDetailID),
+            SubDetailID5 = (SELECT SubDetailID FROM tblSubDetailGroup WHERE tblSubDetailGroup.GSubDetailID = tblSanadrad.GSubDetailID5),
+            SubDetailID6 = (SELECT SubDetailID FROM tblSubDetailGroup WHERE tblSubDetailGroup.GSubDetailID = tblSanadrad.GSubDetailID6)
+        WHERE GSanadradID IN (SELECT GSanadradID FROM inserted)
 END
 GO
 -- Keeps the lines of deleted vouchers (SanadradData.SelectAllDeleted, SelectDeletedBySanadID).
