@@ -229,8 +229,8 @@ namespace CaldaNia
             command.CommandText = "Select Top 1 AccName From tblCoding Where AccCode = @AccCode";
 
             command.Parameters.AddWithValue("@AccCode", accCode);
-            // When no account has this code, ExecuteScalar returns null and ToString throws.
-            result = command.ExecuteScalar().ToString();
+            // When no account has this code, ExecuteScalar returns null, which gives an empty name.
+            result = Convert.ToString(command.ExecuteScalar());
             DpaConnectionManager.CloseConnection(command.Connection, sqlTran);
 
             return result;
@@ -460,8 +460,8 @@ namespace CaldaNia
             command.CommandText = "SELECT Top 1 DetailName FROM tblDetailGroup WHERE GDetailID = @GDetailID";
             command.Parameters.AddWithValue("@GDetailID", GdetailID);
 
-            // When GdetailID matches no row, ExecuteScalar returns null and ToString throws.
-            string result = command.ExecuteScalar().ToString();
+            // When GdetailID matches no row, ExecuteScalar returns null, which gives an empty name.
+            string result = Convert.ToString(command.ExecuteScalar());
             DpaConnectionManager.CloseConnection(command.Connection, sqlTran);
 
             return result;

@@ -86,7 +86,7 @@ namespace CaldaNia.Tests
         }
 
         [Fact]
-        public void Unknown_code_or_detail_group_throws_and_duplicate_check_skips_the_account_itself()
+        public void Unknown_code_or_detail_group_gives_an_empty_name_and_duplicate_check_skips_the_account_itself()
         {
             string code = Code();
             Guid id = Account(code, null, "1");
@@ -94,8 +94,8 @@ namespace CaldaNia.Tests
             Assert.True(AccountCodeData.IsDuplicate(code, Guid.Empty));
             Assert.False(AccountCodeData.IsDuplicate(Code(), Guid.Empty));
 
-            Assert.Throws<NullReferenceException>(() => AccountCodeData.SelectNameByCode(Code(9)));
-            Assert.Throws<NullReferenceException>(() => AccountCodeData.GetDetailName(Guid.NewGuid()));
+            Assert.Equal("", AccountCodeData.SelectNameByCode(Code(9)));
+            Assert.Equal("", AccountCodeData.GetDetailName(Guid.NewGuid()));
         }
 
         [Fact]
