@@ -38,7 +38,7 @@ namespace CaldaNia
             _objToReturn.AccountName = iDataReader["AccountName"].ToString(); ;
             _objToReturn.AccountNo = iDataReader["AccountNo"].ToString();
             if (iDataReader["AccPrice"] != DBNull.Value)
-                _objToReturn.AccPrice = int.Parse(iDataReader["AccPrice"].ToString());
+                _objToReturn.AccPrice = decimal.Parse(iDataReader["AccPrice"].ToString());
             if (iDataReader["GAccSubDetailID4"] != DBNull.Value)
                 _objToReturn.GAccSubDetailID4 =  new Guid(iDataReader["GAccSubDetailID4"].ToString());
             if (iDataReader["GAccSubDetailID5"] != DBNull.Value)
@@ -190,6 +190,7 @@ namespace CaldaNia
                 objToAdd.AccPrice = decimal.Parse(_idatareader["remain"].ToString()); ;
                 _ObjectsList.Add(objToAdd);
             }
+            _idatareader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return _ObjectsList;
         }
@@ -211,6 +212,7 @@ namespace CaldaNia
             {
                 _ObjectsList.Add(ConvertDataRowToObject(_idatareader));
             }
+            _idatareader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return _ObjectsList;
         }
@@ -306,6 +308,7 @@ namespace CaldaNia
             AccountNoModel _objToReturn = null;
             if (_idatareader.Read())
                 _objToReturn = ConvertDataRowToObject(_idatareader);
+            _idatareader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return _objToReturn;
         }
@@ -326,6 +329,7 @@ namespace CaldaNia
             AccountNoModel _objToReturn = null;
             if (_idatareader.Read())
                 _objToReturn = ConvertDataRowToObjectNew(_idatareader);
+            _idatareader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return _objToReturn;
         }
@@ -349,7 +353,7 @@ namespace CaldaNia
             _objToReturn.AccountName = iDataReader["AccountName"].ToString(); ;
             _objToReturn.AccountNo = iDataReader["AccountNo"].ToString();
             if (iDataReader["AccPrice"] != DBNull.Value)
-                _objToReturn.AccPrice = int.Parse(iDataReader["AccPrice"].ToString());
+                _objToReturn.AccPrice = decimal.Parse(iDataReader["AccPrice"].ToString());
             if (iDataReader["GAccSubDetailID4"] != DBNull.Value)
                 _objToReturn.GAccSubDetailID4 = new Guid(iDataReader["GAccSubDetailID4"].ToString());
             if (iDataReader["GAccSubDetailID5"] != DBNull.Value)
@@ -428,6 +432,7 @@ namespace CaldaNia
             // Read() alone decides the result; the selected value is never used, and only the
             // existence of a row matters.
             bool returnValue = _idatareader.Read();
+            _idatareader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return returnValue;
         }
@@ -450,6 +455,7 @@ namespace CaldaNia
 
             IDataReader _idatareader = cmd.ExecuteReader();
             bool returnValue = _idatareader.Read();
+            _idatareader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return returnValue;
         }
@@ -472,6 +478,7 @@ namespace CaldaNia
 
             IDataReader _idatareader = cmd.ExecuteReader();
             bool returnValue = _idatareader.Read();
+            _idatareader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return returnValue;
         }
@@ -538,6 +545,7 @@ WHERE tblCheckDetail.GSerialId = @GSerialId AND tblCheckDetail.PardakhtTypeCode 
                 if (_idatareader["GOperID"] != DBNull.Value)
                     _objToReturn.GBankID = new Guid(_idatareader["GOperID"].ToString());
             }
+            _idatareader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return _objToReturn;
 
@@ -600,6 +608,7 @@ WHERE  dbo.tblCheckDetail.GSerialId = @GSerialId";
             AccountNoModel _objToReturn = null;
             if (_idatareader.Read())
                 _objToReturn = ConvertDataRowToObject(_idatareader);
+            _idatareader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return _objToReturn;
         }
@@ -769,6 +778,7 @@ END";
                     _objtoadd.IsDefualt = bool.Parse(_idatareader["IsDefualt"].ToString());
                 _ObjectsList.Add(_objtoadd);
             }
+            _idatareader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return _ObjectsList;
         }
@@ -808,6 +818,7 @@ END";
                 AccountNoModel _objtoadd = ConvertDataRowToObject(_idatareader);
                 _ObjectsList.Add(_objtoadd);
             }
+            _idatareader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return _ObjectsList;
         }
@@ -902,7 +913,7 @@ END
             _objToReturn.AccountName = iDataReader["AccountName"].ToString(); ;
             _objToReturn.AccountNo = iDataReader["AccountNo"].ToString();
             if (iDataReader["AccPrice"] != DBNull.Value)
-                _objToReturn.AccPrice = int.Parse(iDataReader["AccPrice"].ToString());
+                _objToReturn.AccPrice = decimal.Parse(iDataReader["AccPrice"].ToString());
             if (iDataReader["GAccSubDetailID4"] != DBNull.Value)
                 _objToReturn.GAccSubDetailID4 = new Guid(iDataReader["GAccSubDetailID4"].ToString());
             if (iDataReader["GAccSubDetailID5"] != DBNull.Value)
@@ -947,6 +958,7 @@ FROM  tblAccountNo AS Acn INNER JOIN dbo.fun_SubDetailGroup(@GuCode) AS Sdtl ON 
                 AccountNoModel _objtoadd = ConvertDataRowToObjectForLookUpChkP(_idatareader);
                 _ObjectsList.Add(_objtoadd);
             }
+            _idatareader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return _ObjectsList;
         }
