@@ -134,6 +134,7 @@ WHERE  (GDaryaftID = @GDaryaftID)";
             {
                 list.Add(ConvertChequeDataRowToObject(iDataReader));
             }
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return list;
