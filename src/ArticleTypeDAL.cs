@@ -36,30 +36,33 @@ namespace CaldaNia
             return AffectedRows;
         }
         /// <summary>
-        /// Returns null when no row has the given code. The reader stays open.
+        /// Returns null when no row has the given code. The reader is closed before returning.
         /// </summary>
         public static ArticleTypeModel Select(int ArticleTypeCode, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
         {
             SqlCommand cmd = DpaConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
             cmd.CommandText = @"SELECT * FROM ArticleType WHERE ArticleTypeCode = @ArticleTypeCode";
             cmd.Parameters.AddWithValue("@ArticleTypeCode", ArticleTypeCode);
-            IDataReader dr = cmd.ExecuteReader();
-            if (dr.Read())
-                return ConvertDataRowToObject(dr);
+            using (IDataReader dr = cmd.ExecuteReader())
+            {
+                if (dr.Read())
+                    return ConvertDataRowToObject(dr);
+            }
             return null;
         }
         /// <summary>
-        /// The reader is never closed here, so the connection cannot run another command until it
-        /// is disposed.
+        /// The reader is closed before returning, so the connection can run further commands.
         /// </summary>
         public static List<ArticleTypeModel> SelectAll(SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
         {
             SqlCommand cmd = DpaConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
             cmd.CommandText = @"SELECT * FROM ArticleType";
-            IDataReader dr = cmd.ExecuteReader();
             List<ArticleTypeModel> lstModel = new List<ArticleTypeModel>();
-            while (dr.Read())
-                lstModel.Add(ConvertDataRowToObject(dr));
+            using (IDataReader dr = cmd.ExecuteReader())
+            {
+                while (dr.Read())
+                    lstModel.Add(ConvertDataRowToObject(dr));
+            }
             return lstModel;
         }
         /// <summary>
