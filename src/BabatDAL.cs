@@ -110,8 +110,8 @@ namespace CaldaNia
             cmd.Parameters.AddWithValue("@CreatedBy", Babat.CreatedBy);
             cmd.Parameters.AddWithValue("@CreatedDate", Babat.CreatedDate);
             cmd.Parameters.AddWithValue("@LastUpdatedBy", Babat.LastUpdatedBy);
-            // Unlike Insert, a null LastUpdatedDate is passed through unchanged here.
-            cmd.Parameters.AddWithValue("@lastUpdatedDate", Babat.LastUpdatedDate);
+            // As in Insert, a null LastUpdatedDate is sent as an empty string.
+            cmd.Parameters.AddWithValue("@lastUpdatedDate", (object)Babat.LastUpdatedDate ?? "");
             cmd.ExecuteNonQuery();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
         }
