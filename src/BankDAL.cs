@@ -63,12 +63,14 @@ namespace CaldaNia
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.AddWithValue("@BankId", bankId);
 
-            // This reader is not closed explicitly; it has to be released before the connection is
+            // This reader is closed explicitly so it is released before the connection is
             // reused for another command.
             var iDataReader = cmd.ExecuteReader();
 
             if (iDataReader.Read())
                 bankModel = ConvertDataRowToObject(iDataReader);
+
+            iDataReader.Close();
 
             // Returns null when no bank has that ID.
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
@@ -90,6 +92,8 @@ namespace CaldaNia
             while (idataReader.Read())
                 bankList.Add(ConvertDataRowToObject(idataReader));
 
+            idataReader.Close();
+
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return bankList;
@@ -109,8 +113,8 @@ namespace CaldaNia
 
             cmd.Parameters.AddWithValue("@BankId", bankId);
             cmd.Parameters.AddWithValue("@BankName", bankName);
-            cmd.Parameters.AddWithValue("@ChequeImage", chequeImage);
-            cmd.Parameters.AddWithValue("@ReportFileName", reportFileName);
+            cmd.Parameters.Add("@ChequeImage", SqlDbType.VarBinary).Value = (object)chequeImage ?? DBNull.Value;
+            cmd.Parameters.AddWithValue("@ReportFileName", (object)reportFileName ?? DBNull.Value);
 
             cmd.ExecuteNonQuery();
 
@@ -151,6 +155,8 @@ namespace CaldaNia
             if (iDataReader.Read())
                 result = iDataReader["ReportFileName"].ToString();
 
+            iDataReader.Close();
+
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return result;
@@ -175,6 +181,8 @@ namespace CaldaNia
 
             if (iDataReader.Read())
                 bankModel = ConvertDataRowToObject(iDataReader);
+
+            iDataReader.Close();
 
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
