@@ -23,8 +23,8 @@ namespace CaldaNia
         #region Methods
 
         /// <summary>
-        /// Maps one joined row; the cheque and voucher Guids and ints are parsed without a null
-        /// check, so any row whose outer joins find no cheque detail or voucher throws here.
+        /// Maps one joined row; the cheque, account and voucher values are read only when the
+        /// outer joins found those rows, and are otherwise left at their defaults.
         /// </summary>
         private static BankToCashChkpModel ConvertDataRowToObject(IDataReader iDataReader)
         {
@@ -36,19 +36,19 @@ namespace CaldaNia
             objectReturn.Description = iDataReader["Description"].ToString();
             if (iDataReader["GCashID"] != DBNull.Value) objectReturn.GCashID = new Guid(iDataReader["GCashID"].ToString());
             objectReturn.CheckDate = iDataReader["CheckDate"].ToString();
-            objectReturn.CheckPrice = double.Parse(iDataReader["CheckPrice"].ToString());
+            if (iDataReader["CheckPrice"] != DBNull.Value) objectReturn.CheckPrice = double.Parse(iDataReader["CheckPrice"].ToString());
             objectReturn.CheckFor = iDataReader["CheckFor"].ToString();
             objectReturn.CheckStatus = iDataReader["CheckStatus"].ToString();
 
-            objectReturn.OperKind = int.Parse(iDataReader["OperKind"].ToString());
-            objectReturn.CheckSerial = int.Parse(iDataReader["CheckSerial"].ToString());
+            if (iDataReader["OperKind"] != DBNull.Value) objectReturn.OperKind = int.Parse(iDataReader["OperKind"].ToString());
+            if (iDataReader["CheckSerial"] != DBNull.Value) objectReturn.CheckSerial = int.Parse(iDataReader["CheckSerial"].ToString());
             // Reads GSerialId a second time under a different case; IDataReader name lookup
             // ignores case, so this gives the same value as before.
             objectReturn.GSerialID = new Guid(iDataReader["GSerialId"].ToString());
 
-            objectReturn.GSanadID = new Guid(iDataReader["GSanadID"].ToString());
+            if (iDataReader["GSanadID"] != DBNull.Value) objectReturn.GSanadID = new Guid(iDataReader["GSanadID"].ToString());
             objectReturn.SanadNo = iDataReader["SanadNo"].ToString();
-            objectReturn.GBankID = new Guid(iDataReader["GBankID"].ToString());
+            if (iDataReader["GBankID"] != DBNull.Value) objectReturn.GBankID = new Guid(iDataReader["GBankID"].ToString());
             objectReturn.CheckSubject = iDataReader["CheckSubject"].ToString();
             if (iDataReader["GBankSubDetailID4"] != DBNull.Value) objectReturn.GBankSubDetailID4 = new Guid(iDataReader["GBankSubDetailID4"].ToString());
             if (iDataReader["GBankSubDetailID5"] != DBNull.Value) objectReturn.GBankSubDetailID5 = new Guid(iDataReader["GBankSubDetailID5"].ToString());
@@ -138,6 +138,7 @@ WHERE  FinancialYear = @FinancialYear";
             IDataReader iDataReader = sqlcmd.ExecuteReader();
             while (iDataReader.Read())
                 lstReturn.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return lstReturn;
         }
@@ -167,6 +168,7 @@ WHERE     (GBankToCashID = @GBankToCashID)";
             IDataReader iDataReader = sqlcmd.ExecuteReader();
             if (iDataReader.Read())
                 objReturn = ConvertDataRowToObject(iDataReader);
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return objReturn;
         }
