@@ -120,6 +120,7 @@ ORDER BY BankTransNo DESC";
       while (iDataReader.Read())
         listBankTrans.Add(ConvertDataRowToObject(iDataReader));
 
+      iDataReader.Close();
       DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
 
       return listBankTrans;
@@ -167,6 +168,7 @@ ORDER BY BankTransNo DESC";
         reader.Close();
       }
       catch { }
+      DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
       return AtfNo;
     }
   }
