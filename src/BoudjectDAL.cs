@@ -55,20 +55,26 @@ HAVING SUM(Sr.Debit) - SUM(Sr.Credit) <> 0";
 
             IDataReader iDataReader = sqlcmd.ExecuteReader();
             List<BoudjectModel> BoudjectModelCollection = new List<BoudjectModel>();
-            while (iDataReader.Read())
+            try
             {
-                BoudjectModel BoudjectModel = ConvertDataRowToObject(iDataReader);
-                BoudjectModel.BankNo = iDataReader["BankNo"].ToString();
-                BoudjectModel.BankName = iDataReader["BankName"].ToString();
-                // For bank rows, BankPrice holds the same value as CalcPrice.
-                BoudjectModel.BankPrice = BoudjectModel.CalcPrice;
-                BoudjectModelCollection.Add(BoudjectModel);
+                while (iDataReader.Read())
+                {
+                    BoudjectModel BoudjectModel = ConvertDataRowToObject(iDataReader);
+                    BoudjectModel.BankNo = iDataReader["BankNo"].ToString();
+                    BoudjectModel.BankName = iDataReader["BankName"].ToString();
+                    // For bank rows, BankPrice holds the same value as CalcPrice.
+                    BoudjectModel.BankPrice = BoudjectModel.CalcPrice;
+                    BoudjectModelCollection.Add(BoudjectModel);
+                }
             }
-
-            // The connection is closed through the manager with the transaction passed in. A
-            // caller that supplies its own connection and transaction gets them back in whatever
-            // state the manager leaves them.
-            DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
+            finally
+            {
+                iDataReader.Dispose();
+                // The connection is closed through the manager with the transaction passed in. A
+                // caller that supplies its own connection and transaction gets them back in whatever
+                // state the manager leaves them.
+                DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
+            }
             return BoudjectModelCollection;
         }
 
@@ -88,13 +94,19 @@ HAVING SUM(Sr.Debit) - SUM(Sr.Credit) <> 0";
 
             IDataReader iDataReader = sqlcmd.ExecuteReader();
             List<BoudjectModel> BoudjectModelCollection = new List<BoudjectModel>();
-            while (iDataReader.Read())
+            try
             {
-                BoudjectModel BoudjectModel = ConvertDataRowToObject(iDataReader);
-                BoudjectModelCollection.Add(BoudjectModel);
+                while (iDataReader.Read())
+                {
+                    BoudjectModel BoudjectModel = ConvertDataRowToObject(iDataReader);
+                    BoudjectModelCollection.Add(BoudjectModel);
+                }
             }
-
-            DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
+            finally
+            {
+                iDataReader.Dispose();
+                DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
+            }
             return BoudjectModelCollection;
         }
 
@@ -115,13 +127,19 @@ HAVING SUM(Sr.Debit) - SUM(Sr.Credit) <> 0";
 
             IDataReader iDataReader = sqlcmd.ExecuteReader();
             List<BoudjectModel> BoudjectModelCollection = new List<BoudjectModel>();
-            while (iDataReader.Read())
+            try
             {
-                BoudjectModel BoudjectModel = ConvertDataRowToObject(iDataReader);
-                BoudjectModelCollection.Add(BoudjectModel);
+                while (iDataReader.Read())
+                {
+                    BoudjectModel BoudjectModel = ConvertDataRowToObject(iDataReader);
+                    BoudjectModelCollection.Add(BoudjectModel);
+                }
             }
-
-            DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
+            finally
+            {
+                iDataReader.Dispose();
+                DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
+            }
             return BoudjectModelCollection;
         }
 
@@ -169,15 +187,21 @@ WHERE ISNULL(tblchkd.CheckStatus, '') = '1'
 
             IDataReader iDataReader = sqlcmd.ExecuteReader();
             List<BoudjectModel> BoudjectModelCollection = new List<BoudjectModel>();
-            while (iDataReader.Read())
+            try
             {
-                BoudjectModel BoudjectModel = ConvertDataRowToObject(iDataReader);
-                BoudjectModel.BankNo = iDataReader["BankNo"].ToString();
-                BoudjectModel.BankName = iDataReader["BankName"].ToString();
-                BoudjectModelCollection.Add(BoudjectModel);
+                while (iDataReader.Read())
+                {
+                    BoudjectModel BoudjectModel = ConvertDataRowToObject(iDataReader);
+                    BoudjectModel.BankNo = iDataReader["BankNo"].ToString();
+                    BoudjectModel.BankName = iDataReader["BankName"].ToString();
+                    BoudjectModelCollection.Add(BoudjectModel);
+                }
             }
-
-            DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
+            finally
+            {
+                iDataReader.Dispose();
+                DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
+            }
             return BoudjectModelCollection;
         }
 
@@ -204,13 +228,19 @@ HAVING SUM(Sr.Debit) - SUM(Sr.Credit) <> 0";
 
             IDataReader iDataReader = sqlcmd.ExecuteReader();
             List<BoudjectModel> BoudjectModelCollection = new List<BoudjectModel>();
-            while (iDataReader.Read())
+            try
             {
-                BoudjectModel BoudjectModel = ConvertDataRowToObject(iDataReader);
-                BoudjectModelCollection.Add(BoudjectModel);
+                while (iDataReader.Read())
+                {
+                    BoudjectModel BoudjectModel = ConvertDataRowToObject(iDataReader);
+                    BoudjectModelCollection.Add(BoudjectModel);
+                }
             }
-
-            DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
+            finally
+            {
+                iDataReader.Dispose();
+                DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
+            }
             return BoudjectModelCollection;
         }
 
@@ -233,15 +263,21 @@ WHERE ISNULL(CheckStatus, '') = '1'
 
             IDataReader iDataReader = sqlcmd.ExecuteReader();
             List<BoudjectModel> BoudjectModelCollection = new List<BoudjectModel>();
-            while (iDataReader.Read())
+            try
             {
-                BoudjectModel BoudjectModel = ConvertDataRowToObject(iDataReader);
-                BoudjectModel.BankNo = iDataReader["BankNo"].ToString();
-                BoudjectModel.BankName = iDataReader["BankName"].ToString();
-                BoudjectModelCollection.Add(BoudjectModel);
+                while (iDataReader.Read())
+                {
+                    BoudjectModel BoudjectModel = ConvertDataRowToObject(iDataReader);
+                    BoudjectModel.BankNo = iDataReader["BankNo"].ToString();
+                    BoudjectModel.BankName = iDataReader["BankName"].ToString();
+                    BoudjectModelCollection.Add(BoudjectModel);
+                }
             }
-
-            DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
+            finally
+            {
+                iDataReader.Dispose();
+                DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
+            }
             return BoudjectModelCollection;
         }
 
@@ -269,13 +305,19 @@ HAVING SUM(Sr.Credit) - SUM(Sr.Debit) <> 0";
 
             IDataReader iDataReader = sqlcmd.ExecuteReader();
             List<BoudjectModel> BoudjectModelCollection = new List<BoudjectModel>();
-            while (iDataReader.Read())
+            try
             {
-                BoudjectModel BoudjectModel = ConvertDataRowToObject(iDataReader);
-                BoudjectModelCollection.Add(BoudjectModel);
+                while (iDataReader.Read())
+                {
+                    BoudjectModel BoudjectModel = ConvertDataRowToObject(iDataReader);
+                    BoudjectModelCollection.Add(BoudjectModel);
+                }
             }
-
-            DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
+            finally
+            {
+                iDataReader.Dispose();
+                DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
+            }
             return BoudjectModelCollection;
         }
 
@@ -322,13 +364,19 @@ HAVING SUM(sTax) <> 0";
 
             IDataReader iDataReader = sqlcmd.ExecuteReader();
             List<BoudjectModel> BoudjectModelCollection = new List<BoudjectModel>();
-            while (iDataReader.Read())
+            try
             {
-                BoudjectModel BoudjectModel = ConvertDataRowToObject(iDataReader);
-                BoudjectModelCollection.Add(BoudjectModel);
+                while (iDataReader.Read())
+                {
+                    BoudjectModel BoudjectModel = ConvertDataRowToObject(iDataReader);
+                    BoudjectModelCollection.Add(BoudjectModel);
+                }
             }
-
-            DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
+            finally
+            {
+                iDataReader.Dispose();
+                DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
+            }
             return BoudjectModelCollection;
         }
 
