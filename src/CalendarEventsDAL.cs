@@ -37,12 +37,20 @@ namespace CaldaNia
         {
             SqlCommand com = DpaConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
             com.CommandText = "SELECT * FROM CalendarEvents";
-            IDataReader reader = com.ExecuteReader();
+            IDataReader reader = null;
             List<CalendarEventsModel> CalendarEventsCollection = new List<CalendarEventsModel>();
-            while (reader.Read())
-                CalendarEventsCollection.Add(ConvertDataRowToObject(reader));
-            reader.Close();
-            DpaConnectionManager.CloseConnection(com.Connection, sqlTran);
+            try
+            {
+                reader = com.ExecuteReader();
+                while (reader.Read())
+                    CalendarEventsCollection.Add(ConvertDataRowToObject(reader));
+            }
+            finally
+            {
+                if (reader != null)
+                    reader.Close();
+                DpaConnectionManager.CloseConnection(com.Connection, sqlTran);
+            }
             return CalendarEventsCollection;
         }
     }
