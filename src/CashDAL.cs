@@ -155,6 +155,7 @@ namespace CaldaNia
             {
                 applist.Add(ConvertDataRowToObject(iDataReader));
             }
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return applist;
         }
@@ -172,6 +173,7 @@ namespace CaldaNia
             {
                 applist.Add(ConvertDataRowToObject(iDataReader));
             }
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return applist;
         }
@@ -253,6 +255,7 @@ namespace CaldaNia
                 lstCmbValue.Add(ConvertDataRowToObject(iDataReader));
             }
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
             return lstCmbValue;
         }
@@ -282,6 +285,7 @@ namespace CaldaNia
                 cash = ConvertDataRowToObject(iDataReader);
             }
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return cash;
@@ -332,13 +336,14 @@ namespace CaldaNia
                                 = ISNULL(@GTafzilID, newid()) AND ISNULL(GDarTafzilID5, newid()) = ISNULL(@GTafzilID5, newid()) AND ISNULL(GDarTafzilID6, newid()) = ISNULL(@GTafzilID6, newid())";
 
             sqlComm.Parameters.AddWithValue("@GCashId", mdl.GCashID);
-            sqlComm.Parameters.AddWithValue("@GAccId", mdl.GAccID);
-            sqlComm.Parameters.AddWithValue("@GTafzilID", mdl.GTafzilID);
-            sqlComm.Parameters.AddWithValue("@GTafzilID5", mdl.GTafzilID5);
-            sqlComm.Parameters.AddWithValue("@GTafzilID6", mdl.GTafzilID6);
+            sqlComm.Parameters.AddWithValue("@GAccId", mdl.GAccDarID);
+            sqlComm.Parameters.AddWithValue("@GTafzilID", mdl.GDarTafzilID);
+            sqlComm.Parameters.AddWithValue("@GTafzilID5", mdl.GDarTafzilID5);
+            sqlComm.Parameters.AddWithValue("@GTafzilID6", mdl.GDarTafzilID6);
 
             IDataReader iDataReader = sqlComm.ExecuteReader();
             bool Answer = (iDataReader.Read());
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
             return Answer;
         }
@@ -353,6 +358,7 @@ namespace CaldaNia
             cmd.Parameters.AddWithValue("@GAccID", GAccID);
             IDataReader iDataReader = cmd.ExecuteReader();
             bool result = iDataReader.Read();
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return result;
         }
@@ -376,6 +382,7 @@ namespace CaldaNia
                 cash = ConvertDataRowToObject(iDataReader);
             }
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return cash;
@@ -408,6 +415,7 @@ namespace CaldaNia
                 mdl.CashID = int.Parse(iDataReader["CashID"].ToString());
                 result.Add(mdl);
             }
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return result;
@@ -430,6 +438,7 @@ namespace CaldaNia
                 cash = ConvertDataRowToObject(iDataReader);
             }
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return cash;
         }
@@ -589,6 +598,7 @@ END";
                 lstCmbValue.Add(Obj);
             }
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlComm.Connection, sqlTran);
             return lstCmbValue;
         }
@@ -635,6 +645,7 @@ END";
                 lstCash.Add(ConvertDataRowToObject(iDataReader));
             }
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lstCash;
         }

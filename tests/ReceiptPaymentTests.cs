@@ -82,7 +82,7 @@ namespace CaldaNia.Tests
             other.GTafzilID = Guid.NewGuid();
             Assert.False(CashDAL.DuplicateCode(other));
 
-            CashModel dar = new CashModel { GCashID = Guid.NewGuid(), GAccID = mine.GAccDarID };
+            CashModel dar = new CashModel { GCashID = Guid.NewGuid(), GAccDarID = mine.GAccDarID };
             Assert.True(CashDAL.DuplicateDarCode(dar));
         }
 
