@@ -154,6 +154,7 @@ namespace CaldaNia
             while (objIdataReader.Read())
                 lstMdl.Add(ConvertDataRowToObject(objIdataReader));
 
+            objIdataReader.Close();
             DorsanexConnectionManager.CloseConnection(objSqlCommand.Connection, sqlTran);
             return lstMdl;
         }
@@ -243,6 +244,7 @@ namespace CaldaNia
             while (objIdataReader.Read())
                 lstMdl.Add(ConvertDataRowToObjectCheckDetail(objIdataReader));
 
+            objIdataReader.Close();
             DorsanexConnectionManager.CloseConnection(objSqlCommand.Connection, sqlTran);
             return lstMdl;
 
@@ -269,6 +271,7 @@ namespace CaldaNia
             if (objIdataReader.Read())
                 mdl = ConvertDataRowToObject(objIdataReader);
 
+            objIdataReader.Close();
             DorsanexConnectionManager.CloseConnection(objSqlCommand.Connection, sqlTran);
             return mdl;
         }
@@ -294,6 +297,7 @@ namespace CaldaNia
             while (objIdataReader.Read())
                 lstMdl.Add(ConvertDataRowToObject(objIdataReader));
 
+            objIdataReader.Close();
             DorsanexConnectionManager.CloseConnection(objSqlCommand.Connection, sqlTran);
             return lstMdl;
         }
@@ -321,6 +325,7 @@ namespace CaldaNia
             while (objIdataReader.Read())
                 lstMdl.Add(ConvertDataRowToObject(objIdataReader));
 
+            objIdataReader.Close();
             DorsanexConnectionManager.CloseConnection(objSqlCommand.Connection, sqlTran);
             return lstMdl;
         }
@@ -335,6 +340,7 @@ namespace CaldaNia
             while (objIdataReader.Read())
                 lstMdl.Add(ConvertDataRowToObject(objIdataReader));
 
+            objIdataReader.Close();
             DorsanexConnectionManager.CloseConnection(objSqlCommand.Connection, sqlTran);
             return lstMdl;
         }
@@ -354,6 +360,7 @@ namespace CaldaNia
             while (objIdataReader.Read())
                 lstMdl.Add(ConvertDataRowToObject(objIdataReader));
 
+            objIdataReader.Close();
             DorsanexConnectionManager.CloseConnection(objSqlCommand.Connection, sqlTran);
             return lstMdl;
         }
@@ -482,6 +489,7 @@ WHERE GPassID = @GPassID";
                 lstMdl.Add(mdl);
             }
 
+            objIdataReader.Close();
             DorsanexConnectionManager.CloseConnection(objSqlCommand.Connection, sqlTran);
             return lstMdl;
         }
@@ -719,6 +727,7 @@ END";
             while (objIdataReader.Read())
                 lstMdl.Add(ConvertDataRowToObject(objIdataReader));
 
+            objIdataReader.Close();
             DorsanexConnectionManager.CloseConnection(objSqlCommand.Connection, sqlTran);
             return lstMdl;
         }
