@@ -95,9 +95,9 @@ namespace CaldaNia
             if (iDataReader.Read())
                 objCheckType = ConvertDataRowToObject(iDataReader);
 
-            // The reader is never closed here, so whether it is released depends on what
-            // CloseConnection does with the connection; on a shared transaction connection an open
-            // reader would block the next command.
+            // The reader is closed before the connection is handed back, so a shared transaction
+            // connection is free for the next command.
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(command.Connection, sqlTran);
 
 
@@ -129,6 +129,7 @@ namespace CaldaNia
             while (iDataReader.Read())
                 objCheckTypeList.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(command.Connection, sqlTran);
 
             // returns the populated  list of model
