@@ -127,14 +127,15 @@ namespace CaldaNia
             // The parameter name's case differs from "@GChkdID" in the text; SQL Server matches
             // parameter names without regard to case under the usual collations.
             cmd.Parameters.AddWithValue("@GChkdId", GChkdID);
-            // The reader is not closed before CloseConnection; for a caller's shared connection
-            // under a transaction, an open reader can block the next command on that connection.
+            // The reader is closed before CloseConnection; for a caller's shared connection
+            // under a transaction, an open reader would block the next command on that connection.
             IDataReader dr = cmd.ExecuteReader();
             // When no duplicate exists the result is a new, empty ChkdModel, not null, so callers
             // must look at its fields to tell "none found" apart from a match. Only the first
             // matching row is read.
             ChkdModel ChkdResult = new ChkdModel();
             if (dr.Read()) ChkdResult = ConvertDataRowToObject(dr);
+            dr.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return ChkdResult;
         }
@@ -270,6 +271,7 @@ ORDER BY OperDate, RowId";
                 row.OperKindName = dr["OperKindName"].ToString();
                 results.Add(row);
             }
+            dr.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return results;
         }
@@ -337,6 +339,7 @@ ORDER BY OperDate, RowId";
                 if (dr["GTafzilID6"] != DBNull.Value) row.GTafzilID6 = new Guid(dr["GTafzilID6"].ToString());
                 results.Add(row);
             }
+            dr.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return results;
         }
@@ -376,6 +379,7 @@ ORDER BY OperDate, RowId";
                 row.Description = dr["Description"].ToString();
                 results.Add(row);
             }
+            dr.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return results;
         }
