@@ -117,7 +117,7 @@ namespace CaldaNia
                 cmd.Parameters.AddWithValue("@ReturnToCustomerDate", item.ReturnToCustomerDate);
                 cmd.Parameters.AddWithValue("@ReturnFromCustomerDate", item.ReturnFromCustomerDate);
                 cmd.Parameters.AddWithValue("@GChkdId", item.GChkdID);
-                cmd.Parameters.AddWithValue("@GDarJarID", item.GAccountId);
+                cmd.Parameters.AddWithValue("@GDarJarID", item.GDarJarID);
                 cmd.Parameters.AddWithValue("@GAccountId", item.GAccountId);
                 cmd.ExecuteNonQuery();
 
@@ -322,6 +322,7 @@ DROP TABLE #Sdtl";
                 LstChkd.Add(Chkd);
             }
 
+            Dr.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return LstChkd;
