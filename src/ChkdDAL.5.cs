@@ -41,10 +41,10 @@ namespace CaldaNia
 		WHEN 125 THEN '6' WHEN 126 THEN '5' WHEN 127 THEN '4' ELSE dbo.tblChkd.CheckStatus END AS ChkdStatusCode, ReturnToCustomerTasvie
 	FROM    dbo.tblSubDetailGroup AS Sdtl_1 RIGHT OUTER JOIN
 				(SELECT ChkdTrans.GTransID, ChkdTrans.GChkdID, tblTransChkd_1.TransDate, tblTransChkd_1.TransNo, tblTransChkd_1.FinancialYear, tblTransChkd_1.OperKind AS LastStatusInDateCode
-				FROM    (SELECT  TOP 1 dbo.tblTransChkd.GTransID AS GTransID, tblChkd_1.GChkdID
+				FROM    (SELECT  LastTrans.GTransID, LastTrans.GChkdID FROM (SELECT dbo.tblTransChkd.GTransID AS GTransID, tblChkd_1.GChkdID,
+							ROW_NUMBER() OVER (PARTITION BY tblChkd_1.GChkdID ORDER BY TransID DESC) AS RowNo
 							FROM  dbo.tblChkd AS tblChkd_1 INNER JOIN dbo.tblTransChkd ON tblChkd_1.GChkdID = dbo.tblTransChkd.GChkdID
-							WHERE      (dbo.tblTransChkd.TransDate <= @ToDate)
-							ORDER BY tblChkd_1.ChkdID, TransID DESC) AS ChkdTrans INNER JOIN
+							WHERE      (dbo.tblTransChkd.TransDate <= @ToDate)) AS LastTrans WHERE LastTrans.RowNo = 1) AS ChkdTrans INNER JOIN
 							dbo.tblTransChkd AS tblTransChkd_1 ON ChkdTrans.GTransID = tblTransChkd_1.GTransID
 				WHERE (tblTransChkd_1.OperKind <> 99)) AS ChkdStatus RIGHT OUTER JOIN
 			dbo.tblChkd INNER JOIN
@@ -175,9 +175,10 @@ WHERE ChkdStatusCode IN ('4', '5', '6')";
 
                 lstChkds.Add(oChkd);
             }
-            // The reader is not closed explicitly. Release of the connection is left to
+            // The reader is closed first. Release of the connection is left to
             // CloseConnection, which takes the transaction so it can decide whether the connection
             // is kept.
+            sqldr.Close();
             DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return lstChkds;
         }
@@ -196,6 +197,7 @@ WHERE ChkdStatusCode IN ('4', '5', '6')";
             sqlcmd.Parameters.AddWithValue("@GChkdID", Chkd.GChkdID);
             sqlcmd.Parameters.AddWithValue("@ReturnToCustomerTasvie", Chkd.ReturnToCustomerTasvie);
             sqlcmd.ExecuteNonQuery();
+            DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
         }
 
         /// <summary>
@@ -226,6 +228,7 @@ WHERE ChkdStatusCode IN ('4', '5', '6')";
             List<ChkdModel> lstChkds = new List<ChkdModel>();
             while (sqldr.Read())
                 lstChkds.Add(ConvertDataRowToObject(sqldr));
+            sqldr.Close();
 
             DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
 
@@ -308,6 +311,7 @@ WHERE ChkdStatusCode IN ('4', '5', '6')";
                 sanadCriteria.MinNo = sqldr["FromDaryaftDate"].ToString();
             }
 
+            sqldr.Close();
             DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
 
             return sanadCriteria;
