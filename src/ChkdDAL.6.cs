@@ -57,8 +57,8 @@ WHERE GTransChkdMasterId = @GTransMasterID AND Ts.OperKind = @OperKind";
                 ChkdModel chkdModel = ConvertDataRowToObject(iDataReader);
 				chkdRes.Add(chkdModel);
 			}
-			// The reader is not closed here, so the connection must be closed before the command's
-			// connection is reused.
+			// The reader is closed here, so the command's connection can be reused afterwards.
+			iDataReader.Close();
 			DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return chkdRes;
@@ -95,6 +95,7 @@ WHERE  Chs.ChkdStatusCode IS NOT NULL";
 
 				chkdStatusRes.Add(chkdStatusModel);
 			}
+			iDataReader.Close();
 			DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
 			return chkdStatusRes;
@@ -163,6 +164,7 @@ DROP TABLE #Chkd";
 
 				chkdRes.Add(chkdModel);
 			}
+			iDataReader.Close();
 			DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
 			return chkdRes;
@@ -260,6 +262,7 @@ FROM (SELECT ISNULL(SUM(CheckPrice), 0) AS ChequePrice, 0 AS VosoolNashodePrice,
 				chequeStatusModel.VakhastPrice = decimal.Parse(iDataReader["VakhastPrice"].ToString());
 			}
 
+			iDataReader.Close();
 			DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
 
