@@ -81,6 +81,7 @@ namespace CaldaNia
             List<ChkdExtraDescModel> models = new List<ChkdExtraDescModel>();
             while (iDataReader.Read())
                 models.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return models;
         }
