@@ -70,6 +70,7 @@ WHERE  GuCode = @GuCode";
                 chkdStatus.Add(chk);
             }
 
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return chkdStatus;
         }
@@ -163,6 +164,7 @@ ORDER BY OperDate";
                 lstHistory.Add(history);
             }
 
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return lstHistory;
         }
@@ -202,6 +204,8 @@ DROP TABLE #Chkp";
                 result.Add(model);
 
             }
+
+            iDataReader.Close();
 
             DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return result;
