@@ -97,6 +97,7 @@ namespace CaldaNia
 			IDataReader iDataReader = cmd.ExecuteReader();
 			if (iDataReader.Read())
 				model = ConvertDataRowToObject(iDataReader);
+			iDataReader.Close();
 
 			DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 			return model;
@@ -116,6 +117,7 @@ namespace CaldaNia
 			IDataReader iDataReader = cmd.ExecuteReader();
 			while (iDataReader.Read())
 				lstModel.Add(ConvertDataRowToObject(iDataReader));
+			iDataReader.Close();
 
 			DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 			return lstModel;
@@ -215,6 +217,7 @@ namespace CaldaNia
 			IDataReader iDataReader = cmd.ExecuteReader();
 			while (iDataReader.Read())
 				lstModel.Add(ConvertDataRowToObject(iDataReader));
+			iDataReader.Close();
 
 			DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 			return lstModel;
