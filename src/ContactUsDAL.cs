@@ -54,6 +54,7 @@ namespace CaldaNia
             cmd.Parameters.AddWithValue("@RegisterDate", ContactUs.RegisterDate);
 
             Guid id = new Guid(cmd.ExecuteScalar().ToString());
+            DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return id;
         }
@@ -74,6 +75,7 @@ namespace CaldaNia
             {
                 item = ConvertDataRowToObject(iDataReader);
             }
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return item;
@@ -90,10 +92,12 @@ namespace CaldaNia
             cmd.CommandType = CommandType.Text;
 
             List<ContactUsModel> list = new List<ContactUsModel>();
-            IDataReader iDataReader = cmd.ExecuteReader();
-            while (iDataReader.Read())
+            using (IDataReader iDataReader = cmd.ExecuteReader())
             {
-                list.Add(ConvertDataRowToObject(iDataReader));
+                while (iDataReader.Read())
+                {
+                    list.Add(ConvertDataRowToObject(iDataReader));
+                }
             }
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
