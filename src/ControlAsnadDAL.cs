@@ -137,7 +137,7 @@ ORDER BY MultiSnd.GOperID";
             SqlCommand command = DpaConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
 
             command.CommandText =
-            @"SELECT [تعداد عملیات], [نوع عملیات], [شماره عملیات], tblSanad.GOperID, [تاریخ عملیات], [شرح عملیات], [تاریخ ایجاد], Snd.GSanadID, tblSanad.SanadNo AS [شماره سند]
+            @"SELECT [تعداد عملیات], [نوع عملیات], [شماره عملیات], OperSnd.GOperID, [تاریخ عملیات], [شرح عملیات], [تاریخ ایجاد], Snd.GSanadID, tblSanad.SanadNo AS [شماره سند]
 FROM (
 	SELECT COUNT(*) AS [تعداد عملیات], GSanadID FROM (
 		SELECT GSanadID FROM tblDaryaft WHERE FinancialYear = @FinancialYear 
