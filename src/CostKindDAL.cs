@@ -31,8 +31,11 @@ namespace CaldaNia
             List<CostKindModel> list = new List<CostKindModel>();
             // The loop body is empty on purpose: the increment clause adds each row once Read has
             // returned true.
-            for (IDataReader reader = cmd.ExecuteReader(); reader.Read(); list.Add(ConvertDataRowToObject(reader)))
+            using (IDataReader reader = cmd.ExecuteReader())
             {
+                for (; reader.Read(); list.Add(ConvertDataRowToObject(reader)))
+                {
+                }
             }
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return list;
