@@ -130,8 +130,8 @@ namespace CaldaNia
 
         /// <summary>
         /// Returns the raw scalar, which is null when the procedure yields no row and DBNull when
-        /// the first column is NULL. This method never calls CloseConnection, so the caller owns
-        /// the connection afterwards.
+        /// the first column is NULL. A connection this method opened itself is closed here; a
+        /// connection passed in by the caller stays open, and the caller owns it afterwards.
         /// </summary>
         public static object SelectByCurrencyTypeIDTop(Guid GcurrencyTypeID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
         {
@@ -141,7 +141,11 @@ namespace CaldaNia
             cmdCountry.CommandType = System.Data.CommandType.StoredProcedure;
             cmdCountry.Parameters.AddWithValue("@GCurrencyTypeID", GcurrencyTypeID);
 
-            return cmdCountry.ExecuteScalar();
+            object result = cmdCountry.ExecuteScalar();
+            if (sqlcon == null)
+                DpaConnectionManager.CloseConnection(cmdCountry.Connection, sqlTran);
+
+            return result;
         }
 
         public static List<CurrencyPriceModel> SelectAll(SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
