@@ -250,9 +250,9 @@ namespace CaldaNia
             CurrencyTypeModel currencyTypeModel = null;
             if (iDataReader.Read())
                 currencyTypeModel = ConvertDataRowToObject(iDataReader);
-            // This method never calls CloseConnection, so the connection stays open for the caller
-            // to handle.
+            // As in Select, the connection is passed to CloseConnection once the reader is done.
             iDataReader.Close();
+            DpaConnectionManager.CloseConnection(cmdCountry.Connection, sqlTran);
             return currencyTypeModel;
         }
 
@@ -278,9 +278,9 @@ namespace CaldaNia
             while (iDataReader.Read())
                 currencyTypeModelList.Add(ConvertDataRowToObject(iDataReader));
 
-            // No CloseConnection follows, unlike SelectAll, so the connection is left to the
-            // caller.
+            // As in SelectAll, CloseConnection follows once the reader is done.
             iDataReader.Close();
+            DpaConnectionManager.CloseConnection(cmdSelect.Connection, sqlTran);
             return currencyTypeModelList;
         }
 
