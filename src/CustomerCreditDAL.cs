@@ -51,11 +51,19 @@ namespace CaldaNia
 FROM  dbo.CustomertCredit AS CC INNER JOIN dbo.TUA_User AS Usr ON CC.CreatedBy = Usr.GuCode
 WHERE GCustomerID = @GCustomerID";
             command.Parameters.AddWithValue("@GCustomerID", GCustomerID);
-            IDataReader iDataReader = command.ExecuteReader();
             List<CustomertCreditModel> customer = new List<CustomertCreditModel>();
-            while (iDataReader.Read())
-                customer.Add(ConvertDataRowToObject(iDataReader));
-            DpaConnectionManager.CloseConnection(command.Connection, sqlTran);
+            try
+            {
+                using (IDataReader iDataReader = command.ExecuteReader())
+                {
+                    while (iDataReader.Read())
+                        customer.Add(ConvertDataRowToObject(iDataReader));
+                }
+            }
+            finally
+            {
+                DpaConnectionManager.CloseConnection(command.Connection, sqlTran);
+            }
             return customer;
         }
 
@@ -75,7 +83,7 @@ VALUES (NEWID(), @GCustomerID, @CreditDate, @CashCredit, @ChkdCredit, @CreditDes
             command.Parameters.AddWithValue("@CreatedBy", CustomertCredit.CreatedBy);
             command.Parameters.AddWithValue("@CreatedDate", CustomertCredit.CreatedDate); 
             command.Parameters.AddWithValue("@CreditDate", CustomertCredit.CreditDate);
-            command.Parameters.AddWithValue("@CreditDesc", CustomertCredit.CreditDesc);
+            command.Parameters.AddWithValue("@CreditDesc", (object)CustomertCredit.CreditDesc ?? DBNull.Value);
              
             command.ExecuteNonQuery();
             DpaConnectionManager.CloseConnection(command.Connection, sqlTran);
