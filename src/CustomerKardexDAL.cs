@@ -178,9 +178,8 @@ SELECT @GCustomerKardexID AS GCustomerKardexID"
       if (Cust.GSubDetailID == default(Guid))
       { sqlcmd.Parameters.AddWithValue("@GSubDetailID", DBNull.Value); }
       else { sqlcmd.Parameters.AddWithValue("@GSubDetailID", Cust.GSubDetailID); }
-      // An empty BirthDate is stored as NULL. A null BirthDate does not match "" and is passed
-      // through as it is.
-      if (Cust.BirthDate == "")
+      // Both a null and an empty BirthDate are stored as NULL.
+      if (string.IsNullOrEmpty(Cust.BirthDate))
       { sqlcmd.Parameters.AddWithValue("@BirthDate", DBNull.Value); }
       else { sqlcmd.Parameters.AddWithValue("@BirthDate", Cust.BirthDate); }
       sqlcmd.Parameters.AddWithValue("@CustomerTypeCode", Cust.CustomerTypeCode);
@@ -260,13 +259,14 @@ SELECT @GCustomerKardexID AS GCustomerKardexID"
       
       sqlcmd.Parameters.AddWithValue("@GCustomerID", GCustomerID);
       
-      // The reader is not closed here before CloseConnection runs. While a transaction keeps the
-      // connection open, the reader stays open on it.
+      // The reader is closed before CloseConnection runs, so it does not stay open on a
+      // connection that a transaction keeps open.
       IDataReader iDataReader = sqlcmd.ExecuteReader();
       List<CustomerKardexModel> listCustomerKardex = new List<CustomerKardexModel>();
 
       while (iDataReader.Read())
           listCustomerKardex.Add(ConvertDataRowToObject(iDataReader));
+      iDataReader.Close();
       DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
       return listCustomerKardex;
     }
