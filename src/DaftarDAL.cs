@@ -42,10 +42,9 @@ namespace CaldaNia
         /// </summary>
         public static DataSet SelectDaftarRoozname(List<JalnovoAccModel.AccountCodeView> LstAccount, string FromDate, string ToDate, bool FirstPrice, Guid GuCode, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
         {
-            // FillTempTable_Account is called without sqlcon, sqlTran or DatabaseName, so it
-            // configures its own command and does not run inside the caller's transaction. Its
-            // rows must be written before the print procedure below reads them.
-            FillTempTable_Account(LstAccount, GuCode);
+            // FillTempTable_Account is given the caller's sqlcon, sqlTran and DatabaseName, so it
+            // stages the rows where, and before, the print procedure below reads them.
+            FillTempTable_Account(LstAccount, GuCode, sqlcon, sqlTran, DatabaseName);
 
             SqlCommand cmd = DpaConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
             cmd.CommandText = "usp_PrintRooz";
@@ -89,7 +88,7 @@ namespace CaldaNia
         /// </summary>
         public static DataSet SelectDaftarRoozname_Kol(List<JalnovoAccModel.AccountCodeView> LstAccount, int FinancialYear, string FromDate, string ToDate, bool FirstPrice, Guid GuCode, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
         {
-            FillTempTable_Account(LstAccount, GuCode);
+            FillTempTable_Account(LstAccount, GuCode, sqlcon, sqlTran, DatabaseName);
 
             SqlCommand cmd = DpaConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
             cmd.CommandText = "usp_PrintRooz_Kol";
@@ -195,7 +194,7 @@ Delete From tmpPrintRooz
 DECLARE @GSanadID uniqueidentifier, @GOperID uniqueidentifier
 Declare @OperKindCode tinyint, @OperKindName nvarchar(100)
 DECLARE @OperNo nvarchar(10) , @DocDate nvarchar(10)
-DECLARE @DocNote nvarchar(1500), @DocPrice float, @RowNo int
+DECLARE @DocNote nvarchar(1500), @DocPrice float, @RowNo int = 0
 DECLARE @SumLevel Tinyint
 DECLARE @TafzilCode4 nvarchar(500), @TafzilName4 nvarchar(500), @CreatedByName nvarchar(150)
 
@@ -311,15 +310,15 @@ FROM dbo.tblCoding AS Cdg INNER JOIN dbo.TempKind ON Cdg.TempKind = dbo.TempKind
 		   dbo.tblCoding AS Cdn ON Srad.GAccID = Cdn.GAccID
 	WHERE (Snd.FinancialYear = @FinancialYear) AND Snd.Status <> 9 
         AND ISNULL(Snd.CreatedBy, @NG) IN (SELECT GuCode FROM #Childs) 
-        AND (SUBSTRING(Cdn.AccCode, 1, @LenCode) BETWEEN @FromCode AND @ToCode OR @FromCode = '') AND ";
+        AND (SUBSTRING(Cdn.AccCode, 1, @LenCode) BETWEEN @FromCode AND @ToCode OR @FromCode = '') ";
 
             // For a date period, the opening voucher is kept out of the during bucket. It is
             // already counted in the before bucket, and this keeps it from being counted twice.
             if (FromDate.Trim() != string.Empty)
-                cmdTxt += " (Snd.SanadDate BETWEEN @FromDate AND @ToDate) AND Snd.GSanadID <> @GFirstSanadID";
+                cmdTxt += " AND (Snd.SanadDate BETWEEN @FromDate AND @ToDate) AND Snd.GSanadID <> @GFirstSanadID";
 
             if (FromSanadNo.Trim() != string.Empty)
-                cmdTxt += " (Snd.SanadNo BETWEEN @FromSanadNo AND @ToSanadNo)";
+                cmdTxt += " AND (Snd.SanadNo BETWEEN @FromSanadNo AND @ToSanadNo)";
 
             // The status filter closes the during bucket. Status -1 means any status.
             cmdTxt += @" 
@@ -409,6 +408,7 @@ ORDER BY Taraz.AccCode, Sdtl4.SubDetailCode, Sdtl5.SubDetailCode, Sdtl6.SubDetai
                 moloaList.Add(md);
             }
 
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return moloaList;
@@ -480,13 +480,13 @@ FROM [dbo].[fun_Sanadrad](@GuCode, @FromSanadDate, @ToSanadDate, @IsErP) AS Srad
     #Sdtl AS Sdtl5 ON Srad.GSubDetailID5 = Sdtl5.GSubDetailID LEFT OUTER JOIN
     #Sdtl AS Sdtl6 ON Srad.GSubDetailID6 = Sdtl6.GSubDetailID LEFT OUTER JOIN
     CurrencyType AS CT ON Srad.GCurrencyTypeID = CT.GCurrencyTypeID
-WHERE Snd.FinancialYear = @FinancialYear AND Snd.Status <> 9 AND ISNULL(Snd.CreatedBy, '00000000-0000-0000-0000-000000000000') IN (SELECT GuCode FROM #Childs) AND ";
+WHERE Snd.FinancialYear = @FinancialYear AND Snd.Status <> 9 AND ISNULL(Snd.CreatedBy, '00000000-0000-0000-0000-000000000000') IN (SELECT GuCode FROM #Childs) ";
 
             if (FromDate.Trim() != string.Empty)
-                cmdTxt += "(Snd.SanadDate BETWEEN @FromSanadDate AND @ToSanadDate)";
+                cmdTxt += " AND (Snd.SanadDate BETWEEN @FromSanadDate AND @ToSanadDate)";
 
             if (FromSanadNo.Trim() != string.Empty)
-                cmdTxt += "(Snd.SanadNo BETWEEN @FromSanadNo AND @ToSanadNo)";
+                cmdTxt += " AND (Snd.SanadNo BETWEEN @FromSanadNo AND @ToSanadNo)";
 
             cmdTxt += @" AND 
     (
@@ -526,9 +526,9 @@ ORDER BY RowNo";
             {
                 JalnovoAccModel.DafaterReportModel md = new JalnovoAccModel.DafaterReportModel();
                 md.RowNo = int.Parse(reader["RowNo"].ToString());
-                // The FirstDebit and FirstCredit of the row numbered 1 are kept and copied onto
-                // every row after it.
-                if (md.RowNo == 1)
+                // The FirstDebit and FirstCredit of the opening row (numbered 0) are kept and
+                // copied onto every row after it.
+                if (md.RowNo == 0)
                 {
                     firstDebit = decimal.Parse(reader["FirstDebit"].ToString());
                     firstCredit = decimal.Parse(reader["FirstCredit"].ToString());
@@ -588,6 +588,7 @@ ORDER BY RowNo";
                 moloaList.Add(md);
             }
 
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return moloaList;
@@ -719,6 +720,7 @@ WHERE dbo.tblSanad.FinancialYear = @FinancialYear AND tblSanad.Status <> 9 AND d
                 moloaList.Add(md);
             }
 
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return moloaList;
@@ -867,6 +869,7 @@ WHERE dbo.tblSanad.FinancialYear = @FinancialYear AND tblSanad.Status <> 9 AND
                 moloaList.Add(md);
             }
 
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return moloaList;
@@ -994,7 +997,7 @@ FROM (SELECT SUM(SndRd.Debit) AS Debit, SUM(SndRd.Credit) AS Credit, SUM(SndRd.D
         OR (@LevelCode = 4 AND Sdtl4.SubDetailCode = @SubDetailCode)
         OR (@LevelCode = 5 AND Sdtl5.SubDetailCode = @SubDetailCode)
         OR (@LevelCode = 6 AND Sdtl6.SubDetailCode = @SubDetailCode)
-    )) AS Dafater INNER JOIN #TmpSndNo ON Dafater.SanadDate = #TmpSndNo.SndDate COLLATE Arabic_CI_AS
+    )) AS Dafater LEFT OUTER JOIN #TmpSndNo ON Dafater.SanadDate = #TmpSndNo.SndDate COLLATE Arabic_CI_AS
 GROUP BY SanadDate, PriceKind, [Description], SanadDate, SndNo
 ORDER BY RowNo
 
@@ -1113,7 +1116,7 @@ FROM (SELECT Idx, Snd.SanadDate, SUM(Debit) AS Debit, Sum(Sndrad.Credit) AS Cred
 	        UNION ALL
 	        SELECT GCloseYearSanadID FROM tblGlobalValue WHERE GCloseYearSanadID IS NOT NULL AND (FinancialYear = @FinancialYear OR AccYear = @FinancialYear))
 	    ) AS SDU
-		GROUP BY SanadDate, PriceKind, [Description]) AS Dafater INNER JOIN 
+		GROUP BY SanadDate, PriceKind, [Description]) AS Dafater LEFT OUTER JOIN 
     #TmpSndNo ON Dafater.SanadDate = #TmpSndNo.SndDate COLLATE Arabic_CI_AS 
             AND Dafater.Idx = #TmpSndNo.IdxLvl
 ORDER BY RowNo
@@ -1189,6 +1192,7 @@ DROP TABLE #Sdtl";
                 moloaList.Add(md);
             }
 
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return moloaList;
@@ -1445,6 +1449,7 @@ DROP TABLE #Sdtl";
                 moloaList.Add(md);
             }
 
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return moloaList;
@@ -1696,6 +1701,7 @@ DROP TABLE #Sanadrad";
                 moloaList.Add(md);
             }
 
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return moloaList;
@@ -1740,12 +1746,12 @@ SELECT SanadDate, OperKind, SanadNo, FinancialYear, GOperId, [Status], tblSanadr
 FROM dbo.tblSanadrad INNER JOIN dbo.tblSanad ON dbo.tblSanad.GSanadID = dbo.tblSanadrad.GSanadID
 WHERE (dbo.tblSanad.FinancialYear = @FinancialYear OR @FinancialYear = 0) AND ISNULL(tblSanad.CreatedBy, @NG) IN (SELECT GuCode FROM #Childs)
     AND (
-            (GSubDetailID = @NG AND GSubDetailID5 = @NG AND GSubDetailID6 = @NG)
+            (ISNULL(GSubDetailID, @NG) = @NG AND ISNULL(GSubDetailID5, @NG) = @NG AND ISNULL(GSubDetailID6, @NG) = @NG)
 	    OR 
             (
-			    GSubDetailID  IN (SELECT GSubDetailID FROM #Sdtl) AND
-			    GSubDetailID5 IN (SELECT GSubDetailID FROM #Sdtl) AND
-			    GSubDetailID6 IN (SELECT GSubDetailID FROM #Sdtl)
+			    ISNULL(GSubDetailID, @NG)  IN (SELECT GSubDetailID FROM #Sdtl) AND
+			    ISNULL(GSubDetailID5, @NG) IN (SELECT GSubDetailID FROM #Sdtl) AND
+			    ISNULL(GSubDetailID6, @NG) IN (SELECT GSubDetailID FROM #Sdtl)
 		    )
         )
 
@@ -1884,6 +1890,7 @@ ORDER BY RowNo";
                 moloaList.Add(md);
             }
 
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return moloaList;
@@ -1966,10 +1973,12 @@ ORDER BY SubDetailCode4, SubDetailCode5";
             while (reader.Read())
             {
                 JalnovoAccModel.TarazModel md = new JalnovoAccModel.TarazModel();
-                // Both subdetail ids are parsed unconditionally, so a line with a NULL subdetail
-                // id and no id filter would make new Guid throw.
-                md.GSubDetailID = new Guid(reader["GSubDetailId"].ToString());
-                md.GSubDetailID5 = new Guid(reader["GSubDetailID5"].ToString());
+                // A NULL subdetail id, which a line without one gives when there is no id filter,
+                // leaves the model's id at its default.
+                if (reader["GSubDetailId"] != DBNull.Value)
+                    md.GSubDetailID = new Guid(reader["GSubDetailId"].ToString());
+                if (reader["GSubDetailID5"] != DBNull.Value)
+                    md.GSubDetailID5 = new Guid(reader["GSubDetailID5"].ToString());
                 md.SubDetailCode4 = reader["SubDetailCode4"].ToString();
                 md.SubDetailCode5 = reader["SubDetailCode5"].ToString();
                 md.SubDetailname4 = reader["SubDetailname4"].ToString();
@@ -1987,6 +1996,7 @@ ORDER BY SubDetailCode4, SubDetailCode5";
                 moloaList.Add(md);
             }
 
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return moloaList;
@@ -2061,8 +2071,10 @@ ORDER BY Taraz.AccCode";
             while (reader.Read())
             {
                 JalnovoAccModel.TarazModel md = new JalnovoAccModel.TarazModel();
-                md.GSubDetailID = new Guid(reader["GSubDetailId"].ToString());
-                md.GSubDetailID5 = new Guid(reader["GSubDetailID5"].ToString());
+                if (reader["GSubDetailId"] != DBNull.Value)
+                    md.GSubDetailID = new Guid(reader["GSubDetailId"].ToString());
+                if (reader["GSubDetailID5"] != DBNull.Value)
+                    md.GSubDetailID5 = new Guid(reader["GSubDetailID5"].ToString());
                 md.AccCode = reader["AccCode"].ToString();
                 md.AccName = reader["AccName"].ToString();
                 md.KolAccCode = reader["KolAccCode"].ToString();
@@ -2080,6 +2092,7 @@ ORDER BY Taraz.AccCode";
                 moloaList.Add(md);
             }
 
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return moloaList;
@@ -2196,6 +2209,7 @@ ORDER BY Taraz.AccCode";
                 moloaList.Add(md);
             }
 
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return moloaList;
@@ -2258,6 +2272,7 @@ ORDER BY Taraz.AccCode";
                 moloaList.Add(md);
             }
 
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return moloaList;
@@ -2320,6 +2335,7 @@ ORDER BY Taraz.AccCode";
                 moloaList.Add(md);
             }
 
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return moloaList;
@@ -2381,6 +2397,7 @@ ORDER BY Taraz.AccCode";
                 moloaList.Add(md);
             }
 
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return moloaList;
@@ -2448,6 +2465,7 @@ ORDER BY Taraz.AccCode";
                 moloaList.Add(md);
             }
 
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return moloaList;

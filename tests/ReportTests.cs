@@ -833,9 +833,10 @@ namespace CaldaNia.Tests
             Sanad(year, "1403/02/10", Line(x.Moin, 0, 300, s, s5, s6), Line(y.Moin, 300, 0, s, s5, s6));
             Sanad(year, "1403/02/12", Line(x.Moin, 0, 100, s, s5, s6), Line(y.Moin, 100, 0, s, s5, s6));
 
-            // Lines summed by day, each day numbered in the year.
+            // Lines summed by day, each day numbered in the year, after the balance before the period.
             List<DafaterReportModel> days = DaftarDAL.SelectDafaterTajmi(a + "0101", "M", "", "", "", "", "1403/02/01", "1403/12/29", year, 3, a.Length + 4, false, admin);
-            Assert.Equal(new[] { ("2", 300m, 300m), ("3", 100m, 400m) }, days.Select(d => (d.SanadNo, d.CreditPrice, d.RemainPrice)).ToArray());
+            Assert.Equal(new[] { ("", 0m, 800m), ("2", 300m, 500m), ("3", 100m, 400m) }, days.Select(d => (d.SanadNo, d.CreditPrice, d.RemainPrice)).ToArray());
+            Assert.Equal(800m, days[2].FirstDebitPrice);
             Assert.Equal("   //\t\t//", days[1].Description);
             Assert.Equal("به شرح دفتر روزنامه", DaftarDAL.SelectDafaterTajmi(a + "0101", "M", "", "", "", "", "1403/02/01", "1403/12/29", year, 3, a.Length + 4, true, admin)[1].Description);
             // Summed by month instead: the balance before the period, then the two days of month 2 in one row.
