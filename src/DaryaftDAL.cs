@@ -332,6 +332,7 @@ namespace CaldaNia
             {
                 Daryaft = ConvertDataRowToObject(iDataReader);
             }
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return Daryaft;
         }
@@ -371,6 +372,7 @@ namespace CaldaNia
             List<DaryaftModel> Daryafts = new List<DaryaftModel>();
             while (iDataReader.Read())
                 Daryafts.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return Daryafts;
         }
@@ -388,6 +390,7 @@ namespace CaldaNia
             List<DaryaftModel> Daryafts = new List<DaryaftModel>();
             while (iDataReader.Read())
                 Daryafts.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return Daryafts;
         }
@@ -480,6 +483,7 @@ namespace CaldaNia
                 Daryafts.Add(Daryaft);
             }
 
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return Daryafts;
         }
@@ -500,6 +504,7 @@ namespace CaldaNia
             {
                 Daryaft = ConvertDataRowToObject(iDataReader);
             }
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return Daryaft;
         }
@@ -669,6 +674,7 @@ namespace CaldaNia
 
                 Daryafts.Add(df);
             }
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return Daryafts;
         }
