@@ -143,6 +143,7 @@ END";
             cmd.CommandText = "SELECT TOP 1 1 FROM DaryaftKartKhan WHERE GKartkhanID = @GKartkhanID";
             cmd.Parameters.AddWithValue("@GKartkhanID", GKartkhanID);
             var res = cmd.ExecuteScalar();
+            DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             // ExecuteScalar returns null when no row matches, which gives false.
             if (res != null && res.ToString() == "1")
                 return true;
