@@ -79,6 +79,7 @@ namespace CaldaNia
             {
                 dastehcheck = ConvertDataRowToObject(idr);
             }
+            idr.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection,sqlTran);
             return dastehcheck;
         }
@@ -93,9 +94,11 @@ namespace CaldaNia
             sqlCmd.Parameters.AddWithValue("@GAccountId", GaccountId);
 
             // Returns whatever the procedure's first cell holds, or null when it yields no row.
-            // The connection is not closed here, unlike the other methods, so the caller's
-            // connection handling decides its lifetime.
+            // The connection is closed here only when this method opened it; a caller's
+            // connection is left to the caller's handling.
             var obj = sqlCmd.ExecuteScalar();
+            if (sqlcon == null)
+                DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
 
             return obj;
         }
@@ -107,11 +110,18 @@ namespace CaldaNia
             sqlCmd.CommandText = "SELECT * FROM View_DastehCheck";
             IDataReader idr = sqlCmd.ExecuteReader();
             var lstDastehChecks = new List<DastehCheckModel>();
-            while (idr.Read())
+            try
             {
-                lstDastehChecks.Add(ConvertDataRowToObject(idr));
+                while (idr.Read())
+                {
+                    lstDastehChecks.Add(ConvertDataRowToObject(idr));
+                }
             }
-            DpaConnectionManager.CloseConnection(sqlCmd.Connection,sqlTran);
+            finally
+            {
+                idr.Close();
+                DpaConnectionManager.CloseConnection(sqlCmd.Connection,sqlTran);
+            }
             return lstDastehChecks;
         }
 
@@ -140,6 +150,7 @@ namespace CaldaNia
             {
                 lstDastehCheck.Add(ConvertDataRowToObject(idr));
             }
+            idr.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return lstDastehCheck;
         }
@@ -153,6 +164,7 @@ namespace CaldaNia
             sqlCmd.Parameters.AddWithValue("@GAccountId", gaccountId);
             IDataReader idr = sqlCmd.ExecuteReader();
             bool hasRows = idr.Read();
+            idr.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return hasRows;
         }
@@ -218,6 +230,7 @@ END";
             {
                 lstDastehChecks.Add(ConvertDataRowToObject(idr));
             }
+            idr.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return lstDastehChecks;
         }
