@@ -126,6 +126,7 @@ namespace CaldaNia
             {
                 model = ConvertDataRowToObject(reader);
             }
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return model;
         }
@@ -139,9 +140,11 @@ namespace CaldaNia
             SqlCommand cmd = DpaConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
             cmd.CommandText = cmdText;
             List<EmpParamModel> list = new List<EmpParamModel>();
-            for (IDataReader reader = cmd.ExecuteReader(); reader.Read(); list.Add(ConvertDataRowToObject(reader)))
+            IDataReader reader = cmd.ExecuteReader();
+            for (; reader.Read(); list.Add(ConvertDataRowToObject(reader)))
             {
             }
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return list;
         }
