@@ -386,6 +386,7 @@ ORDER BY Credit, Debit";
             List<SanadradModel> lstCloseAccount = new List<SanadradModel>();
             while (dr.Read())
                 lstCloseAccount.Add(ConvertDataRowToObject(dr));
+            dr.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lstCloseAccount;
@@ -477,6 +478,7 @@ ORDER BY Credit, Debit";
             List<SanadradModel> lstCloseYear = new List<SanadradModel>();
             while (dr.Read())
                 lstCloseYear.Add(ConvertDataRowToObject_Year(dr));
+            dr.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lstCloseYear;
@@ -511,6 +513,7 @@ ORDER BY Credit, Debit";
             List<SanadradModel> lstCloseAccount = new List<SanadradModel>();
             while (dr.Read())
                 lstCloseAccount.Add(ConvertDataRowToObject(dr));
+            dr.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lstCloseAccount;
@@ -541,6 +544,7 @@ ORDER BY Credit, Debit";
             List<SanadradModel> lstCloseAccount = new List<SanadradModel>();
             while (dr.Read())
                 lstCloseAccount.Add(ConvertDataRowToObject(dr));
+            dr.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lstCloseAccount;
@@ -569,6 +573,7 @@ ORDER BY Credit, Debit";
             List<SanadradModel> lstCloseAccount = new List<SanadradModel>();
             while (dr.Read())
                 lstCloseAccount.Add(ConvertDataRowToObject(dr));
+            dr.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lstCloseAccount;
@@ -671,6 +676,7 @@ ORDER BY Credit, Debit";
             List<SanadradModel> lstCloseYear = new List<SanadradModel>();
             while (dr.Read())
                 lstCloseYear.Add(ConvertDataRowToObject_Year(dr));
+            dr.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lstCloseYear;
@@ -723,6 +729,7 @@ ORDER BY Credit, Debit";
             List<SanadradModel> lstCloseYear = new List<SanadradModel>();
             while (dr.Read())
                 lstCloseYear.Add(ConvertDataRowToObject_Year(dr));
+            dr.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lstCloseYear;
