@@ -38,7 +38,10 @@ WHERE FinancialYear = @FinancialYear;";
                 // If no row is found, this returns null rather than throwing, so callers must
                 // check for null.
                 if (!dr.Read())
+                {
+                    DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
                     return null;
+                }
 
                 var item = new FinancialMappingAssignmentModel();
                 item.FinancialYear = FinancialReportingDataReader.GetInt32(dr, "FinancialYear");
@@ -48,6 +51,7 @@ WHERE FinancialYear = @FinancialYear;";
                 item.PresentationProfileID = FinancialReportingDataReader.GetNullableGuid(dr, "PresentationProfileID");
                 item.ChangedBy = FinancialReportingDataReader.GetNullableGuid(dr, "ChangedBy");
                 item.ChangedAt = FinancialReportingDataReader.GetDateTime(dr, "ChangedAt");
+                DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
                 return item;
             }
         }
@@ -87,6 +91,7 @@ ORDER BY SetCode, VersionNo DESC;";
                     list.Add(item);
                 }
             }
+            DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return list;
         }
 
@@ -128,6 +133,7 @@ ORDER BY l.StatementCode, l.DisplayOrder, r.Priority, r.RuleCode;";
                     rulesByID[rule.MappingRuleID] = rule;
                 }
             }
+            DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             // A set with no rules returns the empty list and skips the condition query.
             if (rules.Count == 0)
@@ -202,6 +208,7 @@ ORDER BY c.MappingRuleID, c.ConditionGroupNo, c.ConditionOrder, v.ValueOrder;";
                     }
                 }
             }
+            DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return rules;
         }
 
@@ -273,6 +280,7 @@ ORDER BY c.AccCode;";
                     list.Add(item);
                 }
             }
+            DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return list;
         }
 
