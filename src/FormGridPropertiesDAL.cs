@@ -53,7 +53,7 @@ namespace CaldaNia
         /// <summary>
         /// Returns the value of the first column of the first row produced by
         /// usp_FormGridPropertiesInsert. When the procedure returns no row, Convert.ToInt32(null)
-        /// gives 0. Unlike the other methods, this one never calls CloseConnection.
+        /// gives 0. Like the other methods, this one calls CloseConnection.
         /// </summary>
         public static int Insert(int formControlsPropertiesID, string columnName, string columnText, int languageID,  SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
         {
@@ -66,6 +66,7 @@ namespace CaldaNia
 		    sqlCmd.Parameters.AddWithValue("@LanguageID", languageID);
             // If the procedure returns DBNull, Convert.ToInt32 throws InvalidCastException.
             int id = Convert.ToInt32(sqlCmd.ExecuteScalar());
+            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
 			return id;
 		}
         public static void DeleteTemplate(FormPropertyTemplatesModel mdl,  SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
