@@ -75,6 +75,7 @@ namespace CaldaNia
             {
                 model = ConvertDataRowToObject(reader);
             }
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return model;
         }
