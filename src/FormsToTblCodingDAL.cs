@@ -67,6 +67,7 @@ namespace CaldaNia
             {
                 model = ConvertDataRowToObject(reader);
             }
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return model;
         }
@@ -80,6 +81,7 @@ namespace CaldaNia
             cmdToExecute.CommandText = "SELECT * FROM View_FormsToTblCoding \r\n                    WHERE     (GAccID = @GAccID)";
             cmdToExecute.Parameters.AddWithValue("@GAccID", GaccID);
             DataSet dataset = DpaConnectionManager.ExecuteDataset(cmdToExecute);
+            DpaConnectionManager.CloseConnection(cmdToExecute.Connection, sqlTran);
             return dataset;
         }
 
@@ -90,9 +92,11 @@ namespace CaldaNia
             cmd.CommandText = "SELECT * From View_FormsToTblCoding \r\n                            WHERE     (FormsID = @FormsID)\r\n                            ORDER BY AccCode";
             cmd.Parameters.AddWithValue("@FormsID", formsID);
             List<FormsToTblCodingModel> list = new List<FormsToTblCodingModel>();
-            for (IDataReader reader = cmd.ExecuteReader(); reader.Read(); list.Add(ConvertDataRowToObject(reader)))
+            IDataReader reader = cmd.ExecuteReader();
+            for (; reader.Read(); list.Add(ConvertDataRowToObject(reader)))
             {
             }
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return list;
         }
@@ -133,9 +137,11 @@ namespace CaldaNia
             // by AccCode as text.
             cmd.CommandText = "SELECT dbo.FormsToTblCoding.GAccID, dbo.FormsToTblCoding.FormsID, dbo.FormsToTblCoding.FormsToTblCodingID, \r\n                           dbo.FormsToTblCoding.GFormsToTblCodingID, dbo.Forms.FormName, dbo.tblCoding.AccCode, dbo.tblCoding.AccName, dbo.FormsToTblCoding.Description\r\n                      FROM dbo.Forms INNER JOIN dbo.FormsToTblCoding ON dbo.Forms.FormsID = dbo.FormsToTblCoding.FormsID INNER JOIN\r\n                           dbo.tblCoding ON dbo.FormsToTblCoding.GAccID = dbo.tblCoding.GAccID\r\n                      ORDER BY dbo.tblCoding.AccCode";
             List<FormsToTblCodingModel> list = new List<FormsToTblCodingModel>();
-            for (IDataReader reader = cmd.ExecuteReader(); reader.Read(); list.Add(ConvertDataRowToObject(reader)))
+            IDataReader reader = cmd.ExecuteReader();
+            for (; reader.Read(); list.Add(ConvertDataRowToObject(reader)))
             {
             }
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return list;
         }
