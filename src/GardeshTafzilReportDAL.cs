@@ -144,6 +144,7 @@ FROM   (SELECT dbo.tblSanadrad.Debit AS SumDebit, dbo.tblSanadrad.Credit AS SumC
    
                 LMembers.Add(tmp);
             }
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);  
             return LMembers;
         }
@@ -210,6 +211,7 @@ GROUP BY GAccID, AccCode, AccName";
 
                 LMembers.Add(tmp);
             }
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return LMembers;
         }
@@ -242,6 +244,7 @@ GROUP BY dbo.tblSanadrad.GAccID, dbo.tblCoding.AccCode, dbo.tblCoding.AccName";
             {
                 LMembers.Add(ConvertDataRowToObject_Acc(iDataReader));
             }
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return LMembers;
@@ -318,6 +321,7 @@ FROM  #Sdtl AS Sdtl_2 RIGHT OUTER JOIN dbo.tblSanadrad INNER JOIN
 
                 LMembers.Add(tmp);
             }
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return LMembers;
@@ -368,6 +372,7 @@ AND ";
             {
                 LMembers.Add(ConvertDataRowToObject_Sanad(iDataReader));
             }
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return LMembers;
@@ -518,6 +523,7 @@ GROUP BY GDetailID, AccName, SubDetailCode, GSubDetailID, DetailName";
 
                 LMembers.Add(tmp);
             }
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return LMembers;
         }
@@ -680,6 +686,7 @@ DROP TABLE #Sdtl";
 
                 LMembers.Add(tmp);
             }
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return LMembers;
         }
@@ -693,6 +700,8 @@ DROP TABLE #Sdtl";
             {
                 str_accIDs += ",'" + m.GAccID + "'";
             }
+            if (LstAccount.Count == 0)
+                return new List<SanadradReportModel>();
             System.Data.SqlClient.SqlCommand cmd = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
 
             String query =
@@ -735,6 +744,7 @@ ORDER BY tblSanad.SanadDate";
 
                 LMembers.Add(tmp);
             }
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return LMembers;
         }
@@ -750,6 +760,8 @@ ORDER BY tblSanad.SanadDate";
             {
                 str_accIDs += ",'{" + m.GAccID + "}'";
             }
+            if (LstAccount.Count == 0)
+                return new List<SanadradReportModel>();
 
             String cond = "";
             if (!Eftetahie)
@@ -842,6 +854,7 @@ WHERE (dbo.tblSanadrad.GAccID IN (" + str_accIDs.Substring(1) + @"))  AND tblSan
                     tmp.Tashkhis_Arzi = "--";
                 LMembers.Add(tmp);
             }
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return LMembers;
         }
@@ -974,6 +987,7 @@ GROUP BY GDetailID, AccName, SubDetailCode, GSubDetailID, DetailName";
             while (iDataReader.Read())
                 LMembers.Add(ConvertDataRowToObject_Koli(iDataReader));
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return LMembers;
         }
@@ -1019,6 +1033,7 @@ GROUP BY GDetailID, AccName, SubDetailCode, GSubDetailID, DetailName";
             while (iDataReader.Read())
                 LMembers.Add(ConvertDataRowToObject_AccKoli(iDataReader));
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return LMembers;
@@ -1035,6 +1050,8 @@ GROUP BY GDetailID, AccName, SubDetailCode, GSubDetailID, DetailName";
             {
                 str_accIDs += ",'{" + m.GAccID + "}'";
             }
+            if (LstAccount.Count == 0)
+                return new List<Sanadrad_KoliReportModel>();
 
             System.Data.SqlClient.SqlCommand cmd = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
 
@@ -1083,6 +1100,7 @@ GROUP BY GDetailID, AccName, SubDetailCode, GSubDetailID, DetailName";
 
                 LMembers.Add(tmp);
             }
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return LMembers;
         }
@@ -1167,6 +1185,7 @@ FROM  (SELECT SUM(dbo.tblSanadrad.Debit) AS SumDebit, SUM(dbo.tblSanadrad.Credit
                 LMembers.Add(tmp);
             }
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return LMembers;
         }
