@@ -136,12 +136,13 @@ VALUES (@TerminalNo,@KartKhanName, @GKartKhanID, @GCompanyID, @GAccID, @GTafzilI
         {
             SqlCommand command = DpaConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
             command.CommandText = @"SELECT * FROM View_Kartkhan ";
-            // This reader is never closed before CloseConnection, so on a shared connection it
-            // stays open and the next command on that connection can fail.
+            // This reader is closed before CloseConnection, so a shared connection stays usable
+            // for the next command.
             IDataReader iDataReader = command.ExecuteReader();
             List<KartkhanModel> Kartkhans = new List<KartkhanModel>();
             while (iDataReader.Read())
                 Kartkhans.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(command.Connection, sqlTran);
             return Kartkhans;
         }
@@ -217,6 +218,7 @@ WHERE GKartKhanID = @GKartKhanID ";
 
             while (iDataReader.Read())
                 Kartkhans.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(command.Connection, sqlTran);
             return Kartkhans;
         }
@@ -240,8 +242,10 @@ WHERE GKartKhanID = @GKartKhanID ";
             command.Parameters.AddWithValue("@GTafzilID5", mdl.GTafzilID5);
             command.Parameters.AddWithValue("@GTafzilID6", mdl.GTafzilID6);
 
-            // Only whether a row exists is used. The reader is left open.
-            var result = command.ExecuteReader().Read();
+            // Only whether a row exists is used. The reader is then closed.
+            IDataReader iDataReader = command.ExecuteReader();
+            var result = iDataReader.Read();
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(command.Connection, sqlTran);
             return result;
         }
@@ -258,6 +262,7 @@ WHERE GKartKhanID = @GKartKhanID ";
             KartkhanModel Kartkhan = null;
             if (iDataReader.Read())
                 Kartkhan = ConvertDataRowToObject(iDataReader);
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(command.Connection, sqlTran);
             return Kartkhan;
         }
