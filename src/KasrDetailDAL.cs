@@ -143,6 +143,7 @@ namespace CaldaNia
 			{
 				kasrDetailModel = ConvertDataRowToObject(reader);
 			}
+			reader.Close();
 
 			DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 			return kasrDetailModel;
@@ -169,6 +170,7 @@ namespace CaldaNia
 				// names.
 				List.Add(ConvertDataRowToObjectFull(reader));
 			}
+			reader.Close();
 			DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 			return List;
 		}
@@ -187,6 +189,7 @@ namespace CaldaNia
 			{
 				List.Add(ConvertDataRowToObject(reader));
 			}
+			reader.Close();
 			DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 			return List;
 		}
