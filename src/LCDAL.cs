@@ -297,6 +297,7 @@ HAVING  ISNULL(MAX(CAST(LcCode AS BIGINT)) + 1, @MinSubDetailCode) BETWEEN @MinS
             catch
             {
             }
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return result;
         }
