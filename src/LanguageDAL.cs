@@ -73,15 +73,22 @@ namespace CaldaNia
 			cmd.CommandText = "usp_LanguageSelect";
 			cmd.CommandType = CommandType.StoredProcedure;
 			cmd.Parameters.AddWithValue("@LanguageID", languageID);
-			IDataReader reader = cmd.ExecuteReader();
-			if (reader.Read())
+			try
 			{
-				languageModel = ConvertDataRowToObject(reader);
+				using (IDataReader reader = cmd.ExecuteReader())
+				{
+					if (reader.Read())
+					{
+						languageModel = ConvertDataRowToObject(reader);
+					}
+				}
 			}
-			
-			// Closing goes through the connection manager, which is given the transaction so that
-			// a connection shared with a caller stays open.
-			DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+			finally
+			{
+				// Closing goes through the connection manager, which is given the transaction so that
+				// a connection shared with a caller stays open.
+				DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+			}
 			return languageModel;
 		}
 
@@ -94,13 +101,21 @@ namespace CaldaNia
 			SqlCommand cmd = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
 			cmd.CommandText = "usp_LanguageSelectAll";
 			cmd.CommandType = CommandType.StoredProcedure;
-			IDataReader reader = cmd.ExecuteReader();
 			List<JalnovoAccModel.LanguageModel> List = new List<JalnovoAccModel.LanguageModel>();
-			while (reader.Read())
+			try
 			{
-				List.Add(ConvertDataRowToObject(reader));
+				using (IDataReader reader = cmd.ExecuteReader())
+				{
+					while (reader.Read())
+					{
+						List.Add(ConvertDataRowToObject(reader));
+					}
+				}
 			}
-			DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+			finally
+			{
+				DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+			}
 			return List;
 		}
 
