@@ -26,20 +26,27 @@ namespace CaldaNia
             cmd.Parameters.AddWithValue("@FinancialYear", FinancialYear);
             IDataReader Reader = cmd.ExecuteReader();
             List<LiquidityChequeModel> LiquidityList = new List<LiquidityChequeModel>();
-            while (Reader.Read())
+            try
             {
-                LiquidityChequeModel Model = new LiquidityChequeModel();
-                Model.GAccountId = new Guid(Reader["GAccountId"].ToString());
-                Model.AccountName = Reader["AccountName"].ToString();
-                Model.AccountNo = Reader["AccountNo"].ToString();
-                // Mojodi, Paid and Transfer must not be NULL; decimal.Parse on an empty string
-                // throws FormatException.
-                Model.MojodiPrice = decimal.Parse(Reader["Mojodi"].ToString());
-                Model.PaidChequePrice = decimal.Parse(Reader["Paid"].ToString());
-                Model.TransferChequePrice = decimal.Parse(Reader["Transfer"].ToString());
-                LiquidityList.Add(Model);
+                while (Reader.Read())
+                {
+                    LiquidityChequeModel Model = new LiquidityChequeModel();
+                    Model.GAccountId = new Guid(Reader["GAccountId"].ToString());
+                    Model.AccountName = Reader["AccountName"].ToString();
+                    Model.AccountNo = Reader["AccountNo"].ToString();
+                    // Mojodi, Paid and Transfer must not be NULL; decimal.Parse on an empty string
+                    // throws FormatException.
+                    Model.MojodiPrice = decimal.Parse(Reader["Mojodi"].ToString());
+                    Model.PaidChequePrice = decimal.Parse(Reader["Paid"].ToString());
+                    Model.TransferChequePrice = decimal.Parse(Reader["Transfer"].ToString());
+                    LiquidityList.Add(Model);
+                }
             }
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            finally
+            {
+                Reader.Close();
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return LiquidityList;
         }
 
@@ -52,16 +59,23 @@ namespace CaldaNia
             cmd.Parameters.AddWithValue("@FinancialYear", FinancialYear);
             IDataReader Reader = cmd.ExecuteReader();
             List<LiquidityCashModel> CashList = new List<LiquidityCashModel>();
-            while (Reader.Read())
+            try
             {
-                LiquidityCashModel Model = new LiquidityCashModel();
-                Model.GCashId = new Guid(Reader["GCashId"].ToString());
-                Model.CashCheque = decimal.Parse(Reader["CashCheque"].ToString());
-                Model.CashName = Reader["CashName"].ToString();
-                Model.MojoodiCash = decimal.Parse(Reader["CashMojodi"].ToString());
-                CashList.Add(Model);
+                while (Reader.Read())
+                {
+                    LiquidityCashModel Model = new LiquidityCashModel();
+                    Model.GCashId = new Guid(Reader["GCashId"].ToString());
+                    Model.CashCheque = decimal.Parse(Reader["CashCheque"].ToString());
+                    Model.CashName = Reader["CashName"].ToString();
+                    Model.MojoodiCash = decimal.Parse(Reader["CashMojodi"].ToString());
+                    CashList.Add(Model);
+                }
             }
-            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            finally
+            {
+                Reader.Close();
+                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            }
             return CashList;
         }
 
@@ -93,6 +107,7 @@ WHERE  (CheckStatus = 1) AND (GDarJarID = @GRefrenceId)";
 
                 ChequeList.Add(Model);
             }
+            Reader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return ChequeList;
         }
@@ -123,6 +138,7 @@ WHERE     (CheckStatus = 0) AND (GCashID = @GRefrenceId)";
 
                 ChequeList.Add(Model);
             }
+            Reader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return ChequeList;
         }
@@ -153,6 +169,7 @@ WHERE     (CheckStatus = 1) AND (GAccountId = @GRefrenceId)";
 
                 ChequeList.Add(Model);
             }
+            Reader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return ChequeList;
         }
