@@ -121,6 +121,7 @@ namespace CaldaNia
                 lstMBD.Add(MBD);
             }
 
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lstMBD;
          }
@@ -150,6 +151,7 @@ namespace CaldaNia
                 lstMBD.Add(MBD);
             }
 
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lstMBD;
         }
@@ -171,6 +173,7 @@ namespace CaldaNia
             while (iDataReader.Read())
                 lstMBD.Add(ConvertDataRowToObject(iDataReader));
             
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lstMBD;
         }
@@ -189,6 +192,7 @@ namespace CaldaNia
             while (iDataReader.Read())
                 lstMBD.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lstMBD;
         }
@@ -230,6 +234,7 @@ namespace CaldaNia
             IDataReader iDataReader = cmd.ExecuteReader();
             while (iDataReader.Read())
                 lstMBD.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lstMBD;         
         }
