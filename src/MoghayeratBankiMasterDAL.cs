@@ -273,6 +273,7 @@ namespace CaldaNia
                if (iDataReader.Read())
                    Moghayerat = ConvertDataRowToObject(iDataReader);
            }
+           iDataReader.Close();
            DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
            return Moghayerat;
        }
@@ -285,6 +286,7 @@ namespace CaldaNia
            List<MoghayeratBankiMasterModel> list = new List<MoghayeratBankiMasterModel>();
            while (iDataReader.Read())
                list.Add(ConvertDataRowToObject(iDataReader));
+           iDataReader.Close();
            DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
            return list;
        }
@@ -324,7 +326,7 @@ namespace CaldaNia
            
            // Lines are removed only when a header row was actually deleted.
            if (result > 0)
-               MoghayeratBankiDetailDAL.DeleteByMoghayeratID(gMoghayeratID);
+               MoghayeratBankiDetailDAL.DeleteByMoghayeratID(gMoghayeratID, sqlcon, sqlTran, DatabaseName);
 
            DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
            return result;
