@@ -62,12 +62,11 @@ namespace CaldaNia
                                  ,@isSystem
                                  ,@GuCode)";
 
-            // A null Description makes AddWithValue send no value, and the INSERT then fails
-            // because the parameter is declared but not supplied.
+            // A null Description is sent as DBNull so the parameter is always supplied.
             cmd.Parameters.AddWithValue("@GMoghayeratDetailID", MoghayeratResolve.GMoghayeratDetailID);
             cmd.Parameters.AddWithValue("@GSanadRadID", MoghayeratResolve.GSanadRadID);
             cmd.Parameters.AddWithValue("@isSystem", MoghayeratResolve.isSystem);
-            cmd.Parameters.AddWithValue("@Description", MoghayeratResolve.Description);
+            cmd.Parameters.AddWithValue("@Description", (object)MoghayeratResolve.Description ?? DBNull.Value);
             cmd.Parameters.AddWithValue("@GuCode", MoghayeratResolve.GuCode);
             cmd.Parameters.AddWithValue("@GResolveID", MoghayeratResolve.GResolveID);
             cmd.ExecuteNonQuery();
@@ -90,7 +89,7 @@ namespace CaldaNia
             cmd.Parameters.AddWithValue("@GMoghayeratDetailID", MoghayeratResolve.GMoghayeratDetailID);
             cmd.Parameters.AddWithValue("@GSanadRadID", MoghayeratResolve.GSanadRadID);
             cmd.Parameters.AddWithValue("@isSystem", MoghayeratResolve.isSystem);
-            cmd.Parameters.AddWithValue("@Description", MoghayeratResolve.Description);
+            cmd.Parameters.AddWithValue("@Description", (object)MoghayeratResolve.Description ?? DBNull.Value);
             cmd.Parameters.AddWithValue("@GuCode", MoghayeratResolve.GuCode);
             cmd.ExecuteNonQuery();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
@@ -114,9 +113,9 @@ namespace CaldaNia
             {
                 LstMoghayeratResolve.Add(ConvertDataRowToObject(result));
             }
-            // The reader is not closed before CloseConnection. When the caller shares a connection
-            // and transaction, the reader stays open on it, and later commands on that connection
-            // fail until the reader is closed.
+            // The reader is closed before CloseConnection, so a connection and transaction shared
+            // by the caller stay usable for later commands.
+            result.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return LstMoghayeratResolve;
         }
@@ -136,6 +135,7 @@ namespace CaldaNia
             {
                 LstMoghayeratResolve.Add(ConvertDataRowToObject(result));
             }
+            result.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return LstMoghayeratResolve;
         }
