@@ -164,6 +164,7 @@ namespace CaldaNia
             command.Parameters.AddWithValue("@mStatusDate", mStatusDate);
             command.Parameters.AddWithValue("@mStatusTime", mStatusTime);
             command.ExecuteNonQuery();
+            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
         }
         public static IDataReader SelectRahandazi(Guid GuCode, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
         {
@@ -179,7 +180,7 @@ namespace CaldaNia
                 "Select * From BatizUsersManual Where GuCode = @GuCode";
             command.Parameters.Clear();
             command.Parameters.AddWithValue("@GuCode", GuCode);
-            return command.ExecuteReader();
+            return command.ExecuteReader(sqlcon == null && sqlTran == null ? CommandBehavior.CloseConnection : CommandBehavior.Default);
 
         }
     }
