@@ -133,8 +133,8 @@ FROM  dbo.tblOrganDesc LEFT OUTER JOIN
             cmd.Parameters.AddWithValue("@LenGroup", OrganDesc.LenGroup);
             cmd.Parameters.AddWithValue("@LenKol", OrganDesc.LenKol);
             cmd.Parameters.AddWithValue("@LenMoein", OrganDesc.LenMoein);
-            // LenJoz is always stored as 0, whatever the model holds.
-            cmd.Parameters.AddWithValue("@LenJoz", 0);
+            // LenJoz is stored as the model holds it.
+            cmd.Parameters.AddWithValue("@LenJoz", OrganDesc.LenJoz);
             cmd.Parameters.AddWithValue("@OrganName", OrganDesc.OrganName);
             cmd.Parameters.AddWithValue("@Phone", OrganDesc.Phone);
             cmd.Parameters.AddWithValue("@Address", OrganDesc.Address);

@@ -190,7 +190,7 @@ namespace CaldaNia.Tests
             OrganDescDAL.Update(organ);
             organ = OrganDescDAL.Select();
             Assert.Equal("Company", organ.OrganName);
-            Assert.Equal(0, organ.LenJoz);
+            Assert.Equal(5, organ.LenJoz);
             Assert.Equal(Guid.Empty, organ.GYearMonthDetailID);
 
             Guid firstSanad = Guid.NewGuid();
