@@ -116,7 +116,7 @@ namespace CaldaNia
         private static string AddPardakhtIdParameters(SqlCommand sqlcom, string LstParId)
         {
             List<string> names = new List<string>();
-            foreach (string item in LstParId.Substring(1).Split(','))
+            foreach (string item in LstParId.Split(','))
             {
                 Guid id;
                 // Surrounding spaces and single quotes are stripped. Items that are not valid
@@ -161,6 +161,7 @@ namespace CaldaNia
                 pardakht = ConvertDataRowToObject(iDataReader);
             }
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlcom.Connection, sqlTran);
             return pardakht;
         }
@@ -260,6 +261,7 @@ namespace CaldaNia
                 pardakht.Add(ConvertDataRowToObject(iDataReader));
             }
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlcom.Connection, sqlTran);
             return pardakht;
         }
@@ -319,6 +321,7 @@ namespace CaldaNia
                 obj.ReqPardakhtNo = iDataReader["ReqPardakhtNo"].ToString();
                 pardakht.Add(obj);
             }
+            iDataReader.Close();
 
             DorsanexConnectionManager.CloseConnection(sqlcom.Connection, sqlTran);
             return pardakht;
@@ -344,6 +347,7 @@ namespace CaldaNia
                 pardakht = ConvertDataRowToObject(iDataReader);
             }
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlcom.Connection, sqlTran);
             return pardakht;
         }
@@ -378,6 +382,7 @@ namespace CaldaNia
                 pardakht.Add(ConvertDataRowToObject(iDataReader));
             }
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlcom.Connection, sqlTran);
             return pardakht;
         }
@@ -570,6 +575,7 @@ namespace CaldaNia
                 pardakhtModel.OwnerName = iDataReader["OwnerName"].ToString();
                 pardakht.Add(pardakhtModel);
             }
+            iDataReader.Close();
 
             DorsanexConnectionManager.CloseConnection(sqlcom.Connection, sqlTran);
             return pardakht;
@@ -605,6 +611,7 @@ namespace CaldaNia
                 pardakht = ConvertDataRowToObject(iDataReader);
             }
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlcom.Connection, sqlTran);
             return pardakht;
         }
