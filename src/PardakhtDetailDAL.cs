@@ -230,10 +230,9 @@ WHERE dbo.PardakhtDetail.GPardakhtID = @GPardakhtID";
         public static void InsertInOtherDB(List<PardakhtDetailModel> LstPardakhtDetail, string DestinationSqlConnectionString)
         {
             if (LstPardakhtDetail.Count == 0) return;
-            // The existence check is on the payment id and not on the line id. Once one line of a
-            // payment is in the destination, every later line of the same payment is skipped, so
-            // in practice only the first line in list order is copied per payment.
-            string sql = @"IF NOT EXISTS (SELECT TOP 1 1 FROM [PardakhtDetail] WHERE [GPardakhtID] = @GPardakhtID) 
+            // The existence check is on the line id, so a line already in the destination is
+            // skipped while the other lines of the same payment are still copied.
+            string sql = @"IF NOT EXISTS (SELECT TOP 1 1 FROM [PardakhtDetail] WHERE [GPardakhtDetailID] = @GPardakhtDetailID) 
 BEGIN 
 	INSERT INTO [PardakhtDetail] ([GPardakhtDetailID],[GPardakhtID],[GAccID],[GTafzilID],[GTafzilID5],[GTafzilID6],[Price],
 	    [GCurrencyTypeID],[CurrencyPrice],[CurrencyRate],pDescription,GCompanyID,AccountNo,CardNo,ShebaNo,OwnerName,ArticleTypeCode) VALUES (

@@ -715,9 +715,10 @@ namespace CaldaNia.Tests
 
             PardakhtDetailModel line = new PardakhtDetailModel { GPardakhtDetailID = Guid.NewGuid(), GPardakhtID = p.GPardakhtID, Price = 10, pDescription = "" };
             PardakhtDetailModel second = new PardakhtDetailModel { GPardakhtDetailID = Guid.NewGuid(), GPardakhtID = p.GPardakhtID, Price = 5, pDescription = "" };
-            // A payment that has lines already gets none copied.
+            // Every line not yet in the destination is copied, the payment's second line too.
             PardakhtDetailDAL.InsertInOtherDB(new List<PardakhtDetailModel> { line, second }, connection);
-            Assert.Equal(line.GPardakhtDetailID, PardakhtDetailDAL.SelectAll(p.GPardakhtID, fy).Single().GPardakhtDetailID);
+            PardakhtDetailDAL.InsertInOtherDB(new List<PardakhtDetailModel> { line }, connection);
+            Assert.Equal(new[] { 5m, 10m }, PardakhtDetailDAL.SelectAll(p.GPardakhtID, fy).Select(d => d.Price).OrderBy(x => x));
         }
 
         private static RequestPardakhtModel NewRequest(int financialYear, string no, Guid createdBy)
