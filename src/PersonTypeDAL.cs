@@ -32,11 +32,18 @@ namespace CaldaNia
             sqlcom.CommandText = "Select * from PersonType";
             List<PersonTypeModel> listPersonType = new List<PersonTypeModel>();
 
-            IDataReader iDataReader = sqlcom.ExecuteReader();
-            while (iDataReader.Read())
-                listPersonType.Add(ConvertDataRowToObject(iDataReader));
-
-            DpaConnectionManager.CloseConnection(sqlcom.Connection, sqlTran);
+            try
+            {
+                using (IDataReader iDataReader = sqlcom.ExecuteReader())
+                {
+                    while (iDataReader.Read())
+                        listPersonType.Add(ConvertDataRowToObject(iDataReader));
+                }
+            }
+            finally
+            {
+                DpaConnectionManager.CloseConnection(sqlcom.Connection, sqlTran);
+            }
             return listPersonType;
         }
     }
