@@ -92,6 +92,7 @@ namespace CaldaNia
 
                 lst.Add(item);
             }
+            Dr.Close();
             DpaConnectionManager.CloseConnection(SqlComm.Connection, sqlTran);
             return lst;
         }
@@ -169,6 +170,7 @@ namespace CaldaNia
 
                 lst.Add(item);
             }
+            Dr.Close();
             DpaConnectionManager.CloseConnection(SqlComm.Connection, sqlTran);
             return lst;
         }
@@ -228,6 +230,7 @@ namespace CaldaNia
                
                  lst.Add(item);
              }
+             Dr.Close();
              DpaConnectionManager.CloseConnection(SqlComm.Connection, sqlTran);
              return lst;
          }
@@ -267,6 +270,7 @@ namespace CaldaNia
 
                   lst.Add(item);
               }
+              Dr.Close();
               DpaConnectionManager.CloseConnection(SqlComm.Connection, sqlTran);
               return lst;
           }
@@ -305,6 +309,7 @@ namespace CaldaNia
                   if (Dr["SumSalePrice_LastYear"] != DBNull.Value) item.SumSalePrice_LastYear = decimal.Parse(Dr["SumSalePrice_LastYear"].ToString());
                   lst.Add(item);
               }
+              Dr.Close();
               DpaConnectionManager.CloseConnection(SqlComm.Connection, sqlTran);
               return lst;
           }
@@ -349,22 +354,29 @@ namespace CaldaNia
 
             IDataReader Dr = SqlComm.ExecuteReader();
             List<SaleCostModel> lst = new List<SaleCostModel>();
-            while (Dr.Read())
+            try
             {
-                SaleCostModel item = new SaleCostModel();
-                // Unlike the other readers, this one does not check Radif for NULL, so a NULL
-                // value makes int.Parse throw.
-                item.Radif = int.Parse(Dr["Radif"].ToString());
-                item.ProfitTitle = Dr["ProfitTitle"].ToString();
+                while (Dr.Read())
+                {
+                    SaleCostModel item = new SaleCostModel();
+                    // Unlike the other readers, this one does not check Radif for NULL, so a NULL
+                    // value makes int.Parse throw.
+                    item.Radif = int.Parse(Dr["Radif"].ToString());
+                    item.ProfitTitle = Dr["ProfitTitle"].ToString();
 
-                if (Dr["SalePrice_In"] != DBNull.Value) item.SalePrice_In = decimal.Parse(Dr["SalePrice_In"].ToString());
-                if (Dr["SalePrice_Out"] != DBNull.Value) item.SalePrice_Out = decimal.Parse(Dr["SalePrice_Out"].ToString());
-                // SumSalePrice is read back as it was stored, not worked out from In and Out.
-                if (Dr["SumSalePrice"] != DBNull.Value) item.SumSalePrice = decimal.Parse(Dr["SumSalePrice"].ToString());
+                    if (Dr["SalePrice_In"] != DBNull.Value) item.SalePrice_In = decimal.Parse(Dr["SalePrice_In"].ToString());
+                    if (Dr["SalePrice_Out"] != DBNull.Value) item.SalePrice_Out = decimal.Parse(Dr["SalePrice_Out"].ToString());
+                    // SumSalePrice is read back as it was stored, not worked out from In and Out.
+                    if (Dr["SumSalePrice"] != DBNull.Value) item.SumSalePrice = decimal.Parse(Dr["SumSalePrice"].ToString());
 
-                lst.Add(item);
+                    lst.Add(item);
+                }
             }
-            DpaConnectionManager.CloseConnection(SqlComm.Connection, sqlTran);
+            finally
+            {
+                Dr.Close();
+                DpaConnectionManager.CloseConnection(SqlComm.Connection, sqlTran);
+            }
             return lst;
         }
 
