@@ -60,8 +60,8 @@ namespace CaldaNia
         }
 
         /// <summary>
-        /// Returns null when usp_ProvinceSelect finds no row. The reader here is not closed before
-        /// the connection is handed back, so a caller's shared connection still has an open reader
+        /// Returns null when usp_ProvinceSelect finds no row. The reader here is closed before
+        /// the connection is handed back, so a caller's shared connection has no open reader
         /// afterward.
         /// </summary>
         static public ProvinceModel Select(Guid GprovinceID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
@@ -77,13 +77,14 @@ namespace CaldaNia
             if( iDataReader.Read() )
                 province = ConvertDataRowToObject( iDataReader );
 
+            iDataReader.Close ();
             DpaConnectionManager.CloseConnection (sqlCom.Connection, sqlTran);
 
             return province;
         }
 
         /// <summary>
-        /// Rows come back ordered by ProvinceName. As in Select, the reader is left open when the
+        /// Rows come back ordered by ProvinceName. As in Select, the reader is closed before the
         /// connection is handed back.
         /// </summary>
         static public List<ProvinceModel> SelectAll (SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
@@ -98,6 +99,7 @@ namespace CaldaNia
             while ( iDataReader.Read() )
                 result.Add( ConvertDataRowToObject( iDataReader ) ) ;
 
+            iDataReader.Close ();
             DpaConnectionManager.CloseConnection (sqlCom.Connection, sqlTran);
 
             return result;
