@@ -139,11 +139,10 @@ SELECT @GReportGroupDetailID AS GReportGroupDetailID";
             sqlCmd.Parameters.AddWithValue("@GReportGroupID", GreportGroupID);
             sqlCmd.Parameters.AddWithValue("@DebitKind", debitKind);
 
-            var iDataReader = sqlCmd.ExecuteReader();
-
             var reportGroupDetailCollection = new List<ReportGroupDetailModel>();
-            while (iDataReader.Read())
-                reportGroupDetailCollection.Add(ConvertDataRowToObject(iDataReader));
+            using (var iDataReader = sqlCmd.ExecuteReader())
+                while (iDataReader.Read())
+                    reportGroupDetailCollection.Add(ConvertDataRowToObject(iDataReader));
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return reportGroupDetailCollection;
         }
@@ -161,11 +160,10 @@ SELECT @GReportGroupDetailID AS GReportGroupDetailID";
             sqlCmd.CommandText = @"SELECT * From View_ReportGroupDetail WHERE (GReportGroupID = @GReportGroupID)";
             sqlCmd.Parameters.AddWithValue("@GReportGroupID", GreportGroupID);
 
-            var iDataReader = sqlCmd.ExecuteReader();
-
             var reportGroupDetailCollection = new List<ReportGroupDetailModel>();
-            while (iDataReader.Read())
-                reportGroupDetailCollection.Add(ConvertDataRowToObject(iDataReader));
+            using (var iDataReader = sqlCmd.ExecuteReader())
+                while (iDataReader.Read())
+                    reportGroupDetailCollection.Add(ConvertDataRowToObject(iDataReader));
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return reportGroupDetailCollection;
         }
