@@ -248,7 +248,7 @@ namespace CaldaNia
                 // parses, the IN (NULL) clause leaves every row untouched.
                 cmd.CommandText = string.Format(@"UPDATE RequestPardakht SET PardakhtStatusCode = @PardakhtStatusCode
 WHERE RequestPardakhtId IN (SELECT RequestPardakhtId FROM PardakhtToRequest AS Pr INNER JOIN RequestPardakhtDetail AS Rp ON Pr.RequestPardakhtDetailId = Rp.RequestPardakhtDetailId
-	WHERE Rp.GPardakhtID IN ({0}))", AddIdParameters(cmd, LstParId.Substring(1), "ParId")); 
+	WHERE Rp.GPardakhtID IN ({0}))", AddIdParameters(cmd, LstParId, "ParId")); 
                 cmd.Parameters.AddWithValue("@PardakhtStatusCode", PardakhtStatusCode); 
 
 			    cmd.ExecuteNonQuery();                
@@ -349,7 +349,8 @@ FROM  dbo.RequestPardakht AS Rp INNER JOIN dbo.RequestPardakhtDetail AS Rpd ON R
     dbo.TUA_User AS TuO ON TuO.GuCode = Rp.GOkBy LEFT OUTER JOIN 
 	#RpDetail ON Rp.RequestPardakhtId = #RpDetail.RequestPardakhtId LEFT OUTER JOIN 
 	Branches ON Rp.GBranchId = Branches.GBranchId
-WHERE Rp.RequestPardakhtId IN ({0})", AddIdParameters(cmd, RequestPardakhtIds, "RpId"));
+WHERE Rp.RequestPardakhtId IN ({0})
+DROP TABLE #RpDetail", AddIdParameters(cmd, RequestPardakhtIds, "RpId"));
 
             // The temporary table lives only for this connection's session. It is created and read
             // in the same batch, so both statements must stay in one command text.
