@@ -226,14 +226,14 @@ namespace CaldaNia
                 cmd.Parameters.Clear();
                 cmd.Parameters.AddWithValue("@RequestPardakhtDetailId", ReqPardakhtDetail.RequestPardakhtDetailId);
                 cmd.Parameters.AddWithValue("@RequestPardakhtStatusCode", ReqPardakhtDetail.RequestPardakhtStatusCode);
-                // Empty Guids and null dates are not mapped to NULL here, unlike in Insert. The
-                // model values are written exactly as given, so the caller has to fill all six
-                // approval fields, not only the ones that changed.
-                cmd.Parameters.AddWithValue("@GOkBy", ReqPardakhtDetail.GOkBy);
+                // Empty Guids are sent as NULL, as in Insert; null dates are not mapped to NULL
+                // here. The other model values are written exactly as given, so the caller has to
+                // fill all six approval fields, not only the ones that changed.
+                if (ReqPardakhtDetail.GOkBy == new Guid()) cmd.Parameters.AddWithValue("@GOkBy", DBNull.Value); else cmd.Parameters.AddWithValue("@GOkBy", ReqPardakhtDetail.GOkBy);
                 cmd.Parameters.AddWithValue("@OkDate", ReqPardakhtDetail.OkDate);
-                cmd.Parameters.AddWithValue("@GApproveBy", ReqPardakhtDetail.GApproveBy);
+                if (ReqPardakhtDetail.GApproveBy == new Guid()) cmd.Parameters.AddWithValue("@GApproveBy", DBNull.Value); else cmd.Parameters.AddWithValue("@GApproveBy", ReqPardakhtDetail.GApproveBy);
                 cmd.Parameters.AddWithValue("@ApproveDate", ReqPardakhtDetail.ApproveDate);
-                cmd.Parameters.AddWithValue("@GEbtalBy", ReqPardakhtDetail.GEbtalBy);
+                if (ReqPardakhtDetail.GEbtalBy == new Guid()) cmd.Parameters.AddWithValue("@GEbtalBy", DBNull.Value); else cmd.Parameters.AddWithValue("@GEbtalBy", ReqPardakhtDetail.GEbtalBy);
                 cmd.Parameters.AddWithValue("@EbtalDate", ReqPardakhtDetail.EbtalDate);
                 cmd.ExecuteNonQuery();
             }
