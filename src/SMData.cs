@@ -72,6 +72,7 @@ Order By AccCode";
             SqlDataAdapter da = new SqlDataAdapter(cmd);
             DataTable dt = new DataTable();
             da.Fill(dt);
+            DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return dt;
         }
 
@@ -150,6 +151,7 @@ ORDER BY AccCode ";
             DataTable dt = new DataTable();
             SqlDataAdapter da = new SqlDataAdapter(cmd);
             da.Fill(dt);
+            DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return dt;
         }
         /// <summary>
