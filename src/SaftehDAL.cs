@@ -103,7 +103,8 @@ namespace CaldaNia
             {
                 list.Add(ConvertDataRowToObject(iDataReader));
             }
-            // The reader is not closed before CloseConnection here, unlike in Select.
+            // The reader is closed before CloseConnection here, as in Select.
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmdSelect.Connection, sqlTran);
             return list;
         }
@@ -122,6 +123,7 @@ namespace CaldaNia
             {
                 list.Add(ConvertDataRowToObject(iDataReader));
             }
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmdSelect.Connection, sqlTran);
             return list;
         }
