@@ -51,7 +51,8 @@ namespace CaldaNia
             // is taken as text, so it matches the numeric maximum only while every stored number
             // has the same six-digit width.
             cmd.CommandText = @"Declare @SaftehDarNo nvarchar(6) 
-                                Select @SaftehDarNo = Right('00000' + Cast(Cast(IsNull(Max(SaftehDarNo),'0') + 1 as int) as Nvarchar(6)), 6) From tblSaftehDar
+                                Begin Tran
+                                Select @SaftehDarNo = Right('00000' + Cast(Cast(IsNull(Max(SaftehDarNo),'0') + 1 as int) as Nvarchar(6)), 6) From tblSaftehDar With (UpdLock, HoldLock)
                                 
                                 Declare @GSaftehDarID uniqueidentifier = newid()
 
@@ -61,6 +62,7 @@ namespace CaldaNia
                                                 Values (@GSaftehDarID,@GCashID,@SaftehDarNo,@SaftehDarDate, @FinancialYear
                                                    ,@SaftehDarDesc,@SaftehDarStatus,@FormTypeCode,@CreatedDate
                                                    ,@LastUpdatedDate,@CreatedBy,@LastUpdatedBy)
+                                Commit Tran
                                 Select @GSaftehDarID as Id ";
 
             cmd.Parameters.AddWithValue("@GCashID", model.GCashID);
@@ -120,8 +122,8 @@ namespace CaldaNia
             {
                 list.Add(ConvertDataRowToObject(iDataReader));
             }
-            // The reader is not closed here; the connection is handed to CloseConnection with it
-            // still open.
+            // The reader is closed before the connection is handed to CloseConnection.
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmdSelect.Connection, sqlTran);
             return list;
         }
