@@ -115,8 +115,8 @@ namespace CaldaNia
             // '000041' yields '000042', and an empty table yields '000001'. Max runs over the
             // nvarchar column, so ordering is by text, which only matches numeric order while
             // every stored number is padded to the same width.
-            command.CommandText = "Declare @SaftehMainNo nvarchar(6) \r\n                                " + 
-                                "Select @SaftehMainNo = Right('00000' + Cast(Cast(IsNull(Max(SaftehMainNo),'0') + 1 as int) as Nvarchar(6)), 6) From tblSaftehMain" +
+            command.CommandText = "Declare @SaftehMainNo nvarchar(6) \r\n                                Begin Tran \r\n                                " + 
+                                "Select @SaftehMainNo = Right('00000' + Cast(Cast(IsNull(Max(SaftehMainNo),'0') + 1 as int) as Nvarchar(6)), 6) From tblSaftehMain With (UpdLock, HoldLock)" +
                                 "\r\n                                \r\n                                Declare @GSaftehMainID uniqueidentifier = newid()" +
                                 "\r\n" +
                                 "\r\n                                INSERT INTO [dbo].[tblSaftehMain] ([GSaftehMainID],[GCashID],[SeriNo],[SaftehMainNo]" +
@@ -127,6 +127,7 @@ namespace CaldaNia
                                 "\r\n                                   ,@SaftehMainDate, @HazinehPrice, @GDebitAccID, @GDebitTafzilID, @GDebitTafzilID5, @GDebitTafzilID6" +
                                 "\r\n                                   ,@GCreditAccID, @GCreditTafzilID, @GCreditTafzilID5, @GCreditTafzilID6, @SanadDesc" +
                                 "\r\n                                   ,@CreatedDate, @LastUpdatedDate, @CreatedBy, @LastUpdatedBy) " +
+                                "\r\n                                Commit Tran " +
                                 "\r\n                                Select @GSaftehMainID as Id ";
 
             // SaftehMainNo is not passed in, because the batch generates it, and GSaftehMainID
