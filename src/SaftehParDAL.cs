@@ -122,6 +122,7 @@ namespace CaldaNia
 
             while (iDataReader.Read())
                 result.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
 
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return result;
@@ -208,14 +209,13 @@ namespace CaldaNia
             var result = new Guid(sqlCmd.ExecuteScalar().ToString());
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
 
-            // Each line is inserted with null connection and transaction, so it runs outside any
-            // transaction the caller passed. If a line fails, the header and earlier lines stay
-            // saved.
+            // Each line is inserted in the transaction the caller passed, if any. Without one, if
+            // a line fails, the header and earlier lines stay saved.
             foreach (var saftehParDetail in model.lstSaftehParDetail)
             {
                 saftehParDetail.GSaftehParID = result;
                 // Each line insert also sets its cheque's status in tblSafteh.
-                SaftehParDetailDAL.Insert(saftehParDetail, null, null, DatabaseName);
+                SaftehParDetailDAL.Insert(saftehParDetail, sqlcon, sqlTran, DatabaseName);
             }
 
             return result;
