@@ -211,8 +211,8 @@ namespace CaldaNia
             while (iDataReader.Read())
                 result.Add(ConvertDataRowToObject(iDataReader));
 
-            // The reader is not closed here, unlike in Select, so the connection manager is left
-            // to end the reader with the connection.
+            // The reader is closed here, as in Select, before the connection is handed back.
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return result;
         }
