@@ -72,7 +72,7 @@ SELECT * INTO #View_Moroor FROM View_Moroor WHERE FinancialYear = @FinancialYear
                 // temp tables.
                 SqlCommand cmd = DpaConnectionManager.ConfigureCommand(sqlcon,sqlTran, DatabaseName);
                 // Opening-balance query: it sums every line dated strictly before FromDate. One
-                // row comes back for each CurrencyTypeName group, but only the first row is read
+                // row comes back for each CurrencyTypeName group, and every row is read
                 // below.
                 cmd.CommandText = Query + @"SELECT SUM(ISNULL(VM.Debit,0)) AS sumDebit, SUM(ISNULL(VM.Credit,0)) AS sumCredit,
     SUM(CASE WHEN VM.Debit > 0 THEN ISNULL(VM.CurrencyPrice,0) ELSE 0 END) AS DebitCurrencyPrice, 
@@ -110,18 +110,18 @@ WHERE VM.FinancialYear = @FinancialYear AND VM.Status <> 9 AND VM.SanadDate < @S
                 {
                     SqlDataReader sqlReader = cmd.ExecuteReader();
                     // SUM over no rows groups into nothing, so Read returns false and no
-                    // carried-forward row is added. Only the first currency group is used when
-                    // several exist.
-                    if (sqlReader.Read())
+                    // carried-forward row is added. Each currency group adds its own row, and
+                    // the balances accumulate across the groups.
+                    while (sqlReader.Read())
                     {
                         // Prefixing "0" turns an empty string, such as a DBNull value, into "0". A
                         // value like "150" becomes "0150", which is 150. A negative sum gives
                         // "0-150", and Convert.ToDecimal rejects that text, so a net-credit total
                         // makes this throw.
-                        prevSumdebit = Convert.ToDecimal("0" + sqlReader["SumDebit"].ToString()) - Convert.ToDecimal("0" + sqlReader["SumCredit"].ToString());
-                        prevSumdebitCurrency = Convert.ToDecimal("0" + sqlReader["DebitCurrencyPrice"].ToString()) - Convert.ToDecimal("0" + sqlReader["CreditCurrencyPrice"].ToString());
+                        prevSumdebit += Convert.ToDecimal("0" + sqlReader["SumDebit"].ToString()) - Convert.ToDecimal("0" + sqlReader["SumCredit"].ToString());
+                        prevSumdebitCurrency += Convert.ToDecimal("0" + sqlReader["DebitCurrencyPrice"].ToString()) - Convert.ToDecimal("0" + sqlReader["CreditCurrencyPrice"].ToString());
                         // Synthetic carried-forward row. SanadDate "-" and SanadNo "0" mark it as
-                        // the first row. Its Guid and id columns are left at their defaults.
+                        // a carried-forward row. Its Guid and id columns are left at their defaults.
                         DataRow row = DsTemp.Tables[0].NewRow();
                         row["SanadDate"] = "-";
                         row["SanadNo"] = "0";
@@ -153,6 +153,7 @@ WHERE VM.FinancialYear = @FinancialYear AND VM.Status <> 9 AND VM.SanadDate < @S
                 // Detail query: one row for each voucher line in the date range, returned in date,
                 // number and row order. The running balance below depends on this ORDER BY, so
                 // removing or changing it corrupts Remain.
+                DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
                 cmd1 = DpaConnectionManager.ConfigureCommand(sqlcon,sqlTran, DatabaseName);
                 cmd1.Parameters.Clear();
                 // AccCode in the output is only the first two characters of the full code,
@@ -177,8 +178,8 @@ ORDER BY VM.SanadDate, VM.SanadNo, VM.SanadradId ";
                 cmd1.Parameters.AddWithValue("@FinancialYear", FinancialYear);
                 cmd1.Parameters.AddWithValue("@GuCode", GuCode);
 
-                // sqlReader1 is never closed in this region. The later regions are separate
-                // if-blocks, so no other reader opens on this connection during the same call.
+                // sqlReader1 is closed after the loop, so the connection is free again when the
+                // method returns.
                 SqlDataReader sqlReader1 = cmd1.ExecuteReader();
                 while (sqlReader1.Read())
                 {
@@ -231,6 +232,8 @@ ORDER BY VM.SanadDate, VM.SanadNo, VM.SanadradId ";
                     DsTemp.Tables[0].Rows.Add(row);
                     DsTemp.Tables[0].AcceptChanges();
                 }
+                sqlReader1.Close();
+                DpaConnectionManager.CloseConnection(cmd1.Connection, sqlTran);
             }
 #endregion
 #region کل معین
@@ -286,15 +289,15 @@ WHERE VM.FinancialYear = @FinancialYear AND VM.Status <> 9 AND VM.SanadDate < @S
                 cmd.Parameters.AddWithValue("@FinancialYear", FinancialYear);
                 cmd.Parameters.AddWithValue("@GuCode", GuCode);
                 // In this region the opening-balance query runs even when FirstPrice is false, but
-                // its reader is then closed only inside the if-block.
+                // its reader is then closed unread.
                 SqlDataReader sqlReader = cmd.ExecuteReader();
                 SqlCommand cmd1;
                 if (FirstPrice)
                 {
-                    if (sqlReader.Read())
+                    while (sqlReader.Read())
                     {
-                        prevSumdebit = Convert.ToDecimal("0" + sqlReader["SumDebit"].ToString()) - Convert.ToDecimal("0" + sqlReader["SumCredit"].ToString());
-                        prevSumdebitCurrency = Convert.ToDecimal("0" + sqlReader["DebitCurrencyPrice"].ToString()) - Convert.ToDecimal("0" + sqlReader["CreditCurrencyPrice"].ToString());
+                        prevSumdebit += Convert.ToDecimal("0" + sqlReader["SumDebit"].ToString()) - Convert.ToDecimal("0" + sqlReader["SumCredit"].ToString());
+                        prevSumdebitCurrency += Convert.ToDecimal("0" + sqlReader["DebitCurrencyPrice"].ToString()) - Convert.ToDecimal("0" + sqlReader["CreditCurrencyPrice"].ToString());
                         DataRow row = DsTemp.Tables[0].NewRow();
                         row["SanadDate"] = "-";
                         row["SanadNo"] = "0";
@@ -313,9 +316,10 @@ WHERE VM.FinancialYear = @FinancialYear AND VM.Status <> 9 AND VM.SanadDate < @S
                         DsTemp.Tables[0].Rows.Add(row);
                         DsTemp.Tables[0].AcceptChanges();                       
                     }
-                    sqlReader.Close();
                 }
+                sqlReader.Close();
 
+                DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
                 cmd1 = DpaConnectionManager.ConfigureCommand(sqlcon,sqlTran, DatabaseName);
                 cmd1.Parameters.Clear();
                 // Same selection as the opening query, but restricted to FromDate through ToDate,
@@ -384,6 +388,8 @@ ORDER BY VM.SanadDate, VM.SanadNo, VM.SanadradId  ";
                     DsTemp.Tables[0].Rows.Add(row);
                     DsTemp.Tables[0].AcceptChanges();
                 }
+                sqlReader1.Close();
+                DpaConnectionManager.CloseConnection(cmd1.Connection, sqlTran);
             }
 #endregion
 #region کل تفصیل
@@ -428,10 +434,10 @@ WHERE VM.FinancialYear = @FinancialYear AND VM.Status <> 9 AND VM.SanadDate < @S
                 SqlCommand cmd1;
                 if (FirstPrice)
                 {
-                    if (sqlReader.Read())
+                    while (sqlReader.Read())
                     {
-                        prevSumdebit = Convert.ToDecimal("0" + sqlReader["SumDebit"].ToString()) - Convert.ToDecimal("0" + sqlReader["SumCredit"].ToString());
-                        prevSumdebitCurrency = Convert.ToDecimal("0" + sqlReader["DebitCurrencyPrice"].ToString()) - Convert.ToDecimal("0" + sqlReader["CreditCurrencyPrice"].ToString());
+                        prevSumdebit += Convert.ToDecimal("0" + sqlReader["SumDebit"].ToString()) - Convert.ToDecimal("0" + sqlReader["SumCredit"].ToString());
+                        prevSumdebitCurrency += Convert.ToDecimal("0" + sqlReader["DebitCurrencyPrice"].ToString()) - Convert.ToDecimal("0" + sqlReader["CreditCurrencyPrice"].ToString());
                         DataRow row = DsTemp.Tables[0].NewRow();
                         row["SanadDate"] = "-";
                         row["SanadNo"] = "0";
@@ -450,9 +456,10 @@ WHERE VM.FinancialYear = @FinancialYear AND VM.Status <> 9 AND VM.SanadDate < @S
                         DsTemp.Tables[0].Rows.Add(row);
                         DsTemp.Tables[0].AcceptChanges();
                     }
-                    sqlReader.Close();
                 }
+                sqlReader.Close();
 
+                DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
                 cmd1 = DpaConnectionManager.ConfigureCommand(sqlcon,sqlTran, DatabaseName);
                 cmd1.Parameters.Clear();
                 cmd1.CommandText = Query + @" SELECT SUBSTRING(tblCoding.AccCode, 1, 2) AS AccCode, VM.Debit, VM.Credit, VM.SanadNo, VM.SanadDate, 
@@ -514,6 +521,8 @@ ORDER BY VM.SanadDate, VM.SanadNo, VM.SanadradId  ";
                     DsTemp.Tables[0].Rows.Add(row);
                     DsTemp.Tables[0].AcceptChanges();
                 }
+                sqlReader1.Close();
+                DpaConnectionManager.CloseConnection(cmd1.Connection, sqlTran);
             }
                 #endregion
 #region معین ها
@@ -562,10 +571,10 @@ WHERE VM.FinancialYear = @FinancialYear AND VM.Status <> 9 AND VM.SanadDate < @S
                 SqlCommand cmd1;
                 if (FirstPrice)
                 {
-                    if (sqlReader.Read())
+                    while (sqlReader.Read())
                     {
-                        prevSumdebit = Convert.ToDecimal("0" + sqlReader["SumDebit"].ToString()) - Convert.ToDecimal("0" + sqlReader["SumCredit"].ToString());
-                        prevSumdebitCurrency = Convert.ToDecimal("0" + sqlReader["DebitCurrencyPrice"].ToString()) - Convert.ToDecimal("0" + sqlReader["CreditCurrencyPrice"].ToString());
+                        prevSumdebit += Convert.ToDecimal("0" + sqlReader["SumDebit"].ToString()) - Convert.ToDecimal("0" + sqlReader["SumCredit"].ToString());
+                        prevSumdebitCurrency += Convert.ToDecimal("0" + sqlReader["DebitCurrencyPrice"].ToString()) - Convert.ToDecimal("0" + sqlReader["CreditCurrencyPrice"].ToString());
                         DataRow row = DsTemp.Tables[0].NewRow();
                         row["SanadDate"] = "-";
                         row["SanadNo"] = "0";
@@ -584,9 +593,10 @@ WHERE VM.FinancialYear = @FinancialYear AND VM.Status <> 9 AND VM.SanadDate < @S
                         DsTemp.Tables[0].Rows.Add(row);
                         DsTemp.Tables[0].AcceptChanges();
                     }
-                    sqlReader.Close();
                 }
+                sqlReader.Close();
 
+                DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
                 cmd1 = DpaConnectionManager.ConfigureCommand(sqlcon,sqlTran, DatabaseName);
                 cmd1.Parameters.Clear();
                 cmd1.CommandText = Query + @" SELECT SUBSTRING(tblCoding.AccCode, 1, 2) AS AccCode, VM.Debit, VM.Credit, VM.SanadNo, VM.SanadDate, 
@@ -650,6 +660,8 @@ ORDER BY VM.SanadDate, VM.SanadNo, VM.SanadradId  ";
                     DsTemp.Tables[0].Rows.Add(row);
                     DsTemp.Tables[0].AcceptChanges();
                 }
+                sqlReader1.Close();
+                DpaConnectionManager.CloseConnection(cmd1.Connection, sqlTran);
             }
 #endregion
 #region تفاصیل و پنجم و شیشم
@@ -718,10 +730,10 @@ WHERE VM.FinancialYear = @FinancialYear AND VM.Status <> 9 AND VM.SanadDate < @S
                 SqlCommand cmd1;
                 if (FirstPrice)
                 {
-                    if (sqlReader.Read())
+                    while (sqlReader.Read())
                     {
-                        prevSumdebit = Convert.ToDecimal("0" + sqlReader["SumDebit"].ToString()) - Convert.ToDecimal("0" + sqlReader["SumCredit"].ToString());
-                        prevSumdebitCurrency = Convert.ToDecimal("0" + sqlReader["DebitCurrencyPrice"].ToString()) - Convert.ToDecimal("0" + sqlReader["CreditCurrencyPrice"].ToString());
+                        prevSumdebit += Convert.ToDecimal("0" + sqlReader["SumDebit"].ToString()) - Convert.ToDecimal("0" + sqlReader["SumCredit"].ToString());
+                        prevSumdebitCurrency += Convert.ToDecimal("0" + sqlReader["DebitCurrencyPrice"].ToString()) - Convert.ToDecimal("0" + sqlReader["CreditCurrencyPrice"].ToString());
                         DataRow row = DsTemp.Tables[0].NewRow();
                         row["SanadDate"] = "-";
                         row["SanadNo"] = "0";
@@ -740,9 +752,10 @@ WHERE VM.FinancialYear = @FinancialYear AND VM.Status <> 9 AND VM.SanadDate < @S
                         DsTemp.Tables[0].Rows.Add(row);
                         DsTemp.Tables[0].AcceptChanges();                        
                     }
-                    sqlReader.Close();
                 }
+                sqlReader.Close();
 
+                DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
                 cmd1 = DpaConnectionManager.ConfigureCommand(sqlcon,sqlTran, DatabaseName);
                 cmd1.Parameters.Clear();
                 cmd1.CommandText = Query + @" SELECT SUBSTRING(tblCoding.AccCode, 1, 2) AS AccCode, VM.Debit, VM.Credit, VM.SanadNo, VM.SanadDate, 
@@ -806,6 +819,8 @@ ORDER BY VM.SanadDate, VM.SanadNo, VM.SanadradId  ";
                     DsTemp.Tables[0].Rows.Add(row);
                     DsTemp.Tables[0].AcceptChanges();
                 }
+                sqlReader1.Close();
+                DpaConnectionManager.CloseConnection(cmd1.Connection, sqlTran);
             }
 #endregion
 #region تفاصیل هفتم
@@ -847,10 +862,10 @@ WHERE VM.FinancialYear = @FinancialYear AND VM.Status <> 9 AND VM.SanadDate < @S
                 SqlCommand cmd1;
                 if (FirstPrice)
                 {
-                    if (sqlReader.Read())
+                    while (sqlReader.Read())
                     {
-                        prevSumdebit = Convert.ToDecimal("0" + sqlReader["SumDebit"].ToString()) - Convert.ToDecimal("0" + sqlReader["SumCredit"].ToString());
-                        prevSumdebitCurrency = Convert.ToDecimal("0" + sqlReader["DebitCurrencyPrice"].ToString()) - Convert.ToDecimal("0" + sqlReader["CreditCurrencyPrice"].ToString());
+                        prevSumdebit += Convert.ToDecimal("0" + sqlReader["SumDebit"].ToString()) - Convert.ToDecimal("0" + sqlReader["SumCredit"].ToString());
+                        prevSumdebitCurrency += Convert.ToDecimal("0" + sqlReader["DebitCurrencyPrice"].ToString()) - Convert.ToDecimal("0" + sqlReader["CreditCurrencyPrice"].ToString());
                         DataRow row = DsTemp.Tables[0].NewRow();
                         row["SanadDate"] = "-";
                         row["SanadNo"] = "0";
@@ -870,9 +885,10 @@ WHERE VM.FinancialYear = @FinancialYear AND VM.Status <> 9 AND VM.SanadDate < @S
                         DsTemp.Tables[0].AcceptChanges();
                        
                     }
-                    sqlReader.Close();
                 }
+                sqlReader.Close();
 
+                DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
                 cmd1 = DpaConnectionManager.ConfigureCommand(sqlcon,sqlTran, DatabaseName);
                 cmd1.Parameters.Clear();
                 cmd1.CommandText = Query + @" SELECT SUBSTRING(tblCoding.AccCode, 1, 2) AS AccCode, VM.Debit, VM.Credit, VM.SanadNo, VM.SanadDate, 
@@ -938,6 +954,8 @@ ORDER BY VM.SanadDate, VM.SanadNo, VM.SanadradId  ";
                     DsTemp.Tables[0].Rows.Add(row);
                     DsTemp.Tables[0].AcceptChanges();
                 }
+                sqlReader1.Close();
+                DpaConnectionManager.CloseConnection(cmd1.Connection, sqlTran);
             }
 #endregion
 #region جزئیات ها
@@ -1005,10 +1023,10 @@ WHERE VM.FinancialYear = @FinancialYear AND VM.Status <> 9 AND VM.SanadDate < @S
                 SqlCommand cmd1;
                 if (FirstPrice)
                 {
-                    if (sqlReader.Read())
+                    while (sqlReader.Read())
                     {
-                        prevSumdebit = Convert.ToDecimal("0" + sqlReader["SumDebit"].ToString()) - Convert.ToDecimal("0" + sqlReader["SumCredit"].ToString());
-                        prevSumdebitCurrency = Convert.ToDecimal("0" + sqlReader["DebitCurrencyPrice"].ToString()) - Convert.ToDecimal("0" + sqlReader["CreditCurrencyPrice"].ToString());
+                        prevSumdebit += Convert.ToDecimal("0" + sqlReader["SumDebit"].ToString()) - Convert.ToDecimal("0" + sqlReader["SumCredit"].ToString());
+                        prevSumdebitCurrency += Convert.ToDecimal("0" + sqlReader["DebitCurrencyPrice"].ToString()) - Convert.ToDecimal("0" + sqlReader["CreditCurrencyPrice"].ToString());
                         DataRow row = DsTemp.Tables[0].NewRow();
                         row["SanadDate"] = "-";
                         row["SanadNo"] = "0";
@@ -1028,9 +1046,10 @@ WHERE VM.FinancialYear = @FinancialYear AND VM.Status <> 9 AND VM.SanadDate < @S
                         DsTemp.Tables[0].AcceptChanges();
                         
                     }
-                    sqlReader.Close();
                 }
+                sqlReader.Close();
 
+                DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
                 cmd1 = DpaConnectionManager.ConfigureCommand(sqlcon,sqlTran, DatabaseName);
                 cmd1.Parameters.Clear();
                 cmd1.CommandText = Query + @" SELECT SUBSTRING(tblCoding.AccCode, 1, 2) AS AccCode, VM.Debit, VM.Credit, VM.SanadNo, VM.SanadDate, 
@@ -1095,6 +1114,8 @@ ORDER BY VM.SanadDate, VM.SanadNo, VM.SanadradId  ";
                     DsTemp.Tables[0].Rows.Add(row);
                     DsTemp.Tables[0].AcceptChanges();
                 }
+                sqlReader1.Close();
+                DpaConnectionManager.CloseConnection(cmd1.Connection, sqlTran);
             }
 #endregion
 #region جزئیات پنجم و شیشم
@@ -1172,10 +1193,10 @@ WHERE VM.FinancialYear = @FinancialYear AND VM.Status <> 9 AND VM.SanadDate < @S
                 SqlCommand cmd1;
                 if (FirstPrice)
                 {
-                    if (sqlReader.Read())
+                    while (sqlReader.Read())
                     {
-                        prevSumdebit = Convert.ToDecimal("0" + sqlReader["SumDebit"].ToString()) - Convert.ToDecimal("0" + sqlReader["SumCredit"].ToString());
-                        prevSumdebitCurrency = Convert.ToDecimal("0" + sqlReader["DebitCurrencyPrice"].ToString()) - Convert.ToDecimal("0" + sqlReader["CreditCurrencyPrice"].ToString());
+                        prevSumdebit += Convert.ToDecimal("0" + sqlReader["SumDebit"].ToString()) - Convert.ToDecimal("0" + sqlReader["SumCredit"].ToString());
+                        prevSumdebitCurrency += Convert.ToDecimal("0" + sqlReader["DebitCurrencyPrice"].ToString()) - Convert.ToDecimal("0" + sqlReader["CreditCurrencyPrice"].ToString());
                         DataRow row = DsTemp.Tables[0].NewRow();
                         row["SanadDate"] = "-";
                         row["SanadNo"] = "0";
@@ -1194,9 +1215,10 @@ WHERE VM.FinancialYear = @FinancialYear AND VM.Status <> 9 AND VM.SanadDate < @S
                         DsTemp.Tables[0].Rows.Add(row);
                         DsTemp.Tables[0].AcceptChanges();                        
                     }
-                    sqlReader.Close();
                 }
+                sqlReader.Close();
 
+                DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
                 cmd1 = DpaConnectionManager.ConfigureCommand(sqlcon,sqlTran, DatabaseName);
                 cmd1.Parameters.Clear();
                 cmd1.CommandText = Query + @" SELECT SUBSTRING(tblCoding.AccCode, 1, 2) AS AccCode, VM.Debit, VM.Credit, VM.SanadNo, VM.SanadDate, 
@@ -1261,6 +1283,8 @@ ORDER BY VM.SanadDate, VM.SanadNo, VM.SanadradId";
                     DsTemp.Tables[0].Rows.Add(row);
                     DsTemp.Tables[0].AcceptChanges();
                 }
+                sqlReader1.Close();
+                DpaConnectionManager.CloseConnection(cmd1.Connection, sqlTran);
             }
 #endregion
 #region جزئیات هفتم
@@ -1346,6 +1370,7 @@ WHERE VM.FinancialYear = @FinancialYear AND VM.Status <> 9 AND VM.SanadDate < @S
                     sqlReader.Close();
                 }
 
+                DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
                 cmd1 = DpaConnectionManager.ConfigureCommand(sqlcon,sqlTran, DatabaseName);
                 cmd1.Parameters.Clear();
                 cmd1.CommandText = Query + @" SELECT SUBSTRING(tblCoding.AccCode, 1, 2) AS AccCode, VM.Debit, VM.Credit, VM.SanadNo, VM.SanadDate, 
@@ -1409,9 +1434,11 @@ ORDER BY VM.SanadDate, VM.SanadNo, VM.SanadradId  ";
                     DsTemp.Tables[0].Rows.Add(row);
                     DsTemp.Tables[0].AcceptChanges();
                 }
+                sqlReader1.Close();
+                DpaConnectionManager.CloseConnection(cmd1.Connection, sqlTran);
             }
 #endregion
-            // The return contains the optional carried-forward row first, then the ordered lines,
+            // The return contains the optional carried-forward rows first, then the ordered lines,
             // each holding its cumulative Remain and RemainOfCurrency. If no region matched, it is
             // empty but has the full schema.
             return DsTemp.Tables[0];
