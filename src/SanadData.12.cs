@@ -27,6 +27,7 @@ WHERE 1 = 2";
             // The table name is set here because the data from ExecuteDataset has a default table
             // name, and consumers look the table up by this name.
             dataSet.Tables[0].TableName = "tbl_RizGardesh";
+            DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return dataSet;
         }
 
@@ -151,9 +152,10 @@ ORDER BY AccCode";
                 dailyList.Add(dailyItem);
             }
             dataReader.Close();
+            DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
 
-            // The connection is left open here, unlike the other methods in this class. The
-            // caller's connection or transaction stays usable after the call.
+            // As in the other methods in this class, the connection manager receives sqlTran and
+            // decides whether the connection stays open after the call.
             return dailyList;
         }
 
@@ -189,6 +191,7 @@ SELECT * From View_Sanad WHERE SanadDate = @SanadDate AND FinancialYear = @Finan
             var moroors = new List<SanadModel>();
             while(dataReader.Read())
                 moroors.Add(ConvertDataRowToObject(dataReader));
+            dataReader.Close();
             // CloseConnection receives sqlTran, which lets the connection manager decide whether a
             // connection shared with a transaction stays open.
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
