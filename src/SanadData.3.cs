@@ -263,9 +263,10 @@ ORDER BY AccCode";
 
 					cdgItemlist.Add(eitem);
 				}
+				dr.Close();
 			}
 
-			// Only the first branch closes its second reader explicitly. This call closes the
+			// Both branches close their second reader explicitly. This call closes the
 			// connection according to the transaction passed in.
 			DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
 
@@ -307,6 +308,7 @@ GSanadId NOT IN (SELECT GFirstSanadID FROM tblGlobalValue WHERE GFirstSanadID IS
 			List<SanadModel> cdgItemlist = new List<SanadModel>();
 			while (dr.Read())
 				cdgItemlist.Add(ConvertDataRowToObject(dr));
+			dr.Close();
 
 			DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
 
@@ -363,6 +365,7 @@ ORDER BY sType, SanadDate";
 
 				cnt++;
 			}
+			dr.Close();
 			DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
 
 			return monthlysnd;
