@@ -132,6 +132,7 @@ namespace CaldaNia
             List<SanadModel> lstSanadM = new List<SanadModel>();
             while (dataReader.Read())
                 lstSanadM.Add(ConvertDataRowToObject(dataReader));
+            dataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lstSanadM;
         }
@@ -173,6 +174,7 @@ namespace CaldaNia
                 criteria.MaxNo = dataReader["MaxNo"].ToString();
                 criteria.MinNo = dataReader["MinNo"].ToString();
             }
+            dataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return criteria;
         }
@@ -188,6 +190,7 @@ namespace CaldaNia
             IDataReader dataReader = cmd.ExecuteReader();
             if (dataReader.Read())
                 SanadM = ConvertDataRowToObject(dataReader);
+            dataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return SanadM;
         }
@@ -275,6 +278,7 @@ ORDER BY SanadID DESC";
                 SanadModel SanadM = ConvertDataRowToObject(dataReader);
                 lstSanadM.Add(SanadM);
             }
+            dataReader.Close();
 
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lstSanadM;
