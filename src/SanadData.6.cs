@@ -84,6 +84,7 @@ WHERE  (tblSanad.SanadNo BETWEEN @FromSanadNo AND @ToSanadNo) AND (tblSanad.Sana
                 lstSearch.Add(data);
             }
 
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lstSearch;
         }
@@ -163,6 +164,7 @@ ORDER BY Snd.SanadNo";
                 lstSanadControl.Add(data);
             }
 
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lstSanadControl;
         }
@@ -234,6 +236,7 @@ ORDER BY Snd.SanadNo";
             while (reader.Read())
                 lstSanad.Add(ConvertDataRowToObject(reader));
 
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lstSanad;
         }
@@ -361,6 +364,7 @@ ORDER BY SanadID DESC";
             while (reader.Read())
                 lstSanad.Add(ConvertDataRowToObject(reader));
 
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lstSanad;
         }
@@ -381,6 +385,7 @@ ORDER BY SanadID DESC";
             while (reader.Read())
                 lstSanad.Add(ConvertDataRowToObject(reader));
 
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lstSanad;
         }
@@ -442,6 +447,7 @@ ORDER BY SanadDate";
 
                 lstSanad.Add(Sanad);
             }
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lstSanad;
         }
