@@ -174,6 +174,7 @@ WHERE Vs.FinancialYear = @FinancialYear AND
 
                 Sanad.Add(Row);
             }
+            dr.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return Sanad;
