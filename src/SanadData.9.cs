@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 
 namespace CaldaNia
 {
@@ -118,7 +119,8 @@ WHERE GPardakhtDetailID IN (
         AND (ISNULL(GTafzilID5, '00000000-0000-0000-0000-000000000000') = @GSubDetailID5 OR @GSubDetailID5 IS NULL) 
         AND (ISNULL(GTafzilID6, '00000000-0000-0000-0000-000000000000') = @GSubDetailID6 OR @GSubDetailID6 IS NULL)
         AND Price BETWEEN @FromPrice AND @ToPrice 
-        AND @Debit = 1)
+        AND @Debit = 1
+		AND ISNULL(GSanadID, '00000000-0000-0000-0000-000000000000') IN (SELECT GSanadID FROM Tmp_Snd))
 
 UPDATE tblSanadrad SET
 	GAccID		  = ISNULL(@GDestAccID		 , GAccID),
@@ -174,6 +176,7 @@ WHERE GSanadradID IN (
             sqlcmd.Parameters.AddWithValue("@FirstDailySanadNo", FirstDailySanadNo);
             sqlcmd.Parameters.AddWithValue("@FinancialYear", FinancialYear);
             sqlcmd.ExecuteNonQuery();
+            DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
         }
         public static string Select_tblGlobalValue_FirstDailySanadNo(int FinancialYear, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
         {
@@ -193,6 +196,7 @@ WHERE GSanadradID IN (
             // If no tblGlobalValue row matches either year column, ExecuteScalar returns null and
             // this line throws.
             var res = sqlcmd.ExecuteScalar().ToString();
+            DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             // Values are padded to at least three digits, so "7" becomes "007". Longer values are
             // left as they are.
             return res.PadLeft(3, '0');
@@ -207,7 +211,7 @@ WHERE GSanadradID IN (
                 // Each row not yet saved becomes a literal SELECT. Single quotes in the name are
                 // doubled so the N'...' literal stays intact. The 5 and 6 columns sit after "--",
                 // so they are commented out of the SQL.
-                cmdSelect += @"SELECT " + sanadrad.Debit.ToString() + " AS SumDebit, " + sanadrad.Credit.ToString() + @" AS SumCredit, N'" + (sanadrad.SubDetailName2 ?? "").Replace("'", "''") + @"' AS SubDetailName, 
+                cmdSelect += @"SELECT " + sanadrad.Debit.ToString(CultureInfo.InvariantCulture) + " AS SumDebit, " + sanadrad.Credit.ToString(CultureInfo.InvariantCulture) + @" AS SumCredit, N'" + (sanadrad.SubDetailName2 ?? "").Replace("'", "''") + @"' AS SubDetailName, 
         '" + sanadrad.GAccID.ToString() + @"' AS GAccID, '" + sanadrad.GSubDetailID.ToString() + @"' AS GTafzilID --, '" + sanadrad.GSubDetailID5.ToString() + @"' AS GTafzilID5, '" + sanadrad.GSubDetailID6.ToString() + @"' AS GTafzilID6";
             }
             SqlCommand sqlcmd = DpaConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
@@ -248,6 +252,8 @@ GROUP BY SubDetailName, GAccID, GTafzilID--, GTafzilID5, GTafzilID6";
                     lst.Add(sndrd);
                 }
             }
+            dr.Close();
+            DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return lst;
         }
         public static List<SanadModel> SelectDistinctYear(SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
@@ -262,6 +268,7 @@ GROUP BY SubDetailName, GAccID, GTafzilID--, GTafzilID5, GTafzilID6";
                 sgv.FinancialYear = int.Parse(dr["FinancialYear"].ToString());
                 lst.Add(sgv);
             }
+            dr.Close();
             DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return lst;
         }

@@ -740,6 +740,9 @@ INSERT INTO tblOrderStockItems (GOrderStockItemsID, GOrderStockID, GAccID, GSubD
                 ("@F", sale), ("@R", saleReturn), ("@O", order), ("@I", orderItem), ("@Y", year), ("@S", g), ("@A", src.Moin), ("@T", tafzil));
             Guid payment = PardakhtDAL.Insert(new PardakhtModel { PardakhtNo = "1", PardakhtDate = "1403/03/10", FinancialYear = year, Description = "p", PardakhtKind = "1", PeygiriNo = "", AtfNo = "", RegDate = "", CreatedDate = "" });
             PardakhtDetailDAL.Insert(new PardakhtDetailModel { GPardakhtID = payment, GAccID = src.Moin, GTafzilID = tafzil, Price = 500, pDescription = "" });
+            PardakhtDAL.InsertSanadID(g, payment);
+            Guid otherPayment = PardakhtDAL.Insert(new PardakhtModel { PardakhtNo = "2", PardakhtDate = "1403/03/10", FinancialYear = year, Description = "p", PardakhtKind = "1", PeygiriNo = "", AtfNo = "", RegDate = "", CreatedDate = "" });
+            PardakhtDetailDAL.Insert(new PardakhtDetailModel { GPardakhtID = otherPayment, GAccID = src.Moin, GTafzilID = tafzil, Price = 500, pDescription = "" });
             DaryaftModel receiptModel = new DaryaftModel { DaryaftNo = "1", DaryaftDate = "1403/03/10", FinancialYear = year, Description = "r", DaryaftKind = "1", FishNo = "", AtfNo = "", RegDate = "", CreatedDate = "", GSanadID = g };
             Guid receipt = DaryaftDAL.Insert(receiptModel);
             DaryaftDetailDAL.Insert(receipt, src.Moin, tafzil, Guid.Empty, Guid.Empty, 500, Guid.Empty, 500, 1, "", Guid.Empty);
@@ -754,6 +757,8 @@ INSERT INTO tblOrderStockItems (GOrderStockItemsID, GOrderStockID, GAccID, GSubD
             Assert.Equal(customer, Cell("SELECT GCustomerID FROM SaleFactorMaster WHERE GSaleFactorMasterID = @G", sale));
             Assert.Equal(destTafzil, Cell("SELECT GSubDetailID FROM tblOrderStockItems WHERE GOrderStockItemsID = @G", orderItem));
             Assert.Equal(dest.Moin, Cell("SELECT GAccID FROM PardakhtDetail WHERE GPardakhtID = @G", payment));
+            // A payment whose voucher is not among the selected ones keeps its account.
+            Assert.Equal(src.Moin, Cell("SELECT GAccID FROM PardakhtDetail WHERE GPardakhtID = @G", otherPayment));
             // Sale returns and receipts are the credit side, which was not chosen.
             Assert.Equal(src.Moin, Cell("SELECT GMDaryaftAccID FROM SaleReturnFactorMaster WHERE GSaleReturnFactorMasterID = @G", saleReturn));
             Assert.Equal(src.Moin, Cell("SELECT GAccID FROM DaryaftDetail WHERE GDaryaftID = @G", receipt));
