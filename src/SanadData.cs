@@ -23,10 +23,13 @@ namespace CaldaNia
         LEFT OUTER JOIN TUA_User ON tblSanad.CreatedBy = TUA_User.GuCode
         WHERE (tblSanad.SanadNo BETWEEN @FromSanadNo AND @ToSanadNo)
           AND (tblSanad.FinancialYear = @FinancialYear)
-          AND (tblSanad.OperKind = @OperKind OR @OperKind = 0)";
+          AND (tblSanad.OperKind = @OperKind OR @OperKind = 0)
+          AND (tblSanad.SanadDate BETWEEN @FromDate AND @ToDate OR @FromDate = '')";
 
             command.Parameters.AddWithValue("@FromSanadNo", FromSanadNo);
             command.Parameters.AddWithValue("@ToSanadNo", ToSanadNo);
+            command.Parameters.AddWithValue("@FromDate", FromDate);
+            command.Parameters.AddWithValue("@ToDate", ToDate);
             command.Parameters.AddWithValue("@FinancialYear", FinancialYear);
             command.Parameters.AddWithValue("@OperKind", OperKind);
 
@@ -49,6 +52,7 @@ namespace CaldaNia
                 });
             }
 
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
             return list;
         }
@@ -94,6 +98,7 @@ namespace CaldaNia
                 });
             }
 
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
             return list;
         }
@@ -295,6 +300,7 @@ DELETE FROM tblSanad WHERE GSanadID = @GSanadID ";
                 command.ExecuteNonQuery();
                 command.Parameters.Clear();
             }
+            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
         }
         #endregion
 
@@ -309,6 +315,7 @@ WHERE SanadNo >= @SanadNoTo AND FinancialYear = @FinancialYear
             command.Parameters.AddWithValue("@SanadNoFrom", SanadNoFrom);
             command.Parameters.AddWithValue("@FinancialYear", FinancialYear);
             command.ExecuteNonQuery();
+            DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
         }
 
         #region Select all
@@ -330,6 +337,7 @@ ORDER BY CAST(SanadNo AS BIGINT) DESC";
             while (iDataReader.Read())
                 sanadList.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
             return sanadList;
         }
@@ -369,6 +377,7 @@ ORDER BY CAST(SanadNo AS BIGINT) DESC";
                 sanadList.Add(model);
             }
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
             return sanadList;
         }
@@ -423,6 +432,7 @@ ORDER BY CAST(SanadNo AS BIGINT) DESC";
             while (iDataReader.Read())
                 sanadList.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
             return sanadList;
         }
@@ -461,6 +471,7 @@ WHERE RowNumber  BETWEEN @start AND @end";
                 sanadList.Add(ConvertDataRowToObject(iDataReader));
             }
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(command.Connection, sqlTran);
             return sanadList;
         }

@@ -345,6 +345,9 @@ namespace CaldaNia.Tests
 
             Assert.Equal(new[] { "000001" }, SanadData.SelectForPrintList(year, "000001", "000001", "", "", 20).Select(p => p.SanadNo));
             Assert.Empty(SanadData.SelectForPrintList(year, "000001", "000002", "", "", 10));
+            // A date range narrows the numbers: voucher 000001 is dated 1403/10/01.
+            Assert.Empty(SanadData.SelectForPrintList(year, "000001", "000001", "1403/10/02", "1403/10/31", 20));
+            Assert.Single(SanadData.SelectForPrintList(year, "000001", "000001", "1403/10/01", "1403/10/31", 20));
             List<PrintSanadRadModel> rad = SanadData.SelectForPrintRad(g);
             Assert.Equal(3, rad.Count);
             Assert.Equal(100, rad.Single(r => r.Credit > 0).Credit);
