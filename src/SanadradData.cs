@@ -171,6 +171,7 @@ namespace CaldaNia
             while (iDataReader.Read())
                 items.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return items;
@@ -190,6 +191,7 @@ namespace CaldaNia
             while (iDataReader.Read())
                 items.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return items;
@@ -207,6 +209,7 @@ namespace CaldaNia
             while (iDataReader.Read())
                 items.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return items;
@@ -224,6 +227,7 @@ namespace CaldaNia
             while (iDataReader.Read())
                 items.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return items;
@@ -343,6 +347,7 @@ namespace CaldaNia
                 catch { }
                 lst.Add(sanadradmodel);
             }
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lst;
         }
@@ -394,6 +399,7 @@ ORDER BY FinancialYear";
             cmd.Parameters.AddWithValue("@GSubdetailID", GSubdetailID);
             IDataReader iDataReader = cmd.ExecuteReader();
             bool result = iDataReader.Read();
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return result;
         }
@@ -418,6 +424,7 @@ ORDER BY FinancialYear";
                 sanadradModel.SanadNo = iDataReader["SanadNo"].ToString();
                 items.Add(sanadradModel);
             }
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return items;
         }
@@ -478,6 +485,7 @@ WHERE FinancialYear = @FinancialYear AND
                 sanadradModel.LastUpdatedDate = iDataReader["LastUpdatedDate"].ToString();
                 items.Add(sanadradModel);
             }
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return items;
         }
@@ -505,6 +513,7 @@ WHERE FinancialYear = @FinancialYear AND HasDuplicate = 1";
                 sanadradModel.LastUpdatedDate = iDataReader["LastUpdatedDate"].ToString();
                 items.Add(sanadradModel);
             }
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return items;
         }
@@ -606,6 +615,7 @@ ORDER BY Credit, Debit";
             while (iDataReader.Read())
                 items.Add(ConvertDataRowToObjectNew(iDataReader));
 
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return items;
         }
@@ -633,6 +643,7 @@ ORDER BY Credit, Debit";
             while (iDataReader.Read())
                 items.Add(ConvertDataRowToObjectNew(iDataReader));
 
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return items;
         }
@@ -670,6 +681,7 @@ GROUP BY dbo.tblSanadrad.GAccID, dbo.tblCoding.AccKind, dbo.tblCoding.AccCode, d
             while (iDataReader.Read())
                 items.Add(ConvertDataRowToObjectNew(iDataReader));
 
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return items;
         }
@@ -698,6 +710,7 @@ GROUP BY dbo.tblSanadrad.GAccID, dbo.tblCoding.AccKind, dbo.tblCoding.AccCode, d
                 items.Add(s);
             }
 
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return items;
         }
@@ -837,11 +850,11 @@ VALUES (@GSanadradID, @GSanadID, @GAccID, @GSubDetailID, @GSubDetailID5, @GSubDe
                 cmdSanadrad.Parameters.AddWithValue("Credit", sanadrad.Credit);
                 cmdSanadrad.Parameters.AddWithValue("AccKind", sanadrad.AccKind);
                 cmdSanadrad.Parameters.AddWithValue("SerialId", sanadrad.SerialId);
-                cmdSanadrad.Parameters.AddWithValue("Description", sanadrad.Description);
+                if (sanadrad.Description == null) cmdSanadrad.Parameters.AddWithValue("Description", ""); else cmdSanadrad.Parameters.AddWithValue("Description", sanadrad.Description);
                 cmdSanadrad.Parameters.AddWithValue("CurrencyPrice", sanadrad.CurrencyPrice);
                 cmdSanadrad.Parameters.AddWithValue("CurrencyRate", sanadrad.CurrencyRate);
                 cmdSanadrad.Parameters.AddWithValue("GCompanyID", sanadrad.GCompanyID);
-                cmdSanadrad.Parameters.AddWithValue("GCurrencyTypeID", sanadrad.GCurrencyTypeID);
+                if (sanadrad.GCurrencyTypeID != Guid.Empty) cmdSanadrad.Parameters.AddWithValue("GCurrencyTypeID", sanadrad.GCurrencyTypeID); else cmdSanadrad.Parameters.AddWithValue("GCurrencyTypeID", DBNull.Value);
                 cmdSanadrad.Parameters.AddWithValue("VatKind", sanadrad.VatKind);
                 cmdSanadrad.Parameters.AddWithValue("MashmolKind", sanadrad.MashmolKind);
                 cmdSanadrad.Parameters.AddWithValue("GSubDetailIDVAT", sanadrad.GSubDetailIDVAT);
@@ -888,6 +901,7 @@ ORDER BY SanadKind, AccCode";
                 sanadrad.SubDetailName6 = iDataReader["SubDetailName6"].ToString();
                 items.Add(sanadrad);
             }
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return items;
         }
@@ -907,6 +921,7 @@ ORDER BY SanadKind, AccCode";
             while (iDataReader.Read())
                 items.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return items;
         }
@@ -947,6 +962,7 @@ ORDER BY SanadKind, AccCode";
                 if (iDataReader["Credit"] != DBNull.Value) sanadrad.Credit = decimal.Parse(iDataReader["Credit"].ToString());
                 items.Add(sanadrad);
             }
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return items;
         }
@@ -975,6 +991,7 @@ ORDER BY SanadKind, AccCode";
                 if (iDataReader["Credit"] != DBNull.Value) sanadrad.Credit = decimal.Parse(iDataReader["Credit"].ToString());
                 items.Add(sanadrad);
             }
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return items;
         }
@@ -1139,7 +1156,7 @@ WHERE FinancialYear = @FinancialYear AND tblSanad.Status < 9 AND
                 // debit and credit. The batch's GuCode and SanadDate go in as parameters.
                 Values += @"
 UNION ALL
-SELECT " + sanadrad.AccKind + ", @GuCode, @SanadDate, '" + sanadrad.GAccID + "', '" + sanadrad.GSubDetailID + "', '" + sanadrad.GSubDetailID5 + "', '" + sanadrad.GSubDetailID6 + "', " + sanadrad.Debit + ", " + sanadrad.Credit;
+SELECT " + sanadrad.AccKind + ", @GuCode, @SanadDate, '" + sanadrad.GAccID + "', '" + sanadrad.GSubDetailID + "', '" + sanadrad.GSubDetailID5 + "', '" + sanadrad.GSubDetailID6 + "', " + sanadrad.Debit.ToString(CultureInfo.InvariantCulture) + ", " + sanadrad.Credit.ToString(CultureInfo.InvariantCulture);
             }
 
             SqlCommand cmd = DpaConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
@@ -1247,6 +1264,7 @@ WHERE (SanadDate BETWEEN @fromDate AND @toDate)
                 sader.Add(mog);
             }
 
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return sader;
@@ -1292,6 +1310,7 @@ WHERE (SanadDate BETWEEN @fromDate AND @toDate)
                 sader.Add(mog);
             }
 
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
 
             return sader;
@@ -1483,6 +1502,7 @@ WHERE SanadDate = @SanadDate
                 #endregion
                 lst.Add(sanadradmodel);
             }
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lst;
         }
@@ -1519,6 +1539,7 @@ ORDER BY AccCode, SubDetailCode, SubDetailCode5, SubDetailCode6";
                 #endregion
                 lst.Add(sanadradmodel);
             }
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return lst;
         }
