@@ -56,13 +56,15 @@ namespace CaldaNia
                     command.CommandType = CommandType.StoredProcedure;
                     command.Parameters.AddWithValue("@sharhID",sharhID);
 
-            // The reader is left open, so on a shared connection it must be closed before another
-            // command runs there.
-            IDataReader reader = command.ExecuteReader();
-            if (reader.Read())
-            return ConvertDataRowToObject(reader);
-            else
-                return null;
+            // The reader is closed before returning, so another command can run on a shared
+            // connection.
+            using (IDataReader reader = command.ExecuteReader())
+            {
+                if (reader.Read())
+                    return ConvertDataRowToObject(reader);
+                else
+                    return null;
+            }
         }
         /// <summary>
         /// Looks up by GUID instead of the byte ID; returns null when nothing matches.
@@ -74,11 +76,13 @@ namespace CaldaNia
             command.CommandText = @"Select * From tblSharh Where GSharhID = @GSharhID";
                     command.Parameters.AddWithValue("@GSharhID",GsharhID);
 
-            IDataReader reader = command.ExecuteReader();
-            if (reader.Read())
-                return ConvertDataRowToObject(reader);
-            else
-                return null;
+            using (IDataReader reader = command.ExecuteReader())
+            {
+                if (reader.Read())
+                    return ConvertDataRowToObject(reader);
+                else
+                    return null;
+            }
         }
         /// <summary>
         /// Returns an empty list, not null, when the table has no rows.
@@ -92,10 +96,12 @@ namespace CaldaNia
 
             List<SharhModel> list = new List<SharhModel>();
 
-            IDataReader reader = command.ExecuteReader();
-            while (reader.Read())
+            using (IDataReader reader = command.ExecuteReader())
             {
-               list.Add(ConvertDataRowToObject(reader));
+                while (reader.Read())
+                {
+                   list.Add(ConvertDataRowToObject(reader));
+                }
             }
             return list;
         }
