@@ -85,7 +85,7 @@ namespace CaldaNia
             SqlCommand sqlcmd = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
             sqlcmd.CommandText = sqlStr;
             sqlcmd.Parameters.AddWithValue("@GTankhahID", GtankhahID);
-            IDataReader iDataReader = sqlcmd.ExecuteReader();
+            using (IDataReader iDataReader = sqlcmd.ExecuteReader())
             if (iDataReader.Read())
                 return ConvertDataRowToObject(iDataReader);
             return null;
@@ -101,7 +101,7 @@ namespace CaldaNia
             SqlCommand sqlcmd = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
             sqlcmd.CommandText = sqlStr;
             List<TanKhahModel> lstReturn = new List<TanKhahModel>();
-            IDataReader iDataReader = sqlcmd.ExecuteReader();
+            using (IDataReader iDataReader = sqlcmd.ExecuteReader())
             while (iDataReader.Read())
                 lstReturn.Add(ConvertDataRowToObject(iDataReader));
             return lstReturn;
@@ -148,7 +148,7 @@ namespace CaldaNia
             SqlCommand sqlcmd = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
             sqlcmd.CommandText = "SELECT * From View_TanKhah WHERE (GTankhahID = @GTankhahID)";
             sqlcmd.Parameters.AddWithValue("@GTankhahID", GtankhahID);
-            IDataReader iDataReader = sqlcmd.ExecuteReader();
+            using (IDataReader iDataReader = sqlcmd.ExecuteReader())
             if (iDataReader.Read())
                 return ConvertDataRowToObjectNew(iDataReader);
             return null;
@@ -193,7 +193,7 @@ namespace CaldaNia
             sqlcmd.Parameters.AddWithValue("@GTafzilID", mdl.GTafzilID);
             sqlcmd.Parameters.AddWithValue("@GTafzilID5", mdl.GTafzilID5);
             sqlcmd.Parameters.AddWithValue("@GTafzilID6", mdl.GTafzilID6);
-            IDataReader iDataReader = sqlcmd.ExecuteReader();
+            using (IDataReader iDataReader = sqlcmd.ExecuteReader())
             return iDataReader.Read();
         }
 
@@ -206,7 +206,7 @@ namespace CaldaNia
             SqlCommand sqlcmd = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
             sqlcmd.CommandText = "SELECT TOP 1 1 FROM [TankhahCost] WHERE [GTankhahID] = @GTankhahID";
             sqlcmd.Parameters.AddWithValue("@GTankhahID", GTankhahID);
-            IDataReader iDataReader = sqlcmd.ExecuteReader();
+            using (IDataReader iDataReader = sqlcmd.ExecuteReader())
             return iDataReader.Read();
         }
 
