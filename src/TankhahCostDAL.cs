@@ -187,6 +187,7 @@ ORDER BY TankhahCostNo DESC";
             while (iDataReader.Read())  //only executed if record is found.
                 TankhahCostList.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(sqlcom.Connection, sqlTran);
             return TankhahCostList;
         }
@@ -282,6 +283,7 @@ ORDER BY TankhahCostNo DESC";
 
             iDataReader.Dispose();
             iDataReader.Close();
+            DpaConnectionManager.CloseConnection(sqlcom.Connection, sqlTran);
             return TankhahCostNo;
         }
 
@@ -297,17 +299,19 @@ ORDER BY TankhahCostNo DESC";
 
             try
             {
-                var iDataReader = sqlcom.ExecuteReader();
+                using (var iDataReader = sqlcom.ExecuteReader())
+                {
+                    if (iDataReader.Read()) AtfNo = iDataReader["AtfNo"].ToString().PadLeft(6, '0');
 
-                if (iDataReader.Read()) AtfNo = iDataReader["AtfNo"].ToString().PadLeft(6, '0');
-
-                iDataReader.Dispose();
-                iDataReader.Close();
+                    iDataReader.Dispose();
+                    iDataReader.Close();
+                }
             }
             catch
             {
             }
 
+            DpaConnectionManager.CloseConnection(sqlcom.Connection, sqlTran);
             return AtfNo;
         }
 
@@ -322,6 +326,7 @@ ORDER BY TankhahCostNo DESC";
             sqlcom.Parameters.AddWithValue("@GTankhahCostID", GtankhahCostID);
             sqlcom.Parameters.AddWithValue("@GSanadId", GSanadId);
             sqlcom.ExecuteNonQuery();
+            DpaConnectionManager.CloseConnection(sqlcom.Connection, sqlTran);
         }
 
         public static DataSet SelectReport_WEB(Guid GTankhahID, string FromDate, string ToDate, string FromTankhahNo,
