@@ -98,7 +98,7 @@ namespace CaldaNia
                 sql += " FROM tblSanadrad INNER JOIN ";
                 sql += " tblSanad ON tblSanadrad.GSanadID = tblSanad.GSanadID INNER JOIN ";
                 sql += " tblCoding ON tblSanadrad.GAccID = tblCoding.GAccID ";
-                sql = sql + " WHERE    (tblSanad.FinancialYear = @AccYear) And (tblSanad.SanadDate < @FDate) Or (tblSanad.SanadID = " + CGolobalValueModel.FirstSanadID.ToString() + ")";
+                sql = sql + " WHERE    (tblSanad.FinancialYear = @AccYear) And ((tblSanad.SanadDate < @FDate) Or (tblSanad.SanadID = " + CGolobalValueModel.FirstSanadID.ToString() + "))";
                 sql = sql + " GROUP BY SUBSTRING(tblCoding.AccCode, 1, " + slen + ")";
 
                 cmd.CommandText = sql;
@@ -214,10 +214,11 @@ namespace CaldaNia
                 if (value > 0)
                     oTarazModel.Debitrem = value;
                 else
-                    oTarazModel.Creditrem = value;
+                    oTarazModel.Creditrem = -1 * value;
 
                 _list.Add(oTarazModel);
             }
+            dr.Close();
             return _list;
         }
 

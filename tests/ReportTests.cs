@@ -106,7 +106,7 @@ namespace CaldaNia.Tests
             Sanad(year, "1402/05/02", Line(x.Moin, 0, 1000, s4), Line(y.Moin, 1000, 0));
 
             TarazModel both = TarazDAL.SelectAll("1402/05/01", "1402/05/02", s4, Guid.Empty, Guid.Empty).Single();
-            Assert.Equal((a + "0101", 300m, 1000m, -700m), (both.AccCode, both.SumDebit, both.SumCredit, both.Creditrem));
+            Assert.Equal((a + "0101", 300m, 1000m, 700m), (both.AccCode, both.SumDebit, both.SumCredit, both.Creditrem));
             TarazModel one = TarazDAL.SelectAll("1402/05/01", "1402/05/02", s4, s5, Guid.Empty).Single();
             Assert.Equal((300m, 0m, 300m), (one.SumDebit, one.SumCredit, one.Debitrem));
             Assert.Contains(TarazDAL.SelectAll("1402/05/01", "1402/05/02", Guid.Empty, Guid.Empty, Guid.Empty), t => t.AccCode == a + "0101");
