@@ -177,6 +177,7 @@ ORDER BY TasvNo DESC";
             {
             }
 
+            DpaConnectionManager.CloseConnection(Command1.Connection, sqlTran);
             return retVal;
         }
 
@@ -192,6 +193,7 @@ ORDER BY TasvNo DESC";
             Command1.Parameters.AddWithValue("@TasvDate", TasvDate);
 
             object retData = Command1.ExecuteScalar();
+            DpaConnectionManager.CloseConnection(Command1.Connection, sqlTran);
             // ExecuteScalar returns null when no row matches, which falls to false.
             if (retData != null && retData.ToString() == "1")
                 return true;
@@ -210,6 +212,7 @@ ORDER BY TasvNo DESC";
             Command1.Parameters.AddWithValue("@GKartkhanID", GKartkhanID);
 
             object retData = Command1.ExecuteScalar();
+            DpaConnectionManager.CloseConnection(Command1.Connection, sqlTran);
             if (retData != null && retData.ToString() == "1")
                 return true;
             else
