@@ -86,6 +86,7 @@ namespace CaldaNia
             {
                 tblCoding.Add(ConvertDataRowToObject(iDataReader));
             }
+            iDataReader.Close();
             // The reader is read to the end before the connection is closed. The transaction is
             // passed so the helper can decide whether a shared connection stays open.
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
@@ -148,8 +149,9 @@ WHERE AccLevel = @AccLevel OR @AccLevel = 0";
             {
                 tblCoding.Add(ConvertDataRowToObject(iDataReader));
             }
-            // The connection is not closed here, unlike Select, so the reader and connection stay
-            // with the caller.
+            iDataReader.Close();
+            // As in Select, the transaction decides whether a shared connection stays open.
+            DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return tblCoding;
         }
         /// <summary>
@@ -170,6 +172,7 @@ WHERE AccLevel = @AccLevel OR @AccLevel = 0";
 
             IDataReader iDataReader = sqlCmd.ExecuteReader();
             bool result = iDataReader.Read();
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return result;
         }
@@ -191,6 +194,7 @@ WHERE AccLevel = @AccLevel OR @AccLevel = 0";
 
             IDataReader iDataReader = sqlCmd.ExecuteReader();
             bool result = iDataReader.Read();
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return result;
         }
