@@ -93,6 +93,7 @@ WHERE ISNULL(dbo.tblTransChkd.OperKind, dbo.tblChkd.OperKind) = '99'";
 
                 lstOwner.Add(ow);
             }
+            result.Close();
             DpaConnectionManager.CloseConnection(sqlcom.Connection, sqlTran);
             return lstOwner;
         }
@@ -139,6 +140,7 @@ WHERE GTransChkdMasterId = @GTransMasterID AND (OperKind = @OperKind OR @OperKin
 
                 lstOwner.Add(ow);
             }
+            result.Close();
             DpaConnectionManager.CloseConnection(sqlcom.Connection, sqlTran);
             return lstOwner;
         }
@@ -162,6 +164,7 @@ WHERE GTransChkdMasterId = @GTransMasterID AND OperKind = @OperKind AND CheckPri
             if (result.Read())
                 ow = ConvertDataRowToObject(result);
 
+            result.Close();
             DpaConnectionManager.CloseConnection(sqlcom.Connection, sqlTran);
             return ow;
         }
@@ -217,6 +220,7 @@ WHERE (" + Condition + @")
 
                 lstOwner.Add(ow);
             }
+            result.Close();
             DpaConnectionManager.CloseConnection(sqlcom.Connection, sqlTran);
             return lstOwner;
         }
@@ -255,6 +259,7 @@ WHERE  (ISNULL(RTRIM(LTRIM(dbo.tblChkd.CheckStatus)), '') = '' OR dbo.tblChkd.Ch
             while (result.Read())
                 lstOwner.Add(ConvertDataRowToObject_Report(result));
 
+            result.Close();
             DpaConnectionManager.CloseConnection(sqlcom.Connection, sqlTran);
 
             return lstOwner;
@@ -292,6 +297,7 @@ WHERE GOperID = @GOperID";
                 lstOwner.Add(ow);
             }
 
+            result.Close();
             DpaConnectionManager.CloseConnection(sqlcom.Connection, sqlTran);
             return lstOwner;
         }
@@ -308,6 +314,7 @@ WHERE BackNumber = @BackNumber AND GChkdId <> @GChkdID AND SUBSTRING(DaryaftDate
             ChkdModel ow = new ChkdModel();
             if (result.Read()) ow = ConvertDataRowToObject(result);
 
+            result.Close();
             DpaConnectionManager.CloseConnection(sqlcom.Connection, sqlTran);
             return ow;
         }

@@ -422,9 +422,9 @@ WHERE GChkdId = @GChkdID";
             while (objSqlDataReader.Read())
                 list.Add(ConvertDataRowToObject(objSqlDataReader));
 
-            // The reader is never closed before the connection is released; when a caller's
-            // connection stays open, another command on it fails while this reader is still open
-            // unless multiple active result sets are enabled.
+            // The reader is closed before the connection is released, so a caller's connection
+            // that stays open can run another command.
+            objSqlDataReader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return list;
         }

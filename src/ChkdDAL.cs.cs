@@ -189,6 +189,7 @@ ORDER BY Ckd.GChkdID";
 
                 LstChkd.Add(Chkd);
             }
+            reader.Close();
             DpaConnectionManager.CloseConnection(sqlCom.Connection, sqlTran);
             return LstChkd;
         }

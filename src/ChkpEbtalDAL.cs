@@ -107,6 +107,7 @@ namespace CaldaNia
             // A missing id yields null; only the first matching row is used.
             if (iDataReader.Read())
                 objChkpEbtal = ConvertDataRowToObject(iDataReader);
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(command.Connection, sqlTran);
 
             // returns the  object we created earlier
@@ -157,6 +158,7 @@ namespace CaldaNia
             while (iDataReader.Read())
                 objChkpEbtalList.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(command.Connection, sqlTran);
 
             // returns the populated list of model

@@ -105,6 +105,7 @@ namespace CaldaNia
             if (iDataReader.Read())
                 objChkpPass = ConvertDataRowToObject(iDataReader);
 
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(command.Connection, sqlTran);
 
             return objChkpPass;
@@ -133,6 +134,7 @@ namespace CaldaNia
             while (iDataReader.Read())
                 objChkpPassList.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(command.Connection, sqlTran);
 
             return objChkpPassList;

@@ -96,6 +96,7 @@ namespace CaldaNia
             // Only the first row is read. If there is no match, the method returns null.
             if (iDataReader.Read()) model = ConvertDataRowToObject(iDataReader);
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return model;
         }
@@ -114,6 +115,7 @@ namespace CaldaNia
             IDataReader iDataReader = sqlcmd.ExecuteReader();
             while (iDataReader.Read()) result.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return result;
         }

@@ -42,9 +42,11 @@ namespace CaldaNia
             cmd.CommandText = "SELECT * FROM CustomerToPerson where GCustomerID = @GCustomerID";
             cmd.Parameters.AddWithValue("@GCustomerID", GCustomerID);
             List<CustomerToPersoModel> list = new List<CustomerToPersoModel>();
-            for (IDataReader reader = cmd.ExecuteReader(); reader.Read(); list.Add(ConvertDataRowToObject(reader)))
+            IDataReader reader = cmd.ExecuteReader();
+            for (; reader.Read(); list.Add(ConvertDataRowToObject(reader)))
             {
             }
+            reader.Close();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return list;
         }

@@ -210,8 +210,7 @@ namespace CaldaNia
             IDataReader iDataReader = sqlcom.ExecuteReader();
             if (iDataReader.Read())
                 PassChkd = ConvertDataRowToObject(iDataReader);
-            // The connection is closed after reading without disposing the reader first, so
-            // closing it is left to CloseConnection.
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(sqlcom.Connection, sqlTran);
             return PassChkd;
         }

@@ -159,11 +159,11 @@ FROM dbo.ReportGroup AS Rg INNER JOIN dbo.ReportGroupType AS Rgt ON Rg.ReportGro
 WHERE GReportGroupID = @GReportGroupID";
             sqlCmd.Parameters.AddWithValue("@GReportGroupID", GreportGroupID);
 
-            // The reader is not closed here. The connection close is left to release it.
             var iDataReader = sqlCmd.ExecuteReader();
             ReportGroupModel reportGroup = null;
             if (iDataReader.Read())
                 reportGroup = ConvertDataRowToObject(iDataReader);
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return reportGroup;
         }
@@ -186,6 +186,7 @@ FROM dbo.ReportGroup AS Rg INNER JOIN dbo.ReportGroupType AS Rgt ON Rg.ReportGro
             var reportGroupCollection = new List<ReportGroupModel>();
             while (iDataReader.Read())
                 reportGroupCollection.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return reportGroupCollection;
         }
@@ -254,6 +255,7 @@ FROM dbo.ReportGroup AS Rg INNER JOIN dbo.ReportGroupType AS Rgt ON Rg.ReportGro
             var iDataReader = sqlCmd.ExecuteReader();
             if (iDataReader.Read())
                 nextCode = iDataReader["MaxCode"].ToString();
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return nextCode;
         }
@@ -275,6 +277,7 @@ FROM dbo.ReportGroup AS Rg INNER JOIN dbo.ReportGroupType AS Rgt ON Rg.ReportGro
             var iDataReader = sqlCmd.ExecuteReader();
             // "SELECT Top 1 1" returns a row only on a match, so Read() alone gives the answer.
             var isDupliacted = iDataReader.Read();
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
 
             return isDupliacted;

@@ -103,6 +103,7 @@ namespace CaldaNia
                 MorrorModelList.Add(MorrorModel);
                    
             }
+            dr.Close();
             // The transaction is passed along with the connection, so a connection that belongs to
             // the caller's transaction is handled by the connection manager rather than closed
             // outright here.
@@ -142,6 +143,7 @@ namespace CaldaNia
                 if( MorrorModel != null)
                 MorrorModelList.Add(MorrorModel);
             }
+            dr.Close();
             DpaConnectionManager.CloseConnection(sqlCom.Connection, sqlTran);
             return MorrorModelList;
         }
@@ -180,6 +182,7 @@ namespace CaldaNia
                 MorrorModelList.Add(MorrorModel);
 
             }
+            dr.Close();
             DpaConnectionManager.CloseConnection(sqlCom.Connection, sqlTran);
             return MorrorModelList;
         }
@@ -212,6 +215,7 @@ namespace CaldaNia
                 MorrorModelList.Add(MorrorModel);
 
             }
+            dr.Close();
             DpaConnectionManager.CloseConnection(sqlCom.Connection, sqlTran);
             return MorrorModelList;
         }
@@ -245,6 +249,7 @@ namespace CaldaNia
                 MorrorModelList.Add(MorrorModel);
 
             }
+            dr.Close();
             DpaConnectionManager.CloseConnection(sqlCom.Connection, sqlTran);
             return MorrorModelList;
         }
@@ -277,6 +282,7 @@ namespace CaldaNia
                 if (MorrorModel != null)
                 MorrorModelList.Add(MorrorModel);
             }
+            dr.Close();
             DpaConnectionManager.CloseConnection(sqlCom.Connection, sqlTran);
             return MorrorModelList;
         }

@@ -38,6 +38,7 @@ ORDER BY CAST(SanadNo AS BIGINT) DESC";
                 mdl.SanadNote3 = dataRowReader["SanadNote3"].ToString();
                 mdls.Add(mdl);
             }
+            dataRowReader.Close();
             // The transaction is passed so the connection is left open while a caller's
             // transaction is still running on it.
             DpaConnectionManager.CloseConnection(command.Connection, sqlTran);
@@ -308,6 +309,7 @@ ORDER BY SanadDate, SanadNo";
                 lst.Add(mdl);
                 SanadNo++;
             }
+            dataRowReader.Close();
             DpaConnectionManager.CloseConnection(command.Connection, sqlTran);
             return lst;
         }
@@ -371,6 +373,7 @@ ORDER BY SanadDate, OperKind";
                 lst.Add(mdl);
                 SanadNo++;
             }
+            dataRowReader.Close();
             DpaConnectionManager.CloseConnection(command.Connection, sqlTran);
             return lst;
         }

@@ -235,10 +235,9 @@ ORDER BY AccCode";
 
             while (dr.Read())
             {
-                // The reader is not closed before CloseConnection. When a transaction keeps the
-                // connection open, the next command on it fails while this reader remains open.
                 list.Add(ConvertDataRowToObject(dr));
             }
+            dr.Close();
             DpaConnectionManager.CloseConnection(Com.Connection, sqlTran);
             return list;
         }
@@ -274,6 +273,7 @@ ORDER BY AccCode";
                 accountCodeJ.AccName = dr["AccName"].ToString();
                 accountCodeJ.AccCode = dr["AccCode"].ToString();
             }
+            dr.Close();
             DpaConnectionManager.CloseConnection(Com.Connection, sqlTran);
             return accountCodeJ;
         }
@@ -320,6 +320,7 @@ ORDER BY AccCode";
                 list.Add(sanadModel);
             }
 
+            dr.Close();
             DpaConnectionManager.CloseConnection(Com.Connection, sqlTran);
             return list;
         }
@@ -359,6 +360,7 @@ ORDER BY AccCode";
                 sanadView = ConvertDataRowToObject(dr);
                 list.Add(sanadView);
             }
+            dr.Close();
             DpaConnectionManager.CloseConnection(Com.Connection, sqlTran);
             return list;
         }

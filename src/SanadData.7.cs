@@ -25,6 +25,7 @@ namespace CaldaNia
             sqlCmd.Parameters.AddWithValue("@FinancialYear", FinancialYear);
             sqlCmd.Parameters.AddWithValue("@SanadNo", SanadNo);
             var Obj = sqlCmd.ExecuteScalar();
+            DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             // ExecuteScalar yields null when no row matches, and that case leaves Result false.
             if (Obj != null && Obj.ToString() == "1")
                 Result = true;
@@ -53,6 +54,7 @@ WHERE GSanadID IN (SELECT GSerialID FROM TblSanadrad2 WHERE GSanadID = @GSanadID
             {
                 sanadList.Add(ConvertDataRowToObject(reader));
             }
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return sanadList;
         }
@@ -197,6 +199,7 @@ GSanadID NOT IN (SELECT GSerialId FROM tblSanadrad2 WHERE GSanadID IN
             {
                 sanadList.Add(ConvertDataRowToObject(reader));
             }
+            reader.Close();
             DorsanexConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return sanadList;
         }

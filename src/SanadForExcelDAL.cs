@@ -142,6 +142,7 @@ namespace CaldaNia
                 {
                     lstModel.Add(ConvertRowToObjectForExport(iDataReader));
                 }
+                iDataReader.Close();
             }
             catch
             {
@@ -176,6 +177,7 @@ FROM                     tblSanadradExcelTemp  LEFT OUTER JOIN tblCoding
                 {
                     lstModel.Add(ConvertRowToObject(iDataReader));
                 }
+                iDataReader.Close();
             }
             catch
             {

@@ -107,7 +107,7 @@ namespace CaldaNia
 
             sqlCmd.Parameters.AddWithValue("@cID", cID);
 
-            IDataReader iDataReader = sqlCmd.ExecuteReader();
+            using (IDataReader iDataReader = sqlCmd.ExecuteReader())
             if (iDataReader.Read())
             {
                 return ConvertDataRowToObject(iDataReader);
@@ -136,7 +136,7 @@ namespace CaldaNia
 
             sqlCmd.Parameters.AddWithValue("@GcID", GcID);
 
-            IDataReader iDataReader = sqlCmd.ExecuteReader();
+            using (IDataReader iDataReader = sqlCmd.ExecuteReader())
             if (iDataReader.Read())
             {
                 return ConvertDataRowToObject(iDataReader);
@@ -166,6 +166,7 @@ namespace CaldaNia
             {
                 tblConstant.Add(ConvertDataRowToObject(iDataReader));
             }
+            iDataReader.Close();
             return tblConstant;
         }
 

@@ -244,6 +244,7 @@ namespace CaldaNia
             if (dataReader.Read())
                 Result = ConvertDataRowToObject(dataReader);
 
+            dataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return Result;
         }
@@ -281,6 +282,7 @@ WHERE (CustTypeCode = @CustTypeCode Or @CustTypeCode = 3)";
                 Customer.Address5 = dataReader["Address4"].ToString();
                 Result.Add(Customer);
             }
+            dataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return Result;
         }
@@ -298,6 +300,7 @@ WHERE (CustTypeCode = @CustTypeCode Or @CustTypeCode = 3)";
             TblCustomerModel Result = null;
             if (dataReader.Read())
                 Result = ConvertDataRowToObject(dataReader);
+            dataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return Result;
         }
@@ -378,6 +381,7 @@ DROP TABLE #Customer";
                 Customer.Debit = Math.Abs(decimal.Parse(dataReader["SumRem"].ToString()));
                 Result.Add(Customer);
             }
+            dataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return Result;
         }
@@ -397,6 +401,7 @@ DROP TABLE #Customer";
             List<TblCustomerModel> ListOfResult = new List<TblCustomerModel>();
             while (dataReader.Read())
                 ListOfResult.Add(ConvertDataRowToObject(dataReader));
+            dataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return ListOfResult;
         }
@@ -520,6 +525,7 @@ DROP TABLE #Customer";
             sqlCmd.CommandType = CommandType.StoredProcedure;
             sqlCmd.Parameters.AddWithValue("@GSubDetailID", GsubDetailID);
             sqlCmd.ExecuteNonQuery();
+            DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
         }
 
         public static string SelectNewCode(SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
@@ -529,7 +535,9 @@ DROP TABLE #Customer";
             // digits. For example, 7 gives "0008", 12345 gives "12346", and an empty table gives
             // "0001".
             sqlCmd.CommandText = "SELECT ISNULL(MAX(CAST(CustNo AS BIGINT)), 0) + 1 FROM tblCustomer";
-            return sqlCmd.ExecuteScalar().ToString().PadLeft(4, '0');
+            string code = sqlCmd.ExecuteScalar().ToString().PadLeft(4, '0');
+            DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
+            return code;
         }
 
         public static List<TblCustomerModel> SelectAllBySubDetailID(Guid GsubDetailID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null,
@@ -544,6 +552,8 @@ DROP TABLE #Customer";
             IDataReader dataReader = sqlCmd.ExecuteReader();
             while (dataReader.Read())
                 Result.Add(ConvertDataRowToObject(dataReader));
+            dataReader.Close();
+            DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return Result;
         }
 
@@ -584,6 +594,7 @@ DROP TABLE #Customer";
                 Result.EshterakNo = EshterakNo + ".00";
             }
 
+            dataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return Result;
         }
@@ -690,6 +701,7 @@ HAVING ISNULL(MAX(CAST(CustNo AS BIGINT)) + 1, @MinCode) BETWEEN @MinCode AND @M
                     Result = dataReader["EshterakNo"].ToString().PadLeft(6, '0');
             }
             catch { }
+            dataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return Result;
         }
@@ -716,6 +728,7 @@ HAVING ISNULL(MAX(CAST(CustNo AS BIGINT)) + 1, @MinCode) BETWEEN @MinCode AND @M
                 Result.EshterakNo = EshterakNo;
             }
 
+            dataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return Result;
         }
@@ -787,6 +800,7 @@ WHERE Vc.GDetailID = @GDetailID";
                 Customer.Address5 = dataReader["Address4"].ToString();
                 Result.Add(Customer);
             }
+            dataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return Result;
         }
@@ -808,6 +822,7 @@ WHERE REPLACE(ISNULL(tblCustomer.CustName, tblSubDetailGroup.SubDetailName), ' '
             IDataReader dataReader = sqlCmd.ExecuteReader();
             if (dataReader.Read())
                 Result = true;
+            dataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return Result;
         }
@@ -825,6 +840,7 @@ WHERE REPLACE(ISNULL(tblCustomer.CustName, tblSubDetailGroup.SubDetailName), ' '
             IDataReader dataReader = sqlCmd.ExecuteReader();
             if (dataReader.Read())
                 Result = true;
+            dataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return Result;
         }
@@ -849,6 +865,7 @@ SELECT Top 1 1 From PreFactorMaster WHERE GCustomerID = @GCustomerID AND IsPerso
             IDataReader dataReader = sqlCmd.ExecuteReader();
             if (dataReader.Read())
                 Result = true;
+            dataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return Result;
         }
@@ -996,6 +1013,7 @@ END";
             if (dataReader.Read())
                 Result = ConvertDataRowToObject(dataReader);
 
+            dataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return Result;
         }
@@ -1012,6 +1030,7 @@ END";
             if (dataReader.Read())
                 Result = ConvertDataRowToObject(dataReader);
 
+            dataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return Result;
         }
@@ -1027,6 +1046,7 @@ END";
             TblCustomerModel Result = null;
             if (dataReader.Read())
                 Result = ConvertDataRowToObject(dataReader);
+            dataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return Result;
         }
@@ -1182,6 +1202,7 @@ END";
                 if (dataReader["GDetailID"] != DBNull.Value) Obj.GDetailID = new Guid(dataReader["GDetailID"].ToString());
                 ListOfResult.Add(Obj);
             }
+            dataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return ListOfResult;
         }
@@ -1228,6 +1249,7 @@ WHERE CreatedDate BETWEEN @FromDate AND @ToDate
             {
                 ListOfResult.Add(ConvertDataRowToObject(dataReader));
             }
+            dataReader.Close();
             DpaConnectionManager.CloseConnection(sqlCmd.Connection, sqlTran);
             return ListOfResult;
         }

@@ -187,6 +187,7 @@ namespace CaldaNia
             var _Reader = sqlCommand.ExecuteReader();
             var _HaveValue = false;
             if (_Reader.Read()) _HaveValue = true;
+            _Reader.Close();
             return _HaveValue;
         }
 
@@ -200,8 +201,7 @@ FROM  dbo.tblTransChkd INNER JOIN dbo.tblChkd ON dbo.tblTransChkd.GChkdID = dbo.
 WHERE (dbo.tblTransChkd.GTransChkdMasterId = @GTransChkdMasterId) AND ISNULL(dbo.tblChkd.CheckStatus, '') <> @ChkdStatus";
             sqlCommand.Parameters.AddWithValue("@GTransChkdMasterId", GTransChkdMasterId);
             sqlCommand.Parameters.AddWithValue("@ChkdStatus", ChkdStatus);
-            var _Reader = sqlCommand.ExecuteReader();
-
+            using (var _Reader = sqlCommand.ExecuteReader())
             return _Reader.Read();
         }
         
@@ -429,6 +429,7 @@ WHERE GTransChkdMasterId <> @GTransChkdMasterId AND OperDate BETWEEN @FromDate A
                     }
                 }
             }
+            iReader.Close();
             return _lstHChkd;
         }
 

@@ -188,6 +188,7 @@ namespace CaldaNia
             while (iDataReader.Read())
                 TransChkdMasterList.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlMyCommand.Connection, sqlTran);
             return TransChkdMasterList;
         }
@@ -303,6 +304,7 @@ ORDER BY TransChkdNo DESC";
 
             while (iDataReader.Read())
                 TransChkdMasterList.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             return TransChkdMasterList;
         }
 
@@ -561,6 +563,7 @@ WHERE EXISTS (SELECT TOP 1 1 FROM tblTransChkd AS Tcd WHERE Tcd.GTransChkdMaster
                     EDesc = iDataReader["EDesc"].ToString(),
                 });
             }
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlMyCommand.Connection, sqlTran);
             return Res;
         }

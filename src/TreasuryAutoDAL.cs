@@ -100,6 +100,7 @@ namespace CaldaNia
             // If the procedure returns no row or NULL, Convert.ToString gives an empty string and
             // new Guid throws a FormatException.
             Guid GTreasuryAutoID = new Guid(Convert.ToString(sqlcmd.ExecuteScalar()));
+            DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return GTreasuryAutoID;
         }
 
@@ -121,6 +122,7 @@ namespace CaldaNia
             IDataReader iDataReader = sqlcmd.ExecuteReader();
             if (iDataReader.Read())
                 TreasuryAutoModel = ConvertDataRowToObject(iDataReader);
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return TreasuryAutoModel;
         }
@@ -140,6 +142,7 @@ namespace CaldaNia
             IDataReader iDataReader = sqlcmd.ExecuteReader();
             while (iDataReader.Read())
                 CollTreasuryAuto.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
 
             return CollTreasuryAuto;

@@ -101,6 +101,7 @@ namespace CaldaNia
             IDataReader iDataReader = sqlcmd.ExecuteReader();
             while (iDataReader.Read())
                 CollTreasuryAutoIncome.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return CollTreasuryAutoIncome;
         }

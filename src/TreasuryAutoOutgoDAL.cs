@@ -128,11 +128,11 @@ namespace CaldaNia
 
             List<TreasuryAutoOutgoModel> treasuryAutoOutgoModels = new List<TreasuryAutoOutgoModel>();
 
-            // The reader is not closed before the connection is closed.
             IDataReader iDataReader = sqlcmd.ExecuteReader();
             while (iDataReader.Read())
                 treasuryAutoOutgoModels.Add(ConvertDataRowToObject(iDataReader));
 
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return treasuryAutoOutgoModels;
             

@@ -35,8 +35,7 @@ namespace CaldaNia
         }
 
         /// <summary>
-        /// Returns all types. The reader is left open and CloseConnection is never called, so a
-        /// caller-supplied connection stays busy with this reader until it is closed.
+        /// Returns all types. CloseConnection is never called.
         /// </summary>
         public static List<TreasuryAutoTypeModel> SelectAll(SqlConnection sqlcon = null, SqlTransaction sqlTran = null, String DatabaseName = "")
         {
@@ -49,6 +48,7 @@ namespace CaldaNia
             IDataReader iDataReader = sqlcmd.ExecuteReader();
             while (iDataReader.Read())
                 treasuryAutoTypeModels.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             return treasuryAutoTypeModels;
         }
         #endregion

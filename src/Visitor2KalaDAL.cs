@@ -64,6 +64,7 @@ namespace CaldaNia
             IDataReader iDataReader = sqlcmd.ExecuteReader();
             while (iDataReader.Read())
                 allLoan.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             return allLoan;
         }
 
@@ -95,6 +96,7 @@ namespace CaldaNia
             IDataReader iDataReader = sqlcmd.ExecuteReader();
             while (iDataReader.Read())
                 allLoan.Add(ConvertDataRowToObjectFull(iDataReader));
+            iDataReader.Close();
             return allLoan;
         }
 

@@ -59,6 +59,7 @@ namespace CaldaNia
             IDataReader iDataReader = sqlcmd.ExecuteReader();
             while (iDataReader.Read())
                 allLoan.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             return allLoan;
         }
 
@@ -78,6 +79,7 @@ namespace CaldaNia
             IDataReader iDataReader = sqlcmd.ExecuteReader();
             while (iDataReader.Read())
                 allLoan.Add(ConvertDataRowToObjectFull(iDataReader));
+            iDataReader.Close();
             return allLoan;
         }
 

@@ -78,8 +78,7 @@ namespace CaldaNia
         }
 
         /// <summary>
-        /// Returns null when no row matches. On a match it returns before CloseConnection, so the
-        /// reader and its connection are left open.
+        /// Returns null when no row matches.
         /// </summary>
         public static VizitorModel Select(Guid gvisitorID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
         {
@@ -88,12 +87,11 @@ namespace CaldaNia
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.AddWithValue("@GVisitorID", gvisitorID);
             IDataReader iDataReader = cmd.ExecuteReader();
-            if (iDataReader.Read()) return ConvertDataRowToObject(iDataReader);
-            else
-            {
-                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
-                return null;
-            }
+            VizitorModel vizitor = null;
+            if (iDataReader.Read()) vizitor = ConvertDataRowToObject(iDataReader);
+            iDataReader.Close();
+            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            return vizitor;
         }
 
         /// <summary>
@@ -113,6 +111,7 @@ namespace CaldaNia
             IDataReader iDataReader = cmd.ExecuteReader();
             while (iDataReader.Read())
                 vizitorModelCollection.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return vizitorModelCollection;
         }
@@ -171,6 +170,7 @@ WHERE  Sdtl.GDetailID = @GDetailID";
             List<VizitorModel> vizitorModelCollection = new List<VizitorModel>();
             while (iDataReader.Read())
                 vizitorModelCollection.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return vizitorModelCollection;
         }
@@ -209,12 +209,13 @@ HAVING ISNULL(MAX(CAST(VizitorCode AS BIGINT)) + 1, @MinCode) BETWEEN @MinCode A
                     str = iDataReader["VizitorCode"].ToString().PadLeft(DetailGroup.MaxSubDetailCode.Length, '0');
             }
             catch { }
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return str;
         }
 
         /// <summary>
-        /// Same shape as Select: null when not found, connection left open when a row is found.
+        /// Same shape as Select: null when not found.
         /// </summary>
         public static VizitorModel SelectBySubDetailID(Guid GSubDetailID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
         {
@@ -223,12 +224,11 @@ HAVING ISNULL(MAX(CAST(VizitorCode AS BIGINT)) + 1, @MinCode) BETWEEN @MinCode A
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.AddWithValue("@GSubDetailID", GSubDetailID);
             IDataReader iDataReader = cmd.ExecuteReader();
-            if (iDataReader.Read()) return ConvertDataRowToObject(iDataReader);
-            else
-            {
-                DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
-                return null;
-            }
+            VizitorModel vizitor = null;
+            if (iDataReader.Read()) vizitor = ConvertDataRowToObject(iDataReader);
+            iDataReader.Close();
+            DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
+            return vizitor;
         }
 
         /// <summary>
@@ -287,6 +287,7 @@ ORDER BY VizitorCode";
             IDataReader iDataReader = cmd.ExecuteReader();
             List<VizitorModel> vizitorModelCollection = new List<VizitorModel>();
             while (iDataReader.Read()) vizitorModelCollection.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return vizitorModelCollection;
         }

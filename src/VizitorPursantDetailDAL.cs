@@ -65,7 +65,7 @@ namespace CaldaNia
             cmd.CommandText = "usp_VizitorPursantDetailSelect";
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.AddWithValue("@VizitorPursantDetailID", vizitorPursantDetailID);
-            IDataReader iDataReader = cmd.ExecuteReader();
+            using (IDataReader iDataReader = cmd.ExecuteReader())
             if (iDataReader.Read())
                 return ConvertDataRowToObject(iDataReader);
             else
@@ -81,6 +81,7 @@ namespace CaldaNia
             IDataReader iDataReader = cmd.ExecuteReader();
             while (iDataReader.Read())
                 vizitorPursantDetailModelCollection.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             return vizitorPursantDetailModelCollection;
         }
 
@@ -121,6 +122,7 @@ namespace CaldaNia
             IDataReader iDataReader = cmd.ExecuteReader();
             while (iDataReader.Read())
                 vizitorPursantDetailModelCollection.Add(ConvertDataRowToObject(iDataReader));
+            iDataReader.Close();
             return vizitorPursantDetailModelCollection;
         }
 

@@ -63,9 +63,7 @@ namespace CaldaNia
             // Input Parameters
             sqlCommand.Parameters.AddWithValue("@VizitorToAreaGeographyID", vizitorToAreaGeographyID);
 
-            // The reader is returned from without being closed here, so the caller's connection
-            // holds an open reader until it is disposed elsewhere.
-            IDataReader materiaList = sqlCommand.ExecuteReader();
+            using (IDataReader materiaList = sqlCommand.ExecuteReader())
             // Only the first row is read; if the id matches no row, null is returned instead of an
             // exception being thrown.
             if (materiaList.Read())
@@ -86,6 +84,7 @@ namespace CaldaNia
             IDataReader materiaList = sqlCommand.ExecuteReader();
             while (materiaList.Read())
                 VizitorToAreaGeographyModeloList.Add(ConvertDataRowToObject(materiaList));
+            materiaList.Close();
             return VizitorToAreaGeographyModeloList;
         }
         /// <summary>

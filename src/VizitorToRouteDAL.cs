@@ -50,6 +50,7 @@ namespace CaldaNia
             System.Data.IDataReader materiaList = sqlCommand.ExecuteReader();
             while (materiaList.Read())
                 VizitorToRouteModelList.Add(ConvertDataRowToObject(materiaList));
+            materiaList.Close();
             // The list is fully built before the connection is closed, because the reader cannot
             // be read once its connection is gone.
             DpaConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
