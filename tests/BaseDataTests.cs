@@ -52,7 +52,10 @@ namespace CaldaNia.Tests
         {
             string name = Unique("Bank ");
             BankDAL.Insert(name, null, null);
-            Assert.Null(BankDAL.SelectAll().Single(b => b.BankName == name).ChequeImage);
+            BankModel bank = BankDAL.SelectAll().Single(b => b.BankName == name);
+            Assert.Null(bank.ChequeImage);
+            BankDAL.Update(bank.BankId, name, null, null);
+            Assert.Equal(string.Empty, BankDAL.Select(bank.BankId).ReportFileName);
             Assert.Equal(string.Empty, BankDAL.GetChequePrintNameByAccountId(Guid.NewGuid()));
             Assert.Null(BankDAL.SelectByAccountId(-1));
         }

@@ -521,6 +521,8 @@ namespace CaldaNia.Tests
             Issue(book.Leaves[0], Guid.NewGuid(), "1403/03/01", 400);
             Guid gCash = NewCash(Unique("Cash ")), gCash2 = NewCash(Unique("Cash "));
             Guid gTransfer = BankToCashChkpDAL.Insert("1403/03/10", book.Leaves[0], "to cash", gCash, Guid.Empty);
+            // Before its voucher is posted the transfer reads with the voucher fields empty.
+            Assert.Equal(("", 0), (BankToCashChkpDAL.Select(gTransfer).SanadNo, BankToCashChkpDAL.Select(gTransfer).OperKind));
             StandInFixture.Execute("INSERT INTO tblSanad (GSanadID, SanadNo, GOperID, OperKind, FinancialYear) VALUES (@S, N'77', @G, 124, 1398)", ("@S", Guid.NewGuid()), ("@G", gTransfer));
 
             BankToCashChkpModel read = BankToCashChkpDAL.Select(gTransfer);
@@ -637,7 +639,10 @@ namespace CaldaNia.Tests
             // The collection is dated by the cheque's VosolDate.
             ChkdModel chkd = ChkdDAL.Select(gChkd);
             chkd.VosolDate = "1403/06/20"; chkd.DarJarDate = "1403/06/10";
+            chkd.GDarJarID = Guid.NewGuid();
             ChkdDAL.UpdateStatus(new List<ChkdModel> { chkd });
+            ChkdModel updated = ChkdDAL.Select(gChkd);
+            Assert.Equal((chkd.GDarJarID, chkd.GAccountId), (updated.GDarJarID, updated.GAccountId));
             List<ChkdModel> asked = new List<ChkdModel> { new ChkdModel { CheckNo = checkNo, TransDate = "1403/06/15" } };
             ChkdModel clash = TransChkdDAL.CheckCurrentDate(asked, gDeposit, "1403/06/01", "1403/06/30").Single();
             Assert.Equal("1403/06/20", clash.OkDate);
@@ -845,6 +850,14 @@ INSERT INTO Customer2Branch (GCustomerID, GBranchID) VALUES (@Cu, @B)", ("@S", c
             ChkdModel back = ChkdDAL.SelectReport("1394/03/01", "1394/03/30", 127, Guid.NewGuid()).Single(c => c.GSubDetailId_Dar == customer);
             Assert.Equal(returned, back.GChkdID);
             Assert.Equal("4", back.CheckStatus);
+
+            // Each cheque's own last operation up to the end date decides: one bounced in the period
+            // and deposited again after it is listed as bounced too.
+            Guid bouncedThenDeposited = Receive(Unique("R"), "1394/03/03", 30m, gCash, Guid.NewGuid(), customer);
+            Operate(127, "1394/03/07", Guid.Empty, Guid.Empty, "4", bouncedThenDeposited);
+            Operate(120, "1394/04/10", gBank, Guid.Empty, "1", bouncedThenDeposited);
+            Assert.Equal(new[] { returned, bouncedThenDeposited }.OrderBy(g => g),
+                ChkdDAL.SelectReport_BargashtiByBranches("'" + gBranch + "'", "1394/03/01", "1394/03/30").Select(c => c.GChkdID).OrderBy(g => g));
         }
 
         [Fact]

@@ -19,6 +19,9 @@ namespace CaldaNia.Tests
                 BankDAL.Insert(name, null, null, connection, transaction);
                 Assert.Equal(System.Data.ConnectionState.Open, connection.State);
                 BankDAL.Insert(name, null, null, connection, transaction);
+                // A list read inside the transaction leaves the connection free for the next command.
+                Assert.Equal(2, BankDAL.SelectAll(connection, transaction).Count(b => b.BankName == name));
+                BankDAL.Insert(name, null, null, connection, transaction);
                 transaction.Rollback();
             }
             Assert.DoesNotContain(BankDAL.SelectAll(), b => b.BankName == name);

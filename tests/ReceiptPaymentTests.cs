@@ -679,6 +679,7 @@ namespace CaldaNia.Tests
             Assert.False(PardakhtDAL.CheckAllReqStatus(list));
             PardakhtDAL.UpdateReqStatus(list, code);
             Assert.True(PardakhtDAL.CheckAllReqStatus(list));
+            Assert.True(PardakhtDAL.CheckAllReqStatus(""));
             Assert.Equal("Paid", PardakhtDAL.SelectRequest(first).PardakhtReqStatusName);
             Assert.Null(PardakhtDAL.Select(first));
 
@@ -852,6 +853,14 @@ namespace CaldaNia.Tests
 
             System.Data.DataTable print = RequestPardakhtDAL.SelectAllByDataSet("N'" + request + "'").Tables[0];
             Assert.Equal(2, print.Rows.Count);
+            using (System.Data.SqlClient.SqlConnection connection = DpaConnectionManager.GetConnection())
+            {
+                System.Data.SqlClient.SqlTransaction transaction = connection.BeginTransaction();
+                // Without a request id the batch runs unparameterised, in the connection's own scope.
+                RequestPardakhtDAL.SelectAllByDataSet("", connection, transaction);
+                Assert.Equal(0, RequestPardakhtDAL.SelectAllByDataSet("", connection, transaction).Tables[0].Rows.Count);
+                transaction.Rollback();
+            }
             Assert.Equal("پرداخت شده", print.Rows[0]["شماره پرداخت"]);
 
             RequestPardakhtDetailDAL.DeletePardakhtId(payment);
@@ -988,6 +997,14 @@ namespace CaldaNia.Tests
             MoghayeratBankiMasterDAL.UpdateDetail(read);
             Assert.Equal(9, MoghayeratBankiDetailDAL.SelectAll(gSheet).Single().Debit);
 
+            // Deleted inside a transaction that is rolled back, the sheet keeps its lines.
+            using (System.Data.SqlClient.SqlConnection connection = DpaConnectionManager.GetConnection())
+            {
+                System.Data.SqlClient.SqlTransaction transaction = connection.BeginTransaction();
+                Assert.Equal(1, MoghayeratBankiMasterDAL.Delete(gSheet, connection, transaction));
+                transaction.Rollback();
+            }
+            Assert.Single(MoghayeratBankiDetailDAL.SelectAll(gSheet));
             Assert.Equal(1, MoghayeratBankiMasterDAL.Delete(gSheet));
             Assert.Null(MoghayeratBankiMasterDAL.Select(gSheet));
             Assert.Empty(MoghayeratBankiDetailDAL.SelectAll(gSheet));

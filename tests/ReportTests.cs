@@ -701,6 +701,9 @@ namespace CaldaNia.Tests
             // A number period: the opening is every voucher numbered before it.
             TarazModel byNo = DaftarDAL.SelectTarazNew("000002", "000003", "", "", a, a + "9999", 2, a.Length + 2, -1, Guid.Empty, year, true, admin).Single();
             Assert.Equal((a + "01", 500m, 540m, 300m), (byNo.AccCode, byNo.SumDebitBefore, byNo.SumDebit, byNo.SumCredit));
+            // Neither period: the whole year falls in the period.
+            TarazModel whole = DaftarDAL.SelectTarazNew("", "", "", "", a, a + "9999", 2, a.Length + 2, -1, Guid.Empty, year, true, admin).Single();
+            Assert.Equal((0m, 540m, 300m), (whole.SumDebitBefore, whole.SumDebitDuring, whole.SumCreditDuring));
         }
 
         [Fact]
@@ -722,6 +725,7 @@ namespace CaldaNia.Tests
             Assert.Equal((0, 1000m, "قبل از دوره"), (rows[0].PriceKind, rows[0].DebitPrice, rows[0].Description));
             Assert.Equal((2, 500m, "بس", a + "01"), (rows[1].PriceKind, rows[1].RemainPrice, rows[1].Tashkhis, rows[1].AccCode));
             Assert.Equal(700m, rows[2].RemainPrice);
+            Assert.Equal((1000m, 0m), (rows[2].FirstDebitPrice, rows[2].FirstCreditPrice));
             // By a level-4 detail, without the opening row; by voucher number.
             List<DafaterReportModel> bySub = DaftarDAL.SelectDafaterNew(a + "0101", "Moin", c, "T", "", "", "1403/01/01", "1403/12/29", year, 4, a.Length + 4, false, admin, false);
             Assert.Equal(new[] { 1000m, 500m }, bySub.Select(r => r.RemainPrice).ToArray());
@@ -755,6 +759,7 @@ namespace CaldaNia.Tests
 
             DataTable all = DaftarDAL.SelectOperDaily(year, "1403/04/01", "1403/04/30", "", admin).Tables["tblDafRooz2"];
             Assert.Equal(new[] { 50.0, 300.0 }, all.Rows.Cast<DataRow>().Select(r => (double)r["DocPrice"]).ToArray());
+            Assert.Equal(new[] { 1, 2 }, all.Rows.Cast<DataRow>().Select(r => (int)r["RowNo"]).ToArray());
             DataRow row = all.Rows.Cast<DataRow>().Last();
             Assert.Equal((receipt, "1403/04/02", "دریافت", c), ((Guid)row["GSanadID"], (string)row["DocDate"], (string)row["OperKindName"], (string)row["TafzilCode4"]));
             DataTable mine = DaftarDAL.SelectOperDaily(year, "1403/04/01", "1403/04/30", "'" + admin + "'", admin).Tables[0];

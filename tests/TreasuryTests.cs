@@ -907,6 +907,9 @@ INSERT INTO tblSalary (GEmpID, sYear, sMonth, sTotalPrice, sSumKosor, sKarfarIns
             Assert.Equal("0012", BabatDAL.SelectGroupCode(group));
 
             stored.IsActiv = false;
+            stored.LastUpdatedDate = null;
+            BabatDAL.Update(stored);
+            Assert.Equal("", BabatDAL.Select(reason.GBabatID).LastUpdatedDate);
             stored.LastUpdatedDate = "1403/02/02";
             BabatDAL.Update(stored);
             Assert.False(BabatDAL.SelectAll().Single(b => b.GBabatID == reason.GBabatID).IsActiv);

@@ -748,6 +748,7 @@ INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetail
 
             System.Data.DataRow[] multi = Rows(ControlAsnadDAL.GetMultiOperation(year), r => true);
             Assert.Equal(new[] { "22", "23" }, multi.Select(r => r[2].ToString()).OrderBy(n => n));
+            Assert.Equal(new[] { posted, shared }.OrderBy(g => g), multi.Select(r => (Guid)r["GOperID"]).OrderBy(g => g));
             Assert.All(multi, r => Assert.Equal(2, Convert.ToInt32(r[0])));
             Assert.All(multi, r => Assert.Equal(sanad, (Guid)r["GSanadID"]));
         }

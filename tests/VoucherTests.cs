@@ -649,6 +649,10 @@ namespace CaldaNia.Tests
             Assert.Equal(new[] { 100m, 107m }, byTafzil.Rows.Cast<DataRow>().Select(r => (decimal)r["Remain"]));
             DataTable byCurrency = SanadData.SelectRizGardesh(new MorrorModel { GAccId = currency }, null, 7, "GrdMoroor", "", false, "1403/01/01", "1403/12/29", y.Year, admin);
             Assert.Equal(new[] { 2m, 4m }, byCurrency.Rows.Cast<DataRow>().Select(r => (decimal)r["RemainOfCurrency"]));
+            // Brought forward in two currencies (460 without, 100 in EUR): both groups count.
+            DataTable twoCurrencies = SanadData.SelectRizGardesh(main, null, 2, "GrdMoroor", kolCode.Length.ToString(), true, "1403/03/01", "1403/03/31", y.Year, admin);
+            Assert.Equal(new[] { "0", "0", "000004" }, twoCurrencies.Rows.Cast<DataRow>().Select(r => (string)r["SanadNo"]));
+            Assert.Equal(567m, (decimal)twoCurrencies.Rows[2]["Remain"]);
             // Drill-down rows: the Moin account under the Kol account, and the cash lines of one currency.
             DataTable riz = SanadData.SelectRizGardesh(main, new MorrorModel { GAccId = y.Cash.Moin, AccCode = kolCode + "01" }, 3, "GrdRizMoin", (kolCode.Length + 2).ToString(), false, "1403/02/01", "1403/02/30", y.Year, admin);
             Assert.Equal(new[] { 100m, 60m }, riz.Rows.Cast<DataRow>().Select(r => (decimal)r["Remain"]));
