@@ -82,7 +82,7 @@ namespace CaldaNia.Tests
             other.GTafzilID = Guid.NewGuid();
             Assert.False(CashDAL.DuplicateCode(other));
 
-            CashModel dar = new CashModel { GCashID = Guid.NewGuid(), GAccID = mine.GAccDarID };
+            CashModel dar = new CashModel { GCashID = Guid.NewGuid(), GAccDarID = mine.GAccDarID };
             Assert.True(CashDAL.DuplicateDarCode(dar));
         }
 
@@ -679,6 +679,7 @@ namespace CaldaNia.Tests
             Assert.False(PardakhtDAL.CheckAllReqStatus(list));
             PardakhtDAL.UpdateReqStatus(list, code);
             Assert.True(PardakhtDAL.CheckAllReqStatus(list));
+            Assert.True(PardakhtDAL.CheckAllReqStatus(""));
             Assert.Equal("Paid", PardakhtDAL.SelectRequest(first).PardakhtReqStatusName);
             Assert.Null(PardakhtDAL.Select(first));
 
@@ -715,9 +716,10 @@ namespace CaldaNia.Tests
 
             PardakhtDetailModel line = new PardakhtDetailModel { GPardakhtDetailID = Guid.NewGuid(), GPardakhtID = p.GPardakhtID, Price = 10, pDescription = "" };
             PardakhtDetailModel second = new PardakhtDetailModel { GPardakhtDetailID = Guid.NewGuid(), GPardakhtID = p.GPardakhtID, Price = 5, pDescription = "" };
-            // A payment that has lines already gets none copied.
+            // Every line not yet in the destination is copied, the payment's second line too.
             PardakhtDetailDAL.InsertInOtherDB(new List<PardakhtDetailModel> { line, second }, connection);
-            Assert.Equal(line.GPardakhtDetailID, PardakhtDetailDAL.SelectAll(p.GPardakhtID, fy).Single().GPardakhtDetailID);
+            PardakhtDetailDAL.InsertInOtherDB(new List<PardakhtDetailModel> { line }, connection);
+            Assert.Equal(new[] { 5m, 10m }, PardakhtDetailDAL.SelectAll(p.GPardakhtID, fy).Select(d => d.Price).OrderBy(x => x));
         }
 
         private static RequestPardakhtModel NewRequest(int financialYear, string no, Guid createdBy)
@@ -851,6 +853,14 @@ namespace CaldaNia.Tests
 
             System.Data.DataTable print = RequestPardakhtDAL.SelectAllByDataSet("N'" + request + "'").Tables[0];
             Assert.Equal(2, print.Rows.Count);
+            using (System.Data.SqlClient.SqlConnection connection = DpaConnectionManager.GetConnection())
+            {
+                System.Data.SqlClient.SqlTransaction transaction = connection.BeginTransaction();
+                // Without a request id the batch runs unparameterised, in the connection's own scope.
+                RequestPardakhtDAL.SelectAllByDataSet("", connection, transaction);
+                Assert.Equal(0, RequestPardakhtDAL.SelectAllByDataSet("", connection, transaction).Tables[0].Rows.Count);
+                transaction.Rollback();
+            }
             Assert.Equal("پرداخت شده", print.Rows[0]["شماره پرداخت"]);
 
             RequestPardakhtDetailDAL.DeletePardakhtId(payment);
@@ -987,6 +997,14 @@ namespace CaldaNia.Tests
             MoghayeratBankiMasterDAL.UpdateDetail(read);
             Assert.Equal(9, MoghayeratBankiDetailDAL.SelectAll(gSheet).Single().Debit);
 
+            // Deleted inside a transaction that is rolled back, the sheet keeps its lines.
+            using (System.Data.SqlClient.SqlConnection connection = DpaConnectionManager.GetConnection())
+            {
+                System.Data.SqlClient.SqlTransaction transaction = connection.BeginTransaction();
+                Assert.Equal(1, MoghayeratBankiMasterDAL.Delete(gSheet, connection, transaction));
+                transaction.Rollback();
+            }
+            Assert.Single(MoghayeratBankiDetailDAL.SelectAll(gSheet));
             Assert.Equal(1, MoghayeratBankiMasterDAL.Delete(gSheet));
             Assert.Null(MoghayeratBankiMasterDAL.Select(gSheet));
             Assert.Empty(MoghayeratBankiDetailDAL.SelectAll(gSheet));

@@ -106,7 +106,7 @@ namespace CaldaNia.Tests
             Sanad(year, "1402/05/02", Line(x.Moin, 0, 1000, s4), Line(y.Moin, 1000, 0));
 
             TarazModel both = TarazDAL.SelectAll("1402/05/01", "1402/05/02", s4, Guid.Empty, Guid.Empty).Single();
-            Assert.Equal((a + "0101", 300m, 1000m, -700m), (both.AccCode, both.SumDebit, both.SumCredit, both.Creditrem));
+            Assert.Equal((a + "0101", 300m, 1000m, 700m), (both.AccCode, both.SumDebit, both.SumCredit, both.Creditrem));
             TarazModel one = TarazDAL.SelectAll("1402/05/01", "1402/05/02", s4, s5, Guid.Empty).Single();
             Assert.Equal((300m, 0m, 300m), (one.SumDebit, one.SumCredit, one.Debitrem));
             Assert.Contains(TarazDAL.SelectAll("1402/05/01", "1402/05/02", Guid.Empty, Guid.Empty, Guid.Empty), t => t.AccCode == a + "0101");
@@ -701,6 +701,9 @@ namespace CaldaNia.Tests
             // A number period: the opening is every voucher numbered before it.
             TarazModel byNo = DaftarDAL.SelectTarazNew("000002", "000003", "", "", a, a + "9999", 2, a.Length + 2, -1, Guid.Empty, year, true, admin).Single();
             Assert.Equal((a + "01", 500m, 540m, 300m), (byNo.AccCode, byNo.SumDebitBefore, byNo.SumDebit, byNo.SumCredit));
+            // Neither period: the whole year falls in the period.
+            TarazModel whole = DaftarDAL.SelectTarazNew("", "", "", "", a, a + "9999", 2, a.Length + 2, -1, Guid.Empty, year, true, admin).Single();
+            Assert.Equal((0m, 540m, 300m), (whole.SumDebitBefore, whole.SumDebitDuring, whole.SumCreditDuring));
         }
 
         [Fact]
@@ -722,6 +725,7 @@ namespace CaldaNia.Tests
             Assert.Equal((0, 1000m, "قبل از دوره"), (rows[0].PriceKind, rows[0].DebitPrice, rows[0].Description));
             Assert.Equal((2, 500m, "بس", a + "01"), (rows[1].PriceKind, rows[1].RemainPrice, rows[1].Tashkhis, rows[1].AccCode));
             Assert.Equal(700m, rows[2].RemainPrice);
+            Assert.Equal((1000m, 0m), (rows[2].FirstDebitPrice, rows[2].FirstCreditPrice));
             // By a level-4 detail, without the opening row; by voucher number.
             List<DafaterReportModel> bySub = DaftarDAL.SelectDafaterNew(a + "0101", "Moin", c, "T", "", "", "1403/01/01", "1403/12/29", year, 4, a.Length + 4, false, admin, false);
             Assert.Equal(new[] { 1000m, 500m }, bySub.Select(r => r.RemainPrice).ToArray());
@@ -755,6 +759,7 @@ namespace CaldaNia.Tests
 
             DataTable all = DaftarDAL.SelectOperDaily(year, "1403/04/01", "1403/04/30", "", admin).Tables["tblDafRooz2"];
             Assert.Equal(new[] { 50.0, 300.0 }, all.Rows.Cast<DataRow>().Select(r => (double)r["DocPrice"]).ToArray());
+            Assert.Equal(new[] { 1, 2 }, all.Rows.Cast<DataRow>().Select(r => (int)r["RowNo"]).ToArray());
             DataRow row = all.Rows.Cast<DataRow>().Last();
             Assert.Equal((receipt, "1403/04/02", "دریافت", c), ((Guid)row["GSanadID"], (string)row["DocDate"], (string)row["OperKindName"], (string)row["TafzilCode4"]));
             DataTable mine = DaftarDAL.SelectOperDaily(year, "1403/04/01", "1403/04/30", "'" + admin + "'", admin).Tables[0];
@@ -833,9 +838,10 @@ namespace CaldaNia.Tests
             Sanad(year, "1403/02/10", Line(x.Moin, 0, 300, s, s5, s6), Line(y.Moin, 300, 0, s, s5, s6));
             Sanad(year, "1403/02/12", Line(x.Moin, 0, 100, s, s5, s6), Line(y.Moin, 100, 0, s, s5, s6));
 
-            // Lines summed by day, each day numbered in the year.
+            // Lines summed by day, each day numbered in the year, after the balance before the period.
             List<DafaterReportModel> days = DaftarDAL.SelectDafaterTajmi(a + "0101", "M", "", "", "", "", "1403/02/01", "1403/12/29", year, 3, a.Length + 4, false, admin);
-            Assert.Equal(new[] { ("2", 300m, 300m), ("3", 100m, 400m) }, days.Select(d => (d.SanadNo, d.CreditPrice, d.RemainPrice)).ToArray());
+            Assert.Equal(new[] { ("", 0m, 800m), ("2", 300m, 500m), ("3", 100m, 400m) }, days.Select(d => (d.SanadNo, d.CreditPrice, d.RemainPrice)).ToArray());
+            Assert.Equal(800m, days[2].FirstDebitPrice);
             Assert.Equal("   //\t\t//", days[1].Description);
             Assert.Equal("به شرح دفتر روزنامه", DaftarDAL.SelectDafaterTajmi(a + "0101", "M", "", "", "", "", "1403/02/01", "1403/12/29", year, 3, a.Length + 4, true, admin)[1].Description);
             // Summed by month instead: the balance before the period, then the two days of month 2 in one row.

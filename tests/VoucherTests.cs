@@ -345,6 +345,9 @@ namespace CaldaNia.Tests
 
             Assert.Equal(new[] { "000001" }, SanadData.SelectForPrintList(year, "000001", "000001", "", "", 20).Select(p => p.SanadNo));
             Assert.Empty(SanadData.SelectForPrintList(year, "000001", "000002", "", "", 10));
+            // A date range narrows the numbers: voucher 000001 is dated 1403/10/01.
+            Assert.Empty(SanadData.SelectForPrintList(year, "000001", "000001", "1403/10/02", "1403/10/31", 20));
+            Assert.Single(SanadData.SelectForPrintList(year, "000001", "000001", "1403/10/01", "1403/10/31", 20));
             List<PrintSanadRadModel> rad = SanadData.SelectForPrintRad(g);
             Assert.Equal(3, rad.Count);
             Assert.Equal(100, rad.Single(r => r.Credit > 0).Credit);
@@ -646,6 +649,10 @@ namespace CaldaNia.Tests
             Assert.Equal(new[] { 100m, 107m }, byTafzil.Rows.Cast<DataRow>().Select(r => (decimal)r["Remain"]));
             DataTable byCurrency = SanadData.SelectRizGardesh(new MorrorModel { GAccId = currency }, null, 7, "GrdMoroor", "", false, "1403/01/01", "1403/12/29", y.Year, admin);
             Assert.Equal(new[] { 2m, 4m }, byCurrency.Rows.Cast<DataRow>().Select(r => (decimal)r["RemainOfCurrency"]));
+            // Brought forward in two currencies (460 without, 100 in EUR): both groups count.
+            DataTable twoCurrencies = SanadData.SelectRizGardesh(main, null, 2, "GrdMoroor", kolCode.Length.ToString(), true, "1403/03/01", "1403/03/31", y.Year, admin);
+            Assert.Equal(new[] { "0", "0", "000004" }, twoCurrencies.Rows.Cast<DataRow>().Select(r => (string)r["SanadNo"]));
+            Assert.Equal(567m, (decimal)twoCurrencies.Rows[2]["Remain"]);
             // Drill-down rows: the Moin account under the Kol account, and the cash lines of one currency.
             DataTable riz = SanadData.SelectRizGardesh(main, new MorrorModel { GAccId = y.Cash.Moin, AccCode = kolCode + "01" }, 3, "GrdRizMoin", (kolCode.Length + 2).ToString(), false, "1403/02/01", "1403/02/30", y.Year, admin);
             Assert.Equal(new[] { 100m, 60m }, riz.Rows.Cast<DataRow>().Select(r => (decimal)r["Remain"]));
@@ -740,6 +747,9 @@ INSERT INTO tblOrderStockItems (GOrderStockItemsID, GOrderStockID, GAccID, GSubD
                 ("@F", sale), ("@R", saleReturn), ("@O", order), ("@I", orderItem), ("@Y", year), ("@S", g), ("@A", src.Moin), ("@T", tafzil));
             Guid payment = PardakhtDAL.Insert(new PardakhtModel { PardakhtNo = "1", PardakhtDate = "1403/03/10", FinancialYear = year, Description = "p", PardakhtKind = "1", PeygiriNo = "", AtfNo = "", RegDate = "", CreatedDate = "" });
             PardakhtDetailDAL.Insert(new PardakhtDetailModel { GPardakhtID = payment, GAccID = src.Moin, GTafzilID = tafzil, Price = 500, pDescription = "" });
+            PardakhtDAL.InsertSanadID(g, payment);
+            Guid otherPayment = PardakhtDAL.Insert(new PardakhtModel { PardakhtNo = "2", PardakhtDate = "1403/03/10", FinancialYear = year, Description = "p", PardakhtKind = "1", PeygiriNo = "", AtfNo = "", RegDate = "", CreatedDate = "" });
+            PardakhtDetailDAL.Insert(new PardakhtDetailModel { GPardakhtID = otherPayment, GAccID = src.Moin, GTafzilID = tafzil, Price = 500, pDescription = "" });
             DaryaftModel receiptModel = new DaryaftModel { DaryaftNo = "1", DaryaftDate = "1403/03/10", FinancialYear = year, Description = "r", DaryaftKind = "1", FishNo = "", AtfNo = "", RegDate = "", CreatedDate = "", GSanadID = g };
             Guid receipt = DaryaftDAL.Insert(receiptModel);
             DaryaftDetailDAL.Insert(receipt, src.Moin, tafzil, Guid.Empty, Guid.Empty, 500, Guid.Empty, 500, 1, "", Guid.Empty);
@@ -754,6 +764,8 @@ INSERT INTO tblOrderStockItems (GOrderStockItemsID, GOrderStockID, GAccID, GSubD
             Assert.Equal(customer, Cell("SELECT GCustomerID FROM SaleFactorMaster WHERE GSaleFactorMasterID = @G", sale));
             Assert.Equal(destTafzil, Cell("SELECT GSubDetailID FROM tblOrderStockItems WHERE GOrderStockItemsID = @G", orderItem));
             Assert.Equal(dest.Moin, Cell("SELECT GAccID FROM PardakhtDetail WHERE GPardakhtID = @G", payment));
+            // A payment whose voucher is not among the selected ones keeps its account.
+            Assert.Equal(src.Moin, Cell("SELECT GAccID FROM PardakhtDetail WHERE GPardakhtID = @G", otherPayment));
             // Sale returns and receipts are the credit side, which was not chosen.
             Assert.Equal(src.Moin, Cell("SELECT GMDaryaftAccID FROM SaleReturnFactorMaster WHERE GSaleReturnFactorMasterID = @G", saleReturn));
             Assert.Equal(src.Moin, Cell("SELECT GAccID FROM DaryaftDetail WHERE GDaryaftID = @G", receipt));
