@@ -302,9 +302,6 @@ ORDER BY TankhahCostNo DESC";
                 using (var iDataReader = sqlcom.ExecuteReader())
                 {
                     if (iDataReader.Read()) AtfNo = iDataReader["AtfNo"].ToString().PadLeft(6, '0');
-
-                    iDataReader.Dispose();
-                    iDataReader.Close();
                 }
             }
             catch
