@@ -12,7 +12,10 @@ namespace CaldaNia.Tests
     [Collection("db")]
     public class ReportTests
     {
-        static int lastYear = new Random().Next(100000, 900000);
+        // Years from 150000 up: a ledger asked by voucher number falls back to the year's dates as
+        // text ("<year>/01/01" to "<year>/12/30"), which take in the tests' 1403 dates only when the
+        // year sorts after "1403/".
+        static int lastYear = new Random().Next(150000, 900000);
 
         /// <summary>A financial year no other test uses (nor the years either side of it).</summary>
         static int NewYear()
