@@ -98,10 +98,11 @@ namespace CaldaNia
                 sqlcmd.Parameters.AddWithValue("@GTreasuryAutoID", gTreasuryAutoID);
             List<TreasuryAutoIncomeModel> CollTreasuryAutoIncome = new List<TreasuryAutoIncomeModel>();
 
-            IDataReader iDataReader = sqlcmd.ExecuteReader();
-            while (iDataReader.Read())
-                CollTreasuryAutoIncome.Add(ConvertDataRowToObject(iDataReader));
-            iDataReader.Close();
+            using (IDataReader iDataReader = sqlcmd.ExecuteReader())
+            {
+                while (iDataReader.Read())
+                    CollTreasuryAutoIncome.Add(ConvertDataRowToObject(iDataReader));
+            }
             DpaConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return CollTreasuryAutoIncome;
         }
