@@ -37,8 +37,7 @@ namespace CaldaNia
         }
 
         /// <summary>
-        /// The connection is never closed after insert, so when no connection is supplied the one
-        /// opened for the command stays open.
+        /// The connection is closed after insert unless it belongs to a transaction.
         /// </summary>
         public static Guid Insert(Guid GvisitorID, Guid GkalaID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, String DatabaseName = "")
         {
@@ -50,6 +49,7 @@ namespace CaldaNia
             // A NULL scalar result makes ToString throw NullReferenceException, unlike the
             // Convert.ToString pattern used in the other classes.
             Guid Guid = new Guid(sqlcmd.ExecuteScalar().ToString());
+            DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return Guid;
         }
 
@@ -65,11 +65,13 @@ namespace CaldaNia
             while (iDataReader.Read())
                 allLoan.Add(ConvertDataRowToObject(iDataReader));
             iDataReader.Close();
+            DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return allLoan;
         }
 
         /// <summary>
-        /// Deletes every product link for the visitor; the connection is not closed afterwards.
+        /// Deletes every product link for the visitor; the connection is closed afterwards unless it
+        /// belongs to a transaction.
         /// </summary>
         public static void DeleteByVisitorID(Guid gVisitorID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, String DatabaseName = "")
         {
@@ -78,6 +80,7 @@ namespace CaldaNia
             sqlcmd.Parameters.AddWithValue("@GVisitorID", gVisitorID);
 
             sqlcmd.ExecuteNonQuery();
+            DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
         }
 
         /// <summary>
@@ -97,6 +100,7 @@ namespace CaldaNia
             while (iDataReader.Read())
                 allLoan.Add(ConvertDataRowToObjectFull(iDataReader));
             iDataReader.Close();
+            DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return allLoan;
         }
 
