@@ -60,6 +60,7 @@ namespace CaldaNia
             while (iDataReader.Read())
                 allLoan.Add(ConvertDataRowToObject(iDataReader));
             iDataReader.Close();
+            DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return allLoan;
         }
 
@@ -80,6 +81,7 @@ namespace CaldaNia
             while (iDataReader.Read())
                 allLoan.Add(ConvertDataRowToObjectFull(iDataReader));
             iDataReader.Close();
+            DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return allLoan;
         }
 
