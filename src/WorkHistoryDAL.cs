@@ -98,9 +98,9 @@ WHERE GuCode IN (SELECT GuCode FROM dbo.TUA_ChildUser WHERE ParentGuCode = @Pare
             cmd.CommandText = @"SELECT mTitle FROM [dbo].[Tua_Menu] WHERE mCode = @FormTag";
             cmd.Parameters.AddWithValue("@FormTag", FormTag);
 
-            // ExecuteScalar returns null when no menu has this mCode, and ToString then throws a
-            // NullReferenceException. A NULL title gives an empty string.
-            string FormTitle = cmd.ExecuteScalar().ToString();
+            // A tag with no menu row (ExecuteScalar gives null) and a NULL title both give an
+            // empty string.
+            string FormTitle = Convert.ToString(cmd.ExecuteScalar());
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
             return FormTitle;
         }

@@ -179,6 +179,7 @@ namespace CaldaNia.Tests
             Assert.Equal(DateTime.Today, work.WorkDate.Date);
             Assert.Equal("saved", WorkHistoryDAL.Select(work.WorkId).WorkDesc);
             Assert.Equal("Vouchers", WorkHistoryDAL.SelectFormTitle(form));
+            Assert.Equal("", WorkHistoryDAL.SelectFormTitle(Unique("frm")));
         }
 
         [Fact]
