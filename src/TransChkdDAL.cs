@@ -188,6 +188,7 @@ namespace CaldaNia
             var _HaveValue = false;
             if (_Reader.Read()) _HaveValue = true;
             _Reader.Close();
+            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
             return _HaveValue;
         }
 
@@ -201,8 +202,11 @@ FROM  dbo.tblTransChkd INNER JOIN dbo.tblChkd ON dbo.tblTransChkd.GChkdID = dbo.
 WHERE (dbo.tblTransChkd.GTransChkdMasterId = @GTransChkdMasterId) AND ISNULL(dbo.tblChkd.CheckStatus, '') <> @ChkdStatus";
             sqlCommand.Parameters.AddWithValue("@GTransChkdMasterId", GTransChkdMasterId);
             sqlCommand.Parameters.AddWithValue("@ChkdStatus", ChkdStatus);
-            using (var _Reader = sqlCommand.ExecuteReader())
-            return _Reader.Read();
+            var _Reader = sqlCommand.ExecuteReader();
+            var _HaveValue = _Reader.Read();
+            _Reader.Close();
+            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            return _HaveValue;
         }
         
         /// <summary>
@@ -310,10 +314,9 @@ END";
         public static void InsertInOtherDB(List<JalnovoAccModel.ChkdModel> LstChkd, JalnovoAccModel.TransChkdMasterModel TransChkdMaster, string DestinationSqlConnectionString)
         {
             if (LstChkd.Count == 0 || TransChkdMaster == null) return;
-            // The guard checks the master id rather than each cheque, so once any row for this
-            // master is in the target database, every later row in the list is skipped, including
-            // cheques not yet copied.
-            var sqlText = @"IF NOT EXISTS (SELECT TOP 1 1 FROM tblTransChkd WHERE GTransChkdMasterId = @GTransChkdMasterId)
+            // The guard checks the master id together with the cheque id, so only a cheque already
+            // copied for this master is skipped.
+            var sqlText = @"IF NOT EXISTS (SELECT TOP 1 1 FROM tblTransChkd WHERE GTransChkdMasterId = @GTransChkdMasterId AND GChkdID = @GChkdID)
 BEGIN
     INSERT INTO tblTransChkd(GTransID, TransNo, GChkdID, TransDate, OperKind, Description, GBankId, RowId,
 	    GCashID, GSrcCashId, GTransChkdMasterId, FinancialYear, CheckStatus, GCompanyID, GSubDetailID_Par) VALUES (
@@ -430,6 +433,7 @@ WHERE GTransChkdMasterId <> @GTransChkdMasterId AND OperDate BETWEEN @FromDate A
                 }
             }
             iReader.Close();
+            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
             return _lstHChkd;
         }
 

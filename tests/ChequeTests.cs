@@ -1044,8 +1044,9 @@ INSERT INTO Customer2Branch (GCustomerID, GBranchID) VALUES (@Cu, @B)", ("@S", c
             TransChkdMasterDAL.InsertInOtherDB(master, destination);
             chkd.RowId = 1;
             TransChkdDAL.InsertInOtherDB(new List<ChkdModel> { chkd }, master, destination);
-            TransChkdDAL.InsertInOtherDB(new List<ChkdModel> { chkd }, master, destination);
+            TransChkdDAL.InsertInOtherDB(new List<ChkdModel> { chkd, absent }, master, destination);
             Assert.Equal(120, TransChkdDAL.SelectAllByChkdID(gChkd, DatabaseName: copyDb).Single().OperKind);
+            Assert.Single(TransChkdDAL.SelectAllByChkdID(absent.GChkdID, DatabaseName: copyDb));
             Assert.Equal(master.TransChkdNo, TransChkdMasterDAL.Select(gDeposit, DatabaseName: copyDb).TransChkdNo);
 
             PassChkdDAL.Insert(new PassChkdModel { GTransChkdMasterID = gDeposit, GAccountID = gBank, BankPrice = 70m, FishNo = "F" });
