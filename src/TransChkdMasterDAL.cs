@@ -305,6 +305,7 @@ ORDER BY TransChkdNo DESC";
             while (iDataReader.Read())
                 TransChkdMasterList.Add(ConvertDataRowToObject(iDataReader));
             iDataReader.Close();
+            DorsanexConnectionManager.CloseConnection(sqlMyCommand.Connection, sqlTran);
             return TransChkdMasterList;
         }
 
