@@ -287,7 +287,7 @@ namespace CaldaNia
             string WhereForDate = "TreasuryAutoDate BETWEEN @FromDate AND @ToDate";
 
             if (FromDate == "")
-                WhereForDate = "TreasuryAutoNumber BETWEEN @FromNo AND @ToNo";
+                WhereForDate = "CAST(TreasuryAutoNumber AS int) BETWEEN CAST(@FromNo AS int) AND CAST(@ToNo AS int)";
 
             // #CashBank merges cash boxes and bank accounts into one id/name list, because
             // TreasuryAutoTypeID on a line can point to either table.

@@ -365,6 +365,7 @@ INSERT INTO tblAccountNo (GAccountId, AccountName) VALUES (@Account, N'Current a
             DataTable report = TreasuryAutoDAL.SelectReport("", "", "7", "7", year).Tables[0];
             Assert.Equal(new[] { 50m, 0m }, report.Rows.Cast<DataRow>().OrderBy(r => (string)r["رهگیری"]).Select(r => (decimal)r["مبلغ ورودی"]));
             Assert.Equal(2, TreasuryAutoDAL.SelectReport("1403/03/01", "1403/03/01", "", "", year).Tables[0].Rows.Count);
+            Assert.Equal(2, TreasuryAutoDAL.SelectReport("", "", "2", "10", year).Tables[0].Rows.Count);
 
             TreasuryAutoIncomeDAL.DeleteByGTreasuryAutoID(id);
             TreasuryAutoOutgoDAL.DeleteByGTreasuryAutoID(id);
