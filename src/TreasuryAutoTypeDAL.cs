@@ -35,7 +35,7 @@ namespace CaldaNia
         }
 
         /// <summary>
-        /// Returns all types. CloseConnection is never called.
+        /// Returns all types.
         /// </summary>
         public static List<TreasuryAutoTypeModel> SelectAll(SqlConnection sqlcon = null, SqlTransaction sqlTran = null, String DatabaseName = "")
         {
@@ -49,6 +49,7 @@ namespace CaldaNia
             while (iDataReader.Read())
                 treasuryAutoTypeModels.Add(ConvertDataRowToObject(iDataReader));
             iDataReader.Close();
+            DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return treasuryAutoTypeModels;
         }
         #endregion
