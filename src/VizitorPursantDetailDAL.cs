@@ -56,7 +56,7 @@ namespace CaldaNia
         }
 
         /// <summary>
-        /// Looks up by integer ID, not by GUID. Returns null when no row matches; the reader is not
+        /// Looks up by integer ID, not by GUID. Returns null when no row matches; the reader is
         /// closed in either case.
         /// </summary>
         public static VizitorPursantDetailModel Select(int vizitorPursantDetailID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
