@@ -26,20 +26,20 @@ namespace CaldaNia
 
             SqlCommand sqlCommand = DpaConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
 
-            sqlCommand.CommandText = "INSERT INTO VizitorToRoute (GRouteID, GVisitorID) VALUES (@GRouteID, @GVisitorID)";
+            sqlCommand.CommandText = "INSERT INTO VizitorToRoute (GRouteID, GVisitorID) OUTPUT INSERTED.GVizitorToRouteID VALUES (@GRouteID, @GVisitorID)";
 
             // Input Parameters
             sqlCommand.Parameters.AddWithValue("@GRouteID", GrouteID);
             sqlCommand.Parameters.AddWithValue("@GVisitorID", GvisitorID);
 
-            // The table itself assigns GVizitorToRouteID; this statement neither reads it back nor
-            // returns it.
-            sqlCommand.ExecuteNonQuery();
+            // The table itself assigns GVizitorToRouteID; the OUTPUT clause of this statement reads
+            // it back.
+            Guid gVizitorToRouteID = new Guid(sqlCommand.ExecuteScalar().ToString());
             // The connection is handed back to DpaConnectionManager together with the transaction,
             // the same as in the other methods of this class.
             DpaConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
-            // Callers always receive Guid.Empty here, never the id of the inserted row.
-            return Guid.Empty;
+            // Callers receive the id of the inserted row.
+            return gVizitorToRouteID;
         }
         public static List<VizitorToRouteModel> SelectByVizitorID(Guid GVisitorID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
         {

@@ -241,8 +241,8 @@ INSERT INTO tblSubDetailGroup (GSubDetailID, GDetailID, SubDetailCode, SubDetail
         public void Visitor_routes_are_linked_and_removed()
         {
             Guid visitor = NewVisitor(Unique("V")), route = Guid.NewGuid();
-            Assert.Equal(Guid.Empty, VizitorToRouteDAL.Insert(route, visitor));
-            Assert.Equal(route, VizitorToRouteDAL.SelectByVizitorID(visitor).Single().GRouteID);
+            Guid link = VizitorToRouteDAL.Insert(route, visitor);
+            Assert.Equal((link, route), VizitorToRouteDAL.SelectByVizitorID(visitor).Select(r => (r.GVizitorToRouteID, r.GRouteID)).Single());
             VizitorToRouteDAL.DeleteByVisitorID(visitor);
             Assert.Empty(VizitorToRouteDAL.SelectByVizitorID(visitor));
         }
