@@ -254,6 +254,7 @@ WHERE GTransChkdMasterId = @GTransChkdMasterId";
                 Translst.Add(ConvertDataRowToObject(iReader));
             }
             iReader.Close();
+            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
             return Translst;
 
         }

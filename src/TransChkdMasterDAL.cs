@@ -164,13 +164,13 @@ namespace CaldaNia
             SqlCommand sqlMyCommand = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
             sqlMyCommand.CommandText = "SELECT * FROM View_TransChkdMaster WHERE GTransChkdMasterId = @GTransChkdMasterId";
             sqlMyCommand.Parameters.AddWithValue("@GTransChkdMasterId", GtransChkdMasterId);
-            // The reader is closed explicitly. The connection is not closed here.
             IDataReader iDataReader = sqlMyCommand.ExecuteReader();
             TransChkdMasterModel response = null;
             if (iDataReader.Read())
                 response = ConvertDataRowToObject(iDataReader);
 
             iDataReader.Close();
+            DorsanexConnectionManager.CloseConnection(sqlMyCommand.Connection, sqlTran);
             return response;
         }
 
@@ -338,6 +338,7 @@ ORDER BY TransChkdNo DESC";
                 TransChkdMaster = ConvertDataRowToObject(iDataReader);
 
             iDataReader.Close();
+            DorsanexConnectionManager.CloseConnection(sqlMyCommand.Connection, sqlTran);
             return TransChkdMaster;
         }
 

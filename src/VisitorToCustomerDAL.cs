@@ -35,8 +35,7 @@ namespace CaldaNia
             return VisitorToCustomerModel;
         }
         /// <summary>
-        /// Returns the new link Guid without closing the connection; a NULL scalar result throws
-        /// NullReferenceException.
+        /// Returns the new link Guid; a NULL scalar result throws NullReferenceException.
         /// </summary>
         public static Guid Insert(Guid GvisitorID, Guid GcustomerID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, String DatabaseName = "")
         {
@@ -46,6 +45,7 @@ namespace CaldaNia
             sqlcmd.Parameters.AddWithValue("@GVisitorID", GvisitorID);
             sqlcmd.Parameters.AddWithValue("@GCustomerID", GcustomerID);
             Guid Guid = new Guid(sqlcmd.ExecuteScalar().ToString());
+            DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
             return Guid;
         }
         public static List<VisitorToCustomerModel> SelectAll(SqlConnection sqlcon = null, SqlTransaction sqlTran = null, String DatabaseName = "")
@@ -106,6 +106,7 @@ namespace CaldaNia
             sqlcmd.Parameters.AddWithValue("@GVisitorID", gVisitorID);
 
             sqlcmd.ExecuteNonQuery();
+            DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
         }
 
         /// <summary>
@@ -122,6 +123,7 @@ namespace CaldaNia
             bool res = false;
             object result = sqlcmd.ExecuteScalar();
             if (result != null && result.ToString() == "1") res = true;
+            DorsanexConnectionManager.CloseConnection(sqlcmd.Connection, sqlTran);
 
             return res;
         }
