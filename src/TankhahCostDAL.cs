@@ -332,7 +332,7 @@ ORDER BY TankhahCostNo DESC";
             // The date range is the default. An empty FromDate switches to the sheet number range,
             // and only the matching pair of parameters is bound below.
             var MyCond = "dbo.TankhahCost.CreateDate BETWEEN @FromDate AND @ToDate";
-            if (FromDate == "") MyCond = "dbo.TankhahCost.TankhahCostNo BETWEEN @FromNo AND @ToNo";
+            if (FromDate == "") MyCond = "CAST(dbo.TankhahCost.TankhahCostNo AS bigint) BETWEEN CAST(@FromNo AS bigint) AND CAST(@ToNo AS bigint)";
             // Detail type code 1 is labelled as a miscellaneous cost, and every other code falls
             // into the second label. The three sub-detail joins are LEFT joins, so detail lines
             // without sub-details still appear with NULL codes and names.
@@ -401,9 +401,9 @@ WHERE dbo.TankhahCost.GTankhahID = @GTankhahID AND " +
 
             // An empty FromDate switches the filter from the date range to the sheet number range,
             // and only the pair of parameters for the chosen filter is bound. Both ranges are
-            // inclusive BETWEEN comparisons on the values as passed.
+            // inclusive BETWEEN comparisons; sheet numbers are compared as numbers.
             var MyCond = "Tc.CreateDate BETWEEN @FromDate AND @ToDate";
-            if (FromDate == "") MyCond = "Tc.TankhahCostNo BETWEEN @FromNo AND @ToNo";
+            if (FromDate == "") MyCond = "CAST(Tc.TankhahCostNo AS bigint) BETWEEN CAST(@FromNo AS bigint) AND CAST(@ToNo AS bigint)";
             // The statement text is the SdtlCond prefix followed by the report query. The query
             // joins #Sdtl three times, so whatever the prefix prepends has to leave that table in
             // place before the SELECT runs.

@@ -209,11 +209,13 @@ INSERT INTO tblSanad (GSanadID, SanadNo) VALUES (@Sanad, 77)", ("@User", user), 
             DataTable web = TankhahCostDAL.SelectReport_WEB(fund, "1403/02/01", "1403/02/01", "", "", 1403).Tables[0];
             Assert.Equal(sdtlCode, web.Rows.Cast<DataRow>().Single()["SubDetailCode"]);
             Assert.Equal(0, TankhahCostDAL.SelectReport_WEB(fund, "", "", "32", "39", 1403).Tables[0].Rows.Count);
+            Assert.Single(TankhahCostDAL.SelectReport_WEB(fund, "", "", "4", "39", 1403).Tables[0].Rows);
 
             DataTable report = TankhahCostDAL.SelectReport("'" + fund + "', 'junk'", "", "", "30", "31", 1403, Guid.NewGuid()).Tables[0];
             DataRow row = report.Rows.Cast<DataRow>().Single();
             Assert.Equal(accCode, row["کد حساب"]);
             Assert.Equal(250m, row["مبلغ"]);
+            Assert.Single(TankhahCostDAL.SelectReport("'" + fund + "'", "", "", "4", "39", 1403, Guid.NewGuid()).Tables[0].Rows);
             Assert.Equal(0, TankhahCostDAL.SelectReport("junk", "1403/01/01", "1403/12/29", "", "", 1403, Guid.NewGuid()).Tables[0].Rows.Count);
 
             TankhahCostModel copy = Sheet(fund, "33");
