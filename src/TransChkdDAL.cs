@@ -211,14 +211,14 @@ WHERE (dbo.tblTransChkd.GTransChkdMasterId = @GTransChkdMasterId) AND ISNULL(dbo
         
         /// <summary>
         /// Unlike Insert, zero Guids for bank, cash and source cash are written as they are, not as
-        /// NULL. RowId comes from the cheque model, not from a parameter. The return value is
-        /// always Guid.Empty, so callers cannot use it as a key.
+        /// NULL. RowId comes from the cheque model, not from a parameter. The return value is the
+        /// GTransID that the table assigned to the new row.
         /// </summary>
         public static Guid Insert_WithOut_Update(Guid GChkdID, string TransDate, byte OperKind, string Description, Guid GBankId, Guid GCashId, Guid GSrcCashId, string TransNo, int FinancialYear, string CheckStatus,
             Guid GTransChkdMasterId, JalnovoAccModel.ChkdModel Chkd, Guid GSubDetailID_Par, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
         {
             SqlCommand sqlCommand = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
-            sqlCommand.CommandText = @"INSERT INTO tblTransChkd (TransNo, GChkdID, TransDate, OperKind, Description, GBankId, GSrcCashId, GCashId, GTransChkdMasterId, FinancialYear, CheckStatus, GSubDetailID_Par, RowId) 
+            sqlCommand.CommandText = @"INSERT INTO tblTransChkd (TransNo, GChkdID, TransDate, OperKind, Description, GBankId, GSrcCashId, GCashId, GTransChkdMasterId, FinancialYear, CheckStatus, GSubDetailID_Par, RowId) OUTPUT INSERTED.GTransID
                                   VALUES (@TransNo, @GChkdID, @TransDate, @OperKind, @Description, @GBankId, @GSrcCashId, @GCashId, @GTransChkdMasterId, @FinancialYear, @CheckStatus, @GSubDetailID_Par, @RowId)";
             sqlCommand.Parameters.AddWithValue("@GTransChkdMasterId", GTransChkdMasterId);
             sqlCommand.Parameters.AddWithValue("@GChkdID", GChkdID);
@@ -236,8 +236,7 @@ WHERE (dbo.tblTransChkd.GTransChkdMasterId = @GTransChkdMasterId) AND ISNULL(dbo
                 sqlCommand.Parameters.AddWithValue("@GSubDetailID_Par", DBNull.Value);
             else
                 sqlCommand.Parameters.AddWithValue("@GSubDetailID_Par", GSubDetailID_Par);
-            sqlCommand.ExecuteNonQuery();
-            return Guid.Empty;
+            return new Guid(sqlCommand.ExecuteScalar().ToString());
         }
 
         public static List<JalnovoAccModel.TransChkdModel> SelectAllForTransfer(Guid GTransChkdMasterId, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")

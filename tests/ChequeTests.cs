@@ -668,7 +668,7 @@ namespace CaldaNia.Tests
             Guid gMaster = TransChkdMasterDAL.Insert(new TransChkdMasterModel { TransChkdNo = no, TransDate = "1403/02/01", OperKind = 129, FinancialYear = 1403, Description = "" });
             ChkdModel chkd = ChkdDAL.Select(gChkd);
             chkd.RowId = 1;
-            Assert.Equal(Guid.Empty, TransChkdDAL.Insert_WithOut_Update(gChkd, "1403/02/01", 129, "move", Guid.Empty, gCash, gCash, no, 1403, "x", gMaster, chkd, Guid.Empty));
+            Guid gTrans = TransChkdDAL.Insert_WithOut_Update(gChkd, "1403/02/01", 129, "move", Guid.Empty, gCash, gCash, no, 1403, "x", gMaster, chkd, Guid.Empty);
             Assert.Equal("", ChkdDAL.Select(gChkd).CheckStatus);
             Assert.True(TransChkdDAL.HaveAChangedCashCheque(gDaryaft));
             Assert.False(TransChkdDAL.HaveAChangedCashCheque(Guid.NewGuid()));
@@ -676,6 +676,7 @@ namespace CaldaNia.Tests
             Assert.Equal((int.Parse(no) + 1).ToString().PadLeft(6, '0'), TransChkdDAL.GetNewCodeByKind(129));
 
             TransChkdModel trans = TransChkdDAL.SelectAllByChkdID(gChkd).Single();
+            Assert.Equal(gTrans, trans.GTransID);
             trans.Description = "moved";
             Assert.True(TransChkdDAL.InsertUpdate(trans));
             Assert.Equal("moved", TransChkdDAL.SelectAllByChkdID(gChkd).Single().Description);
