@@ -188,6 +188,7 @@ namespace CaldaNia
             var _HaveValue = false;
             if (_Reader.Read()) _HaveValue = true;
             _Reader.Close();
+            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
             return _HaveValue;
         }
 
@@ -201,20 +202,23 @@ FROM  dbo.tblTransChkd INNER JOIN dbo.tblChkd ON dbo.tblTransChkd.GChkdID = dbo.
 WHERE (dbo.tblTransChkd.GTransChkdMasterId = @GTransChkdMasterId) AND ISNULL(dbo.tblChkd.CheckStatus, '') <> @ChkdStatus";
             sqlCommand.Parameters.AddWithValue("@GTransChkdMasterId", GTransChkdMasterId);
             sqlCommand.Parameters.AddWithValue("@ChkdStatus", ChkdStatus);
-            using (var _Reader = sqlCommand.ExecuteReader())
-            return _Reader.Read();
+            var _Reader = sqlCommand.ExecuteReader();
+            var _HaveValue = _Reader.Read();
+            _Reader.Close();
+            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
+            return _HaveValue;
         }
         
         /// <summary>
         /// Unlike Insert, zero Guids for bank, cash and source cash are written as they are, not as
-        /// NULL. RowId comes from the cheque model, not from a parameter. The return value is
-        /// always Guid.Empty, so callers cannot use it as a key.
+        /// NULL. RowId comes from the cheque model, not from a parameter. The return value is the
+        /// GTransID that the table assigned to the new row.
         /// </summary>
         public static Guid Insert_WithOut_Update(Guid GChkdID, string TransDate, byte OperKind, string Description, Guid GBankId, Guid GCashId, Guid GSrcCashId, string TransNo, int FinancialYear, string CheckStatus,
             Guid GTransChkdMasterId, JalnovoAccModel.ChkdModel Chkd, Guid GSubDetailID_Par, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
         {
             SqlCommand sqlCommand = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
-            sqlCommand.CommandText = @"INSERT INTO tblTransChkd (TransNo, GChkdID, TransDate, OperKind, Description, GBankId, GSrcCashId, GCashId, GTransChkdMasterId, FinancialYear, CheckStatus, GSubDetailID_Par, RowId) 
+            sqlCommand.CommandText = @"INSERT INTO tblTransChkd (TransNo, GChkdID, TransDate, OperKind, Description, GBankId, GSrcCashId, GCashId, GTransChkdMasterId, FinancialYear, CheckStatus, GSubDetailID_Par, RowId) OUTPUT INSERTED.GTransID
                                   VALUES (@TransNo, @GChkdID, @TransDate, @OperKind, @Description, @GBankId, @GSrcCashId, @GCashId, @GTransChkdMasterId, @FinancialYear, @CheckStatus, @GSubDetailID_Par, @RowId)";
             sqlCommand.Parameters.AddWithValue("@GTransChkdMasterId", GTransChkdMasterId);
             sqlCommand.Parameters.AddWithValue("@GChkdID", GChkdID);
@@ -232,8 +236,7 @@ WHERE (dbo.tblTransChkd.GTransChkdMasterId = @GTransChkdMasterId) AND ISNULL(dbo
                 sqlCommand.Parameters.AddWithValue("@GSubDetailID_Par", DBNull.Value);
             else
                 sqlCommand.Parameters.AddWithValue("@GSubDetailID_Par", GSubDetailID_Par);
-            sqlCommand.ExecuteNonQuery();
-            return Guid.Empty;
+            return new Guid(sqlCommand.ExecuteScalar().ToString());
         }
 
         public static List<JalnovoAccModel.TransChkdModel> SelectAllForTransfer(Guid GTransChkdMasterId, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
@@ -250,6 +253,7 @@ WHERE GTransChkdMasterId = @GTransChkdMasterId";
                 Translst.Add(ConvertDataRowToObject(iReader));
             }
             iReader.Close();
+            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
             return Translst;
 
         }
@@ -310,10 +314,9 @@ END";
         public static void InsertInOtherDB(List<JalnovoAccModel.ChkdModel> LstChkd, JalnovoAccModel.TransChkdMasterModel TransChkdMaster, string DestinationSqlConnectionString)
         {
             if (LstChkd.Count == 0 || TransChkdMaster == null) return;
-            // The guard checks the master id rather than each cheque, so once any row for this
-            // master is in the target database, every later row in the list is skipped, including
-            // cheques not yet copied.
-            var sqlText = @"IF NOT EXISTS (SELECT TOP 1 1 FROM tblTransChkd WHERE GTransChkdMasterId = @GTransChkdMasterId)
+            // The guard checks the master id together with the cheque id, so only a cheque already
+            // copied for this master is skipped.
+            var sqlText = @"IF NOT EXISTS (SELECT TOP 1 1 FROM tblTransChkd WHERE GTransChkdMasterId = @GTransChkdMasterId AND GChkdID = @GChkdID)
 BEGIN
     INSERT INTO tblTransChkd(GTransID, TransNo, GChkdID, TransDate, OperKind, Description, GBankId, RowId,
 	    GCashID, GSrcCashId, GTransChkdMasterId, FinancialYear, CheckStatus, GCompanyID, GSubDetailID_Par) VALUES (
@@ -430,6 +433,7 @@ WHERE GTransChkdMasterId <> @GTransChkdMasterId AND OperDate BETWEEN @FromDate A
                 }
             }
             iReader.Close();
+            DorsanexConnectionManager.CloseConnection(sqlCommand.Connection, sqlTran);
             return _lstHChkd;
         }
 
