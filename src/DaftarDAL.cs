@@ -1425,7 +1425,7 @@ DROP TABLE #Sdtl";
                 md.FirstDebitPrice = firstDebit;
                 md.FirstCreditPrice = firstCredit;
                 // PriceKind is only 0 or 1 in this query, so it is read as a byte.
-                md.PriceKind = (int)byte.Parse(reader["PriceKind"].ToString());
+                md.PriceKind = byte.Parse(reader["PriceKind"].ToString());
                 if (reader["CreditCurrencyPrice"] != DBNull.Value)
                     md.CreditCurrencyPrice = decimal.Parse(reader["CreditCurrencyPrice"].ToString());
                 md.CreditPrice = decimal.Parse(reader["Credit"].ToString());

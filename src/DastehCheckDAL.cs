@@ -25,7 +25,7 @@ namespace CaldaNia
             // CreateDate stays a string as stored in the view, with no date parsing.
             dastehcheck.CreateDate = iDataReader["CreateDate"].ToString();
             if (iDataReader["DasteCheckType"] != DBNull.Value)
-                dastehcheck.DasteCheckType = (int)byte.Parse(iDataReader["DasteCheckType"].ToString());
+                dastehcheck.DasteCheckType = byte.Parse(iDataReader["DasteCheckType"].ToString());
             if (iDataReader["CheckType"] != DBNull.Value)
                 dastehcheck.CheckType = byte.Parse(iDataReader["CheckType"].ToString());
             dastehcheck.SerialFrom = long.Parse(iDataReader["SerialFrom"].ToString());

@@ -106,12 +106,12 @@ namespace CaldaNia
             Obj.CrmIndustryTitle = iDataReader["CrmIndustryTitle"].ToString();
             if (iDataReader["CustTypeCode"].ToString() != string.Empty)
                 Obj.CustTypeCode = byte.Parse(iDataReader["CustTypeCode"].ToString());
-            // The view's CreatedBy and LastUpdatedBy go into the _1 properties. The BaseEntity
-            // dates are set through a cast to that base type.
+            // The view's CreatedBy and LastUpdatedBy go into the _1 properties, its dates into the
+            // BaseEntity dates.
             Obj.CreatedBy_1 = iDataReader["CreatedBy"].ToString();
-            ((BaseEntity)Obj).CreatedDate = iDataReader["CreatedDate"].ToString();
+            Obj.CreatedDate = iDataReader["CreatedDate"].ToString();
             Obj.LastUpdatedBy_1 = iDataReader["LastUpdatedBy"].ToString();
-            ((BaseEntity)Obj).LastUpdatedDate = iDataReader["LastUpdatedDate"].ToString();
+            Obj.LastUpdatedDate = iDataReader["LastUpdatedDate"].ToString();
             Obj.uID = iDataReader["uID"].ToString();
             Obj.CampainName = iDataReader["CampainName"].ToString();
             Obj.KnowModeTitle = iDataReader["KnowModeTitle"].ToString();
@@ -958,10 +958,10 @@ END";
                 sqlCmd.Parameters.AddWithValue("@CallWithFax", Customer.CallWithFax);
                 sqlCmd.Parameters.AddWithValue("@CallWithLetter", Customer.CallWithLetter);
                 sqlCmd.Parameters.AddWithValue("@CustTypeCode", Customer.CustTypeCode);
-                sqlCmd.Parameters.AddWithValue("@CreatedBy", ((BaseEntity)Customer).CreatedBy);
-                sqlCmd.Parameters.AddWithValue("@CreatedDate", ((BaseEntity)Customer).CreatedDate);
-                sqlCmd.Parameters.AddWithValue("@LastUpdatedBy", ((BaseEntity)Customer).LastUpdatedBy);
-                sqlCmd.Parameters.AddWithValue("@LastUpdatedDate", ((BaseEntity)Customer).LastUpdatedDate);
+                sqlCmd.Parameters.AddWithValue("@CreatedBy", Customer.CreatedBy);
+                sqlCmd.Parameters.AddWithValue("@CreatedDate", Customer.CreatedDate);
+                sqlCmd.Parameters.AddWithValue("@LastUpdatedBy", Customer.LastUpdatedBy);
+                sqlCmd.Parameters.AddWithValue("@LastUpdatedDate", Customer.LastUpdatedDate);
                 sqlCmd.Parameters.AddWithValue("@uID", Customer.uID);
                 // Guids go over unchanged here, so an empty Guid is written as the all-zero value
                 // rather than NULL, unlike in Insert and Update.
@@ -972,7 +972,7 @@ END";
                 sqlCmd.Parameters.AddWithValue("@GCityID", Customer.GCityID);
                 sqlCmd.Parameters.AddWithValue("@GSubDetailID", Customer.GSubDetailID);
                 sqlCmd.Parameters.AddWithValue("@GCustomerID", Customer.GCustomerID);
-                sqlCmd.Parameters.AddWithValue("@GCompanyID", ((BaseEntity)Customer).GCompanyID);
+                sqlCmd.Parameters.AddWithValue("@GCompanyID", Customer.GCompanyID);
                 sqlCmd.Parameters.AddWithValue("@NationalID", Customer.NationalID);
                 sqlCmd.Parameters.AddWithValue("@GEshterakTypeID", Customer.GEshterakTypeID);
                 sqlCmd.Parameters.AddWithValue("@PreName", Customer.PreName);
@@ -1160,14 +1160,14 @@ END";
             else sqlCmd.Parameters.AddWithValue("@GCrmIndustryID", Customer.GCrmIndustryID);
             sqlCmd.Parameters.AddWithValue("@CustTypeCode", Customer.CustTypeCode);
             sqlCmd.Parameters.AddWithValue("@CreatedBy", Customer.CreatedBy_1);
-            sqlCmd.Parameters.AddWithValue("@CreatedDate", ((BaseEntity)Customer).CreatedDate);
+            sqlCmd.Parameters.AddWithValue("@CreatedDate", Customer.CreatedDate);
             sqlCmd.Parameters.AddWithValue("@LastUpdatedBy", Customer.LastUpdatedBy_1);
-            sqlCmd.Parameters.AddWithValue("@LastUpdatedDate", ((BaseEntity)Customer).LastUpdatedDate);
+            sqlCmd.Parameters.AddWithValue("@LastUpdatedDate", Customer.LastUpdatedDate);
             sqlCmd.Parameters.AddWithValue("@GKnowModeID", Customer.GKnowModeID);
             sqlCmd.Parameters.AddWithValue("@GCampainID", Customer.GCampainID);
             sqlCmd.Parameters.AddWithValue("@uID", Customer.uID);
             sqlCmd.Parameters.AddWithValue("@NationalID", Customer.NationalID);
-            sqlCmd.Parameters.AddWithValue("@GCompanyID", ((BaseEntity)Customer).GCompanyID);
+            sqlCmd.Parameters.AddWithValue("@GCompanyID", Customer.GCompanyID);
             if (Customer.GEshterakTypeID == new Guid()) sqlCmd.Parameters.AddWithValue("@GEshterakTypeID", DBNull.Value);
             else sqlCmd.Parameters.AddWithValue("@GEshterakTypeID", Customer.GEshterakTypeID);
             if (Customer.GRouteID == new Guid()) sqlCmd.Parameters.AddWithValue("@GRouteID", DBNull.Value);
