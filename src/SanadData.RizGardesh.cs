@@ -34,7 +34,7 @@ INSERT INTO #SubDetail (GSubDetailID, SubDetailCode, SubDetailName, GDetailID) S
             // The second form reads sub-details through a join on the detail groups rather than
             // from SubDetailGroup. Both forms must keep the same four columns in the same order,
             // because the INSERT lists them by name and position.
-            if (AHelper.SystemType != 0)
+            if (AHelper.SystemType != Aplus.Kharid)
                 Query = @"DECLARE @NG uniqueidentifier = '00000000-0000-0000-0000-000000000000'
 SELECT GSubDetailID, SubDetailCode, SubDetailName, GDetailID INTO #SubDetail FROM dbo.SubDetailGroup(@GuCode) WHERE 1 = 2
 INSERT INTO #SubDetail (GSubDetailID, SubDetailCode, SubDetailName, GDetailID) VALUES (@NG, '', '', @NG)
