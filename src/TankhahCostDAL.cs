@@ -473,37 +473,35 @@ END
 --    WHERE [GTankhahCostID] = @GTankhahCostID
 --END";
 
-            var SourceconnString = DestinationSqlConnectionString;
             // This connection is opened and closed here and is not part of any transaction the
             // caller holds.
-            var sourceConnection = new SqlConnection(SourceconnString);
-            var Sox = sourceConnection.CreateCommand();
-            Sox = sourceConnection.CreateCommand();
-            Sox.CommandText = sqlCommand;
-            sourceConnection.Open();
+            var destinationConnection = new SqlConnection(DestinationSqlConnectionString);
+            var destinationCommand = destinationConnection.CreateCommand();
+            destinationCommand.CommandText = sqlCommand;
+            destinationConnection.Open();
             // SQL Server matches parameter names case-insensitively, so "@gCompanyID" binds to
             // @GCompanyID in the text.
-            Sox.Parameters.AddWithValue("@GTankhahCostID", TankhahCost.GTankhahCostID);
-            Sox.Parameters.AddWithValue("@GTankhahID", TankhahCost.GTankhahID);
-            Sox.Parameters.AddWithValue("@TankhahDesc", TankhahCost.TankhahDesc);
-            Sox.Parameters.AddWithValue("@IsLegal", TankhahCost.IsLegal);
-            Sox.Parameters.AddWithValue("@IsDetail", TankhahCost.IsDetail);
-            Sox.Parameters.AddWithValue("@FromDate", TankhahCost.FromDate);
-            Sox.Parameters.AddWithValue("@ToDate", TankhahCost.ToDate);
-            Sox.Parameters.AddWithValue("@CreateDate", TankhahCost.CreateDate);
-            Sox.Parameters.AddWithValue("@Atf", TankhahCost.Atf);
-            Sox.Parameters.AddWithValue("@CreatedBy", TankhahCost.CreatedBy);
-            Sox.Parameters.AddWithValue("@CreatedDate", TankhahCost.CreatedDate);
-            Sox.Parameters.AddWithValue("@LastUpdatedBy", TankhahCost.LastUpdatedBy);
-            Sox.Parameters.AddWithValue("@LastUpdatedDate", TankhahCost.LastUpdatedDate);
-            Sox.Parameters.AddWithValue("@OkBy", TankhahCost.OkBy);
-            Sox.Parameters.AddWithValue("@OkDate", TankhahCost.OkDate);
-            Sox.Parameters.AddWithValue("@FinancialYear", TankhahCost.FinancialYear);
-            Sox.Parameters.AddWithValue("@TankhahCostNo", TankhahCost.TankhahCostNo);
-            Sox.Parameters.AddWithValue("@GSanadId", TankhahCost.GSanadId);
-            Sox.Parameters.AddWithValue("@gCompanyID", TankhahCost.GCompanyID);
-                Sox.ExecuteNonQuery();
-            sourceConnection.Close();
+            destinationCommand.Parameters.AddWithValue("@GTankhahCostID", TankhahCost.GTankhahCostID);
+            destinationCommand.Parameters.AddWithValue("@GTankhahID", TankhahCost.GTankhahID);
+            destinationCommand.Parameters.AddWithValue("@TankhahDesc", TankhahCost.TankhahDesc);
+            destinationCommand.Parameters.AddWithValue("@IsLegal", TankhahCost.IsLegal);
+            destinationCommand.Parameters.AddWithValue("@IsDetail", TankhahCost.IsDetail);
+            destinationCommand.Parameters.AddWithValue("@FromDate", TankhahCost.FromDate);
+            destinationCommand.Parameters.AddWithValue("@ToDate", TankhahCost.ToDate);
+            destinationCommand.Parameters.AddWithValue("@CreateDate", TankhahCost.CreateDate);
+            destinationCommand.Parameters.AddWithValue("@Atf", TankhahCost.Atf);
+            destinationCommand.Parameters.AddWithValue("@CreatedBy", TankhahCost.CreatedBy);
+            destinationCommand.Parameters.AddWithValue("@CreatedDate", TankhahCost.CreatedDate);
+            destinationCommand.Parameters.AddWithValue("@LastUpdatedBy", TankhahCost.LastUpdatedBy);
+            destinationCommand.Parameters.AddWithValue("@LastUpdatedDate", TankhahCost.LastUpdatedDate);
+            destinationCommand.Parameters.AddWithValue("@OkBy", TankhahCost.OkBy);
+            destinationCommand.Parameters.AddWithValue("@OkDate", TankhahCost.OkDate);
+            destinationCommand.Parameters.AddWithValue("@FinancialYear", TankhahCost.FinancialYear);
+            destinationCommand.Parameters.AddWithValue("@TankhahCostNo", TankhahCost.TankhahCostNo);
+            destinationCommand.Parameters.AddWithValue("@GSanadId", TankhahCost.GSanadId);
+            destinationCommand.Parameters.AddWithValue("@gCompanyID", TankhahCost.GCompanyID);
+                destinationCommand.ExecuteNonQuery();
+            destinationConnection.Close();
         }
     }
 }
