@@ -864,7 +864,6 @@ namespace CaldaNia
             // insert commits on its own, apart from any caller transaction.
             SqlConnection cn = new SqlConnection(DestinationSqlConnectionString);
             SqlCommand cmd = cn.CreateCommand();
-            cmd = cn.CreateCommand();
             cmd.CommandText = cmdStr;
             cn.Open();
 

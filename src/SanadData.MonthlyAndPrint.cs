@@ -355,9 +355,7 @@ ORDER BY AccCode";
             List<SanadModel> list = new List<SanadModel>();
             while (dr.Read())
             {
-                // The new instance is replaced straight away by the converted row.
-                SanadModel sanadView = new SanadModel();
-                sanadView = ConvertDataRowToObject(dr);
+                SanadModel sanadView = ConvertDataRowToObject(dr);
                 list.Add(sanadView);
             }
             dr.Close();

@@ -206,7 +206,7 @@ namespace CaldaNia
             // surrounding spaces stay part of it.
             cmd.Parameters.AddWithValue("@FromSanadNo", fromSanadNo.Trim());
             cmd.Parameters.AddWithValue("@ToSanadNo", toSanadNo);
-            int i = cmd.ExecuteNonQuery();
+            cmd.ExecuteNonQuery();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
         }
 
@@ -219,7 +219,7 @@ namespace CaldaNia
             cmd.Parameters.AddWithValue("@FromSanadNo", fromSanadNo.Trim());
             cmd.Parameters.AddWithValue("@ToSanadNo", toSanadNo);
             cmd.Parameters.AddWithValue("@SanadDate", SanadDate);
-            int i = cmd.ExecuteNonQuery();
+            cmd.ExecuteNonQuery();
             DorsanexConnectionManager.CloseConnection(cmd.Connection, sqlTran);
         }
 

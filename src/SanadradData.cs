@@ -417,10 +417,9 @@ ORDER BY FinancialYear";
             List<SanadradModel> items = new List<SanadradModel>();
             while (iDataReader.Read())
             {
-                SanadradModel sanadradModel = new SanadradModel();
                 // The full mapping is reused and SanadNo is added, so the view must also return
                 // SanadNo.
-                sanadradModel = ConvertDataRowToObject(iDataReader);
+                SanadradModel sanadradModel = ConvertDataRowToObject(iDataReader);
                 sanadradModel.SanadNo = iDataReader["SanadNo"].ToString();
                 items.Add(sanadradModel);
             }
@@ -1121,7 +1120,7 @@ WHERE FinancialYear = @FinancialYear AND tblSanad.Status < 9 AND
             cmd.Parameters.AddWithValue("@GSrcID", GSrcID);
             cmd.Parameters.AddWithValue("@GDestID", GDestID);
             cmd.Parameters.AddWithValue("@FinancialYear", FinancialYear);
-            object result = cmd.ExecuteNonQuery();
+            cmd.ExecuteNonQuery();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
         }
 

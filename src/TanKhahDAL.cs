@@ -233,7 +233,6 @@ END
             // so this write commits on its own.
             SqlConnection sqlcon = new SqlConnection(DestinationSqlConnectionString);
             SqlCommand sqlcmd = sqlcon.CreateCommand();
-            sqlcmd = sqlcon.CreateCommand();
             sqlcmd.CommandText = strQuerry;
             sqlcon.Open();
             // The parameter names differ only in letter case from those in the query text, which

@@ -482,7 +482,6 @@ END
             // so a rollback on the caller's side does not undo this insert.
             SqlConnection SqlConnection = new SqlConnection(DestinationSqlConnectionString);
             SqlCommand SqlCommand = SqlConnection.CreateCommand();
-            SqlCommand = SqlConnection.CreateCommand();
             SqlCommand.CommandText = sqlCommand;
             SqlConnection.Open();
 
