@@ -85,12 +85,12 @@ namespace CaldaNia
             objSqlCommand.CommandText = "SELECT TOP 1 1 FROM tblCheckDetail WHERE CheckSerial = @CheckSerial";
             objSqlCommand.Parameters.AddWithValue("@CheckSerial", CheckSerial);
             var chk = objSqlCommand.ExecuteScalar();
-            bool flag = false;
+            bool isDuplicate = false;
             if (chk != null && chk.ToString() == "1")
-                flag = true;
+                isDuplicate = true;
 
             DorsanexConnectionManager.CloseConnection(objSqlCommand.Connection, sqlTran);
-            return flag;
+            return isDuplicate;
         }
 
         public static Guid Insert(Guid GcheckId, long checkSerial, Guid GaccountId, string checkDate, double checkPrice, string checkFor, string checkSubject,

@@ -106,9 +106,9 @@ namespace CaldaNia
             cmd.Parameters.AddWithValue("@f_bime", f_bime);
             cmd.Parameters.AddWithValue("@f_nonbime", f_nonbime);
             cmd.Parameters.AddWithValue("@moafiat", moafiat);
-            int num = Convert.ToInt32(cmd.ExecuteScalar());
+            int result = Convert.ToInt32(cmd.ExecuteScalar());
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
-            return num;
+            return result;
         }
 
         /// <summary>

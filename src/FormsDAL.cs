@@ -56,9 +56,9 @@ namespace CaldaNia
             cmd.Parameters.AddWithValue("@FirstNo", FirstNo);
             cmd.Parameters.AddWithValue("@ResetCounter", ResetCounter);
             cmd.Parameters.AddWithValue("@OperKind", OperKind);
-            int num = Convert.ToInt32(cmd.ExecuteScalar());
+            int result = Convert.ToInt32(cmd.ExecuteScalar());
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
-            return num;
+            return result;
         }
 
         /// <summary>

@@ -111,9 +111,9 @@ namespace CaldaNia
             cmd.CommandText = "usp_FormsToTblCodingSelectByAccIDTop";
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.AddWithValue("@GAccID", GaccID);
-            object obj2 = cmd.ExecuteScalar();
+            object result = cmd.ExecuteScalar();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
-            return obj2;
+            return result;
         }
 
         /// <summary>
@@ -125,9 +125,9 @@ namespace CaldaNia
             cmd.CommandText = "usp_FormsToTblCodingSelectByFormsIDTop";
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.AddWithValue("@FormsID", formsID);
-            object obj2 = cmd.ExecuteScalar();
+            object result = cmd.ExecuteScalar();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);
-            return obj2;
+            return result;
         }
 
         public static List<FormsToTblCodingModel> SelectAll(SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
