@@ -2,10 +2,7 @@ using JalnovoAccModel;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
-using System.Data.SqlClient;
-using System.Collections.Generic;
 using System.Data;
-using JalnovoAccModel;
 
 namespace CaldaNia
 {
