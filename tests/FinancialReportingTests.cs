@@ -593,7 +593,7 @@ namespace CaldaNia.Tests
 
             Assert.Equal(2, FinancialReportingDisclosureDAL.SelectNoteTrace(cashNote, 2).Count);
             List<FinancialDisclosureTraceModel> cashTrace = FinancialReportingDisclosureDAL.SelectNoteScheduleTrace(cashNote, y.Cash, 10);
-            Assert.Equal(new[] { 1, 1, 2 }, cashTrace.Select(t => (int)t.PeriodRoleCode));
+            Assert.Equal(new[] { 1, 1, 2 }, cashTrace.Select(t => t.PeriodRoleCode));
 
             FinancialDisclosureTracePageModel page = FinancialReportingDisclosureDAL.SelectNoteTracePage(cashNote, null, 0, 2, 3);
             Assert.Equal(4, page.AllRows);

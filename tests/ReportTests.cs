@@ -470,7 +470,7 @@ namespace CaldaNia.Tests
             Assert.True(EndYearDAL.HaveSanadForCloseAccount(year));
             Assert.False(EndYearDAL.SanadHaventAlign(year));
 
-            Guid b = Sanad(year, "1403/05/01", Line(temp.Moin, 0, 100), Line(perm.Moin, 70, 0));
+            Sanad(year, "1403/05/01", Line(temp.Moin, 0, 100), Line(perm.Moin, 70, 0));
             Assert.True(EndYearDAL.SanadHaveTemp(year));
             Assert.False(EndYearDAL.SanadHaveTemp(year, "1403/04/31"));
             Assert.True(EndYearDAL.SanadHaventAlign(year));
