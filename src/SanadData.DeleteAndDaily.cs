@@ -286,16 +286,16 @@ ORDER BY SanadDate, SanadNo";
             }
 
 
-            SqlCommand command = DpaConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
-            command.CommandText = qry;
-            command.Parameters.AddWithValue("@FinancialYear", year);
-            IDataReader dataRowReader = command.ExecuteReader();
-            List<DailySanadModel> lst = new List<DailySanadModel>();
             // The "0" prefix lets an empty FirstDailySanadNo parse as 0. Any result of 0 restarts
             // the count at 1.
             int SanadNo = int.Parse("0" + FirstDailySanadNo);
             if (SanadNo == 0)
                 SanadNo = 1;
+            SqlCommand command = DpaConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
+            command.CommandText = qry;
+            command.Parameters.AddWithValue("@FinancialYear", year);
+            IDataReader dataRowReader = command.ExecuteReader();
+            List<DailySanadModel> lst = new List<DailySanadModel>();
             while (dataRowReader.Read())
             {
                 DailySanadModel mdl = new DailySanadModel();
@@ -350,16 +350,16 @@ FROM (
 	) AS SndDaily
 ORDER BY SanadDate, OperKind";
 
-            SqlCommand command = DpaConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
-            command.CommandText = qry;
-            command.Parameters.AddWithValue("@FinancialYear", year);
-            IDataReader dataRowReader = command.ExecuteReader();
-            List<DailySanadModel> lst = new List<DailySanadModel>();
             // The start number is handled the same way as in SelectAllDailySanad, but padded to
             // four digits: "7" gives 0007.
             int SanadNo = int.Parse("0" + FirstDailySanadNo);
             if (SanadNo == 0)
                 SanadNo = 1;
+            SqlCommand command = DpaConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
+            command.CommandText = qry;
+            command.Parameters.AddWithValue("@FinancialYear", year);
+            IDataReader dataRowReader = command.ExecuteReader();
+            List<DailySanadModel> lst = new List<DailySanadModel>();
             while (dataRowReader.Read())
             {
                 DailySanadModel mdl = new DailySanadModel();

@@ -107,8 +107,8 @@ ORDER BY tblCoding_1.AccCode";
 FROM         dbo.tblCoding INNER JOIN
         dbo.tblSanadrad ON dbo.tblCoding.GAccID = dbo.tblSanadrad.GAccID INNER JOIN
         dbo.tblSanad ON dbo.tblSanadrad.GSanadID = dbo.tblSanad.GSanadID LEFT OUTER JOIN
-        #Sdtl AS Sdtl ON dbo.tblSanadrad.GSubDetailID = Sdtl.GSubDetailID LEFT OUTER JOIN
-        #Sdtl AS Sdtl_2 ON dbo.tblSanadrad.GSubDetailID = Sdtl_2.GSubDetailID LEFT OUTER JOIN
+        #Sdtl AS Sdtl ON dbo.tblSanadrad.GSubDetailID6 = Sdtl.GSubDetailID LEFT OUTER JOIN
+        #Sdtl AS Sdtl_2 ON dbo.tblSanadrad.GSubDetailID5 = Sdtl_2.GSubDetailID LEFT OUTER JOIN
         #Sdtl AS Sdtl_1 ON dbo.tblSanadrad.GSubDetailID = Sdtl_1.GSubDetailID
 Where Substring(dbo.tblSanad.SanadDate,6,2) = @SanadDate And dbo.tblSanadrad.Debit > 0 
         AND tblSanad.FinancialYear = @FinancialYear AND tblSanad.Status <> 9 " + sTypeStr + @"
@@ -161,8 +161,8 @@ Order By AccCode";
         dbo.tblSanadrad.GSubDetailID6, Sdtl.SubDetailCode AS SubDetailCode6, Sdtl.SubDetailName AS SubDetailName6
 FROM    dbo.tblCoding INNER JOIN dbo.tblSanadrad ON dbo.tblCoding.GAccID = dbo.tblSanadrad.GAccID INNER JOIN
         dbo.tblSanad ON dbo.tblSanadrad.GSanadID = dbo.tblSanad.GSanadID LEFT OUTER JOIN
-        #Sdtl AS Sdtl ON dbo.tblSanadrad.GSubDetailID = Sdtl.GSubDetailID LEFT OUTER JOIN
-        #Sdtl AS Sdtl_2 ON dbo.tblSanadrad.GSubDetailID = Sdtl_2.GSubDetailID LEFT OUTER JOIN
+        #Sdtl AS Sdtl ON dbo.tblSanadrad.GSubDetailID6 = Sdtl.GSubDetailID LEFT OUTER JOIN
+        #Sdtl AS Sdtl_2 ON dbo.tblSanadrad.GSubDetailID5 = Sdtl_2.GSubDetailID LEFT OUTER JOIN
         #Sdtl AS Sdtl_1 ON dbo.tblSanadrad.GSubDetailID = Sdtl_1.GSubDetailID
 WHERE Substring(dbo.tblSanad.SanadDate,6,2) = @SanadDate And dbo.tblSanadrad.Credit > 0 
         AND tblSanad.FinancialYear = @FinancialYear AND tblSanad.Status <> 9 " + sTypeStr + @"

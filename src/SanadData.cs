@@ -445,6 +445,19 @@ ORDER BY CAST(SanadNo AS BIGINT) DESC";
         {
             if (string.IsNullOrWhiteSpace(sort) || !Regex.IsMatch(sort, @"^\s*[\w\[\]\.]+(\s+(ASC|DESC))?(\s*,\s*[\w\[\]\.]+(\s+(ASC|DESC))?)*\s*$", RegexOptions.IgnoreCase))
                 sort = "SanadID ASC";
+            // The filter is a list of conditions "AND column operator value" within the year; each
+            // value goes to the server as a parameter, never as SQL text.
+            Match conditions = Regex.Match(filter ?? "", @"^(\s*AND\s+(?<column>[\w\[\]\.]+)\s*(?<compare><>|!=|<=|>=|=|<|>|LIKE)\s*(?<value>N?'(?:[^']|'')*'|-?\d+(?:\.\d+)?))*\s*$", RegexOptions.IgnoreCase);
+            if (!conditions.Success)
+                throw new ArgumentException("The filter is not a list of conditions of the form AND column = value.", "filter");
+            filter = "";
+            List<object> filterValues = new List<object>();
+            for (int i = 0; i < conditions.Groups["value"].Captures.Count; i++)
+            {
+                string value = conditions.Groups["value"].Captures[i].Value;
+                filter += " AND " + conditions.Groups["column"].Captures[i].Value + " " + conditions.Groups["compare"].Captures[i].Value + " @Filter" + i;
+                filterValues.Add(value.EndsWith("'") ? value.Substring(value.IndexOf('\'') + 1, value.Length - value.IndexOf('\'') - 2).Replace("''", "'") : (object)decimal.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
+            }
 
             string selectString = @"WITH OrderedOrders AS  
 (  
@@ -458,6 +471,8 @@ WHERE RowNumber  BETWEEN @start AND @end";
             command.Parameters.AddWithValue("@FinancialYear", year);
             command.Parameters.AddWithValue("@start", start);
             command.Parameters.AddWithValue("@end", start + limit);
+            for (int i = 0; i < filterValues.Count; i++)
+                command.Parameters.AddWithValue("@Filter" + i, filterValues[i]);
 
             System.Data.IDataReader iDataReader = command.ExecuteReader();
             List<SanadModel> sanadList = new List<SanadModel>();

@@ -406,6 +406,15 @@ namespace CaldaNia.Tests
             Assert.Equal(new[] { ("1403/01/01", y.Open, "007"), ("1403/02/10", Guid.Empty, "008"), ("1403/03/05", Guid.Empty, "009"), ("1403/12/29", y.CloseTemp, "010"), ("1403/12/29", y.CloseYear, "011") },
                 daily.Select(d => (d.SanadDate, d.GSanadID, d.SanadNo)));
             Assert.Equal(4, SanadData.SelectAllDailySanad(y.Year, "", true).Count);
+            // A start number that is not a number fails before the caller's connection is used.
+            using (SqlConnection connection = DpaConnectionManager.GetConnection())
+            {
+                SqlTransaction transaction = connection.BeginTransaction();
+                Assert.Throws<FormatException>(() => SanadData.SelectAllDailySanad(y.Year, "x", false, connection, transaction));
+                Assert.Throws<FormatException>(() => SanadData.SelectAllDailySanadType(y.Year, "x", connection, transaction));
+                Assert.Equal(5, SanadData.SelectAllDailySanad(y.Year, "7", false, connection, transaction).Count);
+                transaction.Rollback();
+            }
 
 
             // The ordinary vouchers of a day, and its lines summed per account.
@@ -440,11 +449,16 @@ namespace CaldaNia.Tests
             Assert.Equal(100m, kol.Single(l => l.GAccID == y.Cash.Kol && l.Debit > 0).Debit);
             Assert.Equal(40m, kol.Single(l => l.GAccID == y.Cash.Kol && l.Credit > 0).Credit);
             // Month 2 by account and detail account: one debit and one credit row per account.
-            Guid tafzil = NewSubDetail(Code());
-            StandInFixture.Execute("UPDATE tblSanadrad SET GSubDetailID = @T WHERE GSanadID = @A AND GAccID = @M", ("@T", tafzil), ("@A", y.A), ("@M", y.Cash.Moin));
-            List<MonthlySanadradModel> moin = SanadData.SelectMonthlySanadrad(0, "02", "2", y.Year, Guid.Empty);
+            string code = Code(), code5 = Code(), code6 = Code();
+            Guid tafzil = NewSubDetail(code);
+            StandInFixture.Execute("UPDATE tblSanadrad SET GSubDetailID = @T, GSubDetailID5 = @T5 WHERE GSanadID = @A AND GAccID = @M", ("@T", tafzil), ("@T5", NewSubDetail(code5)), ("@A", y.A), ("@M", y.Cash.Moin));
+            StandInFixture.Execute("UPDATE tblSanadrad SET GSubDetailID6 = @T6 WHERE GSanadID = @B AND GAccID = @M", ("@T6", NewSubDetail(code6)), ("@B", y.B), ("@M", y.Cash.Moin));
+            List<MonthlySanadradModel> moin = SanadData.SelectMonthlySanadrad(0, "02", "2", y.Year, NewAdmin());
             Assert.Equal(4, moin.Count);
             Assert.Equal((100m, tafzil), moin.Where(l => l.GAccID == y.Cash.Moin && l.Debit > 0).Select(l => (l.Debit, l.GSubDetailID)).Single());
+            // Each detail level is named from its own detail ledger.
+            Assert.Equal((code, code5), moin.Where(l => l.GAccID == y.Cash.Moin && l.Debit > 0).Select(l => (l.SubDetailCode, l.SubDetailCode5)).Single());
+            Assert.Equal(("", code6), moin.Where(l => l.GAccID == y.Cash.Moin && l.Credit > 0).Select(l => (l.SubDetailCode, l.SubDetailCode6)).Single());
             Assert.Equal(new[] { ("1403/01/01", 1), ("1403/02/10", 2), ("1403/03/05", 1), ("1403/12/29", 2) },
                 SanadData.SelectByDate(y.Year).OrderBy(s => s.SanadDate).Select(s => (s.SanadDate, s.Count)));
         }
@@ -579,6 +593,8 @@ namespace CaldaNia.Tests
             List<SanadModel> page = SanadData.SelectAllWithFilterForWeb(y.Year, 2, 1, out count, "SanadNo DESC");
             Assert.Equal(6, count);
             Assert.Equal(new[] { "000005", "000004" }, page.Select(s => s.SanadNo));
+            Assert.Equal(2, SanadData.SelectAllWithFilterForWeb(y.Year, 0, 10, out count, "SanadNo", " AND SanadID > 0 AND SanadNo <= N'000002'").Count);
+            Assert.Equal(2, count);
             Assert.Equal(1, SanadData.SelectVersionInfo(ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString));
 
             // A summary dated apart from its voucher loses its links and, with no voucher of its own, its header.
