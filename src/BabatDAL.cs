@@ -128,7 +128,7 @@ namespace CaldaNia
         public static void DeleteByGBabatID(Guid GBabatID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null)
         {
             SqlCommand cmd = DpaConnectionManager.ConfigureCommand(sqlcon, sqlTran);
-            cmd.CommandText = "DELETE FROM BabatGroup WHERE GBabatGroupID = @GBabatGroupID";
+            cmd.CommandText = "DELETE FROM Babat WHERE GBabatGroupID = @GBabatGroupID";
             cmd.Parameters.AddWithValue("@GBabatGroupID", GBabatID);
             cmd.ExecuteNonQuery();
             DpaConnectionManager.CloseConnection(cmd.Connection, sqlTran);

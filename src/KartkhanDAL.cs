@@ -233,8 +233,8 @@ WHERE GKartKhanID = @GKartKhanID ";
             // ISNULL(x, newid()) replaces each null with a fresh Guid, so a null on either side
             // never counts as equal. Only non-null values can match. The first test leaves out the
             // row being checked.
-            command.CommandText = @"SELECT TOP 1 1 FROM Kartkhan WHERE GKartkhanId <> ISNULL(@GKartkhanId, newid()) AND ISNULL(GAccDarId, newid()) = ISNULL(@GAccId, newid()) AND ISNULL(GDarTafzilID, newid())
-                                = ISNULL(@GTafzilID, newid()) AND ISNULL(GDarTafzilID5, newid()) = ISNULL(@GTafzilID5, newid()) AND ISNULL(GDarTafzilID6, newid()) = ISNULL(@GTafzilID6, newid())";
+            command.CommandText = @"SELECT TOP 1 1 FROM DefineKartKhan WHERE GKartkhanId <> ISNULL(@GKartkhanId, newid()) AND ISNULL(GAccID, newid()) = ISNULL(@GAccId, newid()) AND ISNULL(GTafzilID, newid())
+                                = ISNULL(@GTafzilID, newid()) AND ISNULL(GTafzilID5, newid()) = ISNULL(@GTafzilID5, newid()) AND ISNULL(GTafzilID6, newid()) = ISNULL(@GTafzilID6, newid())";
 
             command.Parameters.AddWithValue("@GKartkhanId", mdl.GKartkhanID);
             command.Parameters.AddWithValue("@GAccId", mdl.GAccID);

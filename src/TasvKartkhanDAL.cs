@@ -24,9 +24,7 @@ namespace CaldaNia
             TasvKartkhan.TerminalNo = (iDataReader["TerminalNo"]).ToString();
             TasvKartkhan.KartkhanName = (iDataReader["KartkhanName"]).ToString();
             TasvKartkhan.TasvNo = (iDataReader["TasvNo"]).ToString();
-            // AtfNo is filled from the TasvNo column, so after reading both properties hold the
-            // same value.
-            TasvKartkhan.AtfNo = (iDataReader["TasvNo"]).ToString();
+            TasvKartkhan.AtfNo = (iDataReader["AtfNo"]).ToString();
             TasvKartkhan.TasvDate = (iDataReader["TasvDate"]).ToString();
             if (iDataReader["TasvPrice"] != DBNull.Value)
                 TasvKartkhan.TasvPrice = decimal.Parse(iDataReader["TasvPrice"].ToString());

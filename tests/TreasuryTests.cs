@@ -641,7 +641,7 @@ INSERT INTO tblSanad (GSanadID, SanadNo) VALUES (@Sanad, 88)", ("@Parent", paren
             Guid second = TasvKartkhanDAL.Upsert(new TasvKartkhanModel { GKartkhanID = terminal.GKartkhanID, TasvDate = "1403/04/05", TasvDescription = "", AtfNo = "42", FinancialYear = year, TasvNo = "", TasvCreatedDate = "", TasvUpdatedDate = "" });
 
             TasvKartkhanModel stored = TasvKartkhanDAL.Select(tasv.GTasvID);
-            Assert.Equal("1", stored.TasvNo);
+            Assert.Equal(("1", "41"), (stored.TasvNo, stored.AtfNo));
             Assert.Equal("Settler", stored.TasvCreatedByName);
             Assert.Equal(terminal.TerminalNo, stored.TerminalNo);
             Assert.True(TasvKartkhanDAL.HasGardesh(terminal.GKartkhanID));
@@ -919,8 +919,11 @@ INSERT INTO tblSalary (GEmpID, sYear, sMonth, sTotalPrice, sSumKosor, sKarfarIns
 
             BabatDAL.Delete(reason.GBabatID);
             Assert.Null(BabatDAL.Select(reason.GBabatID));
+            // The reasons of a group are removed together; the group stays.
+            Guid another = BabatDAL.Insert(Reason(group, "0090012", user));
             BabatDAL.DeleteByGBabatID(group);
-            Assert.Null(BabatGroupDAL.Select(group));
+            Assert.Null(BabatDAL.Select(another));
+            Assert.NotNull(BabatGroupDAL.Select(group));
         }
 
         [Fact]

@@ -165,12 +165,6 @@ FROM DefineKartKhan AS K
     LEFT OUTER JOIN tblSubDetailGroup AS S6 ON K.GTafzilID6 = S6.GSubDetailID
     LEFT OUTER JOIN tblAccountNo AS Acn ON K.GAccountID = Acn.GAccountId
 GO
--- KartkhanDAL.DuplicateCode: the card readers under the names of a receiving (Dar) account and its
--- detail ledgers, as Cash names them.
-CREATE VIEW Kartkhan AS
-SELECT GKartkhanID, GAccID AS GAccDarId, GTafzilID AS GDarTafzilID, GTafzilID5 AS GDarTafzilID5, GTafzilID6 AS GDarTafzilID6
-FROM DefineKartKhan
-GO
 -- TasvKartkhanDAL: a settlement with its card reader, its users' names and its voucher's number.
 CREATE VIEW View_TasvKartkhan AS
 SELECT T.GTasvID, T.GKartkhanID, K.TerminalNo, K.KartkhanName, T.TasvNo, T.AtfNo, T.TasvDate, T.TasvDescription, T.TasvPrice,
