@@ -60,14 +60,15 @@ namespace CaldaNia
         }
 
         /// <summary>
-        /// Returns the first row of usp_ContantusSelect, or null if there is none. The ContactUs
-        /// argument is not passed to the procedure.
+        /// Returns the contact request whose GContactusID the argument holds, or null if there is
+        /// none.
         /// </summary>
         public static ContactUsModel Select(ContactUsModel ContactUs, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
         {
             SqlCommand cmd = DpaConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
             cmd.CommandText = "usp_ContantusSelect";
             cmd.CommandType = CommandType.StoredProcedure;
+            cmd.Parameters.AddWithValue("@GContactusID", ContactUs.GContactusID);
 
             IDataReader iDataReader = cmd.ExecuteReader();
             ContactUsModel item = null;

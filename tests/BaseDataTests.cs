@@ -153,7 +153,10 @@ namespace CaldaNia.Tests
             };
             Guid id = ContactUsDAL.Insert(contact);
             Assert.NotEqual(Guid.Empty, id);
-            Assert.Equal(id, ContactUsDAL.Select(contact).GContactusID);
+            contact.RegisterDate = "9999/12/30";
+            ContactUsDAL.Insert(contact);
+            contact.GContactusID = id;
+            Assert.Equal(("9999/12/29", id), (ContactUsDAL.Select(contact).RegisterDate, ContactUsDAL.Select(contact).GContactusID));
             Assert.Contains(ContactUsDAL.SelectAll(), c => c.CompanyName == company);
         }
 

@@ -249,9 +249,10 @@ BEGIN
 END
 GO
 CREATE PROCEDURE usp_ContantusSelect
+    @GContactusID uniqueidentifier
 AS
 BEGIN
-    SELECT * FROM ContactUs ORDER BY RegisterDate DESC
+    SELECT * FROM ContactUs WHERE GContactusID = @GContactusID
 END
 GO
 
