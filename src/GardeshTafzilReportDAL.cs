@@ -352,7 +352,7 @@ AND ";
             if (FromSanadNo.Trim() != string.Empty)
             {
                 query +=
-@" (tblSanad.SanadNo BETWEEN @FromSanadNo AND @ToSanadNo)";
+@" tblSanad.FinancialYear = @FinancialYear AND (tblSanad.SanadNo BETWEEN @FromSanadNo AND @ToSanadNo)";
             }
 
             query += @" ORDER BY tblSanad.SanadDate";
@@ -364,6 +364,8 @@ AND ";
             cmd.Parameters.AddWithValue("@ToSanadNo", ToSanadNo);
             cmd.Parameters.AddWithValue("@GAccID", GAccID);
             cmd.Parameters.AddWithValue("@GSubDetailId", GSubDetailId);
+            // Voucher numbers restart each year: a number range is taken from the current year.
+            cmd.Parameters.AddWithValue("@FinancialYear", AHelper.FinancialYear);
 
             System.Data.IDataReader iDataReader = cmd.ExecuteReader();
 

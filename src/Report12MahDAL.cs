@@ -13,7 +13,8 @@ namespace CaldaNia
         public static System.Data.DataTable SelectByData(int AccLevel, int Tafzil4, int Tafzil5, int Tafzil6, string TafzilId4, string TafzilId5, string TafzilId6, int year, int BLevel, Guid BGSubDetailID, SqlConnection sqlcon = null, SqlTransaction sqlTran = null, string DatabaseName = "")
         {
             SqlCommand command = DorsanexConnectionManager.ConfigureCommand(sqlcon, sqlTran, DatabaseName);
-            command.CommandText = "DELETE FROM [dbo].[TmpTafzil]";
+            // TmpTafzil is shared by all users: each connection clears only its own rows (SPID).
+            command.CommandText = "DELETE FROM [dbo].[TmpTafzil] WHERE SPID = @@SPID";
             command.ExecuteNonQuery();
             if (Tafzil4 == 1)
             {

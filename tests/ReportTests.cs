@@ -330,6 +330,10 @@ namespace CaldaNia.Tests
             // Limited to listed details (the caller gives the rows to insert), or to one detail of a level.
             DataTable listed = Report12MahDAL.SelectByData(1, 1, 0, 0, "VALUES ('" + a + "')", "", "", year, 0, Guid.Empty);
             Assert.Equal((100m, 70m), ((decimal)row(listed, g)["Mah01"], (decimal)row(listed, g)["Mah03"]));
+            // Two users' reports at once each keep their own list.
+            Func<Guid, decimal[]> mah01 = d => Enumerable.Range(0, 10).Select(i => (decimal)row(Report12MahDAL.SelectByData(1, 1, 0, 0, "VALUES ('" + d + "')", "", "", year, 0, Guid.Empty), g)["Mah01"]).ToArray();
+            var reports = new[] { a, b }.Select(d => System.Threading.Tasks.Task.Run(() => mah01(d))).ToArray();
+            Assert.Equal(new[] { 100m, -30m }, reports.Select(r => r.Result.Distinct().Single()));
             DataTable one = Report12MahDAL.SelectByData(1, 0, 0, 0, "", "", "", year, 5, b);
             Assert.Equal((0m, 70m, 70m), ((decimal)row(one, g)["Mah01"], (decimal)row(one, g)["Mah03"], (decimal)row(one, g)["Total"]));
             Assert.DoesNotContain(one.Rows.Cast<DataRow>(), r => (string)r["AccCode"] == Code(other.Group));
@@ -576,7 +580,18 @@ namespace CaldaNia.Tests
             Assert.Equal(("Acc " + Code(x.Moin) + " / Tafzil " + c, c, 4m), (lines[0].AccName, lines[0].SubDetailCode, lines[0].Debit_Arzi));
             Assert.Equal(("", c), (lines[1].SubDetailCode, lines[1].SubDetailCode5));
             Assert.Equal(3, GardeshTafzilReportDAL.SelectSanadGardeshNew(x.Moin, s, "", "", "1403/01/01", "1403/12/29").Count);
-            Assert.Equal(2, GardeshTafzilReportDAL.SelectSanadGardeshNew(x.Moin, s, "000001", "000002", "", "").Count);
+            // Voucher numbers run per year: a range takes those of the program's current year.
+            Sanad(year + 1, "1404/01/01", Line(x.Moin, 5, 0, s), Line(y.Moin, 0, 5));
+            int financialYear = DPA.CommonLibrary.AHelper.FinancialYear;
+            DPA.CommonLibrary.AHelper.FinancialYear = year;
+            try
+            {
+                Assert.Equal(2, GardeshTafzilReportDAL.SelectSanadGardeshNew(x.Moin, s, "000001", "000002", "", "").Count);
+            }
+            finally
+            {
+                DPA.CommonLibrary.AHelper.FinancialYear = financialYear;
+            }
         }
 
         [Fact]

@@ -38,11 +38,12 @@ CREATE TABLE SaleCost (
 )
 GO
 -- Report12MahDAL: the detail entries a twelve-month report is limited to (one column per detail
--- level; the caller fills it before each report).
+-- level; the caller fills it before each report), kept apart per connection (SPID).
 CREATE TABLE TmpTafzil (
     TafzilId4 uniqueidentifier NULL,
     TafzilId5 uniqueidentifier NULL,
-    TafzilId6 uniqueidentifier NULL
+    TafzilId6 uniqueidentifier NULL,
+    SPID int NOT NULL DEFAULT @@SPID
 )
 GO
 -- ReportGroupDAL, ReportGroupDetailDAL: user-defined report groups, each made of accounts (with

@@ -61,7 +61,8 @@ GO
 -- Report12MahDAL: the twelve-month report of a year: one row per account of level @AccLevel
 -- (1 group, 2 kol, 3 moin: a line's account or its parent at that level), with the net
 -- (debit - credit) of each month of SanadDate (Mah01 ... Mah12) and of the year (Total).
--- @Tafzil4/5/6 = 1 keeps only lines whose detail of that level is listed in TmpTafzil;
+-- @Tafzil4/5/6 = 1 keeps only lines whose detail of that level is listed in TmpTafzil by this
+-- connection;
 -- @BLevel 4/5/6 keeps only lines whose detail of that level is @GSubDetailID. Vouchers of
 -- status 9 are left out.
 CREATE PROCEDURE usp_Report12Mah
@@ -100,9 +101,9 @@ BEGIN
               LEFT OUTER JOIN tblCoding AS P2 ON P2.GAccID = P1.GParentID
               LEFT OUTER JOIN tblCoding AS P3 ON P3.GAccID = P2.GParentID
           WHERE S.FinancialYear = @FinancialYear AND S.Status <> 9
-              AND (@Tafzil4 <> 1 OR R.GSubDetailID IN (SELECT TafzilId4 FROM TmpTafzil WHERE TafzilId4 IS NOT NULL))
-              AND (@Tafzil5 <> 1 OR R.GSubDetailID5 IN (SELECT TafzilId5 FROM TmpTafzil WHERE TafzilId5 IS NOT NULL))
-              AND (@Tafzil6 <> 1 OR R.GSubDetailID6 IN (SELECT TafzilId6 FROM TmpTafzil WHERE TafzilId6 IS NOT NULL))
+              AND (@Tafzil4 <> 1 OR R.GSubDetailID IN (SELECT TafzilId4 FROM TmpTafzil WHERE SPID = @@SPID AND TafzilId4 IS NOT NULL))
+              AND (@Tafzil5 <> 1 OR R.GSubDetailID5 IN (SELECT TafzilId5 FROM TmpTafzil WHERE SPID = @@SPID AND TafzilId5 IS NOT NULL))
+              AND (@Tafzil6 <> 1 OR R.GSubDetailID6 IN (SELECT TafzilId6 FROM TmpTafzil WHERE SPID = @@SPID AND TafzilId6 IS NOT NULL))
               AND (@BLevel <> 4 OR R.GSubDetailID = @GSubDetailID)
               AND (@BLevel <> 5 OR R.GSubDetailID5 = @GSubDetailID)
               AND (@BLevel <> 6 OR R.GSubDetailID6 = @GSubDetailID)
