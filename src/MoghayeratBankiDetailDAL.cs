@@ -28,6 +28,9 @@ namespace CaldaNia
             if (iDataReader["Debit"] != DBNull.Value) MoghayeratBankiDetail.Debit = decimal.Parse(iDataReader["Debit"].ToString());
             if (iDataReader["Credit"] != DBNull.Value) MoghayeratBankiDetail.Credit = decimal.Parse(iDataReader["Credit"].ToString());
             if (iDataReader["Description"] != DBNull.Value) MoghayeratBankiDetail.Description = iDataReader["Description"].ToString();
+            if (iDataReader["CurrencyPrice"] != DBNull.Value) MoghayeratBankiDetail.CurrencyPrice = iDataReader["CurrencyPrice"].ToString();
+            if (iDataReader["CurrencyRate"] != DBNull.Value) MoghayeratBankiDetail.CurrencyRate = iDataReader["CurrencyRate"].ToString();
+            if (iDataReader["GCurrencyTypeID"] != DBNull.Value) MoghayeratBankiDetail.GCurrencyTypeID = new Guid(iDataReader["GCurrencyTypeID"].ToString());
             // bool.Parse on the string form works because a SQL bit column reads as a .NET bool,
             // whose text is True or False.
             if (iDataReader["IsMogheyarat"] != DBNull.Value) MoghayeratBankiDetail.IsMogheyarat = bool.Parse(iDataReader["IsMogheyarat"].ToString());

@@ -966,6 +966,10 @@ namespace CaldaNia.Tests
 
             sheet.lstMoghayeratDetail.Add(Difference(500, 0, "1402/05/10"));
             sheet.lstMoghayeratDetail.Add(Difference(0, 70, "1402/05/02"));
+            Guid currency = Guid.NewGuid();
+            sheet.lstMoghayeratDetail[2].CurrencyPrice = "2";
+            sheet.lstMoghayeratDetail[2].CurrencyRate = "35";
+            sheet.lstMoghayeratDetail[2].GCurrencyTypeID = currency;
             Guid gSheet = MoghayeratBankiMasterDAL.Insert(sheet);
             Assert.Equal(mosalsal + 1, MoghayeratBankiMasterDAL.Mosalsal());
             MoghayeratBankiMasterModel read = MoghayeratBankiMasterDAL.Select(gSheet);
@@ -978,6 +982,7 @@ namespace CaldaNia.Tests
 
             List<MoghayeratBankiDetailModel> lines = MoghayeratBankiDetailDAL.SelectForMoghayerat(gSheet);
             Assert.Equal(new[] { 70m, 0m }, lines.Select(l => l.Credit));
+            Assert.Equal(("2", "35", currency), (lines[0].CurrencyPrice, lines[0].CurrencyRate, lines[0].GCurrencyTypeID));
             Assert.Equal(2, MoghayeratBankiDetailDAL.SelectByMoghayeratID(gSheet).Count);
             Assert.Equal(2, MoghayeratBankiDetailDAL.SelectAll(gSheet).Count);
             Assert.Contains(MoghayeratBankiDetailDAL.SelectAll(), l => l.GMoghayeratID == gSheet);
