@@ -197,7 +197,7 @@ FROM  dbo.tblChkd INNER JOIN
 	dbo.tblSubDetailGroup AS SdtlD6 ON SdtlD6.GSubDetailID = dbo.tblChkd.GSubDetailId6_Dar LEFT OUTER JOIN
     dbo.tblSubDetailGroup AS Sdtl_2 ON dbo.tblChkd.GSubDetailId_Par = Sdtl_2.GSubDetailID LEFT OUTER JOIN
     dbo.tblAccountNo ON dbo.tblChkd.GAccountId = dbo.tblAccountNo.GAccountId LEFT OUTER JOIN
-        (SELECT TOP 1 GDaryaftID, GTafzilID FROM dbo.DaryaftDetail) AS DaryaftDetail INNER JOIN
+        (SELECT GDaryaftID, GTafzilID FROM dbo.DaryaftDetail AS DaryaftDetail_1 WHERE DaryaftDetailID = (SELECT MIN(DaryaftDetailID) FROM dbo.DaryaftDetail WHERE GDaryaftID = DaryaftDetail_1.GDaryaftID)) AS DaryaftDetail INNER JOIN
     dbo.tblDaryaft ON DaryaftDetail.GDaryaftID = dbo.tblDaryaft.GDaryaftID INNER JOIN
     #Sdtl AS Sdtl ON DaryaftDetail.GTafzilID = Sdtl.GSubDetailID ON 
     dbo.tblChkd.GOperID = dbo.tblDaryaft.GDaryaftID LEFT OUTER JOIN

@@ -139,9 +139,8 @@ namespace CaldaNia
             else
                 sqlcom.Parameters.AddWithValue("@GAccountID", DBNull.Value);
             sqlcom.Parameters.AddWithValue("@BankPrice", PassChkd.BankPrice);
-            // FishNo is passed as it stands; a null string here leaves AddWithValue with no value,
-            // and the command fails at execution instead of storing NULL.
-            sqlcom.Parameters.AddWithValue("@FishNo", PassChkd.FishNo);
+            // A settlement without a deposit slip has no FishNo; it is stored as NULL.
+            sqlcom.Parameters.AddWithValue("@FishNo", (object)PassChkd.FishNo ?? DBNull.Value);
             if (PassChkd.GTankhahId != Guid.Empty)
                 sqlcom.Parameters.AddWithValue("@GTankhahId", PassChkd.GTankhahId);
             else
@@ -263,7 +262,7 @@ namespace CaldaNia
             else
                 sqlcom.Parameters.AddWithValue("@GAccountID", DBNull.Value);
             sqlcom.Parameters.AddWithValue("@BankPrice", PassChkd.BankPrice);
-            sqlcom.Parameters.AddWithValue("@FishNo", PassChkd.FishNo);
+            sqlcom.Parameters.AddWithValue("@FishNo", (object)PassChkd.FishNo ?? DBNull.Value);
             if (PassChkd.GTankhahId != Guid.Empty)
                 sqlcom.Parameters.AddWithValue("@GTankhahId", PassChkd.GTankhahId);
             else

@@ -495,6 +495,14 @@ namespace CaldaNia.Tests
 
             PassChkdDAL.DeleteByTransChkdMasterId(gMaster);
             Assert.Null(PassChkdDAL.SelectByTransChkdMasterId(gMaster));
+
+            // A cash settlement has no deposit slip number; it is stored as NULL, in a copy too.
+            PassChkdModel cashOnly = new PassChkdModel { GTransChkdMasterID = Guid.NewGuid(), GCashId = gCash, CashPrice = 40m };
+            cashOnly.GPassChkdID = PassChkdDAL.Insert(cashOnly);
+            Assert.Equal(40m, PassChkdDAL.SelectByTransChkdMasterId(cashOnly.GTransChkdMasterID).CashPrice);
+            var copy = new System.Data.SqlClient.SqlConnectionStringBuilder(System.Configuration.ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString) { InitialCatalog = "cheque_copy" };
+            PassChkdDAL.InsertInOtherDB(cashOnly, copy.ConnectionString);
+            Assert.Equal(40m, PassChkdDAL.SelectByTransChkdMasterId(cashOnly.GTransChkdMasterID, DatabaseName: "cheque_copy").CashPrice);
         }
 
         [Fact]
