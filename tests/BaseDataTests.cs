@@ -156,7 +156,8 @@ namespace CaldaNia.Tests
             contact.RegisterDate = "9999/12/30";
             ContactUsDAL.Insert(contact);
             contact.GContactusID = id;
-            Assert.Equal(("9999/12/29", id), (ContactUsDAL.Select(contact).RegisterDate, ContactUsDAL.Select(contact).GContactusID));
+            ContactUsModel found = ContactUsDAL.Select(contact);
+            Assert.Equal(("9999/12/29", id), (found.RegisterDate, found.GContactusID));
             Assert.Contains(ContactUsDAL.SelectAll(), c => c.CompanyName == company);
         }
 

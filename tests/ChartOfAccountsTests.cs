@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
@@ -30,17 +29,11 @@ namespace CaldaNia.Tests
             return AccountCodeData.Insert(code, "Acc " + code, 10, "1", "2", kind, parent, level, status, Guid.Empty, 7, true, false, null, null, database);
         }
 
-        /// <summary>The connection string of another catalog on the stand-in, as a program names it.</summary>
-        private static string Catalog(string database)
-        {
-            return new SqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString) { InitialCatalog = database }.ConnectionString;
-        }
-
         // Detail groups and detail entries are written by DetailGroupData and SubDetailGroupDAL.
         private static Guid DetailGroup(string name, int groupType, string database = "", Guid? group = null)
         {
             Guid id = group ?? Guid.NewGuid();
-            using (SqlConnection connection = new SqlConnection(Catalog(database)))
+            using (SqlConnection connection = new SqlConnection(StandInFixture.Catalog(database)))
             using (SqlCommand command = new SqlCommand("INSERT INTO tblDetailGroup (GDetailID, DetailName, GroupTypeCode) VALUES (@Id, @Name, @Type)", connection))
             {
                 command.Parameters.AddWithValue("@Id", id);
@@ -259,7 +252,7 @@ namespace CaldaNia.Tests
             Guid child = Account(code + "1", parent, "2");
             Guid group = DetailGroup("Copy " + code, 1);
             AccountCodeData.AddCoding2DetailGroup(group, child, 4);
-            string destination = Catalog("AccCopy");
+            string destination = StandInFixture.Catalog("AccCopy");
 
             List<AccountCodeView> accounts = new List<AccountCodeView> { AccountCodeData.Select(parent), AccountCodeData.Select(child) };
             AccountCodeData.InsertToOtherDB(accounts, destination);
@@ -287,7 +280,7 @@ namespace CaldaNia.Tests
             AccountCodeView kol = new AccountCodeView { GAccID = Guid.NewGuid(), GParentID = root.GAccID, AccCode = "11", AccName = "Kol", TempKind = "1", CredKind = "1", AccLevel = "2", Status = "1" };
             AccountCodeView moein = new AccountCodeView { GAccID = Guid.NewGuid(), GParentID = kol.GAccID, AccCode = "1101", AccName = "Moein", TempKind = "1", CredKind = "1", AccLevel = "3", Status = "1" };
 
-            AccountCodeData.InsertToOtherDB(new List<AccountCodeView> { root, kol, moein }, Catalog(database));
+            AccountCodeData.InsertToOtherDB(new List<AccountCodeView> { root, kol, moein }, StandInFixture.Catalog(database));
             Assert.Equal("2", AccountCodeData.GetNextAccCode(null, null, null, database));
         }
 
@@ -415,16 +408,16 @@ namespace CaldaNia.Tests
         public void User_copy_keeps_existing_users_and_child_copy_updates_permissions()
         {
             Guid parent = Guid.NewGuid(), seen = Guid.NewGuid(), hidden = Guid.NewGuid();
-            AccountCodeData.InsertToOtherDB_TUA_User(new List<TUA_UserModel> { User(seen, "Seen"), User(hidden, "Hidden") }, Catalog(""));
-            AccountCodeData.InsertToOtherDB_TUA_User(new List<TUA_UserModel> { User(seen, "Renamed") }, Catalog(""));
+            AccountCodeData.InsertToOtherDB_TUA_User(new List<TUA_UserModel> { User(seen, "Seen"), User(hidden, "Hidden") }, StandInFixture.Catalog(""));
+            AccountCodeData.InsertToOtherDB_TUA_User(new List<TUA_UserModel> { User(seen, "Renamed") }, StandInFixture.Catalog(""));
             List<TUA_ChildUserModel> children = new List<TUA_ChildUserModel>
             {
                 new TUA_ChildUserModel { ParentGuCode = parent.ToString(), GuCode = seen.ToString(), CanView = "True", CanEdit = "False", CanDelete = "False" },
                 new TUA_ChildUserModel { ParentGuCode = parent.ToString(), GuCode = hidden.ToString(), CanView = "True", CanEdit = "True", CanDelete = "False" }
             };
-            AccountCodeData.InsertToOtherDB_TUA_ChildUser(children, Catalog(""));
+            AccountCodeData.InsertToOtherDB_TUA_ChildUser(children, StandInFixture.Catalog(""));
             children[1].CanView = "False";
-            AccountCodeData.InsertToOtherDB_TUA_ChildUser(children.Skip(1).ToList(), Catalog(""));
+            AccountCodeData.InsertToOtherDB_TUA_ChildUser(children.Skip(1).ToList(), StandInFixture.Catalog(""));
 
             WorkHistoryDAL.Insert(new WorkHistoryModel { FormTag = "frmSanad", GuCode = seen, WorkDesc = "seen " + parent });
             WorkHistoryDAL.Insert(new WorkHistoryModel { FormTag = "frmSanad", GuCode = hidden, WorkDesc = "hidden " + parent });

@@ -500,8 +500,7 @@ namespace CaldaNia.Tests
             PassChkdModel cashOnly = new PassChkdModel { GTransChkdMasterID = Guid.NewGuid(), GCashId = gCash, CashPrice = 40m };
             cashOnly.GPassChkdID = PassChkdDAL.Insert(cashOnly);
             Assert.Equal(40m, PassChkdDAL.SelectByTransChkdMasterId(cashOnly.GTransChkdMasterID).CashPrice);
-            var copy = new System.Data.SqlClient.SqlConnectionStringBuilder(System.Configuration.ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString) { InitialCatalog = "cheque_copy" };
-            PassChkdDAL.InsertInOtherDB(cashOnly, copy.ConnectionString);
+            PassChkdDAL.InsertInOtherDB(cashOnly, Catalog("cheque_copy"));
             Assert.Equal(40m, PassChkdDAL.SelectByTransChkdMasterId(cashOnly.GTransChkdMasterID, DatabaseName: "cheque_copy").CashPrice);
         }
 
@@ -1006,8 +1005,7 @@ INSERT INTO Customer2Branch (GCustomerID, GBranchID) VALUES (@Cu, @B)", ("@S", c
         public void Cheques_and_their_operations_are_copied_into_another_database()
         {
             const string copyDb = "cheque_copy";
-            var csb = new System.Data.SqlClient.SqlConnectionStringBuilder(System.Configuration.ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString) { InitialCatalog = copyDb };
-            string destination = csb.ConnectionString;
+            string destination = Catalog(copyDb);
 
             // Cheques issued: the book, its leaves, a pass and a voiding.
             var book = NewBook(NewSerial(), 2);

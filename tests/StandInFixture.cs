@@ -48,6 +48,12 @@ namespace CaldaNia.Tests
             return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
         }
 
+        /// <summary>The connection string of another catalog on the stand-in, as a program names it.</summary>
+        public static string Catalog(string database)
+        {
+            return new SqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["SQLCOM"].ConnectionString) { InitialCatalog = database }.ConnectionString;
+        }
+
         /// <summary>A user who may see every detail group.</summary>
         public static Guid NewAdmin()
         {
